@@ -1,0 +1,8 @@
+namespace ValsaRel
+{
+    public enum ApiServiceCallFor
+    {
+        Attendance = 1,
+        Recalculation = 2
+    }
+}
