@@ -14,10 +14,13 @@ namespace SylaTec
             DataAccess = 1,
             DataAccessLayer = 2,
             BusinessLogic = 3,
-            UserInterface = 4
+            UserInterface = 4,
+            Handled = 5,
+            All_exceptions = 6,
+            ERROR = 7
         }
 
-        public static void ExceptionLog(string userMsg, Exception ex, Type myType, SpineException.SpineExceptionType expType)
+        public static void ExceptionLog(string userMsg, Exception ex, Type myType, SpineException.SpineExceptionType expType = SpineExceptionType.DataAccess)
         {
             try
             {
@@ -39,7 +42,7 @@ namespace SylaTec
                 {
                     Directory.CreateDirectory(xmlPath);
                 }
-                string file = xmlPath + "\\" + string.Format("{0:ddMMyyyy}", DateAndTime.Now) + ".xml";
+                string file = Path.Combine(xmlPath, string.Format("{0:ddMMyyyy}", DateAndTime.Now) + ".xml");
                 if (!File.Exists(file))
                 {
 
