@@ -12,7 +12,7 @@ namespace SoftwareLock
 
 namespace SpineEssData
 {
-    public class SpineEssData
+    public partial class SpineEssData
     {
         public int InternalDBConnector { get; set; }
         public string DBConnector { get { return "0"; } }

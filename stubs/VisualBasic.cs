@@ -12,7 +12,7 @@ namespace Microsoft.VisualBasic
     public enum FirstDayOfWeek { System = 0, Sunday = 1, Monday = 2, Tuesday = 3, Wednesday = 4, Thursday = 5, Friday = 6, Saturday = 7 }
     public enum FirstWeekOfYear { System = 0, Jan1 = 1, FirstFourDays = 2, FirstFullWeek = 3 }
 
-    public static class Conversion
+    public static partial class Conversion
     {
         // The number at the start of a text: blanks are passed over, reading stops at the first
         // character that can't belong to it; "&H" and "&O" read hexadecimal and octal.
@@ -65,7 +65,7 @@ namespace Microsoft.VisualBasic
         public static double Int(double d) { return Math.Floor(d); }
     }
 
-    public static class Strings
+    public static partial class Strings
     {
         public static char Chr(int code) { return (char)code; }
         public static int Asc(char c) { return c; }
@@ -90,7 +90,7 @@ namespace Microsoft.VisualBasic
         public static int InStr(string s1, string s2, CompareMethod compare = CompareMethod.Binary) { return InStr(1, s1, s2, compare); }
     }
 
-    public static class Information
+    public static partial class Information
     {
         public static bool IsNumeric(object o)
         {
@@ -107,7 +107,7 @@ namespace Microsoft.VisualBasic
         }
     }
 
-    public static class DateAndTime
+    public static partial class DateAndTime
     {
         public static DateTime Now { get { return DateTime.Now; } }
         public static DateTime Today { get { return DateTime.Today; } }
@@ -192,7 +192,7 @@ namespace Microsoft.VisualBasic
 
 namespace Microsoft.VisualBasic.CompilerServices
 {
-    public static class Conversions
+    public static partial class Conversions
     {
         public static string ToString(object value) { return value == null ? null : Convert.ToString(value); }
     }
