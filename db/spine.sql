@@ -2,8 +2,59 @@
 -- queries, in their plainest form.
 
 -- 005 DBCommon.GetMaxID: the last number handed out for each table's key.
-CREATE TABLE DataNo_WebNew (
+CREATE TABLE IF NOT EXISTS DataNo_WebNew (
   TransNo INT NOT NULL,
   TabName VARCHAR(100) NOT NULL,
   FieldName VARCHAR(100) NOT NULL
+);
+
+-- The employee master: the columns every part reads; later sections add theirs.
+CREATE TABLE IF NOT EXISTS EmpInfo (
+  Emp_Code INT NOT NULL PRIMARY KEY,
+  Emp_T_Code VARCHAR(20),
+  Emp_Name VARCHAR(100)
+);
+
+-- 010 WebConnection.SpineOLEDB: the client databases known to the admin database.
+CREATE TABLE IF NOT EXISTS ServerInfo (
+  CompanyCode VARCHAR(20) NOT NULL,
+  CompanyName VARCHAR(100),
+  ProviderName VARCHAR(500),
+  DataBaseId INT,
+  clientLogo VARCHAR(200)
+);
+
+-- 010 UserWebLog: the pages a user visited, and the records a visit touched.
+CREATE TABLE IF NOT EXISTS UserWebLog (
+  SrId INT NOT NULL PRIMARY KEY,
+  Emp_code INT,
+  UserType TINYINT,
+  TopMenuName VARCHAR(100),
+  ModuleName VARCHAR(100),
+  LogDesc VARCHAR(1000),
+  LogDate DATETIME,
+  ActionId INT,
+  UserIP VARCHAR(50)
+);
+CREATE TABLE IF NOT EXISTS UserRecWebLog (
+  SrId INT NOT NULL,
+  LogDesc VARCHAR(1000),
+  LogDate DATETIME
+);
+CREATE OR REPLACE VIEW UserWebLogEmpList AS SELECT Emp_Code, Emp_T_Code FROM EmpInfo;
+
+-- 010 DbCommon.AddWebAlert: the alerts shown to an approver on the portal.
+CREATE TABLE IF NOT EXISTS NotificationMast (
+  NoteId INT NOT NULL PRIMARY KEY,
+  Apr_Emp_code INT,
+  OnAction VARCHAR(100),
+  AlertNote VARCHAR(255),
+  IsViewed TINYINT,
+  AddedDate DATETIME,
+  smsflag TINYINT,
+  EntryFrom VARCHAR(5),
+  Ipadd VARCHAR(50),
+  UserId INT,
+  emp_code INT,
+  emailflag TINYINT
 );

@@ -35,6 +35,9 @@ namespace Spine.Tests
         // A fresh HTTP session on HttpContext.Current, holding the provider as the portal does.
         public HttpSessionStateBase NewSession()
         {
+            // Where ASP.NET would have put the application: its virtual and physical paths.
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             var ctx = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
             SessionStateUtility.AddHttpSessionStateToContext(ctx, new HttpSessionStateContainer("id",
                 new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
