@@ -101,11 +101,11 @@ namespace SpineWorkFlow
                     {
                         switch (WebConnection.BraneBex.GDatabaseType)
                         {
-                            case (int)WebConnection.BraneBex.DatabaseType.MySql:
-                            case (int)WebConnection.BraneBex.DatabaseType.PostgreSQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.PostgreeDB:
                                 sb.Append(" drop table  " + strTempTable);
                                 break;
-                            case (int)WebConnection.BraneBex.DatabaseType.MsSQL:                                
+                            case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:                                
                                 sb.Append(" drop table dbo." + strTempTable);
                                 break;
                             default:
@@ -122,11 +122,11 @@ namespace SpineWorkFlow
                 sb.Clear();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DatabaseType.MySql:
-                    case (int)WebConnection.BraneBex.DatabaseType.PostgreSQL:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" Create table " + strTempTable + " as Select * from menu_info ");
                         break;
-                    case (int)WebConnection.BraneBex.DatabaseType.MsSQL:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT * INTO dbo." + strTempTable + " " +  "FROM menu_info ");
                         break;
                     default:

@@ -28,8 +28,7 @@ namespace SpineWorkFlow
                 errMsg = string.Empty;
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)EnumDbConnectionType.SpineSQLServer:
-                    case (int)EnumDbConnectionType.SpineEmbeddedSQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         #region "SQLServer"
 
                         #region "Update empinfo_datalist view"
@@ -140,7 +139,7 @@ namespace SpineWorkFlow
 
 				        #endregion
                         break;
-                    case (int)EnumDbConnectionType.SpineOracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         #region "Oracle Scripts"
 
                         #region "Update the  view"

@@ -5,7 +5,7 @@ using System.Text;
 using System.Web;
 using WebConnection;
 
-namespace ObvaZo
+namespace SpineWorkFlow
 {
     public partial class WebUpgrade
     {

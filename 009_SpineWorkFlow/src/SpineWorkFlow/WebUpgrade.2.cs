@@ -1,4 +1,3 @@
-using SpineUserSetup;
 using ValsaRel;
 using TorriTix;
 using PelriZa;

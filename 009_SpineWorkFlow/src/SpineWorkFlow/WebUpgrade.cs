@@ -5,7 +5,6 @@ using Microsoft.VisualBasic;
 using System.Data.SqlClient;
 using System.Web.Configuration;
 using WebConnection;
-using TorriTix.CommanCode;
 namespace SpineWorkFlow
 {
     public partial class WebUpgrade
@@ -25,8 +24,7 @@ namespace SpineWorkFlow
 
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case WebConnection.BraneBex.DbType.MSSQLDB:
-                    case WebConnection.BraneBex.DbType.AZURE:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
 
                         sb.Clear();
                         sb.Append(" update CONSTMAST set itemval='2' ");
@@ -400,7 +398,7 @@ namespace SpineWorkFlow
 
                         break;
 
-                    case WebConnection.BraneBex.DbType.ORACLE:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
 
                         sb.Clear();
                         sb.Append(" update CONSTMAST set itemval='2' ");

@@ -11,7 +11,7 @@ using PelriZa.Interface;
 using TorriTix;
 using Microsoft.VisualBasic;
 
-namespace ObvaZo 
+namespace SpineWorkFlow
 {
     public partial class WorkFlowRules
     {

@@ -213,15 +213,15 @@ namespace SpineWorkFlow
                         sb.Remove(0, sb.Length);
                         switch (BraneBex.GDatabaseType)
                         {
-                            case (int)DataBaseType.MsSql:
+                            case (int)BraneBex.GetDatabaseType.SqlServer:
                                 sb.Append(" Update Workflow_Log Set Apr_Emp_Code = ?, Apr_Emp_Code_Actual= ?,  AvlbApproverList = Replace(AvlbApproverList, ? , ?) ");
                                 sb.Append(" FROM Workflow_Log  ");
                                 sb.Append(" INNER JOIN WorkFlow_Rule ON WorkFlow_Log.WorkModule_ID = WorkFlow_Rule.WorkModule_ID AND WorkFlow_Log.w_Stage = WorkFlow_Rule.w_Stage ");
                                 sb.Append(" Where WorkFlow_Log.workmodule_id = ? And action_id=0 And Apr_Emp_Code = ? AND APP_ID IN ( ");
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)DataBaseType.MySql: { break; }
-                                    case (int)DataBaseType.MsSqlMars: sb.Append(" SELECT * FROM ("); break;
+                                    case (int)BraneBex.GetDatabaseType.MySQL: { break; }
+                                    case (int)BraneBex.GetDatabaseType.SqlServer: sb.Append(" SELECT * FROM ("); break;
                                 }
                                 sb.Append(" SELECT DISTINCT app_id ");
                                 sb.Append(" FROM WorkFlow_Log ,WorkFlow_Rule ");
@@ -232,8 +232,8 @@ namespace SpineWorkFlow
                                 sb.Append(" AND action_id = 0 AND WorkFlow_Log.emp_code <> ? AND WorkFlow_Log.workmodule_id = ? ) ");
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)DataBaseType.MySql: { break; }
-                                    case (int)DataBaseType.MsSqlMars: sb.Append("  AS app_id) "); break;
+                                    case (int)BraneBex.GetDatabaseType.MySQL: { break; }
+                                    case (int)BraneBex.GetDatabaseType.SqlServer: sb.Append("  AS app_id) "); break;
                                 }
                                 sb.Append(" AND Apr_level_id = ? ");
                                 mCmd1.CommandText = sb.ToString();
@@ -266,7 +266,7 @@ namespace SpineWorkFlow
                                     DB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                                 }
                                 break;
-                            case (int)DataBaseType.OleDb:
+                            case (int)BraneBex.GetDatabaseType.MsAccess:
                                 sb.Append(" Update ( ");
                                 sb.Append(" Select Apr_Emp_Code,Apr_Emp_Code_Actual,AvlbApproverList From Workflow_Log ");
                                 sb.Append(" inner join WorkFlow_Rule on WorkFlow_Log.WorkModule_ID = WorkFlow_Rule.WorkModule_ID ");
@@ -363,8 +363,8 @@ namespace SpineWorkFlow
                                 sb.Append(" Where WorkFlow_Log.workmodule_id = ? and action_id=0 And Apr_Emp_Code=? And APP_ID IN ( ");
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)DataBaseType.MySql: { break; }
-                                    case (int)DataBaseType.MsSqlMars: sb.Append(" SELECT * FROM ("); break;
+                                    case (int)BraneBex.GetDatabaseType.MySQL: { break; }
+                                    case (int)BraneBex.GetDatabaseType.SqlServer: sb.Append(" SELECT * FROM ("); break;
                                 }
                                 sb.Append(" SELECT DISTINCT app_id ");
                                 sb.Append(" FROM WorkFlow_Log, WorkFlow_Rule ");
@@ -375,8 +375,8 @@ namespace SpineWorkFlow
                                 sb.Append(" AND action_id = 0 AND WorkFlow_Log.emp_code = ? AND WorkFlow_Log.workmodule_id = ? ) ");
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                        case (int)DataBaseType.MySql: { break; }
-                                        case (int)DataBaseType.MsSqlMars: sb.Append("  AS app_id) "); break;
+                                        case (int)BraneBex.GetDatabaseType.MySQL: { break; }
+                                        case (int)BraneBex.GetDatabaseType.SqlServer: sb.Append("  AS app_id) "); break;
                                 }
                                 mCmd1.CommandText = sb.ToString();
                                 mCmd1.Parameters.Clear();
@@ -446,7 +446,7 @@ namespace SpineWorkFlow
                
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DataBaseType.OleDb:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
 
                         sb.Append(" SELECT DISTINCT WorkFlow_EmpInfo.Apr_Level_Id,");
                         sb.Append(" WorkFlow_EmpInfo.Apr_Emp_Code, Aprlevel_Mast.Apr_level_Name,");
@@ -489,7 +489,7 @@ namespace SpineWorkFlow
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DataBaseType.OleDb:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" SELECT WorkLoad_Mast.WorkLoadId, WorkLoad_Mast.TransDt, WorkLoad_Mast.TransTime,");
                         sb.Append(" Aprlevel_Mast.Apr_level_Name, OldApprover.emp_name as OldApprover, NewApprover.emp_name as NewApprover,");
                         sb.Append(" WorkLoad_Mast.Apr_Level_Id, WorkLoad_Mast.OldApr_EmpCode, WorkLoad_Mast.NewApr_EmpCode,");

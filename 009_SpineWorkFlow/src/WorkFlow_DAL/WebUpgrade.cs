@@ -36,8 +36,7 @@ namespace SpineWorkFlow
                 errMsg = string.Empty;
                 switch (BraneBex.GDatabaseType)
                 {
-                    case GlobalEnum.DatabaseType.SQL:
-                    case GlobalEnum.DatabaseType.AzureSQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Clear();
                         sb.Append(" alter table dbo.EmpFlagSett_req add TaxRegime_2526 tinyint ");
                         mCmd1.CommandText = sb.ToString();
@@ -212,7 +211,7 @@ namespace SpineWorkFlow
                         }
 
                         break;
-                    case GlobalEnum.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Clear();
                         sb.Append(" alter table EmpFlagSett_req add TaxRegime_2526 Number(3) ");
                         mCmd1.CommandText = sb.ToString();

@@ -6,12 +6,11 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using PelriZa;
 using System.Web;
-using SpineUserSetup.AppCode;
 using PelriZa.Interface;
 using WebConnection;
 
 
-namespace ObvaZo
+namespace SpineWorkFlow
 {
     public partial class WorkFlowRules
     {

@@ -15,37 +15,8 @@ using PelriZa.Interface;
 
 namespace SpineWorkFlow
 {
-    public class WorkFlowRules
+    public partial class WorkFlowRules
     {
-        OleDbCommand mCmd1;
-        StringBuilder sb;
-
-        int _WorkModule_ID;
-        public int? QSheet_Id { get; set; }
-        public int? OnPending1 { get; set; }
-        public int? OnApproved1 { get; set; }
-        public int? OnCancel1 { get; set; }
-        public string AppType { get; set; }
-        public double CutOffVal { get; set; }
-        public string WorkModule_Name { get; set; }
-        public int WorkModule_ID { get; set; }
-        public int Apr_level_Id { get; set; }
-        public int? Emp_Code { get; set; }
-        public int TimeLimit { get; set; }
-        public int? OnPending { get; set; }
-        public int? OnApproved { get; set; }
-        public int? OnCancel { get; set; }
-
-        public int? PostQSheet_Id { get; set; }
-
-        string mProvider;
-        double _cutOffVal;
-        string _AppType;
-
-        IDatabase objDB;
-
-
-        public Exception ex;
 
         public void WorkflowRuleList(string _WorkModule_ID, ref SqlDataSource mSqlDataSource)
         {
@@ -55,9 +26,9 @@ namespace SpineWorkFlow
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DatabaseType.OleDb:
-                    case (int)BraneBex.DatabaseType.MsSQLServer:
-                    case (int)BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT WorkFlow_Rule.WorkModule_ID,WorkFlow_Rule.w_Stage, WorkFlow_Rule.Apr_level_Id,");
                         sb.Append(" WorkFlow_Rule.Emp_Code,WorkFlow_Rule.TimeLimit,WorkFlow_Rule.OnPending,WorkFlow_Rule.OnApproved,WorkFlow_Rule.OnCancel,");
                         sb.Append(" WorkFlow_Rule.OnPending1, WorkFlow_Rule.OnApproved1, WorkFlow_Rule.OnCancel1,");
@@ -79,7 +50,7 @@ namespace SpineWorkFlow
                         sb.Append(" ON WorkFlow_Rule.PostQSheet_Id = PostQuestionSheet.QSheet_Id ");
                         sb.Append(" Where 1=1 ");
                         break;
-                    case (int)BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT WorkFlow_Rule.WorkModule_ID,WorkFlow_Rule.w_Stage, WorkFlow_Rule.Apr_level_Id,");
                         sb.Append(" WorkFlow_Rule.Emp_Code,WorkFlow_Rule.TimeLimit,WorkFlow_Rule.OnPending,WorkFlow_Rule.OnApproved,WorkFlow_Rule.OnCancel,");
                         sb.Append(" WorkFlow_Rule.OnPending1, WorkFlow_Rule.OnApproved1, WorkFlow_Rule.OnCancel1,");

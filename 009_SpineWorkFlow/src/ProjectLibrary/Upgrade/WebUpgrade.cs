@@ -11,7 +11,7 @@ using WebConnection;
 
 namespace SpineWorkFlow
 {
-    public class WebUpgrade
+    public partial class WebUpgrade
     {
         public static int payroll_MajorWebversion = 411; //Indicates Major Version of web Assembly.
         public static int payroll_MinorWebversion = 4114;//Indicates Minor Version of web Assembly. 
@@ -26,9 +26,6 @@ namespace SpineWorkFlow
 
         public static bool isUpgradeInProgress = false;
 
-        DataTable dt;
-        OleDbCommand mCmd1 ;
-        IDatabase objDB;
 
         public bool TransferData()
         {

@@ -11,7 +11,6 @@ using System.Web.SessionState;
 using PelriZa;
 using WebConnection;
 using ValsaRel;
-using SpineEssCom;
 using BridaFen;
 using System.Data.SqlClient;
 using System.Data.Common;
@@ -21,17 +20,8 @@ using Microsoft.VisualBasic;
 
 namespace SpineWorkFlow
 {
-    public class WorkFlowRules
+    public partial class WorkFlowRules
     {
-        public string AppType { get; set; }
-        public string Feedback_Apr { get; set; }
-        public string WorkModule_Name { get; set; }
-        public int WorkModule_ID { get; set; }
-        public int Apr_level_Id { get; set; }
-        public int? Emp_Code { get; set; }// Nullable Int32
-        private OleDbCommand mCmd1;
-        private StringBuilder sb;
-        private PelriZa.Interface.IDatabase objDB;
 
         public DataSet GetEmployeeCountList(int pWorkModuleId, int pEmpCode, string pModule, string pFilterCond)
         {
@@ -70,7 +60,7 @@ namespace SpineWorkFlow
                     switch (BraneBex.GDatabaseType)
                     {
 
-                        case (int)BraneBex.ModDatabase.MSACCESS_2003:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             sb.Append(" sum( iif(Workflow_log.Action_Id=0,1,0)) as [In Process], ");
                             sb.Append(" sum( iif(Workflow_log.Action_Id=2,1,0)) as [Approved], ");
                             sb.Append(" sum( iif(Workflow_log.Action_Id=3,1,0)) as [Rejected], ");
@@ -78,8 +68,8 @@ namespace SpineWorkFlow
                             sb.Append(" count(*) as [All] ");
 
                             break;
-                        case (int)BraneBex.ModDatabase.MSSQL_2005:
-                        case (int)BraneBex.ModDatabase.MYSQL_5_1:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
 
                             sb.Append(" sum( case Workflow_log.Action_Id when 0 then 1 else 0 end ) as [In Process], ");
                             sb.Append(" sum( case Workflow_log.Action_Id when 2 then 1 else 0 end ) as [Approved], ");
@@ -88,7 +78,7 @@ namespace SpineWorkFlow
                             sb.Append(" count(*) as [All] ");
 
                             break;
-                        case (int)BraneBex.ModDatabase.ORACLE_10G:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" sum( decode(Workflow_log.Action_Id,0,1,0)) as " + (Strings.Chr(34)) + "In Process" + (Strings.Chr(34)) + ",");
                             sb.Append(" sum( decode(Workflow_log.Action_Id,2,1,0)) as " + (Strings.Chr(34)) + "Approved" + (Strings.Chr(34)) + ",");
                             sb.Append(" sum( decode(Workflow_log.Action_Id,3,1,0)) as " + (Strings.Chr(34)) + "Rejected" + (Strings.Chr(34)) + ",");
@@ -112,7 +102,7 @@ namespace SpineWorkFlow
 
                         if (pFilterCond == "LEAVE")
                         {
-                            if (BraneBex.GDatabaseType == (int)BraneBex.ModDatabase.ORACLE_10G)
+                            if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle)
                             {
                                 pFilterCond = " And LeaveType<>'O' and AppType not in ('CO+') and AppType is not null ";
                             }
@@ -127,7 +117,7 @@ namespace SpineWorkFlow
                         }
                         else if (pFilterCond == "OD")
                         {
-                            if (BraneBex.GDatabaseType == (int)BraneBex.ModDatabase.ORACLE_10G)
+                            if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle)
                             {
                                 pFilterCond = "And LeaveType='O' and AppType is NULL";
                             }
@@ -349,11 +339,11 @@ namespace SpineWorkFlow
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.ModDatabase.MSSQL_2005:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" ORDER BY WorkflowSummary.WorkModule_id, WorkflowSummary.Action_ID");
                         break;
-                    case (int)BraneBex.ModDatabase.ORACLE_10G:
-                    case (int)BraneBex.ModDatabase.MYSQL_5_1:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" ORDER BY WorkModule_id, Action_ID");
                         break;
                 }

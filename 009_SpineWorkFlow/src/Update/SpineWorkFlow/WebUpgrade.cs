@@ -10,12 +10,9 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using WebConnection;
-using SpineDB;
 using TorriTix;
 using System.Net.Mail;
 using System.Web.Configuration;
-using SpineUserSetup;
-using SpineEss;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Data.Common;
@@ -45,8 +42,7 @@ namespace SpineWorkFlow
                 {
                     #region SQL
 
-                    case (int)DbServerType.SqlServer:
-                    case (int)DbServerType.SqlAzure:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
 
                         #region Upgrade web to 6.0.5.
 
@@ -886,7 +882,7 @@ namespace SpineWorkFlow
 
                     #region Oracle
 
-                    case (int)DbServerType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
 
                         #region Upgrade web to 6.0.5.
 

@@ -3,7 +3,6 @@ using System.Web;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
-using static PelriZa.SpineDBHelper;
 using WebConnection;
 using System.Text;
 using ValsaRel;

@@ -24,7 +24,7 @@ namespace SpineWorkFlow
 
 				switch (BraneBex.GDatabaseType)
 				{
-					case (int)BraneBex.DB_Type.MSSQL:
+					case (int)BraneBex.GetDatabaseType.SqlServer:
 						sb.Append(" Update menu_info ");
 						sb.Append(" Set menu_info.MENU_ALLOW = ");
 						sb.Append(strTempTable);
@@ -41,8 +41,8 @@ namespace SpineWorkFlow
 						mCmd1.Parameters.Clear();
 						objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
 						break;
-					case (int)BraneBex.DB_Type.ORACLE:
-					case (int)BraneBex.DB_Type.MYSQL:
+					case (int)BraneBex.GetDatabaseType.Oracle:
+					case (int)BraneBex.GetDatabaseType.MySQL:
 						sb.Append(" select SrId, MENU_ALLOW from " + strTempTable);
 						mCmd1.CommandText = sb.ToString();
 						mCmd1.Parameters.Clear();

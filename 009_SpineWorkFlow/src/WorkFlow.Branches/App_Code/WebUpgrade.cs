@@ -15,7 +15,6 @@ using System.Security.Cryptography;
 using Microsoft.VisualBasic;
 using TorriTix;
 using WebConnection;
-using SpineWorkFlowLibrary;
 using PelriZa.Interface;
 
 namespace SpineWorkFlow

@@ -24,21 +24,21 @@ namespace SpineWorkFlow
 			string aFilterFromDate = "";
 			PayslipUserSetUp userset = new PayslipUserSetUp();
 
-			if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Leave)) {
+			if (pWorkModuleId == (int)(WorkFlowRules.Modules.Leave)) {
 				if (ESSDataFilter.LeaveMnthYear != 0) {
 					aFilterFromDate = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring (4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0,4);
 				}
-			} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Training)) {
+			} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Training)) {
 				aFilterFromDate = userset.getWebDataFilter ("TrainingWebDataFilter", "TrainingDtFilter");
-			} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Expense)) {
+			} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Expense)) {
 				aFilterFromDate = userset.getWebDataFilter ("ClaimsWebDataFilter", "ExpenseDtFilter");
-			} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Reimbursement)) {
+			} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Reimbursement)) {
 				if (ESSDataFilter.ReimMnthYear != 0) {
 					aFilterFromDate = Convert.ToString(ESSDataFilter.ReimMnthYear).Substring (4, 2) + "/01/" + Convert.ToString(ESSDataFilter.ReimMnthYear).Substring(0,4);
 				}
-			}else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Timesheet)) {
+			}else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Timesheet)) {
 				aFilterFromDate = userset.getWebDataFilter ("TimeWebDataFilter", "TimeSheetDtFilter");
-			}else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_HelpDesk)) {
+			}else if (pWorkModuleId == (int)(WorkFlowRules.Modules.HelpDesk)) {
 				aFilterFromDate = userset.getWebDataFilter ("HelpDeskWebDataFilter", "RequestDeskDtFilter");
 			}
 				BraneBex.GetCommand(ref mCmd1);
@@ -48,13 +48,13 @@ namespace SpineWorkFlow
 				sb.Append(" SELECT ");
 				sb.Append(" SUM(CASE Workflow_log.Action_Id WHEN 0 THEN 1 ELSE 0 END) AS ");
 				switch (BraneBex.GDatabaseType) {
-					case PelriZa.DatabaseType.DBTypes.MicrosoftSQL:
+					case (int)BraneBex.GetDatabaseType.SqlServer:
 						sb.Append (" [In Process], ");
 						break;
-					case PelriZa.DatabaseType.DBTypes.MySQL:
+					case (int)BraneBex.GetDatabaseType.MySQL:
 						sb.Append (" \"In Process\", ");
 						break;
-					case PelriZa.DatabaseType.DBTypes.Oracle:
+					case (int)BraneBex.GetDatabaseType.Oracle:
 						sb.Append (Strings.Chr (34));
 						sb.Append ("In Process");
 						sb.Append (Strings.Chr (34));
@@ -67,13 +67,13 @@ namespace SpineWorkFlow
 				
 				sb.Append (" COUNT(*) AS ");
 				switch (BraneBex.GDatabaseType) {
-					case PelriZa.DatabaseType.DBTypes.MicrosoftSQL:
+					case (int)BraneBex.GetDatabaseType.SqlServer:
 						sb.Append (" [All] ");
 						break;
-					case PelriZa.DatabaseType.DBTypes.MySQL:
+					case (int)BraneBex.GetDatabaseType.MySQL:
 						sb.Append (" \"All\" ");
 						break;
-					case PelriZa.DatabaseType.DBTypes.Oracle:
+					case (int)BraneBex.GetDatabaseType.Oracle:
 						sb.Append (Strings.Chr (34));
 						sb.Append ("All");
 						sb.Append (Strings.Chr (34));
@@ -83,31 +83,31 @@ namespace SpineWorkFlow
 				sb.Append (" from Workflow_log ");
 				
 				if (aFilterFromDate != "") {
-					if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Leave)) {
+					if (pWorkModuleId == (int)(WorkFlowRules.Modules.Leave)) {
 						sb.Append (" , leavetrans Where ");
 						sb.Append (" leavetrans.transno = WorkFlow_Log.App_ID ");
 						sb.Append (" And LeaveTrans.FromDate >= ? ");
 					} 
-					if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Training)) {
+					if (pWorkModuleId == (int)(WorkFlowRules.Modules.Training)) {
 						sb.Append (" , TrainingRequest Where ");
 						sb.Append (" TrainingRequest.ReqNo = WorkFlow_Log.App_ID ");
 						sb.Append (" And TrainingRequest.ReqDt >= ? ");
-					} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Expense)) {
+					} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Expense)) {
 						sb.Append (" , TravelExpenseMast Where ");
 						sb.Append (" TravelExpenseMast.VouchNo = WorkFlow_Log.App_ID ");
 						sb.Append (" And TravelExpenseMast.ExpFromDate >= ? ");
-					} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Reimbursement)) {
+					} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Reimbursement)) {
 						sb.Append (" , WebReimMast Where ");
 						sb.Append (" WebReimMast.SrNo = WorkFlow_log.App_Id ");
 						sb.Append (" And WebReimMast.VouchDate >= ? ");
-					}else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Timesheet)) {
+					}else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Timesheet)) {
 						sb.Append (" , TimeSheetMast, TimeSheetDef Where ");
 						sb.Append (" TimeSheetMast.SheetMastId = WorkFlow_Log.App_ID and ");
 						sb.Append (" TimeSheetDef.SheetId = TimeSheetMast.SheetId ");
 						sb.Append (" AND TimeSheetMast.SheetMastId NOT IN (");
 						sb.Append (" Select TimeSheetMast.SheetMastId from TimeSheetMast where AppStatus = 'R' )");
 						sb.Append (" and TimeSheetDef.fromdt >= ? ");
-					}else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_HelpDesk)) {
+					}else if (pWorkModuleId == (int)(WorkFlowRules.Modules.HelpDesk)) {
                         sb.Append (" , HelpDeskQuery,WorkflowEmpinfo,WorkFlow_Rule Where ");
                         sb.Append(" HelpDeskQuery.TransNo = WorkFlow_Log.App_ID ");
                         sb.Append(" AND workflowempinfo.emp_code = WorkFlow_Log.Emp_Code  ");
@@ -120,7 +120,7 @@ namespace SpineWorkFlow
 					mCmd1.Parameters.Add("@FilterFromDate",OleDbType.Date);
 					mCmd1.Parameters["@FilterFromDate"].Value= (string)aFilterFromDate;
 				} else {
-					if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_HelpDesk)) {
+					if (pWorkModuleId == (int)(WorkFlowRules.Modules.HelpDesk)) {
                         sb.Append(" , HelpDeskQuery,WorkflowEmpinfo,WorkFlow_Rule Where ");
                         sb.Append(" HelpDeskQuery.TransNo = WorkFlow_Log.App_ID ");
                         sb.Append(" AND workflowempinfo.emp_code = WorkFlow_Log.Emp_Code  ");
@@ -131,17 +131,17 @@ namespace SpineWorkFlow
 					}
 				}
 
-				if (pWorkModuleId != (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_HelpDesk)) {
+				if (pWorkModuleId != (int)(WorkFlowRules.Modules.HelpDesk)) {
 					sb.Append (" And Workflow_log.WorkModule_id = ? ");
 					mCmd1.Parameters.Add("@WorkModule_ID",OleDbType.Integer);
 					mCmd1.Parameters ["@WorkModule_ID"].Value = (int)pWorkModuleId;
 				} else {
-					sb.Append(" AND WorkFlow_Log.WorkModule_ID IN(" + (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_HelpDesk) +
+					sb.Append(" AND WorkFlow_Log.WorkModule_ID IN(" + (int)(WorkFlowRules.Modules.HelpDesk) +
 						",5001,5002,5003,5004,5005,5006,5007,5008,5009,5010,5011,5012,5013,5014,5015" +
 						") ");
 				}
 
-				if (pWorkModuleId != (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_HelpDesk)) {
+				if (pWorkModuleId != (int)(WorkFlowRules.Modules.HelpDesk)) {
 					sb.Append (" AND Workflow_log.Apr_emp_code = ? ");
 				} else {
 					sb.Append (" AND workflowempinfo.Apr_emp_code = ? ");
@@ -169,11 +169,11 @@ namespace SpineWorkFlow
 			string aFilterFromDate = "";
 			PayslipUserSetUp userset = new PayslipUserSetUp();
 
-			if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Leave)) {
+			if (pWorkModuleId == (int)(WorkFlowRules.Modules.Leave)) {
 				if (ESSDataFilter.LeaveMnthYear != 0) {
 					aFilterFromDate = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring (4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0,4);
 				}
-			} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Swipe) || pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_ShiftSwap)) {
+			} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Swipe) || pWorkModuleId == (int)(WorkFlowRules.Modules.ShiftSwap)) {
 				aFilterFromDate = userset.getWebDataFilter ("TimeWebDataFilter", "AttenSWOTDtFilter");
 			}
 
@@ -189,13 +189,13 @@ namespace SpineWorkFlow
 				sb.Append (" SUM(CASE Workflow_log.Action_Id WHEN 0 THEN 1 ELSE 0 END) AS ");
 			}
 			switch (BraneBex.GDatabaseType) {
-				case PelriZa.DatabaseType.DBTypes.MicrosoftSQL:
+				case (int)BraneBex.GetDatabaseType.SqlServer:
 					sb.Append (" [In Process], ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.MySQL:
+				case (int)BraneBex.GetDatabaseType.MySQL:
 					sb.Append (" \"In Process\", ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.Oracle:
+				case (int)BraneBex.GetDatabaseType.Oracle:
 					sb.Append (Strings.Chr (34));
 					sb.Append ("In Process");
 					sb.Append (Strings.Chr (34));
@@ -212,13 +212,13 @@ namespace SpineWorkFlow
 			sb.Append (" COUNT(*) AS ");
 			
 			switch (BraneBex.GDatabaseType) {
-				case PelriZa.DatabaseType.DBTypes.MicrosoftSQL:
+				case (int)BraneBex.GetDatabaseType.SqlServer:
 					sb.Append (" [All] ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.MySQL:
+				case (int)BraneBex.GetDatabaseType.MySQL:
 					sb.Append (" \"All\" ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.Oracle:
+				case (int)BraneBex.GetDatabaseType.Oracle:
 					sb.Append (Strings.Chr (34));
 					sb.Append ("All");
 					sb.Append (Strings.Chr (34));
@@ -232,7 +232,7 @@ namespace SpineWorkFlow
 					sb.Append (" And LeaveTrans.FromDate >= ? ");
 				}
 				if (pFilterCond == "LEAVE") {
-					if (BraneBex.GDatabaseType == DatabaseType.DBTypes.Oracle) {
+					if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle) {
 						pFilterCond = " And LeaveType<>'O' and AppType not in ('CO+') and AppType is not null ";
 					} else {
 						pFilterCond = " And LeaveType<>'O' and AppType not in ('','CO+') ";
@@ -240,7 +240,7 @@ namespace SpineWorkFlow
 				} else if (pFilterCond == "CO+") {
 					pFilterCond = "And LeaveType='O' and (AppType='CO+')";
 				} else if (pFilterCond == "OD") {
-					if (BraneBex.GDatabaseType == DatabaseType.DBTypes.Oracle) {
+					if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle) {
 						pFilterCond = "And LeaveType='O' and AppType is NULL";
 					} else {
 						pFilterCond = "And LeaveType='O' and (AppType='' or AppType is NULL)";
@@ -321,11 +321,11 @@ namespace SpineWorkFlow
 
 			PayslipUserSetUp userset = new PayslipUserSetUp();
 
-			if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Leave)) {
+			if (pWorkModuleId == (int)(WorkFlowRules.Modules.Leave)) {
 				if (ESSDataFilter.LeaveMnthYear != 0) {
 					aFilterFromDate = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring (4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0,4);
 				}
-			} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Swipe) || pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_ShiftSwap)) {
+			} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Swipe) || pWorkModuleId == (int)(WorkFlowRules.Modules.ShiftSwap)) {
 				aFilterFromDate = userset.getWebDataFilter ("TimeWebDataFilter", "AttenSWOTDtFilter");
 			}
 
@@ -341,13 +341,13 @@ namespace SpineWorkFlow
                 sb.Append(" SUM(CASE Workflow_log.Action_Id WHEN 0 THEN 1 ELSE 0 END) AS ");
 			}
 			switch (BraneBex.GDatabaseType) {
-				case PelriZa.DatabaseType.DBTypes.MicrosoftSQL:
+				case (int)BraneBex.GetDatabaseType.SqlServer:
 					sb.Append (" [In Process], ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.MySQL:
+				case (int)BraneBex.GetDatabaseType.MySQL:
 					sb.Append (" \"In Process\", ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.Oracle:
+				case (int)BraneBex.GetDatabaseType.Oracle:
 					sb.Append (Strings.Chr (34));
 					sb.Append ("In Process");
 					sb.Append (Strings.Chr (34));
@@ -364,13 +364,13 @@ namespace SpineWorkFlow
 			sb.Append (" count(*) AS ");
 			
 			switch (BraneBex.GDatabaseType) {
-				case PelriZa.DatabaseType.DBTypes.MicrosoftSQL:
+				case (int)BraneBex.GetDatabaseType.SqlServer:
 					sb.Append (" [All] ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.MySQL:
+				case (int)BraneBex.GetDatabaseType.MySQL:
 					sb.Append (" \"All\" ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.Oracle:
+				case (int)BraneBex.GetDatabaseType.Oracle:
 					sb.Append (Strings.Chr (34));
 					sb.Append ("All");
 					sb.Append (Strings.Chr (34));
@@ -392,7 +392,7 @@ namespace SpineWorkFlow
 				} else if (pFilterCond == "CO+") {
 					pFilterCond = "And LeaveTrans.LeaveType='O' and (LeaveTrans.AppType='CO+')";
 				} else if (pFilterCond == "OD") {
-					if (BraneBex.GDatabaseType == DatabaseType.DBTypes.Oracle) {
+					if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle) {
 						pFilterCond = "And LeaveTrans.LeaveType='O' and LeaveTrans.AppType is NULL";
 					} else {
 						pFilterCond = "And LeaveTrans.LeaveType='O' and (LeaveTrans.AppType='' or LeaveTrans.AppType is NULL)";
@@ -469,17 +469,17 @@ namespace SpineWorkFlow
 			try {
 			PayslipUserSetUp userset = new PayslipUserSetUp();
 
-			if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Training)) {
+			if (pWorkModuleId == (int)(WorkFlowRules.Modules.Training)) {
 				aFilterFromDate = userset.getWebDataFilter ("TrainingWebDataFilter", "TrainingDtFilter");
-			} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Expense)) {
+			} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Expense)) {
 				aFilterFromDate = userset.getWebDataFilter ("ClaimsWebDataFilter", "ExpenseDtFilter");
-			} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Reimbursement)) {
+			} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Reimbursement)) {
 				if (ESSDataFilter.ReimMnthYear != 0) {
 					aFilterFromDate = Convert.ToString(ESSDataFilter.ReimMnthYear).Substring (4, 2) + "/01/" + Convert.ToString(ESSDataFilter.ReimMnthYear).Substring(0,4);
 				}
-			}else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Timesheet)) {
+			}else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Timesheet)) {
 				aFilterFromDate = userset.getWebDataFilter ("TimeWebDataFilter", "TimeSheetDtFilter");
-			}else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_HelpDesk)) {
+			}else if (pWorkModuleId == (int)(WorkFlowRules.Modules.HelpDesk)) {
 				aFilterFromDate = userset.getWebDataFilter ("HelpDeskWebDataFilter", "RequestDeskDtFilter");
 			}
 
@@ -490,22 +490,22 @@ namespace SpineWorkFlow
 
 			sb.Append (" select  ");
 			switch (BraneBex.GDatabaseType) {
-				case PelriZa.DatabaseType.DBTypes.MsAccess:
+				case (int)BraneBex.GetDatabaseType.MsAccess:
 					sb.Append (" sum(iif(Workflow_log.Action_Id=0,1,0)) as [In Process], ");
 					sb.Append (" sum(iif(Workflow_log.Action_Id=2,1,0)) as [Approved], ");
 					sb.Append (" sum(iif(Workflow_log.Action_Id=3,1,0)) as [Rejected], ");
 					sb.Append (" sum(iif(Workflow_log.Action_Id=4,1,0)) as [Lapsed], ");
 					sb.Append (" count(*) as [All] ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.MicrosoftSQL:
-				case PelriZa.DatabaseType.DBTypes.MySQL:
+				case (int)BraneBex.GetDatabaseType.SqlServer:
+				case (int)BraneBex.GetDatabaseType.MySQL:
 					sb.Append (" sum( case Workflow_log.Action_Id when 0 then 1 else 0 end ) as [In Process], ");
 					sb.Append (" sum( case Workflow_log.Action_Id when 2 then 1 else 0 end ) as [Approved], ");
 					sb.Append (" sum( case Workflow_log.Action_Id when 3 then 1 else 0 end ) as [Rejected], ");
 					sb.Append (" sum( case Workflow_log.Action_Id when 4 then 1 else 0 end ) as [Lapsed], ");
 					sb.Append (" count(*) as [All] ");
 					break;
-				case PelriZa.DatabaseType.DBTypes.Oracle:
+				case (int)BraneBex.GetDatabaseType.Oracle:
 					sb.Append (" sum(decode(Workflow_log.Action_Id,0,1,0)) as ");
 					sb.Append (Strings.Chr (34));
 					sb.Append ("In Process");
@@ -532,26 +532,26 @@ namespace SpineWorkFlow
 			sb.Append (" from Workflow_log ");
 			
 			if (aFilterFromDate != "") {
-				if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Training)) {
+				if (pWorkModuleId == (int)(WorkFlowRules.Modules.Training)) {
 					sb.Append (" , TrainingRequest Where ");
 					sb.Append (" TrainingRequest.ReqNo = WorkFlow_Log.App_ID ");
 					sb.Append (" And TrainingRequest.ReqDt >= ? ");
-				} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Expense)) {
+				} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Expense)) {
 					sb.Append (" , TravelExpenseMast Where ");
 					sb.Append (" TravelExpenseMast.VouchNo = WorkFlow_Log.App_ID ");
 					sb.Append (" And TravelExpenseMast.ExpFromDate >= ? ");
-				} else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Reimbursement)) {
+				} else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Reimbursement)) {
 					sb.Append (" , WebReimMast Where ");
 					sb.Append (" WebReimMast.SrNo = WorkFlow_log.App_Id ");
 					sb.Append (" And WebReimMast.VouchDate >= ? ");
-				}else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_Timesheet)) {
+				}else if (pWorkModuleId == (int)(WorkFlowRules.Modules.Timesheet)) {
 					sb.Append (" , TimeSheetMast, TimeSheetDef Where ");
 					sb.Append (" TimeSheetMast.SheetMastId = WorkFlow_Log.App_ID and ");
 					sb.Append (" TimeSheetDef.SheetId = TimeSheetMast.SheetId ");
 					sb.Append (" AND TimeSheetMast.SheetMastId NOT IN (");
 					sb.Append (" Select TimeSheetMast.SheetMastId from TimeSheetMast where AppStatus = 'R' )");
 					sb.Append (" and TimeSheetDef.fromdt >= ? ");
-				}else if (pWorkModuleId == (int)(WorkFlowEnumratedStatus.clsWorkFlowEnumratedStatus.WorkModule.eWorkModule.eWorkModule_HelpDesk)) {
+				}else if (pWorkModuleId == (int)(WorkFlowRules.Modules.HelpDesk)) {
 					sb.Append (" , HelpDeskQuery Where ");
                     sb.Append(" HelpDeskQuery.TransNo = WorkFlow_Log.App_ID ");
 					sb.Append (" And HelpDeskQuery.ReqDate >= ? ");

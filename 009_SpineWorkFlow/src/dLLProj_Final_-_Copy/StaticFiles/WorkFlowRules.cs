@@ -82,9 +82,9 @@ namespace SpineWorkFlow
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.eDatabaseType.Access:
-                    case (int)BraneBex.eDatabaseType.MySql:
-                    case (int)BraneBex.eDatabaseType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         
                         sb.Append(" SELECT WorkFlow_EmpInfo.Apr_Emp_Code,empinfo.emp_name as Emp_Approver,");
                         sb.Append(" WorkFlow_EmpInfo.Apr_Emp_Code,");
@@ -106,7 +106,7 @@ namespace SpineWorkFlow
                         
                         break;
 
-                    case (int)BraneBex.eDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         
                         sb.Append(" SELECT WorkFlow_EmpInfo.Apr_Emp_Code,empinfo.emp_name as Emp_Approver,");
                         sb.Append(" WorkFlow_EmpInfo.Apr_Emp_Code,");
@@ -280,10 +280,10 @@ namespace SpineWorkFlow
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.eDatabaseType.Access:
-                    case (int)BraneBex.eDatabaseType.MySql:
-                    case (int)BraneBex.eDatabaseType.SQLServer:
-                    case (int)BraneBex.eDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         //after added WorkFlow_EmpInfo_Extn table we need to fetch from WorkFlow_EmpInfo and WorkFlow_EmpInfo_Extn Table
                         sb.Append(" SELECT	empInfo.emp_Name As ApproverName,  empInfo.Emp_t_Code As ApproverTCode, empInfo.Email ");
                         sb.Append(" FROM	WorkFlow_Rule ");

@@ -122,8 +122,7 @@ namespace SpineWorkFlow
             {
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (short)WebConnection.BraneBex.DBServerType.MsSql:
-                    case (short)WebConnection.BraneBex.DBServerType.MsSql64:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         //Google OAuth service credential
                         sb.Clear();
                         sb.Append(" select GoogleClientId from dbo.AuthenticationConfig ");
@@ -260,7 +259,7 @@ namespace SpineWorkFlow
 
 
                         break;
-                    case (short)WebConnection.BraneBex.DBServerType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         //Google OAuth service credential
                         sb.Clear();
                         sb.Append(" select GoogleClientId from AuthenticationConfig ");
@@ -765,8 +764,7 @@ namespace SpineWorkFlow
             objEss.ValidateEssKey(Convert.ToString(HttpContext.Current.Session["ModuleKey"]));
             switch (WebConnection.BraneBex.GDatabaseType)
             {
-                case (short)WebConnection.BraneBex.DBServerType.MsSql:
-                case (short)WebConnection.BraneBex.DBServerType.MsSql64:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
 
                     if (objEss.ExpressAttenCalc == true)
                     {
@@ -831,7 +829,7 @@ namespace SpineWorkFlow
                     }
 
                     break;
-                case (short)WebConnection.BraneBex.DBServerType.Oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
 
                     if (objEss.ExpressAttenCalc == true)
                     {

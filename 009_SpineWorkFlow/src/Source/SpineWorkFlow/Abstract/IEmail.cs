@@ -8,15 +8,9 @@ using Microsoft.Win32;
 using System.Web.SessionState;
 using System.Security.Principal;
 using TorriTix;
-using SpineUserSetup;
 using SpineWorkFlow.Interfaces;
 using System.Data.SqlClient;
-using GetValueFrmDB;
-using SpineHR.Linq;
-using SpineUI;
 using System.Security.Cryptography;
-using SpineEss;
-using SpineEss.UserControls;
 using System.Web.Services;
 using System.Web.Configuration;
 

@@ -21,8 +21,7 @@ namespace SpineWorkFlow
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     //SQL 2000 & SQL 2005
-                    case (int)WebConnection.BraneBex.RDBMS.SQL2000:
-                    case (int)WebConnection.BraneBex.RDBMS.SQL2005:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         sb.Clear();
                         sb.Append(" alter table InterviewMaster add InterViewLocation nvarchar(255) ");
                         mCmd1.CommandText = sb.ToString();
@@ -1108,7 +1107,7 @@ namespace SpineWorkFlow
                         catch (Exception) { }
                         break;
 
-                    case (int)WebConnection.BraneBex.RDBMS.Oracle:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                         sb.Clear();
                         sb.Append(@" alter table InterviewMaster add InterViewLocation varchar2(255) ");
                         mCmd1.CommandText = sb.ToString();

@@ -39,8 +39,8 @@ namespace SpineWorkFlow
                 errMsg = string.Empty;
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)(SpGlobal.DatabaseType.MsSql):
-                    case (int)(SpGlobal.DatabaseType.MySql):
+                    case (int)(BraneBex.GetDatabaseType.SqlServer):
+                    case (int)(BraneBex.GetDatabaseType.MySQL):
                         sb.Clear();
                         // Software Execution
                         sb.Append(" select DATA_TYPE from INFORMATION_SCHEMA.COLUMNS where TABLE_NAME='TRAININGMAST' and COLUMN_NAME='TR_DAYS' ");
@@ -662,7 +662,7 @@ namespace SpineWorkFlow
                         }
 
                         break;
-                    case (int)SpGlobal.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         //Software execution
                         sb.Clear();
                         sb.Append(" alter table TRAININGMAST modify(TR_DAYS Number(15,4)) ");

@@ -1,5 +1,4 @@
 #region "IMPORTS"
-using General;
 using System;
 using System.Data;
 using System.Linq;

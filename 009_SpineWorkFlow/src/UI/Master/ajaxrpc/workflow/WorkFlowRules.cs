@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
 using System.Text;
-using Bean;
-using SPINEConnection;
-using Common;
 
 
 namespace SpineWorkFlow
 {
-    public class WorkFlowRules
+    public partial class WorkFlowRules
     {
         #region Function to get Workflowrule info
         public static string WorkflowRuleInfo(int mModuleId)
@@ -16,9 +13,9 @@ namespace SpineWorkFlow
             System.Text.StringBuilder objsb = new System.Text.StringBuilder();
             try
             {
-                if (mModuleId == (short)WorkFlowConfig.ModuleName.LeaveApp || mModuleId == (short)WorkFlowConfig.ModuleName.LeaveAdjEncashment)
+                if (mModuleId == (short)WorkFlowRules.Modules.LeaveApp || mModuleId == (short)WorkFlowRules.Modules.LeaveAdjEncashment)
                 {
-                    if (mModuleId == (short)WorkFlowConfig.ModuleName.LeaveAdjEncashment)
+                    if (mModuleId == (short)WorkFlowRules.Modules.LeaveAdjEncashment)
                     {
                         objsb.Append("* Above workflow will be applicable for Leave Adjustment / Leave Encashment module.</br>");
                     }
@@ -53,7 +50,7 @@ namespace SpineWorkFlow
                     objsb.Append("15.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application, if any, kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                     objsb.Append("<br/>");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.TrainingNeed)
+                else if (mModuleId == (short)WorkFlowRules.Modules.TrainingNeed)
                 {
                     objsb.Append("This workflow will work for training need application made either by employee or HOD");
                     objsb.Append("<br/>");
@@ -89,7 +86,7 @@ namespace SpineWorkFlow
                     objsb.Append("13.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending applications, if any, kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                     objsb.Append("<br/>");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.TransReimb) /*--- Transport Reimbursment ---*/
+                else if (mModuleId == (short)WorkFlowRules.Modules.TransReimb) /*--- Transport Reimbursment ---*/
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -121,9 +118,9 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("15.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.Attendance || mModuleId == (short)WorkFlowConfig.ModuleName.Asset)
+                else if (mModuleId == (short)WorkFlowRules.Modules.Attendance || mModuleId == (short)WorkFlowRules.Modules.Asset)
                 {
-                    if (mModuleId == (short)WorkFlowConfig.ModuleName.Asset)
+                    if (mModuleId == (short)WorkFlowRules.Modules.Asset)
                     {
                         objsb.Append("This is useful for module Assets Booking");
                     }
@@ -148,7 +145,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("8.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will point the records seen and edited by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.regularization || mModuleId == (short)WorkFlowConfig.ModuleName.MonthlyAttendanceApproval)
+                else if (mModuleId == (short)WorkFlowRules.Modules.regularization || mModuleId == (short)WorkFlowRules.Modules.MonthlyAttendanceApproval)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -176,7 +173,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("13.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.OutdoorDuty)
+                else if (mModuleId == (short)WorkFlowRules.Modules.OutdoorDuty)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -204,7 +201,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("13.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.SeparationRequestApproval)
+                else if (mModuleId == (short)WorkFlowRules.Modules.SeparationRequestApproval)
                 {
                     objsb.Append("1. Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -239,7 +236,7 @@ namespace SpineWorkFlow
                     objsb.Append("16. In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                     objsb.Append("<br/>");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.SeparationExitRouteCG)
+                else if (mModuleId == (short)WorkFlowRules.Modules.SeparationExitRouteCG)
                 {
                     objsb.Append("<h3>This is useful for module, Exit Clearance and non-mandatory workflow</h3>");
                     objsb.Append("<br/>");
@@ -264,7 +261,7 @@ namespace SpineWorkFlow
                     objsb.Append("10. In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will point the records seen and edited by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                     objsb.Append("<br/>");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.QueryTicket)
+                else if (mModuleId == (short)WorkFlowRules.Modules.QueryTicket)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -287,7 +284,7 @@ namespace SpineWorkFlow
                     objsb.Append("10.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                     objsb.Append("<br/>");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.ResourceRequisition)
+                else if (mModuleId == (short)WorkFlowRules.Modules.ResourceRequisition)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -316,9 +313,9 @@ namespace SpineWorkFlow
                     objsb.Append("13.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                     objsb.Append("<br/>");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.SwipeRequest || mModuleId == (short)WorkFlowConfig.ModuleName.ShiftChange)
+                else if (mModuleId == (short)WorkFlowRules.Modules.SwipeRequest || mModuleId == (short)WorkFlowRules.Modules.ShiftChange)
                 {
-                    if (mModuleId == (short)WorkFlowConfig.ModuleName.SwipeRequest)
+                    if (mModuleId == (short)WorkFlowRules.Modules.SwipeRequest)
                     {
                         objsb.Append("* Above workflow will be applicable for Swipe Request / Shift Change.</br>");
                     }
@@ -348,7 +345,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("13.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.RelocationDetails)
+                else if (mModuleId == (short)WorkFlowRules.Modules.RelocationDetails)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -378,7 +375,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("14.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.RelocationReq) //relocation req
+                else if (mModuleId == (short)WorkFlowRules.Modules.RelocationReq) //relocation req
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -408,7 +405,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("13.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.WorkPermit)
+                else if (mModuleId == (short)WorkFlowRules.Modules.WorkPermit)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -436,7 +433,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("13.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.FEC_BonusDeclaration)
+                else if (mModuleId == (short)WorkFlowRules.Modules.FEC_BonusDeclaration)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -472,7 +469,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
 
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.PettyCash)
+                else if (mModuleId == (short)WorkFlowRules.Modules.PettyCash)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -504,7 +501,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
 
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.SeparationPullOutCG)
+                else if (mModuleId == (short)WorkFlowRules.Modules.SeparationPullOutCG)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -524,7 +521,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("9.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (short)WorkFlowConfig.ModuleName.VariablePayReimbursement)
+                else if (mModuleId == (short)WorkFlowRules.Modules.VariablePayReimbursement)
                 {
                     objsb.Append("1.\u00A0Define Approver level before defining Workflow.");
                     objsb.Append("<br/>");
@@ -554,7 +551,7 @@ namespace SpineWorkFlow
                     objsb.Append("<br/>");
                     objsb.Append("14.\u00A0In case any approver is leaving, you can transfer the same APPROVER LEVEL to another approver, this will also transfer the pending application kept by old approver to new approver. You can do this activity from WORK TRANSFER MODULE.");
                 }
-                else if (mModuleId == (int)Handy.WorkFlowConfig.ModuleName.OtApproval)
+                else if (mModuleId == (int)WorkFlowRules.Modules.OtApproval)
                 {
                     objsb.Append("Here application for OT can be made by Employee or any APPROVER defined in this ");
                     objsb.Append("workflow on behalf of employees under him/her. ");
