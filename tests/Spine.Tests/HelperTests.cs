@@ -1,0 +1,144 @@
+extern alias spine;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Web;
+using SylaTec;
+using TorriTix;
+using Xunit;
+using GlobalFunctions = TorriTix.GlobalFunctions;
+using OleDbCommand = spine::System.Data.OleDb.OleDbCommand;
+
+namespace Spine.Tests
+{
+    // Parts 003 and 007: payroll arithmetic and dates, the exception log, grid cell types, GlobalFunctions.
+    [Collection("db")]
+    public class HelperTests
+    {
+        public HelperTests(SpineDb db) { db.NewSession(); }
+
+        // Y1: ages, retirement, service, financial years, month ids, rounding, number to words, lists.
+        [Fact]
+        public void PayrollArithmeticAndDates()
+        {
+            Assert.Equal(30, QuameTia.CalculateAge(DateTime.Today.AddYears(-30).AddMonths(-2)));
+            Assert.Equal(new DateTime(2025, 6, 15), QuameTia.CalculateRetireDate(new DateTime(1965, 6, 15), 60));
+            Assert.Equal(12, QuameTia.CalculateServiceMonth(new DateTime(2024, 3, 31), new DateTime(2023, 4, 1)));
+            Assert.Equal("2024-2025", QuameTia.GetFinancialYear(new DateTime(2025, 3, 31)));
+            Assert.Equal("2025-2026", QuameTia.GetFinancialYear(new DateTime(2025, 4, 1)));
+            Assert.Equal("03", QuameTia.GetMonthID(3));
+            Assert.Equal(202403, QuameTia.MonthYear(2024, 3));
+            Assert.Equal(new DateTime(2024, 2, 29), QuameTia.GetLastDateOfMonth(202402));
+            int toYear = 0;
+            Assert.Equal(202404, QuameTia.ReturnPeriod(QuameTia.YearPatternType.Financial, 2024, ref toYear));
+            Assert.Equal(202503, toYear);
+            Assert.Equal(4, QuameTia.ReturnWklyOff(12, 2026));
+            Assert.Equal(1235, QuameTia.RoundOffNetSalary(1234.4, QuameTia.RndOffNetSalary.NextToRupee));
+            Assert.Equal(1230, QuameTia.RoundOffNetSalary(1234.4, QuameTia.RndOffNetSalary.NearTo10Rupee));
+            Assert.StartsWith("Twelve Lacs Thirty Four Thousand Five Hundred Sixty Seven Rupees and Fifty",
+                QuameTia.ConvertNumberToWord(1, 1234567.5));
+            Assert.Equal(new List<int> { 1, 2, 3 }, CsharpHelper.ConvertToListInt("1,2,,3"));
+            Assert.Equal("'a','b'", CsharpHelper.ConvertToSingleQuoteString(new List<string> { "a", "b" }));
+        }
+
+        // Y1: a month-year is checked before it is read.
+        [Fact]
+        public void MonthYearTextIsValidatedBeforeItIsRead()
+        {
+            int mnthYear = 0;
+            Assert.True(QuameTia.ValidateMonthYear("Mar-2024", ref mnthYear));
+            Assert.Equal(202403, mnthYear);
+            Assert.False(QuameTia.ValidateMonthYear("March-2024", ref mnthYear));
+            Assert.False(QuameTia.ValidateMonthYear("Mar2024", ref mnthYear));
+        }
+
+        // Y2: an exception is written to the day's log file.
+        [Fact]
+        public void ExceptionLogWritesTheDaysFile()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory + "ErrorInfo", DateTime.Now.ToString("ddMMyyyy") + ".xml");
+            if (File.Exists(file)) File.Delete(file);
+            SpineException.ExceptionLog("Payslip failed", new InvalidOperationException("no salary"), typeof(HelperTests), SpineException.SpineExceptionType.BusinessLogic);
+            SpineException.ExceptionLog("Second", null, typeof(HelperTests), SpineException.SpineExceptionType.Handled);
+            string xml = File.ReadAllText(file);
+            Assert.Contains("<UserMsg>Payslip failed</UserMsg>", xml);
+            Assert.Contains("<exMsg>no salary</exMsg>", xml);
+            Assert.Contains("<SpineExceptionType>Handled</SpineExceptionType>", xml);
+        }
+
+        // Y3: the cell types a payroll sheet uses, and locking and reading its cells.
+        [Fact]
+        public void SpreadCellTypesAndCells()
+        {
+            var money = SpineFPSpread.CurrencyCellType(3);
+            Assert.Equal(3, money.NumberFormat.CurrencyDecimalDigits);
+            Assert.Equal(9999999999m, money.MaximumValue);
+            Assert.Equal("Value(ex:12345.50), Range between -9999999999 and 9999999999. Upto 3 decimals allowed.", money.ErrorMessage);
+            Assert.Equal(new[] { "Y", "N" }, SpineFPSpread.Yes_NoComboBoxCellType().ListItems.Select(i => i.Value));
+
+            var sheet = new FarPoint.Mvc.Spread.FpSpread();
+            SpineFPSpread.LockCurrencyCell(sheet, 1, 2);
+            Assert.True(sheet.ActiveSheetView.Cells[1, 2].Locked);
+            sheet.ActiveSheetView.Cells[0, 0].Value = "12.5abc";
+            sheet.ActiveSheetView.Cells[0, 1].Value = "1";
+            Assert.Equal(12.5, SpineFPSpread.GetCellValue<double>(sheet, 0, 0));
+            Assert.True(SpineFPSpread.GetCellValue<bool>(sheet, 0, 1));
+            Assert.False(SpineFPSpread.GetCellValue<bool>(sheet, 0, 2));
+        }
+
+        // T1: formatting, encoding of connection strings and passwords, data tables, employee filters.
+        [Fact]
+        public void GlobalFunctionsFormatEncodeAndFilter()
+        {
+            Assert.Equal("05-Mar-2024", GlobalFunctions.FormatDate(new DateTime(2024, 3, 5), 133));
+            Assert.Equal("", GlobalFunctions.FormatDate("&nbsp;", 133));
+            string enc = GlobalFunctions.ServerEncodeData("server=db;pwd=x");
+            Assert.NotEqual(Convert.ToBase64String(Encoding.UTF8.GetBytes("server=db;pwd=x")), enc);
+            Assert.Equal("server=db;pwd=x", GlobalFunctions.ServerDecodeData(enc));
+            string pwd = GlobalFunctions.EnCodePwd("Secret1", 27);
+            Assert.NotEqual("Secret1", pwd);
+            Assert.Equal("Secret1", GlobalFunctions.dCodePwd(pwd, 27));
+            Assert.Equal("plain", GlobalFunctions.EnCodePwd("plain", 1));
+
+            var ds = new DataSet();
+            ds.Tables.Add(new DataTable("first"));
+            DataTable t = GlobalFunctions.getDataTable(ds);
+            Assert.Equal("first", t.TableName);
+            Assert.Null(GlobalFunctions.getDataTable(ds));
+
+            OleDbCommand cmd = null;
+            WebConnection.BraneBex.GetCommand(ref cmd);
+            var sb = new StringBuilder();
+            GlobalFunctions.SetEmployeeStatus(ref cmd, ref sb, "1", "e");
+            Assert.Contains(" and e.Do_resign >= ? and e.do_join <= ? ", sb.ToString());
+            Assert.Equal(2, cmd.Parameters.Count);
+        }
+
+        // T1: e-mail and SMS texts built from their templates; the log writes where it is set.
+        [Fact]
+        public void MessageTemplatesAndTheLog()
+        {
+            string mail = GlobalFunctions.GetEmailTemplate("Leave Request", "Asha (E007)", " has applied for leave.", "http://localhost/login",
+                "http://localhost/approve?id=5", "", "Acme", "Approve_Reject");
+            Assert.Contains(" HR Alert - Leave Request", mail);
+            Assert.Contains("href='http://localhost/approve?id=5'>Approve</a>", mail);
+            Assert.DoesNotContain(">Reject</a>", mail);
+            Assert.Contains("color: #CF4D4D;", GlobalFunctions.GetEmailTemplate("Leave", "", "Leave rejected", "", "", "", "", ""));
+
+            HttpContext.Current.Session["companyname"] = "Acme";
+            Assert.Matches("^Acme - Leave approved +Please do login with this link http://localhost/login$",
+                GlobalFunctions.GetSMSTemplate("http://localhost/login", "Leave approved You can check by login with this link http://localhost/login"));
+
+            string dir = Path.Combine(Path.GetTempPath(), "spine-log-" + Guid.NewGuid().ToString("N")) + "/";
+            GlobalFunctions.LogFilePath = dir;
+            GlobalFunctions.WriteLog("Recalculated 2 employees", "Attendance");
+            GlobalFunctions.WriteLog(new Exception("boom"), "Attendance");
+            string log = File.ReadAllText(dir + DateTime.Now.ToString("ddMMyyyy") + ".xml");
+            Assert.Contains("<Msg>Recalculated 2 employees</Msg>", log);
+            Assert.Contains("<exMsg>boom</exMsg>", log);
+        }
+    }
+}
