@@ -34,4 +34,12 @@ GRANT ALL PRIVILEGES ON *.* TO 'spine'@'127.0.0.1';
 FLUSH PRIVILEGES;
 SQL
 
-dotnet test Spine.sln "$@"
+out=$(mktemp)
+status=0
+dotnet test Spine.sln "$@" 2>&1 | tee "$out" || status=$?
+# The closing line in the plain form: "tests: N passed, N failed".
+passed=$(grep -oE 'Passed: +[0-9]+' "$out" | awk '{s += $2} END {print s + 0}')
+failed=$(grep -oE 'Failed: +[0-9]+' "$out" | awk '{s += $2} END {print s + 0}')
+rm -f "$out"
+echo "tests: $passed passed, $failed failed"
+exit $status
