@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Data.SqlClient;
 using WebConnection;
 using TorriTix;
-using TorriTix.Common;
 using Microsoft.VisualBasic;
 using PelriZa.Interface;
 
@@ -660,6 +659,7 @@ namespace HRUserSetup
         public string EmailSameStgAppr_Travel { get; set; }
         public string TravelEmailApprove { get; set; }
         public string AttachDocOT { get; set; }
+        public string ItemTransDays { get; set; }
         public string OTRemarkMandatory { get; set; }
         public string OTEmpRemarkMandatory { get; set; }
         public string NOHrAprOT { get; set; }

@@ -3,7 +3,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using ESSComm;
 using WebConnection;
 
 namespace HRUserSetup

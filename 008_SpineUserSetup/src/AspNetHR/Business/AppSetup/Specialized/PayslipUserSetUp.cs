@@ -27,10 +27,6 @@ namespace HRUserSetup
         private string mCalCorrFactorforGoal;
         private DateTime mLastPasswordDate;
 
-        public PayslipUserSetUp()
-        {
-        }
-
         public string ActualAmtName { get; set; }
         public string AdditionalIncentive { get; set; }
         public string AllowanceFormat3 { get; set; }
