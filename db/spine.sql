@@ -58,3 +58,41 @@ CREATE TABLE IF NOT EXISTS NotificationMast (
   emp_code INT,
   emailflag TINYINT
 );
+
+-- part 008
+-- 008 PayslipUserSetUp / TaxSetUp: the portal's settings, one row a setting, grouped by
+-- DisplayValue (PaySlip, OTSettings, AttenWebSetUp, WebPassSetting, Form16, ...); tax limits
+-- and loan rates are kept under SetupTypes that start with the financial year ("2526" + "80C").
+CREATE TABLE IF NOT EXISTS UserSetup (
+  SetupType VARCHAR(100),
+  SetupValue VARCHAR(2000),
+  DisplayValue VARCHAR(100)
+);
+ALTER TABLE UserSetup ADD COLUMN IF NOT EXISTS SetupType VARCHAR(100);
+ALTER TABLE UserSetup ADD COLUMN IF NOT EXISTS SetupValue VARCHAR(2000);
+ALTER TABLE UserSetup ADD COLUMN IF NOT EXISTS DisplayValue VARCHAR(100);
+
+-- 008 PayslipUserSetUp.SaveLeaveUserSetup: the leave notes shown on the portal.
+CREATE TABLE IF NOT EXISTS WebNotes (
+  SetupType VARCHAR(100),
+  SetupValue VARCHAR(2000),
+  DisplayValue VARCHAR(100)
+);
+ALTER TABLE WebNotes ADD COLUMN IF NOT EXISTS SetupType VARCHAR(100);
+ALTER TABLE WebNotes ADD COLUMN IF NOT EXISTS SetupValue VARCHAR(2000);
+ALTER TABLE WebNotes ADD COLUMN IF NOT EXISTS DisplayValue VARCHAR(100);
+
+-- 008 TaxSetUp.GetTaxLimit / ReturnTaxRebateNX: the income-tax sections, with a limit and an
+-- active flag for each year (ExeptionLimit_<year>, IsActive_<year>).
+CREATE TABLE IF NOT EXISTS TaxSectionMaster (
+  SectionHead VARCHAR(50),
+  SectionDetails VARCHAR(200),
+  SectionDesc VARCHAR(500)
+);
+ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS SectionHead VARCHAR(50);
+ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS SectionDetails VARCHAR(200);
+ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS SectionDesc VARCHAR(500);
+ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2025 DECIMAL(18,2) DEFAULT 0;
+ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2025 TINYINT DEFAULT 0;
+ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2026 DECIMAL(18,2) DEFAULT 0;
+ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2026 TINYINT DEFAULT 0;
