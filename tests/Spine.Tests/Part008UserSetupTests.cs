@@ -51,6 +51,26 @@ namespace Spine.Tests
             Assert.Equal(("12 Mill Road", "Basic Pay"), (read.AddressPrint, read.BasicPrint));
         }
 
+        // U1: the readers the other parts call take only their groups' rows (web set-up with the
+        // attendance group); a list's date filter is the saved from-date, or "" when none is set.
+        [Fact]
+        public void SettingReadersTakeTheirGroupsAndDateFilters()
+        {
+            db.Exec("delete from UserSetup");
+            var setup = new PayslipUserSetUp();
+            Assert.True(setup.SaveUserSetup(Rows("AdminEmailAdd", "hr@example.com", "WebSetUp", "SMSUrl", "http://localhost/sms", "WebSetUp")));
+            Assert.True(setup.SaveUserSetup(Rows("CaptureTemp", "Y", "AttenWebSetUp", "MarkInOutAsX", "N", "AttenWebSetUp"), "AttenWebSetUp"));
+            Assert.True(setup.SaveUserSetup(Rows("HideAprFBtoEmp", "Y", "MISHRSett"), "MISHRSett"));
+            Assert.True(setup.SaveUserSetup(Rows("AttenSWOTDtFilter", "2026-04-01", "TimeWebDataFilter"), "TimeWebDataFilter"));
+
+            var read = new PayslipUserSetUp();
+            read.GetAttenSett();
+            Assert.Equal(("hr@example.com", "http://localhost/sms", "Y", "N", null),
+                (read.AdminEmailAdd, read.SMSUrl, read.CaptureTemp, read.MarkInOutAsX, read.HideAprFBtoEmp));
+            Assert.Equal("2026-04-01", read.getWebDataFilter("TimeWebDataFilter", "AttenSWOTDtFilter"));
+            Assert.Equal("", read.getWebDataFilter("TimeWebDataFilter", "TimeSheetDtFilter"));
+        }
+
         // U1 rules: saving a group replaces what it held (and the old MapMobDocPath row);
         // values are stored HTML-encoded; other groups stay; the web set-up save replaces WebSetUp.
         [Fact]
