@@ -8,11 +8,9 @@ using System.Web;
 using PelriZa;
 using PelriZa.Interface;
 using System.Text;
-using PelriZa.Database;
 using SpineEssData;
 using WebConnection;
 using TorriTix;
-using SpineUserSetup;
 using System.Globalization;
 using Microsoft.VisualBasic;
 

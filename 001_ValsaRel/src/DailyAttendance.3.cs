@@ -6,14 +6,13 @@ using System.Text;
 using System.Data.OleDb;
 using PelriZa.Interface;
 using TorriTix;
-using PelriZa.Database;
 using Microsoft.VisualBasic;
 
 namespace ValsaRel
 {
     public partial class DailyAttendance
     {
-        public void RecalcShortLeave(Shifts objShifts, MelteTo.HRUserSetup.PayslipUserSetUp objUserSetup, double mRollOverMin, DateTime transDt, int shEmp_Code)
+        public void RecalcShortLeave(Shifts objShifts, HRUserSetup.PayslipUserSetUp objUserSetup, double mRollOverMin, DateTime transDt, int shEmp_Code)
         {
             DbDataReader Reader = null;
 

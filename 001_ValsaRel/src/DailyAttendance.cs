@@ -59,7 +59,7 @@ namespace ValsaRel
             int nShiftId = 0;
             int nCardPunch = 0;
             short mUseCardPunchEntryType = 0;
-            if (BraneBex.GDatabaseType == BraneBex.SqlDatabase)
+            if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
             {
                 BaseDate = new DateTime(1900,1,1,12,0,0);
             }
@@ -136,7 +136,7 @@ namespace ValsaRel
                 switch(BraneBex.GDatabaseType)
                 {
                     case 1:
-                    case BraneBex.SqlDatabase:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                     case 4:
                         {
                             sb.Append(" FROM Shifts,Shifts AS SatShifts, ShiftTrans ");
@@ -228,7 +228,7 @@ namespace ValsaRel
                             mCmd2.Parameters.Add("@in_out2", OleDbType.VarChar);
                             mCmd2.Parameters.Add("@mDate", OleDbType.DBDate);
                             mCmd2.Parameters.Add("@mEmpCode", OleDbType.Integer);
-                            if (BraneBex.GDatabaseType == BraneBex.SqlDatabase)
+                            if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
                             {
                                 mCmd2.Parameters.Add("@entry_time", OleDbType.DBTimeStamp);
                             }
@@ -284,7 +284,7 @@ namespace ValsaRel
                             mCmd4.Parameters.Add("@in_out2", OleDbType.VarChar);
                             mCmd4.Parameters.Add("@mDate", OleDbType.DBDate);
                             mCmd4.Parameters.Add("@mEmpCode", OleDbType.Integer);
-                            if (BraneBex.GDatabaseType == BraneBex.SqlDatabase)
+                            if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
                             {
                                 mCmd4.Parameters.Add("@entry_time", OleDbType.DBTimeStamp);
                             }

@@ -25,7 +25,7 @@ namespace ValsaRel
                 sb.Append(" FROM daywisepropsum INNER JOIN TimeSheetMast  ");
                 sb.Append(" ON daywisepropsum.sheetmastid =TimeSheetMast.sheetmastid INNER JOIN workflow_log ");
                 sb.Append(" ON TimeSheetMast.emp_code=workflow_log.emp_code INNER JOIN empinfo ");
-                sb.Append(" ON workflow_log.apr_emp_code= empinfo.emp_code WHERE workmodule_id= " + (int)TorriTix.clsCore.workmodule_id.tms);
+                sb.Append(" ON workflow_log.apr_emp_code= empinfo.emp_code WHERE workmodule_id= " + (int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                 sb.Append(" AND SubmitToHOD1= 1 AND TimeSheetMast.AppStatus = 'I' ");
                 sb.Append(" AND daywisepropsum.transdate >= ? AND  daywisepropsum.transdate <= ? ");
 
@@ -68,7 +68,7 @@ namespace ValsaRel
                 sb.Append(" FROM daywisepropsum INNER JOIN TimeSheetMast  ");
                 sb.Append(" ON daywisepropsum.sheetmastid =TimeSheetMast.sheetmastid INNER JOIN workflow_log ");
                 sb.Append(" ON TimeSheetMast.emp_code=workflow_log.emp_code INNER JOIN empinfo ");
-                sb.Append(" ON workflow_log.apr_emp_code= empinfo.emp_code WHERE workmodule_id= " + (int)TorriTix.clsCore.workmodule_id.tms);
+                sb.Append(" ON workflow_log.apr_emp_code= empinfo.emp_code WHERE workmodule_id= " + (int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                 sb.Append(" AND SubmitToHOD1= 1 AND TimeSheetMast.AppStatus = 'I' ");
                 sb.Append(" AND daywisepropsum.transdate >= ? AND  daywisepropsum.transdate <= ? ");
                 sb.Append(" ) ");
@@ -130,7 +130,7 @@ namespace ValsaRel
                         sb.Append(" Select WorkFlow_EmpInfo.Emp_Code FROM WorkFlow_EmpInfo, WorkFlow_Rule ");
                         sb.Append(" Where WorkFlow_EmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
                         sb.Append(" And WorkFlow_EmpInfo.Apr_Emp_Code=" + mAprEmpCode);
-                        sb.Append(" And WorkFlow_Rule.WorkModule_ID= " + (int)TorriTix.clsCore.workmodule_id.tms);
+                        sb.Append(" And WorkFlow_Rule.WorkModule_ID= " + (int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                         sb.Append(" and WorkFlow_EmpInfo.Apr_level_id <> 1 ");
                         sb.Append(" ) ");
                     }
@@ -143,8 +143,7 @@ namespace ValsaRel
 
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.sqlserver:
-                        case (int)clsCore.RDBMS.sqlserver2012plus:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" option (maxrecursion 0) ");
                             break;
                     }
@@ -175,15 +174,14 @@ namespace ValsaRel
                         sb.Append(" Select WorkFlow_EmpInfo.Emp_Code FROM WorkFlow_EmpInfo, WorkFlow_Rule ");
                         sb.Append(" Where WorkFlow_EmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
                         sb.Append(" And WorkFlow_EmpInfo.Apr_Emp_Code=" +  mAprEmpCode);
-                        sb.Append(" And WorkFlow_Rule.WorkModule_ID= " + (int)TorriTix.clsCore.workmodule_id.tms);
+                        sb.Append(" And WorkFlow_Rule.WorkModule_ID= " + (int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                         sb.Append(" and WorkFlow_EmpInfo.Apr_level_id <> 1 ");
                         sb.Append(" ) ");
                     }
                     sb.Append(" ORDER BY EmpGroup.Groupname, empinfo.Emp_name  ");
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.sqlserver:
-                        case (int)clsCore.RDBMS.sqlserver2012plus:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" option (maxrecursion 0) ");
                             break;
                     }
@@ -202,7 +200,7 @@ namespace ValsaRel
 
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.sqlserver:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                             sb.Append(" option (maxrecursion 0) ");
                             break;
@@ -221,8 +219,7 @@ namespace ValsaRel
                     sb.Append(" ORDER BY empinfo.emp_t_code ");
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.sqlserver:
-                        case (int)clsCore.RDBMS.sqlserver2012plus:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" option (maxrecursion 0) ");
                             break;
                     }
@@ -242,7 +239,7 @@ namespace ValsaRel
                     sb.Append(" ORDER BY empinfo.emp_t_code ");
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.sqlserver:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                             sb.Append(" option (maxrecursion 0) ");
                             break;
@@ -261,7 +258,7 @@ namespace ValsaRel
                         sb.Append(" Select WorkFlow_EmpInfo.Emp_Code FROM WorkFlow_EmpInfo, WorkFlow_Rule ");
                         sb.Append(" Where WorkFlow_EmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
                         sb.Append(" And WorkFlow_EmpInfo.Apr_Emp_Code=" + mAprEmpCode);
-                        sb.Append(" And WorkFlow_Rule.WorkModule_ID= " + (int)TorriTix.clsCore.workmodule_id.tms);
+                        sb.Append(" And WorkFlow_Rule.WorkModule_ID= " + (int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                         sb.Append(" and WorkFlow_EmpInfo.Apr_level_id <> 1 ");
                         sb.Append(" ) ");
                     }
@@ -293,11 +290,11 @@ namespace ValsaRel
                 sb = new System.Text.StringBuilder();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)clsCore.RDBMS.sqlserver:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT SheetID from TimesheetDef where ? between FromDt AND ToDt ");
                         sb.Append(" AND IsActive=1 ");
                         break;
-                    case (int)clsCore.RDBMS.oracle:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT SheetID from TimesheetDef where ? between FromDt AND ToDt ");
                         sb.Append(" AND IsActive=1 ");
                         break;
@@ -305,7 +302,7 @@ namespace ValsaRel
                 mCmd1.CommandText = sb.ToString();
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@TSDt", System.Data.OleDb.OleDbType.Date).Value =
-                    WebConnection.BraneBex.GDatabaseType == (int)clsCore.RDBMS.oracle ? mTSDt.Date : mTSDt;
+                    WebConnection.BraneBex.GDatabaseType == (int)WebConnection.BraneBex.GetDatabaseType.Oracle ? mTSDt.Date : mTSDt;
                 dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
                 if (dr != null)
                 {
@@ -370,7 +367,7 @@ namespace ValsaRel
                 sb = new System.Text.StringBuilder();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)clsCore.RDBMS.sqlserver:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT Min(DATEADD(DAY,1,EOMONTH(Fromdt,-1))) TSDate FROM timesheetdef ");
                         sb.Append(" WHERE fromdt >= ? AND IsActive=1 ");
                         sb.Append(" UNION ");
@@ -378,7 +375,7 @@ namespace ValsaRel
                         sb.Append(" WHERE todt <= ? AND IsActive=1 ");
                         break;
 
-                    case (int)clsCore.RDBMS.oracle:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT TRUNC(Fromdt, 'MONTH') TSDate FROM (SELECT Fromdt FROM TimeSheetDef ");
                         sb.Append(" WHERE Fromdt >= ? AND IsActive=1 ");
                         sb.Append(" ORDER BY Fromdt ASC ) WHERE rownum=1 ");
@@ -493,7 +490,7 @@ namespace ValsaRel
 
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.oracle:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" Select* from( ");
                             break;
                     }
@@ -547,14 +544,14 @@ namespace ValsaRel
 
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.oracle:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" ) t ");
                             break;
                     }
                     sb.Append(" ORDER BY FromDt ");
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.sqlserver:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" OPTION (MAXRECURSION 0) ");
                             break;
                     }
@@ -575,7 +572,7 @@ namespace ValsaRel
                     sb.Append(" ORDER BY TimeSheetdef.FromDt ");
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)clsCore.RDBMS.sqlserver:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" OPTION (MAXRECURSION 0) ");
                             break;
                     }

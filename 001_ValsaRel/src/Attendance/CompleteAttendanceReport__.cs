@@ -11,8 +11,6 @@ using System.Data.OleDb;
 
 using TorriTix;
 using WebConnection;
-using AttendSett;
-using PelriZa.Data;
 using PelriZa.Interface;
 using HRUserSetup;
 using System.Text;

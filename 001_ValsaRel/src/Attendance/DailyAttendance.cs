@@ -22,9 +22,9 @@ namespace ValsaRel
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DBType.MsAccess:
-                    case DBType.MSSql:
-                    case DBType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append("SELECT empinfo.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("dt,dailyatten.shiftid,shiftintime, ");
                         sb.Append("shiftouttime,dailyatten.intime,dailyatten.outtime, ");
@@ -41,7 +41,7 @@ namespace ValsaRel
                         sb.Append("ON empinfo.emp_code=DailyAtten.emp_code ");
                         sb.Append("WHERE 1=1 ");
                         break;
-                    case DBType.Oledb:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append("SELECT empinfo.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("dt,dailyatten.shiftid,shiftintime, ");
                         sb.Append("shiftouttime,dailyatten.intime,dailyatten.outtime, ");
@@ -111,9 +111,9 @@ namespace ValsaRel
                 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DBType.MsAccess:
-                    case DBType.MSSql:
-                    case DBType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT empinfo.*, DesigMaster.DesigName, DivisionMaster.DivisionName,");
                         sb.Append(" EmpCategory.CategoryName, EmpGroup.GroupName, EmpUnit.UnitName,PersonalDetail.*");
                         sb.Append(" FROM  (((((( empinfo LEFT JOIN DivisionMaster");
@@ -124,7 +124,7 @@ namespace ValsaRel
                         sb.Append(" ON empinfo.DesigId = DesigMaster.DesigId) LEFT JOIN BankMaster");
                         sb.Append(" ON empinfo.BankId = BankMaster.BankId ) LEFT JOIN PersonalDetail ON empinfo.emp_code = PersonalDetail.emp_code Where 1=1 ");
                         break;
-                    case DBType.Oledb:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" SELECT empinfo.*, DesigMaster.DesigName, DivisionMaster.DivisionName,");
                         sb.Append(" EmpCategory.CategoryName, EmpGroup.GroupName, EmpUnit.UnitName,PersonalDetail.*");
                         sb.Append(" FROM Empinfo,DivisionMaster,EmpCategory,EmpGroup,EmpUnit,DesigMaster,");
@@ -180,9 +180,9 @@ namespace ValsaRel
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DBType.MsAccess:
-                    case DBType.MSSql:
-                    case DBType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append("SELECT empinfo.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("empinfo.br_code,DesigMaster.DesigName,dt,datype1,datype2, ");
                         sb.Append("portion,empinfo.gr_code ");
@@ -197,7 +197,7 @@ namespace ValsaRel
                         sb.Append("ON empinfo.emp_code=DailyAtten.emp_code ");
                         sb.Append("WHERE 1=1 ");
                         break;
-                    case DBType.Oledb:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append("SELECT empinfo.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("empinfo.br_code,DesigMaster.DesigName,dt,datype1,datype2, ");
                         sb.Append("portion,empinfo.gr_code ");

@@ -12,11 +12,9 @@ using TorriTix;
 
 namespace ValsaRel
 {
-    public class DailyAttendance
+    public partial class DailyAttendance
     {
         private StringBuilder sb;
-        private OleDbCommand mCmd1;
-        private IDatabase objDB;
 
         public DataSet ManDaysAnalysis_OLD(DateTime mFrDt, DateTime mToDt, string mFilter, string strEmpStatus)
         {
@@ -30,8 +28,8 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     // ************************************ Oracle 
-                    case (int)GlobalDefinition.DataBaseType.Oracle:
-                    case (int)GlobalDefinition.DataBaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         sb.Remove(0, sb.Length);
 
 
@@ -83,7 +81,7 @@ namespace ValsaRel
                         TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo");
                         break;
 
-                    case (int)GlobalDefinition.DataBaseType.MsAccess:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                         sb.Remove(0, sb.Length);
 
                         sb.Append("select 'MDA' as Analysis, count(*) as CNT ");
@@ -177,8 +175,8 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     // ************************************ Oracle 
-                    case (int)GlobalDefinition.DataBaseType.Oracle:
-                    case (int)GlobalDefinition.DataBaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         sb.Remove(0, sb.Length);
 
                         sb.Append("select 'MDA' as Analysis, count(*) as CNT ");
@@ -228,7 +226,7 @@ namespace ValsaRel
                         TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo");
                         break;
 
-                    case (int)GlobalDefinition.DataBaseType.MsAccess:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                         sb.Remove(0, sb.Length);
 
                         sb.Append("select 'MDA' as Analysis, count(*) as CNT ");

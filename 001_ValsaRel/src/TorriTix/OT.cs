@@ -5,10 +5,8 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Text;
 using System.Net.Mail;
-using SpineUserSetup;
 using PelriZa;
 using PelriZa.Interface;
-using PelriZa.General;
 using SpineWorkFlow;
 using System.Web;
 using ValsaRel;
@@ -26,7 +24,6 @@ namespace ValsaRel
         DataTable dt = null;
         DataSet ds = null;
         System.Data.Common.DbDataReader dr = null;
-        StringBuilder sb;
         IDatabase objDB = null;
         private string mProvider = "";
 
@@ -37,19 +34,9 @@ namespace ValsaRel
         public Exception ex = null;
 
         #endregion
-        public int ReqId { get; set; }
-        public int EmpCode { get; set; }
         public DateTime App_date { get; set; }
-        public int hod_empCode { get; set; }
-        public double OtHrsByHOD { get; set; }
-        public double AprOTHrs { get; set; }
-        public string Remark { get; set; }
-        public string AppStatus { get; set; }
-        public string IsEditable { get; set; }
         public int Appr_Id { get; set; }
         public string Appr_Remark { get; set; }
-        public DateTime ReqDt { get; set; }
-        public DateTime? AprDt { get; set; }
 
         public int FinalApproverEmpCode { get; set; }        
         public int? ActualApproverCode { get; set; }
@@ -70,29 +57,13 @@ namespace ValsaRel
         public string SendSMSToEmp { get; set; }
 
 
-        public double InOTHrsActual { get; set; }
-        public double OutOTHrsActual { get; set; }
-        public double OTHrsActual { get; set; }
 
-        public double InOTHrsByEMP { get; set; }
-        public double OutOTHrsByEMP { get; set; }
-        public double OTHrsByEMP { get; set; }
 
         
-        public double InOTHrsByHOD { get; set; }
-        public double OutOTHrsByHOD { get; set; }
 
-        public double AprInOTHrs { get; set; }
-        public double AprOutOTHrs { get; set; }
 
-        string ShiftCode { get; set; }
         
-        DateTime ShiftInTime { get; set; }
-        DateTime ShiftOutTime { get; set; }
 
-        DateTime InTime { get; set; }
-        DateTime OutTime { get; set; }
-        public int? OTCategoryId { get; set; }
 
         public double COPlusHrsEmp { get; set; }
         public double COPlusHrsHOD { get; set; }
@@ -118,8 +89,6 @@ namespace ValsaRel
         public string errorMsg { get; set; }
         public int mnth_year { get; set; }
 
-        public decimal ActOTHrs { get; set; }
-        public decimal EffectiveHrsOT { get; set; }
 
         public decimal MonthlyAttenOTHrs { get; set; }
 
@@ -132,7 +101,6 @@ namespace ValsaRel
         public decimal srno { get; set; }
         public int recordStatus { get; set; }
 
-        public string DocName { get; set; }
         public bool IsCallfromMobile = false;
 
         public bool IsCallfromUtility = false;

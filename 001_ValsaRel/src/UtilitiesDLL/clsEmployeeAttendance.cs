@@ -12,9 +12,7 @@ using System.Web.UI.WebControls;
 using Microsoft.VisualBasic;
 using ValsaRel;
 using SpineWorkFlow;
-using HREssData;
 using BridaFen;
-using SpineUserSetup;
 using HRUserSetup;
 
 namespace ValsaRel
@@ -617,9 +615,9 @@ namespace ValsaRel
                 objUserWebLog.TopMenuName = "Time";
                 objUserWebLog.ModuleName = "Attendance Utilities > Recalculation Muster";
                 objUserWebLog.Emp_code = -1;
-                objUserWebLog.UserType = (byte)SpineEnums.UserType.AdminPanel;
+                objUserWebLog.UserType = 2;
                 objUserWebLog.LogDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
-                objUserWebLog.ActionId = (int)SpineEnums.UserWebActions.UserReportView;
+                objUserWebLog.ActionId = 4;
                 objUserWebLog.UserIP = "";
                 objUserWebLog.saveUserWebLog(true);
                 intUserLogId = objUserWebLog.SrId;

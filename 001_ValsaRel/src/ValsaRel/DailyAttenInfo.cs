@@ -71,10 +71,10 @@ namespace ValsaRel
                 sb.Append(" ( ( Leavetype = '---' and  AppType in " + strLeaveAppTypes + " ) ");
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.DatabaseServerTypes.SQL2008:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" OR (Leavetype = 'O' and AppType = '' ) ) ");
                         break;
-                    case (int)WebConnection.DatabaseServerTypes.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" OR (Leavetype = 'O' and AppType Is Null) ) ");
                         break;
                 }
@@ -210,17 +210,17 @@ namespace ValsaRel
                 sb.Append(" UPDATE ");
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.DatabaseServerTypes.SQL2008:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" DailyAtten SET Daylock = 1 FROM ");
                         break;
-                    case (int)WebConnection.DatabaseServerTypes.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" (SELECT Daylock FROM ");
                         break;
                 }
                 sb.Append(" DailyAtten INNER JOIN empinfo on empinfo.emp_code = DailyAtten.emp_code ");
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.DatabaseServerTypes.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SET Daylock = 1 ");
                         break;
                 }
@@ -229,7 +229,7 @@ namespace ValsaRel
                 sb.Append(GlobalFunctions.SetEmpCheckerFilter("empinfo"));
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.DatabaseServerTypes.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" ) SET Daylock = 1 ");
                         break;
                 }
@@ -433,7 +433,6 @@ namespace ValsaRel
         #region Locations Util GPS
 
 
-        public delegate bool UpdateFenceFlagInvoker(byte FenceFlag, int TransID);
         public event UtilityProgress UtilityProgressChanged;
 
 
@@ -490,10 +489,10 @@ namespace ValsaRel
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DatabaseServerTypes.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT TransID,Emp_code,EntryDt,SrNO,LatiCoords,LangCoords FROM LocationStatusList WHERE SrNo IS NOT NULL AND FenceFlag IS NULL AND ROWNUM <= 10000  ");
                         break;
-                    case (int)DatabaseServerTypes.SQL2008:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT Top 10000 TransID,Emp_code,EntryDt,SrNO,LatiCoords,LangCoords FROM LocationStatusList WHERE SrNo IS NOT NULL AND FenceFlag IS NULL ");
                         break;
                 }

@@ -14,7 +14,7 @@ namespace ValsaRel
     {
         #region " Function "
 
-        private DateTime ReturnTime(ref OleDbCommand mCmd1, int mEmpCode, DateTime mDate, string in_out1, string in_out2, ref int CardPunch, bool IsSubQuery)
+        private DateTime ReturnTime(ref OleDbCommand mCmd1, int mEmpCode, DateTime mDate, string in_out1, string in_out2, ref int CardPunch, bool IsSubQuery = false)
         {
 
             DbDataReader objDBDR = null;
@@ -400,13 +400,13 @@ namespace ValsaRel
             {
                 switch (Convert.ToInt32(WebConnection.BraneBex.GDatabaseType))
                 {
-                    case (int)PelriZa.enumDatabaseType.DAT_SSQL:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT FORMAT(MAX(dt),'yyyyMM') FROM "+ strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ");
 
                         break;
-                    case (int)PelriZa.enumDatabaseType.DAT_ORC:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
 
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT to_char(MAX(dt),'yyyyMM') from "+ strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ");
@@ -459,25 +459,25 @@ namespace ValsaRel
             {
                 switch (Convert.ToInt32(WebConnection.BraneBex.GDatabaseType))
                 {
-                    case (int)PelriZa.enumDatabaseType.DAT_MY_SQL:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
 
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT Year(dt) FROM "+ strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ORDER BY 1 Asc ");
                         
                         break;
-                    case (int)PelriZa.enumDatabaseType.DAT_SSQL:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT cast(year(dt) as nvarchar) FROM "+ strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ORDER BY 1 Asc");
 
                         break;
-                    case (int)PelriZa.enumDatabaseType.DAT_VSQL:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.PostgreeDB:
 
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT Convert(year(dt),char) FROM " + strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ORDER BY 1 Asc");
                         
                         break;
-                    case (int)PelriZa.enumDatabaseType.DAT_ORC:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
 
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT to_char(dt,'yyyy') from "+ strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ORDER BY 1 Asc");
@@ -630,7 +630,7 @@ namespace ValsaRel
                     sb.Append(" AND WorkFlow_Rule.WorkModule_ID = ? ");
 
                     mCmd1.Parameters.Add("@WorkModule_ID", OleDbType.Integer);
-                    mCmd1.Parameters["@WorkModule_ID"].Value =(int) PelriZa.enumManagerLeaveCredit.ATTENDANCE;
+                    mCmd1.Parameters["@WorkModule_ID"].Value =(int)SpineWorkFlow.WorkFlowRules.Modules.Attendance;
 
                     if (mApproverEmpCode != 0)
                     {
@@ -676,19 +676,19 @@ namespace ValsaRel
 
                         switch (WebConnection.BraneBex.GDatabaseType)
                         {
-                            case (int)PelriZa.enumDatabaseType.DAT_SSQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                                 sb.Append(" AND (Convert(INT,concat (datepart(hh,DailyAtten.InTime) , Right(concat('0',datepart(MI,DailyAtten.InTime)), 2))) >= ? ");
                                 sb.Append(" AND Convert(INT,concat(datepart(hh,DailyAtten.InTime) , Right(concat('0',datepart(MI,DailyAtten.InTime)), 2))) <= ? ");
                                 sb.Append(" ) ");
 
                                 break;
-                            case (int)PelriZa.enumDatabaseType.DAT_ORC:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                 sb.Append(" AND ( to_char(DailyAtten.InTime,'hh24') >= ? AND  to_char(DailyAtten.InTime,'mi') >= ?) ");
                                 sb.Append(" AND ( to_char(DailyAtten.InTime,'hh24') <= ? AND  to_char(DailyAtten.InTime,'mi') <= ?) ");
 
                                 break;
-                            case (int)PelriZa.enumDatabaseType.DAT_VSQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
 
                                 sb.Append(" AND ( HOUR(DailyAtten.InTime) >= ? AND  MINUTE(DailyAtten.InTime) >= ?) ");
                                 sb.Append(" AND ( HOUR(DailyAtten.InTime) <= ? AND  MINUTE(DailyAtten.InTime) <= ?) ");
@@ -699,7 +699,7 @@ namespace ValsaRel
 
                         switch (WebConnection.BraneBex.GDatabaseType)
                         {
-                            case (int)PelriZa.enumDatabaseType.DAT_SSQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                                 mCmd1.Parameters.Add("@NewInTimefr", OleDbType.Integer);
                                 mCmd1.Parameters.Add("@NewInTimeto", OleDbType.Integer);
@@ -708,8 +708,8 @@ namespace ValsaRel
                                 mCmd1.Parameters["@NewInTimeto"].Value = Convert.ToInt32(Conversion.Val(newInTimeTo));
 
                                 break;
-                            case (int)PelriZa.enumDatabaseType.DAT_VSQL:
-                            case (int)PelriZa.enumDatabaseType.DAT_ORC:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                 mCmd1.Parameters.Add("@InTimehh", OleDbType.Integer);
                                 mCmd1.Parameters.Add("@InTimemm", OleDbType.Integer);
 
@@ -750,7 +750,7 @@ namespace ValsaRel
                         newOutTimeTo = Convert.ToString(str1[0] + str1[1]);
                         switch (WebConnection.BraneBex.GDatabaseType)
                         {
-                            case (int)PelriZa.enumDatabaseType.DAT_SSQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                                 sb.Append(" AND (Convert(INT,concat (datepart(hh,DailyAtten.OutTime) , Right(concat('0',datepart(MI,DailyAtten.OutTime)), 2))) >= ? ");
                                 sb.Append(" AND Convert(INT,concat(datepart(hh,DailyAtten.OutTime) , Right(concat('0',datepart(MI,DailyAtten.OutTime)), 2))) <= ? ");
@@ -758,12 +758,12 @@ namespace ValsaRel
 
 
                                 break;
-                            case (int)PelriZa.enumDatabaseType.DAT_ORC:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                 sb.Append(" AND ( to_char(DailyAtten.OutTime,'hh24') >= ? AND  to_char(DailyAtten.OutTime,'mi') >= ?) ");
                                 sb.Append(" AND ( to_char(DailyAtten.OutTime,'hh24') <= ? AND  to_char(DailyAtten.OutTime,'mi') <= ?) ");
 
                                 break;
-                            case (int)PelriZa.enumDatabaseType.DAT_VSQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
 
                                 sb.Append(" AND ( HOUR(DailyAtten.OutTime) >= ? AND  MINUTE(DailyAtten.OutTime) >= ?) ");
                                 sb.Append(" AND ( HOUR(DailyAtten.OutTime) <= ? AND  MINUTE(DailyAtten.OutTime) <= ?) ");
@@ -775,7 +775,7 @@ namespace ValsaRel
 
                         switch (WebConnection.BraneBex.GDatabaseType)
                         {
-                            case (int)PelriZa.enumDatabaseType.DAT_SSQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                                 mCmd1.Parameters.Add("@NewOutTimeFr", OleDbType.Integer);
                                 mCmd1.Parameters.Add("@NewOutTimeTo", OleDbType.Integer);
@@ -784,8 +784,8 @@ namespace ValsaRel
                                 mCmd1.Parameters["@NewOutTimeTo"].Value = Convert.ToInt32(Conversion.Val(newOutTimeTo));
 
                                 break;
-                            case (int)PelriZa.enumDatabaseType.DAT_VSQL:
-                            case (int)PelriZa.enumDatabaseType.DAT_ORC:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                 mCmd1.Parameters.Add("@OutTimehh", OleDbType.Integer);
                                 mCmd1.Parameters.Add("@OutTimemm", OleDbType.Integer);
 

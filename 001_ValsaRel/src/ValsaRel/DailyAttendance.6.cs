@@ -15,34 +15,8 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace ValsaRel
 {
-    public class DailyAttendance
+    public partial class DailyAttendance
     {
-        public Exception ex;
-        private StringBuilder sb;
-        private OleDbCommand mCmd1;
-        private IDatabase objDB;
-        private string mProvider;
-        public byte DayLock { get; set; }
-        public string AF1 { get; set; }
-        public string AF2 { get; set; }
-        public string AF3 { get; set; }
-        public string AF4 { get; set; }
-        public string AF5 { get; set; }
-        public string AF6 { get; set; }
-        public string AF7 { get; set; }
-        public string AF8 { get; set; }
-        public string AF9 { get; set; }
-        public string AF10 { get; set; }
-        public string SpineType
-        {
-            get;
-            set;
-        }
-        public string Remark
-        {
-            get;
-            set;
-        }
 
 
         public DataView GetAttendanceWithMusterDetailsReport(string pFilter, DateTime pFromDate, DateTime pToDate, string pGender, int pShiftId, string mStatus, string sortby, bool isHodOnly = false, bool isGroupingReport = false, string strGroups = "", string strGroupsOrderBy = "", string pDayLock = "", bool IsCallForArchive = false, bool IsCallFormHOD = false, string ApproverCode = "")
@@ -71,12 +45,12 @@ namespace ValsaRel
                 sb.Append(" empinfo.emp_t_code as Employee_Code,");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" iif(empinfo.sex ='M','Male', iif(empinfo.sex ='F','Female','Other')) as Gender,");
                         sb.Append(" iif(" + dailyAttenTableName + ".Portion = 1, DAType1 , DAType1 +'/'+DAType2) as DAType,");
                         sb.Append(" iif(" + dailyAttenTableName + ".Portion = 1, UDAType1 , UDAType1 +'/'+UDAType2) as UDAType,");
                         break;
-                    case (int)BraneBex.DatabaseType.OLEDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" case empinfo.sex when 'M' then 'Male' when 'F' then 'Female' else 'Other' end  as Gender, ");
                         sb.Append(" case " + dailyAttenTableName + ".Portion when 1 then DAType1 else DAType1 ||'/'||DAType2 end as DAType,");
                         sb.Append(" case " + dailyAttenTableName + ".Portion when 1 then UDAType1 else UDAType1 ||'/'||UDAType2 end as UDAType,");
@@ -150,7 +124,7 @@ namespace ValsaRel
                     sb.Append(" Where\tWorkModule_ID = ?  ");
                     sb.Append(" And WorkFlow_EmpInfo.Apr_Emp_Code = ?  ");
                     sb.Append(" And WorkFlow_EmpInfo.Apr_Level_ID > 1 )");
-                    mCmd1.Parameters.Add("@WorkModule_ID", OleDbType.Integer).Value = ((int)WorkflowMaster.WorkflowModule.Leaves).ToString();
+                    mCmd1.Parameters.Add("@WorkModule_ID", OleDbType.Integer).Value = ((int)WorkFlowRules.Modules.Leave).ToString();
                     mCmd1.Parameters.Add("@Apr_Emp_Code", OleDbType.VarChar).Value = ApproverCode;
                 }
                 sb.Append(" ORDER BY  ");
@@ -167,7 +141,7 @@ namespace ValsaRel
                 sb.Append(sortby);
                 sb.Append("," + dailyAttenTableName + ".Dt ");
                 mCmd1.CommandText = sb.ToString();
-                dt = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters).getDataTable();
+                dt = TorriTix.GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
                 return dt.DefaultView;
             }
             catch (Exception ex)
@@ -354,7 +328,7 @@ namespace ValsaRel
                 GlobalFunctions.SetEmployeeStatus(ref mCmd1, ref sb, strEmpStatus, "empinfo");
                 sb.Append(" order by empinfo.emp_name,DailyAtten.Dt ");
                 mCmd1.CommandText = sb.ToString();
-                dt = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters).getDataTable();
+                dt = TorriTix.GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     if (Convert.ToInt32(dt.Rows[i]["Portion"]) == 1) dt.Rows[i]["AttenType"] = (Convert.ToString(dt.Rows[i]["AttenType1"] + "")); else dt.Rows[i]["AttenType"] = (Convert.ToString(dt.Rows[i]["AttenType1"] + "") + "/" + Convert.ToString(dt.Rows[i]["AttenType2"] + ""));
@@ -385,13 +359,13 @@ namespace ValsaRel
                 objDB.BeginTrans();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sbTimeToInt.Append(" cast( cast(cast(floor((ColValue)/60) as int) as varchar) +'.'+");
                         sbTimeToInt.Append(" case when ((ColValue) % 60) < 10 then '0' + cast( cast(((ColValue) % 60) as int) as varchar) ");
                         sbTimeToInt.Append(" else cast( cast(((ColValue) % 60) as int) as varchar) end  as money) ");
                         sbColValue.Append("(CAST(CAST(ColumnName AS Float) as int)*60)+CAST((ColumnName-CAST(CAST(ColumnName AS Float) as int))*100 as int)");
                         break;
-                    case (int)BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sbTimeToInt.Append(" CAST(");
                         sbTimeToInt.Append(" CONCAT(");
                         sbTimeToInt.Append(" CONVERT(CAST(FLOOR((ColValue)/60) AS SIGNED), CHAR) , '.' , ");
@@ -401,7 +375,7 @@ namespace ValsaRel
                         sbTimeToInt.Append(" AS DECIMAL(10,2)) ");
                         sbColValue.Append("(CAST(CAST(ColumnName AS DECIMAL(10,2)) AS SIGNED)*60)+CAST((ColumnName-CAST(CAST(ColumnName AS DECIMAL(10,2)) AS SIGNED))*100 AS SIGNED)");
                         break;
-                    case (int)BraneBex.DatabaseType.OLEDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sbTimeToInt.Append(" to_number(to_char(floor((ColValue)/60)) || '.'|| case when mod((ColValue),60) < 10 ");
                         sbTimeToInt.Append(" then '0'|| mod((ColValue),60) else to_char(mod((ColValue),60)) end)");
                         sbColValue.Append("(trunc(ColumnName)*60)+to_number((ColumnName-trunc(ColumnName))*100)");
@@ -432,12 +406,11 @@ namespace ValsaRel
                             string timeFormat = string.Empty;
                             switch (BraneBex.GDatabaseType)
                             {
-                                case (int)BraneBex.DatabaseType.MsAccess:
+                                case (int)BraneBex.GetDatabaseType.MsAccess:
                                     formulaForTimeFunction = "[dbo].[InMinutes]($field$)";
                                     timeFormat = "[dbo].[InHours]($field$)";
                                     break;
-                                case (int)BraneBex.DatabaseType.OLEDB:
-                                case (int)BraneBex.DatabaseType.MySql:
+                                case (int)BraneBex.GetDatabaseType.MySQL:
                                     formulaForTimeFunction = "InMinutes($field$)";
                                     timeFormat = "InHours($field$)";
                                     break;
@@ -479,8 +452,7 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DatabaseType.OLEDB:
-                    case (int)BraneBex.DatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" FROM "); //Replacement by selecting key field for Update
                         break;
                 }
@@ -488,7 +460,7 @@ namespace ValsaRel
                 sb.Append(" INNER JOIN empinfo on empinfo.emp_code=DailyAtten.emp_code ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" MYSQLUPDATEDATA ");//Replacement by join for Update
                         break;
                 }
@@ -512,11 +484,10 @@ namespace ValsaRel
                 {
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)BraneBex.DatabaseType.OLEDB:
-                        case (int)BraneBex.DatabaseType.MsAccess:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             sb.Insert(0, " Select srno,DailyAtten.emp_code ");
                             break;
-                        case (int)BraneBex.DatabaseType.MySql:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Insert(0, " Select srno,DailyAtten.emp_code FROM ");
                             sb.Replace("MYSQLUPDATEDATA", "");
                             break;
@@ -530,15 +501,15 @@ namespace ValsaRel
                     switch (BraneBex.GDatabaseType)
                     {
 
-                        case (int)BraneBex.DatabaseType.SqlServer:
-                        case (int)BraneBex.DatabaseType.MsAccess:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             sbSet.Append(" Update DailyAtten Set ");
                             sbSet.Append(pFieldName);
                             sbSet.Append(" = ");
                             sbSet.Append(sbFormula.ToString());
                             sb.Insert(0, sbSet.ToString());
                             break;
-                        case (int)BraneBex.DatabaseType.MySql:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sbSet.Append(" SET ");
                             sbSet.Append(pFieldName);
                             sbSet.Append(" = ");
@@ -546,7 +517,7 @@ namespace ValsaRel
                             sb.Insert(0, " UPDATE ");
                             sb.Replace("MYSQLUPDATEDATA", sbSet.ToString());
                             break;
-                        case (int)BraneBex.DatabaseType.OLEDB:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Insert(0, "Update ( select " + pFieldName + pFormulaFields);
                             sb.Append(") Set ");
                             sb.Append(pFieldName);
@@ -563,7 +534,7 @@ namespace ValsaRel
                 {
                     sb.Append(" order by DailyAtten.Dt ");
                     mCmd1.CommandText = sb.ToString();
-                    dtEmpDetails = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters).getDataTable();
+                    dtEmpDetails = TorriTix.GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
                     sb.Clear();
                     sb.Append(" Update DailyAtten Set ");
                     sb.Append(pFieldName);

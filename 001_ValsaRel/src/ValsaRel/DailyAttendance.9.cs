@@ -8,7 +8,6 @@ using Microsoft.VisualBasic;
 
 using SpineWorkFlow;
 using PelriZa.Interface;
-using SpineUserSetup;
 using PelriZa;
 using WebConnection;
 
@@ -77,8 +76,8 @@ namespace ValsaRel
                 sb.Append(" WHERE UserIPAdd IS NOT NULL ");
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.Sql:
-                    case BraneBex.DatabaseType.Access:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" AND UserIPAdd <> '' ");                      
                         break;                    
                 }
@@ -106,8 +105,8 @@ namespace ValsaRel
                 sb.Append(" SELECT DISTINCT UserMacName FROM attendence WHERE UserMacName IS NOT NULL ");
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.Sql:
-                    case BraneBex.DatabaseType.Access:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" AND UserMacName <> '' ");                      
                         break;                    
                 }
@@ -244,13 +243,13 @@ namespace ValsaRel
                 {
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case BraneBex.DatabaseType.Sql:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             strDBServerType = "Sql";
                             sb.Append(" CREATE TABLE dbo.tblDailyAttenExport ( ");
                             sb.Append(" EmployeeCode nvarchar(10), AttendanceDate datetime, InTime smalldatetime, OutTime smalldatetime, ");
                             sb.Append(" TotalWorkingHours money, DAType1 nvarchar(3), DAType2 nvarchar(3), Portion money ) ");
                             break;
-                        case BraneBex.DatabaseType.Oracle:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             strDBServerType = "Oracle";
                             sb.Append(" CREATE TABLE tblDailyAttenExport ( ");
                             sb.Append(" EmployeeCode Varchar2(10), AttendanceDate date, InTime date, OutTime date, ");

@@ -64,16 +64,16 @@ namespace ValsaRel
 
             switch (WebConnection.BraneBex.GDatabaseType)
             {
-                case (Int16)WebConnection.BraneBex.GDBType.MsSQLDB:
+                case (Int16)BraneBex.GetDatabaseType.SqlServer:
                     sb.Append(" ,iif(HolidayType=0,'Mandatory',iif(HolidayType=1,'Optional')) AS HolidayType ");
                     break;
-                case (Int16)WebConnection.BraneBex.GDBType.OLEDB:
-                case (Int16)WebConnection.BraneBex.GDBType.MySqlDB:
+                case (Int16)BraneBex.GetDatabaseType.MsAccess:
+                case (Int16)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" ,CASE HolidayType ");
                     sb.Append(" WHEN 0 THEN 'Mandatory' ");
                     sb.Append(" WHEN 1 THEN 'Optional' END AS HolidayType ");
                     break;
-                case (Int16)WebConnection.BraneBex.GDBType.ORACLEDB:
+                case (Int16)BraneBex.GetDatabaseType.Oracle:
                     sb.Append(" ,DECODE (HolidayType, ");
                     sb.Append(" 0,'Mandatory', ");
                     sb.Append(" 1,'Optional') AS HolidayType ");
@@ -255,18 +255,18 @@ namespace ValsaRel
                 WebConnection.BraneBex.GetCommand(ref mCmd1);
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (Int16)WebConnection.BraneBex.GDBType.OLEDB:
+                    case (Int16)BraneBex.GetDatabaseType.MsAccess:
 
-                    case (Int16)WebConnection.BraneBex.GDBType.MySqlDB:
+                    case (Int16)BraneBex.GetDatabaseType.MySQL:
 
-                    case (Int16)WebConnection.BraneBex.GDBType.MsSQLDB:
+                    case (Int16)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" select distinct YEAR(dt) as yr from Holidays where 1=1  ");
                         sb.Append(" and EmpCalendar = ? ");
                         sb.Append(pFilter);
                         sb.Append(" order by YEAR(dt) desc ");
                         break;
 
-                    case (Int16)WebConnection.BraneBex.GDBType.ORACLEDB:
+                    case (Int16)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select distinct EXTRACT(year from dt) as yr from Holidays where 1=1 ");
                         sb.Append(" and EmpCalendar = ? ");
                         sb.Append(pFilter);
@@ -375,16 +375,16 @@ namespace ValsaRel
 
             switch (WebConnection.BraneBex.GDatabaseType)
             {
-                case (Int16)WebConnection.BraneBex.GDBType.MsSQLDB:
+                case (Int16)BraneBex.GetDatabaseType.SqlServer:
                     sb.Append(" ,iif(HolidayType=0,'Mandatory',iif(HolidayType=1,'Optional')) AS HolidayType ");
                     break;
-                case (Int16)WebConnection.BraneBex.GDBType.OLEDB:
-                case (Int16)WebConnection.BraneBex.GDBType.MySqlDB:
+                case (Int16)BraneBex.GetDatabaseType.MsAccess:
+                case (Int16)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" ,CASE HolidayType ");
                     sb.Append(" WHEN 0 THEN 'Mandatory' ");
                     sb.Append(" WHEN 1 THEN 'Optional' END AS HolidayType ");
                     break;
-                case (Int16)WebConnection.BraneBex.GDBType.ORACLEDB:
+                case (Int16)BraneBex.GetDatabaseType.Oracle:
                     sb.Append(" ,DECODE (HolidayType, ");
                     sb.Append(" 0,'Mandatory', ");
                     sb.Append(" 1,'Optional') AS HolidayType ");

@@ -10,7 +10,6 @@ using System.Web.UI;
 using TorriTix;
 using System.Data.Odbc;
 using PelriZa.Interface;
-using PelriZa.Data;
 using System.Text;
 
 
@@ -156,8 +155,8 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DBType.MS_Sql:
-                    case (int)BraneBex.DBType.My_Sql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         {
                             sb.Append(" SELECT DISTINCT t.Year, t.Mnth  Month ,t.DTFrom1 FromDate ,t.DTTO1 ToDate ");
                             sb.Append(" FROM ( SELECT Year, Mnth ,DTFrom1 , DTTO1, ");
@@ -168,7 +167,7 @@ namespace ValsaRel
                             sb.Append(" ORDER BY DTFrom1 Desc ");
                         }
                         break;
-                    case (int)BraneBex.DBType.orcl:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         {
                             sb.Append(" SELECT DISTINCT t.Year, t.Mnth  Month ,t.DTFrom1 FromDate ,t.DTTO1 ToDate ");
                             sb.Append(" FROM ( SELECT Year, Mnth ,DTFrom1 , DTTO1, ");

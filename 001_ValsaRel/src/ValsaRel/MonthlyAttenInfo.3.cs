@@ -10,7 +10,7 @@ using System.Collections.Generic;
 
 namespace ValsaRel
 {
-    public class MonthlyAttenInfo
+    public partial class MonthlyAttenInfo
     {
         public int emp_code { get; set; }
         public int mnth_year { get; set; }
@@ -59,17 +59,9 @@ namespace ValsaRel
         public decimal Ench_L4 { get; set; }
         public decimal Ench_L5 { get; set; }
 
-        public DateTime dtofcr { get; set; }
-        public string UserAppType { get; set; }
-        public int ApprEmpCode { get; set; }
-        public string Remark { get; set; }
 
-        OleDbCommand mCmd1;
-        string mProvider;
 
-        IDatabase objDB;
 
-        StringBuilder sb;
 
         public void UploadReconciliation(string mFilterCond, int pCompareWeb, int pMnthYear, string ReconType, string pLeaveType,
             string pLeaveTypeCollection, string strEmpStatus = "")

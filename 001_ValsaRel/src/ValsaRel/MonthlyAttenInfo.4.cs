@@ -57,18 +57,18 @@ namespace ValsaRel
 
             switch (BraneBex.GDatabaseType)
             {
-                case (int)DBType.SQLServer:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
 
                     mSqlQuery.Append(" select emp_code from empinfo where empstatus = 'A' AND ");
                     mSqlQuery.Append(" (',' + WebUserGroupIds + ',') like '%,3,%' ");
                     break;
 
-                case (int)DBType.MySql:
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     mSqlQuery.Append(" select emp_code from empinfo where empstatus = 'A' AND ");
                     mSqlQuery.Append(" concat(',', WebUserGroupIds, ',') like '%,3,%' ");
                     break;
 
-                case (int)DBType.Oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
 
                     mSqlQuery.Append(" select emp_code from empinfo where empstatus = 'A' AND ");
                     mSqlQuery.Append(" (',' || WebUserGroupIds || ',') like '%,3,%' ");
@@ -225,7 +225,7 @@ namespace ValsaRel
                                 mSqlQuery.Clear();
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)DBType.SQLServer:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
                                         mSqlQuery.Append(" INSERT into dbo.LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -241,7 +241,7 @@ namespace ValsaRel
 
                                         break;
 
-                                    case (int)DBType.MySql:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mSqlQuery.Append(" INSERT into LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -255,7 +255,7 @@ namespace ValsaRel
                                         mSqlQuery.Append(" ?, ?, ?, ");     //12                                       
                                         mSqlQuery.Append(" ?, ? ) ");        //14                                      
                                         break;
-                                    case (int)DBType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mSqlQuery.Append(" INSERT into LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -407,7 +407,7 @@ namespace ValsaRel
                                 mSqlQuery.Clear();
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)DBType.SQLServer:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
                                         mSqlQuery.Append(" INSERT into dbo.LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -422,7 +422,7 @@ namespace ValsaRel
                                         mSqlQuery.Append(" ?, ? ) ");        //14
                                         break;
 
-                                    case (int)DBType.MySql:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mSqlQuery.Append(" INSERT into LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -436,7 +436,7 @@ namespace ValsaRel
                                         mSqlQuery.Append(" ?, ?, ?, ");     //12                                       
                                         mSqlQuery.Append(" ?, ? ) ");        //14                                      
                                         break;
-                                    case (int)DBType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mSqlQuery.Append(" INSERT into LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -554,7 +554,7 @@ namespace ValsaRel
                                 mSqlQuery.Clear();
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)DBType.SQLServer:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
                                         mSqlQuery.Append(" INSERT into dbo.LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -570,7 +570,7 @@ namespace ValsaRel
 
                                         break;
 
-                                    case (int)DBType.MySql:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mSqlQuery.Append(" INSERT into LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -584,7 +584,7 @@ namespace ValsaRel
                                         mSqlQuery.Append(" ?, ?, ?, ");     //12                                       
                                         mSqlQuery.Append(" ?, ? ) ");        //14                                      
                                         break;
-                                    case (int)DBType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mSqlQuery.Append(" INSERT into LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -738,7 +738,7 @@ namespace ValsaRel
                                 mSqlQuery.Clear();
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)DBType.SQLServer:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
                                         mSqlQuery.Append(" INSERT into dbo.LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -753,7 +753,7 @@ namespace ValsaRel
                                         mSqlQuery.Append(" ?, ? ) ");        //14
                                         break;
 
-                                    case (int)DBType.MySql:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mSqlQuery.Append(" INSERT into LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");
@@ -767,7 +767,7 @@ namespace ValsaRel
                                         mSqlQuery.Append(" ?, ?, ?, ");     //12                                       
                                         mSqlQuery.Append(" ?, ? ) ");        //14                                      
                                         break;
-                                    case (int)DBType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mSqlQuery.Append(" INSERT into LeaveadjTrans ");
                                         mSqlQuery.Append(" (TransNo,RequestDt,emp_code, ");
                                         mSqlQuery.Append(" EnchDays,UserAppType,AppType, ");

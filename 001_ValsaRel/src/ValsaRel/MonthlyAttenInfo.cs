@@ -11,7 +11,6 @@ using PelriZa;
 using SpineWorkFlow;
 using HRUserSetup;
 using TorriTix;
-using ValsaRel.DataServiceClasses;
 
 
 namespace ValsaRel
@@ -643,13 +642,12 @@ namespace ValsaRel
                     
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)BraneBex.DATABASE_TYPE.SQLSERVER:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             pVal = "[dbo].[InMinutes]($field$)";
                             hVal = "[dbo].[InHours]";
 
                             break;
-                        case (int)BraneBex.DATABASE_TYPE.ORACLE:
-                        case (int)BraneBex.DATABASE_TYPE.NONSPORACLE:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             pVal = "InMinutes($field$)";
                             hVal = "InHours";
                             break;

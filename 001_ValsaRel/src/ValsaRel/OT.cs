@@ -155,11 +155,11 @@ namespace ValsaRel
 
                                     switch (BraneBex.GDatabaseType)
                                     {
-                                        case (int)BraneBex.DatabaseType.SqlServer:
+                                        case (int)BraneBex.GetDatabaseType.SqlServer:
                                             tempSqlFormula = "Sum([dbo].[InMinutes]($field$))";
                                             break;
-                                        case (int)BraneBex.DatabaseType.Oracle9i:
-                                        case (int)BraneBex.DatabaseType.OleDb:
+                                        case (int)BraneBex.GetDatabaseType.Oracle:
+                                        case (int)BraneBex.GetDatabaseType.MsAccess:
                                             tempSqlFormula = "Sum(InMinutes($field$))";
                                             break;
                                     }
@@ -273,11 +273,11 @@ namespace ValsaRel
                     sb.Append(" SELECT empinfo.Emp_name, empinfo.Emp_t_code, dailyatten.dt, ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)BraneBex.DatabaseType.SqlServer:                                        
-                        case (int)BraneBex.DatabaseType.OleDb:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:                                        
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             sb.Append(" datename(dw,dailyatten.dt) Day, ");
                             break;
-                        case (int)BraneBex.DatabaseType.Oracle9i:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" to_char(to_date(dailyatten.dt,'dd/mm/yyyy'),'Day') Day, ");
                             break;
 
@@ -292,7 +292,7 @@ namespace ValsaRel
                     sb.Append(" ON empinfo.emp_code = WorkFlow_EmpInfo.Emp_Code INNER JOIN WorkFlow_Rule ");
                     sb.Append(" ON WorkFlow_EmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id  ");
                     sb.Append(" WHERE  WorkFlow_Rule.WorkModule_ID = ");
-                    sb.Append((int)SpineBase.ModuleName.Attendance);
+                    sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.Attendance);
                     sb.Append(" AND WorkFlow_EmpInfo.Apr_Emp_Code = ? AND (empinfo.checker='Y' OR empinfo.checker is NULL) ");
                     sb.Append(" AND WorkFlow_EmpInfo.Apr_level_id <> 1  AND EmpInfo.EmpStatus='A' )empinfo INNER JOIN dailyatten "); 
                     sb.Append(" ON empinfo.emp_code=dailyatten.emp_code AND otHrs > 0 LEFT JOIN OTApprovalExtn ");
@@ -306,11 +306,11 @@ namespace ValsaRel
                     sb.Append(" SELECT empinfo.Emp_t_code, empinfo.Emp_Name, dailyatten.dt, ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)BraneBex.DatabaseType.SqlServer:
-                        case (int)BraneBex.DatabaseType.OleDb:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             sb.Append(" datename(dw,dailyatten.dt) Day, ");
                             break;
-                        case (int)BraneBex.DatabaseType.Oracle9i:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" to_char(to_date(dailyatten.dt,'dd/mm/yyyy'),'Day') Day, ");
                             break;
 
@@ -378,12 +378,12 @@ namespace ValsaRel
                 {
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)BraneBex.DatabaseType.SqlServer:
-                        case (int)BraneBex.DatabaseType.OleDb:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             sb.Append(" SELECT [dbo].[InHours](Sum([dbo].[InMinutes](OtHrsByHOD))) OtHrsByHOD, ");
                             sb.Append(" [dbo].[InHours](Sum([dbo].[InMinutes](aprOtHrs))) aprOtHrs ");
                             break;
-                        case (int)BraneBex.DatabaseType.Oracle9i: 
+                        case (int)BraneBex.GetDatabaseType.Oracle: 
                             sb.Append(" SELECT InHours(Sum(InMinutes(OtHrsByHOD))) OtHrsByHOD, ");
                             sb.Append(" InHours(Sum(InMinutes(aprOtHrs))) aprOtHrs ");
                             break;
@@ -397,7 +397,7 @@ namespace ValsaRel
                     sb.Append(" FROM WorkFlowEmpInfo, WorkFlow_Rule ");
                     sb.Append(" WHERE WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
                     sb.Append(" AND WorkFlow_Rule.WorkModule_ID = ");
-                    sb.Append((int)SpineBase.ModuleName.Attendance);
+                    sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.Attendance);
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Emp_Code = ? ");
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1) ");
                     sb.Append(mFilter);
@@ -406,12 +406,12 @@ namespace ValsaRel
                 {
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)BraneBex.DatabaseType.SqlServer:
-                        case (int)BraneBex.DatabaseType.OleDb:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             sb.Append(" SELECT [dbo].[InHours](Sum([dbo].[InMinutes](OtHrsByHOD))) OtHrsByHOD, ");
                             sb.Append(" [dbo].[InHours](Sum([dbo].[InMinutes](aprOtHrs))) aprOtHrs ");
                             break;
-                        case (int)BraneBex.DatabaseType.Oracle9i:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" SELECT InHours(Sum(InMinutes(OtHrsByHOD))) OtHrsByHOD,  ");
                             sb.Append(" InHours(Sum(InMinutes(aprOtHrs))) aprOtHrs ");
                             break;

@@ -27,9 +27,9 @@ namespace ValsaRel
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case eDatabaseType.MsSql:
-                    case eDatabaseType.MySql:
-                    case eDatabaseType.PostgreSql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" SELECT AttenSwipeTrans.Emp_Code, empinfo.emp_name, empinfo.emp_t_code, AttenSwipeTrans.App_date, ");
                         sb.Append(" AttenSwipeTrans.InOutMode , AttenSwipeTrans.InTime, AttenSwipeTrans.OutTime, AttenSwipeTrans.FromDate,  AttenSwipeTrans.Remark,");
                         sb.Append(" AttenSwipeTrans.AppStatus, AttenSwipeTrans.Appr_Remark, AttenSwipeTrans.Appr_Date, SwipeApprover.emp_name as ApproverName ");
@@ -75,7 +75,7 @@ namespace ValsaRel
                    
                         sb.Append(" Where 1=1 ");
                         break;
-                    case eDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT AttenSwipeTrans.Emp_Code, empinfo.emp_name, empinfo.emp_t_code, AttenSwipeTrans.App_date, ");
                         sb.Append(" AttenSwipeTrans.InOutMode , AttenSwipeTrans.InTime, AttenSwipeTrans.OutTime, AttenSwipeTrans.FromDate,  AttenSwipeTrans.Remark,");
                         sb.Append(" AttenSwipeTrans.AppStatus, AttenSwipeTrans.Appr_Remark, AttenSwipeTrans.Appr_Date, SwipeApprover.emp_name as ApproverName ");
@@ -229,9 +229,9 @@ namespace ValsaRel
                     sb.Append(" UNION ALL ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case eDatabaseType.MsSql:
-                        case eDatabaseType.MySql:
-                        case eDatabaseType.PostgreSql:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
+                        case (int)BraneBex.GetDatabaseType.PostgreeDB:
                             sb.Append(" SELECT AttenSwipeTrans.Emp_Code, empinfo.emp_name, empinfo.emp_t_code, AttenSwipeTrans.App_date, ");
                             sb.Append(" AttenSwipeTrans.InOutMode , AttenSwipeTrans.InTime, AttenSwipeTrans.OutTime, AttenSwipeTrans.FromDate,  AttenSwipeTrans.Remark,");
                             sb.Append(" AttenSwipeTrans.AppStatus, AttenSwipeTrans.Appr_Remark, AttenSwipeTrans.Appr_Date, SwipeApprover.emp_name as ApproverName ");
@@ -264,7 +264,7 @@ namespace ValsaRel
                             sb.Append(" ON empinfo.gr_code = empgrade.grade  LEFT JOIN empbranch ");
                             sb.Append(" ON empinfo.br_code = empbranch.branch ");
                             break;
-                        case eDatabaseType.Oracle:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" SELECT AttenSwipeTrans.Emp_Code, empinfo.emp_name, empinfo.emp_t_code, AttenSwipeTrans.App_date, ");
                             sb.Append(" AttenSwipeTrans.InOutMode , AttenSwipeTrans.InTime, AttenSwipeTrans.OutTime, AttenSwipeTrans.FromDate,  AttenSwipeTrans.Remark,");
                             sb.Append(" AttenSwipeTrans.AppStatus, AttenSwipeTrans.Appr_Remark, AttenSwipeTrans.Appr_Date, SwipeApprover.emp_name as ApproverName ");
@@ -412,8 +412,8 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case eDatabaseType.MySql:
-                    case eDatabaseType.PostgreSql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         if (mOrderby == "")
                         {
                             sb.Append(" Order by AttenSwipeTrans.App_date desc, AttenSwipeTrans.TransNo desc");
@@ -435,7 +435,7 @@ namespace ValsaRel
                             sb.Append(",workflow_log.w_Stage");
                         }
                         break;
-                    case eDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         if (mOrderby == "")
                         {
                             sb.Append(" Order by App_date desc, TransNo desc");

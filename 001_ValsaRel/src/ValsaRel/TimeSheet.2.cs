@@ -88,7 +88,7 @@ namespace ValsaRel
                 // Fetch projects from TimeSheetProjListView at Tsentry calling time 
                 if (IsCallFromTsEntry)
                 {
-                    if (WebConnection.BraneBex.GDatabaseType == (int)BraneBex.DbType.SQLServer)
+                    if (WebConnection.BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
                     {
                         if (AtParanLevelIssue) // Get Projects From TimeSheetProjList table 
                         {
@@ -126,7 +126,7 @@ namespace ValsaRel
                 // Fetch projects from TimeSheetProjListView at Tsentry calling time 
                 if (IsCallFromTsEntry)
                 {
-                    if (WebConnection.BraneBex.GDatabaseType == (int)BraneBex.DbType.SQLServer)
+                    if (WebConnection.BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
                     {
                         if (AtParanLevelIssue == false)  // Get Projects From TimeSheetProjList table 
                         {
@@ -197,7 +197,7 @@ namespace ValsaRel
                     int DatabaseType = WebConnection.BraneBex.GDatabaseType;
                     switch (DatabaseType)
                     {
-                        case (int)BraneBex.DbType.SQLServer:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" OPTION (MAXRECURSION 0)  ");
                             break;
                     }
@@ -344,13 +344,13 @@ namespace ValsaRel
 
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DbType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" AND ','" + " + ProjectIds + " + "',' like '%," + pProjectId + ",%' ");
                         break;
-                    case (int)BraneBex.DbType.PostgresSql:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" AND Concat(',' , ProjectIds , ',') like '%," + pProjectId + ",%' ");
                         break;
-                    case (int)BraneBex.DbType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" AND ',' || ProjectIds || ',' like '%," + pProjectId + ",%' ");
                         break;
                 }
@@ -691,12 +691,12 @@ namespace ValsaRel
 
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DbType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" AND ");
                         sb.Append(pForField);
                         sb.Append(" <> '' ");
                         break;
-                    case (int)WebConnection.BraneBex.DbType.PostgresSql:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" AND ");
                         sb.Append(pForField);
                         sb.Append(" <> '' ");

@@ -40,7 +40,7 @@ namespace ValsaRel
                 sb.Append(" Left JOIN EmpGroup EmpGroup1  ON empinfo.GroupId= EmpGroup1.GroupID  ");
                 sb.Append(" Left JOIN workflowmaxstagelist  ON workflowmaxstagelist.app_id=timesheetMast.SheetMastID  ");
 
-                sb.Append(" AND workflowmaxstagelist.WorkModule_ID = " + Convert.ToUInt32(General.WorkModule.Submit_TimeSheet));
+                sb.Append(" AND workflowmaxstagelist.WorkModule_ID = " + Convert.ToUInt32(SpineWorkFlow.WorkFlowRules.Modules.TimeSheet));
 
                 sb.Append(" Left JOIN workflow_log  ON workflow_log.app_id=workflowmaxstagelist.app_id AND maxstage=w_stage   ");
                 sb.Append(" And workflow_log.workmodule_id=workflowmaxstagelist.workmodule_id    ");
@@ -54,7 +54,7 @@ namespace ValsaRel
                     sb.Append(" SELECT WorkFlowEmpInfo.emp_code ");
                     sb.Append(" FROM WorkFlowEmpInfo ,WorkFlow_Rule ");
                     sb.Append(" WHERE WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
-                    sb.Append(" AND WorkFlow_Rule.WorkModule_ID = " + Convert.ToUInt32(General.WorkModule.Submit_TimeSheet));
+                    sb.Append(" AND WorkFlow_Rule.WorkModule_ID = " + Convert.ToUInt32(SpineWorkFlow.WorkFlowRules.Modules.TimeSheet));
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Emp_Code = " + mApproverEmpCode);
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 )");
                     }
@@ -130,7 +130,7 @@ namespace ValsaRel
                 sb.Append(" Left JOIN EmpGroup EmpGroup1  ON empinfo.GroupId= EmpGroup1.GroupID  ");
                 sb.Append(" Left JOIN workflowmaxstagelist  ON workflowmaxstagelist.app_id=timesheetMast.SheetMastID  ");
 
-                sb.Append(" AND workflowmaxstagelist.WorkModule_ID = " + Convert.ToUInt32(General.WorkModule.Submit_TimeSheet));
+                sb.Append(" AND workflowmaxstagelist.WorkModule_ID = " + Convert.ToUInt32(SpineWorkFlow.WorkFlowRules.Modules.TimeSheet));
 
                 sb.Append(" Left JOIN workflow_log  ON workflow_log.app_id=workflowmaxstagelist.app_id AND maxstage=w_stage   ");
                 sb.Append(" And workflow_log.workmodule_id=workflowmaxstagelist.workmodule_id    ");
@@ -143,7 +143,7 @@ namespace ValsaRel
                     sb.Append(" SELECT WorkFlowEmpInfo.emp_code ");
                     sb.Append(" FROM WorkFlowEmpInfo ,WorkFlow_Rule ");
                     sb.Append(" WHERE WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
-                    sb.Append(" AND WorkFlow_Rule.WorkModule_ID = " + Convert.ToUInt32(General.WorkModule.Submit_TimeSheet));
+                    sb.Append(" AND WorkFlow_Rule.WorkModule_ID = " + Convert.ToUInt32(SpineWorkFlow.WorkFlowRules.Modules.TimeSheet));
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Emp_Code = " + mApproverEmpCode);
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 )");
                 }
@@ -216,7 +216,7 @@ namespace ValsaRel
                     sb.Append(" SELECT WorkFlowEmpInfo.emp_code ");
                     sb.Append(" FROM WorkFlowEmpInfo ,WorkFlow_Rule ");
                     sb.Append(" WHERE WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
-                    sb.Append(" AND WorkFlow_Rule.WorkModule_ID = " + Convert.ToUInt32(General.WorkModule.Submit_TimeSheet));
+                    sb.Append(" AND WorkFlow_Rule.WorkModule_ID = " + Convert.ToUInt32(SpineWorkFlow.WorkFlowRules.Modules.TimeSheet));
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Emp_Code = " + mApproverEmpCode);
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 )");
                 }
@@ -278,7 +278,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
 
-                    case (int)General.DataBase.SQL_Server:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
                         sb.Append(" AND GroupAccNo1 <> '' ");
                         break;
 
@@ -311,7 +311,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
 
-                    case (int)General.DataBase.SQL_Server:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
                         sb.Append(" AND GroupAccNo2 <> '' ");
                         break;
 
@@ -344,7 +344,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
 
-                    case (int)General.DataBase.SQL_Server:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
                         sb.Append(" AND GroupAccNo3 <> '' ");
                         break;
 
@@ -377,7 +377,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
 
-                    case (int)General.DataBase.SQL_Server:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
                         sb.Append(" AND GroupAccNo4 <> '' ");
                         break;
 
@@ -410,7 +410,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
 
-                    case (int)General.DataBase.SQL_Server:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
                         sb.Append(" AND GroupAccNo5 <> '' ");
                         break;
 
@@ -551,13 +551,13 @@ namespace ValsaRel
                     sb.Append(" WHERE 1=1 ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)General.DataBase.SQL_Server:  //SQL Server
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
                             sb.Append(" AND ',' + ProjectIds + ',' like '%," + GroupId + ",%' ");
                             break;
-                        case (int)General.DataBase.MySQL:  //MySqlDB
+                        case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:  //MySqlDB
                             sb.Append(" AND Concat(',' , ProjectIds , ',') like '%," + GroupId + ",%' ");
                             break;
-                        case (int)General.DataBase.Oracle:  //Oracle
+                        case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:  //Oracle
                             sb.Append(" AND ',' || ProjectIds || ',' like '%," + GroupId + ",%' ");
                             break;
                     }

@@ -346,8 +346,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     
-                    case (int)BraneBex.EDataBaseType.SQLSever:
-                    case (int)BraneBex.EDataBaseType.SQLSever2005:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT convert(varchar(3),DATENAME(MONTH, DayWisePropSum.transdate)) label, ");
                         sb.Append(" sum(distinct emppay." + pVariable + ") setupval , sum(DayWisePropSum.dayfactor) dayfactor, count( distinct TimeSheetMast.emp_code) empcount ");
                         sb.Append(" , month(DayWisePropSum.transdate) monthNo ");
@@ -367,14 +366,14 @@ namespace ValsaRel
                             sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                             sb.Append(pApr_emp_code);
                             sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-                            sb.Append((int)BraneBex.eModule.Revenue);
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
                         sb.Append(" GROUP BY DATENAME(MONTH,DayWisePropSum.transdate),FORMAT(DayWisePropSum.transdate,'MM') ");
                         sb.Append(" , month(DayWisePropSum.transdate) ");
                         sb.Append(" Order By month(DayWisePropSum.transdate) ");
                         break;
-                    case (int)BraneBex.EDataBaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
 
                         sb.Append(" SELECT (to_char(DayWisePropSum.transdate, 'Mon')) label, ");
                         sb.Append(" sum(distinct emppay." + pVariable + ") setupval , sum(DayWisePropSum.dayfactor) dayfactor, count( distinct TimeSheetMast.emp_code) empcount ");
@@ -394,7 +393,7 @@ namespace ValsaRel
                             sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                             sb.Append(pApr_emp_code);
                             sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-                            sb.Append((int)BraneBex.eModule.Revenue);
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
                         sb.Append(" GROUP BY (to_char(DayWisePropSum.transdate,'Mon')) , to_number(to_char(DayWisePropSum.transdate,'mm')) ");
@@ -437,9 +436,8 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.EDataBaseType.SQLSever:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         #region SQL SERVER statement
-                    case (int)BraneBex.EDataBaseType.SQLSever2005:
                         sb.Append(" SELECT 'above180' label, count(distinct DayWisePropSum.EmpCode) value  ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo   ");
                         sb.Append(" ON DayWisePropSum.EmpCode = empinfo.emp_code INNER JOIN timesheetmast ");
@@ -455,7 +453,7 @@ namespace ValsaRel
                             sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                             sb.Append(pApr_emp_code);
                             sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-                            sb.Append((int)BraneBex.eModule.Revenue);
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
                         sb.Append(" HAVING sum(DayWisePropSum.dayfactor) > ");
@@ -476,7 +474,7 @@ namespace ValsaRel
                             sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                             sb.Append(pApr_emp_code);
                             sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-                            sb.Append((int)BraneBex.eModule.Revenue);
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
                         sb.Append(" HAVING sum(DayWisePropSum.dayfactor) = ");
@@ -497,14 +495,14 @@ namespace ValsaRel
                             sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                             sb.Append(pApr_emp_code);
                             sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-                            sb.Append((int)BraneBex.eModule.Revenue);
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
                         sb.Append(" HAVING sum(DayWisePropSum.dayfactor) < ");
                         sb.Append(pVariable);
                         #endregion
                         break;
-                    case (int)BraneBex.EDataBaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
 
                         #region ORACLE statement
                         sb.Append(" SELECT 'above180' label, count(distinct DayWisePropSum.EmpCode) value  ");
@@ -522,7 +520,7 @@ namespace ValsaRel
                             sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                             sb.Append(pApr_emp_code);
                             sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-                            sb.Append((int)BraneBex.eModule.Revenue);
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
                         sb.Append(" HAVING sum(DayWisePropSum.dayfactor) > ");
@@ -543,7 +541,7 @@ namespace ValsaRel
                             sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                             sb.Append(pApr_emp_code);
                             sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-                            sb.Append((int)BraneBex.eModule.Revenue);
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
                         sb.Append(" HAVING sum(DayWisePropSum.dayfactor) = ");
@@ -564,7 +562,7 @@ namespace ValsaRel
                             sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                             sb.Append(pApr_emp_code);
                             sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-                            sb.Append((int)BraneBex.eModule.Revenue);
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
                         sb.Append(" HAVING sum(DayWisePropSum.dayfactor) < ");

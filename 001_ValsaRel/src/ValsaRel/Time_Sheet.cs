@@ -178,14 +178,13 @@ namespace ValsaRel
                 didColumns.Add("Col2", "EmpInfo.Emp_Name");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DatabaseTypes.SqlServer:
-                    case DatabaseTypes.VistaDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         didColumns.Add("Col3", "Replace(Convert(varchar(11), TimeSheetMastList.EffectiveDt,106),' ','-')");
                         break;
-                    case DatabaseTypes.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         didColumns.Add("Col3", "date_format(TimeSheetMastList.EffectiveDt, '%d-%b-%y')");
                         break;
-                    case DatabaseTypes.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         didColumns.Add("Col3", "to_char(TimeSheetMastList.EffectiveDt,'DD-Mon-YY')");
                         break;
                 }
@@ -207,14 +206,13 @@ namespace ValsaRel
                 didColumns.Add("Col2", "EmpGroup.GroupName");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DatabaseTypes.SqlServer:
-                    case DatabaseTypes.VistaDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         didColumns.Add("Col3", "Replace(Convert(varchar(11), TimeSheetMastList.EffectiveDt,106),' ','-')");
                         break;
-                    case DatabaseTypes.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         didColumns.Add("Col3", "date_format(TimeSheetMastList.EffectiveDt, '%d-%b-%y')");
                         break;
-                    case DatabaseTypes.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         didColumns.Add("Col3", "to_char(TimeSheetMastList.EffectiveDt,'DD-Mon-YY')");
                         break;
                 }
@@ -237,14 +235,13 @@ namespace ValsaRel
                 didColumns.Add("Col3", "EmpGroup.GroupAccNo1");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DatabaseTypes.SqlServer:
-                    case DatabaseTypes.VistaDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         didColumns.Add("Col4", "Replace(Convert(varchar(11), TimeSheetMastList.EffectiveDt,106),' ','-')");
                         break;
-                    case DatabaseTypes.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         didColumns.Add("Col4", "date_format(TimeSheetMastList.EffectiveDt, '%d-%b-%y')");
                         break;
-                    case DatabaseTypes.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         didColumns.Add("Col4", "to_char(TimeSheetMastList.EffectiveDt,'DD-Mon-YY')");
                         break;
                 }

@@ -9,7 +9,6 @@ using System.Data;
 using System.Web.UI.WebControls;
 using System.Web.UI;
 using PelriZa.Factory;
-using PelriZa.Data;
 using System.Data.Common;
 
 namespace ValsaRel

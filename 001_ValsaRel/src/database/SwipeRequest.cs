@@ -12,7 +12,6 @@ using System.Data.Common;
 using Microsoft.VisualBasic;
 using SpineWorkFlow;
 using System.Web.UI;
-using PelriZa.Base;
 
 namespace ValsaRel
 {

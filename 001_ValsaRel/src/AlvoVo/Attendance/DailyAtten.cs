@@ -6,7 +6,6 @@ namespace ValsaRel
 {
     public partial class DailyAttenInfo
     {
-        private System.Text.StringBuilder sb;
         private DateTime mEntry_Time;
         System.Data.OleDb.OleDbCommand mCmd1 = null;
         System.Data.OleDb.OleDbConnection mCon = null;
@@ -463,9 +462,6 @@ namespace ValsaRel
             }
         }
        
-        public int srno { get; set; }
-        public int emp_code { get; set; }
-        public DateTime Dt { get; set; }
         public int? ShiftId { get; set; }
         public DateTime? ShiftInTime { get; set; }
         public DateTime? ShiftOutTime { get; set; }
@@ -476,15 +472,10 @@ namespace ValsaRel
         public decimal EarlyHrs { get; set; }
         public decimal ExtraHrs { get; set; }
         public decimal OtHrs { get; set; }
-        public string DAType1 { get; set; }
         public decimal Portion { get; set; }
-        public string DAType2 { get; set; }
         public string Remarks { get; set; }
         public int VehicleID { get; set; }
         public decimal LateMark { get; set; }
-        public string gr_code { get; set; }
-        public string br_code { get; set; }
-        public string dept { get; set; }
         public decimal CardPunch { get; set; }
         public string InTimeApprov { get; set; }
         public string OutTimeApprov { get; set; }
@@ -543,7 +534,6 @@ namespace ValsaRel
         public decimal AT8 { get; set; }
         public decimal AT9 { get; set; }
         public decimal AT10 { get; set; }
-        public decimal AF1 { get; set; }
         public decimal AF2 { get; set; }
         public decimal AF3 { get; set; }
         public decimal AF4 { get; set; }

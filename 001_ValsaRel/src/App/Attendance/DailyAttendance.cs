@@ -191,7 +191,7 @@ namespace ValsaRel
                 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.SQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         mQry.Append(" Isnull(ConD.consumedDays,0) ConsumedDays ,Isnull(CD.creditDays,0) CreditDays,Isnull(PD.PreDays,0) PreDays ");
                         mQry.Append(" ,  ( ");
                         if (strSLHalfMode == "1")
@@ -205,7 +205,7 @@ namespace ValsaRel
                         mQry.Append("  + Isnull(CD.creditDays,0) + Isnull(PD.PreDays,0) -  Isnull(ConD.consumedDays,0)) AvailableDays ");
                         break;
 
-                    case BraneBex.DatabaseType.Access:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
 
                         mQry.Append(" IFNUll(ConD.consumedDays,0) ConsumedDays ,IFNUll(CD.creditDays,0) CreditDays,IFNUll(PD.PreDays,0) PreDays");
                         mQry.Append(" ,  ( ");
@@ -220,7 +220,7 @@ namespace ValsaRel
                         mQry.Append("  + IFNUll(CD.creditDays,0) + IFNUll(PD.PreDays,0) -  IFNUll(ConD.consumedDays,0)) AvailableDays ");
                         break;
 
-                    case BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         mQry.Append(" Nvl(ConD.consumedDays,0) ConsumedDays ,Nvl(CD.creditDays,0) CreditDays,Nvl(PD.PreDays,0) PreDays");
                         mQry.Append(" ,  ( ");
                         if (strSLHalfMode == "1")
@@ -360,10 +360,10 @@ namespace ValsaRel
                         sb.Append(" WHERE attendence.emp_code=DailyAtten.emp_code ");
                         switch (BraneBex.GDatabaseType)
                         {
-                            case BraneBex.DatabaseType.SQL:
+                            case (int)BraneBex.GetDatabaseType.SqlServer:
                                 sb.Append(" AND YEAR(entry_time)<>1900 AND DayLock = 0 ");
                                 break;
-                            case BraneBex.DatabaseType.Oracle:
+                            case (int)BraneBex.GetDatabaseType.Oracle:
                                 sb.Append(" AND TO_CHAR(entry_time,'YYYY')<>1899 AND DayLock = 0 ");
                                 break;
                         }
@@ -391,10 +391,10 @@ namespace ValsaRel
                                 sb = new StringBuilder();
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case BraneBex.DatabaseType.SQL:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
                                         mVal = "01/01/1900 " + Strings.Mid(Convert.ToString(mDs2.Tables[0].Rows[j]["Entry_Time"] + ""), 12, Convert.ToInt32(Strings.Len(mDs2.Tables[0].Rows[j]["Entry_Time"] + "")));
                                         break;
-                                    case BraneBex.DatabaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mVal = "30/12/1899 " + Strings.Mid(Convert.ToString(mDs2.Tables[0].Rows[j]["Entry_Time"] + ""), 12, Convert.ToInt32(Strings.Len(mDs2.Tables[0].Rows[j]["Entry_Time"] + "")));
                                         break;
                                 }

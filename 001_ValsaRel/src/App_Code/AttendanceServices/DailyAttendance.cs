@@ -5,7 +5,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Linq;
 using WebConnection;
-using PelriZa.ExceptionHandling;
 using System.Data.OleDb;
 using Microsoft.VisualBasic;
 using BridaFen;

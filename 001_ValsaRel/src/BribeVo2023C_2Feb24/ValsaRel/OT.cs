@@ -5,9 +5,7 @@ using System.Text;
 using SpineWorkFlow;
 using System.Data.OleDb;
 using PelriZa;
-using PelriZa.Driver;
 using PelriZa.Interface;
-using SpineWorkFlow.Driver;
 using WebConnection;
 using TorriTix;
 

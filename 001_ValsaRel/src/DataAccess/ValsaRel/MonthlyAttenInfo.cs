@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Data.OleDb;
 using WebConnection;
-using SpineUserSetup;
 using PelriZa;
 using PelriZa.Interface;
 namespace ValsaRel

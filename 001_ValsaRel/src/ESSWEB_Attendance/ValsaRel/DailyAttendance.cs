@@ -405,8 +405,7 @@ namespace ValsaRel
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DatabaseType.Postgres64:
-                    case DatabaseType.PostgresAzure:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         //PostgreSQL & PostgreSQLAzure
                         sb.Append(" delete from DataNo_WebNew ");
                         this.mCmd1.CommandText = sb.ToString();
@@ -417,8 +416,8 @@ namespace ValsaRel
                         this.mCmd1.CommandText = sb.ToString();
                         this.objDB.ExecNonQuery(this.mCmd1.CommandText, this.mCmd1.Parameters);
                         break;
-                    case DatabaseType.MSAccess:
-                    case DatabaseType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         //SQL & Access
                         sb.Append(" truncate table DataNo_WebNew ");
                         this.mCmd1.CommandText = sb.ToString();
@@ -430,7 +429,7 @@ namespace ValsaRel
                         this.objDB.ExecNonQuery(this.mCmd1.CommandText, this.mCmd1.Parameters);
                         break;
                 }
-                if (BraneBex.GDatabaseType == DatabaseType.MSAccess)
+                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MsAccess)
                 {
                     if (!TableList())
                     {

@@ -15,7 +15,6 @@ using System.Web.Configuration;
 using System.Security.Cryptography;
 
 using WebConnection;
-using SpineUserSetup;
 using PelriZa;
 using System.Data.Common;
 using BridaFen;
@@ -33,7 +32,6 @@ namespace ValsaRel
         public string UtilityTaskId = string.Empty;
         public string UtilityStatus = string.Empty;
         public bool UtilityCancelTask = false;
-        StringBuilder sb;
         DateTime mAttenDate, mEntry_Time;
         const string strLeaveType = "'PL','CL','SL','CO-','OL', 'L1', 'L2', 'L3', 'L4', 'L5', 'LWP','ABS'";
 

@@ -12,7 +12,7 @@ using System.Collections.Generic;
 
 namespace ValsaRel
 {
-    public class TimeSheet
+    public partial class TimeSheet
     {
         public int SheetId { get; set; }
         public DateTime FromDt { get; set; }

@@ -263,22 +263,22 @@ namespace ValsaRel
                     {
                         switch (BraneBex.GDatabaseType)
                         {
-                            case (byte)process.MSAccess:
+                            case (byte)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                                 sb.Append("Sum(IIF(TransDate=?, DayFactor, 0)) AS "); //As WeekDay01,
                                 sb.Append("WeekDay");
                                 sb.Append(i + 1);
                                 sb.Append(",");
                                 break;
 
-                            case (byte)process.SQL:
-                            case (byte)process.MySql:
+                            case (byte)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                            case (byte)WebConnection.BraneBex.GetDatabaseType.MySQL:
                                 sb.Append("Sum(CASE TransDate WHEN ? THEN DayFactor ELSE 0 END) AS '"); //As WeekDay01,
                                 sb.Append("WeekDay");
                                 sb.Append(i + 1);
                                 sb.Append("',");
                                 break;
 
-                            case (byte)process.Oracle:
+                            case (byte)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                 sb.Append("Sum(DECODE(TransDate,?,DayFactor,0)) AS "); //As WeekDay01,
                                 sb.Append("WeekDay");
                                 sb.Append(i + 1);
@@ -335,16 +335,16 @@ namespace ValsaRel
                             mStartdt = mStartdt.AddDays(i);
                             switch (BraneBex.GDatabaseType)
                             {
-                                case (byte)process.MSAccess:
-                                case (byte)process.SQL:
-                                case (byte)process.MySql:
+                                case (byte)WebConnection.BraneBex.GetDatabaseType.MsAccess:
+                                case (byte)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                                case (byte)WebConnection.BraneBex.GetDatabaseType.MySQL:
                                     sb.Append(" 0 AS ");
                                     sb.Append("WeekDay");
                                     sb.Append(i + 1);
                                     sb.Append(",");
                                     break;
 
-                                case (byte)process.Oracle:
+                                case (byte)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                     sb.Append(" 0 AS ");
                                     sb.Append("WeekDay");
                                     sb.Append(i + 1);
@@ -391,16 +391,16 @@ namespace ValsaRel
                         mStartdt = mStartdt.AddDays(i);
                         switch (BraneBex.GDatabaseType)
                         {
-                            case (byte)process.MSAccess:
-                            case (byte)process.SQL:
-                            case (byte)process.MySql:
+                            case (byte)WebConnection.BraneBex.GetDatabaseType.MsAccess:
+                            case (byte)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                            case (byte)WebConnection.BraneBex.GetDatabaseType.MySQL:
                                 sb.Append(" 0 AS ");
                                 sb.Append("WeekDay");
                                 sb.Append(i + 1);
                                 sb.Append(",");
                                 break;
 
-                            case (byte)process.Oracle:
+                            case (byte)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                 sb.Append(" 0 AS ");
                                 sb.Append("WeekDay");
                                 sb.Append(i + 1);

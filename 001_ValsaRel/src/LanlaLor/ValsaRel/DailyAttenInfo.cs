@@ -18,9 +18,6 @@ namespace ValsaRel
     {
 
         StringBuilder sb = new StringBuilder();
-        System.Data.OleDb.OleDbCommand mCmd1;
-        public System.Exception ex;
-        private IDatabase objDB = default(IDatabase);
 
         public int srno { get; set; }
         public int emp_code { get; set; }
@@ -108,7 +105,7 @@ namespace ValsaRel
                     sb.Append(" Where WorkFlow_EmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
                     sb.Append(" And WorkFlow_EmpInfo.Apr_Emp_Code=? ");
                     sb.Append(" And WorkFlow_Rule.WorkModule_ID= ");
-                    sb.Append(((int)GlobalFunctions.WorkFlowModule.Attendance));
+                    sb.Append(((int)SpineWorkFlow.WorkFlowRules.Modules.Attendance));
                     sb.Append(" and WorkFlow_EmpInfo.Apr_level_id <> 1 ");
                     sb.Append(" ) ");
                 }
@@ -208,7 +205,7 @@ namespace ValsaRel
                     {
                         sb.Clear();
 
-                        if ((BraneBex.GDatabaseType == BraneBex.DatabaseType.SqlServer))
+                        if ((BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer))
                         {
                             sb.Append(" Update	Attendence Set OriIn_out = Case When  LocationStatusList.InOutFlag = 1 Then 'I' Else 'O' End  ");
                             sb.Append(" From	Attendence ");
@@ -219,7 +216,7 @@ namespace ValsaRel
                             sb.Append(SrNos);
                             sb.Append(")");
                         }
-                        else if ((BraneBex.GDatabaseType == BraneBex.DatabaseType.MsAccess))
+                        else if ((BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MsAccess))
                         {
                             sb.Append(" Update	Attendence Set OriIn_out = (Select Case When  LocationStatusList.InOutFlag = 1 Then 'I' Else 'O' End A  ");
                             sb.Append(" From	LocationStatusList  ");
@@ -238,12 +235,12 @@ namespace ValsaRel
                 catch (Exception)
                 {
                 }
-                objDB.CommitTrans();
+                objDB.CommitTrans(true);
                 return true;
             }
             catch (Exception Exp)
             {
-                objDB.RollbackTrans();
+                objDB.RollbackTrans(true);
                 ex = Exp;
                 return false;
             }

@@ -78,7 +78,7 @@ namespace ValsaRel
                 sb.Remove(0, sb.Length);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case TorriTix.CommonEnum.DatabaseType.MSAccess:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" SELECT distinct empinfo.emp_code, emp_name, emp_t_code, do_join ");
                         sb.Append(" FROM (empinfo INNER JOIN WorkFlow_EmpInfo ");
                         sb.Append(" ON empinfo.emp_code = WorkFlow_EmpInfo.Emp_Code) INNER JOIN WorkFlow_Rule");
@@ -89,8 +89,8 @@ namespace ValsaRel
                         sb.Append(" And empinfo.do_left >= ? And empinfo.do_join <= ? And WorkFlow_EmpInfo.Apr_level_id <> 1 ");
                         sb.Append(mCond);
                         break;
-                    case TorriTix.CommonEnum.DatabaseType.MSSqlServer:
-                    case TorriTix.CommonEnum.DatabaseType.MySqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT distinct empinfo.emp_code, emp_name, emp_t_code, do_join ");
                         sb.Append(" FROM empinfo INNER JOIN WorkFlow_EmpInfo ");
                         sb.Append(" ON empinfo.emp_code = WorkFlow_EmpInfo.Emp_Code INNER JOIN WorkFlow_Rule");
@@ -101,7 +101,7 @@ namespace ValsaRel
                         sb.Append(" And empinfo.do_left >= ? And empinfo.do_join <= ? And WorkFlow_EmpInfo.Apr_level_id <> 1 ");
                         sb.Append(mCond);
                         break;
-                    case TorriTix.CommonEnum.DatabaseType.OracleServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT distinct  empinfo.emp_code, emp_name, emp_t_code, do_join ");
                         sb.Append(" FROM empinfo,WorkFlow_EmpInfo ,WorkFlow_Rule");
                         sb.Append(" Where empinfo.emp_code = WorkFlow_EmpInfo.Emp_Code ");
@@ -468,15 +468,15 @@ namespace ValsaRel
                 BraneBex.GetCommand(ref mCmd1);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case CommonEnum.DatabaseType.MSAccess:
-                    case CommonEnum.DatabaseType.MSSqlServer:
-                    case CommonEnum.DatabaseType.MySqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Remove(0, sb.Length);
                         sb.Append(" Select Atten.emp_code from Atten, [month] ");
                         sb.Append(" where (atten.mnth = [Month].mnth) and (atten.year = [Month].year) ");
                         sb.Append(" and DTFrom <= ? and DTto >= ? ");
                         break;
-                    case CommonEnum.DatabaseType.OracleServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                         sb.Remove(0, sb.Length);
                         sb.Append(" Select Atten.emp_code from Atten, month ");
                         sb.Append(" where (atten.mnth = Month.mnth) and (atten.year = Month.year) ");
@@ -514,15 +514,15 @@ namespace ValsaRel
                 BraneBex.GetCommand(ref mCmd1);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case CommonEnum.DatabaseType.MSAccess:
-                    case CommonEnum.DatabaseType.MSSqlServer:
-                    case CommonEnum.DatabaseType.MySqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Remove(0, sb.Length);
                         sb.Append(" Select Atten.emp_code from Atten, [month] ");
                         sb.Append(" where (atten.mnth = [Month].mnth) and (atten.year = [Month].year) ");
                         sb.Append(" and DTFrom <= ? and DTto >= ? ");
                         break;
-                    case CommonEnum.DatabaseType.OracleServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                         sb.Remove(0, sb.Length);
                         sb.Append(" Select Atten.emp_code from Atten, month ");
                         sb.Append(" where (atten.mnth = Month.mnth) and (atten.year = Month.year) ");
@@ -559,9 +559,9 @@ namespace ValsaRel
                 BraneBex.GetCommand(ref mCmd1);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case CommonEnum.DatabaseType.MSAccess:
-                    case CommonEnum.DatabaseType.MSSqlServer:
-                    case CommonEnum.DatabaseType.MySqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT ShiftTrans.ShiftId as NShiftId, Shifts.InTime as NInTime,");
                         sb.Append(" Shifts.OutTime as NOutTime,Shifts.TotalHrs as NTotalHrs,  ");
@@ -576,7 +576,7 @@ namespace ValsaRel
                         sb.Append(" AND ShiftTrans.Dt=(select max(dt) from shifttrans ");
                         sb.Append(" WHERE dt<=?  AND emp_code=?) AND ShiftTrans.emp_code=? ");
                         break;
-                    case CommonEnum.DatabaseType.OracleServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT ShiftTrans.ShiftId as NShiftId, Shifts.InTime as NInTime,");
                         sb.Append(" Shifts.OutTime as NOutTime,Shifts.TotalHrs as NTotalHrs,  ");

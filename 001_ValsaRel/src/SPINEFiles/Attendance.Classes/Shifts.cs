@@ -231,9 +231,9 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.PrjDatabaseTypeE.PrjSqlServerN:
-                    case (int)BraneBex.PrjDatabaseTypeE.PrjOleDb:
-                    case (int)BraneBex.PrjDatabaseTypeE.PrjMySql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         {
                             mCmd1.Parameters["@InTime"].Value = InTime;
                             mCmd1.Parameters["@OutTime"].Value = OutTime;
@@ -273,7 +273,7 @@ namespace ValsaRel
                             }
                             break;
                         }
-                    case (int)BraneBex.PrjDatabaseTypeE.PrjOracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         {
                             DateTime dt = new DateTime(1899, 12, 30, InTime.Hour, InTime.Minute, InTime.Second);
                             DateTime dt1 = new DateTime(1899, 12, 30, OutTime.Hour, OutTime.Minute, OutTime.Second);

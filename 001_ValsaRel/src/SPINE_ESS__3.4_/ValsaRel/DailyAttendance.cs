@@ -9,14 +9,9 @@ using WebConnection;
 
 namespace ValsaRel
 {
-    public class DailyAttendance
+    public partial class DailyAttendance
     {
         #region "Variable Declarations"
-        private StringBuilder sb;
-        private OleDbCommand mCmd1;        
-        private string mProvider;
-        public Exception ex;
-        IDatabase objDB;
 
         #endregion
 
@@ -34,8 +29,8 @@ namespace ValsaRel
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.Oracle:
-                    case BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
 
 
                         //for STRENGTH
@@ -259,7 +254,7 @@ namespace ValsaRel
 
                         sb.Append("group by " + mTable + "." + mId + " ");
                         break;
-                    case BraneBex.DatabaseType.PostgreSql:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         break;
                     default:
                         break;
@@ -288,20 +283,20 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     // Microsoft sql year() function can be used
-                    case BraneBex.DatabaseType.MsSql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT Year(dt) as AttenYear FROM DailyAtten ");                        
 
                         break;
-                    case BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT cast(year(dt) as nvarchar) as AttenYear FROM DailyAtten ");
                         break;
-                    case BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT Convert(year(dt), char) as AttenYear FROM DailyAtten ");
                         break;
-                    case BraneBex.DatabaseType.PostgreSql:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT to_char(dt,'yyyy') as AttenYear FROM DailyAtten ");
                         break;
@@ -334,20 +329,20 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     // Microsoft sql year() function can be used
-                    case BraneBex.DatabaseType.MsSql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT Year(dt) as AttenYear FROM " + strTableName + " ");
 
                         break;
-                    case BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT cast(year(dt) as nvarchar) as AttenYear FROM " + strTableName + " ");
                         break;
-                    case BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT Convert(year(dt), char) as AttenYear FROM " + strTableName + " ");
                         break;
-                    case BraneBex.DatabaseType.PostgreSql:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT DISTINCT to_char(dt,'yyyy') as AttenYear FROM " + strTableName + " ");
                         break;
@@ -497,7 +492,7 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.PostgreSql:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" select (SUM(DailyAttenView.Portion)*100) as LeavePerc, ");
                         sb.Append(" to_char(dt,'yyyy') as yr from DailyAttenView, empinfo where empinfo.emp_code= DailyAttenView.emp_code ");
                         sb.Append(" and ( Dt >= ? and Dt <= ? ) ");
@@ -508,8 +503,8 @@ namespace ValsaRel
                         sb.Append(" group by  to_char(dt,'yyyy') ");
                         sb.Append(" order by  to_char(dt,'yyyy')");
                         break;
-                    case BraneBex.DatabaseType.Oracle:
-                    case BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select (SUM(DailyAttenView.Portion)*100) as LeavePerc, ");
                         sb.Append(" year(dt) as yr from DailyAttenView, empinfo where empinfo.emp_code= DailyAttenView.emp_code ");
                         sb.Append(" and ( Dt >= ? and Dt <= ? ) ");
@@ -536,7 +531,7 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.PostgreSql:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" select count(*) as TotCnt,to_char(DailyAtten.Dt,'yyyy') as Yr ");
                         sb.Append(" from DailyAtten,empinfo  ");
                         sb.Append(" where empinfo.emp_code=DailyAtten.emp_code and  ( Dt >= ? and Dt <= ? ) ");
@@ -545,8 +540,8 @@ namespace ValsaRel
                         sb.Append(TorriTix.GlobalFunctions.SetEmpCheckerFilter("empinfo"));
                         sb.Append(" group by to_char(DailyAtten.Dt,'yyyy') ");
                         break;
-                    case BraneBex.DatabaseType.Oracle:
-                    case BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select count(*) as TotCnt,year(DailyAtten.Dt) as Yr from DailyAtten,empinfo  ");
                         sb.Append(" where empinfo.emp_code=DailyAtten.emp_code and ( Dt >= ? and Dt <= ? ) ");
                         sb.Append(pFilter);

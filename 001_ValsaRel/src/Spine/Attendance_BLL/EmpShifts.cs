@@ -120,9 +120,8 @@ namespace ValsaRel
                 sb = new System.Text.StringBuilder();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)DatabaseType.Access:
-                    case (int)DatabaseType.SqlServer:
-                    case (int)DatabaseType.SqlServerCE:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" Select	Shifts.ShiftId,Shifts.ShiftCode, Shifts.intime, Shifts.outtime, Shifts.nshiftcutoff, EmpShifts.emp_code ");
                         sb.Append(" From	Shifts ");
                         sb.Append(" Left Join (Select * From	EmpShifts Where emp_code = ?) EmpShifts On EmpShifts.ShiftId = Shifts.ShiftId ");
@@ -153,12 +152,11 @@ namespace ValsaRel
                 BraneBex.GetCommand(ref mCmd);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DatabaseType.Access:
-                    case (int)DatabaseType.SqlServer:
-                    case (int)DatabaseType.SqlServerCE:
-                    case (int)DatabaseType.MySql:
-                    case (int)DatabaseType.Oracle:
-                    case (int)DatabaseType.PostgreSQL:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" Select	Shifts.ShiftId,Shifts.ShiftCode, Shifts.intime, Shifts.outtime, Shifts.nshiftcutoff, EmpShifts.emp_code ");
                         sb.Append(" From	Shifts ");
                         sb.Append(" Left Join (Select * From	EmpShifts Where emp_code = ?) EmpShifts On EmpShifts.ShiftId = Shifts.ShiftId ");

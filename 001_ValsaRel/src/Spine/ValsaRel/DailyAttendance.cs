@@ -25,7 +25,7 @@ namespace ValsaRel
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (byte)BraneBex.DatabaseType.Oracle:
+                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select (SUM(DailyAttenView.Portion)*100) as LeavePerc, ");
                         sb.Append(" to_char(dt,'MM') as mnth,to_char(dt,'yyyy') as yr,'' as MonthNm from DailyAttenView, empinfo ");
                         sb.Append(" where empinfo.emp_code= DailyAttenView.emp_code ");
@@ -37,8 +37,8 @@ namespace ValsaRel
                         sb.Append(" group by  to_char(dt,'MM'),to_char(dt,'yyyy') ");
                         sb.Append(" order by  to_char(dt,'yyyy'),to_char(dt,'MM') ");
                         break;
-                    case (byte)BraneBex.DatabaseType.SqlServer:
-                    case (byte)BraneBex.DatabaseType.MySQL:
+                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)(int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select (SUM(DailyAttenView.Portion)*100) as LeavePerc, ");
                         sb.Append(" month(dt) as mnth,year(dt) as yr,'' as MonthNm from DailyAttenView, empinfo ");
                         sb.Append(" where empinfo.emp_code= DailyAttenView.emp_code ");
@@ -66,7 +66,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
 
-                    case (byte)BraneBex.DatabaseType.Oracle:
+                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select count(*) as TotCnt,to_char(DailyAtten.Dt,'MM') as Mnth,to_char(DailyAtten.Dt,'yyyy') as Yr ");
                         sb.Append(" from DailyAtten,empinfo  ");
                         sb.Append(" where empinfo.emp_code= DailyAtten.emp_code and ( Dt >= ? and Dt <= ? ) ");
@@ -75,8 +75,8 @@ namespace ValsaRel
                         sb.Append(GlobalFunctions.SetEmpCheckerFilter("empinfo"));
                         sb.Append(" group by to_char(DailyAtten.Dt,'MM'),to_char(DailyAtten.Dt,'yyyy') ");
                         break;
-                    case (byte)BraneBex.DatabaseType.SqlServer:
-                    case (byte)BraneBex.DatabaseType.MySQL:
+                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)(int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select count(*) as TotCnt,month(DailyAtten.Dt) as Mnth,year(DailyAtten.Dt) as Yr from DailyAtten,empinfo  ");
                         sb.Append(" where empinfo.emp_code= DailyAtten.emp_code and ( Dt >= ? and Dt <= ? ) ");
                         sb.Append(pFilter);
@@ -241,11 +241,11 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (byte)BraneBex.DatabaseType.Oracle:
+                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select " + TopSelector + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
                         sb.Append(" sum(LateMark) as CntLateMark, Max(EmpInfo.photo) as photo,AprEmpinfo.emp_t_code as Apremptcode,AprEmpinfo.emp_name as AprName from DailyAtten,EmpInfo ");
                         sb.Append(" INNER JOIN WorkFlow_EmpInfo  ON WorkFlow_EmpInfo.emp_code = empinfo.Emp_Code  ");
-                        sb.Append(" INNER JOIN  WorkFlow_Rule  ON WorkFlow_Rule.w_Stage = 1    AND  WorkFlow_Rule.WorkModule_ID =" + (byte)BraneBex.WorkFlowModule.HR);
+                        sb.Append(" INNER JOIN  WorkFlow_Rule  ON WorkFlow_Rule.w_Stage = 1    AND  WorkFlow_Rule.WorkModule_ID =" + (byte)SpineWorkFlow.WorkFlowRules.Modules.Attendance);
                         sb.Append(" and WorkFlow_EmpInfo.apr_level_id = WorkFlow_Rule.Apr_level_Id ");
                         sb.Append("  Inner join empinfo AprEmpinfo  ON AprEmpinfo.Emp_Code = WorkFlow_EmpInfo.apr_emp_code ");
                         sb.Append(" where EmpInfo.emp_code=DailyAtten.emp_code ");
@@ -257,12 +257,12 @@ namespace ValsaRel
                         sb.Append(" Having Sum(LateMark)<>0 ");
                         sb.Append(" Order by Sum(LateMark) desc,Max(EmpInfo.emp_name) ");
                         break;
-                    case (byte)BraneBex.DatabaseType.SqlServer:
-                    case (byte)BraneBex.DatabaseType.MySQL:
+                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)(int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select " + TopSelector + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
                         sb.Append(" sum(LateMark) as CntLateMark, Max(EmpInfo.photo) as photo,AprEmpinfo.emp_t_code as Apremptcode,AprEmpinfo.emp_name as AprName from DailyAtten,EmpInfo ");
                         sb.Append(" INNER JOIN WorkFlow_EmpInfo  ON WorkFlow_EmpInfo.emp_code = empinfo.Emp_Code  ");
-                        sb.Append(" INNER JOIN  WorkFlow_Rule  ON WorkFlow_Rule.w_Stage = 1    AND  WorkFlow_Rule.WorkModule_ID = " + (byte)BraneBex.WorkFlowModule.HR);
+                        sb.Append(" INNER JOIN  WorkFlow_Rule  ON WorkFlow_Rule.w_Stage = 1    AND  WorkFlow_Rule.WorkModule_ID = " + (byte)SpineWorkFlow.WorkFlowRules.Modules.Attendance);
                         sb.Append(" and WorkFlow_EmpInfo.apr_level_id = WorkFlow_Rule.Apr_level_Id ");
                         sb.Append("  Inner join empinfo AprEmpinfo  ON AprEmpinfo.Emp_Code = WorkFlow_EmpInfo.apr_emp_code ");
                         sb.Append(" where EmpInfo.emp_code=DailyAtten.emp_code ");
@@ -544,13 +544,13 @@ namespace ValsaRel
                 {
                     sb.Append(" AND WorkFlow_Rule.WorkModule_ID = ? ");
                     sb.Append(" And WorkFlow_EmpInfo.Apr_Emp_Code = ? ");
-                    sb.Append(" And WorkFlow_EmpInfo.Apr_level_id <> "+(byte)BraneBex.WorkFlow.EmpDefAuthorized +"  ");
+                    sb.Append(" And WorkFlow_EmpInfo.Apr_level_id <> "+1 +"  ");
                 }
                 sb.Append(mFilter);
                 mSqlDataSource1.SelectParameters.Clear();
                 if (isCallFromApr)
                 {
-                    mSqlDataSource1.SelectParameters.Add("@WorkModule_ID", System.TypeCode.Int32, ((byte)BraneBex.WorkFlowModule.HR).ToString());
+                    mSqlDataSource1.SelectParameters.Add("@WorkModule_ID", System.TypeCode.Int32, ((byte)SpineWorkFlow.WorkFlowRules.Modules.Attendance).ToString());
                     mSqlDataSource1.SelectParameters.Add("@AprEmpCode", System.TypeCode.Int32, pAprEmpCode.ToString());
 
                 }

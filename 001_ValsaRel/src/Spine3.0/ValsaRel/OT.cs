@@ -190,11 +190,11 @@ namespace ValsaRel
                 //Db wise
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DBType.MSSQLServer: //SQL db
-                    case (int)DBType.PostgreSQL: //PSQL db
+                    case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
                         sb.Append(" '' as ReqId, ");
                         break;
-                    case (int)DBType.Oracle: //Oracle db
+                    case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
                         sb.Append(" NULL as ReqId, ");
                         break;
                 }
@@ -204,11 +204,11 @@ namespace ValsaRel
                 //Db wise
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DBType.MSSQLServer: //SQL db
-                    case (int)DBType.PostgreSQL: //PSQL db
+                    case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
                         sb.Append(" '' as OtHrsByHOD, '' as Remark, '' as Apr_Rmrk,  '' as hod_empCode,  '' as IsEditable,  ");
                         break;
-                    case (int)DBType.Oracle: //Oracle db
+                    case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
                         sb.Append(" NULL as OtHrsByHOD, NULL as Remark, NULL as Apr_Rmrk, NULL as hod_empCode, NULL as IsEditable,  ");
                         break;
                 }
@@ -229,7 +229,7 @@ namespace ValsaRel
                 sb.Append(" ON empinfo.emp_code = WorkFlowEmpInfo.Emp_Code INNER JOIN WorkFlow_Rule ");
                 sb.Append(" ON WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id   ");
                 sb.Append(" WHERE  WorkFlow_Rule.WorkModule_ID = ");
-                sb.Append((int)WorkModule.Overtime);
+                sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.Overtime_Approve);
                 sb.Append(" AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                 sb.Append(" ? ");
                 sb.Append(" AND empinfo.checker='Y' AND WorkFlowEmpInfo.Apr_level_id <> 1  AND EmpInfo.EmpStatus='A' )empinfo INNER JOIN dailyatten ");
@@ -279,11 +279,11 @@ namespace ValsaRel
                     //Db wise
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)DBType.MSSQLServer: //SQL db
-                        case (int)DBType.PostgreSQL: //PSQL db
+                        case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
+                        case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
                             sb.Append(" '' as ReqId, ");
                             break;
-                        case (int)DBType.Oracle: //Oracle db
+                        case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
                             sb.Append(" NULL as ReqId, ");
                             break;
                     }
@@ -293,11 +293,11 @@ namespace ValsaRel
                     //Db wise
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)DBType.MSSQLServer: //SQL db
-                        case (int)DBType.PostgreSQL: //PSQL db
+                        case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
+                        case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
                             sb.Append(" '' as OtHrsByHOD, '' as Remark, '' as Apr_Rmrk,  '' as hod_empCode,  '' as IsEditable,  ");
                             break;
-                        case (int)DBType.Oracle: //Oracle db
+                        case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
                             sb.Append(" NULL as OtHrsByHOD, NULL as Remark, NULL as Apr_Rmrk, NULL as hod_empCode, NULL as IsEditable,  ");
                             break;
                     }
@@ -318,7 +318,7 @@ namespace ValsaRel
                     sb.Append(" ON empinfo.emp_code = WorkFlowEmpInfo.Emp_Code INNER JOIN WorkFlow_Rule ");
                     sb.Append(" ON WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id   ");
                     sb.Append(" WHERE  WorkFlow_Rule.WorkModule_ID = ");
-                    sb.Append((int)WorkModule.Overtime);
+                    sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.Overtime_Approve);
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                     sb.Append(" ? ");
                     sb.Append(" AND empinfo.checker='Y' AND WorkFlowEmpInfo.Apr_level_id <> 1  AND EmpInfo.EmpStatus='A' )empinfo INNER JOIN dailyatten ");
@@ -418,7 +418,7 @@ namespace ValsaRel
                     sb.Append(" ON empinfo.emp_code = WorkFlowEmpInfo.Emp_Code INNER JOIN WorkFlow_Rule  ");
                     sb.Append(" ON WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id  ");
                     sb.Append(" WHERE  WorkFlow_Rule.WorkModule_ID = ");
-                    sb.Append((int)WorkModule.Overtime);
+                    sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.Overtime_Approve);
                     sb.Append(" AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                     sb.Append(" ? ");
                     sb.Append(" AND (empinfo.checker='Y' OR empinfo.checker is NULL) ");
@@ -462,11 +462,11 @@ namespace ValsaRel
                 //Db wise
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DBType.MSSQLServer: //SQL db
-                    case (int)DBType.PostgreSQL: //PSQL db
+                    case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
                         sb.Append(" '' as ReqId, ");
                         break;
-                    case (int)DBType.Oracle: //Oracle db
+                    case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
                         sb.Append(" NULL as ReqId, ");
                         break;
                 }
@@ -476,11 +476,11 @@ namespace ValsaRel
                 //Db wise
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DBType.MSSQLServer: //SQL db
-                    case (int)DBType.PostgreSQL: //PSQL db
+                    case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
                         sb.Append(" '' as OtHrsByHOD, '' as Remark, '' as Apr_Rmrk,  '' as hod_empCode,  '' as IsEditable,  ");
                         break;
-                    case (int)DBType.Oracle: //Oracle db
+                    case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
                         sb.Append(" NULL as OtHrsByHOD, NULL as Remark, NULL as Apr_Rmrk, NULL as hod_empCode, NULL as IsEditable,  ");
                         break;
                 }
@@ -500,7 +500,7 @@ namespace ValsaRel
                 sb.Append(" ON empinfo.emp_code = WorkFlowEmpInfo.Emp_Code INNER JOIN WorkFlow_Rule ");
                 sb.Append(" ON WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id   ");
                 sb.Append(" WHERE  WorkFlow_Rule.WorkModule_ID = ");
-                sb.Append((int)WorkModule.Overtime);
+                sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.Overtime_Approve);
                 sb.Append(" AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                 sb.Append(" ? ");
                 sb.Append(" AND empinfo.checker='Y' AND WorkFlowEmpInfo.Apr_level_id <> 1  AND EmpInfo.EmpStatus='A' )empinfo INNER JOIN dailyatten ");

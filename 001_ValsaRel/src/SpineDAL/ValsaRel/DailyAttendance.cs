@@ -58,7 +58,7 @@ namespace ValsaRel
             sb = new StringBuilder();
             switch (BraneBex.GDatabaseType)
             {
-                case (int)BraneBex.GDTYPE.Oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
 
                     sb.Append(" SELECT Distinct Attendence.SrNo, dbms_lob.substr(Attendence_img.EmpImage) EmpImage, empinfo.emp_code, empinfo.emp_t_code,empinfo.emp_name, ");
 
@@ -96,8 +96,8 @@ namespace ValsaRel
                         sb.Append(" '' LatiCoords,  '' LangCoords, '' TransId,'' FenceFlag ");
                     break;
 
-                case (int)BraneBex.GDTYPE.MSSql:
-                case (int)BraneBex.GDTYPE.MySQL:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" SELECT Distinct Attendence.SrNo,Attendence_img.EmpImage, empinfo.emp_code, empinfo.emp_t_code,empinfo.emp_name, ");
                     if (CallForRpt)
                     {
@@ -245,12 +245,12 @@ namespace ValsaRel
             mSqlDataSource.SelectParameters.Clear();
 
 
-            mSqlDataSource.SelectParameters.Add("@WorkModule_ID1", TypeCode.Int32, ((int)BraneBex.GWorkFlowModuleId.Attendance).ToString());
+            mSqlDataSource.SelectParameters.Add("@WorkModule_ID1", TypeCode.Int32, ((int)SpineWorkFlow.WorkFlowRules.Modules.Attendance).ToString());
 
 
             if (!isCallFromHR)
             {
-                mSqlDataSource.SelectParameters.Add("@WorkModule_ID", TypeCode.Int32, ((int)BraneBex.GWorkFlowModuleId.Attendance).ToString());
+                mSqlDataSource.SelectParameters.Add("@WorkModule_ID", TypeCode.Int32, ((int)SpineWorkFlow.WorkFlowRules.Modules.Attendance).ToString());
                 mSqlDataSource.SelectParameters.Add("@AprEmpCode", TypeCode.Int32, pAprEmpCode.ToString());
             }
 
@@ -319,7 +319,7 @@ namespace ValsaRel
             #endregion
 
             mSqlDataSource.SelectParameters.Clear();
-            mSqlDataSource.SelectParameters.Add("@WorkModule_ID", TypeCode.Int32, ((int)BraneBex.GWorkFlowModuleId.Attendance).ToString());
+            mSqlDataSource.SelectParameters.Add("@WorkModule_ID", TypeCode.Int32, ((int)SpineWorkFlow.WorkFlowRules.Modules.Attendance).ToString());
             mSqlDataSource.SelectParameters.Add("@AprEmpCode", TypeCode.Int32, pAprEmpCode.ToString());
             GlobalFunctions.SetEmployeeStatus(ref mSqlDataSource, ref sb, "1", "empinfo");
             mSqlDataSource.SelectCommand = sb.ToString();

@@ -180,12 +180,12 @@ namespace ValsaRel
                                 mCmd1.Parameters.Add("@Inout", OleDbType.VarChar);
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.DataBaseType.sqlce:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mCmd1.Parameters.Add("@EntryTime", OleDbType.DBTime);
                                         break;
-                                    case (int)BraneBex.DataBaseType.SqlServer:
-                                    case (int)BraneBex.DataBaseType.Access:
-                                    case (int)BraneBex.DataBaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mCmd1.Parameters.Add("@EntryTime", OleDbType.DBTimeStamp);
                                         break; 
                                 }
@@ -203,14 +203,14 @@ namespace ValsaRel
 
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.DataBaseType.sqlce:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(mShiftInTime.Hour, mShiftInTime.Minute, mShiftInTime.Second);
                                         break;
-                                    case (int)BraneBex.DataBaseType.SqlServer:
-                                    case (int)BraneBex.DataBaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(1900, 1, 1, mShiftInTime.Hour, mShiftInTime.Minute, mShiftInTime.Second);
                                         break;
-                                    case (int)BraneBex.DataBaseType.Access:
+                                    case (int)BraneBex.GetDatabaseType.MsAccess:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(1899, 12, 30, mShiftInTime.Hour, mShiftInTime.Minute, mShiftInTime.Second);
                                         break;
                                 }
@@ -346,12 +346,12 @@ namespace ValsaRel
                                 
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.DataBaseType.sqlce:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mCmd1.Parameters.Add("@EntryTime", OleDbType.DBTime);
                                         break;
-                                    case (int)BraneBex.DataBaseType.SqlServer:
-                                    case (int)BraneBex.DataBaseType.Access:
-                                    case (int)BraneBex.DataBaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mCmd1.Parameters.Add("@EntryTime", OleDbType.DBTimeStamp);
                                         break;
                                 }
@@ -367,14 +367,14 @@ namespace ValsaRel
                                 mCmd1.Parameters["@Inout"].Value = "O";
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.DataBaseType.sqlce:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(mShiftOutTime.Hour, mShiftOutTime.Minute, mShiftOutTime.Second);
                                         break;
-                                    case (int)BraneBex.DataBaseType.SqlServer:
-                                    case (int)BraneBex.DataBaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                                    case (int)BraneBex.GetDatabaseType.Oracle:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(1900, 1, 1, mShiftOutTime.Hour, mShiftOutTime.Minute, mShiftOutTime.Second);
                                         break;
-                                    case (int)BraneBex.DataBaseType.Access:
+                                    case (int)BraneBex.GetDatabaseType.MsAccess:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(1899, 12, 30, mShiftOutTime.Hour, mShiftOutTime.Minute, mShiftOutTime.Second);
                                         break;
                                         
@@ -492,7 +492,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     #region SQL
-                    case (int)BraneBex.DataBaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
 
                         if (SelectedHours == "1")
                         {
@@ -524,7 +524,7 @@ namespace ValsaRel
                         break;
                     #endregion
                     #region ACCESS
-                    case (int)BraneBex.DataBaseType.Access:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
 
                         if (SelectedHours == "1")
                         {

@@ -112,7 +112,7 @@ namespace ValsaRel
                 if (mAprLevelId.Trim() != string.Empty)
                 {
                     objWorkflow = new SpineWorkFlow.WorkFlowRules(mProvider);
-                    ds = objWorkflow.GetApproverList(SpineWorkFlow.WorkFlowRules.Modules.Attendance, DelEmp_Code, " AND WorkFlowEmpInfo.apr_level_id=" + Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(mAprLevelId)), true);
+                    ds = objWorkflow.GetApproverList((int)SpineWorkFlow.WorkFlowRules.Modules.Attendance, DelEmp_Code, " AND WorkFlowEmpInfo.apr_level_id=" + Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(mAprLevelId)), true);
                 }
                 return ds;
             }
@@ -154,7 +154,7 @@ namespace ValsaRel
 
             switch (BraneBex.GDatabaseType)
             {
-                case TorriTix.GlobalVariables.DatabaseType.SQLCE:
+                case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                     sb.Append(" SELECT AttenSwipeTrans.TransNo,AttenSwipeTrans.Emp_code, ");
                     sb.Append(" AttenSwipeTrans.FromDate,AttenSwipeTrans.InOutMode, ");
                     sb.Append(" AttenSwipeTrans.InTime,AttenSwipeTrans.OutTime, ");
@@ -168,8 +168,8 @@ namespace ValsaRel
                     sb.Append(" iif(AppStatus='R','Rejected',iif(AppStatus='A','Approved',");
                     sb.Append(" iif(AppStatus='L','Lapsed'))))) AS AppFlag,IsEditable  ");
                     break;
-                case TorriTix.GlobalVariables.DatabaseType.MSSQL:
-                case TorriTix.GlobalVariables.DatabaseType.MYSQL:
+                case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" SELECT AttenSwipeTrans.TransNo,AttenSwipeTrans.Emp_code, ");
                     sb.Append(" AttenSwipeTrans.FromDate,AttenSwipeTrans.InOutMode, ");
                     sb.Append(" AttenSwipeTrans.InTime,AttenSwipeTrans.OutTime, ");
@@ -186,7 +186,7 @@ namespace ValsaRel
                     sb.Append(" WHEN 'A' THEN 'Approved'");
                     sb.Append(" WHEN 'L' THEN 'Lapsed' END AS AppFlag, IsEditable ");
                     break;
-                case TorriTix.GlobalVariables.DatabaseType.ORACLE:
+                case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                     sb.Append(" SELECT AttenSwipeTrans.TransNo,AttenSwipeTrans.Emp_code, ");
                     sb.Append(" AttenSwipeTrans.FromDate,AttenSwipeTrans.InOutMode, ");
                     sb.Append(" AttenSwipeTrans.InTime,AttenSwipeTrans.OutTime, ");

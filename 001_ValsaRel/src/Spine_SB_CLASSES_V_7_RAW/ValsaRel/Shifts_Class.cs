@@ -82,7 +82,6 @@ namespace ValsaRel
         #region Auto Property Declaraion
 
 
-        public string ShiftCode { get; set; }
 
         public DateTime InTime { get; set; }
 
@@ -397,13 +396,13 @@ namespace ValsaRel
                 BraneBex.GetCommand(ref mCmd1);
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DATABASE_TYPE.SQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" select 0 as ShiftId,' ' as ShiftCode , convert(datetime ,'1900-01-01') as  Intime  from Shifts  ");
                         break;
-                    case BraneBex.DATABASE_TYPE.SQL2005:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select 0 as ShiftId,' ' as ShiftCode , convert('1900-01-01',datetime) as  Intime  from Shifts ");
                         break;
-                    case BraneBex.DATABASE_TYPE.ORACLE:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select 0 as ShiftId,' ' as ShiftCode , to_date('30.12.1899', 'dd.MM.YYYY') as  Intime  from Shifts ");
                         break;
                 }
@@ -445,8 +444,8 @@ namespace ValsaRel
 
             mSqlDataSource.SelectCommand = sb.ToString();
             mSqlDataSource.SelectParameters.Clear();
-            mSqlDataSource.SelectParameters.Add("@do_resign", System.Data.DbType.Date, DateTime.Now.ToString(GlobalVariable.DateFormat));
-            mSqlDataSource.SelectParameters.Add("@do_join", System.Data.DbType.Date, DateTime.Now.ToString(GlobalVariable.DateFormat));
+            mSqlDataSource.SelectParameters.Add("@do_resign", System.Data.DbType.Date, DateTime.Now.ToString("dd-MMM-yyyy"));
+            mSqlDataSource.SelectParameters.Add("@do_join", System.Data.DbType.Date, DateTime.Now.ToString("dd-MMM-yyyy"));
             mSqlDataSource.SelectParameters.Add("@do_resign1", System.Data.DbType.Date, pFromDate);
             mSqlDataSource.SelectParameters.Add("@do_resign2", System.Data.DbType.Date, pToDate);
 

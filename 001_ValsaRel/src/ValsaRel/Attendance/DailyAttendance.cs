@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using WebConnection;
 using PelriZa;
 using PelriZa.Interface;
-using PelriZa.DBFactory;
 using TorriTix;
 namespace ValsaRel
 {
@@ -46,10 +45,10 @@ namespace ValsaRel
                 sb.Append(" UPDATE Attendence SET OriIn_out=In_Out, In_Out='X' ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DatabaseType.MsSql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" , UserIPAdd = REPLACE(Isnull(UserIPAdd,''), ' - ' + CAST(srno AS NVARCHAR(50)), '') +  ' - ' + CAST(srno AS NVARCHAR(50)) ");
                         break;
-                    case DatabaseType.OracleDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" ,UserIPAdd = UserIPAdd || ' - ' || TO_CHAR(srno) ");
                         break;
                 }
@@ -90,11 +89,11 @@ namespace ValsaRel
 
                     switch (BraneBex.GDatabaseType)
                     {
-                        case DatabaseType.MsSql:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtimeNULL);
                             mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotimeNULL);
                             break;
-                        case DatabaseType.OracleDB:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtime);
                             mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotime);
                             break;
@@ -197,11 +196,11 @@ namespace ValsaRel
                             mCmd1.Parameters.Add("@ToTime", OleDbType.DBTimeStamp);
                             switch (BraneBex.GDatabaseType)
                             {
-                                case DatabaseType.MsSql:
+                                case (int)BraneBex.GetDatabaseType.SqlServer:
                                     mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtimeNULL);
                                     mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotimeNULL);
                                     break;
-                                case DatabaseType.OracleDB:
+                                case (int)BraneBex.GetDatabaseType.Oracle:
                                     mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtime);
                                     mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotime);
                                     break;
@@ -304,11 +303,11 @@ namespace ValsaRel
                             mCmd1.Parameters.Add("@ToTime", OleDbType.DBTimeStamp);
                             switch (BraneBex.GDatabaseType)
                             {
-                                case DatabaseType.MsSql:
+                                case (int)BraneBex.GetDatabaseType.SqlServer:
                                     mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtimeNULL);
                                     mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotimeNULL);
                                     break;
-                                case DatabaseType.OracleDB:
+                                case (int)BraneBex.GetDatabaseType.Oracle:
                                     mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtime);
                                     mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotime);
                                     break;

@@ -7,14 +7,12 @@ using System.Data;
 using System.Data.OleDb;
 using System.Data.Common;
 using WebConnection;
-using WF;
 using System.Web;
 using TorriTix;
-using DBOperation;
 
 namespace ValsaRel
 {
-    public partial class Shifts : ShiftsVar
+    public partial class Shifts
     {
 
         public bool CopyShift(int SourceShiftID, int DestinationShiftID)

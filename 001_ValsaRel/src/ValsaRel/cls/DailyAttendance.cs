@@ -26,8 +26,7 @@ namespace ValsaRel
 
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.Sql:
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.MSAnsiSql:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" OR UserIPAdd <> '' ");
                         break;                
                 }
@@ -43,8 +42,7 @@ namespace ValsaRel
 
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.Sql:
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.MSAnsiSql:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" OR UserMacName <> '' ");
                         break;
                 }
@@ -131,7 +129,7 @@ namespace ValsaRel
                             sbAtten.Append("#CCCCFF");
                             sbAtten.Append("' data-toggle='tooltip' data-placement='top' title='");
                             sbAtten.Append(
-                                TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), (int) TorriTix.GlobalFunctions.dateFormat.ddmmyyyy));
+                                TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), 133));
                             sbAtten.Append(Convert.ToDateTime(dv[0]["Dt"]).DayOfWeek.ToString().Substring(0, 3));
                             sbAtten.Append(" ");                        
                             sbAtten.Append(" LateMark");
@@ -144,7 +142,7 @@ namespace ValsaRel
                                 sbAtten.Append(Convert.ToString(dv[0]["ColourValue1"]));
                                 sbAtten.Append("' data-toggle='tooltip' data-placement='top' title='");
                                 sbAtten.Append(
-                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), (int)TorriTix.GlobalFunctions.dateFormat.ddmmyyyy));
+                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), 133));
                                 sbAtten.Append(" ");
                                 sbAtten.Append(Convert.ToDateTime(dv[0]["Dt"]).DayOfWeek.ToString().Substring(0, 3));
                                 sbAtten.Append(" ");                            
@@ -155,7 +153,7 @@ namespace ValsaRel
                                 sbAtten.Append(Convert.ToString(dv[0]["ColourValue2"]));
                                 sbAtten.Append("' data-toggle='tooltip' data-placement='top' title='");
                                 sbAtten.Append(
-                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), (int)TorriTix.GlobalFunctions.dateFormat.ddmmyyyy));
+                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), 133));
                                 sbAtten.Append(" ");
                                 sbAtten.Append(Convert.ToDateTime(dv[0]["Dt"]).DayOfWeek.ToString().Substring(0, 3));
                                 sbAtten.Append(" ");                            
@@ -167,7 +165,7 @@ namespace ValsaRel
                                 sbAtten.Append(Convert.ToString(dv[0]["ColourValue1"]));
                                 sbAtten.Append("' data-toggle='tooltip' data-placement='top' title='");
                                 sbAtten.Append(
-                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), (int)TorriTix.GlobalFunctions.dateFormat.ddmmyyyy));
+                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), 133));
                                 sbAtten.Append(" ");
                                 sbAtten.Append(Convert.ToDateTime(dv[0]["Dt"]).DayOfWeek.ToString().Substring(0, 3));
                                 sbAtten.Append(" ");
@@ -214,9 +212,8 @@ namespace ValsaRel
                 
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.Access:
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.Sql:
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.MSAnsiSql:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         
                         sb.Append(" SELECT Count(DailyAtten.emp_code) as mCount,'Present' as DayMark ");
                         sb.Append(" FROM ((WorkFlow_EmpInfo INNER JOIN WorkFlow_Rule ");
@@ -256,7 +253,7 @@ namespace ValsaRel
 
                         break;
 
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.MySql:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
 
                         sb.Append(" SELECT Count(DailyAtten.emp_code) as mCount,'Present' as DayMark ");
                         sb.Append(" FROM WorkFlow_EmpInfo,WorkFlow_Rule,DailyAtten ");
@@ -402,15 +399,14 @@ namespace ValsaRel
                 sb.Append(")t");            
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.Sql:
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.MSAnsiSql:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                         if (OrderByCol == "emp_t_code")                    
                             sb.Append(" order by left(emp_t_code,patindex('%[0-9]%',emp_t_code)-1),convert(int, substring(emp_t_code, patindex('%[0-9]%',emp_t_code),len(emp_t_code))) ");
                         else
                             sb.Append(" order by emp_name ");
                         break;
 
-                    case (int)WebConnection.BraneBex.SpineDatabaseType.MySql:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         if (OrderByCol == "emp_t_code")
                             sb.Append(" order by length(emp_t_code),emp_t_code ");
                         else

@@ -9,14 +9,11 @@ using TorriTix;
 
 namespace ValsaRel
 {
-    public class OT
+    public partial class OT
     {
         StringBuilder sb;
 
-        OleDbCommand mCmd1;
 
-        DataTable dt;
-        PelriZa.Interface.IDatabase objDB;
         public int ReqId { get; set; }
         public int EmpCode { get; set; }
         public int hod_empCode { get; set; }
@@ -46,8 +43,6 @@ namespace ValsaRel
         public decimal ActOTHrs { get; set; }
         public decimal EffectiveHrsOT { get; set; }
         public string DocName { get; set; }
-        String mProvider;
-        public Exception ex;        //Catching the ERROR
         public void GetOTApprovalListForHR(ref System.Web.UI.WebControls.SqlDataSource mSqlDataSource1,
                                            DateTime mFromDate, DateTime mToDate,
                                            string mFilterCond, bool mShowOnlyApproved, 

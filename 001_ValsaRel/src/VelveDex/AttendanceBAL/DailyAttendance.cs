@@ -476,12 +476,10 @@ namespace ValsaRel
 
                         switch (BraneBex.GDatabaseType)
                         {
-                            case (int)BraneBex.Database.SQLServer:
-                            case (int)BraneBex.Database.SQLServerCE:
+                            case (int)BraneBex.GetDatabaseType.SqlServer:
                                 mSb.Append(" len(");
                                 break;
-                            case (int)BraneBex.Database.Access:
-                            case (int)BraneBex.Database.Firebird:
+                            case (int)BraneBex.GetDatabaseType.MsAccess:
                                 mSb.Append(" length(");
                                 break;
                             default:
@@ -589,12 +587,10 @@ namespace ValsaRel
                 mCmd1.Parameters.Add("@in_out", OleDbType.VarChar);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.Database.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         mCmd1.Parameters.Add("@entry_time", OleDbType.DBTime);
                         break;
-                    case (int)BraneBex.Database.SQLServerCE:
-                    case (int)BraneBex.Database.Access:
-                    case (int)BraneBex.Database.Firebird:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         mCmd1.Parameters.Add("@entry_time", OleDbType.DBTimeStamp);
                         break;
                 }
@@ -637,14 +633,12 @@ namespace ValsaRel
                     mCmd1.Parameters["@BodyTemp"].Value = BodyTemp;
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.Database.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         mCmd1.Parameters["@entry_time"].Value = mTimeOfEntryTime;   //Time of In Out 
                         break;
-                    case (int)BraneBex.Database.SQLServerCE:
-                    case (int)BraneBex.Database.Firebird:
                         mCmd1.Parameters["@entry_time"].Value = dtEntryTime;   //Time of In Out 
                         break;
-                    case (int)BraneBex.Database.Access:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         mCmd1.Parameters["@entry_time"].Value = dtEntryTimeAccess;   //Time of In Out 
                         break;
                 }
@@ -730,13 +724,11 @@ namespace ValsaRel
 
             switch (BraneBex.GDatabaseType)
             {
-                case (int)BraneBex.Database.Access:
+                case (int)BraneBex.GetDatabaseType.MsAccess:
                     sb.Append(" SELECT Distinct Attendence.SrNo, empinfo.emp_code, empinfo.emp_t_code,empinfo.emp_name,datevalue(EntryDateTime) as EntryDate,EntryDateTime As Time,  ");
                     sb.Append(" Attendence.In_Out,Attendence.OriIn_Out,Attendence.AprDateTime,Apr.Emp_T_Code As AprCode,Apr.Emp_Name As AprName,UserMacName,dbms_lob.substr(Attendence_img.EmpImage), ");
                     sb.Append(" LocationStatusList.LatiCoords,  LocationStatusList.LangCoords, LocationStatusList.TransId,LocationStatusList.FenceFlag ");
                     break;
-                case (int)BraneBex.Database.SQLServerCE:
-                case (int)BraneBex.Database.Firebird:
                     sb.Append(" SELECT Distinct Attendence.SrNo, empinfo.emp_code, empinfo.emp_t_code,empinfo.emp_name,EntryDateTime as EntryDate,EntryDateTime As Time,  ");
                     sb.Append(" Attendence.In_Out,Attendence.OriIn_Out,Attendence.AprDateTime,Apr.Emp_T_Code As AprCode,Apr.Emp_Name As AprName,UserMacName,Attendence_img.EmpImage, ");
                     sb.Append(" LocationStatusList.LatiCoords,  LocationStatusList.LangCoords, LocationStatusList.TransId,LocationStatusList.FenceFlag ");
@@ -791,7 +783,7 @@ namespace ValsaRel
             mSqlDataSource.SelectParameters.Clear();
             if (!isCallFromHR)
             {
-                mSqlDataSource.SelectParameters.Add("@WorkModule_ID", TypeCode.Int32, ((int)WorkFlowModules.EmpAtten).ToString());
+                mSqlDataSource.SelectParameters.Add("@WorkModule_ID", TypeCode.Int32, ((int)SpineWorkFlow.WorkFlowRules.Modules.Attendance).ToString());
                 mSqlDataSource.SelectParameters.Add("@AprEmpCode", TypeCode.Int32, pAprEmpCode.ToString());
             }
             mSqlDataSource.SelectParameters.Add("@do_left", TypeCode.DateTime, DateTime.Today.Date.ToString());

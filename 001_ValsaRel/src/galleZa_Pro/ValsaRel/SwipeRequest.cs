@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using System.Data.Common;
 using WebConnection;
 using System.Web.UI.WebControls;
-using ESSHrDate;
 using System.Web.UI;
 using TorriTix;
 using SpineWorkFlow;
@@ -533,14 +532,14 @@ namespace ValsaRel
 					DailyAttendance objDailyAtten = new DailyAttendance(mProvider);
                     switch ((int)WebConnection.BraneBex.GDatabaseType)
                     {
-                        case (int)ESS.DATABASE.DBType.SQLServer:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" SELECT TOP 1 (dt) LastShiftChangeDate ");
                             sb.Append(" FROM ShiftTrans ");
                             sb.Append(" WHERE Emp_code = ? AND Dt > ? ");
                             sb.Append(" ORDER BY dt  ");
                             break;
 
-                        case (int)ESS.DATABASE.DBType.Oracle:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" SELECT dt LastShiftChangeDate ");
                             sb.Append(" FROM ShiftTrans ");
                             sb.Append(" WHERE Emp_code = ? AND Dt > ? ");
@@ -753,7 +752,7 @@ namespace ValsaRel
 					sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code =");
 					sb.Append(pApr_emp_code);
 					sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
-					sb.Append((int)Enummodule.SwipeApprovers );
+					sb.Append((int)WorkFlowRules.Modules.Swipe );
 					sb.Append(" ) ");
 				}
 

@@ -132,8 +132,8 @@ namespace ValsaRel
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DBType.SqlServer:
-                    case DBType.OleDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         if (AddEmptyValue)
                         {
                             sb.Append(" SELECT 0 AttenGroupId,''  AttenGroupName,0 FullDayHrs,0 HalfDayHrs,null ConvLeaveType ");
@@ -144,7 +144,7 @@ namespace ValsaRel
                         sb.Append(" ORDER BY AttenGroupName ");
                         break;
 
-                    case DBType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         if (AddEmptyValue)
                         {
                             sb.Append(" SELECT 0 AttenGroupId,''  AttenGroupName,0 FullDayHrs,0 HalfDayHrs,null ConvLeaveType FROM DUAL ");
@@ -443,13 +443,13 @@ namespace ValsaRel
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DBType.SqlServer:
-                    case DBType.OleDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" SELECT AttenGroupId FROM AttenGroupMaster ");
                         sb.Append(" WHERE AttenGroupName=? ");
                         break;
 
-                    case DBType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT AttenGroupId FROM AttenGroupMaster ");
                         sb.Append(" WHERE lower(AttenGroupName)=? ");
                         break;

@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Web;
 using PelriZa;
-using SpineUserSetup;
 using SpineWorkFlow;
 using WebConnection;
 using TorriTix;
@@ -14,16 +13,11 @@ using System.Data.Odbc;
 
 namespace ValsaRel
 {
-    public class Shifts
+    public partial class Shifts
     {
-        StringBuilder sb;
-        OleDbCommand mCmd1;
-        private PelriZa.Interface.IDatabase objDB;
-        DataTable dt;
 
 
 
-        public int ShiftId { get; set; }
         public string ShiftCode { get; set; }
 
 
@@ -93,10 +87,10 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)e_DataBaseType.DBType_SQLSERVER:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(basedOn);
                         break;
-                    case (int)e_DataBaseType.DBType_MYSQL:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         string[] vArr = null;
                         string[] stringSeparators = new string[] { "." };
 

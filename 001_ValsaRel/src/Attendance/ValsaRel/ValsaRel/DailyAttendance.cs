@@ -1,6 +1,5 @@
 using Microsoft.VisualBasic;
 using TorriTix;
-using SpineDBOperation;
 using BridaFen;
 using System;
 using System.Collections.Generic;
@@ -1342,12 +1341,11 @@ namespace ValsaRel
 
                                         switch (BraneBex.GDatabaseType)
                                         {
-                                            case (Int16)BraneBex.SpineDataBaseType.MsSql:
-                                            case (Int16)BraneBex.SpineDataBaseType.MySql:
-                                            case (Int16)BraneBex.SpineDataBaseType.Odbc:
+                                            case (Int16)BraneBex.GetDatabaseType.SqlServer:
+                                            case (Int16)BraneBex.GetDatabaseType.MySQL:
                                                 mCmd1.Parameters.Add("@entry_time", OleDbType.Date).Value = new DateTime(1900, 1, 1, nHrs, nMin, 0);
                                                 break;
-                                            case (Int16)BraneBex.SpineDataBaseType.Oracle:
+                                            case (Int16)BraneBex.GetDatabaseType.Oracle:
                                                 mCmd1.Parameters.Add("@entry_time", OleDbType.Date).Value = new DateTime(1899, 12, 30, nHrs, nMin, 0);
                                                 break;
                                         }
@@ -2775,11 +2773,11 @@ namespace ValsaRel
                             sb.Clear();
                             switch (BraneBex.GDatabaseType)
                             {
-                                case (Int16)BraneBex.SpineDataBaseType.MsSql:
+                                case (Int16)BraneBex.GetDatabaseType.SqlServer:
                                     sb.Append(" select sum([dbo].[InMinutes](OTHrs)) from DailyAtten ");
                                     break;
-                                case (Int16)BraneBex.SpineDataBaseType.Oracle:
-                                case (Int16)BraneBex.SpineDataBaseType.MySql:
+                                case (Int16)BraneBex.GetDatabaseType.Oracle:
+                                case (Int16)BraneBex.GetDatabaseType.MySQL:
                                     sb.Append(" select sum(InMinutes(OTHrs)) from DailyAtten ");
                                     break;
                             }
@@ -3424,10 +3422,10 @@ namespace ValsaRel
                                             mDicvalues.Add("@@empcode", Convert.ToString(mEmpCode));
                                             switch (BraneBex.GDatabaseType)
                                             {
-                                                case (Int16)BraneBex.SpineDataBaseType.MsSql:
+                                                case (Int16)BraneBex.GetDatabaseType.SqlServer:
                                                     mDicvalues.Add("@@tdate", "convert(datetime ,'" + Convert.ToString(attenDate) + "')");
                                                     break;
-                                                case (Int16)BraneBex.SpineDataBaseType.Oracle:
+                                                case (Int16)BraneBex.GetDatabaseType.Oracle:
                                                     mDicvalues.Add("@@tdate", "to_date('" + Convert.ToString(attenDate) + "', 'dd.MM.YYYY')");
                                                     break;
                                             }

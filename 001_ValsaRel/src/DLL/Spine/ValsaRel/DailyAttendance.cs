@@ -72,12 +72,11 @@ namespace ValsaRel
                 mCmd1.Parameters.Add("@in_out", OleDbType.VarChar);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         mCmd1.Parameters.Add("@entry_time", OleDbType.DBTime);
                         break;
-                    case BraneBex.DatabaseType.MSAccess:
-                    case BraneBex.DatabaseType.Pervasive:
-                    case BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
 
                         mCmd1.Parameters.Add("@entry_time", OleDbType.DBTimeStamp);
                         break;
@@ -109,14 +108,13 @@ namespace ValsaRel
                 mCmd1.Parameters["@in_out"].Value = In_Out;
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         mCmd1.Parameters["@entry_time"].Value = tsTime;
                         break;
-                    case BraneBex.DatabaseType.MSAccess:
-                    case BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         mCmd1.Parameters["@entry_time"].Value = dtTime19000101;
                         break;
-                    case BraneBex.DatabaseType.Pervasive:
                         mCmd1.Parameters["@entry_time"].Value = dtTime18991230;
                         break;
                     default:
@@ -268,12 +266,12 @@ namespace ValsaRel
                                 {
                                     if ((objAttenCaptureBodyTemp.SendEmail == true))
                                     {
-                                        string Contents = Convert.ToString(objAttenCaptureBodyTemp.EmailTemplate ?? "").Replace("#EMPTCODE#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_T_Code).Replace("#EMPNAME#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_Name).Replace("#MAXTEMP#", Math.Round( BodyTemp,2).ToString()).Replace("#ATTENDATE#", TorriTix.GlobalFunctions.FormatDate(mAttenDate, TorriTix.GlobalFunctions.DateFormat.ddMonthyyyy));
+                                        string Contents = Convert.ToString(objAttenCaptureBodyTemp.EmailTemplate ?? "").Replace("#EMPTCODE#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_T_Code).Replace("#EMPNAME#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_Name).Replace("#MAXTEMP#", Math.Round( BodyTemp,2).ToString()).Replace("#ATTENDATE#", TorriTix.GlobalFunctions.FormatDate(mAttenDate, 133));
                                         TorriTix.GlobalFunctions.SendEMail(objAttenCaptureBodyTemp.AdminEmailAdd, row["Email"].ToString(), "Body Temprature Alert", Contents, true);
                                     }
                                     if ((objAttenCaptureBodyTemp.SendSMS == true))
                                     {
-                                        string Contents = Convert.ToString(row["com_name"]) + " - " +  Convert.ToString(objAttenCaptureBodyTemp.SMSTemplate ?? "").Replace("#EMPTCODE#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_T_Code).Replace("#EMPNAME#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_Name).Replace("#MAXTEMP#", Math.Round(BodyTemp, 2).ToString()).Replace("#ATTENDATE#", TorriTix.GlobalFunctions.FormatDate(mAttenDate, TorriTix.GlobalFunctions.DateFormat.ddMonthyyyy));
+                                        string Contents = Convert.ToString(row["com_name"]) + " - " +  Convert.ToString(objAttenCaptureBodyTemp.SMSTemplate ?? "").Replace("#EMPTCODE#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_T_Code).Replace("#EMPNAME#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_Name).Replace("#MAXTEMP#", Math.Round(BodyTemp, 2).ToString()).Replace("#ATTENDATE#", TorriTix.GlobalFunctions.FormatDate(mAttenDate, 133));
                                         TorriTix.GlobalFunctions.SendSMS(string.Empty, string.Empty, string.Empty, string.Empty, Convert.ToString(row["mob_tel"]), Contents);
                                     }
                                 }

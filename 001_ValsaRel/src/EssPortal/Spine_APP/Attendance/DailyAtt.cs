@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using WebConnection;
 using SpineWorkFlow;
-using SpineUserSetup;
 using TorriTix;
 using PelriZa;
 using System.Data;

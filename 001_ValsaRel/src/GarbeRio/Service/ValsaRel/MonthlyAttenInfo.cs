@@ -9,16 +9,8 @@ namespace ValsaRel
     {
         private StringBuilder sb;
         public int srno { get; set; }
-        public int emp_code { get; set; }
-        public int mnth_year { get; set; }
         public string LeaveAdjTransNo { get; set; }
         public decimal day_present { get; set; }
-        public decimal sk_leave { get; set; }
-        public decimal priv_leave { get; set; }
-        public decimal cas_leave { get; set; }
-        public decimal compen_leave_enjoy { get; set; }
-        public decimal compen_leave_accrued { get; set; }
-        public decimal OthLeave { get; set; }
         public decimal wkly_off { get; set; }
         public decimal paid_holiday { get; set; }
         public decimal leave_wo_pay { get; set; }
@@ -38,21 +30,6 @@ namespace ValsaRel
         public decimal Extra_Off { get; set; }
         public decimal WklyOffHrs { get; set; }
         public decimal PHPHrs { get; set; }
-        public decimal L1 { get; set; }
-        public decimal L1_increm { get; set; }
-        public decimal L1_ench { get; set; }
-        public decimal L2 { get; set; }
-        public decimal L2_increm { get; set; }
-        public decimal L2_ench { get; set; }
-        public decimal L3 { get; set; }
-        public decimal L3_increm { get; set; }
-        public decimal L3_ench { get; set; }
-        public decimal L4 { get; set; }
-        public decimal L4_increm { get; set; }
-        public decimal L4_ench { get; set; }
-        public decimal L5 { get; set; }
-        public decimal L5_increm { get; set; }
-        public decimal L5_ench { get; set; }
         public decimal ActOTHrs { get; set; }
         public decimal EffectiveHrs { get; set; }
         public decimal EffectiveHrsOT { get; set; }
@@ -82,7 +59,6 @@ namespace ValsaRel
         public decimal AT10 { get; set; }
 
         public int recordStatus { get; set; }
-        public string errorMsg { get; set; }
 
         public int GradeID { get; set; }
         public int BranchID { get; set; }
@@ -112,28 +88,8 @@ namespace ValsaRel
         public decimal Muster_L5 { get; set; }
         public decimal Muster_LWP { get; set; }
 
-        public decimal Adj_PL { get; set; }
-        public decimal Adj_CL { get; set; }
-        public decimal Adj_SL { get; set; }
-        public decimal Adj_OL { get; set; }
-        public decimal Adj_COM { get; set; }
-        public decimal Adj_L1 { get; set; }
-        public decimal Adj_L2 { get; set; }
-        public decimal Adj_L3 { get; set; }
-        public decimal Adj_L4 { get; set; }
-        public decimal Adj_L5 { get; set; }
         public decimal Adj_LWP { get; set; }
 
-        public decimal Ench_PL { get; set; }
-        public decimal Ench_CL { get; set; }
-        public decimal Ench_SL { get; set; }
-        public decimal Ench_OL { get; set; }
-        public decimal Ench_COM { get; set; }
-        public decimal Ench_L1 { get; set; }
-        public decimal Ench_L2 { get; set; }
-        public decimal Ench_L3 { get; set; }
-        public decimal Ench_L4 { get; set; }
-        public decimal Ench_L5 { get; set; }
         public decimal Ench_LWP { get; set; }
 
 
@@ -173,9 +129,9 @@ namespace ValsaRel
             this.mProvider = mProvider;
             objDB = PelriZa.Factory.GalroNor.CreateFactory(this.mProvider);
         }
-        public PelriZa.DBResponse SaveMonthlyAttenWebApi(MonthlyAttenData objMonthlyAttenData)
+        public DBResponse SaveMonthlyAttenWebApi(MonthlyAttenData objMonthlyAttenData)
         {
-            PelriZa.DBResponse objDBResponse = new PelriZa.DBResponse();
+            DBResponse objDBResponse = new DBResponse();
             try
             {
                 this.AssignMonthlyAttenInfoPropertiesWebApi(objMonthlyAttenData);

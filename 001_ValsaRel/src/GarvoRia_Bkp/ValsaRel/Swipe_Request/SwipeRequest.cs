@@ -104,14 +104,14 @@ namespace ValsaRel
                     mCmd1.Parameters.Add("@InOutMode", OleDbType.VarChar);
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case WebConnection.BraneBex.ADatabaseType.OEOLE:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                             mCmd1.Parameters.Add("@InTime", OleDbType.DBTime);
                             mCmd1.Parameters.Add("@OutTime", OleDbType.DBTime);
                             break;
 
-                        case WebConnection.BraneBex.ADatabaseType.MSSQL:
-                        case WebConnection.BraneBex.ADatabaseType.MYSQL:
-                        case WebConnection.BraneBex.ADatabaseType.ORACLE:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                             mCmd1.Parameters.Add("@InTime", OleDbType.DBTimeStamp);
                             mCmd1.Parameters.Add("@OutTime", OleDbType.DBTimeStamp);
                             break;
@@ -161,14 +161,14 @@ namespace ValsaRel
                     mCmd1.Parameters["@InOutMode"].Value = InOutMode;
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case WebConnection.BraneBex.ADatabaseType.OEOLE:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                             mCmd1.Parameters["@InTime"].Value = mInTime1;
                             mCmd1.Parameters["@OutTime"].Value = mOutTime1;
                             break;
 
-                        case WebConnection.BraneBex.ADatabaseType.MSSQL:
-                        case WebConnection.BraneBex.ADatabaseType.ORACLE:
-                        case WebConnection.BraneBex.ADatabaseType.MYSQL:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
+                        case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                             mCmd1.Parameters["@InTime"].Value = mInTime;
                             mCmd1.Parameters["@OutTime"].Value = mOutTime;
                             break;
@@ -307,7 +307,7 @@ namespace ValsaRel
                 }
                 objWorkflow.ActualApproverCode = this.FinalApproverEmpCode;
                 objWorkflow.UserKey = Userkey;
-                objWorkflow.WorkModule_ID = (int)TorriTix.GlobalFunctions.Modules.AttendanceSwipeRequest;
+                objWorkflow.WorkModule_ID = (int)SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest;
                 objWorkflow.Feedback_Apr = Appr_Remark;
                 objWorkflow.GUID = GUID == null ? "" : GUID;
 
@@ -330,7 +330,7 @@ namespace ValsaRel
                     {
                         AppStatus = "A";
                         mStatusCode = 2;
-                        mMaxStage = objWorkflow.GetEmployeeStage((int)TorriTix.GlobalFunctions.Modules.AttendanceSwipeRequest, HODEmpCode, EmpCode, "");
+                        mMaxStage = objWorkflow.GetEmployeeStage((int)SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest, HODEmpCode, EmpCode, "");
                         FinalApproverEmpCode = HODEmpCode;
                     }
                     else
@@ -341,7 +341,7 @@ namespace ValsaRel
 
                 Dictionary<string, string> mdic = null;
 
-                objWorkflow.App_Details = TorriTix.GlobalFunctions.FormatWorkFlowAppDetails(GetWorkFlowAppDetails(out mdic), mdic);
+                objWorkflow.App_Details = TorriTix.GlobalFunctions.FormatWorkFlowAppDetails(GetWorkFlowAppDetails(ref mdic), mdic);
                 mSaveAttenAppSwip = objWorkflow.AddWorkflowLog(this.Transno, EmpCode, objWorkflow.WorkModule_ID, mStatusCode, App_date, mMaxStage, HRFinalAction);
                 if (mSaveAttenAppSwip)
                 {
@@ -487,23 +487,23 @@ namespace ValsaRel
                             approvedrejected = " has applied " + mswipetype;
                             if (InOutMode == "I")
                             {
-                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
-                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
+                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
+                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
                             }
                             else if (InOutMode == "O")
                             {
-                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
-                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
                             }
                             else if (InOutMode == "B")
                             {
-                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
-                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
                             }
                             else if (InOutMode == "X")
                             {
-                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ")";
-                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ")";
+                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ")";
+                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ")";
                             }
                             MailMsg2 = mdearwith;
 
@@ -569,7 +569,7 @@ namespace ValsaRel
                                     }
 
                                     msubject = string.Empty;
-                                    msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, mempinfo, SwipeDetailsMsg, mreginfo, mApproveLink, mStatus, mapplfr, TorriTix.GlobalFunctions.EmailType.Approve_Reject);
+                                    msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, mempinfo, SwipeDetailsMsg, mreginfo, mApproveLink, mStatus, mapplfr, "Approve_Reject");
 
                                     try
                                     {
@@ -626,7 +626,7 @@ namespace ValsaRel
                             }
 
 
-                            mdearwith = "Your " + mswipetype + " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " has been ";
+                            mdearwith = "Your " + mswipetype + " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " has been ";
                             if (AppStatus == "A")
                             {
                                 mdearwith += "Approved. ";
@@ -654,9 +654,9 @@ namespace ValsaRel
 
 
                             approvedrejected = " " + mdearwithHtml;
-                            msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, "", approvedrejected, mreginfo, "", "", mapplfr, TorriTix.GlobalFunctions.EmailType.FinalApp_Status);
+                            msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, "", approvedrejected, mreginfo, "", "", mapplfr, "FinalApp_Status");
 
-                            SMSTransInfo = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, objempinfo.EmpName + " - " + objempinfo.EmpTCode, approvedrejected.Replace("Your", ""), mreginfo, "", "", mapplfr, TorriTix.GlobalFunctions.EmailType.FinalApp_Status);
+                            SMSTransInfo = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, objempinfo.EmpName + " - " + objempinfo.EmpTCode, approvedrejected.Replace("Your", ""), mreginfo, "", "", mapplfr, "FinalApp_Status");
                             FinalMailMsg2 = "Final Approval " + StrStatus + " " + objempinfo.EmpName + " - " + objempinfo.EmpTCode + (mRequestForShift ? " Shift change request" : " Attendance swipe request");
 
                             try
@@ -698,7 +698,7 @@ namespace ValsaRel
                             }
 
 
-                            objWorkflow.SendMailAllHODFinalAppStatus(objpuc.AdminEmailAdd, SMSTransInfo, FinalMailMsg2 + (IsLapsed && !HRFinalAction ? " [Auto escalated] " : ""), (int)TorriTix.GlobalFunctions.Modules.AttendanceSwipeRequest, EmpCode, "", "N");
+                            objWorkflow.SendMailAllHODFinalAppStatus(objpuc.AdminEmailAdd, SMSTransInfo, FinalMailMsg2 + (IsLapsed && !HRFinalAction ? " [Auto escalated] " : ""), (int)SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest, EmpCode, "", "N");
                         }
 
                         bool Chk_EmailSentSameStage = false;
@@ -719,19 +719,19 @@ namespace ValsaRel
                             approvedrejected = "<b>" + mempinfo + "</b> " + mswipetype;
                             if (InOutMode == "I")
                             {
-                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
+                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
                             }
                             else if (InOutMode == "O")
                             {
-                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
                             }
                             else if (InOutMode == "B")
                             {
-                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
                             }
                             else if (InOutMode == "X")
                             {
-                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy);
+                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133);
                             }
 
                             if (AppStatus == "A")
@@ -755,7 +755,7 @@ namespace ValsaRel
                             }
 
 
-                            msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, "", approvedrejected, mreginfo, "", "", mapplfr, TorriTix.GlobalFunctions.EmailType.FinalApp_Status);
+                            msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, "", approvedrejected, mreginfo, "", "", mapplfr, "FinalApp_Status");
 
                             SubjectEmailSameStageTemplate = mRequestForShift ? "Shift Change Request : " : "Attendance Swipe Request : ";
                             SubjectEmailSameStage = SubjectEmailSameStageTemplate + " " + objempinfo.EmpName + " - " + objempinfo.EmpTCode + "  is  " + StrStatus;

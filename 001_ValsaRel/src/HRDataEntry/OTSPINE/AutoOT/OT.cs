@@ -222,7 +222,7 @@ namespace ValsaRel
 
             mSqlDataSource1.SelectParameters.Clear();
 
-            mSqlDataSource1.SelectParameters.Add("@WorkModule_ID", TypeCode.Int32, ((int)HRWorkModule.ModuleApplication.OT).ToString());
+            mSqlDataSource1.SelectParameters.Add("@WorkModule_ID", TypeCode.Int32, ((int)WorkFlowRules.Modules.Overtime_Approve).ToString());
 
             mSqlDataSource1.SelectCommand = sb.ToString();
 
@@ -446,12 +446,11 @@ namespace ValsaRel
                                     string strChkInHour="";
                                     switch (WebConnection.BraneBex.GDatabaseType)
                                     {
-                                        case ((int)WebConnection.BraneBex.DatabaseType.MSSQLServer):
+                                        case ((int)BraneBex.GetDatabaseType.SqlServer):
 
                                             strChkInHour = "Sum([dbo].[InMinutes]($field$))";
                                             break;
-                                        case ((int)WebConnection.BraneBex.DatabaseType.MSAccess):
-                                        case ((int)WebConnection.BraneBex.DatabaseType.OleDB):
+                                        case ((int)BraneBex.GetDatabaseType.MsAccess):
                                             strChkInHour = "Sum(InMinutes($field$))";
                                             break;
                                         default:
@@ -560,7 +559,7 @@ namespace ValsaRel
 
 
                         }
-                        objDB.CommitTrans();
+                        objDB.CommitTrans(true);
                     }
 
                 }
@@ -569,7 +568,7 @@ namespace ValsaRel
             catch (Exception e)
             {
 
-                objDB.RollbackTrans();
+                objDB.RollbackTrans(true);
                 return false;
             }
             finally
@@ -624,12 +623,11 @@ namespace ValsaRel
                 string strChkInHour="";
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case ((int)WebConnection.BraneBex.DatabaseType.MSSQLServer):
+                    case ((int)BraneBex.GetDatabaseType.SqlServer):
 
                         strChkInHour = "[dbo].[InHours](Sum([dbo].[InMinutes]($field$)))";
                         break;
-                    case ((int)WebConnection.BraneBex.DatabaseType.MSAccess):
-                    case ((int)WebConnection.BraneBex.DatabaseType.OleDB):
+                    case ((int)BraneBex.GetDatabaseType.MsAccess):
                         strChkInHour = "InHours(Sum(InMinutes($field$)))";
                         break;
                     default:

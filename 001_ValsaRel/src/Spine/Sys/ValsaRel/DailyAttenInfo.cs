@@ -763,7 +763,7 @@ namespace ValsaRel
                 sb.Append(pFilter);
                 if (apprCode != 0)
                 {
-                    mCmd1.Parameters.Add("@mWorkModule_ID", OleDbType.Integer).Value = (int)SpineBase.WorkFlow_WorkModule.APPROVAL_FOR_ATTENDANCE_MUSTER_REQUEST;
+                    mCmd1.Parameters.Add("@mWorkModule_ID", OleDbType.Integer).Value = (int)WorkFlowRules.Modules.MonthlyAttendanceApproval;
                     mCmd1.Parameters.Add("@mApr_Emp_Code", OleDbType.Integer).Value = apprCode;
                 }
                 GlobalFunctions.SetEmployeeStatus(ref mCmd1, ref sb, strEmpStatus, "empinfo");

@@ -6,13 +6,10 @@ using System.Text;
 using System.Data.Common;
 using Microsoft.VisualBasic;
 using WebConnection;
-using SpineDB;
 using PelriZa;
 using SpineWorkFlow;
-using SpineUserSetup;
 using BridaFen;
 using TorriTix;
-using BridaFen.DataClasses;
 namespace ValsaRel
 {
     public partial class OT
@@ -212,7 +209,7 @@ namespace ValsaRel
                     //Exclude records that are already fetched from OTApprovalExtn table 
                     switch (BraneBex.GDatabaseType)
                     {
-                        case DatabaseType.Access:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" AND  (convert(varchar, dailyatten.emp_Code) + convert(varchar,day(dailyatten.dt)) + convert(varchar,month(dailyatten.dt))+ convert(varchar,year(dailyatten.dt))) NOT IN ");
 
                         sb.Append(" (SELECT (convert(varchar, dailyatten.emp_Code) + convert(varchar,day(dailyatten.dt)) + convert(varchar,month(dailyatten.dt))+ convert(varchar,year(dailyatten.dt))) ");
@@ -221,7 +218,7 @@ namespace ValsaRel
                         sb.Append(" (convert(varchar, OTApprovalExtn.emp_Code) + convert(varchar,day(OTApprovalExtn.reqdt)) + convert(varchar,month(OTApprovalExtn.reqdt)) + convert(varchar,year(OTApprovalExtn.reqdt))) ");
                         sb.Append(" WHERE (OTApprovalExtn.reqdt >= ? AND OTApprovalExtn.reqdt <= ?) ) ");
                             break;
-                        case DatabaseType.SQLServer:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" AND CONVERT(VARCHAR,dailyatten.emp_code)+ CONVERT(VARCHAR(10),dailyatten.dt,105) NOT IN ");
                             sb.Append(" (SELECT CONVERT(VARCHAR,dailyatten.emp_code)+ CONVERT(VARCHAR(10),dailyatten.dt,105)");
                             sb.Append(" FROM dailyatten  INNER JOIN OTApprovalExtn  ");
@@ -229,7 +226,7 @@ namespace ValsaRel
                             sb.Append(" CONVERT(VARCHAR,OTApprovalExtn.emp_code)+CONVERT(VARCHAR(10),OTApprovalExtn.reqdt,105) ");
                             sb.Append(" WHERE (OTApprovalExtn.reqdt >= ? AND OTApprovalExtn.reqdt <= ?) ) ");
                             break;
-                        case DatabaseType.MySQL:    //use date_format for converting dates into string
+                        case (int)BraneBex.GetDatabaseType.MySQL:    //use date_format for converting dates into string
                         sb.Append(" AND concat(dailyatten.emp_Code , date_format(dailyatten.dt, '%d%m%Y') ) NOT IN ");
 
                         sb.Append(" (SELECT concat(dailyatten.emp_Code , date_format(dailyatten.dt, '%d%m%Y') ) ");
@@ -238,7 +235,7 @@ namespace ValsaRel
                         sb.Append(" concat(OTApprovalExtn.emp_Code , date_format(OTApprovalExtn.reqdt, '%d%m%Y') ) ");
                         sb.Append(" WHERE (OTApprovalExtn.reqdt >= ? AND OTApprovalExtn.reqdt <= ?) ) ");
                             break;
-                        case DatabaseType.Oracle:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" AND to_char(dailyatten.emp_Code) || to_char(dailyatten.dt,'dd') ||  to_char(dailyatten.dt,'mm') || to_char(dailyatten.dt,'yyyy') NOT IN ");
 
                         sb.Append(" (SELECT to_char(dailyatten.emp_Code) || to_char(dailyatten.dt,'dd') ||  to_char(dailyatten.dt,'mm') || to_char(dailyatten.dt,'yyyy') ");                        

@@ -14,36 +14,18 @@ using WebConnection;
 #endregion
 namespace ValsaRel
 {
-    public class DailyAttenInfo
+    public partial class DailyAttenInfo
     {
         #region "Variable Declaration"
-        StringBuilder sb;
-        OleDbCommand mCmd1;
-        string mProvider;
-        public Exception ex;
 
-        IDatabase objDB;
         /// <summary>
         /// Random number generator
         /// http://tools.ietf.org/html/rfc1750
         /// </summary>
-        readonly Random _random;
         #endregion
 
         #region "Property"
-        public int emp_code { get; set; }
-        public DateTime Dt { get; set; }
-        public int? ShiftId { get; set; }
-        public int DayLock { get; set; }
 
-        public double NEX { get; set; }
-        public double NEY { get; set; }
-        public double NWX { get; set; }
-        public double NWY { get; set; }
-        public double SEX { get; set; }
-        public double SEY { get; set; }
-        public double SWX { get; set; }
-        public double SWY { get; set; }
         #endregion
 
         #region "Function"
@@ -399,13 +381,13 @@ namespace ValsaRel
                     sb.Clear();
                     switch (WebConnection.BraneBex.GDatabaseType)
                     {
-                        case WebConnection.WebsiteType.MsAccess :
+                        case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess :
                             sb.Append(" Create table DailyAtten_Memorandum as select * FROM Dailyatten where 1=2 ");
                             break;
-                        case WebConnection.WebsiteType.SqlServer :
+                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer :
                             sb.Append(" SELECT * INTO DailyAtten_Memorandum  FROM Dailyatten where 1=2 ");
                             break;
-                        case WebConnection.WebsiteType.MySql :
+                        case (int)WebConnection.BraneBex.GetDatabaseType.MySQL :
                             sb.Append(" Create table DailyAtten_Memorandum as select * FROM Dailyatten where 1=2 ");
                             break;
                     }

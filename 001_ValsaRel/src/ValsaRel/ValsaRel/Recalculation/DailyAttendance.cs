@@ -1364,12 +1364,11 @@ namespace ValsaRel
                                     mCmd1.Parameters.Add("@in_out", OleDbType.VarChar).Value = "I";
                                     switch (BraneBex.GDatabaseType)
                                     {
-                                        case (int)Constants.clsEnums.enum_db_type.Oledb:
-                                        case (int)Constants.clsEnums.enum_db_type.SqlServer:
-                                        case (int)Constants.clsEnums.enum_db_type.OracleWeb:
+                                        case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
+                                        case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                                             mCmd1.Parameters.Add("@entry_time", OleDbType.Date).Value = new DateTime(1900, 1, 1, compHour, compMinute, 0);
                                             break;
-                                        case (int)Constants.clsEnums.enum_db_type.Oracle:
+                                        case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                             mCmd1.Parameters.Add("@entry_time", OleDbType.Date).Value = new DateTime(1899, 12, 30, compHour, compMinute, 0);
                                             break;
                                     }
@@ -2862,13 +2861,12 @@ namespace ValsaRel
                         sb.Clear();
                         switch (BraneBex.GDatabaseType)
                         {
-                            case (int)Constants.clsEnums.enum_db_type.SqlServer:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                                 {
                                     sb.Append(" select sum([dbo].[InMinutes](OTHrs)) from DailyAtten ");
                                     break;
                                 }
-                            case (int)Constants.clsEnums.enum_db_type.Oracle:
-                            case (int)Constants.clsEnums.enum_db_type.OracleWeb:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                 {
                                     sb.Append(" select sum(InMinutes(OTHrs)) from DailyAtten ");
                                     break;
@@ -3523,13 +3521,13 @@ namespace ValsaRel
                                             keyValues.Add("@@empcode", Convert.ToString(mEmpCode));
                                             switch (BraneBex.GDatabaseType)
                                             {
-                                                case (int)Constants.clsEnums.enum_db_type.SqlServer:
+                                                case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
                                                     {
                                                         keyValues.Add("@@tdate", "convert(datetime ,'" + Convert.ToString(mdate) + "')");
                                                         break;
                                                     }
 
-                                                case (int)Constants.clsEnums.enum_db_type.Oracle:
+                                                case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                                     {
                                                         keyValues.Add("@@tdate", "to_date('" + Convert.ToString(mdate) + "', 'dd.MM.YYYY')");
                                                         break;

@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Data.OleDb;
 using SpineWorkFlow;
 using PelriZa;
-using SpineUserSetup;
 using BridaFen;
 using TorriTix;
 
