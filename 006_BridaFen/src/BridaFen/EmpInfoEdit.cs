@@ -259,11 +259,11 @@ namespace BridaFen
                 sb.Append(" password,webpass, ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)GlobalFunctions.DBType.SQLServer:
-                        sb.Append(" case when do_left > (getdate() + " + GlobalFunctions.getAppearEmpLeftDays() + ") then null else do_left end do_left, ");
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                        sb.Append(" case when do_left > (getdate() + " + getAppearEmpLeftDays() + ") then null else do_left end do_left, ");
                         break;
-                    case (int)GlobalFunctions.DBType.Oracle:
-                        sb.Append(" case when do_left > (sysdate + " + GlobalFunctions.getAppearEmpLeftDays() + ") then null else  do_left end do_left, ");
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                        sb.Append(" case when do_left > (sysdate + " + getAppearEmpLeftDays() + ") then null else  do_left end do_left, ");
                         break;
                 }
                 sb.Append(" empgreet,nickname,empcalendar, ");
@@ -299,7 +299,7 @@ namespace BridaFen
                 }
                 else if (mStatus == "3")
                 {
-                    sb.Append(" AND EmpInfo.EmpStatus='" + GlobalFunctions.EmployeeStatus.Active + "' ");
+                    sb.Append(" AND EmpInfo.EmpStatus='A' ");
                 }
                 if (pFromDt != string.Empty && pToDt != string.Empty)
                 {
@@ -326,13 +326,12 @@ namespace BridaFen
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)GlobalFunctions.DBType.SQLServer:
-                    case (int)GlobalFunctions.DBType.SQLServerMars:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT '' AS empcalendar ");
                         sb.Append(" UNION ALL ");
                         sb.Append(" SELECT DISTINCT empcalendar FROM holidays ORDER BY empcalendar ");
                         break;
-                    case (int)GlobalFunctions.DBType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT '' AS empcalendar FROM DUAL ");
                         sb.Append(" UNION ALL ");
                         sb.Append(" SELECT DISTINCT empcalendar FROM holidays ORDER BY empcalendar ");
@@ -383,11 +382,10 @@ namespace BridaFen
                     sb.Append(" AND ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)GlobalFunctions.DBType.SQLServer:
-                        case (int)GlobalFunctions.DBType.SQLServerMars:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" (WklyOff = '' or WklyOff is null) ");
                             break;
-                        case (int)GlobalFunctions.DBType.Oracle:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" WklyOff  is null ");
                             break;
                     }

@@ -69,7 +69,7 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DbType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT  iif(atten.mnth=1,'January', iif(atten.mnth=2,'February',");
@@ -85,8 +85,7 @@ namespace BridaFen
                             sb.Append(" Where atten.emp_code=? and atten.mnth_year>=? and atten.mnth_year<=? order by atten.mnth_year ");
                         }
                         break;
-                    case (int)DbType.Sqlserver:
-                    case (int)DbType.MsAccess2007:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT  " );
@@ -110,7 +109,7 @@ namespace BridaFen
                             sb.Append(" Where atten.emp_code=? and atten.mnth_year>=? and atten.mnth_year<=? order by atten.mnth_year ");
                         }
                         break;
-                    case (int)DbType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT  " );
@@ -169,10 +168,9 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DbType.MsAccess:
-                    case (int)DbType.Oracle:
-                    case (int)DbType.Sqlserver:
-                    case (int)DbType.MsAccess2007:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT  transdate as Voucher_Date,Amt_Approve as Claimed_Amt,");
@@ -211,9 +209,8 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DbType.MsAccess:
-                    case (int)DbType.Sqlserver:
-                    case (int)DbType.MsAccess2007:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT col_mast.col_name AS PaymentHead, col_mast.Col_Code ,reim_mas.OpBal,");
@@ -224,7 +221,7 @@ namespace BridaFen
                             sb.Append(" where reim_mas.emp_code=? and reim_mas.Year1=? and reim_mas.Year2=?");
                         }
                         break;
-                    case (int)DbType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT col_mast.col_name AS PaymentHead, col_mast.Col_Code,reim_mas.OpBal,");
@@ -300,9 +297,8 @@ namespace BridaFen
                 BraneBex.GetCommand(ref objCmd1);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DbType.MsAccess:
-                    case (int)DbType.Sqlserver:
-                    case (int)DbType.MsAccess2007:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT col_mast.col_name AS PaymentHead, col_mast.col_Code,reim_mas.OpBal,");
@@ -315,7 +311,7 @@ namespace BridaFen
                             sb.Append(" and reim_mas.Year2>=? and reim_mas.gr_code=? order by reim_mas.col_code");
                         }
                         break;
-                    case (int)DbType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT col_mast.col_name AS PaymentHead, col_mast.col_Code,reim_mas.OpBal,");

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
 using PelriZa;
-using SpineUserSetup;
 using HRUserSetup;
 using WebConnection;
 using TorriTix;

@@ -6,7 +6,6 @@ using System.Data;
 using System.Web;
 using Microsoft.VisualBasic;
 using TorriTix;
-using SpineUserSetup;
 using WebConnection;
 
 namespace BridaFen

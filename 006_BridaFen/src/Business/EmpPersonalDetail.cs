@@ -795,7 +795,7 @@ namespace BridaFen
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DatabaseType.Access://ACCESS
+                    case (int)BraneBex.GetDatabaseType.MsAccess://ACCESS
                         sb.Append(" SELECT BankMaster.BankName AS Bank_Name,");
                         sb.Append(" iif(BankDetail.Type='S','Saving Account',");
                         sb.Append(" iif(BankDetail.Type='C','Credit Card','Others')) AS Account_Type,");
@@ -803,8 +803,8 @@ namespace BridaFen
                         sb.Append(" ON BankMaster.Bankid = BankDetail.BankId");
                         sb.Append(" where BankDetail.emp_code=?");
                         break;
-                    case (int)BraneBex.DatabaseType.SqlServer://SQL
-                    case (int)BraneBex.DatabaseType.MySql://MYSQL
+                    case (int)BraneBex.GetDatabaseType.SqlServer://SQL
+                    case (int)BraneBex.GetDatabaseType.MySQL://MYSQL
                         sb.Append(" SELECT BankMaster.BankName AS Bank_Name,");
                         sb.Append(" case BankDetail.Type");
                         sb.Append(" when 'S' then 'Saving Account'");
@@ -814,7 +814,7 @@ namespace BridaFen
                         sb.Append(" ON BankMaster.Bankid = BankDetail.BankId");
                         sb.Append(" where BankDetail.emp_code=?");
                         break;
-                    case (int)BraneBex.DatabaseType.Oracle://ORACLE
+                    case (int)BraneBex.GetDatabaseType.Oracle://ORACLE
                         sb.Append(" SELECT BankMaster.BankName AS Bank_Name,");
                         sb.Append(" Decode(BankDetail.Type,'S','Saving Account','C','Credit Card','O','Others')");
                         sb.Append(" AS Account_Type, BankDetail.CardNo AS Account_No,BankDetail.BranchName As Branch_Name ,BankDetail.IFSCCode FROM ");
@@ -1941,11 +1941,11 @@ namespace BridaFen
                     sb.Append(" AND MILESTONEMAST.MM_DOCFLAG = 'Y' ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)BraneBex.DatabaseType.SqlServer:
-                        case (int)BraneBex.DatabaseType.MySql:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" AND (EMPMILESTONE.ME_DOCNAME IS NOT NULL AND EMPMILESTONE.ME_DOCNAME <> '') ");
                             break;
-                        case (int)BraneBex.DatabaseType.Oracle:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" AND (EMPMILESTONE.ME_DOCNAME IS NOT NULL) ");
                             break;
                     }
@@ -2128,11 +2128,11 @@ namespace BridaFen
                 StrBuilder.Append(" WHERE EMPMILESTONE.ME_FLAG = 1  AND MILESTONEMAST.MM_DOCFLAG='Y' ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DatabaseType.SqlServer:
-                    case (int)BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         StrBuilder.Append(" and EMPMILESTONE.ME_DOCNAME <> '' and EMPMILESTONE.ME_DOCNAME is not null ");
                         break;
-                    case (int)BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         StrBuilder.Append(" and ( EMPMILESTONE.ME_DOCNAME <> '' or EMPMILESTONE.ME_DOCNAME is not null ) ");
                         break;
                 }

@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using System.Data.OleDb;
 using TorriTix;
-using TorriTix.DataAccess;
 using WebConnection;
 using PelriZa.Factory;
 using System.Data.Common;
@@ -12,7 +11,7 @@ using System.Data.Common;
 
 namespace BridaFen
 {
-    public class HomePageComp
+    public partial class HomePageComp
     {
         #region Local Variables
 

@@ -11,7 +11,6 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Data.Sql;
 using System.Web.Configuration;
-using SpineUserSetup;
 using WebConnection;
 using Microsoft.VisualBasic;
 using TorriTix;
@@ -301,12 +300,12 @@ namespace BridaFen
                 {
                     switch (BraneBex.GDatabaseType)
                     {
-                        case BraneBex.DatabaseType.MSSQL:
-                        case BraneBex.DatabaseType.MYSQL:
-                        case BraneBex.DatabaseType.POSTGRESQL:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
+                        case (int)BraneBex.GetDatabaseType.PostgreeDB:
                             sb.Append(" AND DocName <>'' AND DocName IS NOT NULL ");
                             break;
-                        case BraneBex.DatabaseType.ORACLE:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" AND DocName IS NOT NULL ");
                             break;
                     }
@@ -315,12 +314,12 @@ namespace BridaFen
                 {
                     switch (BraneBex.GDatabaseType)
                     {
-                        case BraneBex.DatabaseType.MSSQL:
-                        case BraneBex.DatabaseType.MYSQL:
-                        case BraneBex.DatabaseType.POSTGRESQL:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
+                        case (int)BraneBex.GetDatabaseType.PostgreeDB:
                             sb.Append(" AND ( DocName ='' OR DocName IS NULL ) ");
                             break;
-                        case BraneBex.DatabaseType.ORACLE:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" AND DocName IS NULL ");
                             break;
                     }
@@ -526,8 +525,8 @@ namespace BridaFen
                 sb.Append(" SELECT ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.MYSQL:
-                    case BraneBex.DatabaseType.POSTGRESQL:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         if (mProposedType == "mde")
                         {
                             sb.Append(" SUM( case when amt=0 then WebMadeAmt else amt  End) as 'TotalSum' ");
@@ -538,7 +537,7 @@ namespace BridaFen
                         }
 
                         break;
-                    case BraneBex.DatabaseType.ORACLE:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         if (mProposedType == "mde")
                         {
                             sb.Append(" SUM( DECODE(amt,'0',WebMadeAmt, amt)) TotalSum ");

@@ -11,11 +11,8 @@ using Microsoft.VisualBasic;
 
 namespace BridaFen
 {
-    public class EmpInfoEdit
+    public partial class EmpInfoEdit
     {
-        OleDbCommand mCmd1;
-        public StringBuilder sb;
-        public int Srno;
 
         #region EnumDeclaration
         /// <summary>
@@ -41,14 +38,6 @@ namespace BridaFen
             Byte = 5
         }
 
-        /// <summary>
-        /// Represents the ReqType variable with type string.
-        /// </summary>
-        public string ReqType
-        {
-            get;
-            set;
-        }
 
         /// <summary>
         /// Represents the ReqDate variable with type DateTime.
@@ -202,8 +191,6 @@ namespace BridaFen
             }
         }
 
-        private string mProvider;
-        private IDatabase objDB;
 
         public bool UpdatePassportFamilyDetails(ref OleDbCommand mCmd1, ref StringBuilder sb, DataView dv1, int EmpCode, string tabName)
         {
@@ -441,13 +428,13 @@ namespace BridaFen
                 mSqlDataSource.SelectParameters.Clear();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case PelriZa.DatabaseType.Oracle:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                         {
                             sb.Append(" select emp_code,Emp_name from empinfo where 1=1 AND ");
                             sb.Append(" (',' + WebUserGroupIds + ',') like '%,19,%' ");
                             break;
                         }
-                    case PelriZa.DatabaseType.MSAccess:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                         {
                             sb.Append(" select emp_code,Emp_name from empinfo where 1=1 AND ");
                             sb.Append(" (',' || WebUserGroupIds || ',') like '%,19,%' ");

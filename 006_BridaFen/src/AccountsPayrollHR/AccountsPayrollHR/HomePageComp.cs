@@ -657,13 +657,13 @@ namespace BridaFen
 
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
 
                         sb.Append(" Delete EmpAnswer from EmpAnswer  ");
                         sb.Append(" INNER JOIN QuestionSheet ON QuestionSheet.Qsheet_id =EmpAnswer.Qsheet_id  ");
                         sb.Append(" WHERE workmodule_ID = 3000  ");
                         break;
-                    case (int)WebConnection.BraneBex.DatabaseType.Oracle:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
 
                         sb.Append(" Delete ( select * from EmpAnswer  ");
                         sb.Append(" INNER JOIN QuestionSheet ON QuestionSheet.Qsheet_id =EmpAnswer.Qsheet_id  ");

@@ -177,11 +177,11 @@ namespace BridaFen
 
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DBType.Sqlmstr:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" delete EmpInfoReq FROM (empinfo INNER JOIN EmpInfoReq ON empinfo.emp_code = EmpInfoReq.emp_code)  ");
                         sb.Append(" LEFT JOIN empinfo ApproverInfo ON EmpInfoReq.ApproverCode = ApproverInfo.emp_code Where 1=1 ");
                         break;
-                    case (int)WebConnection.BraneBex.DBType.OraDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" delete (select * FROM (empinfo INNER JOIN EmpInfoReq ON empinfo.emp_code = EmpInfoReq.emp_code)  ");
                         sb.Append(" LEFT JOIN empinfo ApproverInfo ON EmpInfoReq.ApproverCode = ApproverInfo.emp_code Where 1=1) ");
                         break;
@@ -191,11 +191,11 @@ namespace BridaFen
                 sb.Clear();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DBType.Sqlmstr:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" delete PersonalDetailReq FROM (empinfo INNER JOIN PersonalDetailReq ON empinfo.emp_code = PersonalDetailReq.emp_code) ");
                         sb.Append(" LEFT JOIN empinfo ApproverInfo ON PersonalDetailReq.ApproverCode = ApproverInfo.emp_code Where 1=1 ");
                         break;
-                    case (int)WebConnection.BraneBex.DBType.OraDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" delete (select * FROM (empinfo INNER JOIN PersonalDetailReq ON empinfo.emp_code = PersonalDetailReq.emp_code) ");
                         sb.Append(" LEFT JOIN empinfo ApproverInfo ON PersonalDetailReq.ApproverCode = ApproverInfo.emp_code Where 1=1) ");
                         break;
@@ -205,11 +205,11 @@ namespace BridaFen
                 sb.Clear();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DBType.Sqlmstr:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" delete EmpflagSett_req FROM (empinfo INNER JOIN EmpflagSett_req ON empinfo.emp_code = EmpflagSett_req.emp_code) LEFT JOIN empinfo ApproverInfo ");
                         sb.Append(" ON EmpflagSett_req.ApproverCode = ApproverInfo.emp_code Where 1=1 ");
                         break;
-                    case (int)WebConnection.BraneBex.DBType.OraDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" delete (select * FROM (empinfo INNER JOIN EmpflagSett_req ON empinfo.emp_code = EmpflagSett_req.emp_code) LEFT JOIN empinfo ApproverInfo ");
                         sb.Append(" ON EmpflagSett_req.ApproverCode = ApproverInfo.emp_code Where 1=1 ) ");
                         break;
@@ -219,11 +219,11 @@ namespace BridaFen
                 sb.Clear();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DBType.Sqlmstr:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" delete TempUpdateReq FROM TempUpdateReq, EmpInfo, menu_info   WHERE TempUpdateReq.Emp_Code=EmpInfo.Emp_Code ");
                         sb.Append(" and TempUpdateReq.menuId=menu_info.SrId  AND ( TempUpdateReq.RecordStatus IS NULL OR TempUpdateReq.RecordStatus = 'SV' ) ");
                         break;
-                    case (int)WebConnection.BraneBex.DBType.OraDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" delete (select * FROM TempUpdateReq, EmpInfo, menu_info   WHERE TempUpdateReq.Emp_Code=EmpInfo.Emp_Code ");
                         sb.Append(" and TempUpdateReq.menuId=menu_info.SrId  AND ( TempUpdateReq.RecordStatus IS NULL OR TempUpdateReq.RecordStatus = 'SV' )) ");
                         break;
@@ -233,11 +233,11 @@ namespace BridaFen
                 sb.Clear();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DBType.Sqlmstr:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" delete EMPMILESTONE FROM EMPMILESTONE INNER JOIN MILESTONEMAST  ON EMPMILESTONE.MM_ID = MILESTONEMAST.MM_ID INNER JOIN empinfo ");
                         sb.Append(" ON EMPMILESTONE.EMP_CODE = empinfo.emp_code  WHERE EMPMILESTONE.ME_FLAG = 1 ");
                         break;
-                    case (int)WebConnection.BraneBex.DBType.OraDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" delete (select * FROM EMPMILESTONE INNER JOIN MILESTONEMAST  ON EMPMILESTONE.MM_ID = MILESTONEMAST.MM_ID INNER JOIN empinfo ");
                         sb.Append(" ON EMPMILESTONE.EMP_CODE = empinfo.emp_code  WHERE EMPMILESTONE.ME_FLAG = 1) ");
                         break;
@@ -374,11 +374,11 @@ namespace BridaFen
                 sb.Append(" AND MILESTONEMAST.MM_DOCFLAG = 'Y' ");
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DBType.Sqlmstr:
-                    case (int)WebConnection.BraneBex.DBType.MySqlmstr:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND (EMPMILESTONE.ME_DOCNAME IS NOT NULL AND EMPMILESTONE.ME_DOCNAME <> '') ");
                         break;
-                    case (int)WebConnection.BraneBex.DBType.OraDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" AND (EMPMILESTONE.ME_DOCNAME IS NOT NULL) ");
                         break;
                 }
@@ -437,7 +437,7 @@ namespace BridaFen
                 mfilter += TorriTix.GlobalFunctions.SetEmpCheckerFilter("empinfo");
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DBType.MSAccess:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         SQLString.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_join as RemDate,'W' as mType,empinfo.Email, ");
                         SQLString.Append(" iif( ");
                         SQLString.Append(" len(cstr(day(do_join)))=1, ");
@@ -448,7 +448,7 @@ namespace BridaFen
                         SQLString.Append(" do_resign >=? ");
                         SQLString.Append(mfilter);
                         break;
-                    case (int)WebConnection.BraneBex.DBType.Sqlmstr:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         SQLString.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_join as RemDate,'W' as mType,empinfo.Email, ");
                         SQLString.Append(" datediff(year,do_join,getdate()) NoOfYear, ");
                         SQLString.Append(" CONVERT(INT, CONVERT(VARCHAR(2), do_join, 101) + CONVERT(VARCHAR(2), do_join, 103)) ");
@@ -461,7 +461,7 @@ namespace BridaFen
                         SQLString.Append(" do_resign >=? ");
                         SQLString.Append(mfilter);
                         break;
-                    case (int)WebConnection.BraneBex.DBType.MySqlmstr:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         SQLString.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_join as RemDate,'W' as mType,empinfo.Email, ");
                         SQLString.Append(" CAST(CONCAT(date_format(do_join, '%m'), date_format(do_join, '%d')) as UNSIGNED) as  mday, ");
                         SQLString.Append(" empinfo.photo, DesigMaster.DesigName, empinfo.dept ");
@@ -472,7 +472,7 @@ namespace BridaFen
                         SQLString.Append(" do_resign >=? ");
                         SQLString.Append(mfilter);
                         break;
-                    case (int)WebConnection.BraneBex.DBType.OraDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         SQLString.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_join as RemDate,'W' as mType,empinfo.Email, ");
                         SQLString.Append(" extract(year from sysdate) - extract(year from  do_join) NoOfYear, ");
                         SQLString.Append(" to_number(to_char(to_char(do_join,'mm'))||to_char(to_char(do_join,'dd'))) as mday, ");
@@ -522,7 +522,7 @@ namespace BridaFen
                 }
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.DBType.MSAccess:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         SQLString.Append(" Select empinfo.emp_code,emp_t_code,emp_name, " + mFldNmae + " as RemDate,'W' as mType,empinfo.Email, ");
                         SQLString.Append(" iif( ");
                         SQLString.Append(" len(cstr(day( " + mFldNmae + " )))=1, ");
@@ -535,7 +535,7 @@ namespace BridaFen
                         SQLString.Append(" do_resign >=? ");
                         SQLString.Append(mfilter);
                         break;
-                    case (int)WebConnection.BraneBex.DBType.Sqlmstr:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         SQLString.Append(" Select empinfo.emp_code,emp_t_code,emp_name, " + mFldNmae + "  as RemDate,'W' as mType,empinfo.Email, ");
                         SQLString.Append(" datediff(year, " + mFldNmae + " ,getdate()) NoOfYear, ");
                         SQLString.Append(" CONVERT(INT, CONVERT(VARCHAR(2),  " + mFldNmae + " , 101) + CONVERT(VARCHAR(2),  " + mFldNmae + " , 103)) ");
@@ -547,7 +547,7 @@ namespace BridaFen
                         SQLString.Append(" do_resign >=? ");
                         SQLString.Append(mfilter);
                         break;
-                    case (int)WebConnection.BraneBex.DBType.MySqlmstr:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         SQLString.Append(" Select empinfo.emp_code,emp_t_code,emp_name, " + mFldNmae + "  as RemDate,'W' as mType,empinfo.Email, ");
                         SQLString.Append(" CAST(CONCAT(date_format( " + mFldNmae + " , '%m'), date_format( " + mFldNmae + " , '%d')) as UNSIGNED) as  mday, ");
                         SQLString.Append(" empinfo.photo, DesigMaster.DesigName, empinfo.dept ");
@@ -557,7 +557,7 @@ namespace BridaFen
                         SQLString.Append(" do_resign >=? ");
                         SQLString.Append(mfilter);
                         break;
-                    case (int)WebConnection.BraneBex.DBType.OraDB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         SQLString.Append(" Select empinfo.emp_code,emp_t_code,emp_name, " + mFldNmae + "  as RemDate,'W' as mType,empinfo.Email, ");
                         SQLString.Append(" extract(year from sysdate) - extract(year from   " + mFldNmae + " ) NoOfYear, ");
                         SQLString.Append(" to_number(to_char(to_char( " + mFldNmae + " ,'mm'))||to_char(to_char( " + mFldNmae + " ,'dd'))) as mday, ");

@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PelriZa;
-using PelriZa.Data;
 using PelriZa.Interface;
 using TorriTix;
 using WebConnection;

@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Data;
 using System.Data.Common;
 using System.Text;
-using PelriZa.DB;
 using WebConnection;
 using TorriTix;
 using Microsoft.VisualBasic;

@@ -16,13 +16,13 @@ namespace BridaFen
                 BraneBex.GetCommand(ref mCmd1);
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.RDBMS.MSACCESSDB:
-                    case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
-                    case (int)WebConnection.BraneBex.RDBMS.MYSQLDB:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" Select ImgFile from ThoughtMast ");
                         sb.Append(" where day(tipDate)=? and month(tipDate)=? ");
                         break;
-                    case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" Select ImgFile from ThoughtMast ");
                         sb.Append(" where to_char(tipDate,'dd')=? and to_char(tipDate,'mm')=? ");
                         break;
@@ -71,12 +71,12 @@ namespace BridaFen
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" DELETE workflow_log from workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = '---'  AND workflow_log.WorkModule_ID=1 ");
                         break;
-                    case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" DELETE ( select * from workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = '---'  AND workflow_log.WorkModule_ID=1 ) ");
@@ -110,12 +110,12 @@ namespace BridaFen
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = 'O' AND leavetrans.UserAppType ='OD' AND workflow_log.WorkModule_ID=1 ");
                         break;
-                    case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" DELETE (select * FROM workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = 'O' AND leavetrans.UserAppType ='OD' AND workflow_log.WorkModule_ID=1) ");
@@ -149,12 +149,12 @@ namespace BridaFen
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = 'O' AND leavetrans.UserAppType ='CO+' AND workflow_log.WorkModule_ID=1 ");
                         break;
-                    case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" DELETE ( select * FROM workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = 'O' AND leavetrans.UserAppType ='CO+' AND workflow_log.WorkModule_ID=1 ) ");
@@ -185,12 +185,12 @@ namespace BridaFen
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN LeaveAdjTrans ");
                         sb.Append(" ON LeaveAdjTrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE LeaveAdjTrans.AdjType=1 AND workflow_log.WorkModule_ID=21 ");
                         break;
-                    case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" DELETE ( select * FROM workflow_log INNER JOIN LeaveAdjTrans ");
                         sb.Append(" ON LeaveAdjTrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE LeaveAdjTrans.AdjType=1 AND workflow_log.WorkModule_ID=21 ) ");
@@ -224,12 +224,12 @@ namespace BridaFen
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN LeaveAdjTrans ");
                         sb.Append(" ON LeaveAdjTrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE LeaveAdjTrans.AdjType=2 AND workflow_log.WorkModule_ID=21 ");
                         break;
-                    case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" DELETE (select * FROM workflow_log INNER JOIN LeaveAdjTrans ");
                         sb.Append(" ON LeaveAdjTrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE LeaveAdjTrans.AdjType=2 AND workflow_log.WorkModule_ID=21 ) ");
@@ -263,13 +263,13 @@ namespace BridaFen
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN AttenSwipeTrans ");
                         sb.Append(" ON workflow_log.App_ID=AttenSwipeTrans.TransNo ");
                         sb.Append(" WHERE workflow_log.WorkModule_ID=10 AND AttenSwipeTrans.ReqType in(0,1,3) ");
                         sb.Append(" AND AttenSwipeTrans.InOutMode<>'X' ");
                         break;
-                    case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" DELETE ( select * FROM workflow_log INNER JOIN AttenSwipeTrans ");
                         sb.Append(" ON workflow_log.App_ID=AttenSwipeTrans.TransNo ");
                         sb.Append(" WHERE workflow_log.WorkModule_ID=10 AND AttenSwipeTrans.ReqType in(0,1,3) ");
@@ -488,12 +488,12 @@ namespace BridaFen
                     sb.Clear();
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" delete JDMaster from JDMaster left join vacancymaster ");
                             sb.Append(" on vacancymaster.JD_Id=JDMaster.JDId ");
                             sb.Append(" where vacancymaster.JD_Id is null ");
                             break;
-                        case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" delete (select * from JDMaster left join vacancymaster ");
                             sb.Append(" on vacancymaster.JD_Id=JDMaster.JDId ");
                             sb.Append(" where vacancymaster.JD_Id is null ) ");
@@ -504,12 +504,12 @@ namespace BridaFen
                     sb.Clear();
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" delete JDRoles from JDRoles left join vacancymaster ");
                             sb.Append(" on vacancymaster.JD_Id=JDRoles.JDId ");
                             sb.Append(" where vacancymaster.JD_Id is null ");
                             break;
-                        case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" delete (select * from JDRoles left join vacancymaster ");
                             sb.Append(" on vacancymaster.JD_Id=JDRoles.JDId ");
                             sb.Append(" where vacancymaster.JD_Id is null ) ");
@@ -521,13 +521,13 @@ namespace BridaFen
                     sb.Clear();
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" delete JobSkills from JobSkills left join JDRoles ");
                             sb.Append(" on JobSkills.JobRoleId=JDRoles.JobRoleId left join vacancymaster ");
                             sb.Append(" on JDRoles.JDId=vacancymaster.JD_Id ");
                             sb.Append(" where vacancymaster.JD_Id is null ");
                             break;
-                        case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" delete (select * from JobSkills left join JDRoles ");
                             sb.Append(" on JobSkills.JobRoleId=JDRoles.JobRoleId left join vacancymaster ");
                             sb.Append(" on JDRoles.JDId=vacancymaster.JD_Id ");
@@ -540,14 +540,14 @@ namespace BridaFen
                     sb.Clear();
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)WebConnection.BraneBex.RDBMS.SPINESQLDB:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" delete JobRoleMaster from JobRoleMaster left join JobSkills ");
                             sb.Append(" on JobSkills.JobRoleId=JobRoleMaster.JobRoleId left join JDRoles ");
                             sb.Append(" on JDRoles.JobRoleId=JobSkills.JobRoleId left join vacancymaster ");
                             sb.Append(" on vacancymaster.JD_Id=JDRoles.JDId ");
                             sb.Append(" where vacancymaster.JD_Id is null ");
                             break;
-                        case (int)WebConnection.BraneBex.RDBMS.SPINEORADB:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" delete (select * from JobRoleMaster left join JobSkills ");
                             sb.Append(" on JobSkills.JobRoleId=JobRoleMaster.JobRoleId left join JDRoles ");
                             sb.Append(" on JDRoles.JobRoleId=JobSkills.JobRoleId left join vacancymaster ");

@@ -18,7 +18,7 @@ using System.Data.SqlClient;
 
 namespace BridaFen
 {
-    public class TaxProjection : EmpInfo
+    public partial class TaxProjection : EmpInfo
     {
         #region Tax Projection For 07:08
 

@@ -8,12 +8,8 @@ using System.Web;
 using Microsoft.VisualBasic;
 using WebConnection;
 using TorriTix;
-using BridaFen.EssClasses;
-using SpineEssData.Models;
-using BridaFen.Models;
 using PelriZa;
 using PelriZa.Interface;
-using PelriZa.Classes.SQLQueries;
 using PelriZa.Factory;
 
 namespace BridaFen
@@ -26,11 +22,11 @@ namespace BridaFen
             OleDbCommand cmd2 = null;
             try
             {
-                if (Convert.ToDateTime(GlobalFunctions.FormatDate(mdoResign)) >= StartDate && Convert.ToDateTime(GlobalFunctions.FormatDate(mdoResign)) <= EndDate)
+                if (Convert.ToDateTime(GlobalFunctions.FormatDate(mdoResign, 133)) >= StartDate && Convert.ToDateTime(GlobalFunctions.FormatDate(mdoResign, 133)) <= EndDate)
                 {
                     IsLeaving = true;
                 }
-                if (Convert.ToDateTime(GlobalFunctions.FormatDate(mdojoin)) >= StartDate && Convert.ToDateTime(GlobalFunctions.FormatDate(mdojoin)) <= EndDate)
+                if (Convert.ToDateTime(GlobalFunctions.FormatDate(mdojoin, 133)) >= StartDate && Convert.ToDateTime(GlobalFunctions.FormatDate(mdojoin, 133)) <= EndDate)
                 {
                     IsNewJoinee = true;
                 }

@@ -134,9 +134,8 @@ namespace BridaFen
 			{
 				switch(BraneBex.GDatabaseType)
 				{
-					case TorriTix.DatabaseServerType.Access:
-					case TorriTix.DatabaseServerType.SQLServer:
-					case TorriTix.DatabaseServerType.OracleClient:
+					case (int)BraneBex.GetDatabaseType.MsAccess:
+					case (int)BraneBex.GetDatabaseType.SqlServer:
 					
 						 if (IntMadeOrDec=="W")
 						{
@@ -156,7 +155,7 @@ namespace BridaFen
 
 						break;
 						
-					case TorriTix.DatabaseServerType.Oracle:
+					case (int)BraneBex.GetDatabaseType.Oracle:
 
 						if (IntMadeOrDec=="W")
 						{

@@ -13,18 +13,10 @@ using WebConnection;
 
 namespace BridaFen
 {
-    public class HomePageComp
+    public partial class HomePageComp
     {
-        OleDbCommand mCmd1;
-        System.Text.StringBuilder sb;
-        string mProvider;
         public int EmpCode { get; set; }
         public string DivisionId { get; set; }
-        public string DesigId { get; set; }
-        public string email { get; set; }
-        public int? LocId { get; set; }
-        public Exception ex;
-        Interface.IDatabase objDB;
 
         #region Training Invitation
         public DataSet GetHRSql_TrainingInvitation()
@@ -114,12 +106,12 @@ namespace BridaFen
                     sb.Append(" ON FeatureListInfo.SrId_menu = sub_menu_info.SrId INNER JOIN menu_info Top_menu_info ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)enumServerType.sql:
-                        case (int)enumServerType.mysql:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" ON LEFT(sub_menu_info.sub_menu_id, 2) = Top_menu_info.TopMenuId ");
                             break;
 
-                        case (int)enumServerType.oracle:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" ON SUBSTR(sub_menu_info.sub_menu_id, 0, 2) = Top_menu_info.TopMenuId ");
                             break;
                     }
@@ -137,12 +129,12 @@ namespace BridaFen
                     sb.Append(" WHERE 1=1 ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)enumServerType.sql:
-                        case (int)enumServerType.mysql:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" AND LEFT(menu_info.menu_id,2) = ? ");
                             break;
 
-                        case (int)enumServerType.oracle:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" AND SUBSTR(menu_info.menu_id, 0, 2) = ? ");
                             break;
                     }
@@ -237,13 +229,13 @@ namespace BridaFen
             sb.Append(" ON sub_menu_info.sub_menu_id = menu_info.menu_id INNER JOIN menu_info Top_menu_info ");
             switch (BraneBex.GDatabaseType)
             {
-                case (int)enumServerType.sql:
-                case (int)enumServerType.mysql:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" ON LEFT(sub_menu_info.sub_menu_id, 2) = Top_menu_info.TopMenuId ");
                     sb.Append(" WHERE (sub_menu_info.sub_menu_id IS NOT NULL AND sub_menu_info.sub_menu_id <> '') ");
                     break;
 
-                case (int)enumServerType.oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
                     sb.Append(" ON SUBSTR(sub_menu_info.sub_menu_id, 0, 2) = Top_menu_info.TopMenuId ");
                     sb.Append(" WHERE (sub_menu_info.sub_menu_id IS NOT NULL) ");
                     break;
@@ -260,13 +252,13 @@ namespace BridaFen
             sb.Append(" ON FeatureListInfo.SrId_menu = menu_info.SrId INNER JOIN menu_info Top_menu_info ");
             switch (BraneBex.GDatabaseType)
             {
-                case (int)enumServerType.sql:
-                case (int)enumServerType.mysql:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" ON LEFT(menu_info.menu_id, 2) = Top_menu_info.TopMenuId ");
                     sb.Append(" WHERE (menu_info.menu_id IS NOT NULL AND menu_info.menu_id <> '') ");
                     break;
 
-                case (int)enumServerType.oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
                     sb.Append(" ON SUBSTR(menu_info.menu_id, 0, 2) = Top_menu_info.TopMenuId ");
                     sb.Append(" WHERE (menu_info.menu_id IS NOT NULL) ");
                     break;
@@ -283,14 +275,14 @@ namespace BridaFen
             sb.Append(" ON FeatureListInfo.SrId_menu = Top_menu_info.SrId ");
             switch (BraneBex.GDatabaseType)
             {
-                case (int)enumServerType.sql:
-                case (int)enumServerType.mysql:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" WHERE (Top_menu_info.TopMenuId IS NOT NULL AND Top_menu_info.TopMenuId <> '') ");
                     sb.Append(mFilter);
                     sb.Append(" ORDER BY WebVersion, sub_menu_info.menu_order ");
                     break;
 
-                case (int)enumServerType.oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
                     sb.Append(" WHERE (Top_menu_info.TopMenuId IS NOT NULL) ");
                     sb.Append(mFilter);
                     sb.Append(" ORDER BY WebVersion, menu_order ");

@@ -10,7 +10,6 @@ using TorriTix;
 using PelriZa.Factory;
 using PelriZa.Interface;
 using System.Web.UI;
-using SpineUserSetup;
 using SpineEssData;
 using WebConnection;
 
@@ -88,7 +87,7 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case DatabaseType.MsSql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         if (GlobalFunctions.IsWebPayrollDB())
                         {
                             strSQL.Append(" SELECT ID as mSetupType, GroupName as setupValue FROM MultiGroupTypeMaster ");
@@ -100,7 +99,7 @@ namespace BridaFen
                             strSQL.Append(" order by CAST((SUBSTRING(SetupType,15,2)) AS int) ");
                         }
                         break;
-                    case DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         if (GlobalFunctions.IsWebPayrollDB())
                         {
                             strSQL.Append(" SELECT ID as mSetupType, GroupName as setupValue FROM MultiGroupTypeMaster ");
@@ -112,7 +111,7 @@ namespace BridaFen
                             strSQL.Append(" order by Convert((SUBSTRING(SetupType,15,2)),signed Integer) ");
                         }
                         break;
-                    case DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         if (GlobalFunctions.IsWebPayrollDB())
                         {
                             strSQL.Append(" SELECT ID as mSetupType, GroupName as setupValue FROM MultiGroupTypeMaster ");
@@ -214,15 +213,15 @@ namespace BridaFen
 
             try
             {
-                if (BraneBex.GDatabaseType == DatabaseType.MsSql)
+                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
                 {
                     strsql.Append(" SELECT empinfo.emp_name + ' - ' + empinfo.emp_t_code as Employee_Name, ");
                 }
-                else if (BraneBex.GDatabaseType == DatabaseType.MySql)
+                else if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MySQL)
                 {
                     strsql.Append(" SELECT concat(empinfo.emp_name , ' - ' , empinfo.emp_t_code) as Employee_Name, ");
                 }
-                else if (BraneBex.GDatabaseType == DatabaseType.Oracle)
+                else if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle)
                 {
                     strsql.Append(" SELECT empinfo.emp_name || ' - ' || empinfo.emp_t_code as Employee_Name, ");
                 }

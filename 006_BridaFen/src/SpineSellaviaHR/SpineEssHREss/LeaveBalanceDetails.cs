@@ -299,9 +299,9 @@ namespace BridaFen
                 //Balance display starts
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)clsGlobal.Database.Oracle9i:
-                    case (int)clsGlobal.Database.MSAccess:
-                    case (int)clsGlobal.Database.SQL2K:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         this.sb.Remove(0, sb.Length);
                         sb.Append(" SELECT leave_mast.emp_code, sum(atten.priv_increm) AS increm_pl,");
                         sb.Append(" sum(atten.sk_increm) AS increm_sk,  sum(atten.cas_increm) AS increm_cl,");
@@ -366,7 +366,6 @@ namespace BridaFen
                         sb.Append("leave_mast.cr_L4_leave, leave_mast.cr_L5_leave");
                         break;
 
-                    case (int)clsGlobal.Database.Oracle8i:
                         this.sb.Remove(0, sb.Length);
                         sb.Append(" SELECT leave_mast.emp_code, sum(atten.priv_increm) AS increm_pl,");
                         sb.Append(" sum(atten.sk_increm) AS increm_sk,  sum(atten.cas_increm) AS increm_cl,");

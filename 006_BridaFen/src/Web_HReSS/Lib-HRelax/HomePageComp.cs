@@ -9,7 +9,6 @@ using System.Text;
 using TorriTix;
 using PelriZa;
 using PelriZa.Interface;
-using SpineWebConnection.Library;
 using WebConnection;
 
 #endregion
@@ -142,17 +141,17 @@ namespace BridaFen
 
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int) DatabaseTypes.SQLServer:
+                                    case (int) BraneBex.GetDatabaseType.SqlServer:
                                         sb.Append(" ','+webusergroupids+',' LIKE '%,");
                                         sb.Append(lstRoles[i]);
                                         sb.Append(",%' ");
                                         break;
-                                    case (int) DatabaseTypes.MySql:
+                                    case (int) BraneBex.GetDatabaseType.MySQL:
                                         sb.Append(" concat(',' , webusergroupids , ',' ) LIKE '%,");
                                         sb.Append(lstRoles[i]);
                                         sb.Append(",%' ");
                                         break;
-                                    case (int) DatabaseTypes.OracleDB:
+                                    case (int) BraneBex.GetDatabaseType.Oracle:
                                         sb.Append(" ','||webusergroupids||',' LIKE '%,");
                                         sb.Append(lstRoles[i]);
                                         sb.Append(",%' ");
@@ -606,8 +605,8 @@ namespace BridaFen
                 {
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)DatabaseTypes.SQLServer:
-                        case (int)DatabaseTypes.MSAccess:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             if (mProposedType == "Made")
                             {
                                 sb.Append(" webmadeamt = 0, nar = nar + ' Org. Made Amt ");
@@ -621,7 +620,7 @@ namespace BridaFen
                                 sb.Append("', decamt = ?, ApproverRemark= ?  ");
                             }
                             break;
-                        case (int)DatabaseTypes.MySql:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             if (mProposedType == "Made")
                             {
                                 sb.Append(" webmadeamt = 0,");
@@ -641,7 +640,7 @@ namespace BridaFen
                                 sb.Append(" decamt = ?, ApproverRemark= ?  ");
                             }
                             break;
-                        case (int)DatabaseTypes.OracleDB:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             if (mProposedType == "Made")
                             {
                                 sb.Append(" webmadeamt = 0, nar = nar || ' Org. Made Amt ");
@@ -676,8 +675,8 @@ namespace BridaFen
 
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (int)DatabaseTypes.SQLServer:
-                        case (int)DatabaseTypes.MSAccess:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MsAccess:
                             sb.Append(", nar = nar + ");
                             if (mProposedType == "Made")
                             {
@@ -690,7 +689,7 @@ namespace BridaFen
                             sb.Append(mOrgAmount);
                             sb.Append("'");
                             break;
-                        case (int)DatabaseTypes.MySql:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(", nar = concat( nar , ");
                             if (mProposedType == "Made")
                             {
@@ -703,7 +702,7 @@ namespace BridaFen
                             sb.Append(mOrgAmount);
                             sb.Append("')");
                             break;
-                        case (int)DatabaseTypes.OracleDB:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(", nar = nar || ");
                             if (mProposedType == "Made")
                             {

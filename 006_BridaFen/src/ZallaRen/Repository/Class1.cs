@@ -202,18 +202,18 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     // SQL
-                    case (int)BraneBex.DatabaseType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
 
                         sb.Append(" SELECT emp_code FROM EmpUserLogin WITH (NOLOCK) WHERE emp_code = ? ");
                         break;
 
                     // Oracle
-                    case (int)BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT emp_code FROM EmpUserLogin WHERE emp_code = ? ");
                         break;
 
                     // ODBC
-                    case (int)BraneBex.DatabaseType.ODBCWithSQL:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT emp_code FROM EmpUserLogin WHERE emp_code = ? ");
                         break;
                 }
@@ -433,7 +433,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     // SQL
-                    case (int)BraneBex.DatabaseType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
 
                         sb.Append(" WITH (NOLOCK) ");
                         break;
@@ -1026,21 +1026,21 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     // MS Access
-                    case (int)BraneBex.DatabaseType.MSAccess:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" ,iif(EmpUserLogin.ApproveStatus='R','Rejected',");
                         sb.Append(" iif(EmpUserLogin.ApproveStatus='A','Approved')) AS ApproveStatus ");
                         break;
 
                     // SQL / ODBC
-                    case (int)BraneBex.DatabaseType.SQLServer:
-                    case (int)BraneBex.DatabaseType.ODBCWithSQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" ,CASE EmpUserLogin.ApproveStatus ");
                         sb.Append(" WHEN 'R' THEN 'Rejected'");
                         sb.Append(" WHEN 'A' THEN 'Approved' END AS ApproveStatus");
                         break;
 
                     // Oracle
-                    case (int)BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" ,DECODE (EmpUserLogin.ApproveStatus, ");
                         sb.Append(" 'R','Rejected',");
                         sb.Append(" 'A','Approved') AS ApproveStatus ");
@@ -1136,13 +1136,13 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     // SQL / ODBC
-                    case (int)BraneBex.DatabaseType.SQLServer:
-                    case (int)BraneBex.DatabaseType.ODBCWithSQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select 0 as emp_code_Apr,'' as Approver ");
                         break;
 
                     // Oracle
-                    case (int)BraneBex.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select 0 as emp_code_Apr,'' as Approver FROM DUAL ");
                         break;
                 }

@@ -26,9 +26,9 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DB.ACCESS:
-                    case (int)DB.SQL:
-                    case (int)DB.MYSQLSD:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append("select expenses.sr_no,expenses.emp_code,empinfo.emp_t_code, ");
                         sb.Append("empinfo.emp_name,dt,type,type_of_payment,decamt,webdecamt,docname ");
                         sb.Append("from expenses inner join empinfo ");
@@ -38,7 +38,7 @@ namespace BridaFen
                         sb.Append(" AND (IsProjOnly=0 or IsProjOnly IS NULL ) "); 
                         break;
 
-                    case (int)DB.ORACLE:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append("select expenses.sr_no,expenses.emp_code,empinfo.emp_t_code, ");
                         sb.Append("empinfo.emp_name,dt,type,type_of_payment,decamt,webdecamt,docname ");
                         sb.Append("from expenses,empinfo ");
@@ -347,9 +347,9 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DB.ACCESS:
-                    case (int)DB.SQL:
-                    case (int)DB.MYSQLSD:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append("select expenses.sr_no,expenses.emp_code,empinfo.emp_t_code, ");
                         sb.Append("empinfo.emp_name,dt,type,type_of_payment,amt,webmadeamt,docname ");
                         sb.Append("from expenses inner join empinfo ");
@@ -358,7 +358,7 @@ namespace BridaFen
                         sb.Append("and webmadeamt <> 0 and amt <> webmadeamt ");
                         sb.Append(" AND (IsProjOnly=0 or IsProjOnly IS NULL) ");
                         break;
-                    case (int)DB.ORACLE:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append("select expenses.sr_no,expenses.emp_code,empinfo.emp_t_code, ");
                         sb.Append("empinfo.emp_name,dt,type,type_of_payment,amt,webmadeamt,docname ");
                         sb.Append("from expenses,empinfo ");
@@ -671,13 +671,13 @@ namespace BridaFen
                 sb.Append(" select empinfo.emp_t_code, empinfo.emp_name,TransNo,RequestDt,empinfo.emp_name,UserAppType,EnchDays,AppType,Remark,Appr_Remark ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DB.ACCESS:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" ,iif(AppStatus='I','In Process',iif(AppStatus='O','On Hold',");
                         sb.Append(" iif(AppStatus='R','Rejected',iif(AppStatus='A','Approved',");
                         sb.Append(" iif(AppStatus='L','Lapsed'))))) AS AppFlag ");
                         break;
-                    case (int)DB.SQL:
-                    case (int)DB.MYSQLSD:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" ,CASE AppStatus ");
                         sb.Append(" WHEN 'I' THEN 'In Process' ");
                         sb.Append(" WHEN 'O' THEN 'On Hold' ");
@@ -685,7 +685,7 @@ namespace BridaFen
                         sb.Append(" WHEN 'A' THEN 'Approved'");
                         sb.Append(" WHEN 'L' THEN 'Lapsed' END AS AppFlag");
                         break;
-                    case (int)DB.ORACLE:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" ,DECODE (AppStatus, ");
                         sb.Append(" 'I','In Process', ");
                         sb.Append(" 'O','On Hold',");
@@ -796,7 +796,7 @@ namespace BridaFen
                 sb.Append(" select empinfo.emp_code,emp_t_code,emp_name,EmpOptCalendar,HolidayYear ");
                 sb.Append(" from EmpUserLogin ");
                 sb.Append(" inner join empinfo on empinfo.emp_code=EmpUserLogin.emp_code ");
-                if (BraneBex.GDatabaseType == (int)DB.SQL)
+                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
                 {
                     sb.Append(" WITH (NOLOCK) ");
                 }

@@ -12,11 +12,9 @@ namespace BridaFen
     using TorriTix;
     using WebConnection;
     using System.Data.SqlClient;
-    public class HomePageComp
+    public partial class HomePageComp
     {
         private int mEmpCode;
-        private DataTable dt;
-        private IDatabase objDB;
         public string DesigId { get; set; }
         /// <summary>
         /// To be shown on home page, returns file name of image
@@ -115,7 +113,7 @@ namespace BridaFen
                 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)PelriZa.Interface.DatabaseType.Access:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
 
                         strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
                         strSQL.Append(" iif( ");
@@ -139,7 +137,7 @@ namespace BridaFen
                         strSQL.Append(mfilter);
                         break;
 
-                    case (int)PelriZa.Interface.DatabaseType.MSSQLServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
                         strSQL.Append(" CONVERT(INT, CONVERT(VARCHAR(2), do_birth, 101) + CONVERT(VARCHAR(2), do_birth, 103)) ");
                         strSQL.Append(" as  mday, ");
@@ -170,7 +168,7 @@ namespace BridaFen
                         strSQL.Append(mfilter);
                         break;
 
-                    case (int)PelriZa.Interface.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
                         strSQL.Append(" CAST(CONCAT(date_format(do_birth, '%m'), date_format(do_birth, '%d')) as UNSIGNED) as  mday, ");
                         strSQL.Append(" empinfo.photo, DesigMaster.DesigName, empinfo.dept ");
@@ -195,7 +193,7 @@ namespace BridaFen
                         strSQL.Append(" and empinfo.EmpStatus='A' ");
                         strSQL.Append(mfilter);                        
                         break;
-                    case (int)PelriZa.Interface.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         
                         strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
                         strSQL.Append(" to_number(to_char(to_char(do_birth,'mm'))||to_char(to_char(do_birth,'dd'))) as mday, ");
@@ -255,7 +253,7 @@ namespace BridaFen
                 DataSet dsBirhtDay = new DataSet();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)PelriZa.Interface.DatabaseType.Access:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
 
                         strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
                         strSQL.Append(" iif( ");
@@ -272,8 +270,8 @@ namespace BridaFen
                         strSQL.Append(" from empinfo, PersonalDetail ");
                         strSQL.Append(" where empinfo.emp_code = PersonalDetail.emp_code and AnvDt is not null and do_left>=?   ");
                         break;
-                    case (int)PelriZa.Interface.DatabaseType.MSSQLServer:
-                    case (int)PelriZa.Interface.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         
                         strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
                         strSQL.Append(" case len(cast( datepart(day,convert(datetime,do_birth,103)) as nvarchar)) when ");
@@ -301,7 +299,7 @@ namespace BridaFen
                         strSQL.Append(" where empinfo.emp_code = PersonalDetail.emp_code and AnvDt is not null and do_left>=?   ");
                         break;
 
-                    case (int)PelriZa.Interface.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
                         strSQL.Append(" to_char(to_char(do_birth,'mm'))||to_char(to_char(do_birth,'dd')) as mday from empinfo where do_left>=?   ");
                         strSQL.Append(" Union All ");

@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI.WebControls;
 using System.Web;
-using SpineDB;
 
 namespace BridaFen
 {

@@ -484,7 +484,7 @@ namespace BridaFen
                     sb1.Append(" ON EmpInfoReq.emp_code = EmpInfo.emp_code LEFT JOIN EmpUserLogin ");
                     switch (BraneBex.GDatabaseType)
                     {
-                        case eDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
                             sb1.Append(" WITH (NOLOCK) ");
                             break;
                         default:

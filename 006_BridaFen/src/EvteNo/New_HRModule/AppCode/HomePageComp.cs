@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using System.Text;
 using PelriZa;
 using PelriZa.Interface;
-using SpineUserSetup;
 using SpineEssData;
 
 

@@ -12,8 +12,6 @@ using PelriZa.Interface;
 using System.Linq;
 using PelriZa.Factory;
 using System.Data.Common;
-using SpineUserSetup.AppFramework;
-using SpineEssData.MasterClass;
 
 namespace BridaFen
 {

@@ -37,7 +37,7 @@ namespace BridaFen
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DataBaseType.MSSQLWithPrefix:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT empinfo.loc_add1,empinfo.loc_add2,empinfo.loc_add3,empinfo.loc_add4,empinfo.tel_no, ");
                         sb.Append(" EmpUserLogin.per_add1,EmpUserLogin.per_add2,EmpUserLogin.per_add3,EmpUserLogin.per_add4,");
@@ -62,7 +62,7 @@ namespace BridaFen
                         sb.Append("  where 1=2");
 
                         break;
-                    case (int)DataBaseType.MSSql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT empinfo.loc_add1,empinfo.loc_add2,empinfo.loc_add3,empinfo.loc_add4,empinfo.tel_no, ");
                         sb.Append(" EmpUserLogin.per_add1,EmpUserLogin.per_add2,EmpUserLogin.per_add3,EmpUserLogin.per_add4,");
@@ -86,7 +86,7 @@ namespace BridaFen
                         sb.Append("  where 1=2");
 
                         break;
-                    case (int)DataBaseType.MSAccess:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT empinfo.loc_add1,empinfo.loc_add2,empinfo.loc_add3,empinfo.loc_add4,empinfo.tel_no, ");
                         sb.Append(" EmpUserLogin.per_add1,EmpUserLogin.per_add2,EmpUserLogin.per_add3,EmpUserLogin.per_add4,");
@@ -110,7 +110,7 @@ namespace BridaFen
                         sb.Append("  where 1=2");
 
                         break;
-                    case (int)DataBaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT empinfo.loc_add1,empinfo.loc_add2,empinfo.loc_add3,empinfo.loc_add4,empinfo.tel_no, ");
                         sb.Append(" EmpUserLogin.per_add1,EmpUserLogin.per_add2,EmpUserLogin.per_add3,EmpUserLogin.per_add4,");

@@ -294,13 +294,13 @@ namespace BridaFen
             sb.Append(" SELECT ");
             switch (BraneBex.GDatabaseType)
             {
-                case ((int)WebConnection.DatabaseType.SqlServer):
+                case ((int)BraneBex.GetDatabaseType.SqlServer):
                     sb.Append(" CONCAT(CanName ,' ', CanMiddleName ,' ', CanLastName) AS CanName ");
                     break;
-                case ((int)WebConnection.DatabaseType.MySql):
+                case ((int)BraneBex.GetDatabaseType.MySQL):
                     sb.Append(" CONCAT(CanName ,' ', CanMiddleName ,' ', CanLastName) AS CanName ");
                     break;
-                case ((int)WebConnection.DatabaseType.Oracle):
+                case ((int)BraneBex.GetDatabaseType.Oracle):
                     sb.Append(" (CanName ||' '|| CanMiddleName ||' '|| CanLastName) AS CanName ");
                     break;
             }
@@ -351,11 +351,11 @@ namespace BridaFen
             StringBuilder sb = new StringBuilder();
             switch (BraneBex.GDatabaseType)
             {
-                case ((int)WebConnection.DatabaseType.SqlServer):
-                case ((int)WebConnection.DatabaseType.MySql):
+                case ((int)BraneBex.GetDatabaseType.SqlServer):
+                case ((int)BraneBex.GetDatabaseType.MySQL):
                     sb.Append("select (CandidateMaster.CanName +' '+CandidateMaster.CanMiddleName +' '+CandidateMaster.CanLastName) Candidate_Name, canempinfo.candidateid ");
                     break;
-                case ((int)WebConnection.DatabaseType.Oracle):
+                case ((int)BraneBex.GetDatabaseType.Oracle):
                     sb.Append("select (CandidateMaster.CanName||' '||CandidateMaster.CanMiddleName ||' '||CandidateMaster.CanLastName) Candidate_Name, canempinfo.candidateid ");
                     break;
             }

@@ -8,9 +8,7 @@ using PelriZa;
 using Microsoft.VisualBasic;
 using WebConnection;
 using System.Linq;
-using SpineUserSetup.BLL.UserSetup;
 using SpineEssData;
-using Spine.Site.Ess;
 namespace BridaFen
 {
     public partial class EmpInfoEdit

@@ -198,8 +198,7 @@ namespace BridaFen
                 sb.Append(" SELECT DISTINCT UserMacName FROM attendence WHERE UserMacName IS NOT NULL ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.MsSql:
-                    case BraneBex.DatabaseType.Oledb:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" and UserMacName <> '' ");
                         break;
                 }
@@ -614,11 +613,11 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case BraneBex.DatabaseType.MsSql:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" select emp_code,emp_T_code,Emp_name from empinfo where 1=1 AND ");
                         sb.Append(" (',' + WebUserGroupIds + ',') like '%,19,%' ");
                         break;
-                    case BraneBex.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select emp_code,emp_T_code,Emp_name from empinfo where 1=1 AND ");
                         sb.Append(" (',' || WebUserGroupIds || ',') like '%,19,%' ");
                         break;

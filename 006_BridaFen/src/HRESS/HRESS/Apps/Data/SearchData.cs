@@ -8,7 +8,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.OleDb;
 using Microsoft.VisualBasic;
-using SpineUserSetup;
 using TorriTix;
 using WebConnection;
 using PelriZa.Interface;

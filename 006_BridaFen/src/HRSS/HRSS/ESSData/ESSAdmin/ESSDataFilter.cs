@@ -9,7 +9,6 @@ using System.Data.SqlClient;
 using System.Text;
 using WebConnection;
 using Microsoft.Win32;
-using SpineUserSetup;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PelriZa;

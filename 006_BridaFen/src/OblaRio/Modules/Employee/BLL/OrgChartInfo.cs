@@ -242,9 +242,9 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DBType.Oracle:
-                    case (int)BraneBex.DBType.Access:
-                    case (int)BraneBex.DBType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT empinfo.emp_name, DesigMaster.DesigName, ");
                         sb.Append(" EmpinfoApprover.emp_name as ApproverEmpName, DesigMasterApprover.DesigName as ApproverDesigName, ");
                         sb.Append(" OrgChart.Emp_Code, OrgChart.HeadEmpCode, OrgChart.LevelId, empinfo.do_resignoffer, empinfo.do_resign, ");
@@ -256,7 +256,7 @@ namespace BridaFen
                         sb.Append(" ON EmpinfoApprover.DesigId = DesigMasterApprover.DesigId ");
                         sb.Append(" Where 1=1 ");
                         break;
-                    case (int)BraneBex.DBType.Oracle_Op:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT empinfo.emp_name, DesigMaster.DesigName, ");
                         sb.Append(" EmpinfoApprover.emp_name as ApproverEmpName, DesigMasterApprover.DesigName as ApproverDesigName, ");
                         sb.Append(" OrgChart.Emp_Code, OrgChart.HeadEmpCode, OrgChart.LevelId , empinfo.do_resignoffer, empinfo.do_resign, ");
@@ -429,9 +429,9 @@ namespace BridaFen
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DBType.Oracle:
-                    case (int)BraneBex.DBType.Access:
-                    case (int)BraneBex.DBType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT empinfo.emp_t_code as EmpCode, empinfo.emp_name, DesigMaster.DesigName, ");
                         sb.Append(" EmpinfoApprover.emp_t_code as HeadEmployeeCode, EmpinfoApprover.emp_name as ApproverEmpName, DesigMasterApprover.DesigName as ApproverDesigName, ");
                         sb.Append(" OrgChart.Emp_Code, OrgChart.HeadEmpCode, OrgChart.LevelId , empinfo.do_resignoffer, empinfo.do_resign, ");
@@ -443,7 +443,7 @@ namespace BridaFen
                         sb.Append(" ON EmpinfoApprover.DesigId = DesigMasterApprover.DesigId ");
                         sb.Append(" Where 1=1 ");
                         break;
-                    case (int)BraneBex.DBType.Oracle_Op:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT empinfo.emp_t_code as EmpCode,empinfo.emp_name, DesigMaster.DesigName, ");
                         sb.Append(" EmpinfoApprover.emp_t_code as HeadEmployeeCode,EmpinfoApprover.emp_name as ApproverEmpName, DesigMasterApprover.DesigName as ApproverDesigName, ");
                         sb.Append(" OrgChart.Emp_Code, OrgChart.HeadEmpCode, OrgChart.LevelId , empinfo.do_resignoffer, empinfo.do_resign, ");
@@ -559,9 +559,9 @@ namespace BridaFen
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.DBType.Oracle:
-                    case (int)BraneBex.DBType.Access:
-                    case (int)BraneBex.DBType.SQLServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT empinfo.emp_t_code as EmpCode, empinfo.emp_name, DesigMaster.DesigName, ");
                         sb.Append(" EmpinfoApprover.emp_t_code as HeadEmployeeCode, EmpinfoApprover.emp_name as ApproverEmpName, DesigMasterApprover.DesigName as ApproverDesigName, ");
                         sb.Append(" OrgChart.Emp_Code, OrgChart.HeadEmpCode, OrgChart.LevelId , empinfo.do_resignoffer, empinfo.do_resign ");
@@ -572,7 +572,7 @@ namespace BridaFen
                         sb.Append(" ON EmpinfoApprover.DesigId = DesigMasterApprover.DesigId ");
                         sb.Append(" Where empinfo.emp_code=? ");
                         break;
-                    case (int)BraneBex.DBType.Oracle_Op:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT empinfo.emp_t_code as EmpCode,empinfo.emp_name, DesigMaster.DesigName, ");
                         sb.Append(" EmpinfoApprover.emp_t_code as HeadEmployeeCode,EmpinfoApprover.emp_name as ApproverEmpName, DesigMasterApprover.DesigName as ApproverDesigName, ");
                         sb.Append(" OrgChart.Emp_Code, OrgChart.HeadEmpCode, OrgChart.LevelId , empinfo.do_resignoffer, empinfo.do_resign ");

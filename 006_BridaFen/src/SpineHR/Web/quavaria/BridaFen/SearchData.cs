@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI.WebControls;
 using System.Data.SqlClient;
-using TorriTix.AppSecurity ;
 using System.Data;
 using PelriZa.Factory;
 using PelriZa.Interface ;
@@ -196,19 +195,19 @@ namespace BridaFen
             IDatabase mspineDatabase = GalroNor.CreateFactory(mProvider);
             switch (BraneBex.GDatabaseType)
             {
-                case Constants.DatabaseType.MsAccess:
+                case (int)BraneBex.GetDatabaseType.MsAccess:
                     lsbrCmd.Append(" Select Cstr(InTime)+' ~ '+Cstr(OutTime) as InOutTime,ShiftId as Shift_Id,ShiftCode from Shifts ");
                     break;
-                case Constants.DatabaseType.Oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
                     lsbrCmd.Append(" Select to_char(InTime,'hh:mi AM') ||' ~ '||to_char(OutTime,'hh:mi AM') as InOutTime,ShiftId,ShiftCode from Shifts ");
                     break;
-                case Constants.DatabaseType.SqlServer:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
                     lsbrCmd.Append(" select ");
                     lsbrCmd.Append(" substring(convert(nvarchar,InTime),12,8)+' ~ '+ ");
                     lsbrCmd.Append(" substring(convert(nvarchar,OutTime),12,8) as [InOutTime],");
                     lsbrCmd.Append(" ShiftId,ShiftCode from Shifts ");
                     break;
-                case Constants.DatabaseType.MySql:
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     lsbrCmd.Append(" select  concat(substring(convert(InTime,char),12,8),' ~ ',  ");
                     lsbrCmd.Append(" substring(convert(OutTime,char),12,8)) as InOutTime, ShiftId, ");
                     lsbrCmd.Append(" ShiftCode from Shifts ");
@@ -237,19 +236,19 @@ namespace BridaFen
             IDatabase mspineDatabase = GalroNor.CreateFactory(mProvider);
             switch (BraneBex.GDatabaseType)
             {
-                case Constants.DatabaseType.MsAccess:
+                case (int)BraneBex.GetDatabaseType.MsAccess:
                     lsbrCmd.Append(" Select Cstr(InTime)+' ~ '+Cstr(OutTime) as InOutTime,ShiftId as Shift_Id,ShiftCode ");
                     break;
-                case Constants.DatabaseType.Oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
                     lsbrCmd.Append(" Select to_char(InTime,'hh:mi AM') ||' ~ '||to_char(OutTime,'hh:mi AM') as InOutTime,ShiftId,ShiftCode ");
                     break;
-                case Constants.DatabaseType.SqlServer:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
                     lsbrCmd.Append(" select ");
                     lsbrCmd.Append(" substring(convert(nvarchar,InTime),12,8)+' ~ '+ ");
                     lsbrCmd.Append(" substring(convert(nvarchar,OutTime),12,8) as [InOutTime],");
                     lsbrCmd.Append(" ShiftId,ShiftCode ");
                     break;
-                case Constants.DatabaseType.MySql:
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     lsbrCmd.Append(" select  concat(substring(convert(InTime,char),12,8),' ~ ',  ");
                     lsbrCmd.Append(" substring(convert(OutTime,char),12,8)) as InOutTime, ShiftId, ");
                     lsbrCmd.Append(" ShiftCode ");
@@ -359,13 +358,13 @@ namespace BridaFen
                 lzCmdBuilder.Append(" And ( PMSCategoryIDs IS NULL OR ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case Constants.DatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         lzCmdBuilder.Append(" ','+PMSCategoryIDs+',' ");
                         break;
-                    case Constants.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         lzCmdBuilder.Append(" CONCAT(',',PMSCategoryIDs,',') ");
                         break;
-                    case Constants.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         lzCmdBuilder.Append(" ','||PMSCategoryIDs||',' ");
                         break;
                 }
@@ -409,13 +408,13 @@ namespace BridaFen
                 lzCmdBuilder.Append(" And ( PMSCategoryIDs IS NULL OR ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case Constants.DatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         lzCmdBuilder.Append(" ','+PMSCategoryIDs+',' ");
                         break;
-                    case Constants.DatabaseType.MySql:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         lzCmdBuilder.Append(" CONCAT(',',PMSCategoryIDs,',') ");
                         break;
-                    case Constants.DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         lzCmdBuilder.Append(" ','||PMSCategoryIDs||',' ");
                         break;
                 }
@@ -541,28 +540,28 @@ namespace BridaFen
             StringBuilder lzCmdBuilder = new StringBuilder();
             switch (BraneBex.GDatabaseType)
             {
-                case Constants.DatabaseType.MsAccess:
+                case (int)BraneBex.GetDatabaseType.MsAccess:
                     lzCmdBuilder.Append(" SELECT GoalMast.GoalDef, GoalMast.GoalDesc, AppraisalMast.AppId,");
                     lzCmdBuilder.Append(" AppraisalPeriod.PeriodAlias, AppraisalPeriod.FromDt, AppraisalPeriod.ToDt");
                     lzCmdBuilder.Append(" FROM AppraisalMast INNER JOIN GoalMast ");
                     lzCmdBuilder.Append(" ON AppraisalMast.GoalId = GoalMast.GoalId INNER JOIN AppraisalPeriod ");
                     lzCmdBuilder.Append(" ON AppraisalMast.PeriodId = AppraisalPeriod.PeriodId");
                     break;
-                case Constants.DatabaseType.MySql:
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     lzCmdBuilder.Append(" SELECT GoalMast.GoalDef, GoalMast.GoalDesc, AppraisalMast.AppId,");
                     lzCmdBuilder.Append(" AppraisalPeriod.PeriodAlias, AppraisalPeriod.FromDt, AppraisalPeriod.ToDt");
                     lzCmdBuilder.Append(" FROM AppraisalMast INNER JOIN GoalMast ");
                     lzCmdBuilder.Append(" ON AppraisalMast.GoalId = GoalMast.GoalId INNER JOIN AppraisalPeriod ");
                     lzCmdBuilder.Append(" ON AppraisalMast.PeriodId = AppraisalPeriod.PeriodId");
                     break;
-                case Constants.DatabaseType.Oracle:
+                case (int)BraneBex.GetDatabaseType.Oracle:
                     lzCmdBuilder.Append(" SELECT GoalMast.GoalDef, GoalMast.GoalDesc, AppraisalMast.AppId,");
                     lzCmdBuilder.Append(" AppraisalPeriod.PeriodAlias, AppraisalPeriod.FromDt, AppraisalPeriod.ToDt");
                     lzCmdBuilder.Append(" FROM AppraisalMast INNER JOIN GoalMast ");
                     lzCmdBuilder.Append(" ON AppraisalMast.GoalId = GoalMast.GoalId INNER JOIN AppraisalPeriod ");
                     lzCmdBuilder.Append(" ON AppraisalMast.PeriodId = AppraisalPeriod.PeriodId");
                     break;
-                case Constants.DatabaseType.SqlServer:
+                case (int)BraneBex.GetDatabaseType.SqlServer:
                     lzCmdBuilder.Append(" SELECT GoalMast.GoalDef, GoalMast.GoalDesc, AppraisalMast.AppId,");
                     lzCmdBuilder.Append(" AppraisalPeriod.PeriodAlias, AppraisalPeriod.FromDt, AppraisalPeriod.ToDt");
                     lzCmdBuilder.Append(" FROM AppraisalMast INNER JOIN GoalMast ");

@@ -5,7 +5,6 @@ using System.Text;
 using System.Data.OleDb;
 using System.Data.Common;
 using WebConnection;
-using SystemLib;
 using PelriZa.Interface;
 using HRUserSetup;
 using SpineEssData;
@@ -268,14 +267,14 @@ namespace BridaFen
             {
                 if (DateTime.Today.Month < 4)    //JAN,FEB,MAR
                 {
-                    FirstDate     = TorriTix.GlobalFunctions.FormatDate("04/01/" + Convert.ToString(DateTime.Today.Year - 1),DateFormatType.InlineCode);
-                    LastDate      = TorriTix.GlobalFunctions.FormatDate("03/31/" + Convert.ToString(DateTime.Today.Year),DateFormatType.InlineCode);
+                    FirstDate     = TorriTix.GlobalFunctions.FormatDate("04/01/" + Convert.ToString(DateTime.Today.Year - 1),133);
+                    LastDate      = TorriTix.GlobalFunctions.FormatDate("03/31/" + Convert.ToString(DateTime.Today.Year),133);
 
                 }
                 else                 //APR TO DEC
                 {
-                    FirstDate     = TorriTix.GlobalFunctions.FormatDate("04/01/" + Convert.ToString(DateTime.Today.Year),DateFormatType.InlineCode);
-                    LastDate      = TorriTix.GlobalFunctions.FormatDate("03/31/" + Convert.ToString(DateTime.Today.Year + 1),DateFormatType.InlineCode);
+                    FirstDate     = TorriTix.GlobalFunctions.FormatDate("04/01/" + Convert.ToString(DateTime.Today.Year),133);
+                    LastDate      = TorriTix.GlobalFunctions.FormatDate("03/31/" + Convert.ToString(DateTime.Today.Year + 1),133);
                 }
 
                 if ((Convert.ToDateTime(FirstDate) != FinStartDate) && (Convert.ToDateTime(LastDate) != FinEndDate))

@@ -3,7 +3,6 @@ using System.Data;
 using System.Text;
 using System.Web;
 using System.Data.OleDb;
-using DataFactory;
 using HRUserSetup;
 using WebConnection;
 using TorriTix;
@@ -11,8 +10,6 @@ using PelriZa.Interface;
 using Microsoft.VisualBasic;
 using System.Collections;
 using System.Web.UI.WebControls;
-using SpineEssData.Leave;
-using SpineEssData.Core.InfoCenter;
 
 namespace BridaFen
 {
@@ -35,14 +32,14 @@ namespace BridaFen
 				if (objPers.LicexpDate.HasValue) {
 					mExpDate = Convert.ToDateTime(objPers.LicexpDate).AddDays(Rebefore);
 					if (DateAndTime.Today.Date >= mExpDate && DateAndTime.Today.Date <= Convert.ToDateTime(objPers.LicexpDate)) {
-						Hash1.Add("D", "Your Licence No. <b>" + objPers.DrvlicenseNo + "</b> expires on <b>" + GlobalFunctions.FormatDate(Convert.ToDateTime(objPers.LicexpDate), GlobalFunctions.gFormatDate.MonthCharYear) + "</b>");
+						Hash1.Add("D", "Your Licence No. <b>" + objPers.DrvlicenseNo + "</b> expires on <b>" + GlobalFunctions.FormatDate(Convert.ToDateTime(objPers.LicexpDate), 133) + "</b>");
 					}
 				}
 				
 				if (objPers.PPExpirydate.HasValue) {
 					mPPExpDate = Convert.ToDateTime(objPers.PPExpirydate).AddDays(Rebefore);
 					if (DateAndTime.Today.Date >= mPPExpDate && DateAndTime.Today.Date <= Convert.ToDateTime(objPers.PPExpirydate)) {
-						Hash1.Add("P", "Your Passport No. <b>" + objPers.Passportno + "</b> expires on <b>" + GlobalFunctions.FormatDate(Convert.ToDateTime(objPers.PPExpirydate), GlobalFunctions.gFormatDate.MonthCharYear) + "</b>");
+						Hash1.Add("P", "Your Passport No. <b>" + objPers.Passportno + "</b> expires on <b>" + GlobalFunctions.FormatDate(Convert.ToDateTime(objPers.PPExpirydate), 133) + "</b>");
 					}
 				}
 

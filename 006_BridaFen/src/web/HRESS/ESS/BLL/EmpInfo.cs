@@ -22,8 +22,7 @@ namespace BridaFen
                 sb = new System.Text.StringBuilder();
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
-                    case (byte)BraneBex.DatabaseType.SqlServer:
-                    case (byte)BraneBex.DatabaseType.SqlServerCE:
+                    case (byte)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT empinfo.*, DesigMaster.DesigName, DivisionMaster.DivisionName,");
                         sb.Append(" EmpCategory.CategoryName, EmpGroup.GroupName, EmpUnit.UnitName");
                         sb.Append(" ,EmpUserLogin.per_add1, EmpUserLogin.per_add2, EmpUserLogin.per_add3, ");
@@ -49,7 +48,7 @@ namespace BridaFen
                         sb.Append(" ) LEFT JOIN user_info ON empinfo.Compid = user_info.Compid ");
                         sb.Append(" Where empinfo.Emp_code =?");
                         break;
-                    case (byte)BraneBex.DatabaseType.MySql:
+                    case (byte)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT empinfo.*, DesigMaster.DesigName, DivisionMaster.DivisionName,");
                         sb.Append(" EmpCategory.CategoryName, EmpGroup.GroupName, EmpUnit.UnitName");
                         sb.Append(" ,EmpUserLogin.per_add1, EmpUserLogin.per_add2, EmpUserLogin.per_add3, ");
@@ -73,7 +72,7 @@ namespace BridaFen
                         sb.Append(" ON empinfo.EMP_CODE = EmpUserLogin.EMP_CODE ");
                         sb.Append(" Where empinfo.Emp_code =?");
                         break;
-                    case (byte)BraneBex.DatabaseType.Oracle:
+                    case (byte)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT empinfo.*, DesigMaster.DesigName, DivisionMaster.DivisionName,");
                         sb.Append(" EmpCategory.CategoryName, EmpGroup.GroupName, EmpUnit.UnitName");
                         sb.Append(" ,EmpUserLogin.per_add1, EmpUserLogin.per_add2, EmpUserLogin.per_add3, ");

@@ -11,17 +11,11 @@ using System.Data.Common;
 
 namespace BridaFen
 {
-	public class TaxProjection: EmpInfo
+	public partial class TaxProjection: EmpInfo
 	{
 		
 		
 		
-		private GradeSetUp objGrade;
-		private TaxSetUp objUserSetup;
-		private int mFromPeriod;
-		private int mToPeriod;
-		private string mIsHouseLetOut;
-        private PelriZa.Interface.IDatabase objDB;
         #region "Deduction Name"
         public static string GetInvestmentName(string mType, string mTypeOfPayment,string mIsHouseLetOut="")
 		{

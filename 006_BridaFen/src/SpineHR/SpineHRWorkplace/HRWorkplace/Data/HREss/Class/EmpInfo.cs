@@ -10,7 +10,6 @@ using System.Data.OleDb;
 using PelriZa.Interface;
 using PelriZa;
 using System.Web.Configuration;
-using SpineUserSetup;
 using SpineEssData;
 using System.Web;
 
@@ -76,13 +75,13 @@ namespace BridaFen
                         objBuilder.Append(" WHERE ");
                         switch (BraneBex.GDatabaseType)
                         {
-                            case (int)DatabaseType.MySQL:
+                            case (int)BraneBex.GetDatabaseType.MySQL:
                                 objBuilder.Append(" ','+webusergroupids+',' ");
                                 break;
-                            case (int)DatabaseType.MSSQL:
+                            case (int)BraneBex.GetDatabaseType.SqlServer:
                                 objBuilder.Append(" CONCAT(',',webusergroupids,',') ");
                                 break;
-                            case (int)DatabaseType.Oracle:
+                            case (int)BraneBex.GetDatabaseType.Oracle:
                                 objBuilder.Append(" ','||webusergroupids||',' ");
                                 break;
                         }
@@ -315,13 +314,13 @@ namespace BridaFen
                 objBuilder.Append(" WHERE ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         objBuilder.Append(" ','+webusergroupids+',' ");
                         break;
-                    case (int)DatabaseType.MSSQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         objBuilder.Append(" CONCAT(',',webusergroupids,',') ");
                         break;
-                    case (int)DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         objBuilder.Append(" ','||webusergroupids||',' ");
                         break;
                 }
@@ -360,13 +359,13 @@ namespace BridaFen
                 objBuilder.Append(" WHERE ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)DatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         objBuilder.Append(" ','+webusergroupids+',' ");
                         break;
-                    case (int)DatabaseType.MSSQL:
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         objBuilder.Append(" CONCAT(',',webusergroupids,',') ");
                         break;
-                    case (int)DatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         objBuilder.Append(" ','||webusergroupids||',' ");
                         break;
                 }
@@ -445,13 +444,13 @@ namespace BridaFen
                             sb.Append(" WHERE ");
                             switch (BraneBex.GDatabaseType)
                             {
-                                case (int)DatabaseType.MySQL:
+                                case (int)BraneBex.GetDatabaseType.MySQL:
                                     sb.Append(" ','+webusergroupids+',' ");
                                     break;
-                                case (int)DatabaseType.MSSQL:
+                                case (int)BraneBex.GetDatabaseType.SqlServer:
                                     sb.Append(" CONCAT(',',webusergroupids,',') ");
                                     break;
-                                case (int)DatabaseType.Oracle:
+                                case (int)BraneBex.GetDatabaseType.Oracle:
                                     sb.Append(" ','||webusergroupids||',' ");
                                     break;
                             }
@@ -476,13 +475,13 @@ namespace BridaFen
                             sb.Append(" WHERE ");
                             switch (BraneBex.GDatabaseType)
                             {
-                                case (int)DatabaseType.MySQL:
+                                case (int)BraneBex.GetDatabaseType.MySQL:
                                     sb.Append(" ','+webusergroupids+',' ");
                                     break;
-                                case (int)DatabaseType.MSSQL:
+                                case (int)BraneBex.GetDatabaseType.SqlServer:
                                     sb.Append(" CONCAT(',',webusergroupids,',') ");
                                     break;
-                                case (int)DatabaseType.Oracle:
+                                case (int)BraneBex.GetDatabaseType.Oracle:
                                     sb.Append(" ','||webusergroupids||',' ");
                                     break;
                             }
@@ -549,13 +548,13 @@ namespace BridaFen
                         objBuilder.Append(" webusergroupids, emp_code from empinfo where ");
                         switch (BraneBex.GDatabaseType)
                         {
-                            case (int)DatabaseType.MySQL:
+                            case (int)BraneBex.GetDatabaseType.MySQL:
                                 objBuilder.Append(" ','+webusergroupids+',' ");
                                 break;
-                            case (int)DatabaseType.MSSQL:
+                            case (int)BraneBex.GetDatabaseType.SqlServer:
                                 objBuilder.Append(" CONCAT(',',webusergroupids,',') ");
                                 break;
-                            case (int)DatabaseType.Oracle:
+                            case (int)BraneBex.GetDatabaseType.Oracle:
                                 objBuilder.Append(" ','||webusergroupids||',' ");
                                 break;
                         }
@@ -666,13 +665,13 @@ namespace BridaFen
                             sb.Append(" WHERE ");
                             switch (BraneBex.GDatabaseType)
                             {
-                                case (int)DatabaseType.MySQL:
+                                case (int)BraneBex.GetDatabaseType.MySQL:
                                     sb.Append(" ','+webusergroupids+',' ");
                                     break;
-                                case (int)DatabaseType.MSSQL:
+                                case (int)BraneBex.GetDatabaseType.SqlServer:
                                     sb.Append(" CONCAT(',',webusergroupids,',') ");
                                     break;
-                                case (int)DatabaseType.Oracle:
+                                case (int)BraneBex.GetDatabaseType.Oracle:
                                     sb.Append(" ','||webusergroupids||',' ");
                                     break;
                             }
