@@ -96,3 +96,41 @@ ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2025 DECIMAL
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2025 TINYINT DEFAULT 0;
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2026 DECIMAL(18,2) DEFAULT 0;
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2026 TINYINT DEFAULT 0;
+
+-- part 006
+-- 006 BridaFen (employee self service). The employee master columns the portal reads.
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DesigId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resignoffer DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_left DATETIME;
+CREATE TABLE IF NOT EXISTS DesigMaster (
+  DesigId INT NOT NULL PRIMARY KEY,
+  DesigName VARCHAR(100)
+);
+
+-- 006 ThoughtDef: meals of the day.
+CREATE TABLE IF NOT EXISTS MealMast (
+  SrNo INT NOT NULL PRIMARY KEY,
+  MealType VARCHAR(20),
+  MealDate DATE,
+  MealDesc VARCHAR(200)
+);
+
+-- 006 LangMast: languages and the labels/messages of each.
+CREATE TABLE IF NOT EXISTS Lang_Mast (
+  Lang_ID INT NOT NULL PRIMARY KEY,
+  Lang_Name VARCHAR(50)
+);
+CREATE TABLE IF NOT EXISTS LangUserData (
+  Lang_Id INT NOT NULL,
+  UserKey VARCHAR(100) NOT NULL,
+  UserValue VARCHAR(1000),
+  PRIMARY KEY (Lang_Id, UserKey)
+);
+
+-- 006 OrgChartInfo: who reports to whom, by level.
+CREATE TABLE IF NOT EXISTS OrgChart (
+  Emp_Code INT NOT NULL PRIMARY KEY,
+  HeadEmpCode INT,
+  LevelId INT
+);
