@@ -103,6 +103,7 @@ ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DesigId INT;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resignoffer DATETIME;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_left DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS checker CHAR(1);
 CREATE TABLE IF NOT EXISTS DesigMaster (
   DesigId INT NOT NULL PRIMARY KEY,
   DesigName VARCHAR(100)
@@ -134,3 +135,53 @@ CREATE TABLE IF NOT EXISTS OrgChart (
   HeadEmpCode INT,
   LevelId INT
 );
+
+-- 006 EmpLoan: an employee's loans and the ledger of each (G given, S salary deduction,
+-- R repaid, C interest charged, P interest provision).
+CREATE TABLE IF NOT EXISTS LoanType (
+  LoanTypeId INT NOT NULL PRIMARY KEY,
+  LoanDesc VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS Col_Mast (
+  col_code VARCHAR(20) NOT NULL PRIMARY KEY,
+  col_name VARCHAR(100)
+);
+ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS col_name VARCHAR(100);
+CREATE TABLE IF NOT EXISTS EmpLoan (
+  loan_no INT NOT NULL PRIMARY KEY,
+  emp_code INT,
+  loan_code VARCHAR(20),
+  LoanTypeId INT,
+  date_taken DATE,
+  loan_amt DOUBLE,
+  bal_loan DOUBLE,
+  ins_loan DOUBLE,
+  int_amount DOUBLE
+);
+CREATE TABLE IF NOT EXISTS LoanTrans (
+  loan_no INT,
+  Dt DATE,
+  Amt DOUBLE,
+  SalInt DOUBLE,
+  EntryType CHAR(1),
+  Narration VARCHAR(200)
+);
+
+-- 006 ESSDataFilter: the months from which the portal shows each kind of data, and the
+-- portal's page visit statistics.
+CREATE TABLE IF NOT EXISTS UserRights (
+  role_function VARCHAR(100),
+  functionVal INT
+);
+ALTER TABLE UserRights ADD COLUMN IF NOT EXISTS role_function VARCHAR(100);
+ALTER TABLE UserRights ADD COLUMN IF NOT EXISTS functionVal INT;
+CREATE TABLE IF NOT EXISTS WebStats (
+  emp_Code INT,
+  dt DATE,
+  UrlName VARCHAR(500),
+  VisitTime DATETIME,
+  PageDesc VARCHAR(200),
+  HODEmpCode INT,
+  UserIP VARCHAR(50)
+);
+CREATE OR REPLACE VIEW WebStatsEmpList AS SELECT Emp_Code, Emp_T_Code, Emp_Name FROM EmpInfo;

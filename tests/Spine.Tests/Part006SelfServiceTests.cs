@@ -62,5 +62,52 @@ namespace Spine.Tests
             DataView level3 = chart.GetOrganizationChart(3);
             Assert.Equal(new[] { "Meena|Manager|Ravi|Manager" }, level3.Table.Rows.Cast<DataRow>().Select(r => r["emp_name"] + "|" + r["DesigName"] + "|" + r["ApproverEmpName"] + "|" + r["ApproverDesigName"]));
         }
+
+        // B6: a loan's ledger runs the balance through its entries and totals what was given and repaid.
+        [Fact]
+        public void LoanLedgerRunsTheBalance()
+        {
+            ESSDataFilter.SetDataFilter(0, "LoanMnthYear", db.Provider);
+            ESSDataFilter.GetDataFilter(db.Provider);
+            db.Exec("insert into LoanType values (1, 'Housing')");
+            db.Exec("insert into Col_Mast (col_code, col_name) values ('L1', 'House Loan')");
+            db.Exec("insert into EmpLoan values (61, 9061, 'L1', 1, '2025-04-10', 12000, 9000, 1000, 8.5)");
+            db.Exec("insert into LoanTrans (loan_no, Dt, Amt, SalInt, EntryType) values (61, '2025-04-10', 12000, 0, 'G'), (61, '2025-05-31', 1000, 0, 'S'), (61, '2025-06-30', 1000, 0, 'S'), (61, '2025-07-15', 1000, 0, 'R')");
+            var loans = new EmpLoan(db.Provider);
+            DataTable summary = loans.LoanSummary(9061).Tables[0];
+            Assert.Equal(new[] { "61|House Loan|Housing|9000" }, summary.Rows.Cast<DataRow>().Select(r => r["Loan No"] + "|" + r["Loan Name"] + "|" + r["Loan Type"] + "|" + r["Bal. Amt"]));
+            DataTable ledger = loans.LoanLedger(61).Tables[0];
+            Assert.Equal(new[] { "12000", "11000", "10000", "9000", "", "" }, Col(ledger, "Balance"));
+            Assert.Equal(new[] { "Opening Balance", "Salary Deduction", "Salary Deduction", "Repaid Loan" }, Col(ledger, "Deduction Type").Take(4));
+            Assert.Equal(("12000", "3000"), (Col(ledger, "Loan Given").Last(), Col(ledger, "Repaid").Last()));
+        }
+
+        // B6/B11: with the portal's loan data filter set to a month, the ledger starts there from the balance brought forward.
+        [Fact]
+        public void LoanDataFilterStartsTheLedgerAtItsMonth()
+        {
+            db.Exec("insert into LoanTrans (loan_no, Dt, Amt, SalInt, EntryType) values (62, '2025-04-10', 5000, 0, 'G'), (62, '2025-05-31', 500, 0, 'S'), (62, '2025-06-30', 500, 0, 'S')");
+            Assert.True(ESSDataFilter.SetDataFilter(202506, "LoanMnthYear", db.Provider));
+            ESSDataFilter.GetDataFilter(db.Provider);
+            try
+            {
+                DataTable ledger = new EmpLoan(db.Provider).LoanLedger(62).Tables[0];
+                Assert.Equal(new[] { "4000", "", "" }, Col(ledger, "Balance"));
+            }
+            finally { ESSDataFilter.SetDataFilter(0, "LoanMnthYear", db.Provider); ESSDataFilter.GetDataFilter(db.Provider); }
+        }
+
+        // B11: the portal's page visits are recorded and reported with the employee and his head.
+        [Fact]
+        public void PageVisitsAreRecordedAndReported()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker) values (9111, 'B11-1', 'Kiran', 'Y'), (9112, 'B11-2', 'Lata', 'Y')");
+            var filter = new ESSDataFilter(db.Provider);
+            filter.SaveWebStats(9111, "/ess/payslip.aspx", "Payslip", "9112");
+            filter.SaveWebStats(9112, "/ess/leave.aspx", "Leave", "");
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            DataTable stats = filter.getWebStats(today, today, " and empinfo.emp_code = 9111", "");
+            Assert.Equal(new[] { "B11-1|Kiran|Payslip|B11-2|Lata" }, stats.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["emp_name"] + "|" + r["PageDesc"] + "|" + r["HODCode"] + "|" + r["HODName"]));
+        }
     }
 }
