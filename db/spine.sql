@@ -96,3 +96,92 @@ ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2025 DECIMAL
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2025 TINYINT DEFAULT 0;
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2026 DECIMAL(18,2) DEFAULT 0;
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2026 TINYINT DEFAULT 0;
+
+-- part 006
+-- 006 BridaFen (employee self service). The employee master columns the portal reads.
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DesigId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resignoffer DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_left DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS checker CHAR(1);
+CREATE TABLE IF NOT EXISTS DesigMaster (
+  DesigId INT NOT NULL PRIMARY KEY,
+  DesigName VARCHAR(100)
+);
+
+-- 006 ThoughtDef: meals of the day.
+CREATE TABLE IF NOT EXISTS MealMast (
+  SrNo INT NOT NULL PRIMARY KEY,
+  MealType VARCHAR(20),
+  MealDate DATE,
+  MealDesc VARCHAR(200)
+);
+
+-- 006 LangMast: languages and the labels/messages of each.
+CREATE TABLE IF NOT EXISTS Lang_Mast (
+  Lang_ID INT NOT NULL PRIMARY KEY,
+  Lang_Name VARCHAR(50)
+);
+CREATE TABLE IF NOT EXISTS LangUserData (
+  Lang_Id INT NOT NULL,
+  UserKey VARCHAR(100) NOT NULL,
+  UserValue VARCHAR(1000),
+  PRIMARY KEY (Lang_Id, UserKey)
+);
+
+-- 006 OrgChartInfo: who reports to whom, by level.
+CREATE TABLE IF NOT EXISTS OrgChart (
+  Emp_Code INT NOT NULL PRIMARY KEY,
+  HeadEmpCode INT,
+  LevelId INT
+);
+
+-- 006 EmpLoan: an employee's loans and the ledger of each (G given, S salary deduction,
+-- R repaid, C interest charged, P interest provision).
+CREATE TABLE IF NOT EXISTS LoanType (
+  LoanTypeId INT NOT NULL PRIMARY KEY,
+  LoanDesc VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS Col_Mast (
+  col_code VARCHAR(20) NOT NULL PRIMARY KEY,
+  col_name VARCHAR(100)
+);
+ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS col_name VARCHAR(100);
+CREATE TABLE IF NOT EXISTS EmpLoan (
+  loan_no INT NOT NULL PRIMARY KEY,
+  emp_code INT,
+  loan_code VARCHAR(20),
+  LoanTypeId INT,
+  date_taken DATE,
+  loan_amt DOUBLE,
+  bal_loan DOUBLE,
+  ins_loan DOUBLE,
+  int_amount DOUBLE
+);
+CREATE TABLE IF NOT EXISTS LoanTrans (
+  loan_no INT,
+  Dt DATE,
+  Amt DOUBLE,
+  SalInt DOUBLE,
+  EntryType CHAR(1),
+  Narration VARCHAR(200)
+);
+
+-- 006 ESSDataFilter: the months from which the portal shows each kind of data, and the
+-- portal's page visit statistics.
+CREATE TABLE IF NOT EXISTS UserRights (
+  role_function VARCHAR(100),
+  functionVal INT
+);
+ALTER TABLE UserRights ADD COLUMN IF NOT EXISTS role_function VARCHAR(100);
+ALTER TABLE UserRights ADD COLUMN IF NOT EXISTS functionVal INT;
+CREATE TABLE IF NOT EXISTS WebStats (
+  emp_Code INT,
+  dt DATE,
+  UrlName VARCHAR(500),
+  VisitTime DATETIME,
+  PageDesc VARCHAR(200),
+  HODEmpCode INT,
+  UserIP VARCHAR(50)
+);
+CREATE OR REPLACE VIEW WebStatsEmpList AS SELECT Emp_Code, Emp_T_Code, Emp_Name FROM EmpInfo;
