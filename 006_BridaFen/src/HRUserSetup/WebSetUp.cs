@@ -8,7 +8,7 @@ namespace HRUserSetup
 {
     // The portal's web and notification settings, kept in UserSetup under DisplayValue
     // 'WebSetUp' and 'NotificationSetup', one row a setting named as the property it fills.
-    public class WebSetUp
+    public partial class WebSetUp
     {
         private PelriZa.Interface.IDatabase objDB;
 

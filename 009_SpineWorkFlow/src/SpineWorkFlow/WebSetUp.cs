@@ -5,13 +5,11 @@ using WebConnection;
 
 namespace HRUserSetup
 {
-    // The portal's web setup (table WebSetup: SetupType, SetupValue, DisplayValue) and the leave
+    // The portal's web setup (read by the other piece, from UserSetup) and the leave
     // types a grade may apply for on the web (table WebCategorySetup, one row a grade). The first
     // commit uses this class from parts 001, 006 and 009 without holding it; members as 009 calls them.
     public partial class WebSetUp
     {
-        private string mProvider = "";
-
         public string ShowAppStatusEmp { get; set; }
         public string ShowAppStatusHOD_HR { get; set; }
         public string CutoffBasedWorkflow { get; set; }
@@ -27,29 +25,8 @@ namespace HRUserSetup
         public int Web_L3 { get; set; }
         public int Web_L4 { get; set; }
         public int Web_L5 { get; set; }
-
-        public WebSetUp(string mProvider)
-        {
-            this.mProvider = mProvider;
-        }
-
-        public void ReturnWebSetup()
-        {
-            DataSet ds = PelriZa.Factory.GalroNor.CreateFactory(mProvider).ExecDataSet(" SELECT SetupType, SetupValue FROM WebSetup ", new OleDbCommand().Parameters);
-            if (ds == null || ds.Tables.Count == 0)
-                return;
-            foreach (DataRow dr in ds.Tables[0].Rows)
-            {
-                string value = Convert.ToString(dr["SetupValue"]);
-                switch (Convert.ToString(dr["SetupType"]).ToLower())
-                {
-                    case "showappstatusemp": ShowAppStatusEmp = value; break;
-                    case "showappstatushod_hr": ShowAppStatusHOD_HR = value; break;
-                    case "cutoffbasedworkflow": CutoffBasedWorkflow = value; break;
-                    case "hod_wo_ph_lapsedutility": HOD_WO_PH_LapsedUtility = value; break;
-                }
-            }
-        }
+        // 1: the grade's leaves apply only from the confirmation date (monthly summary, part 001)
+        public int WebLeaveTypeApp { get; set; }
 
         public void FillLeaveSetting(string pGrade, bool pForAttendance)
         {
@@ -57,14 +34,14 @@ namespace HRUserSetup
             BraneBex.GetCommand(ref mCmd);
             mCmd.CommandText = " SELECT * FROM WebCategorySetup WHERE Gr_Code = ? ";
             mCmd.Parameters.Add("@Gr_Code", OleDbType.VarChar).Value = pGrade;
-            DataSet ds = PelriZa.Factory.GalroNor.CreateFactory(mProvider).ExecDataSet(mCmd.CommandText, mCmd.Parameters);
+            DataSet ds = objDB.ExecDataSet(mCmd.CommandText, mCmd.Parameters);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return;
             DataRow dr = ds.Tables[0].Rows[0];
             Web_PL = LeaveFlag(dr, "Web_PL"); Web_CL = LeaveFlag(dr, "Web_CL"); Web_SL = LeaveFlag(dr, "Web_SL");
             Web_OL = LeaveFlag(dr, "Web_OL"); Web_CO = LeaveFlag(dr, "Web_CO"); Web_L1 = LeaveFlag(dr, "Web_L1");
             Web_L2 = LeaveFlag(dr, "Web_L2"); Web_L3 = LeaveFlag(dr, "Web_L3"); Web_L4 = LeaveFlag(dr, "Web_L4");
-            Web_L5 = LeaveFlag(dr, "Web_L5");
+            Web_L5 = LeaveFlag(dr, "Web_L5"); WebLeaveTypeApp = LeaveFlag(dr, "WebLeaveTypeApp");
         }
 
         private static int LeaveFlag(DataRow dr, string column)

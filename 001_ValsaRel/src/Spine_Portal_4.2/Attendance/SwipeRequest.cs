@@ -154,7 +154,7 @@ namespace ValsaRel
 
             switch (BraneBex.GDatabaseType)
             {
-                case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
+                case (int)TorriTix.GlobalVariables.DatabaseType.SQLCE:
                     sb.Append(" SELECT AttenSwipeTrans.TransNo,AttenSwipeTrans.Emp_code, ");
                     sb.Append(" AttenSwipeTrans.FromDate,AttenSwipeTrans.InOutMode, ");
                     sb.Append(" AttenSwipeTrans.InTime,AttenSwipeTrans.OutTime, ");
@@ -168,8 +168,8 @@ namespace ValsaRel
                     sb.Append(" iif(AppStatus='R','Rejected',iif(AppStatus='A','Approved',");
                     sb.Append(" iif(AppStatus='L','Lapsed'))))) AS AppFlag,IsEditable  ");
                     break;
-                case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
-                case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                case (int)TorriTix.GlobalVariables.DatabaseType.MSSQL:
+                case (int)TorriTix.GlobalVariables.DatabaseType.MYSQL:
                     sb.Append(" SELECT AttenSwipeTrans.TransNo,AttenSwipeTrans.Emp_code, ");
                     sb.Append(" AttenSwipeTrans.FromDate,AttenSwipeTrans.InOutMode, ");
                     sb.Append(" AttenSwipeTrans.InTime,AttenSwipeTrans.OutTime, ");
@@ -186,7 +186,7 @@ namespace ValsaRel
                     sb.Append(" WHEN 'A' THEN 'Approved'");
                     sb.Append(" WHEN 'L' THEN 'Lapsed' END AS AppFlag, IsEditable ");
                     break;
-                case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
+                case (int)TorriTix.GlobalVariables.DatabaseType.ORACLE:
                     sb.Append(" SELECT AttenSwipeTrans.TransNo,AttenSwipeTrans.Emp_code, ");
                     sb.Append(" AttenSwipeTrans.FromDate,AttenSwipeTrans.InOutMode, ");
                     sb.Append(" AttenSwipeTrans.InTime,AttenSwipeTrans.OutTime, ");

@@ -27,7 +27,8 @@ namespace ValsaRel
 				DailyAttendance objDatatrans = new DailyAttendance(mProvider);
 				System.Web.UI.WebControls.SqlDataSource SqlDataSource1 = new System.Web.UI.WebControls.SqlDataSource();
 				sb = new StringBuilder();
-				bool bflag = objDatatrans.DailyInOutReport(ref SqlDataSource1, this.EmpCode, Convert.ToDateTime(this.FromDate), Convert.ToDateTime(this.FromDate), false, false);
+				objDatatrans.DailyInOutReport(ref SqlDataSource1, this.EmpCode, Convert.ToDateTime(this.FromDate), Convert.ToDateTime(this.FromDate), false, false);
+				bool bflag = objDatatrans.ex == null;
 				DataTable dt = ((DataView)SqlDataSource1.Select(DataSourceSelectArguments.Empty)).ToTable();
 				if (dt != null)
 				{
