@@ -97,7 +97,7 @@ namespace ValsaRel
                     sb.Append(" ShiftId, ShiftInTime");
                     sb.Append(", ShiftOutTime, InTime, OutTime, TotHrs");
                     sb.Append(", LateHrs, EarlyHrs, ExtraHrs, OtHrs");
-                    sb.Append(", DAType1, Portion, DAType2, Remarks");
+                    sb.Append(", DAType1, DailyAtten.Portion, DAType2, Remarks");
                     sb.Append(", LateMark, gr_code, br_code");
                     sb.Append(", dept, CardPunch, InTimeApprov, OutTimeApprov");
                     sb.Append(", InOTApprov, OutOTApprov, nOtHrs, UploadId");
@@ -156,7 +156,7 @@ namespace ValsaRel
                     sb.Append("  ShiftId = ?, ShiftInTime = ?");
                     sb.Append(", ShiftOutTime = ?, InTime = ?, OutTime = ?, TotHrs = ?");
                     sb.Append(", LateHrs = ?, EarlyHrs = ?, ExtraHrs = ?, OtHrs = ?");
-                    sb.Append(", DAType1 = ?, Portion = ?, DAType2 = ?, Remarks = ?");
+                    sb.Append(", DAType1 = ?, DailyAtten.Portion = ?, DAType2 = ?, Remarks = ?");
                     sb.Append(", LateMark = ?, gr_code = ?, br_code = ?");
                     sb.Append(", dept = ?, CardPunch = ?, InTimeApprov = ?, OutTimeApprov = ?");
                     if (mSaveFromAttenMusterPlus)

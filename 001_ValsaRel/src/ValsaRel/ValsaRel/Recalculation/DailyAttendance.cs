@@ -1421,7 +1421,7 @@ namespace ValsaRel
                             sb.Append(" select totHrs,shifts.Totalhrs from DailyAtten, ");
                             sb.Append(" shifts  where dailyatten.shiftid=shifts.shiftid ");
                             sb.Append(" and totHrs > 0 and totHrs < shifts.TotalHrs ");
-                            sb.Append(" and Portion=1 and  emp_code=? and Dt < ?  and Dt >= ? ");
+                            sb.Append(" and DailyAtten.Portion=1 and  emp_code=? and Dt < ?  and Dt >= ? ");
                             if (objShift.DayWorkCal == 0)
                             {
                                 sb.Append(" and (DAType1='DP' or DAType1='WOP' or DAType1='PHP') ");
@@ -3488,7 +3488,7 @@ namespace ValsaRel
                                 PortionNew = (decimal)tHrs2;
                             }
                             sb.Clear();
-                            sb.Append(" Update DailyAtten SET Portion = ? ");
+                            sb.Append(" Update DailyAtten SET DailyAtten.Portion = ? ");
                             sb.Append(" Where emp_code = ? and Dt = ?  and ( DayLock=0 or DayLock is null) ");
                             mCmd1.CommandText = sb.ToString();
                             mCmd1.Parameters.Clear();

@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using System.Linq;
+using ValsaRel;
+using Xunit;
+
+namespace Spine.Tests
+{
+    // Part 001: attendance. Swipes in Attendence and the employee's shift make the day's
+    // attendance (DailyAtten), and the other jobs work on those rows.
+    [Collection("db")]
+    public class Part001AttendanceTests
+    {
+        private readonly SpineDb db;
+        public Part001AttendanceTests(SpineDb db) { this.db = db; db.NewSession(); }
+
+        private DataTable Query(string sql)
+        {
+            var dt = new DataTable();
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+                new MySql.Data.MySqlClient.MySqlDataAdapter(sql, c).Fill(dt);
+            return dt;
+        }
+
+        private static readonly DateTime Mon = new DateTime(2024, 1, 8);
+
+        // Two employees on the general shift 09:00-18:00 (9 hours, half day 4.5), Sunday off.
+        private void Staff()
+        {
+            foreach (string t in new[] { "DailyAtten", "Attendence", "ShiftTrans", "Shifts", "Holidays", "LeaveTrans", "LateMark" })
+                db.Exec("delete from " + t);
+            db.Exec("delete from EmpInfo where Emp_Code in (1, 2)");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, EmpCalendar, wklyoff, CardPunch, gr_code, EmpStatus) values " +
+                    "(1, 'E001', 'Asha Rao', 'Y', '2020-01-01', 1, ',17,', 2, 'G1', 'A'), (2, 'E002', 'Ravi Kumar', 'Y', '2020-01-01', 1, ',17,', 2, 'G1', 'A')");
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs, LateMark, LateAllowHrs) values " +
+                    "(1, 'GEN', '1900-01-01 09:00', '1900-01-01 18:00', '1900-01-01 06:00', 9, 4.5, 1, 0.10)");
+            db.Exec("insert into LateMark (SrNo, ShiftId, TimeType, TimeFrom, TimeTo, LateMark) values (1, 1, 'C', 1, 60, 1), (2, 1, 'G', 1, 60, 1)");
+            db.Exec("insert into ShiftTrans (TransId, ShiftId, emp_code, Dt) values (1, 1, 1, '2024-01-01'), (2, 1, 2, '2024-01-01')");
+        }
+
+        private int srno;
+        private void Swipe(int emp, DateTime at, string inOut)
+        {
+            db.Exec(string.Format("insert into Attendence (SrNo, emp_code, Dt, In_Out, OriIn_Out, Entry_Time, EntryDateTime) values ({0}, {1}, '{2:yyyy-MM-dd}', '{3}', '{3}', '1900-01-01 {2:HH:mm}', '{2:yyyy-MM-dd HH:mm}')",
+                ++srno + 100, emp, at, inOut));
+        }
+
+        private DataRow Day(int emp, DateTime dt)
+        {
+            var ds = Query(string.Format("select * from DailyAtten where emp_code = {0} and Dt = '{1:yyyy-MM-dd}'", emp, dt));
+            return ds.Rows.Count == 0 ? null : ds.Rows[0];
+        }
+
+        // V1: the recalculation of a week for two employees: a full day, a late swipe, a missing
+        // out swipe, no swipe at all, the weekly off and a holiday.
+        [Fact]
+        public void RecalculationWritesTheDaysAttendance()
+        {
+            Staff();
+            db.Exec("insert into Holidays (EmpCalendar, Dt, HolidayName) values (1, '2024-01-12', 'Harvest')");
+            Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(18), "O");
+            Swipe(1, Mon.AddDays(1).AddHours(9).AddMinutes(40), "I"); Swipe(1, Mon.AddDays(1).AddHours(18), "O");
+            Swipe(2, Mon.AddHours(8).AddMinutes(55), "I");
+
+            var da = new DailyAttendance(db.Provider);
+            bool ok = da.ReCalculateAttendance(Mon, Mon.AddDays(6), " and empinfo.emp_code in (1, 2) ");
+            Assert.True(ok, "recalculation: " + da.errorMsg);
+
+            var full = Day(1, Mon);
+            Assert.Equal(("DP", 9.00m, 0m, 0m), ((string)full["DAType1"], (decimal)full["TotHrs"], (decimal)full["LateHrs"], (decimal)full["LateMark"]));
+            Assert.Equal(new DateTime(2024, 1, 8, 18, 0, 0), (DateTime)full["OutTime"]);
+            var late = Day(1, Mon.AddDays(1));
+            Assert.Equal(("DP", 8.20m, 0.40m, 1m), ((string)late["DAType1"], (decimal)late["TotHrs"], (decimal)late["LateHrs"], (decimal)late["LateMark"]));
+            Assert.Equal("ABS", (string)Day(1, Mon.AddDays(2))["DAType1"]);      // no swipe
+            Assert.Equal("PH", (string)Day(1, Mon.AddDays(4))["DAType1"]);       // holiday of the calendar
+            Assert.Equal("WO", (string)Day(2, Mon.AddDays(6))["DAType1"]);       // Sunday off
+            var noOut = Day(2, Mon);                                              // out swipe missing
+            Assert.Equal(new DateTime(2024, 1, 8, 8, 55, 0), (DateTime)noOut["InTime"]);
+            Assert.Equal((new DateTime(2024, 1, 8), 0m), ((DateTime)noOut["OutTime"], (decimal)noOut["TotHrs"]));
+            Assert.Equal(14, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
+        }
+    }
+}
