@@ -96,3 +96,85 @@ ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2025 DECIMAL
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2025 TINYINT DEFAULT 0;
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2026 DECIMAL(18,2) DEFAULT 0;
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2026 TINYINT DEFAULT 0;
+
+-- part 009
+-- 009 the employee columns the workflow reads (approver names, mails, status).
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Mob_Tel VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Resign DATETIME;
+
+-- 009 WorkFlowRules: the approval levels (level 1 is the employee himself), the modules and
+-- each module's rule: for a stage, the level that approves and the level that follows on
+-- pending, approval and cancellation.
+CREATE TABLE IF NOT EXISTS Aprlevel_Mast (
+  Apr_level_Id INT NOT NULL PRIMARY KEY,
+  Apr_level_Name VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS WorkModule_Mast (
+  WorkModule_ID INT NOT NULL PRIMARY KEY,
+  WorkModule_Name VARCHAR(100),
+  IsWorkflow TINYINT,
+  IsQAS TINYINT
+);
+CREATE TABLE IF NOT EXISTS WorkFlow_Rule (
+  WorkModule_ID INT NOT NULL,
+  w_Stage INT NOT NULL,
+  Apr_level_Id INT,
+  Emp_Code INT,
+  TimeLimit INT,
+  OnPending INT,
+  OnApproved INT,
+  OnCancel INT,
+  OnPending1 INT,
+  OnApproved1 INT,
+  OnCancel1 INT,
+  CutOffVal DECIMAL(18,2),
+  AppType VARCHAR(200),
+  QSheet_Id VARCHAR(20),
+  PostQSheet_Id VARCHAR(20)
+);
+-- 009 an employee's approver at each level; the _Extn table holds the secondary approvers and
+-- the view WorkFlowEmpInfo, which the approver lists read, joins both.
+CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo (
+  Emp_Code INT NOT NULL,
+  Apr_Level_Id INT NOT NULL,
+  Apr_Emp_Code INT
+);
+CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo_Extn (
+  Emp_Code INT NOT NULL,
+  Apr_Level_Id INT NOT NULL,
+  Apr_Emp_Code INT
+);
+CREATE OR REPLACE VIEW WorkFlowEmpInfo AS
+  SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo
+  UNION SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo_Extn;
+-- 009 the workflow log: one row a request and stage, Action_ID 0 in process, 1 pending,
+-- 2 approved, 3 rejected, 4 lapsed.
+CREATE TABLE IF NOT EXISTS WorkFlow_Log (
+  App_ID INT NOT NULL,
+  WorkModule_ID INT NOT NULL,
+  w_Stage INT NOT NULL,
+  App_Date DATETIME,
+  Apr_Emp_Code INT,
+  Action_ID INT,
+  Exp_Date DATETIME,
+  Enabled_Flag VARCHAR(1),
+  Approved_Flag VARCHAR(1),
+  Emp_Code INT,
+  Viewed_Flag VARCHAR(1),
+  WorkLogDate DATETIME,
+  WorkLogTime DATETIME,
+  Feedback_Apr VARCHAR(255),
+  QSheet_Id INT,
+  Apr_Emp_Code_Actual INT,
+  AvlbApproverList VARCHAR(1000),
+  App_Details VARCHAR(4000)
+);
+-- 009 HRUserSetup.WebSetUp.FillLeaveSetting: the leave types each grade may apply for on the web.
+CREATE TABLE IF NOT EXISTS WebCategorySetup (
+  Gr_Code VARCHAR(20) NOT NULL,
+  Web_PL TINYINT, Web_CL TINYINT, Web_SL TINYINT, Web_OL TINYINT, Web_CO TINYINT,
+  Web_L1 TINYINT, Web_L2 TINYINT, Web_L3 TINYINT, Web_L4 TINYINT, Web_L5 TINYINT
+);

@@ -5,9 +5,9 @@ using WebConnection;
 
 namespace HRUserSetup
 {
-    // The portal's web setup (table WebSetup: SetupType, SetupValue, DisplayValue) and the leave
-    // types a grade may apply for on the web (table WebCategorySetup, one row a grade). The first
-    // commit uses this class from parts 001, 006 and 009 without holding it; members as 009 calls them.
+    // The portal's web setup (UserSetup rows under DisplayValue 'WebSetUp') and the leave types a
+    // grade may apply for on the web (table WebCategorySetup, one row a grade). The first commit
+    // uses this class from parts 001, 006 and 009 without holding it; members as 009 calls them.
     public partial class WebSetUp
     {
         private string mProvider = "";
@@ -35,7 +35,7 @@ namespace HRUserSetup
 
         public void ReturnWebSetup()
         {
-            DataSet ds = PelriZa.Factory.GalroNor.CreateFactory(mProvider).ExecDataSet(" SELECT SetupType, SetupValue FROM WebSetup ", new OleDbCommand().Parameters);
+            DataSet ds = PelriZa.Factory.GalroNor.CreateFactory(mProvider).ExecDataSet(" SELECT SetupType, SetupValue FROM UserSetup WHERE DisplayValue = 'WebSetUp' ", new OleDbCommand().Parameters);
             if (ds == null || ds.Tables.Count == 0)
                 return;
             foreach (DataRow dr in ds.Tables[0].Rows)
