@@ -97,6 +97,95 @@ ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2025 TINYINT DEFA
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2026 DECIMAL(18,2) DEFAULT 0;
 ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2026 TINYINT DEFAULT 0;
 
+-- part 006
+-- 006 BridaFen (employee self service). The employee master columns the portal reads.
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DesigId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resignoffer DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_left DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS checker CHAR(1);
+CREATE TABLE IF NOT EXISTS DesigMaster (
+  DesigId INT NOT NULL PRIMARY KEY,
+  DesigName VARCHAR(100)
+);
+
+-- 006 ThoughtDef: meals of the day.
+CREATE TABLE IF NOT EXISTS MealMast (
+  SrNo INT NOT NULL PRIMARY KEY,
+  MealType VARCHAR(20),
+  MealDate DATE,
+  MealDesc VARCHAR(200)
+);
+
+-- 006 LangMast: languages and the labels/messages of each.
+CREATE TABLE IF NOT EXISTS Lang_Mast (
+  Lang_ID INT NOT NULL PRIMARY KEY,
+  Lang_Name VARCHAR(50)
+);
+CREATE TABLE IF NOT EXISTS LangUserData (
+  Lang_Id INT NOT NULL,
+  UserKey VARCHAR(100) NOT NULL,
+  UserValue VARCHAR(1000),
+  PRIMARY KEY (Lang_Id, UserKey)
+);
+
+-- 006 OrgChartInfo: who reports to whom, by level.
+CREATE TABLE IF NOT EXISTS OrgChart (
+  Emp_Code INT NOT NULL PRIMARY KEY,
+  HeadEmpCode INT,
+  LevelId INT
+);
+
+-- 006 EmpLoan: an employee's loans and the ledger of each (G given, S salary deduction,
+-- R repaid, C interest charged, P interest provision).
+CREATE TABLE IF NOT EXISTS LoanType (
+  LoanTypeId INT NOT NULL PRIMARY KEY,
+  LoanDesc VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS Col_Mast (
+  col_code VARCHAR(20) NOT NULL PRIMARY KEY,
+  col_name VARCHAR(100)
+);
+ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS col_name VARCHAR(100);
+CREATE TABLE IF NOT EXISTS EmpLoan (
+  loan_no INT NOT NULL PRIMARY KEY,
+  emp_code INT,
+  loan_code VARCHAR(20),
+  LoanTypeId INT,
+  date_taken DATE,
+  loan_amt DOUBLE,
+  bal_loan DOUBLE,
+  ins_loan DOUBLE,
+  int_amount DOUBLE
+);
+CREATE TABLE IF NOT EXISTS LoanTrans (
+  loan_no INT,
+  Dt DATE,
+  Amt DOUBLE,
+  SalInt DOUBLE,
+  EntryType CHAR(1),
+  Narration VARCHAR(200)
+);
+
+-- 006 ESSDataFilter: the months from which the portal shows each kind of data, and the
+-- portal's page visit statistics.
+CREATE TABLE IF NOT EXISTS UserRights (
+  role_function VARCHAR(100),
+  functionVal INT
+);
+ALTER TABLE UserRights ADD COLUMN IF NOT EXISTS role_function VARCHAR(100);
+ALTER TABLE UserRights ADD COLUMN IF NOT EXISTS functionVal INT;
+CREATE TABLE IF NOT EXISTS WebStats (
+  emp_Code INT,
+  dt DATE,
+  UrlName VARCHAR(500),
+  VisitTime DATETIME,
+  PageDesc VARCHAR(200),
+  HODEmpCode INT,
+  UserIP VARCHAR(50)
+);
+CREATE OR REPLACE VIEW WebStatsEmpList AS SELECT Emp_Code, Emp_T_Code, Emp_Name FROM EmpInfo;
+
 -- part 009
 -- 009 the employee columns the workflow reads (approver names, mails, status).
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
@@ -110,7 +199,8 @@ ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Resign DATETIME;
 -- pending, approval and cancellation.
 CREATE TABLE IF NOT EXISTS Aprlevel_Mast (
   Apr_level_Id INT NOT NULL PRIMARY KEY,
-  Apr_level_Name VARCHAR(100)
+  Apr_level_Name VARCHAR(100),
+  Remark VARCHAR(255)
 );
 CREATE TABLE IF NOT EXISTS WorkModule_Mast (
   WorkModule_ID INT NOT NULL PRIMARY KEY,
@@ -140,7 +230,8 @@ CREATE TABLE IF NOT EXISTS WorkFlow_Rule (
 CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo (
   Emp_Code INT NOT NULL,
   Apr_Level_Id INT NOT NULL,
-  Apr_Emp_Code INT
+  Apr_Emp_Code INT,
+  ServiceFlag TINYINT
 );
 CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo_Extn (
   Emp_Code INT NOT NULL,
@@ -177,4 +268,35 @@ CREATE TABLE IF NOT EXISTS WebCategorySetup (
   Gr_Code VARCHAR(20) NOT NULL,
   Web_PL TINYINT, Web_CL TINYINT, Web_SL TINYINT, Web_OL TINYINT, Web_CO TINYINT,
   Web_L1 TINYINT, Web_L2 TINYINT, Web_L3 TINYINT, Web_L4 TINYINT, Web_L5 TINYINT
+);
+-- 009 WorkLoad: an approver's team handed to another approver (T), for good (P) or handed
+-- back (R); WorkLoad_Trans keeps the employees moved.
+CREATE TABLE IF NOT EXISTS WorkLoad_Mast (
+  WorkLoadId INT NOT NULL PRIMARY KEY,
+  TransDt DATETIME,
+  TransTime DATETIME,
+  Apr_Level_Id INT,
+  OldApr_EmpCode INT,
+  NewApr_EmpCode INT,
+  AprFlag VARCHAR(1),
+  IsRevoke VARCHAR(1)
+);
+CREATE TABLE IF NOT EXISTS WorkLoad_Trans (
+  WorkLoadId INT NOT NULL,
+  Emp_Code INT,
+  Apr_Emp_Code INT
+);
+-- 009 RestrictUserGroup: the groups of a module's users, by the lists of grades, branches,
+-- departments, categories, groups, units and divisions they cover.
+CREATE TABLE IF NOT EXISTS RestrictRoleMast (
+  ResGroupId INT NOT NULL,
+  WorkModule_ID INT NOT NULL,
+  ResDesc VARCHAR(200),
+  GradeAllowList VARCHAR(1000),
+  BranchAllowList VARCHAR(1000),
+  DeptAllowList VARCHAR(1000),
+  CategoryAllowList VARCHAR(1000),
+  GroupAllowList VARCHAR(1000),
+  UnitAllowList VARCHAR(1000),
+  DivisionAllowList VARCHAR(1000)
 );
