@@ -1,0 +1,136 @@
+using System;
+using System.Data;
+using System.Linq;
+using PelriZa.Factory;
+using SpineWorkFlow;
+using Xunit;
+
+namespace Spine.Tests
+{
+    // Part 009: the approval workflow of a request (W1), as the portal's request classes drive it.
+    [Collection("db")]
+    public class Part009WorkFlowTests : IDisposable
+    {
+        private const int Module = (int)WorkFlowRules.Modules.CompOff;
+        private const int Emp = 10, HodA = 20, HodB = 30, Hr = 40;
+        private readonly SpineDb db;
+
+        public Part009WorkFlowTests(SpineDb db)
+        {
+            this.db = db;
+            db.NewSession();
+            db.Exec("delete from EmpInfo; delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
+                    " delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log; delete from UserSetup where DisplayValue = 'WebSetUp';");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, Email, EmpStatus) values" +
+                    " (10,'E10','Asha','asha@x','A'), (20,'E20','Bala','bala@x','A'), (30,'E30','Chitra','chitra@x','A'), (40,'E40','Dev','dev@x','A')");
+            db.Exec("insert into Aprlevel_Mast (Apr_level_Id, Apr_level_Name) values (1,'Self'), (2,'HOD'), (3,'HR')");
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('ShowAppStatusEmp','Y','WebSetUp')");
+            // The employee's approvers: Bala is his HOD, Chitra the second HOD, Dev in HR.
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (10,1,10), (10,2,20), (10,3,40)");
+            db.Exec("insert into WorkFlow_EmpInfo_Extn values (10,2,30)");
+        }
+
+        // The employees go again, for the tests that count the employee master.
+        public void Dispose() { db.Exec("delete from EmpInfo where Emp_Code in (10,20,30,40)"); }
+
+        // A stage of the module's rule, saved as the workflow set-up page does.
+        private void Rule(int level, int onApproved, int onCancel)
+        {
+            var wf = new WorkFlowRules(db.Provider)
+            {
+                Apr_level_Id = level, TimeLimit = 3, OnPending = level, OnApproved = onApproved, OnCancel = onCancel, AppType = ""
+            };
+            wf.SaveWorkFlowRule(Module, 0);
+            Assert.Null(wf.ex);
+        }
+
+        // One action on a request, in the request's transaction (rolled back when the workflow
+        // refuses), as CompensatoryOff does it.
+        private bool Act(int appId, int action, int? approver, out bool completed)
+        {
+            var objDB = GalroNor.CreateFactory(db.Provider);
+            objDB.BeginTrans();
+            var wf = new WorkFlowRules(objDB, db.Provider) { ActualApproverCode = approver, WorkModule_ID = Module, Feedback_Apr = "ok" };
+            int stage = wf.GetMaxStage(Module, appId, "Workflow_Log", "", 0);
+            if (stage == 0) stage = 1;
+            bool done = wf.AddWorkflowLog(appId, Emp, Module, action, new DateTime(2026, 12, 1), stage, false);
+            if (done) objDB.CommitTrans(true); else objDB.RollbackTrans(true);
+            completed = wf.WorkflowCompleted;
+            return done;
+        }
+
+        private DataTable Log(int appId)
+        {
+            var objDB = GalroNor.CreateFactory(db.Provider);
+            return objDB.ExecDataSet("select w_Stage, Apr_Emp_Code, Action_ID, AvlbApproverList, Apr_Emp_Code_Actual from WorkFlow_Log where App_ID = " + appId + " order by w_Stage", (System.Data.Common.DbParameterCollection)null).Tables[0];
+        }
+
+        private static string Codes(DataTable dt, string col)
+        {
+            return string.Join(",", dt.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[col])).OrderBy(c => c));
+        }
+
+        // W1: a one-stage rule with two HODs; the request goes to both, the second HOD approves,
+        // the workflow is completed and the request's status shows who approved it.
+        [Fact]
+        public void RequestIsApprovedByEitherApproverAndStatusShowsIt()
+        {
+            Rule(2, 1, 1);
+            DataSet approvers = new WorkFlowRules(db.Provider).GetApproverList(Module, Emp, "", false);
+            Assert.Equal("20,30", Codes(approvers.Tables[0], "apr_emp_code"));
+
+            Assert.True(Act(501, 0, null, out bool completed));
+            Assert.False(completed);
+            DataTable log = Log(501);
+            Assert.Equal("20,30", string.Join(",", Convert.ToString(log.Rows[0]["AvlbApproverList"]).Trim(',').Split(',').OrderBy(c => c)));
+
+            Assert.True(Act(501, 2, HodB, out completed));
+            Assert.True(completed);
+            log = Log(501);
+            Assert.Single(log.Rows);
+            Assert.Equal(2, Convert.ToInt32(log.Rows[0]["Action_ID"]));
+
+            string status = new WorkFlowRules(db.Provider).GetApplicationStatus(501, Module, "emp");
+            Assert.Contains("Chitra", status);
+            Assert.Contains("Approved", status);
+        }
+    
+        // Approval at the first stage hands the request to the next stage's approver; the
+        // workflow is not completed until that stage acts.
+        [Fact]
+        public void ApprovalMovesTheRequestToTheNextStage()
+        {
+            Rule(2, 3, 1);
+            Rule(3, 1, 1);
+            Assert.True(Act(502, 0, null, out bool completed));
+            Assert.True(Act(502, 2, HodA, out completed));
+            Assert.False(completed);
+            DataTable log = Log(502);
+            Assert.Equal(2, log.Rows.Count);
+            Assert.Equal(2, Convert.ToInt32(log.Rows[0]["Action_ID"]));
+            Assert.Equal(HodA, Convert.ToInt32(log.Rows[0]["Apr_Emp_Code_Actual"]));
+            Assert.Equal(2, Convert.ToInt32(log.Rows[1]["w_Stage"]));
+            Assert.Equal(Hr, Convert.ToInt32(log.Rows[1]["Apr_Emp_Code"]));
+            Assert.Equal(0, Convert.ToInt32(log.Rows[1]["Action_ID"]));
+        }
+
+        // A rejection ends the workflow at once, even with stages left; an employee who is not
+        // among the stage's approvers cannot act on the request.
+        [Fact]
+        public void RejectionStopsTheRequestAndOnlyItsApproversAct()
+        {
+            Rule(2, 3, 1);
+            Rule(3, 1, 1);
+            Assert.True(Act(503, 0, null, out bool completed));
+            Assert.False(Act(503, 2, Hr, out completed));
+            Assert.Equal(0, Convert.ToInt32(Log(503).Rows[0]["Action_ID"]));
+
+            Assert.True(Act(503, 3, HodA, out completed));
+            Assert.True(completed);
+            DataTable log = Log(503);
+            Assert.Single(log.Rows);
+            Assert.Equal(3, Convert.ToInt32(log.Rows[0]["Action_ID"]));
+            Assert.Contains("Rejected", new WorkFlowRules(db.Provider).GetApplicationStatus(503, Module, "emp"));
+        }
+}
+}
