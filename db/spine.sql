@@ -300,3 +300,59 @@ CREATE TABLE IF NOT EXISTS RestrictRoleMast (
   UnitAllowList VARCHAR(1000),
   DivisionAllowList VARCHAR(1000)
 );
+-- 009 questionnaires: modules and categories of questions, the question bank and each
+-- question's possible answers, question sheets (a module's questionnaire) with their questions,
+-- and the answers employees give.
+CREATE TABLE IF NOT EXISTS QuestionModule (
+  QueModuleId INT NOT NULL PRIMARY KEY,
+  QueModuleName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS QuestionCategory (
+  QueCategoryId INT NOT NULL PRIMARY KEY,
+  QueCategoryName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS QuestionBank (
+  Que_id INT NOT NULL PRIMARY KEY,
+  QueCategoryId INT,
+  Question VARCHAR(1000),
+  IsCompulsory TINYINT
+);
+CREATE TABLE IF NOT EXISTS AnswerMast (
+  Ans_id INT NOT NULL PRIMARY KEY,
+  Que_id INT,
+  PossibleAns VARCHAR(500),
+  AnsOrderNo INT,
+  IsAnswer TINYINT,
+  Others VARCHAR(500),
+  Rating DOUBLE
+);
+CREATE TABLE IF NOT EXISTS QuestionSheet (
+  Qsheet_id INT NOT NULL PRIMARY KEY,
+  WorkModule_ID INT,
+  Qtitle VARCHAR(200),
+  QSheetDate DATETIME,
+  QSheetTime DATETIME,
+  PreparedBy INT,
+  IsActive TINYINT,
+  Qdesc VARCHAR(1000),
+  Remark VARCHAR(1000),
+  QueCategoryID INT
+);
+CREATE TABLE IF NOT EXISTS QuestionSheetDef (
+  Qsheet_id INT NOT NULL,
+  Que_id INT NOT NULL,
+  OrderNo INT
+);
+CREATE TABLE IF NOT EXISTS EmpAnswer (
+  Emp_code INT NOT NULL,
+  Qsheet_id INT NOT NULL,
+  Que_id INT NOT NULL,
+  Ans_id INT,
+  AnsDate DATETIME,
+  AnsTime DATETIME,
+  OtherValue VARCHAR(1000),
+  Rating DOUBLE,
+  UniId VARCHAR(100),
+  App_id INT,
+  PreApp_id INT
+);

@@ -1,0 +1,108 @@
+using System;
+using System.Data;
+using System.Linq;
+using SpineWorkFlow;
+using Xunit;
+
+namespace Spine.Tests
+{
+    // Part 009: questionnaires (W4): question modules, the question bank and its answers,
+    // question sheets and the answers employees give, through the QAS set-up pages' classes.
+    [Collection("db")]
+    public class Part009QuestionTests : IDisposable
+    {
+        private const int Training = (int)QuestionModule.QuestionModules.Training;
+        private readonly SpineDb db;
+
+        public Part009QuestionTests(SpineDb db)
+        {
+            this.db = db;
+            db.NewSession();
+            db.Exec("delete from QuestionModule; delete from QuestionCategory; delete from QuestionBank; delete from AnswerMast;" +
+                    " delete from QuestionSheet; delete from QuestionSheetDef; delete from EmpAnswer; delete from WorkModule_Mast; delete from DataNo_WebNew;");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name) values (10,'E10','Asha'), (11,'E11','Arun')");
+            db.Exec("insert into WorkModule_Mast values (" + Training + ",'Training',1,1)");
+            db.Exec("insert into QuestionCategory values (1,'Trainer')");
+        }
+
+        public void Dispose() { db.Exec("delete from EmpInfo where Emp_Code in (10,11)"); }
+
+        // A question of the bank with two possible answers, put on an active training sheet.
+        private int Sheet(out int question, out int good, out int poor)
+        {
+            var que = new QuestionBank(db.Provider) { QueCategoryId = 1, Question = "Was the trainer clear?", IsCompulsory = 1 };
+            que.SaveQuestionBank();
+            Assert.Null(que.ex);
+            question = que.QuestionId;
+            var ans = new AnswerMast(db.Provider) { QuestionId = question, PossibleAns = "Good", AnsOrderNo = 1, Others = "" };
+            ans.SaveAnswerMast();
+            good = ans.AnswerId;
+            ans = new AnswerMast(db.Provider) { QuestionId = question, PossibleAns = "Poor", AnsOrderNo = 2, Others = "" };
+            ans.SaveAnswerMast();
+            poor = ans.AnswerId;
+
+            var sheet = new QuestionSheet(db.Provider) { WorkModule_Id = Training, Qtitle = "Induction feedback", PreparedBy = 10, IsActive = 1, Qdesc = "", Remark = "" };
+            sheet.SaveQuestionSheet();
+            Assert.Null(sheet.ex);
+            sheet.QuestionOrderNo = 1;
+            sheet.SaveQuestionSheetDef(question + ",");
+            return sheet.QsheetId;
+        }
+
+        private void Answer(int sheet, int question, int emp, int answer)
+        {
+            var qs = new QuestionSheet(db.Provider) { QsheetId = sheet, QuestionId = question, Empcode = emp, AnswerId = answer, UniId = "U" + emp };
+            qs.SaveEmpAnswers();
+            Assert.Null(qs.ex);
+        }
+
+        // W4: a module and a question are made and read back, the question is put with its
+        // answers on a training sheet, an employee answers, and the QAS report shows his answer.
+        [Fact]
+        public void SheetIsAnsweredAndReported()
+        {
+            var module = new QuestionModule(db.Provider) { QueModuleName = "Induction" };
+            module.SaveQuestionModule();
+            var readModule = new QuestionModule(db.Provider);
+            readModule.CallFillQuestionModule(module.QueModuleId);
+            Assert.Equal("Induction", readModule.QueModuleName);
+
+            int sheet = Sheet(out int question, out int good, out int poor);
+            var readQue = new QuestionBank(db.Provider);
+            readQue.CallFillQuestionBank(question);
+            Assert.Equal("Was the trainer clear?", readQue.Question);
+            Assert.Equal("Trainer", readQue.QueCategoryName);
+            Assert.Equal(new[] { "Good", "Poor" }, new AnswerMast(db.Provider).FillAnswerMast(sheet).Rows.Cast<DataRow>().Select(r => Convert.ToString(r["PossibleAns"])));
+
+            Assert.False(new AnswerMast(db.Provider).checkSurveyDone(11, sheet));
+            Answer(sheet, question, 11, good);
+            Assert.True(new AnswerMast(db.Provider).checkSurveyDone(11, sheet));
+
+            DataTable report = new QuestionSheet(db.Provider).QASReport(Training, sheet, 0).Tables[0];
+            Assert.Single(report.Rows);
+            Assert.Equal("Induction feedback", report.Rows[0]["Qtitle"]);
+            Assert.Equal("Good", report.Rows[0]["PossibleAns"]);
+            Assert.Equal(11, Convert.ToInt32(report.Rows[0]["Emp_code"]));
+        }
+
+        // An employee who answers again changes his answer instead of adding one; a sheet's
+        // title and a question in its category must be unique.
+        [Fact]
+        public void AnswersAreReplacedAndTitlesAndQuestionsStayUnique()
+        {
+            int sheet = Sheet(out int question, out int good, out int poor);
+            Answer(sheet, question, 11, good);
+            Answer(sheet, question, 11, poor);
+            DataTable report = new QuestionSheet(db.Provider).QASReport(Training, sheet, question).Tables[0];
+            Assert.Single(report.Rows);
+            Assert.Equal("Poor", report.Rows[0]["PossibleAns"]);
+
+            var qs = new QuestionSheet(db.Provider);
+            Assert.True(qs.CheckDuplicateQSTitle(0, "Induction feedback"));
+            Assert.False(qs.CheckDuplicateQSTitle(sheet, "Induction feedback"));
+            var bank = new QuestionBank(db.Provider);
+            Assert.False(bank.CheckIfQuestionUniqueForCategory(0, 1, "Was the trainer clear?"));
+            Assert.True(bank.CheckIfQuestionUniqueForCategory(question, 1, "Was the trainer clear?"));
+        }
+    }
+}
