@@ -356,3 +356,14 @@ CREATE TABLE IF NOT EXISTS EmpAnswer (
   App_id INT,
   PreApp_id INT
 );
+-- 009 EmailApproveLog: the approval links mailed to each approver of a request's stage
+-- (EmId in the link) and what the approver answered through them.
+CREATE TABLE IF NOT EXISTS EmailApproveLog (
+  EmId VARCHAR(50) NOT NULL PRIMARY KEY,
+  AppId INT,
+  WorkModule_id INT,
+  AprEmp_code INT,
+  AppStatus VARCHAR(1),
+  AppRemark VARCHAR(255),
+  IsClosed TINYINT
+);

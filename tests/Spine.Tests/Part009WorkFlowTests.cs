@@ -14,12 +14,13 @@ namespace Spine.Tests
         private const int Module = (int)WorkFlowRules.Modules.CompOff;
         private const int Emp = 10, HodA = 20, HodB = 30, Hr = 40;
         private readonly SpineDb db;
+        private DataView lastApprovers;
 
         public Part009WorkFlowTests(SpineDb db)
         {
             this.db = db;
             db.NewSession();
-            db.Exec("delete from EmpInfo; delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
+            db.Exec("delete from EmpInfo; delete from EmailApproveLog; delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
                     " delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log; delete from UserSetup where DisplayValue = 'WebSetUp';");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, Email, EmpStatus) values" +
                     " (10,'E10','Asha','asha@x','A'), (20,'E20','Bala','bala@x','A'), (30,'E30','Chitra','chitra@x','A'), (40,'E40','Dev','dev@x','A')");
@@ -46,16 +47,18 @@ namespace Spine.Tests
 
         // One action on a request, in the request's transaction (rolled back when the workflow
         // refuses), as CompensatoryOff does it.
-        private bool Act(int appId, int action, int? approver, out bool completed)
+        private bool Act(int appId, int action, int? approver, out bool completed, string mailLink = null)
         {
             var objDB = GalroNor.CreateFactory(db.Provider);
             objDB.BeginTrans();
             var wf = new WorkFlowRules(objDB, db.Provider) { ActualApproverCode = approver, WorkModule_ID = Module, Feedback_Apr = "ok" };
+            if (mailLink != null) { wf.AllowEmailAutoApprove = true; wf.GUID = mailLink; }
             int stage = wf.GetMaxStage(Module, appId, "Workflow_Log", "", 0);
             if (stage == 0) stage = 1;
             bool done = wf.AddWorkflowLog(appId, Emp, Module, action, new DateTime(2026, 12, 1), stage, false);
             if (done) objDB.CommitTrans(true); else objDB.RollbackTrans(true);
             completed = wf.WorkflowCompleted;
+            lastApprovers = wf.DsApproverList;
             return done;
         }
 
@@ -131,6 +134,26 @@ namespace Spine.Tests
             Assert.Single(log.Rows);
             Assert.Equal(3, Convert.ToInt32(log.Rows[0]["Action_ID"]));
             Assert.Contains("Rejected", new WorkFlowRules(db.Provider).GetApplicationStatus(503, Module, "emp"));
+        }
+
+        // W5: with e-mail approval on, each approver of the stage gets a link logged in
+        // EmailApproveLog; the approver who answers through his link closes it with his answer.
+        [Fact]
+        public void MailedApprovalLinksAreLoggedAndClosedByTheAnswer()
+        {
+            Rule(2, 1, 1);
+            Assert.True(Act(504, 0, null, out bool completed, ""));
+            Assert.Equal(2L, Convert.ToInt64(db.Scalar("select count(*) from EmailApproveLog where AppId = 504 and IsClosed = 0")));
+            string link = lastApprovers.Cast<DataRowView>().Single(r => Convert.ToInt32(r["apr_emp_code"]) == HodB)["guid"].ToString();
+
+            Assert.True(Act(504, 2, HodB, out completed, link));
+            Assert.True(completed);
+            var mail = new EmailApproveLog(db.Provider);
+            Assert.True(mail.CallFillEmailApproveLog(link));
+            Assert.Equal(HodB, mail.AprEmp_code);
+            Assert.Equal("A", mail.AppStatus);
+            Assert.Equal("ok", mail.AppRemark);
+            Assert.Equal(1, mail.IsClosed);
         }
 }
 }
