@@ -367,3 +367,19 @@ CREATE TABLE IF NOT EXISTS EmailApproveLog (
   AppRemark VARCHAR(255),
   IsClosed TINYINT
 );
+-- 009 WebUpgrade: the version the database is at (web major version, minor upgrade number and
+-- the numbers the services check), and the portal's menu rebuilt after an upgrade.
+CREATE TABLE IF NOT EXISTS user_info (
+  Compid INT
+);
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebVersion VARCHAR(20);
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebLastUpdate DATETIME;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS eds_upgradeno INT;
+CREATE TABLE IF NOT EXISTS menu_info (
+  SrId INT NOT NULL PRIMARY KEY,
+  MENU_ALLOW VARCHAR(1),
+  admin_menu VARCHAR(1)
+);
