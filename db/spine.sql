@@ -521,3 +521,200 @@ CREATE TABLE IF NOT EXISTS BankMaster (
   BankName VARCHAR(100)
 );
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BankId INT;
+-- part 009
+-- 009 the employee columns the workflow reads (approver names, mails, status).
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Mob_Tel VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Resign DATETIME;
+
+-- 009 WorkFlowRules: the approval levels (level 1 is the employee himself), the modules and
+-- each module's rule: for a stage, the level that approves and the level that follows on
+-- pending, approval and cancellation.
+CREATE TABLE IF NOT EXISTS Aprlevel_Mast (
+  Apr_level_Id INT NOT NULL PRIMARY KEY,
+  Apr_level_Name VARCHAR(100),
+  Remark VARCHAR(255)
+);
+CREATE TABLE IF NOT EXISTS WorkModule_Mast (
+  WorkModule_ID INT NOT NULL PRIMARY KEY,
+  WorkModule_Name VARCHAR(100),
+  IsWorkflow TINYINT,
+  IsQAS TINYINT
+);
+CREATE TABLE IF NOT EXISTS WorkFlow_Rule (
+  WorkModule_ID INT NOT NULL,
+  w_Stage INT NOT NULL,
+  Apr_level_Id INT,
+  Emp_Code INT,
+  TimeLimit INT,
+  OnPending INT,
+  OnApproved INT,
+  OnCancel INT,
+  OnPending1 INT,
+  OnApproved1 INT,
+  OnCancel1 INT,
+  CutOffVal DECIMAL(18,2),
+  AppType VARCHAR(200),
+  QSheet_Id VARCHAR(20),
+  PostQSheet_Id VARCHAR(20)
+);
+-- 009 an employee's approver at each level; the _Extn table holds the secondary approvers and
+-- the view WorkFlowEmpInfo, which the approver lists read, joins both.
+CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo (
+  Emp_Code INT NOT NULL,
+  Apr_Level_Id INT NOT NULL,
+  Apr_Emp_Code INT,
+  ServiceFlag TINYINT
+);
+CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo_Extn (
+  Emp_Code INT NOT NULL,
+  Apr_Level_Id INT NOT NULL,
+  Apr_Emp_Code INT
+);
+CREATE OR REPLACE VIEW WorkFlowEmpInfo AS
+  SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo
+  UNION SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo_Extn;
+-- 009 the workflow log: one row a request and stage, Action_ID 0 in process, 1 pending,
+-- 2 approved, 3 rejected, 4 lapsed.
+CREATE TABLE IF NOT EXISTS WorkFlow_Log (
+  App_ID INT NOT NULL,
+  WorkModule_ID INT NOT NULL,
+  w_Stage INT NOT NULL,
+  App_Date DATETIME,
+  Apr_Emp_Code INT,
+  Action_ID INT,
+  Exp_Date DATETIME,
+  Enabled_Flag VARCHAR(1),
+  Approved_Flag VARCHAR(1),
+  Emp_Code INT,
+  Viewed_Flag VARCHAR(1),
+  WorkLogDate DATETIME,
+  WorkLogTime DATETIME,
+  Feedback_Apr VARCHAR(255),
+  QSheet_Id INT,
+  Apr_Emp_Code_Actual INT,
+  AvlbApproverList VARCHAR(1000),
+  App_Details VARCHAR(4000)
+);
+-- 009 HRUserSetup.WebSetUp.FillLeaveSetting: the leave types each grade may apply for on the web.
+CREATE TABLE IF NOT EXISTS WebCategorySetup (
+  Gr_Code VARCHAR(20) NOT NULL,
+  Web_PL TINYINT, Web_CL TINYINT, Web_SL TINYINT, Web_OL TINYINT, Web_CO TINYINT,
+  Web_L1 TINYINT, Web_L2 TINYINT, Web_L3 TINYINT, Web_L4 TINYINT, Web_L5 TINYINT
+);
+-- 009 WorkLoad: an approver's team handed to another approver (T), for good (P) or handed
+-- back (R); WorkLoad_Trans keeps the employees moved.
+CREATE TABLE IF NOT EXISTS WorkLoad_Mast (
+  WorkLoadId INT NOT NULL PRIMARY KEY,
+  TransDt DATETIME,
+  TransTime DATETIME,
+  Apr_Level_Id INT,
+  OldApr_EmpCode INT,
+  NewApr_EmpCode INT,
+  AprFlag VARCHAR(1),
+  IsRevoke VARCHAR(1)
+);
+CREATE TABLE IF NOT EXISTS WorkLoad_Trans (
+  WorkLoadId INT NOT NULL,
+  Emp_Code INT,
+  Apr_Emp_Code INT
+);
+-- 009 RestrictUserGroup: the groups of a module's users, by the lists of grades, branches,
+-- departments, categories, groups, units and divisions they cover.
+CREATE TABLE IF NOT EXISTS RestrictRoleMast (
+  ResGroupId INT NOT NULL,
+  WorkModule_ID INT NOT NULL,
+  ResDesc VARCHAR(200),
+  GradeAllowList VARCHAR(1000),
+  BranchAllowList VARCHAR(1000),
+  DeptAllowList VARCHAR(1000),
+  CategoryAllowList VARCHAR(1000),
+  GroupAllowList VARCHAR(1000),
+  UnitAllowList VARCHAR(1000),
+  DivisionAllowList VARCHAR(1000)
+);
+-- 009 questionnaires: modules and categories of questions, the question bank and each
+-- question's possible answers, question sheets (a module's questionnaire) with their questions,
+-- and the answers employees give.
+CREATE TABLE IF NOT EXISTS QuestionModule (
+  QueModuleId INT NOT NULL PRIMARY KEY,
+  QueModuleName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS QuestionCategory (
+  QueCategoryId INT NOT NULL PRIMARY KEY,
+  QueCategoryName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS QuestionBank (
+  Que_id INT NOT NULL PRIMARY KEY,
+  QueCategoryId INT,
+  Question VARCHAR(1000),
+  IsCompulsory TINYINT
+);
+CREATE TABLE IF NOT EXISTS AnswerMast (
+  Ans_id INT NOT NULL PRIMARY KEY,
+  Que_id INT,
+  PossibleAns VARCHAR(500),
+  AnsOrderNo INT,
+  IsAnswer TINYINT,
+  Others VARCHAR(500),
+  Rating DOUBLE
+);
+CREATE TABLE IF NOT EXISTS QuestionSheet (
+  Qsheet_id INT NOT NULL PRIMARY KEY,
+  WorkModule_ID INT,
+  Qtitle VARCHAR(200),
+  QSheetDate DATETIME,
+  QSheetTime DATETIME,
+  PreparedBy INT,
+  IsActive TINYINT,
+  Qdesc VARCHAR(1000),
+  Remark VARCHAR(1000),
+  QueCategoryID INT
+);
+CREATE TABLE IF NOT EXISTS QuestionSheetDef (
+  Qsheet_id INT NOT NULL,
+  Que_id INT NOT NULL,
+  OrderNo INT
+);
+CREATE TABLE IF NOT EXISTS EmpAnswer (
+  Emp_code INT NOT NULL,
+  Qsheet_id INT NOT NULL,
+  Que_id INT NOT NULL,
+  Ans_id INT,
+  AnsDate DATETIME,
+  AnsTime DATETIME,
+  OtherValue VARCHAR(1000),
+  Rating DOUBLE,
+  UniId VARCHAR(100),
+  App_id INT,
+  PreApp_id INT
+);
+-- 009 EmailApproveLog: the approval links mailed to each approver of a request's stage
+-- (EmId in the link) and what the approver answered through them.
+CREATE TABLE IF NOT EXISTS EmailApproveLog (
+  EmId VARCHAR(50) NOT NULL PRIMARY KEY,
+  AppId INT,
+  WorkModule_id INT,
+  AprEmp_code INT,
+  AppStatus VARCHAR(1),
+  AppRemark VARCHAR(255),
+  IsClosed TINYINT
+);
+-- 009 WebUpgrade: the version the database is at (web major version, minor upgrade number and
+-- the numbers the services check), and the portal's menu rebuilt after an upgrade.
+CREATE TABLE IF NOT EXISTS user_info (
+  Compid INT
+);
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebVersion VARCHAR(20);
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebLastUpdate DATETIME;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS eds_upgradeno INT;
+CREATE TABLE IF NOT EXISTS menu_info (
+  SrId INT NOT NULL PRIMARY KEY,
+  MENU_ALLOW VARCHAR(1),
+  admin_menu VARCHAR(1)
+);
