@@ -109,5 +109,21 @@ namespace Spine.Tests
             DataTable stats = filter.getWebStats(today, today, " and empinfo.emp_code = 9111", "");
             Assert.Equal(new[] { "B11-1|Kiran|Payslip|B11-2|Lata" }, stats.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["emp_name"] + "|" + r["PageDesc"] + "|" + r["HODCode"] + "|" + r["HODName"]));
         }
+
+        // B5: look-ups: the employee list of the active employees, and a grade's pay settings.
+        [Fact]
+        public void EmployeeListAndGradeSettingsAreLookedUp()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, br_code, gr_code, do_join, do_resign) values " +
+                    "(9051, 'B5-1', 'Nina', 'Y', 'PUNE', 'G1', '2020-01-01', '2099-12-31'), (9052, 'B5-2', 'Omar', 'Y', 'PUNE', 'G1', '2020-01-01', '2021-06-30'), (9053, 'B5-3', 'Pia', 'N', 'PUNE', 'G1', '2020-01-01', '2099-12-31')");
+            DataTable active = SearchData.EmployeeMaster("and empinfo.br_code = 'PUNE'", db.Provider, "1").Tables[0];
+            Assert.Equal(new[] { "B5-1" }, Col(active, "Employee_Code"));
+
+            db.Exec("insert into Setup (gr_code, name, code) values ('G1', 'H.R.A', 'HRA'), ('G1', 'D.A', 'DA'), ('G1', 'MEDICAL', '')");
+            var grade = new GradeSetUp(db.Provider);
+            grade.ReturnGradeSetup("G1");
+            Assert.Equal(("HRA", "DA"), (grade.Hra, grade.DA));
+            Assert.Equal("MED", grade.ReturnGradeSetup("G1", "MEDICAL", "MED"));   // an empty setting gives the default code
+        }
     }
 }
