@@ -125,5 +125,19 @@ namespace Spine.Tests
             Assert.Equal(("HRA", "DA"), (grade.Hra, grade.DA));
             Assert.Equal("MED", grade.ReturnGradeSetup("G1", "MEDICAL", "MED"));   // an empty setting gives the default code
         }
+
+        // B10: the report writer reports the chosen fields of employees, pay columns under their names.
+        [Fact]
+        public void ReportWriterReportsChosenFields()
+        {
+            db.Exec("insert into StateMast values (27, 'Maharashtra')");
+            db.Exec("insert into EmpBranch values ('B10', 27, 'Y')");
+            db.Exec("insert into Col_Mast (col_code, col_name) values ('basic', 'Basic Salary')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, br_code) values (9101, 'B10-1', 'Ira', 'B10'), (9102, 'B10-2', 'Jai', 'B10')");
+            db.Exec("insert into EmpPay values (9101, 25000), (9102, 30000)");
+            DataTable report = new EmployeeReportWriter(db.Provider).ViewReport("EmpPay", "EmpPay", "empinfo.emp_t_code, empinfo.emp_name, EmpPay.basic,", " and empinfo.br_code = 'B10' order by empinfo.emp_code").Tables[0];
+            Assert.Equal(new[] { "Employee Code", "Employee Name", "Basic Salary" }, report.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new[] { "B10-1|Ira|25000", "B10-2|Jai|30000" }, report.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        }
     }
 }
