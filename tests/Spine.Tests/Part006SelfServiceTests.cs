@@ -139,5 +139,20 @@ namespace Spine.Tests
             Assert.Equal(new[] { "Employee Code", "Employee Name", "Basic Salary" }, report.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new[] { "B10-1|Ira|25000", "B10-2|Jai|30000" }, report.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
         }
+
+        // B1: the home page's work anniversaries of the serving employees, by month and day; the
+        // portal setting can make them count from the group joining date.
+        [Fact]
+        public void HomePageListsWorkAnniversaries()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, dept, do_join, groupjoindt, do_resign) values " +
+                    "(9011, 'B1-1', 'Uma', 'Y', 'HR', '2019-03-07', '2015-11-20', '2099-12-31'), (9012, 'B1-2', 'Vik', 'Y', 'HR', '2018-12-25', null, '2020-01-31')");
+            Func<string[]> anniversaries = () => new HomePageComp().EmpAnniversaryDayReminders(" and empinfo.dept = 'HR'").Tables[0]
+                .Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["mday"] + "|" + r["mType"]).ToArray();
+            Assert.Equal(new[] { "B1-1|307|W" }, anniversaries());   // Vik has left
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('ShowWorkAnniversaryAsPer', 'GroupJoiningDate', 'OtherWebSetUp')");
+            try { Assert.Equal(new[] { "B1-1|1120|W" }, anniversaries()); }
+            finally { db.Exec("delete from UserSetup where SetupType = 'ShowWorkAnniversaryAsPer'"); }
+        }
     }
 }

@@ -52,6 +52,14 @@ namespace BridaFen
         public string strModule_ID { get; set; }
         public GridView gv { get; set; }
 
+        // The portal makes the home page's business object without arguments: it works on the
+        // database of the session (Session["Provider"]).
+        public HomePageComp()
+        {
+            mProvider = Convert.ToString(System.Web.HttpContext.Current.Session["Provider"]);
+            objDB = PelriZa.Factory.GalroNor.CreateFactory(mProvider);
+        }
+
         // The appraisal periods of the employee's PMS category (or of no category), for an IN (...) list.
         private string EmpAprPeriod_PMSCatWise(int mEmpCode, string with_nolock)
         {
