@@ -219,3 +219,51 @@ CREATE TABLE IF NOT EXISTS EmpUnit (UnitId INT NOT NULL PRIMARY KEY, UnitName VA
 CREATE TABLE IF NOT EXISTS StateMast (State_ID INT NOT NULL PRIMARY KEY, StateName VARCHAR(100));
 CREATE TABLE IF NOT EXISTS EmpBranch (Branch VARCHAR(20) NOT NULL PRIMARY KEY, State_ID INT, Checker CHAR(1));
 CREATE TABLE IF NOT EXISTS EmpPay (emp_code INT NOT NULL PRIMARY KEY, BASIC DOUBLE);
+
+-- 006 EmpInfoEdit: an employee's family members and his requests to change them
+-- (TempUpdateReq: AppStatus P pending / A approved; RecordStatus NW new, SV saved).
+CREATE TABLE IF NOT EXISTS FamilyMem (
+  mem_id INT NOT NULL PRIMARY KEY,
+  emp_code INT,
+  SrNo INT,
+  MemName VARCHAR(100),
+  DOB DATETIME,
+  Relation VARCHAR(50),
+  Business VARCHAR(100),
+  age INT,
+  UploadId INT,
+  ContactNo VARCHAR(50),
+  IsEmergency VARCHAR(1),
+  f_Gender VARCHAR(1),
+  ServiceFlag TINYINT,
+  Aadarno VARCHAR(20)
+);
+CREATE TABLE IF NOT EXISTS FamilyMemReq (
+  SrNo INT NOT NULL PRIMARY KEY,
+  RequestId INT,
+  emp_code INT,
+  mem_id INT,
+  MemName VARCHAR(100),
+  DOB DATETIME,
+  Relation VARCHAR(50),
+  Business VARCHAR(100),
+  age INT,
+  UploadId INT,
+  ContactNo VARCHAR(50),
+  IsEmergency VARCHAR(1),
+  f_Gender VARCHAR(1),
+  RecordStatus VARCHAR(2),
+  Aadarno VARCHAR(20)
+);
+CREATE TABLE IF NOT EXISTS TempUpdateReq (
+  RequestId INT NOT NULL PRIMARY KEY,
+  menuId INT,
+  ReqDate DATETIME,
+  emp_code INT,
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(1),
+  ApproveDt DATETIME,
+  Apr_Emp_code INT,
+  ApproverRemark VARCHAR(500),
+  RecordStatus VARCHAR(2)
+);

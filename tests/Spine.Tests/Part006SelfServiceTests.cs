@@ -154,5 +154,35 @@ namespace Spine.Tests
             try { Assert.Equal(new[] { "B1-1|1120|W" }, anniversaries()); }
             finally { db.Exec("delete from UserSetup where SetupType = 'ShowWorkAnniversaryAsPer'"); }
         }
+
+        // B2: an employee opens a request to edit his family members: they are copied into the
+        // request, read back, and the request stays pending once saved.
+        [Fact]
+        public void FamilyEditRequestIsOpenedAndStaysPending()
+        {
+            db.Exec("insert into FamilyMem (mem_id, emp_code, SrNo, MemName, DOB, Relation, age) values (9201, 9021, 1, 'Sara', '1990-05-04', 'Spouse', 35)");
+            var edit = new EmpInfoEdit(db.Provider);
+            int reqId = edit.CopyFamilyMemInReq(9021);
+            Assert.True(reqId > 0);
+            int srNo = Convert.ToInt32(db.Scalar("select SrNo from FamilyMemReq where RequestId = " + reqId));
+            var read = new EmpInfoEdit(db.Provider);
+            read.FillFamilyMemReq(srNo);
+            Assert.Equal(("Sara", "Spouse", new DateTime(1990, 5, 4), "OD"), (read.MemName, read.Relation, read.DOB.Value, read.FamilyMem_RecordStatus));
+
+            Assert.True(edit.UpdateRequestStatus(reqId, "SV"));
+            Assert.True(edit.checkPendingRequest(9021, 123, "P"));
+        }
+
+        // B2: a request the employee never saved (RecordStatus NW) is thrown away with its rows when he comes back.
+        [Fact]
+        public void UnsavedEditRequestIsDiscarded()
+        {
+            db.Exec("insert into FamilyMem (mem_id, emp_code, SrNo, MemName, Relation) values (9202, 9022, 1, 'Dev', 'Son')");
+            var edit = new EmpInfoEdit(db.Provider);
+            int reqId = edit.CopyFamilyMemInReq(9022);
+            Assert.False(edit.checkPendingRequest(9022, 123, "P"));
+            Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from FamilyMemReq where RequestId = " + reqId)));
+            Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from TempUpdateReq where RequestId = " + reqId)));
+        }
     }
 }

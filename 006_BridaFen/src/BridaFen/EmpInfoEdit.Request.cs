@@ -13,7 +13,7 @@ namespace BridaFen
         public int FamMemId { get; set; }
         public int FMSrNo { get; set; }
         public int UploadId { get; set; }
-        public DateTime DOB { get; set; }
+        public DateTime? DOB { get; set; }
         public int VisaMastReqSrNo { get; set; }
         public string ApproverRemark { get; set; }
         public string f_Gender { get; set; }
