@@ -267,3 +267,27 @@ CREATE TABLE IF NOT EXISTS TempUpdateReq (
   ApproverRemark VARCHAR(500),
   RecordStatus VARCHAR(2)
 );
+
+-- 006 Payslip: the months processed for an employee (webflag 1: published to the portal) and
+-- the payslip's allowance lines, a1..aN being the pay columns (BraneBex.GSpinePayColNo).
+CREATE TABLE IF NOT EXISTS Atten (
+  emp_code INT NOT NULL,
+  mnth_year INT NOT NULL,
+  webflag INT
+);
+ALTER TABLE Atten ADD COLUMN IF NOT EXISTS webflag INT;
+CREATE TABLE IF NOT EXISTS PayslipAllow (
+  emp_code INT,
+  salYear INT,
+  col_code VARCHAR(20),
+  col_name VARCHAR(100),
+  suptype VARCHAR(1),
+  supsubtype VARCHAR(1),
+  intype VARCHAR(1),
+  ColOrder INT,
+  slip INT,
+  new_basic DOUBLE,
+  a1 DOUBLE,
+  a2 DOUBLE,
+  a3 DOUBLE
+);

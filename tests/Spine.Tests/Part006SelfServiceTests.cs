@@ -184,5 +184,30 @@ namespace Spine.Tests
             Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from FamilyMemReq where RequestId = " + reqId)));
             Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from TempUpdateReq where RequestId = " + reqId)));
         }
+
+        // B3: the payslip's months are those published to the portal, and its allowances are the
+        // month's amounts of each pay column, supplementary pay on a line of its own (or left out
+        // when the portal setting says so), empty lines left out.
+        [Fact]
+        public void PayslipListsPublishedMonthsAndAllowances()
+        {
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values (9031, 202602, 1), (9031, 202603, 1), (9031, 202604, 0)");
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, new_basic, a1, a2, a3) values " +
+                    "(9031, 202603, 'a1', 'HRA', '', '', 'A', 1, 1, 0, 5000, 0, 0), (9031, 202603, 'a2', 'Conveyance', '', '', 'A', 2, 1, 0, 0, 1600, 0), " +
+                    "(9031, 202603, 'a3', 'Bonus', '', '', 'A', 3, 1, 0, 0, 0, 0), (9031, 202603, 'a1', 'HRA', 'S', 'N', 'A', 1, 1, 0, 1000, 0, 0)");
+            byte cols = WebConnection.BraneBex.GSpinePayColNo;
+            WebConnection.BraneBex.GSpinePayColNo = 3;
+            try
+            {
+                var slip = new Payslip(db.Provider);
+                Assert.Equal(new[] { "202603", "202602" }, Col(slip.FillPeriod(9031).Tables[0], "mnth_year"));
+                Assert.Equal(202604, slip.LastProcessMonth(9031, 202601, 202612));
+                Func<string[]> allowances = () => new Payslip(db.Provider).PayslipAllow(9031, 202603).Tables[0].Rows.Cast<DataRow>().Select(r => r["col_name"] + "|" + r["AllowVal"]).ToArray();
+                Assert.Equal(new[] { "HRA-Supplementary|1000", "HRA|4000", "Conveyance|1600" }, allowances());
+                db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('WebAddSupplimen', '0', 'WebSetting')");
+                Assert.Equal(new[] { "HRA|4000", "Conveyance|1600" }, allowances());
+            }
+            finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'WebAddSupplimen'"); }
+        }
     }
 }
