@@ -58,3 +58,58 @@ CREATE TABLE IF NOT EXISTS NotificationMast (
   emp_code INT,
   emailflag TINYINT
 );
+
+-- part 002/004
+-- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
+CREATE TABLE IF NOT EXISTS SpineSch (
+  SchId INT NOT NULL,
+  SchService VARCHAR(10),
+  SchTime DATETIME,
+  SchServicePara VARCHAR(50)
+);
+CREATE TABLE IF NOT EXISTS ServerInfo (CompanyCode VARCHAR(20) NOT NULL);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ServerId INT;
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataBaseId INT;
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataNAME VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataSERVER VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataUID VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataPASS VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS CompanyName VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS clientLogo VARCHAR(200);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ProviderName VARCHAR(500);
+-- checkUpgradeNo: the upgrade numbers a client database has reached.
+CREATE TABLE IF NOT EXISTS User_Info (dar_upgradeno INT);
+ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
+ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
+-- 004: the sources of punches (the attendance API or a client table).
+CREATE TABLE IF NOT EXISTS ApiConfig (
+  UserTransNo INT NOT NULL,
+  UserDbName VARCHAR(100),
+  UserDbType TINYINT,
+  UserTabName VARCHAR(100),
+  UserConnStr VARCHAR(500),
+  SelQueryStr VARCHAR(2000),
+  UpQueryStr VARCHAR(2000),
+  UserKeyField VARCHAR(100),
+  LastAccessDt DATETIME,
+  AttenMode TINYINT,
+  ConnActive TINYINT,
+  UserErrField VARCHAR(100)
+);
+-- 004 getEmpDetails: employees by code or ticket number.
+CREATE TABLE IF NOT EXISTS EmpInfo (Emp_Code INT NOT NULL PRIMARY KEY);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS emp_t_code VARCHAR(50);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS emp_name VARCHAR(200);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ticket_no INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
+-- 004 push (001 DailyAttendance.SaveAttendence): the swipes.
+CREATE TABLE IF NOT EXISTS Attendence (SrNo INT NOT NULL);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS dt DATETIME;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS in_out VARCHAR(5);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS entry_time DATETIME;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS OfficeWork VARCHAR(5);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserIPAdd VARCHAR(100);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserMacName VARCHAR(100);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS LoginSysUser VARCHAR(100);

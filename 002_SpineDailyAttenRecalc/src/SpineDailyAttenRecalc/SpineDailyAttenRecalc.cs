@@ -294,7 +294,7 @@ namespace DailyAttenRecalc
                 {
                     string pFilepath = string.Empty; string pFilename = string.Empty;
                     string recordEntryStr = string.Empty; string strLogfile = string.Empty;
-                    pFilepath = GetLogFilePath() + "\\";
+                    pFilepath = GetLogFilePath() + Path.DirectorySeparatorChar;
                     pFilename = pFilepath + System.DateTime.Now.ToString("ddMMyyyy") + ".txt";
 
                     recordEntryStr = "[ " + System.DateTime.Now.ToString() + " ]";
@@ -329,19 +329,19 @@ namespace DailyAttenRecalc
 
             if (Convert.ToString(ConfigurationManager.AppSettings[("LogFile")] ?? "").Trim() != string.Empty)
             {
-                LogFilePath = Convert.ToString(ConfigurationManager.AppSettings[("LogFile")] ?? "").Trim() + "\\LogFiles";
+                LogFilePath = Convert.ToString(ConfigurationManager.AppSettings[("LogFile")] ?? "").Trim() + Path.DirectorySeparatorChar + "LogFiles";
 
                 string drive1 = Path.GetPathRoot(LogFilePath);
                 if (!Directory.Exists(drive1))
                 {
                     currentPath = Assembly.GetEntryAssembly().Location;
-                    LogFilePath = currentPath.Substring(0, currentPath.LastIndexOf('\\')) + "\\LogFiles";
+                    LogFilePath = Path.Combine(Path.GetDirectoryName(currentPath), "LogFiles");
                 }
             }
             else
             {
                 currentPath = Assembly.GetEntryAssembly().Location;
-                LogFilePath = currentPath.Substring(0, currentPath.LastIndexOf('\\')) + "\\LogFiles";
+                LogFilePath = Path.Combine(Path.GetDirectoryName(currentPath), "LogFiles");
             }
 
             if (!Directory.Exists(LogFilePath))

@@ -11,7 +11,6 @@ using PelriZa.Factory;
 using PelriZa.Interface;
 using System.Data.Common;
 using WebConnection;
-using SpineUserSetup;
 using ValsaRel;
 using SpineWorkFlow;
 using BL_ZaldatiaWellness;
