@@ -238,7 +238,7 @@ namespace SpineDailyAttenAPI
                                 objAPI.AddDataInAttenInfo();
                                 if (objAPI.APIStatus != "Success")
                                 {
-                                    writeTransferLog(-1, objAPI.ErrorMsg, msg + " API " + objAPI.APICode);
+                                    writeTransferLog(-1, "Attendance API not read. " + objAPI.ErrorMsg, msg + " API " + objAPI.APICode);
                                 }
                                 pushed = PushData(objSettings, dbProvider, objAPI.aPIFinalDataList, null, null, msg);
                             }
