@@ -204,6 +204,11 @@ ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataPASS VARCHAR(100);
 ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS CompanyName VARCHAR(100);
 ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS clientLogo VARCHAR(200);
 ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ProviderName VARCHAR(500);
+-- 002 DailyAttendance.SaveServiceRunDt: the days the service ran, by module.
+CREATE TABLE IF NOT EXISTS ServiceRunDt (
+  Module INT,
+  Dt DATETIME
+);
 -- checkUpgradeNo: the upgrade numbers a client database has reached.
 CREATE TABLE IF NOT EXISTS User_Info (dar_upgradeno INT);
 ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;

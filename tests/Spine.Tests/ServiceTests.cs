@@ -177,10 +177,13 @@ namespace Spine.Tests
                 DataRow client = admin.GetDBAdminList(ref msg).Select("CompanyCode = 'R2'").Single();
                 string dbProvider = TorriTix.GlobalFunctions.ServerEncodeData(Convert.ToString(client["ProviderName"]));
                 Assert.True(new DBSettings(dbProvider, 4).checkUpgradeNo(SpineWorkFlow.WebUpgrade.latestMinor_darversion));
+                var recalc = new ValsaRel.DailyAttendance(dbProvider);
+                Assert.True(recalc.SaveServiceRunDt(2, DateTime.Today));
+                Assert.False(recalc.SaveServiceRunDt(2, DateTime.Today)); // once a day
             }
             finally
             {
-                db.Exec("DELETE FROM SpineSch WHERE SchId = 951; DELETE FROM ServerInfo WHERE ServerId = 95; DELETE FROM User_Info");
+                db.Exec("DELETE FROM SpineSch WHERE SchId = 951; DELETE FROM ServerInfo WHERE ServerId = 95; DELETE FROM User_Info; DELETE FROM ServiceRunDt");
             }
         }
 
