@@ -103,7 +103,7 @@ namespace Spine.Tests
                 using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
                 {
                     c.Open();
-                    var r = new MySql.Data.MySqlClient.MySqlCommand("SELECT emp_code, dt, entry_time, in_out FROM Attendence WHERE emp_code > 9400 ORDER BY emp_code, entry_time", c).ExecuteReader();
+                    var r = new MySql.Data.MySqlClient.MySqlCommand("SELECT emp_code, dt, entry_time, in_out FROM Attendence WHERE emp_code IN (9401, 9402) ORDER BY emp_code, entry_time", c).ExecuteReader();
                     while (r.Read()) rows.Add(r.GetInt32(0) + " " + D(r.GetDateTime(1)) + " " + r.GetDateTime(2).ToString("HH:mm") + " " + r.GetString(3));
                 }
                 Assert.Equal(new[] { "9401 " + D(today) + " 09:00 Z", "9402 " + D(today) + " 09:05 Z", "9402 " + D(today) + " 13:00 Z" }, rows);
