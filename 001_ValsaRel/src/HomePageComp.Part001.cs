@@ -5,12 +5,10 @@ using System.Web;
 namespace BridaFen
 {
     // Members of part 006's HomePageComp that part 001 calls and the first commit lacks: the
-    // constructors that open the database (shift rosters, yearly attendance sheet) and the name
+    // constructor that opens a given database (shift rosters, yearly attendance sheet) and the name
     // of a master record for the roster log.
     public partial class HomePageComp
     {
-        public HomePageComp() : this(HttpContext.Current == null ? "" : Convert.ToString(HttpContext.Current.Session["Provider"])) { }
-
         public HomePageComp(string mProvider)
         {
             this.mProvider = mProvider;
