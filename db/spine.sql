@@ -208,7 +208,7 @@ CREATE OR REPLACE VIEW WebStatsEmpList AS SELECT Emp_Code, Emp_T_Code, Emp_Name 
 -- weekly offs, punches a day, grade, and whether recalculation takes the employee.
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpCalendar INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpCalendar VARCHAR(50);
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS wklyoff VARCHAR(20);
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CardPunch INT;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
@@ -404,9 +404,14 @@ CREATE TABLE IF NOT EXISTS LeaveTrans (
   ApprovedDate DATETIME
 );
 CREATE TABLE IF NOT EXISTS Holidays (
-  EmpCalendar INT,
+  SerialNo INT NOT NULL PRIMARY KEY,
   Dt DATETIME,
-  HolidayName VARCHAR(100)
+  Remarks VARCHAR(200),
+  EmpCalendar VARCHAR(50),
+  HolidayImage VARCHAR(200),
+  HolidayType INT,
+  AttenType VARCHAR(10),
+  CalType INT
 );
 CREATE TABLE IF NOT EXISTS Leave_Info (
   gr_code VARCHAR(20),
@@ -432,6 +437,8 @@ INSERT IGNORE INTO AttenTypeMaster (AttenTypeId, SpineType, UserAttenType, TypeD
   (9, 'CO-', 'CO-', 'Compensatory off taken', 'Y'), (10, 'PL', 'PL', 'Privilege leave', 'Y'), (11, 'CL', 'CL', 'Casual leave', 'Y'),
   (12, 'SL', 'SL', 'Sick leave', 'Y'), (13, 'OL', 'OL', 'Other leave', 'Y'), (14, 'LWP', 'LWP', 'Leave without pay', 'Y'),
   (15, 'L1', 'L1', 'Leave 1', 'Y'), (16, 'L2', 'L2', 'Leave 2', 'Y'), (17, 'L3', 'L3', 'Leave 3', 'Y'), (18, 'L4', 'L4', 'Leave 4', 'Y'), (19, 'L5', 'L5', 'Leave 5', 'Y');
+INSERT INTO DataNo_WebNew (TransNo, TabName, FieldName) SELECT 19, 'AttenTypeMaster', 'AttenTypeId' FROM DUAL
+  WHERE NOT EXISTS (SELECT 1 FROM DataNo_WebNew WHERE TabName = 'AttenTypeMaster');
 
 -- 001 what the recalculation reads of an employee (BridaFen.EmpInfo.CallFill_EmpInfo): the
 -- employee master, the portal login row and the organisation masters it joins.

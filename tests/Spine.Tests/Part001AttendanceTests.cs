@@ -51,20 +51,28 @@ namespace Spine.Tests
             return ds.Rows.Count == 0 ? null : ds.Rows[0];
         }
 
-        // V1: the recalculation of a week for two employees: a full day, a late swipe, a missing
-        // out swipe, no swipe at all, the weekly off and a holiday.
-        [Fact]
-        public void RecalculationWritesTheDaysAttendance()
+        // The week of 8-14 January 2024, recalculated as the portal's utility does it.
+        private DailyAttendance RecalculatedWeek()
         {
             Staff();
-            db.Exec("insert into Holidays (EmpCalendar, Dt, HolidayName) values (1, '2024-01-12', 'Harvest')");
+            db.Exec("insert into Holidays (SerialNo, EmpCalendar, Dt, Remarks) values (1, '1', '2024-01-12', 'Harvest')");
             Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(18), "O");
             Swipe(1, Mon.AddDays(1).AddHours(9).AddMinutes(40), "I"); Swipe(1, Mon.AddDays(1).AddHours(18), "O");
             Swipe(2, Mon.AddHours(8).AddMinutes(55), "I");
 
             var da = new DailyAttendance(db.Provider);
             bool ok = da.ReCalculateAttendance(Mon, Mon.AddDays(6), " and empinfo.emp_code in (1, 2) ");
-            Assert.True(ok, "recalculation: " + da.errorMsg);
+            Assert.True(ok);
+            return da;
+        }
+
+        // V1: the recalculation of a week for two employees: a full day, a late swipe, a missing
+        // out swipe, no swipe at all, the weekly off and a holiday.
+        [Fact]
+        public void RecalculationWritesTheDaysAttendance()
+        {
+            var da = RecalculatedWeek();
+            Assert.True(da.errorMsg == null || da.errorMsg == "", "recalculation: " + da.errorMsg);
 
             var full = Day(1, Mon);
             Assert.Equal(("DP", 9.00m, 0m, 0m), ((string)full["DAType1"], (decimal)full["TotHrs"], (decimal)full["LateHrs"], (decimal)full["LateMark"]));
@@ -78,6 +86,62 @@ namespace Spine.Tests
             Assert.Equal(new DateTime(2024, 1, 8, 8, 55, 0), (DateTime)noOut["InTime"]);
             Assert.Equal((new DateTime(2024, 1, 8), 0m), ((DateTime)noOut["OutTime"], (decimal)noOut["TotHrs"]));
             Assert.Equal(14, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
+        }
+
+        // V2: the day's attendance as the reports show it: the muster's month summary, the list
+        // of late comers, and the lock that keeps a day when the attendance data is deleted.
+        [Fact]
+        public void DailyAttendanceReportsAndDelete()
+        {
+            RecalculatedWeek();
+            var info = new DailyAttenInfo(db.Provider);
+            var summary = info.AttenMusterMonthlySummury(1, Mon, Mon.AddDays(6)).Tables[0].Rows.Cast<DataRow>()
+                .ToDictionary(r => (string)r["UserAttenType"], r => Convert.ToDecimal(r["mCount"]));
+            Assert.Equal(2m, summary["DP"]);
+            Assert.Equal(3m, summary["ABS"]);
+            Assert.Equal((1m, 1m), (summary["PH"], summary["WO"]));
+            var late = info.EmpListWithLateMark(Mon.AddDays(1), 1, "").Tables[0];
+            Assert.Equal("Asha Rao", (string)late.Rows.Cast<DataRow>().Single()["Emp_Name"]);
+
+            Assert.Equal(7, info.LockDailyAttenData(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "));
+            info.DeleteAttendanceData(Mon, Mon.AddDays(6), "", "1", true);
+            Assert.Equal(7, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
+        }
+
+        // V8: a holiday calendar is saved, copied to a new calendar, and listed.
+        [Fact]
+        public void HolidayCalendarSavedCopiedAndListed()
+        {
+            db.Exec("delete from Holidays");
+            foreach (var (dt, name, type) in new[] { (new DateTime(2024, 1, 26), "Republic Day", 0), (new DateTime(2024, 3, 25), "Holi", 1) })
+            {
+                var h = new Holidays(db.Provider) { Dt = dt, Remarks = name, EmpCalendar = "MUM", HolidayType = type, AttenType = "PH", HolidayImage = "" };
+                h.SaveHolidays();
+                Assert.Null(h.ex);
+            }
+            Assert.True(new Holidays(db.Provider) { EmpCalendar = "MUM" }.CopyCalendar(2024, "PUN", 2));
+            var list = new Holidays(db.Provider).GetHolidayList(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), "PUN", "").Tables[0];
+            Assert.Equal(new[] { "Republic Day", "Holi" }, list.Rows.Cast<DataRow>().Select(r => (string)r["Remarks"]));
+        }
+
+        // V12: a day type is added to the master and read back; the attendance upload finds the
+        // employee by his code.
+        [Fact]
+        public void DayTypeSavedAndUploadFindsEmployee()
+        {
+            Staff();
+            var t = new TypeMast { SpineType = "OD", UserAttenType = "TOUR", TypeDesc = "On tour", Remark = "", DefaultFlag = "N", ColourValue = "#00f" };
+            string err = "";
+            Assert.True(t.SaveDayTypeMaster(ref err), err + t.ex);
+            Assert.Equal(20, t.AttenTypeId);
+            var read = new TypeMast();
+            read.CallfillDayTypeMaster(20);
+            Assert.Equal(("TOUR", "On tour"), (read.UserAttenType, read.TypeDesc));
+
+            DateTime doj = DateTime.MinValue, dor = DateTime.MinValue;
+            db.Exec("update EmpInfo set do_resign = '2030-12-31' where Emp_Code = 2");
+            Assert.Equal(2, new UploadAttenData(db.Provider).GetEmpCode("E002", ref doj, ref dor));
+            Assert.Equal(new DateTime(2020, 1, 1), doj);
         }
     }
 }

@@ -175,11 +175,11 @@ namespace ValsaRel
 
                 BraneBex.GetCommand(ref mCmd1);
                 sb.Remove(0, sb.Length);
-                sb.Append(" Select sum(portion) as mTotal, emp_code, UdaType1  from DAilyAtten ");
+                sb.Append(" Select sum(DAilyAtten.portion) as mTotal, emp_code, UdaType1  from DAilyAtten ");
                 sb.Append(" Where emp_code=? and  dt>=? and dt<=? and UdaType1 <> '---' ");
                 sb.Append(" group by UdaType1, emp_code ");
                 sb.Append(" union all ");
-                sb.Append(" Select sum(portion) as mTotal, emp_code, UdaType2 from DAilyAtten ");
+                sb.Append(" Select sum(DAilyAtten.portion) as mTotal, emp_code, UdaType2 from DAilyAtten ");
                 sb.Append(" Where emp_code=? and dt>=? and dt<=? and UdaType2 <> '---' ");
                 sb.Append(" group by UdaType2, emp_code ");
 
