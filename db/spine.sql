@@ -218,8 +218,12 @@ ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS dept VARCHAR(20);
 -- 001 attendance months (the attendance month may start on another day than the 1st).
 CREATE TABLE IF NOT EXISTS Month (
   mnth_year INT,
+  year INT,
+  mnth INT,
+  tot_day INT,
   DTFrom DATETIME,
-  DTto DATETIME
+  DTto DATETIME,
+  ProcessDT DATETIME
 );
 
 -- 001 Shifts: a shift's times and rules (Shifts.CallFillShifts reads every column).
@@ -545,6 +549,153 @@ CREATE TABLE IF NOT EXISTS BankMaster (
   BankName VARCHAR(100)
 );
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BankId INT;
+-- 001 MonthlyAtten: the month's attendance summary of an employee (MonthlyAttenInfo).
+CREATE TABLE IF NOT EXISTS MonthlyAtten (
+  day_present DECIMAL(18,2),
+  sk_leave DECIMAL(18,2),
+  priv_leave DECIMAL(18,2),
+  cas_leave DECIMAL(18,2),
+  compen_leave_enjoy DECIMAL(18,2),
+  compen_leave_accrued DECIMAL(18,2),
+  OthLeave DECIMAL(18,2),
+  wkly_off DECIMAL(18,2),
+  paid_holiday DECIMAL(18,2),
+  leave_wo_pay DECIMAL(18,2),
+  day_absent DECIMAL(18,2),
+  ot_hours DECIMAL(18,2),
+  TotHrs DECIMAL(18,2),
+  LateHrs DECIMAL(18,2),
+  EarlyHrs DECIMAL(18,2),
+  ExtraHrs DECIMAL(18,2),
+  LateMark DECIMAL(18,2),
+  Paid_Holiday_Paid DECIMAL(18,2),
+  Wkly_Off_paid DECIMAL(18,2),
+  gr_code VARCHAR(100),
+  br_code VARCHAR(100),
+  dept VARCHAR(100),
+  not_hours DECIMAL(18,2),
+  Extra_Off DECIMAL(18,2),
+  WklyOffHrs DECIMAL(18,2),
+  L1 DECIMAL(18,2),
+  L1_increm DECIMAL(18,2),
+  L1_ench DECIMAL(18,2),
+  L2 DECIMAL(18,2),
+  L2_increm DECIMAL(18,2),
+  L2_ench DECIMAL(18,2),
+  L3 DECIMAL(18,2),
+  L3_increm DECIMAL(18,2),
+  L3_ench DECIMAL(18,2),
+  L4 DECIMAL(18,2),
+  L4_increm DECIMAL(18,2),
+  L4_ench DECIMAL(18,2),
+  L5 DECIMAL(18,2),
+  L5_increm DECIMAL(18,2),
+  L5_ench DECIMAL(18,2),
+  ActOTHrs DECIMAL(18,2),
+  EffectiveHrs DECIMAL(18,2),
+  EffectiveHrsOT DECIMAL(18,2),
+  EffectiveHrsShift DECIMAL(18,2),
+  CompMinHrs DECIMAL(18,2),
+  LatemarkIn DECIMAL(18,2),
+  LatemarkOut DECIMAL(18,2),
+  AF1 DECIMAL(18,2),
+  AF2 DECIMAL(18,2),
+  AF3 DECIMAL(18,2),
+  AF4 DECIMAL(18,2),
+  AF5 DECIMAL(18,2),
+  AF6 DECIMAL(18,2),
+  AF7 DECIMAL(18,2),
+  AF8 DECIMAL(18,2),
+  AF9 DECIMAL(18,2),
+  AF10 DECIMAL(18,2),
+  AT1 DECIMAL(18,2),
+  AT2 DECIMAL(18,2),
+  AT3 DECIMAL(18,2),
+  AT4 DECIMAL(18,2),
+  AT5 DECIMAL(18,2),
+  AT6 DECIMAL(18,2),
+  AT7 DECIMAL(18,2),
+  AT8 DECIMAL(18,2),
+  AT9 DECIMAL(18,2),
+  AT10 DECIMAL(18,2),
+  GradeId INT,
+  BranchId INT,
+  DeptId INT,
+  LM_PL DECIMAL(18,2),
+  LM_CL DECIMAL(18,2),
+  LM_SL DECIMAL(18,2),
+  LM_OL DECIMAL(18,2),
+  LM_COM DECIMAL(18,2),
+  LM_LWP DECIMAL(18,2),
+  LM_L1 DECIMAL(18,2),
+  LM_L2 DECIMAL(18,2),
+  LM_L3 DECIMAL(18,2),
+  LM_L4 DECIMAL(18,2),
+  LM_L5 DECIMAL(18,2),
+  Muster_PL DECIMAL(18,2),
+  Muster_CL DECIMAL(18,2),
+  Muster_SL DECIMAL(18,2),
+  Muster_OL DECIMAL(18,2),
+  Muster_COM DECIMAL(18,2),
+  Muster_LWP DECIMAL(18,2),
+  Muster_L1 DECIMAL(18,2),
+  Muster_L2 DECIMAL(18,2),
+  Muster_L3 DECIMAL(18,2),
+  Muster_L4 DECIMAL(18,2),
+  Muster_L5 DECIMAL(18,2),
+  Adj_PL DECIMAL(18,2),
+  Adj_CL DECIMAL(18,2),
+  Adj_SL DECIMAL(18,2),
+  Adj_OL DECIMAL(18,2),
+  Adj_COM DECIMAL(18,2),
+  Adj_L1 DECIMAL(18,2),
+  Adj_L2 DECIMAL(18,2),
+  Adj_L3 DECIMAL(18,2),
+  Adj_L4 DECIMAL(18,2),
+  Adj_L5 DECIMAL(18,2),
+  Ench_PL DECIMAL(18,2),
+  Ench_CL DECIMAL(18,2),
+  Ench_SL DECIMAL(18,2),
+  Ench_OL DECIMAL(18,2),
+  Ench_COM DECIMAL(18,2),
+  Ench_L1 DECIMAL(18,2),
+  Ench_L2 DECIMAL(18,2),
+  Ench_L3 DECIMAL(18,2),
+  Ench_L4 DECIMAL(18,2),
+  Ench_L5 DECIMAL(18,2),
+  Adj_LWP DECIMAL(18,2),
+  Ench_LWP DECIMAL(18,2),
+  srno INT,
+  emp_code INT,
+  mnth_year INT
+);
+
+-- 001 the grade, branch and department masters the monthly summary joins by name.
+CREATE TABLE IF NOT EXISTS EmpGrade (
+  GradeId INT NOT NULL PRIMARY KEY,
+  Grade VARCHAR(20)
+);
+CREATE TABLE IF NOT EXISTS EmpBranch (Branch VARCHAR(20) NOT NULL PRIMARY KEY, State_ID INT, Checker CHAR(1));
+ALTER TABLE EmpBranch ADD COLUMN IF NOT EXISTS BranchId INT;
+CREATE TABLE IF NOT EXISTS EmpDept (
+  DeptId INT NOT NULL PRIMARY KEY,
+  Dept VARCHAR(20)
+);
+
+-- 001 DailyAttenView: the day's attendance one row a day type, the second half of a split day
+-- on a row of its own (the monthly summary and the statistics add up Portion by DAType).
+CREATE OR REPLACE VIEW DailyAttenView AS
+  SELECT emp_code, Dt, DAType1 AS DAType, UDAType1 AS UDAType, DailyAtten.`Portion`, AF1, AF2 FROM DailyAtten
+  UNION ALL
+  SELECT emp_code, Dt, DAType2, UDAType2, DailyAtten.`Portion`, AF1, AF2 FROM DailyAtten WHERE DAType2 IS NOT NULL AND DAType2 <> '---';
+
+-- 001 InMinutes and InHours: hours written h.mm (8.20 is 8 hours 20 minutes) to minutes and back;
+-- the summaries add hours up through them, as on the other databases.
+CREATE FUNCTION IF NOT EXISTS InMinutes(h DECIMAL(18,2)) RETURNS DECIMAL(18,2) DETERMINISTIC
+  RETURN SIGN(h) * (FLOOR(ABS(h)) * 60 + ROUND((ABS(h) - FLOOR(ABS(h))) * 100));
+CREATE FUNCTION IF NOT EXISTS InHours(m DECIMAL(18,2)) RETURNS DECIMAL(18,2) DETERMINISTIC
+  RETURN SIGN(m) * (FLOOR(ABS(m) / 60) + MOD(ABS(m), 60) / 100);
+
 -- part 009
 -- 009 the employee columns the workflow reads (approver names, mails, status).
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);

@@ -30,8 +30,10 @@ namespace Spine.Tests
             foreach (string t in new[] { "DailyAtten", "Attendence", "ShiftTrans", "Shifts", "Holidays", "LeaveTrans", "LateMark" })
                 db.Exec("delete from " + t);
             db.Exec("delete from EmpInfo where Emp_Code in (1, 2)");
-            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, EmpCalendar, wklyoff, CardPunch, gr_code, EmpStatus) values " +
-                    "(1, 'E001', 'Asha Rao', 'Y', '2020-01-01', 1, ',17,', 2, 'G1', 'A'), (2, 'E002', 'Ravi Kumar', 'Y', '2020-01-01', 1, ',17,', 2, 'G1', 'A')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, do_left, EmpCalendar, wklyoff, CardPunch, gr_code, br_code, dept, EmpStatus) values " +
+                    "(1, 'E001', 'Asha Rao', 'Y', '2020-01-01', '2099-12-31', '1', ',17,', 2, 'G1', 'B1', 'D1', 'A'), (2, 'E002', 'Ravi Kumar', 'Y', '2020-01-01', '2099-12-31', '1', ',17,', 2, 'G1', 'B1', 'D1', 'A')");
+            db.Exec("delete from EmpGrade"); db.Exec("delete from EmpBranch"); db.Exec("delete from EmpDept");
+            db.Exec("insert into EmpGrade values (1, 'G1')"); db.Exec("insert into EmpBranch (BranchId, Branch) values (1, 'B1')"); db.Exec("insert into EmpDept values (1, 'D1')");
             db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs, LateMark, LateAllowHrs) values " +
                     "(1, 'GEN', '1900-01-01 09:00', '1900-01-01 18:00', '1900-01-01 06:00', 9, 4.5, 1, 0.10)");
             db.Exec("insert into LateMark (SrNo, ShiftId, TimeType, TimeFrom, TimeTo, LateMark) values (1, 1, 'C', 1, 60, 1), (2, 1, 'G', 1, 60, 1)");
@@ -106,6 +108,22 @@ namespace Spine.Tests
             Assert.Equal(7, info.LockDailyAttenData(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "));
             info.DeleteAttendanceData(Mon, Mon.AddDays(6), "", "1", true);
             Assert.Equal(7, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
+        }
+
+        // V3: the monthly summary is generated from the days' attendance and read back.
+        [Fact]
+        public void MonthlySummaryGeneratedFromDays()
+        {
+            RecalculatedWeek();
+            db.Exec("delete from MonthlyAtten");
+            var m = new MonthlyAttenInfo(db.Provider);
+            m.MnthlySummGennProggChanged += (sender, progress) => { };
+            bool ok = m.MonthlySummaryGeneration(202401, Mon, Mon.AddDays(6), " and empinfo.emp_code in (1, 2) ");
+            Assert.True(ok, m.errorMsg + " " + m.ex);
+            var read = new MonthlyAttenInfo(db.Provider);
+            read.CallFill(1, 202401);
+            Assert.Equal((2m, 3m, 1m, 1m), (read.day_present, read.day_absent, read.wkly_off, read.paid_holiday));
+            Assert.Equal((17.20m, 0.40m, 1m), (read.TotHrs, read.LateHrs, read.LateMark));   // 9:00 + 8:20 hours
         }
 
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.

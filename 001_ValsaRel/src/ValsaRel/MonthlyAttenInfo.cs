@@ -81,7 +81,7 @@ namespace ValsaRel
                 mCmd1.CommandText = "SELECT * FROM Shifts";
                 mCmd1.Parameters.Clear();
                 aShifts = GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
-                aShiftsView = aShifts.AsDataView();
+                aShiftsView = new DataView(aShifts);
 
                 sb.Clear();
                 sb.Append(" SELECT MAX(shiftTrans.Dt) AS MAXDATE,shiftTrans.emp_code,shiftid ");
@@ -93,7 +93,7 @@ namespace ValsaRel
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@Dt", OleDbType.Date).Value = pToDate;
                 aShiftTrans = GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
-                aShiftTransView = aShiftTrans.AsDataView();
+                aShiftTransView = new DataView(aShiftTrans);
 
                 sb.Clear();
                 sb.Append(" SELECT empinfo.emp_t_code, empinfo.emp_name, empinfo.emp_code,empinfo.do_join,");
@@ -522,7 +522,7 @@ namespace ValsaRel
                     //default Calculation
 
                     sb.Clear();
-                    sb.Append(" SELECT SUM(Portion) as Portion,DAType,AF2 ");
+                    sb.Append(" SELECT SUM(DailyAttenView.Portion) as \"Portion\",DAType,AF2 ");
                     sb.Append(" FROM DailyAttenView INNER JOIN empinfo  ");
                     sb.Append(" ON DailyAttenView.emp_code = empinfo.emp_code ");
                     sb.Append(" WHERE DailyAttenView.Dt>=empinfo.do_join AND DailyAttenView.Dt<=empinfo.do_left ");
@@ -648,6 +648,7 @@ namespace ValsaRel
 
                             break;
                         case (int)BraneBex.GetDatabaseType.Oracle:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             pVal = "InMinutes($field$)";
                             hVal = "InHours";
                             break;
@@ -1138,7 +1139,7 @@ namespace ValsaRel
 
                     sb.Clear();
 
-                    sb.Append(" Select\tSum(AppDay) As portion, AppType ");
+                    sb.Append(" Select\tSum(AppDay) As \"portion\", AppType ");
                     sb.Append(" FROM LeaveTrans where ApprovedDate > ? and FromDate >= ? and ToDate <= ? ");
                     sb.Append(" AND AppStatus='A' AND RefTransNo is null AND emp_code= ? Group By AppType ");
                     mCmd1.CommandText = sb.ToString();
