@@ -676,7 +676,8 @@ CREATE TABLE IF NOT EXISTS EmpGrade (
   Grade VARCHAR(20)
 );
 CREATE TABLE IF NOT EXISTS EmpBranch (Branch VARCHAR(20) NOT NULL PRIMARY KEY, State_ID INT, Checker CHAR(1));
-ALTER TABLE EmpBranch ADD COLUMN IF NOT EXISTS BranchId INT;
+-- (invisible: the other parts insert into EmpBranch without naming columns)
+ALTER TABLE EmpBranch ADD COLUMN IF NOT EXISTS BranchId INT INVISIBLE;
 CREATE TABLE IF NOT EXISTS EmpDept (
   DeptId INT NOT NULL PRIMARY KEY,
   Dept VARCHAR(20)
