@@ -275,9 +275,9 @@ CREATE TABLE IF NOT EXISTS Shifts (
   ShiftEmail VARCHAR(200) DEFAULT '',
   IsLateCutOffOutTime TINYINT NOT NULL DEFAULT 0,
   Remark VARCHAR(200) DEFAULT '',
-  ISOtToCO TINYINT NOT NULL DEFAULT 0,
-  OtCoFrom DECIMAL(18,2) NOT NULL DEFAULT 0,
-  OtCoTo DECIMAL(18,2) NOT NULL DEFAULT 0,
+  ISOtToCO TINYINT,
+  OtCoFrom DECIMAL(18,2),
+  OtCoTo DECIMAL(18,2),
   TeaBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
   LunchBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
   DinnerBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
@@ -696,6 +696,26 @@ CREATE FUNCTION IF NOT EXISTS InMinutes(h DECIMAL(18,2)) RETURNS DECIMAL(18,2) D
   RETURN SIGN(h) * (FLOOR(ABS(h)) * 60 + ROUND((ABS(h) - FLOOR(ABS(h))) * 100));
 CREATE FUNCTION IF NOT EXISTS InHours(m DECIMAL(18,2)) RETURNS DECIMAL(18,2) DETERMINISTIC
   RETURN SIGN(m) * (FLOOR(ABS(m) / 60) + MOD(ABS(m), 60) / 100);
+
+-- 001 attendance groups: hours of a full and a half day, the shifts of the group, and the
+-- employees in it (AttenGroupMaster, AttenGroupShifts).
+CREATE TABLE IF NOT EXISTS AttenGroupMaster (
+  AttenGroupId INT NOT NULL PRIMARY KEY,
+  AttenGroupName VARCHAR(100),
+  FullDayHrs DECIMAL(18,2),
+  HalfDayHrs DECIMAL(18,2),
+  ConvLeaveType VARCHAR(20)
+);
+CREATE TABLE IF NOT EXISTS AttenGroupShifts (
+  AttenGroupId INT,
+  ShiftId INT
+);
+CREATE TABLE IF NOT EXISTS EmpAttenGroup (
+  emp_code INT NOT NULL PRIMARY KEY,
+  AttenGroupId INT,
+  COPlusAllow VARCHAR(5),
+  OTAllow VARCHAR(5)
+);
 
 -- part 009
 -- 009 the employee columns the workflow reads (approver names, mails, status).

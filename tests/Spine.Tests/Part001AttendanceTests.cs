@@ -126,6 +126,39 @@ namespace Spine.Tests
             Assert.Equal((17.20m, 0.40m, 1m), (read.TotHrs, read.LateHrs, read.LateMark));   // 9:00 + 8:20 hours
         }
 
+        // V5: a shift is defined and read back, given to an employee from a date, and put in an
+        // attendance group with the group's day hours.
+        [Fact]
+        public void ShiftDefinedAssignedAndGrouped()
+        {
+            Staff();
+            var night = new Shifts(db.Provider)
+            {
+                ShiftCode = "NGT", InTime = new DateTime(1900, 1, 1, 22, 0, 0), OutTime = new DateTime(1900, 1, 2, 6, 0, 0),
+                NShiftCutOff = new DateTime(1900, 1, 1, 12, 0, 0), nightshift = "Y", TotalHrs = 8, HalfHrs = 4, LateMark = 1
+            };
+            string err = "";
+            night.SaveFillShifts(ref err);
+            Assert.True(err == "" && night.ex == null, err + night.ex);
+            var read = new Shifts(db.Provider);
+            read.CallFillShifts(night.ShiftId, null);
+            Assert.Equal(("NGT", 8d, "Y"), (read.ShiftCode, read.TotalHrs, read.nightshift));
+            Assert.Equal(new TimeSpan(22, 0, 0), read.InTime.TimeOfDay);
+
+            var tx = PelriZa.Factory.GalroNor.CreateFactory(db.Provider);   // the roster saves its days in one transaction
+            tx.BeginTrans();
+            Assert.Equal(1, read.SaveShiftTrans(tx, 0, 2, night.ShiftId, 0, new DateTime(2024, 2, 1)));
+            tx.CommitTrans(true);
+            Assert.Equal(night.ShiftId, Convert.ToInt32(db.Scalar("select ShiftId from ShiftTrans where emp_code = 2 and Dt = '2024-02-01'")));
+
+            var group = new AttenGroupMaster(db.Provider) { AttenGroupName = "Plant", FullDayHrs = 8, HalfDayHrs = 4, ConvLeaveType = "CL" };
+            Assert.True(group.SaveAttenGroupMaster(), "" + group.ex);
+            Assert.True(new AttenGroupShifts(db.Provider).SaveData(new System.Collections.Generic.List<AttenGroupShifts> {
+                new AttenGroupShifts { AttenGroupId = group.AttenGroupId, ShiftId = night.ShiftId } }));
+            var shifts = new AttenGroupShifts(db.Provider).GetAttenGroupShiftsData(group.AttenGroupId);
+            Assert.Equal(("Plant", "NGT"), ((string)shifts.Rows[0]["AttenGroupName"], (string)shifts.Rows[0]["ShiftCode"]));
+        }
+
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.
         [Fact]
         public void HolidayCalendarSavedCopiedAndListed()
