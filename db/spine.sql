@@ -365,6 +365,10 @@ CREATE TABLE IF NOT EXISTS Attendence (
   SwipeDt DATETIME,
   AltSwipeDt DATETIME,
   MobEmpRemark VARCHAR(500),
+  MobApprRemark VARCHAR(500),
+  LoginSysUser VARCHAR(100),
+  ReqFrom VARCHAR(20),
+  BodyTemp DECIMAL(18,2),
   AprDateTime DATETIME
 );
 
@@ -375,16 +379,16 @@ CREATE TABLE IF NOT EXISTS DailyAtten (
   DAType1 VARCHAR(10), `Portion` DECIMAL(18,2), DAType2 VARCHAR(10), Remarks VARCHAR(500),
   LateMark DECIMAL(18,2), gr_code VARCHAR(20), br_code VARCHAR(20), dept VARCHAR(20), CardPunch DECIMAL(18,2),
   InTimeApprov VARCHAR(5), OutTimeApprov VARCHAR(5), InOTApprov VARCHAR(5), OutOTApprov VARCHAR(5), nOtHrs DECIMAL(18,2), UploadId INT,
-  UDAType1 VARCHAR(10), UDAType2 VARCHAR(10), IsTransferred TINYINT, Co_plus_credit DECIMAL(18,2),
+  UDAType1 VARCHAR(10), UDAType2 VARCHAR(10), IsTransferred TINYINT NOT NULL DEFAULT 0, Co_plus_credit DECIMAL(18,2),
   LM_ABS DECIMAL(18,2), ActOTHrs DECIMAL(18,2), EffectiveHrs DECIMAL(18,2), mnth_year INT,
   BusRouteId INT, EffectiveHrsOT DECIMAL(18,2), EffectiveHrsShift DECIMAL(18,2), CompMinHrs DECIMAL(18,2),
-  LatemarkIn DECIMAL(18,2), LatemarkOut DECIMAL(18,2), DayLock TINYINT DEFAULT 0, InLateMark DECIMAL(18,2),
+  LatemarkIn DECIMAL(18,2), LatemarkOut DECIMAL(18,2), DayLock TINYINT NOT NULL DEFAULT 0, InLateMark DECIMAL(18,2),
   OutLateMark DECIMAL(18,2), emp_code_HR INT, ModDate DATETIME, srno INT,
   IsWO TINYINT, IsPH TINYINT, IsLeave TINYINT, ISSwipe TINYINT, IsFirstHalfDP TINYINT, IsSecondHalfDP TINYINT,
   CutOffRollOverTime DECIMAL(18,2), OldDaType1 VARCHAR(10), OldDaType2 VARCHAR(10),
   AT1 VARCHAR(100), AT2 VARCHAR(100), AT3 VARCHAR(100), AT4 VARCHAR(100), AT5 VARCHAR(100), AT6 VARCHAR(100), AT7 VARCHAR(100), AT8 VARCHAR(100), AT9 VARCHAR(100), AT10 VARCHAR(100),
   AF1 VARCHAR(100), AF2 VARCHAR(100), AF3 VARCHAR(100), AF4 VARCHAR(100), AF5 VARCHAR(100), AF6 VARCHAR(100), AF7 VARCHAR(100), AF8 VARCHAR(100), AF9 VARCHAR(100), AF10 VARCHAR(100),
-  BodyTemp DECIMAL(18,2), emp_code INT NOT NULL, Dt DATETIME NOT NULL
+  BodyTemp DECIMAL(18,2), VehicleID INT NOT NULL DEFAULT 0, emp_code INT NOT NULL, Dt DATETIME NOT NULL
 );
 
 -- 001 the leave applications, holidays and leave rules the day's attendance takes into account.
@@ -715,6 +719,42 @@ CREATE TABLE IF NOT EXISTS EmpAttenGroup (
   AttenGroupId INT,
   COPlusAllow VARCHAR(5),
   OTAllow VARCHAR(5)
+);
+
+-- 001 swipe (missed punch) requests and their categories (SwipeRequest).
+CREATE TABLE IF NOT EXISTS AttenSwipeTrans (
+  TransNo INT NOT NULL PRIMARY KEY,
+  Emp_code INT,
+  App_date DATETIME,
+  FromDate DATETIME,
+  ToDate DATETIME,
+  InOutMode VARCHAR(2),
+  InTime DATETIME,
+  OutTime DATETIME,
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  Appr_Id INT,
+  Appr_Remark VARCHAR(500),
+  Appr_Date DATETIME,
+  ReqType INT,
+  SwipeReqCategoryId INT,
+  UserAttenType VARCHAR(10),
+  ShiftId_curr INT,
+  ShiftId_new INT,
+  UserSelectedAutoShiftId INT,
+  DocName VARCHAR(200),
+  BodyTemp DECIMAL(18,2),
+  HODEmpCode INT
+);
+CREATE TABLE IF NOT EXISTS SwipeReqCategory (
+  SwipeReqCategoryId INT NOT NULL PRIMARY KEY,
+  SwipeReqCategoryName VARCHAR(100),
+  UserAttenType VARCHAR(10),
+  MaxReqAllow INT,
+  ShowIn VARCHAR(2),
+  ShowOut VARCHAR(2),
+  ShowInOut VARCHAR(2)
 );
 
 -- part 009

@@ -159,6 +159,42 @@ namespace Spine.Tests
             Assert.Equal(("Plant", "NGT"), ((string)shifts.Rows[0]["AttenGroupName"], (string)shifts.Rows[0]["ShiftCode"]));
         }
 
+        // The swipe requests' workflow: one stage, the employee's HOD (employee 2) approves.
+        private void SwipeWorkflow()
+        {
+            db.Exec("delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log; delete from AttenSwipeTrans");
+            db.Exec("insert into Aprlevel_Mast (Apr_level_Id, Apr_level_Name) values (1, 'Self'), (2, 'HOD')");
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (1, 1, 1), (1, 2, 2)");
+            var rule = new SpineWorkFlow.WorkFlowRules(db.Provider) { Apr_level_Id = 2, TimeLimit = 3, OnPending = 2, OnApproved = 1, OnCancel = 1, AppType = "" };
+            rule.SaveWorkFlowRule((int)SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest, 0);
+            Assert.Null(rule.ex);
+        }
+
+        // V6: a missed out swipe is asked for, goes to the HOD, and once approved the swipe is
+        // in Attendence and the day's attendance has its out time.
+        [Fact]
+        public void MissedSwipeRequestApprovedThroughWorkflow()
+        {
+            RecalculatedWeek();
+            SwipeWorkflow();
+            var req = new SwipeRequest(db.Provider)
+            {
+                EmpCode = 1, App_date = Mon.AddDays(3), FromDate = Mon.AddDays(3), InOutMode = "B", SwipeReqType = 0,
+                InTime = new DateTime(1900, 1, 1, 9, 5, 0), OutTime = new DateTime(1900, 1, 1, 18, 0, 0), Remark = "card left home", AppStatus = "I"
+            };
+            Assert.True(req.SaveSwipeRequest(), "" + req.ex);
+            Assert.Equal("I", (string)db.Scalar("select AppStatus from AttenSwipeTrans where TransNo = " + req.Transno));
+
+            var appr = new SwipeRequest(db.Provider) { Transno = req.Transno };
+            appr.FillSwipeRequest();
+            appr.AppStatus = "A"; appr.FinalApproverEmpCode = 2; appr.Appr_Remark = "ok";
+            Assert.True(appr.SaveSwipeRequest(), "" + appr.ex);
+            Assert.Equal("A", (string)db.Scalar("select AppStatus from AttenSwipeTrans where TransNo = " + req.Transno));
+            Assert.Equal(2, Convert.ToInt32(db.Scalar("select count(*) from Attendence where emp_code = 1 and Dt = '2024-01-11'")));
+            var day = Day(1, Mon.AddDays(3));
+            Assert.Equal(("DP", 8.55m), ((string)day["DAType1"], (decimal)day["TotHrs"]));
+        }
+
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.
         [Fact]
         public void HolidayCalendarSavedCopiedAndListed()

@@ -96,7 +96,7 @@ namespace ValsaRel
                 sb.Remove(0, sb.Length);
                 sb.Append(" Select emp_code, srno, Dt, ShiftId, ShiftInTime, ShiftOutTime,");
                 sb.Append(" InTime, OutTime, TotHrs, LateHrs, EarlyHrs, ExtraHrs, OtHrs,");
-                sb.Append(" DAType1, Portion, DAType2, Remarks, VehicleID, LateMark,");
+                sb.Append(" DAType1, " + tablename + ".Portion, DAType2, Remarks, VehicleID, LateMark,");
                 sb.Append(" gr_code, br_code, dept, CardPunch, InTimeApprov, OutTimeApprov,");
                 sb.Append(" InOTApprov, OutOTApprov, nOtHrs, UploadId, UDAType1, UDAType2,IsTransferred from ");
                 sb.Append(tablename); mCmd.CommandText = sb.ToString(); mCmd.Connection = mCon;
@@ -151,7 +151,7 @@ namespace ValsaRel
                 sb = new StringBuilder();
                 sb.Append(" Select emp_code, srno, Dt, ShiftId, ShiftInTime, ShiftOutTime,");
                 sb.Append(" InTime, OutTime, TotHrs, LateHrs, EarlyHrs, ExtraHrs, OtHrs,");
-                sb.Append(" DAType1, Portion, DAType2, Remarks, VehicleID, LateMark,");
+                sb.Append(" DAType1, " + tablename + ".Portion, DAType2, Remarks, VehicleID, LateMark,");
                 sb.Append(" gr_code, br_code, dept, CardPunch, InTimeApprov, OutTimeApprov,");
                 sb.Append(" InOTApprov, OutOTApprov, nOtHrs, UploadId, UDAType1, UDAType2, IsTransferred from ");
                 sb.Append(tablename);

@@ -480,6 +480,7 @@ namespace ValsaRel
                                 mSb.Append(" len(");
                                 break;
                             case (int)BraneBex.GetDatabaseType.MsAccess:
+                            case (int)BraneBex.GetDatabaseType.MySQL:
                                 mSb.Append(" length(");
                                 break;
                             default:
@@ -591,6 +592,7 @@ namespace ValsaRel
                         mCmd1.Parameters.Add("@entry_time", OleDbType.DBTime);
                         break;
                     case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         mCmd1.Parameters.Add("@entry_time", OleDbType.DBTimeStamp);
                         break;
                 }
@@ -636,6 +638,7 @@ namespace ValsaRel
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                         mCmd1.Parameters["@entry_time"].Value = mTimeOfEntryTime;   //Time of In Out 
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         mCmd1.Parameters["@entry_time"].Value = dtEntryTime;   //Time of In Out 
                         break;
                     case (int)BraneBex.GetDatabaseType.MsAccess:
@@ -729,6 +732,7 @@ namespace ValsaRel
                     sb.Append(" Attendence.In_Out,Attendence.OriIn_Out,Attendence.AprDateTime,Apr.Emp_T_Code As AprCode,Apr.Emp_Name As AprName,UserMacName,dbms_lob.substr(Attendence_img.EmpImage), ");
                     sb.Append(" LocationStatusList.LatiCoords,  LocationStatusList.LangCoords, LocationStatusList.TransId,LocationStatusList.FenceFlag ");
                     break;
+                case (int)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" SELECT Distinct Attendence.SrNo, empinfo.emp_code, empinfo.emp_t_code,empinfo.emp_name,EntryDateTime as EntryDate,EntryDateTime As Time,  ");
                     sb.Append(" Attendence.In_Out,Attendence.OriIn_Out,Attendence.AprDateTime,Apr.Emp_T_Code As AprCode,Apr.Emp_Name As AprName,UserMacName,Attendence_img.EmpImage, ");
                     sb.Append(" LocationStatusList.LatiCoords,  LocationStatusList.LangCoords, LocationStatusList.TransId,LocationStatusList.FenceFlag ");

@@ -76,6 +76,7 @@ namespace ValsaRel
                         mCmd1.Parameters.Add("@entry_time", OleDbType.DBTime);
                         break;
                     case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                     case (int)BraneBex.GetDatabaseType.Oracle:
 
                         mCmd1.Parameters.Add("@entry_time", OleDbType.DBTimeStamp);
@@ -115,6 +116,7 @@ namespace ValsaRel
                     case (int)BraneBex.GetDatabaseType.Oracle:
                         mCmd1.Parameters["@entry_time"].Value = dtTime19000101;
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         mCmd1.Parameters["@entry_time"].Value = dtTime18991230;
                         break;
                     default:

@@ -71,7 +71,7 @@ namespace ValsaRel
                 DateTime sOutTime = new DateTime(mToDt.Value.Year, mToDt.Value.Month, mToDt.Value.Day, mOutTime.Hour, mOutTime.Minute, mOutTime.Second);
 
                 sb = new StringBuilder();
-                sb.Append("Update DailyAtten set DayLock=1, DAType1='DP', UDAType1='DP', Portion=1, DAType2='---', UDAType2='---', LateMark=0, LatemarkIn=0, LatemarkOut=0, InLateMark=0, OutLateMark=0, LateHrs=0 , ");
+                sb.Append("Update DailyAtten set DayLock=1, DAType1='DP', UDAType1='DP', DailyAtten.Portion=1, DAType2='---', UDAType2='---', LateMark=0, LatemarkIn=0, LatemarkOut=0, InLateMark=0, OutLateMark=0, LateHrs=0 , ");
                 if (mInOutMode == "I")
                 {
                     sb.Append(" InTime=?, ");
