@@ -18,9 +18,9 @@ namespace Spine.Tests
         {
             this.db = db;
             db.NewSession();
-            db.Exec("delete from EmpInfo; delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
+            db.Exec("delete from EmpInfo where Emp_Code in (10,11,20,30); delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
                     " delete from WorkFlow_EmpInfo_Extn; delete from WorkModule_Mast; delete from WorkLoad_Mast; delete from WorkLoad_Trans;" +
-                    " delete from RestrictRoleMast; delete from DataNo_WebNew;");
+                    " delete from RestrictRoleMast; delete from DataNo_WebNew where TabName in ('Aprlevel_Mast','WorkFlow_Rule','WorkLoad_Mast','RestrictRoleMast');");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, EmpStatus) values" +
                     " (10,'E10','Asha','A'), (11,'E11','Arun','A'), (20,'E20','Bala','A'), (30,'E30','Chitra','A')");
             db.Exec("insert into WorkModule_Mast values (" + Module + ",'Comp Off',1,0)");

@@ -15,11 +15,10 @@ namespace Spine.Tests
         {
             this.db = db;
             db.NewSession();
-            db.Exec("delete from AppQueries; delete from AttenTypeMaster; delete from WebCategorySetup;");
+            db.Exec("delete from AppQueries; delete from WebCategorySetup;");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code) values (12, 'E12', 'Meera', 'G1')");
             db.Exec("insert into AppQueries values (1,'When is pay day?','Last working day',0,'pay',1,null,''), " +
                     "(2,'PL balance?','GetLeaveBalance',1,null,1,null,'string|PL'), (3,'CL balance?','GetLeaveBalance',1,null,1,null,'string|CL')");
-            db.Exec("insert into AttenTypeMaster (AttenTypeId, SpineType, UserAttenType, DefaultFlag) values (1,'PL','Privilege Leave','Y'), (2,'CL','Casual Leave','Y')");
             db.Exec("insert into WebCategorySetup (Gr_Code, Web_PL, Web_CL) values ('G1', 1, 0)");
         }
 
@@ -27,12 +26,12 @@ namespace Spine.Tests
 
         // W5: the employee's chat lists the general questions, and the leave questions only for
         // the leave types his grade may apply for on the web, with a leave-balance question added
-        // for each such attendance type.
+        // for each such type among the product's attendance types.
         [Fact]
         public void ChatOffersTheLeaveQuestionsOfTheEmployeesGrade()
         {
             var list = new ChatAppQA(db.Provider).GetQAList(12);
-            Assert.Equal(new[] { "When is pay day?", "PL balance?", "Show me Leave Balance for Privilege Leave" }, list.Select(q => q.Question));
+            Assert.Equal(new[] { "When is pay day?", "PL balance?", "Show me Leave Balance for PL" }, list.Select(q => q.Question));
             Assert.Equal(4, list.Last().QID);
             Assert.Equal("GetLeaveBalance", list.Last().Answer);
             Assert.Equal("Last working day", list.First().Answer);

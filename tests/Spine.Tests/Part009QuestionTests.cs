@@ -19,7 +19,8 @@ namespace Spine.Tests
             this.db = db;
             db.NewSession();
             db.Exec("delete from QuestionModule; delete from QuestionCategory; delete from QuestionBank; delete from AnswerMast;" +
-                    " delete from QuestionSheet; delete from QuestionSheetDef; delete from EmpAnswer; delete from WorkModule_Mast; delete from DataNo_WebNew;");
+                    " delete from QuestionSheet; delete from QuestionSheetDef; delete from EmpAnswer; delete from WorkModule_Mast;" +
+                    " delete from DataNo_WebNew where TabName in ('QuestionModule','QuestionBank','AnswerMast','QuestionSheet');");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name) values (10,'E10','Asha'), (11,'E11','Arun')");
             db.Exec("insert into WorkModule_Mast values (" + Training + ",'Training',1,1)");
             db.Exec("insert into QuestionCategory values (1,'Trainer')");

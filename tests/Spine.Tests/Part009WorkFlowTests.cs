@@ -20,7 +20,7 @@ namespace Spine.Tests
         {
             this.db = db;
             db.NewSession();
-            db.Exec("delete from EmpInfo; delete from EmailApproveLog; delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
+            db.Exec("delete from EmpInfo where Emp_Code in (10,20,30,40); delete from EmailApproveLog; delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
                     " delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log; delete from UserSetup where DisplayValue = 'WebSetUp';");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, Email, EmpStatus) values" +
                     " (10,'E10','Asha','asha@x','A'), (20,'E20','Bala','bala@x','A'), (30,'E30','Chitra','chitra@x','A'), (40,'E40','Dev','dev@x','A')");
