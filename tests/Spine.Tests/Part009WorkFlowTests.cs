@@ -155,5 +155,37 @@ namespace Spine.Tests
             Assert.Equal("ok", mail.AppRemark);
             Assert.Equal(1, mail.IsClosed);
         }
+
+        // The lapse run lists the requests still waiting past their expiry; one rejected at a
+        // stage and sent on to HR for review is not among them.
+        [Fact]
+        public void RejectedRequestsAreNotListedAsPending()
+        {
+            Rule(2, 3, 3);
+            Rule(3, 1, 1);
+            Assert.True(Act(601, 0, null, out bool completed));
+            Assert.True(Act(602, 0, null, out completed));
+            Assert.True(Act(602, 3, HodA, out completed));
+            Assert.False(completed);
+            Assert.Equal(0, Convert.ToInt32(Log(602).Rows[1]["Action_ID"]));
+
+            DataTable pending = new WorkFlowRules(db.Provider).PendingApplication(Module, new DateTime(2027, 1, 1)).Tables[0];
+            Assert.Equal("601", Codes(pending, "App_ID"));
+        }
+
+        // The set-up page's check of a module's rule: a proper rule passes, a stage defined twice
+        // or a stage approved by the employee himself is reported.
+        [Fact]
+        public void RuleDefinitionIsChecked()
+        {
+            Rule(2, 3, 1);
+            Rule(3, 1, 1);
+            var wf = new WorkFlowRules(db.Provider);
+            Assert.Equal("", wf.ValidateWorkflowRuleDef(Module));
+            db.Exec("insert into WorkFlow_Rule (WorkModule_ID, w_Stage, Apr_level_Id, AppType) values (" + Module + ", 2, 3, '')");
+            Assert.Equal("* Stage 2 is defined more than once. </br>", wf.ValidateWorkflowRuleDef(Module));
+            Rule(1, 1, 1);
+            Assert.StartsWith("* SELF definition is not allowed here.", wf.ValidateWorkflowRuleDef(Module));
+        }
 }
 }
