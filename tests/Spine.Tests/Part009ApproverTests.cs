@@ -36,6 +36,14 @@ namespace Spine.Tests
             return apr.ApproverLevelId;
         }
 
+        // The HOD level, and the module's one-stage rule that it approves.
+        private int HodRule()
+        {
+            int hod = Level("HOD");
+            new WorkFlowRules(db.Provider) { Apr_level_Id = hod, TimeLimit = 2, OnApproved = 1, OnCancel = 1, AppType = "" }.SaveWorkFlowRule(Module, 0);
+            return hod;
+        }
+
         private string Approvers(int empCode)
         {
             DataTable dt = new ApproverWorkFlow(db.Provider).EmpApproverList(Module, empCode, 0, 0, true, false);
@@ -47,10 +55,9 @@ namespace Spine.Tests
         [Fact]
         public void ApproverIsAssignedToEmployeesAndListed()
         {
-            int self = Level("Self"), hod = Level("HOD");
+            int self = Level("Self"), hod = HodRule();
             Assert.Equal(1, self);
             Assert.NotEqual(1, hod);
-            new WorkFlowRules(db.Provider) { Apr_level_Id = hod, TimeLimit = 2, OnApproved = 1, OnCancel = 1, AppType = "" }.SaveWorkFlowRule(Module, 0);
 
             var apr = new ApproverWorkFlow(db.Provider) { ApproverLevelId = hod, ApproverEmpCode = 20 };
             Assert.True(apr.SaveApproverInfo("10,11,"), Convert.ToString(apr.ex));
@@ -64,8 +71,7 @@ namespace Spine.Tests
         [Fact]
         public void ImportReplacesOrAddsThePrimaryApprover()
         {
-            int hod = Level("HOD");
-            new WorkFlowRules(db.Provider) { Apr_level_Id = hod, TimeLimit = 2, OnApproved = 1, OnCancel = 1, AppType = "" }.SaveWorkFlowRule(Module, 0);
+            int hod = HodRule();
             db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (10," + hod + ",20)");
 
             foreach (string emp in new[] { "E10", "E11" })
@@ -84,8 +90,7 @@ namespace Spine.Tests
         [Fact]
         public void WorkloadIsHandedOverAndBack()
         {
-            int hod = Level("HOD");
-            new WorkFlowRules(db.Provider) { Apr_level_Id = hod, TimeLimit = 2, OnApproved = 1, OnCancel = 1, AppType = "" }.SaveWorkFlowRule(Module, 0);
+            int hod = HodRule();
             db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (10," + hod + ",20), (11," + hod + ",20)");
 
             var load = new WorkLoad(db.Provider)
