@@ -66,6 +66,25 @@ namespace Spine.Tests
             Assert.Equal("HOD:Bala", Approvers(11));
         }
 
+        // When an employee's approver changes, the requests waiting on the old approver at that
+        // level are handed to the new one, and both approvers are alerted.
+        [Fact]
+        public void NewApproverTakesOverThePendingRequests()
+        {
+            int hod = HodRule();
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (10," + hod + ",20)");
+            db.Exec("delete from WorkFlow_Log; delete from NotificationMast where OnAction = 'EMP TRANSFERED';");
+            db.Exec("insert into WorkFlow_Log (App_ID, WorkModule_ID, w_Stage, Apr_Emp_Code, Action_ID, Emp_Code, AvlbApproverList) values (700," + Module + ",1,20,0,10,',20,')");
+
+            var apr = new ApproverWorkFlow(db.Provider) { ApproverLevelId = hod, ApproverEmpCode = 30 };
+            Assert.True(apr.SaveApproverInfo("10,"), Convert.ToString(apr.ex));
+            Assert.Equal(new[] { "Updated$10$20" }, apr.EmpAssignApproverList);
+            Assert.Equal("HOD:Chitra", Approvers(10));
+            Assert.Equal(30, Convert.ToInt32(db.Scalar("select Apr_Emp_Code from WorkFlow_Log where App_ID = 700")));
+            Assert.Equal(",30,", db.Scalar("select AvlbApproverList from WorkFlow_Log where App_ID = 700"));
+            Assert.Equal(2L, Convert.ToInt64(db.Scalar("select count(*) from NotificationMast where OnAction = 'EMP TRANSFERED' and Apr_Emp_code in (20, 30)")));
+        }
+
         // The import reads employee codes and the level's name: an employee who already has an
         // approver at the level gets the new one, the others get a new row.
         [Fact]
