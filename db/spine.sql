@@ -104,6 +104,23 @@ ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resignoffer DATETIME;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_left DATETIME;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS checker CHAR(1);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ticket_no VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS br_code VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS dept VARCHAR(50);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DivisionId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BankId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS GroupId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CategoryId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS UnitId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS GradeId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BranchId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DeptId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS photo VARCHAR(200);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_birth DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS groupjoindt DATETIME;
 CREATE TABLE IF NOT EXISTS DesigMaster (
   DesigId INT NOT NULL PRIMARY KEY,
   DesigName VARCHAR(100)
@@ -191,7 +208,7 @@ CREATE OR REPLACE VIEW WebStatsEmpList AS SELECT Emp_Code, Emp_T_Code, Emp_Name 
 -- weekly offs, punches a day, grade, and whether recalculation takes the employee.
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpCalendar INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpCalendar VARCHAR(50);
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS wklyoff VARCHAR(20);
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CardPunch INT;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
@@ -387,9 +404,14 @@ CREATE TABLE IF NOT EXISTS LeaveTrans (
   ApprovedDate DATETIME
 );
 CREATE TABLE IF NOT EXISTS Holidays (
-  EmpCalendar INT,
+  SerialNo INT NOT NULL PRIMARY KEY,
   Dt DATETIME,
-  HolidayName VARCHAR(100)
+  Remarks VARCHAR(200),
+  EmpCalendar VARCHAR(50),
+  HolidayImage VARCHAR(200),
+  HolidayType INT,
+  AttenType VARCHAR(10),
+  CalType INT
 );
 CREATE TABLE IF NOT EXISTS Leave_Info (
   gr_code VARCHAR(20),
@@ -415,6 +437,8 @@ INSERT IGNORE INTO AttenTypeMaster (AttenTypeId, SpineType, UserAttenType, TypeD
   (9, 'CO-', 'CO-', 'Compensatory off taken', 'Y'), (10, 'PL', 'PL', 'Privilege leave', 'Y'), (11, 'CL', 'CL', 'Casual leave', 'Y'),
   (12, 'SL', 'SL', 'Sick leave', 'Y'), (13, 'OL', 'OL', 'Other leave', 'Y'), (14, 'LWP', 'LWP', 'Leave without pay', 'Y'),
   (15, 'L1', 'L1', 'Leave 1', 'Y'), (16, 'L2', 'L2', 'Leave 2', 'Y'), (17, 'L3', 'L3', 'Leave 3', 'Y'), (18, 'L4', 'L4', 'Leave 4', 'Y'), (19, 'L5', 'L5', 'Leave 5', 'Y');
+INSERT INTO DataNo_WebNew (TransNo, TabName, FieldName) SELECT 19, 'AttenTypeMaster', 'AttenTypeId' FROM DUAL
+  WHERE NOT EXISTS (SELECT 1 FROM DataNo_WebNew WHERE TabName = 'AttenTypeMaster');
 
 -- 001 what the recalculation reads of an employee (BridaFen.EmpInfo.CallFill_EmpInfo): the
 -- employee master, the portal login row and the organisation masters it joins.
@@ -521,6 +545,153 @@ CREATE TABLE IF NOT EXISTS BankMaster (
   BankName VARCHAR(100)
 );
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BankId INT;
+-- 006 GradeSetUp: a grade's pay settings (which column is HRA, DA, PF...), one row a setting.
+CREATE TABLE IF NOT EXISTS Setup (
+  gr_code VARCHAR(20),
+  name VARCHAR(50),
+  code VARCHAR(50)
+);
+
+-- 006 EmployeeReportWriter: the masters an employee report joins, and a pay table to report on.
+CREATE TABLE IF NOT EXISTS DivisionMaster (DivisionId INT NOT NULL PRIMARY KEY, DivisionName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS BankMaster (BankId INT NOT NULL PRIMARY KEY, BankName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS EmpGroup (GroupId INT NOT NULL PRIMARY KEY, GroupName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS EmpCategory (CategoryId INT NOT NULL PRIMARY KEY, CategoryName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS EmpUnit (UnitId INT NOT NULL PRIMARY KEY, UnitName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS StateMast (State_ID INT NOT NULL PRIMARY KEY, StateName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS EmpBranch (Branch VARCHAR(20) NOT NULL PRIMARY KEY, State_ID INT, Checker CHAR(1));
+CREATE TABLE IF NOT EXISTS EmpPay (emp_code INT NOT NULL PRIMARY KEY, BASIC DOUBLE);
+
+-- 006 EmpInfoEdit: an employee's family members and his requests to change them
+-- (TempUpdateReq: AppStatus P pending / A approved; RecordStatus NW new, SV saved).
+CREATE TABLE IF NOT EXISTS FamilyMem (
+  mem_id INT NOT NULL PRIMARY KEY,
+  emp_code INT,
+  SrNo INT,
+  MemName VARCHAR(100),
+  DOB DATETIME,
+  Relation VARCHAR(50),
+  Business VARCHAR(100),
+  age INT,
+  UploadId INT,
+  ContactNo VARCHAR(50),
+  IsEmergency VARCHAR(1),
+  f_Gender VARCHAR(1),
+  ServiceFlag TINYINT,
+  Aadarno VARCHAR(20)
+);
+CREATE TABLE IF NOT EXISTS FamilyMemReq (
+  SrNo INT NOT NULL PRIMARY KEY,
+  RequestId INT,
+  emp_code INT,
+  mem_id INT,
+  MemName VARCHAR(100),
+  DOB DATETIME,
+  Relation VARCHAR(50),
+  Business VARCHAR(100),
+  age INT,
+  UploadId INT,
+  ContactNo VARCHAR(50),
+  IsEmergency VARCHAR(1),
+  f_Gender VARCHAR(1),
+  RecordStatus VARCHAR(2),
+  Aadarno VARCHAR(20)
+);
+CREATE TABLE IF NOT EXISTS TempUpdateReq (
+  RequestId INT NOT NULL PRIMARY KEY,
+  menuId INT,
+  ReqDate DATETIME,
+  emp_code INT,
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(1),
+  ApproveDt DATETIME,
+  Apr_Emp_code INT,
+  ApproverRemark VARCHAR(500),
+  RecordStatus VARCHAR(2)
+);
+
+-- 006 Payslip: the months processed for an employee (webflag 1: published to the portal) and
+-- the payslip's allowance lines, a1..aN being the pay columns (BraneBex.GSpinePayColNo).
+CREATE TABLE IF NOT EXISTS Atten (
+  emp_code INT NOT NULL,
+  mnth_year INT NOT NULL,
+  webflag INT
+);
+ALTER TABLE Atten ADD COLUMN IF NOT EXISTS webflag INT;
+CREATE TABLE IF NOT EXISTS PayslipAllow (
+  emp_code INT,
+  salYear INT,
+  col_code VARCHAR(20),
+  col_name VARCHAR(100),
+  suptype VARCHAR(1),
+  supsubtype VARCHAR(1),
+  intype VARCHAR(1),
+  ColOrder INT,
+  slip INT,
+  new_basic DOUBLE,
+  a1 DOUBLE,
+  a2 DOUBLE,
+  a3 DOUBLE
+);
+-- part 002/004
+-- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
+CREATE TABLE IF NOT EXISTS SpineSch (
+  SchId INT NOT NULL,
+  SchService VARCHAR(10),
+  SchTime DATETIME,
+  SchServicePara VARCHAR(50)
+);
+CREATE TABLE IF NOT EXISTS ServerInfo (CompanyCode VARCHAR(20) NOT NULL);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ServerId INT;
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataBaseId INT;
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataNAME VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataSERVER VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataUID VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataPASS VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS CompanyName VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS clientLogo VARCHAR(200);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ProviderName VARCHAR(500);
+-- 002 DailyAttendance.SaveServiceRunDt: the days the service ran, by module.
+CREATE TABLE IF NOT EXISTS ServiceRunDt (
+  Module INT,
+  Dt DATETIME
+);
+-- checkUpgradeNo: the upgrade numbers a client database has reached.
+CREATE TABLE IF NOT EXISTS User_Info (dar_upgradeno INT);
+ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
+ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
+-- 004: the sources of punches (the attendance API or a client table).
+CREATE TABLE IF NOT EXISTS ApiConfig (
+  UserTransNo INT NOT NULL,
+  UserDbName VARCHAR(100),
+  UserDbType TINYINT,
+  UserTabName VARCHAR(100),
+  UserConnStr VARCHAR(500),
+  SelQueryStr VARCHAR(2000),
+  UpQueryStr VARCHAR(2000),
+  UserKeyField VARCHAR(100),
+  LastAccessDt DATETIME,
+  AttenMode TINYINT,
+  ConnActive TINYINT,
+  UserErrField VARCHAR(100)
+);
+-- 004 getEmpDetails: employees by code or ticket number.
+CREATE TABLE IF NOT EXISTS EmpInfo (Emp_Code INT NOT NULL PRIMARY KEY);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS emp_t_code VARCHAR(50);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS emp_name VARCHAR(200);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ticket_no INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
+-- 004 push (001 DailyAttendance.SaveAttendence): the swipes.
+CREATE TABLE IF NOT EXISTS Attendence (SrNo INT NOT NULL);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS dt DATETIME;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS in_out VARCHAR(5);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS entry_time DATETIME;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS OfficeWork VARCHAR(5);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserIPAdd VARCHAR(100);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserMacName VARCHAR(100);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS LoginSysUser VARCHAR(100);
 -- part 009
 -- 009 the employee columns the workflow reads (approver names, mails, status).
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);

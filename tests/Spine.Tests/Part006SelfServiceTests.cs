@@ -109,5 +109,105 @@ namespace Spine.Tests
             DataTable stats = filter.getWebStats(today, today, " and empinfo.emp_code = 9111", "");
             Assert.Equal(new[] { "B11-1|Kiran|Payslip|B11-2|Lata" }, stats.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["emp_name"] + "|" + r["PageDesc"] + "|" + r["HODCode"] + "|" + r["HODName"]));
         }
+
+        // B5: look-ups: the employee list of the active employees, and a grade's pay settings.
+        [Fact]
+        public void EmployeeListAndGradeSettingsAreLookedUp()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, br_code, gr_code, do_join, do_resign) values " +
+                    "(9051, 'B5-1', 'Nina', 'Y', 'PUNE', 'G1', '2020-01-01', '2099-12-31'), (9052, 'B5-2', 'Omar', 'Y', 'PUNE', 'G1', '2020-01-01', '2021-06-30'), (9053, 'B5-3', 'Pia', 'N', 'PUNE', 'G1', '2020-01-01', '2099-12-31')");
+            DataTable active = SearchData.EmployeeMaster("and empinfo.br_code = 'PUNE'", db.Provider, "1").Tables[0];
+            Assert.Equal(new[] { "B5-1" }, Col(active, "Employee_Code"));
+
+            db.Exec("insert into Setup (gr_code, name, code) values ('G1', 'H.R.A', 'HRA'), ('G1', 'D.A', 'DA'), ('G1', 'MEDICAL', '')");
+            var grade = new GradeSetUp(db.Provider);
+            grade.ReturnGradeSetup("G1");
+            Assert.Equal(("HRA", "DA"), (grade.Hra, grade.DA));
+            Assert.Equal("MED", grade.ReturnGradeSetup("G1", "MEDICAL", "MED"));   // an empty setting gives the default code
+        }
+
+        // B10: the report writer reports the chosen fields of employees, pay columns under their names.
+        [Fact]
+        public void ReportWriterReportsChosenFields()
+        {
+            db.Exec("insert into StateMast values (27, 'Maharashtra')");
+            db.Exec("insert into EmpBranch values ('B10', 27, 'Y')");
+            db.Exec("insert into Col_Mast (col_code, col_name) values ('basic', 'Basic Salary')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, br_code) values (9101, 'B10-1', 'Ira', 'B10'), (9102, 'B10-2', 'Jai', 'B10')");
+            db.Exec("insert into EmpPay values (9101, 25000), (9102, 30000)");
+            DataTable report = new EmployeeReportWriter(db.Provider).ViewReport("EmpPay", "EmpPay", "empinfo.emp_t_code, empinfo.emp_name, EmpPay.basic,", " and empinfo.br_code = 'B10' order by empinfo.emp_code").Tables[0];
+            Assert.Equal(new[] { "Employee Code", "Employee Name", "Basic Salary" }, report.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new[] { "B10-1|Ira|25000", "B10-2|Jai|30000" }, report.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        }
+
+        // B1: the home page's work anniversaries of the serving employees, by month and day; the
+        // portal setting can make them count from the group joining date.
+        [Fact]
+        public void HomePageListsWorkAnniversaries()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, dept, do_join, groupjoindt, do_resign) values " +
+                    "(9011, 'B1-1', 'Uma', 'Y', 'HR', '2019-03-07', '2015-11-20', '2099-12-31'), (9012, 'B1-2', 'Vik', 'Y', 'HR', '2018-12-25', null, '2020-01-31')");
+            Func<string[]> anniversaries = () => new HomePageComp().EmpAnniversaryDayReminders(" and empinfo.dept = 'HR'").Tables[0]
+                .Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["mday"] + "|" + r["mType"]).ToArray();
+            Assert.Equal(new[] { "B1-1|307|W" }, anniversaries());   // Vik has left
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('ShowWorkAnniversaryAsPer', 'GroupJoiningDate', 'OtherWebSetUp')");
+            try { Assert.Equal(new[] { "B1-1|1120|W" }, anniversaries()); }
+            finally { db.Exec("delete from UserSetup where SetupType = 'ShowWorkAnniversaryAsPer'"); }
+        }
+
+        // B2: an employee opens a request to edit his family members: they are copied into the
+        // request, read back, and the request stays pending once saved.
+        [Fact]
+        public void FamilyEditRequestIsOpenedAndStaysPending()
+        {
+            db.Exec("insert into FamilyMem (mem_id, emp_code, SrNo, MemName, DOB, Relation, age) values (9201, 9021, 1, 'Sara', '1990-05-04', 'Spouse', 35)");
+            var edit = new EmpInfoEdit(db.Provider);
+            int reqId = edit.CopyFamilyMemInReq(9021);
+            Assert.True(reqId > 0);
+            int srNo = Convert.ToInt32(db.Scalar("select SrNo from FamilyMemReq where RequestId = " + reqId));
+            var read = new EmpInfoEdit(db.Provider);
+            read.FillFamilyMemReq(srNo);
+            Assert.Equal(("Sara", "Spouse", new DateTime(1990, 5, 4), "OD"), (read.MemName, read.Relation, read.DOB.Value, read.FamilyMem_RecordStatus));
+
+            Assert.True(edit.UpdateRequestStatus(reqId, "SV"));
+            Assert.True(edit.checkPendingRequest(9021, 123, "P"));
+        }
+
+        // B2: a request the employee never saved (RecordStatus NW) is thrown away with its rows when he comes back.
+        [Fact]
+        public void UnsavedEditRequestIsDiscarded()
+        {
+            db.Exec("insert into FamilyMem (mem_id, emp_code, SrNo, MemName, Relation) values (9202, 9022, 1, 'Dev', 'Son')");
+            var edit = new EmpInfoEdit(db.Provider);
+            int reqId = edit.CopyFamilyMemInReq(9022);
+            Assert.False(edit.checkPendingRequest(9022, 123, "P"));
+            Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from FamilyMemReq where RequestId = " + reqId)));
+            Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from TempUpdateReq where RequestId = " + reqId)));
+        }
+
+        // B3: the payslip's months are those published to the portal, and its allowances are the
+        // month's amounts of each pay column, supplementary pay on a line of its own (or left out
+        // when the portal setting says so), empty lines left out.
+        [Fact]
+        public void PayslipListsPublishedMonthsAndAllowances()
+        {
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values (9031, 202602, 1), (9031, 202603, 1), (9031, 202604, 0)");
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, new_basic, a1, a2, a3) values " +
+                    "(9031, 202603, 'a1', 'HRA', '', '', 'A', 1, 1, 0, 5000, 0, 0), (9031, 202603, 'a2', 'Conveyance', '', '', 'A', 2, 1, 0, 0, 1600, 0), " +
+                    "(9031, 202603, 'a3', 'Bonus', '', '', 'A', 3, 1, 0, 0, 0, 0), (9031, 202603, 'a1', 'HRA', 'S', 'N', 'A', 1, 1, 0, 1000, 0, 0)");
+            byte cols = WebConnection.BraneBex.GSpinePayColNo;
+            WebConnection.BraneBex.GSpinePayColNo = 3;
+            try
+            {
+                var slip = new Payslip(db.Provider);
+                Assert.Equal(new[] { "202603", "202602" }, Col(slip.FillPeriod(9031).Tables[0], "mnth_year"));
+                Assert.Equal(202604, slip.LastProcessMonth(9031, 202601, 202612));
+                Func<string[]> allowances = () => new Payslip(db.Provider).PayslipAllow(9031, 202603).Tables[0].Rows.Cast<DataRow>().Select(r => r["col_name"] + "|" + r["AllowVal"]).ToArray();
+                Assert.Equal(new[] { "HRA-Supplementary|1000", "HRA|4000", "Conveyance|1600" }, allowances());
+                db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('WebAddSupplimen', '0', 'WebSetting')");
+                Assert.Equal(new[] { "HRA|4000", "Conveyance|1600" }, allowances());
+            }
+            finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'WebAddSupplimen'"); }
+        }
     }
 }
