@@ -104,13 +104,14 @@ namespace Spine.Tests
             Assert.Equal("HOD:Chitra", Approvers(11));
         }
 
-        // Workload: an approver's team at a level is handed to another approver, and handed back
-        // to the first when the hand-over is reverted.
+        // Workload: an approver's team at a level, with the requests waiting on him, is handed to
+        // another approver, and handed back to the first when the hand-over is reverted.
         [Fact]
         public void WorkloadIsHandedOverAndBack()
         {
             int hod = HodRule();
             db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (10," + hod + ",20), (11," + hod + ",20)");
+            db.Exec("delete from WorkFlow_Log; insert into WorkFlow_Log (App_ID, WorkModule_ID, w_Stage, Apr_Emp_Code, Action_ID, Emp_Code, AvlbApproverList) values (800," + Module + ",1,20,0,10,',20,')");
 
             var load = new WorkLoad(db.Provider)
             {
@@ -119,6 +120,7 @@ namespace Spine.Tests
             Assert.True(load.SaveWorkLoadMast());
             Assert.Equal("HOD:Chitra", Approvers(10));
             Assert.Equal(2L, Convert.ToInt64(db.Scalar("select count(*) from WorkLoad_Trans where Apr_Emp_Code = 20")));
+            Assert.Equal(",30,", db.Scalar("select AvlbApproverList from WorkFlow_Log where App_ID = 800 and Apr_Emp_Code = 30"));
 
             load.AprFlag = "R";
             load.OldApproverCode = 30;
@@ -126,6 +128,7 @@ namespace Spine.Tests
             Assert.True(load.SaveWorkLoadMast());
             Assert.Equal("HOD:Bala", Approvers(10));
             Assert.Equal("HOD:Bala", Approvers(11));
+            Assert.Equal(",20,", db.Scalar("select AvlbApproverList from WorkFlow_Log where App_ID = 800 and Apr_Emp_Code = 20"));
         }
 
         // A restricted user group of a module is saved, read back, changed

@@ -214,9 +214,19 @@ namespace SpineWorkFlow
                         switch (BraneBex.GDatabaseType)
                         {
                             case (int)BraneBex.GetDatabaseType.SqlServer:
+                            case (int)BraneBex.GetDatabaseType.MySQL:
+                                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MySQL)
+                                {
+                                    // MySQL joins the rule before SET: it has no UPDATE ... FROM.
+                                    sb.Append(" Update Workflow_Log INNER JOIN WorkFlow_Rule ON WorkFlow_Log.WorkModule_ID = WorkFlow_Rule.WorkModule_ID AND WorkFlow_Log.w_Stage = WorkFlow_Rule.w_Stage ");
+                                    sb.Append(" Set Apr_Emp_Code = ?, Apr_Emp_Code_Actual= ?,  AvlbApproverList = Replace(AvlbApproverList, ? , ?) ");
+                                }
+                                else
+                                {
                                 sb.Append(" Update Workflow_Log Set Apr_Emp_Code = ?, Apr_Emp_Code_Actual= ?,  AvlbApproverList = Replace(AvlbApproverList, ? , ?) ");
                                 sb.Append(" FROM Workflow_Log  ");
                                 sb.Append(" INNER JOIN WorkFlow_Rule ON WorkFlow_Log.WorkModule_ID = WorkFlow_Rule.WorkModule_ID AND WorkFlow_Log.w_Stage = WorkFlow_Rule.w_Stage ");
+                                }
                                 sb.Append(" Where WorkFlow_Log.workmodule_id = ? And action_id=0 And Apr_Emp_Code = ? AND APP_ID IN ( ");
                                 switch (BraneBex.GDatabaseType)
                                 {
