@@ -76,5 +76,17 @@ namespace Spine.Tests
             Assert.Equal("Your Application database is upgraded with higher version.", err);
             Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from UserWebLog")));
         }
-    }
+    
+        // A database at 5.0.1 is taken through every later step in turn, jumping from 5.0.2 to
+        // 6.0.0, and ends at the latest version.
+        [Fact]
+        public void UpgradeGoesThroughEveryStepToTheLatest()
+        {
+            db.Exec("insert into user_info (Compid, WebVersion, upgradeno) values (1, '5.0.1', 5114)");
+            string err = "", ok = "";
+            Assert.True(new WebUpgrade(db.Provider).StartApplicationUpgrade(10, "127.0.0.1", ref err, ref ok), err);
+            Assert.Equal(WebUpgrade.latestMajor_webversion_str, Version()["WebVersion"]);
+            Assert.Equal(WebUpgrade.latestMinor_webversion, Convert.ToInt32(Version()["upgradeno"]));
+        }
+}
 }
