@@ -105,5 +105,20 @@ namespace Spine.Tests
             Assert.False(bank.CheckIfQuestionUniqueForCategory(0, 1, "Was the trainer clear?"));
             Assert.True(bank.CheckIfQuestionUniqueForCategory(question, 1, "Was the trainer clear?"));
         }
-    }
+    
+        // A question put on a sheet cannot be deleted from the bank; one on no sheet can.
+        [Fact]
+        public void QuestionsInUseAreNotDeleted()
+        {
+            Sheet(out int used, out int good, out int poor);
+            var spare = new QuestionBank(db.Provider) { QueCategoryId = 1, Question = "Any other remark?" };
+            spare.SaveQuestionBank();
+
+            string msg = "";
+            Assert.True(new QuestionBank(db.Provider).DeleteQuestionBank(spare.QuestionId + ",", ref msg));
+            Assert.False(new QuestionBank(db.Provider).DeleteQuestionBank(used + ",", ref msg));
+            Assert.Equal("* Can not delete data, as it is reference to another entry.", msg);
+            Assert.Equal(Convert.ToString(used), Convert.ToString(db.Scalar("select group_concat(Que_id) from QuestionBank")));
+        }
+}
 }
