@@ -921,6 +921,12 @@ CREATE TABLE IF NOT EXISTS WorkFlow_Log (
   AvlbApproverList VARCHAR(1000),
   App_Details VARCHAR(4000)
 );
+-- 009 WorkFlowRules: an approver's weekly offs and holidays, which may put off a stage's expiry.
+CREATE TABLE IF NOT EXISTS DailyAtten (
+  emp_code INT NOT NULL,
+  Dt DATETIME NOT NULL
+);
+ALTER TABLE DailyAtten ADD COLUMN IF NOT EXISTS DAType1 VARCHAR(10), ADD COLUMN IF NOT EXISTS DAType2 VARCHAR(10);
 -- 009 HRUserSetup.WebSetUp.FillLeaveSetting: the leave types each grade may apply for on the web.
 CREATE TABLE IF NOT EXISTS WebCategorySetup (
   Gr_Code VARCHAR(20) NOT NULL,

@@ -187,5 +187,23 @@ namespace Spine.Tests
             Rule(1, 1, 1);
             Assert.StartsWith("* SELF definition is not allowed here.", wf.ValidateWorkflowRuleDef(Module));
         }
+
+        // A stage expires after its time limit; when the web setup asks for it, the approver's
+        // weekly offs and holidays within that time put the expiry off by as many days.
+        [Fact]
+        public void ApproversDaysOffPutOffTheExpiry()
+        {
+            Rule(2, 1, 1);
+            db.Exec("delete from DailyAtten where emp_code = 20");
+            db.Exec("insert into DailyAtten (emp_code, Dt, DAType1, DAType2) values (20,'2026-12-02','WO','WO'), (20,'2026-12-03','DP','PH'), (20,'2026-12-09','WO','WO')");
+            Assert.True(Act(505, 0, null, out bool completed));
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('HOD_WO_PH_LapsedUtility','Y','WebSetUp')");
+            Assert.True(Act(506, 0, null, out completed));
+            db.Exec("delete from DailyAtten where emp_code = 20");
+
+            var expiry = new Func<int, DateTime>(app => Convert.ToDateTime(db.Scalar("select Exp_Date from WorkFlow_Log where App_ID = " + app)));
+            Assert.Equal(new DateTime(2026, 12, 4), expiry(505));
+            Assert.Equal(new DateTime(2026, 12, 6), expiry(506));
+        }
 }
 }
