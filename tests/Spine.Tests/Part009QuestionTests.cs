@@ -105,7 +105,7 @@ namespace Spine.Tests
             Assert.False(bank.CheckIfQuestionUniqueForCategory(0, 1, "Was the trainer clear?"));
             Assert.True(bank.CheckIfQuestionUniqueForCategory(question, 1, "Was the trainer clear?"));
         }
-    
+
         // A question put on a sheet cannot be deleted from the bank; one on no sheet can.
         [Fact]
         public void QuestionsInUseAreNotDeleted()

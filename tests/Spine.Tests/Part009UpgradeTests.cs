@@ -76,7 +76,7 @@ namespace Spine.Tests
             Assert.Equal("Your Application database is upgraded with higher version.", err);
             Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from UserWebLog")));
         }
-    
+
         // A database at 5.0.1 is taken through every later step in turn, jumping from 5.0.2 to
         // 6.0.0, and ends at the latest version.
         [Fact]

@@ -97,7 +97,7 @@ namespace Spine.Tests
             Assert.Contains("Chitra", status);
             Assert.Contains("Approved", status);
         }
-    
+
         // Approval at the first stage hands the request to the next stage's approver; the
         // workflow is not completed until that stage acts.
         [Fact]
