@@ -46,8 +46,8 @@ namespace Spine.Tests
 
         private string Approvers(int empCode)
         {
-            DataTable dt = new ApproverWorkFlow(db.Provider).EmpApproverList(Module, empCode, 0, 0, true, false);
-            return string.Join(",", dt.Rows.Cast<DataRow>().Select(r => r["Apr_level_Name"] + ":" + r["PrimaryApprover"]));
+            DataTable dt = new ApproverWorkFlow(db.Provider).EmpApproverList(Module, empCode, 0, 0, true, true);
+            return string.Join(",", dt.Rows.Cast<DataRow>().Select(r => r["Apr_level_Name"] + ":" + r["PrimaryApprover"] + (Convert.ToString(r["SecondaryApprover"]) == "" ? "" : "/" + r["SecondaryApprover"])));
         }
 
         // W2: the levels are made (Self is always level 1), an approver is given to two employees
@@ -86,7 +86,8 @@ namespace Spine.Tests
         }
 
         // The import reads employee codes and the level's name: an employee who already has an
-        // approver at the level gets the new one, the others get a new row.
+        // approver at the level gets the new one, the others get a new row; a secondary approver
+        // is imported beside the primary one.
         [Fact]
         public void ImportReplacesOrAddsThePrimaryApprover()
         {
@@ -102,6 +103,11 @@ namespace Spine.Tests
             }
             Assert.Equal("HOD:Chitra", Approvers(10));
             Assert.Equal("HOD:Chitra", Approvers(11));
+
+            var sec = new ApproverWorkFlow(db.Provider) { ImportEmp_Code = "E10", ImportApr_Code = "E20", ApproverLevelName = "HOD" };
+            Assert.Equal(0, sec.Check_Emp_for_ImportData().Tables["1"].Rows.Count);
+            sec.ImportSecondaryApprover(sec.EmpCode, sec.ApproverLevelId, sec.ApproverEmpCode);
+            Assert.Equal("HOD:Chitra/Bala", Approvers(10));
         }
 
         // Workload: an approver's team at a level, with the requests waiting on him, is handed to
