@@ -757,203 +757,6 @@ CREATE TABLE IF NOT EXISTS SwipeReqCategory (
   ShowInOut VARCHAR(2)
 );
 
--- part 009
--- 009 the employee columns the workflow reads (approver names, mails, status).
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Mob_Tel VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Join DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Resign DATETIME;
-
--- 009 WorkFlowRules: the approval levels (level 1 is the employee himself), the modules and
--- each module's rule: for a stage, the level that approves and the level that follows on
--- pending, approval and cancellation.
-CREATE TABLE IF NOT EXISTS Aprlevel_Mast (
-  Apr_level_Id INT NOT NULL PRIMARY KEY,
-  Apr_level_Name VARCHAR(100),
-  Remark VARCHAR(255)
-);
-CREATE TABLE IF NOT EXISTS WorkModule_Mast (
-  WorkModule_ID INT NOT NULL PRIMARY KEY,
-  WorkModule_Name VARCHAR(100),
-  IsWorkflow TINYINT,
-  IsQAS TINYINT
-);
-CREATE TABLE IF NOT EXISTS WorkFlow_Rule (
-  WorkModule_ID INT NOT NULL,
-  w_Stage INT NOT NULL,
-  Apr_level_Id INT,
-  Emp_Code INT,
-  TimeLimit INT,
-  OnPending INT,
-  OnApproved INT,
-  OnCancel INT,
-  OnPending1 INT,
-  OnApproved1 INT,
-  OnCancel1 INT,
-  CutOffVal DECIMAL(18,2),
-  AppType VARCHAR(200),
-  QSheet_Id VARCHAR(20),
-  PostQSheet_Id VARCHAR(20)
-);
--- 009 an employee's approver at each level; the _Extn table holds the secondary approvers and
--- the view WorkFlowEmpInfo, which the approver lists read, joins both.
-CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo (
-  Emp_Code INT NOT NULL,
-  Apr_Level_Id INT NOT NULL,
-  Apr_Emp_Code INT,
-  ServiceFlag TINYINT
-);
-CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo_Extn (
-  Emp_Code INT NOT NULL,
-  Apr_Level_Id INT NOT NULL,
-  Apr_Emp_Code INT
-);
-CREATE OR REPLACE VIEW WorkFlowEmpInfo AS
-  SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo
-  UNION SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo_Extn;
--- 009 the workflow log: one row a request and stage, Action_ID 0 in process, 1 pending,
--- 2 approved, 3 rejected, 4 lapsed.
-CREATE TABLE IF NOT EXISTS WorkFlow_Log (
-  App_ID INT NOT NULL,
-  WorkModule_ID INT NOT NULL,
-  w_Stage INT NOT NULL,
-  App_Date DATETIME,
-  Apr_Emp_Code INT,
-  Action_ID INT,
-  Exp_Date DATETIME,
-  Enabled_Flag VARCHAR(1),
-  Approved_Flag VARCHAR(1),
-  Emp_Code INT,
-  Viewed_Flag VARCHAR(1),
-  WorkLogDate DATETIME,
-  WorkLogTime DATETIME,
-  Feedback_Apr VARCHAR(255),
-  QSheet_Id INT,
-  Apr_Emp_Code_Actual INT,
-  AvlbApproverList VARCHAR(1000),
-  App_Details VARCHAR(4000)
-);
--- 009 HRUserSetup.WebSetUp.FillLeaveSetting: the leave types each grade may apply for on the web.
-CREATE TABLE IF NOT EXISTS WebCategorySetup (
-  Gr_Code VARCHAR(20) NOT NULL,
-  Web_PL TINYINT, Web_CL TINYINT, Web_SL TINYINT, Web_OL TINYINT, Web_CO TINYINT,
-  Web_L1 TINYINT, Web_L2 TINYINT, Web_L3 TINYINT, Web_L4 TINYINT, Web_L5 TINYINT
-);
--- 009 WorkLoad: an approver's team handed to another approver (T), for good (P) or handed
--- back (R); WorkLoad_Trans keeps the employees moved.
-CREATE TABLE IF NOT EXISTS WorkLoad_Mast (
-  WorkLoadId INT NOT NULL PRIMARY KEY,
-  TransDt DATETIME,
-  TransTime DATETIME,
-  Apr_Level_Id INT,
-  OldApr_EmpCode INT,
-  NewApr_EmpCode INT,
-  AprFlag VARCHAR(1),
-  IsRevoke VARCHAR(1)
-);
-CREATE TABLE IF NOT EXISTS WorkLoad_Trans (
-  WorkLoadId INT NOT NULL,
-  Emp_Code INT,
-  Apr_Emp_Code INT
-);
--- 009 RestrictUserGroup: the groups of a module's users, by the lists of grades, branches,
--- departments, categories, groups, units and divisions they cover.
-CREATE TABLE IF NOT EXISTS RestrictRoleMast (
-  ResGroupId INT NOT NULL,
-  WorkModule_ID INT NOT NULL,
-  ResDesc VARCHAR(200),
-  GradeAllowList VARCHAR(1000),
-  BranchAllowList VARCHAR(1000),
-  DeptAllowList VARCHAR(1000),
-  CategoryAllowList VARCHAR(1000),
-  GroupAllowList VARCHAR(1000),
-  UnitAllowList VARCHAR(1000),
-  DivisionAllowList VARCHAR(1000)
-);
--- 009 questionnaires: modules and categories of questions, the question bank and each
--- question's possible answers, question sheets (a module's questionnaire) with their questions,
--- and the answers employees give.
-CREATE TABLE IF NOT EXISTS QuestionModule (
-  QueModuleId INT NOT NULL PRIMARY KEY,
-  QueModuleName VARCHAR(100)
-);
-CREATE TABLE IF NOT EXISTS QuestionCategory (
-  QueCategoryId INT NOT NULL PRIMARY KEY,
-  QueCategoryName VARCHAR(100)
-);
-CREATE TABLE IF NOT EXISTS QuestionBank (
-  Que_id INT NOT NULL PRIMARY KEY,
-  QueCategoryId INT,
-  Question VARCHAR(1000),
-  IsCompulsory TINYINT
-);
-CREATE TABLE IF NOT EXISTS AnswerMast (
-  Ans_id INT NOT NULL PRIMARY KEY,
-  Que_id INT,
-  PossibleAns VARCHAR(500),
-  AnsOrderNo INT,
-  IsAnswer TINYINT,
-  Others VARCHAR(500),
-  Rating DOUBLE
-);
-CREATE TABLE IF NOT EXISTS QuestionSheet (
-  Qsheet_id INT NOT NULL PRIMARY KEY,
-  WorkModule_ID INT,
-  Qtitle VARCHAR(200),
-  QSheetDate DATETIME,
-  QSheetTime DATETIME,
-  PreparedBy INT,
-  IsActive TINYINT,
-  Qdesc VARCHAR(1000),
-  Remark VARCHAR(1000),
-  QueCategoryID INT
-);
-CREATE TABLE IF NOT EXISTS QuestionSheetDef (
-  Qsheet_id INT NOT NULL,
-  Que_id INT NOT NULL,
-  OrderNo INT
-);
-CREATE TABLE IF NOT EXISTS EmpAnswer (
-  Emp_code INT NOT NULL,
-  Qsheet_id INT NOT NULL,
-  Que_id INT NOT NULL,
-  Ans_id INT,
-  AnsDate DATETIME,
-  AnsTime DATETIME,
-  OtherValue VARCHAR(1000),
-  Rating DOUBLE,
-  UniId VARCHAR(100),
-  App_id INT,
-  PreApp_id INT
-);
--- 009 EmailApproveLog: the approval links mailed to each approver of a request's stage
--- (EmId in the link) and what the approver answered through them.
-CREATE TABLE IF NOT EXISTS EmailApproveLog (
-  EmId VARCHAR(50) NOT NULL PRIMARY KEY,
-  AppId INT,
-  WorkModule_id INT,
-  AprEmp_code INT,
-  AppStatus VARCHAR(1),
-  AppRemark VARCHAR(255),
-  IsClosed TINYINT
-);
--- 009 WebUpgrade: the version the database is at (web major version, minor upgrade number and
--- the numbers the services check), and the portal's menu rebuilt after an upgrade.
-CREATE TABLE IF NOT EXISTS user_info (
-  Compid INT
-);
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebVersion VARCHAR(20);
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS upgradeno INT;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebLastUpdate DATETIME;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS eds_upgradeno INT;
-CREATE TABLE IF NOT EXISTS menu_info (
-  SrId INT NOT NULL PRIMARY KEY,
-  MENU_ALLOW VARCHAR(1),
-  admin_menu VARCHAR(1)
-);
 -- 006 GradeSetUp: a grade's pay settings (which column is HRA, DA, PF...), one row a setting.
 CREATE TABLE IF NOT EXISTS Setup (
   gr_code VARCHAR(20),
@@ -1101,3 +904,336 @@ ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS OfficeWork VARCHAR(5);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserIPAdd VARCHAR(100);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserMacName VARCHAR(100);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS LoginSysUser VARCHAR(100);
+
+-- part 009
+-- 009 the employee columns the workflow reads (approver names, mails, status).
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Mob_Tel VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Resign DATETIME;
+
+-- 009 WorkFlowRules: the approval levels (level 1 is the employee himself), the modules and
+-- each module's rule: for a stage, the level that approves and the level that follows on
+-- pending, approval and cancellation.
+CREATE TABLE IF NOT EXISTS Aprlevel_Mast (
+  Apr_level_Id INT NOT NULL PRIMARY KEY,
+  Apr_level_Name VARCHAR(100),
+  Remark VARCHAR(255)
+);
+CREATE TABLE IF NOT EXISTS WorkModule_Mast (
+  WorkModule_ID INT NOT NULL PRIMARY KEY,
+  WorkModule_Name VARCHAR(100),
+  IsWorkflow TINYINT,
+  IsQAS TINYINT
+);
+CREATE TABLE IF NOT EXISTS WorkFlow_Rule (
+  WorkModule_ID INT NOT NULL,
+  w_Stage INT NOT NULL,
+  Apr_level_Id INT,
+  Emp_Code INT,
+  TimeLimit INT,
+  OnPending INT,
+  OnApproved INT,
+  OnCancel INT,
+  OnPending1 INT,
+  OnApproved1 INT,
+  OnCancel1 INT,
+  CutOffVal DECIMAL(18,2),
+  AppType VARCHAR(200),
+  QSheet_Id VARCHAR(20),
+  PostQSheet_Id VARCHAR(20)
+);
+-- 009 an employee's approver at each level; the _Extn table holds the secondary approvers and
+-- the view WorkFlowEmpInfo, which the approver lists read, joins both.
+CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo (
+  Emp_Code INT NOT NULL,
+  Apr_Level_Id INT NOT NULL,
+  Apr_Emp_Code INT,
+  ServiceFlag TINYINT
+);
+CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo_Extn (
+  Emp_Code INT NOT NULL,
+  Apr_Level_Id INT NOT NULL,
+  Apr_Emp_Code INT
+);
+CREATE OR REPLACE VIEW WorkFlowEmpInfo AS
+  SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo
+  UNION SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo_Extn;
+-- 009 the workflow log: one row a request and stage, Action_ID 0 in process, 1 pending,
+-- 2 approved, 3 rejected, 4 lapsed.
+CREATE TABLE IF NOT EXISTS WorkFlow_Log (
+  App_ID INT NOT NULL,
+  WorkModule_ID INT NOT NULL,
+  w_Stage INT NOT NULL,
+  App_Date DATETIME,
+  Apr_Emp_Code INT,
+  Action_ID INT,
+  Exp_Date DATETIME,
+  Enabled_Flag VARCHAR(1),
+  Approved_Flag VARCHAR(1),
+  Emp_Code INT,
+  Viewed_Flag VARCHAR(1),
+  WorkLogDate DATETIME,
+  WorkLogTime DATETIME,
+  Feedback_Apr VARCHAR(255),
+  QSheet_Id INT,
+  Apr_Emp_Code_Actual INT,
+  AvlbApproverList VARCHAR(1000),
+  App_Details VARCHAR(4000)
+);
+-- 009 WorkFlowRules: an approver's weekly offs and holidays, which may put off a stage's expiry.
+CREATE TABLE IF NOT EXISTS DailyAtten (
+  emp_code INT NOT NULL,
+  Dt DATETIME NOT NULL
+);
+ALTER TABLE DailyAtten ADD COLUMN IF NOT EXISTS DAType1 VARCHAR(10), ADD COLUMN IF NOT EXISTS DAType2 VARCHAR(10);
+-- 009 HRUserSetup.WebSetUp.FillLeaveSetting: the leave types each grade may apply for on the web.
+CREATE TABLE IF NOT EXISTS WebCategorySetup (
+  Gr_Code VARCHAR(20) NOT NULL,
+  Web_PL TINYINT, Web_CL TINYINT, Web_SL TINYINT, Web_OL TINYINT, Web_CO TINYINT,
+  Web_L1 TINYINT, Web_L2 TINYINT, Web_L3 TINYINT, Web_L4 TINYINT, Web_L5 TINYINT
+);
+-- 009 WorkLoad: an approver's team handed to another approver (T), for good (P) or handed
+-- back (R); WorkLoad_Trans keeps the employees moved.
+CREATE TABLE IF NOT EXISTS WorkLoad_Mast (
+  WorkLoadId INT NOT NULL PRIMARY KEY,
+  TransDt DATETIME,
+  TransTime DATETIME,
+  Apr_Level_Id INT,
+  OldApr_EmpCode INT,
+  NewApr_EmpCode INT,
+  AprFlag VARCHAR(1),
+  IsRevoke VARCHAR(1)
+);
+CREATE TABLE IF NOT EXISTS WorkLoad_Trans (
+  WorkLoadId INT NOT NULL,
+  Emp_Code INT,
+  Apr_Emp_Code INT
+);
+-- 009 RestrictUserGroup: the groups of a module's users, by the lists of grades, branches,
+-- departments, categories, groups, units and divisions they cover.
+CREATE TABLE IF NOT EXISTS RestrictRoleMast (
+  ResGroupId INT NOT NULL,
+  WorkModule_ID INT NOT NULL,
+  ResDesc VARCHAR(200),
+  GradeAllowList VARCHAR(1000),
+  BranchAllowList VARCHAR(1000),
+  DeptAllowList VARCHAR(1000),
+  CategoryAllowList VARCHAR(1000),
+  GroupAllowList VARCHAR(1000),
+  UnitAllowList VARCHAR(1000),
+  DivisionAllowList VARCHAR(1000)
+);
+-- 009 questionnaires: modules and categories of questions, the question bank and each
+-- question's possible answers, question sheets (a module's questionnaire) with their questions,
+-- and the answers employees give.
+CREATE TABLE IF NOT EXISTS QuestionModule (
+  QueModuleId INT NOT NULL PRIMARY KEY,
+  QueModuleName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS QuestionCategory (
+  QueCategoryId INT NOT NULL PRIMARY KEY,
+  QueCategoryName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS QuestionBank (
+  Que_id INT NOT NULL PRIMARY KEY,
+  QueCategoryId INT,
+  Question VARCHAR(1000),
+  IsCompulsory TINYINT
+);
+CREATE TABLE IF NOT EXISTS AnswerMast (
+  Ans_id INT NOT NULL PRIMARY KEY,
+  Que_id INT,
+  PossibleAns VARCHAR(500),
+  AnsOrderNo INT,
+  IsAnswer TINYINT,
+  Others VARCHAR(500),
+  Rating DOUBLE
+);
+CREATE TABLE IF NOT EXISTS QuestionSheet (
+  Qsheet_id INT NOT NULL PRIMARY KEY,
+  WorkModule_ID INT,
+  Qtitle VARCHAR(200),
+  QSheetDate DATETIME,
+  QSheetTime DATETIME,
+  PreparedBy INT,
+  IsActive TINYINT,
+  Qdesc VARCHAR(1000),
+  Remark VARCHAR(1000),
+  QueCategoryID INT
+);
+CREATE TABLE IF NOT EXISTS QuestionSheetDef (
+  Qsheet_id INT NOT NULL,
+  Que_id INT NOT NULL,
+  OrderNo INT
+);
+CREATE TABLE IF NOT EXISTS EmpAnswer (
+  Emp_code INT NOT NULL,
+  Qsheet_id INT NOT NULL,
+  Que_id INT NOT NULL,
+  Ans_id INT,
+  AnsDate DATETIME,
+  AnsTime DATETIME,
+  OtherValue VARCHAR(1000),
+  Rating DOUBLE,
+  UniId VARCHAR(100),
+  App_id INT,
+  PreApp_id INT
+);
+-- 009 EmailApproveLog: the approval links mailed to each approver of a request's stage
+-- (EmId in the link) and what the approver answered through them.
+CREATE TABLE IF NOT EXISTS EmailApproveLog (
+  EmId VARCHAR(50) NOT NULL PRIMARY KEY,
+  AppId INT,
+  WorkModule_id INT,
+  AprEmp_code INT,
+  AppStatus VARCHAR(1),
+  AppRemark VARCHAR(255),
+  IsClosed TINYINT
+);
+-- 009 WebUpgrade: the version the database is at (web major version, minor upgrade number and
+-- the numbers the services check), and the portal's menu rebuilt after an upgrade.
+CREATE TABLE IF NOT EXISTS user_info (
+  Compid INT
+);
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS Compid INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebVersion VARCHAR(20);
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebLastUpdate DATETIME;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS eds_upgradeno INT;
+CREATE TABLE IF NOT EXISTS menu_info (
+  SrId INT NOT NULL PRIMARY KEY,
+  MENU_ALLOW VARCHAR(1),
+  admin_menu VARCHAR(1)
+);
+-- 009 ChatAppQA reads the employee's grade through part 006's EmpInfo.CallFill_EmpInfo, whose
+-- query joins these tables and reads these columns.
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add1 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS add2 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS add3 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS add80d VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS add80d1 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS add80dd VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS AltEmailID VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS BankId INT,
+  ADD COLUMN IF NOT EXISTS BranchId INT,
+  ADD COLUMN IF NOT EXISTS br_code VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS CardPunch VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS CategoryId INT,
+  ADD COLUMN IF NOT EXISTS Child VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS CompId INT,
+  ADD COLUMN IF NOT EXISTS com_name VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS date_cm DATETIME,
+  ADD COLUMN IF NOT EXISTS dept VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS DeptId INT,
+  ADD COLUMN IF NOT EXISTS DivisionId INT,
+  ADD COLUMN IF NOT EXISTS do_birth DATETIME,
+  ADD COLUMN IF NOT EXISTS Emp_Type VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS EsicRemarks VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS esic_empcode_t VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS esic_flag VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS esic_no VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS ext_no VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS father_name VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS fpf_no VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS GradeId INT,
+  ADD COLUMN IF NOT EXISTS GroupId INT,
+  ADD COLUMN IF NOT EXISTS gr_code VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS isprofessional VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS lab_flag VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS loc_add1 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS loc_add2 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS loc_add3 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS loc_add4 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS LstPassDt DATETIME,
+  ADD COLUMN IF NOT EXISTS marital_status VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS NameTitle VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS NRIFlag VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS off_tel VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS password VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS per_tel VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS PfRemarks VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS PfSettledate DATETIME,
+  ADD COLUMN IF NOT EXISTS pf_empcode VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS pf_flag VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS pf_no VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS pf_noncont VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS photo VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS pin_code VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS ProbDate DATETIME,
+  ADD COLUMN IF NOT EXISTS pt_no VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS sex VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS stayingin VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS SysUserName VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS tel_no VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS ticket_no VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS UnitId INT,
+  ADD COLUMN IF NOT EXISTS WebUserGroupIds VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS wklyoff VARCHAR(100);
+CREATE TABLE IF NOT EXISTS DivisionMaster (
+  DivisionId INT NOT NULL PRIMARY KEY,
+  DivisionName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS EmpCategory (
+  CategoryID INT NOT NULL PRIMARY KEY,
+  CategoryName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS EmpGroup (
+  GroupID INT NOT NULL PRIMARY KEY,
+  GroupName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS EmpUnit (
+  UnitID INT NOT NULL PRIMARY KEY,
+  UnitName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS BankMaster (
+  BankId INT NOT NULL PRIMARY KEY
+);
+CREATE TABLE IF NOT EXISTS EmpUserLogin (
+  Emp_Code INT NOT NULL PRIMARY KEY
+);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add1 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS per_add2 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS per_add3 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS per_add4 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS ChildInHostel VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS AssignAutoShift VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS Add80DSSR VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS pan_no_new VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS AadharNo_new VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS TaxRegime_2021 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS TaxRegime_2122 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS TaxRegime_2223 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS fb_link VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS li_link VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS tw_link VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS ko_link VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS Old_Emp_Code VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS SpouseSrCitizen VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS Taxregime_2324 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS Taxregime_2425 VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS Taxregime_2526 VARCHAR(100);
+-- 009 ChatAppQA: the chat's questions and answers, and the attendance types (part 001) whose
+-- leave balances the chat offers.
+CREATE TABLE IF NOT EXISTS AppQueries (
+  QID INT NOT NULL PRIMARY KEY,
+  Question VARCHAR(500),
+  Answer VARCHAR(500),
+  AnsMode TINYINT,
+  Key_Words VARCHAR(500),
+  QasType TINYINT,
+  AnsCls VARCHAR(100),
+  AnsPara VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS AttenTypeMaster (
+  AttenTypeId INT NOT NULL PRIMARY KEY
+);
+ALTER TABLE AttenTypeMaster ADD COLUMN IF NOT EXISTS SpineType VARCHAR(10),
+  ADD COLUMN IF NOT EXISTS UserAttenType VARCHAR(50),
+  ADD COLUMN IF NOT EXISTS TypeDesc VARCHAR(100),
+  ADD COLUMN IF NOT EXISTS Remark VARCHAR(255),
+  ADD COLUMN IF NOT EXISTS DefaultFlag VARCHAR(1),
+  ADD COLUMN IF NOT EXISTS ColourValue VARCHAR(20);

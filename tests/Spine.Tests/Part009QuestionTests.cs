@@ -19,7 +19,8 @@ namespace Spine.Tests
             this.db = db;
             db.NewSession();
             db.Exec("delete from QuestionModule; delete from QuestionCategory; delete from QuestionBank; delete from AnswerMast;" +
-                    " delete from QuestionSheet; delete from QuestionSheetDef; delete from EmpAnswer; delete from WorkModule_Mast; delete from DataNo_WebNew;");
+                    " delete from QuestionSheet; delete from QuestionSheetDef; delete from EmpAnswer; delete from WorkModule_Mast;" +
+                    " delete from DataNo_WebNew where TabName in ('QuestionModule','QuestionBank','AnswerMast','QuestionSheet');");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name) values (10,'E10','Asha'), (11,'E11','Arun')");
             db.Exec("insert into WorkModule_Mast values (" + Training + ",'Training',1,1)");
             db.Exec("insert into QuestionCategory values (1,'Trainer')");
@@ -104,5 +105,20 @@ namespace Spine.Tests
             Assert.False(bank.CheckIfQuestionUniqueForCategory(0, 1, "Was the trainer clear?"));
             Assert.True(bank.CheckIfQuestionUniqueForCategory(question, 1, "Was the trainer clear?"));
         }
-    }
+
+        // A question put on a sheet cannot be deleted from the bank; one on no sheet can.
+        [Fact]
+        public void QuestionsInUseAreNotDeleted()
+        {
+            Sheet(out int used, out int good, out int poor);
+            var spare = new QuestionBank(db.Provider) { QueCategoryId = 1, Question = "Any other remark?" };
+            spare.SaveQuestionBank();
+
+            string msg = "";
+            Assert.True(new QuestionBank(db.Provider).DeleteQuestionBank(spare.QuestionId + ",", ref msg));
+            Assert.False(new QuestionBank(db.Provider).DeleteQuestionBank(used + ",", ref msg));
+            Assert.Equal("* Can not delete data, as it is reference to another entry.", msg);
+            Assert.Equal(Convert.ToString(used), Convert.ToString(db.Scalar("select group_concat(Que_id) from QuestionBank")));
+        }
+}
 }

@@ -20,7 +20,7 @@ namespace Spine.Tests
         {
             this.db = db;
             db.NewSession();
-            db.Exec("delete from EmpInfo; delete from EmailApproveLog; delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
+            db.Exec("delete from EmpInfo where Emp_Code in (10,20,30,40); delete from EmailApproveLog; delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo;" +
                     " delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log; delete from UserSetup where DisplayValue = 'WebSetUp';");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, Email, EmpStatus) values" +
                     " (10,'E10','Asha','asha@x','A'), (20,'E20','Bala','bala@x','A'), (30,'E30','Chitra','chitra@x','A'), (40,'E40','Dev','dev@x','A')");
@@ -97,7 +97,7 @@ namespace Spine.Tests
             Assert.Contains("Chitra", status);
             Assert.Contains("Approved", status);
         }
-    
+
         // Approval at the first stage hands the request to the next stage's approver; the
         // workflow is not completed until that stage acts.
         [Fact]
@@ -154,6 +154,56 @@ namespace Spine.Tests
             Assert.Equal("A", mail.AppStatus);
             Assert.Equal("ok", mail.AppRemark);
             Assert.Equal(1, mail.IsClosed);
+        }
+
+        // The lapse run lists the requests still waiting past their expiry; one rejected at a
+        // stage and sent on to HR for review is not among them.
+        [Fact]
+        public void RejectedRequestsAreNotListedAsPending()
+        {
+            Rule(2, 3, 3);
+            Rule(3, 1, 1);
+            Assert.True(Act(601, 0, null, out bool completed));
+            Assert.True(Act(602, 0, null, out completed));
+            Assert.True(Act(602, 3, HodA, out completed));
+            Assert.False(completed);
+            Assert.Equal(0, Convert.ToInt32(Log(602).Rows[1]["Action_ID"]));
+
+            DataTable pending = new WorkFlowRules(db.Provider).PendingApplication(Module, new DateTime(2027, 1, 1)).Tables[0];
+            Assert.Equal("601", Codes(pending, "App_ID"));
+        }
+
+        // The set-up page's check of a module's rule: a proper rule passes, a stage defined twice
+        // or a stage approved by the employee himself is reported.
+        [Fact]
+        public void RuleDefinitionIsChecked()
+        {
+            Rule(2, 3, 1);
+            Rule(3, 1, 1);
+            var wf = new WorkFlowRules(db.Provider);
+            Assert.Equal("", wf.ValidateWorkflowRuleDef(Module));
+            db.Exec("insert into WorkFlow_Rule (WorkModule_ID, w_Stage, Apr_level_Id, AppType) values (" + Module + ", 2, 3, '')");
+            Assert.Equal("* Stage 2 is defined more than once. </br>", wf.ValidateWorkflowRuleDef(Module));
+            Rule(1, 1, 1);
+            Assert.StartsWith("* SELF definition is not allowed here.", wf.ValidateWorkflowRuleDef(Module));
+        }
+
+        // A stage expires after its time limit; when the web setup asks for it, the approver's
+        // weekly offs and holidays within that time put the expiry off by as many days.
+        [Fact]
+        public void ApproversDaysOffPutOffTheExpiry()
+        {
+            Rule(2, 1, 1);
+            db.Exec("delete from DailyAtten where emp_code = 20");
+            db.Exec("insert into DailyAtten (emp_code, Dt, DAType1, DAType2) values (20,'2026-12-02','WO','WO'), (20,'2026-12-03','DP','PH'), (20,'2026-12-09','WO','WO')");
+            Assert.True(Act(505, 0, null, out bool completed));
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('HOD_WO_PH_LapsedUtility','Y','WebSetUp')");
+            Assert.True(Act(506, 0, null, out completed));
+            db.Exec("delete from DailyAtten where emp_code = 20");
+
+            var expiry = new Func<int, DateTime>(app => Convert.ToDateTime(db.Scalar("select Exp_Date from WorkFlow_Log where App_ID = " + app)));
+            Assert.Equal(new DateTime(2026, 12, 4), expiry(505));
+            Assert.Equal(new DateTime(2026, 12, 6), expiry(506));
         }
 }
 }
