@@ -253,7 +253,7 @@ namespace ValsaRel
                 sb.Append(" Select ShiftId, ShiftInTime");
                 sb.Append(", ShiftOutTime, InTime, OutTime, TotHrs");
                 sb.Append(", LateHrs, EarlyHrs, ExtraHrs, OtHrs");
-                sb.Append(", DAType1, Portion, DAType2, Remarks");
+                sb.Append(", DAType1, DailyAtten.Portion, DAType2, Remarks");
                 sb.Append(", VehicleID, LateMark, gr_code, br_code");
                 sb.Append(", dept, CardPunch, InTimeApprov, OutTimeApprov");
                 sb.Append(", InOTApprov, OutOTApprov, nOtHrs, UploadId");
