@@ -163,11 +163,18 @@ namespace Spine.Tests
         public ServiceRecalcTests(SpineDb db) { this.db = db; }
 
         [Fact]
-        public void ScheduleClientDatabasesAndUpgradeCheckAreRead()
+        public void ScheduledRecalculationOfAClientDatabaseRecalculatesTodaysAttendance()
         {
             db.Exec("INSERT INTO SpineSch (SchId, SchService, SchTime, SchServicePara) VALUES (951, 'R1', '2026-01-01 06:00:00', '0')");
             db.Exec("INSERT INTO ServerInfo (ServerId, CompanyCode, DataBaseId, ProviderName) VALUES (95, 'R2', 4, '" + db.ConnStr + "')");
             db.Exec("INSERT INTO User_Info (dar_upgradeno) VALUES (" + SpineWorkFlow.WebUpgrade.latestMinor_darversion + ")");
+            // An employee on a 09:00-18:00 shift who swiped in and out today.
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            db.Exec("INSERT INTO EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, EmpCalendar, wklyoff, CardPunch, gr_code, EmpStatus) VALUES (9501, 'R001', 'R', 'Y', '2020-01-01', 1, '', 2, 'G1', 'A')");
+            db.Exec("INSERT INTO Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs) VALUES (95, 'R2', '1900-01-01 09:00', '1900-01-01 18:00', '1900-01-01 06:00', 9, 4.5)");
+            db.Exec("INSERT INTO ShiftTrans (TransId, ShiftId, emp_code, Dt) VALUES (95, 95, 9501, '2020-01-01')");
+            db.Exec("INSERT INTO Attendence (SrNo, emp_code, Dt, In_Out, OriIn_Out, Entry_Time, EntryDateTime) VALUES " +
+                "(9501, 9501, '" + today + "', 'I', 'I', '1900-01-01 09:00', '" + today + " 09:00'), (9502, 9501, '" + today + "', 'O', 'O', '1900-01-01 18:00', '" + today + " 18:00')");
             try
             {
                 // What the service does right behind its licence check (StartProcess).
@@ -180,10 +187,17 @@ namespace Spine.Tests
                 var recalc = new ValsaRel.DailyAttendance(dbProvider);
                 Assert.True(recalc.SaveServiceRunDt(2, DateTime.Today));
                 Assert.False(recalc.SaveServiceRunDt(2, DateTime.Today)); // once a day
+                Assert.True(recalc.RecalculateAttendanceFromService(schedule), recalc.RecalculateFromServiceMsg);
+
+                DataTable day = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter("SELECT ShiftId, InTime, OutTime, TotHrs, DAType1 FROM DailyAtten WHERE emp_code = 9501 AND Dt = '" + today + "'", db.ConnStr).Fill(day);
+                DataRow r = day.Rows.Cast<DataRow>().Single();
+                Assert.Equal((95, DateTime.Today.AddHours(9), DateTime.Today.AddHours(18), 9.00m, "DP"),
+                    (Convert.ToInt32(r["ShiftId"]), (DateTime)r["InTime"], (DateTime)r["OutTime"], (decimal)r["TotHrs"], (string)r["DAType1"]));
             }
             finally
             {
-                db.Exec("DELETE FROM SpineSch WHERE SchId = 951; DELETE FROM ServerInfo WHERE ServerId = 95; DELETE FROM User_Info; DELETE FROM ServiceRunDt");
+                db.Exec("DELETE FROM SpineSch WHERE SchId = 951; DELETE FROM ServerInfo WHERE ServerId = 95; DELETE FROM User_Info; DELETE FROM ServiceRunDt; DELETE FROM Attendence WHERE emp_code = 9501; DELETE FROM ShiftTrans WHERE TransId = 95; DELETE FROM Shifts WHERE ShiftId = 95");
             }
         }
 
