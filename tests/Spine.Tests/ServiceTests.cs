@@ -84,6 +84,7 @@ namespace Spine.Tests
             var api = new AttendanceApiServer("http://127.0.0.1:18087/", punches);
             api.Start();
             ApiSettings("Parameter1Pre", "FromDate", "Parameter1Macro", "@MONTH_STARTDATE", "Parameter2Pre", "ToDate", "Parameter2Macro", "@MONTH_ENDDATE");
+            db.Exec("DELETE FROM User_Info"); // a client database not upgraded yet
             db.Exec("INSERT INTO EmpInfo (Emp_Code, Emp_T_Code, Emp_Name) VALUES (9401, 'E001', 'A'), (9402, 'E002', 'B')");
             db.Exec("INSERT INTO ServerInfo (ServerId, CompanyCode, DataBaseId, ProviderName) VALUES (94, 'A2', 4, '" + db.ConnStr + "')");
             db.Exec("CREATE TABLE ClientPunch (SrNo INT, EmpCode VARCHAR(20), EntryTime DATETIME, TrfFlag INT)");
@@ -96,6 +97,9 @@ namespace Spine.Tests
                 // The service (a ServiceBase: the test project does not reference System.ServiceProcess) right behind its licence check.
                 object service = Activator.CreateInstance(typeof(APIBL).Assembly.GetType("SpineDailyAttenAPI.SpineDailyAttenAPI"));
                 MethodInfo transfer = service.GetType().GetMethod("TransferData", BindingFlags.NonPublic | BindingFlags.Instance);
+                transfer.Invoke(service, new object[] { db.Provider, 4 });
+                Assert.Equal(0L, Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM Attendence WHERE emp_code IN (9401, 9402)")));
+                db.Exec("INSERT INTO User_Info (da_upgradeno) VALUES (" + SpineWorkFlow.WebUpgrade.latestMinor_daversion + ")");
                 transfer.Invoke(service, new object[] { db.Provider, 4 });
                 transfer.Invoke(service, new object[] { db.Provider, 4 }); // a punch already saved is not saved twice
 
@@ -112,7 +116,7 @@ namespace Spine.Tests
             finally
             {
                 api.Stop();
-                db.Exec("DELETE FROM ServerInfo WHERE ServerId = 94; DELETE FROM ApiConfig WHERE UserTransNo > 940; DROP TABLE ClientPunch");
+                db.Exec("DELETE FROM ServerInfo WHERE ServerId = 94; DELETE FROM ApiConfig WHERE UserTransNo > 940; DROP TABLE ClientPunch; DELETE FROM User_Info WHERE da_upgradeno = " + SpineWorkFlow.WebUpgrade.latestMinor_daversion + " AND dar_upgradeno IS NULL");
             }
         }
 
@@ -197,7 +201,7 @@ namespace Spine.Tests
             }
             finally
             {
-                db.Exec("DELETE FROM SpineSch WHERE SchId = 951; DELETE FROM ServerInfo WHERE ServerId = 95; DELETE FROM User_Info; DELETE FROM ServiceRunDt; DELETE FROM Attendence WHERE emp_code = 9501; DELETE FROM ShiftTrans WHERE TransId = 95; DELETE FROM Shifts WHERE ShiftId = 95");
+                db.Exec("DELETE FROM SpineSch WHERE SchId = 951; DELETE FROM ServerInfo WHERE ServerId = 95; DELETE FROM User_Info WHERE dar_upgradeno = " + SpineWorkFlow.WebUpgrade.latestMinor_darversion + " AND da_upgradeno IS NULL; DELETE FROM ServiceRunDt; DELETE FROM Attendence WHERE emp_code = 9501; DELETE FROM ShiftTrans WHERE TransId = 95; DELETE FROM Shifts WHERE ShiftId = 95");
             }
         }
 

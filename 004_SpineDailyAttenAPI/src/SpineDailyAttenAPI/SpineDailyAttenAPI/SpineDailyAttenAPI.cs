@@ -221,6 +221,12 @@ namespace SpineDailyAttenAPI
                         }
 
                         ReadApiSettings objSettings = new ReadApiSettings(dbProvider, dataBaseId);
+                        if (!objSettings.checkUpgradeNo(SpineWorkFlow.WebUpgrade.latestMinor_daversion))
+                        {
+                            writeTransferLog(-1, msg + " Your system is not properly upgraded, Please upgrade your system. ");
+                            continue;
+                        }
+
                         DataTable dtConfig = objSettings.getApiConfigList(ref adminMsg);
                         if (dtConfig == null)
                         {
