@@ -137,7 +137,7 @@ namespace DailyAttenRecalc
         /// Function to validate the schedule server key
         /// </summary>
         /// <returns></returns>
-        private bool ValidateKey(ref string pMsg, ref int pDBConnector)
+        internal static bool ValidateKey(ref string pMsg, ref int pDBConnector)
         {
             string skey = string.Empty;
             try
@@ -286,7 +286,7 @@ namespace DailyAttenRecalc
         /// <param name="Msg">Exception or status message</param>
         /// <param name="forTable">Table name</param>
 
-        private void writeTransferLog(int recCounter, string Msg, string forTable = "")
+        internal static void writeTransferLog(int recCounter, string Msg, string forTable = "")
         {
             try
             {
@@ -322,7 +322,7 @@ namespace DailyAttenRecalc
             }
         }
 
-        private string GetLogFilePath()
+        internal static string GetLogFilePath()
         {
             string LogFilePath = string.Empty;
             var currentPath = string.Empty;

@@ -106,48 +106,11 @@ namespace SpineDailyAttenAPI
         }
 
         /// <summary>
-        /// Function to validate the service key (the same check as the recalculation service)
+        /// The service key is validated as for the recalculation service (SpineEssData.ValidateAttenAPIRecalc).
         /// </summary>
         private bool ValidateKey(ref string pMsg, ref int pDBConnector)
         {
-            string skey = string.Empty;
-            try
-            {
-                bool isvalid = true;
-                int varDBConn = 0;
-
-                SoftwareLock.SoftwareLock objLock = new SoftwareLock.SoftwareLock();
-                SpineEssData.SpineEssData objData = new SpineEssData.SpineEssData();
-
-                pMsg = string.Empty;
-                pDBConnector = 0;
-
-                skey = objLock.SerialKey;
-
-                if (Convert.ToString(ConfigurationManager.AppSettings["myDB"] ?? "").Trim() != string.Empty)
-                {
-                    varDBConn = Convert.ToInt32(Conversion.Val(ConfigurationManager.AppSettings["myDB"] ?? ""));
-                }
-
-                objData.InternalDBConnector = varDBConn;
-
-                if (!objData.ValidateAttenAPIRecalc(skey))
-                {
-                    pMsg = "You are not authorize to run this application, Contact your software vendor. Your Key is " + skey;
-                    isvalid = false;
-                }
-                else
-                {
-                    pDBConnector = Convert.ToInt32(Conversion.Val(objData.DBConnector));
-                }
-
-                return isvalid;
-            }
-            catch (Exception)
-            {
-                pMsg = "Can not validate key " + skey + ", Contact your software vendor.";
-                return false;
-            }
+            return DailyAttenRecalc.SpineDailyAttenRecalc.ValidateKey(ref pMsg, ref pDBConnector);
         }
 
         /// <summary>
@@ -157,7 +120,7 @@ namespace SpineDailyAttenAPI
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern = "MM/dd/yyyy";
-            TorriTix.GlobalFunctions.LogFilePath = GetLogFilePath() + Path.DirectorySeparatorChar;
+            TorriTix.GlobalFunctions.LogFilePath = DailyAttenRecalc.SpineDailyAttenRecalc.GetLogFilePath() + Path.DirectorySeparatorChar;
 
             int dbConnector = 0;
             string msg = string.Empty;
@@ -356,50 +319,11 @@ namespace SpineDailyAttenAPI
         }
 
         /// <summary>
-        /// Log of the service. Call after all write process.
+        /// Log of the service: the day's file under LogFiles, written as the recalculation service writes its own.
         /// </summary>
         private void writeTransferLog(int recCounter, string Msg, string forTable = "")
         {
-            try
-            {
-                if (Msg.Trim() != string.Empty)
-                {
-                    string pFilename = Path.Combine(GetLogFilePath(), System.DateTime.Now.ToString("ddMMyyyy") + ".txt");
-
-                    using (StreamWriter sw = new StreamWriter(pFilename, true))
-                    {
-                        sw.Write("[ " + System.DateTime.Now.ToString() + " ] ");
-
-                        if (forTable.Trim() != string.Empty)
-                        {
-                            sw.Write(forTable);
-                            sw.Write(" ");
-                        }
-                        sw.WriteLine(Msg);
-                    }
-                }
-            }
-            catch (Exception)
-            {
-            }
-        }
-
-        private string GetLogFilePath()
-        {
-            string LogFilePath = Convert.ToString(ConfigurationManager.AppSettings["LogFile"] ?? "").Trim();
-
-            if (LogFilePath == string.Empty || !Directory.Exists(Path.GetPathRoot(LogFilePath)))
-            {
-                LogFilePath = AppDomain.CurrentDomain.BaseDirectory;
-            }
-            LogFilePath = Path.Combine(LogFilePath, "LogFiles");
-
-            if (!Directory.Exists(LogFilePath))
-            {
-                Directory.CreateDirectory(LogFilePath);
-            }
-
-            return LogFilePath;
+            DailyAttenRecalc.SpineDailyAttenRecalc.writeTransferLog(recCounter, Msg, forTable);
         }
     }
 }
