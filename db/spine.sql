@@ -904,6 +904,8 @@ ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS OfficeWork VARCHAR(5);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserIPAdd VARCHAR(100);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserMacName VARCHAR(100);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS LoginSysUser VARCHAR(100);
+-- 002 recalculation (001 DailyAttenInfo.CallFill): the day's vehicle.
+ALTER TABLE DailyAtten ADD COLUMN IF NOT EXISTS VehicleID INT;
 
 -- part 009
 -- 009 the employee columns the workflow reads (approver names, mails, status).
