@@ -845,6 +845,37 @@ CREATE TABLE IF NOT EXISTS PayslipAllow (
   a2 DOUBLE,
   a3 DOUBLE
 );
+-- 001 overtime requests and their approval (OT).
+CREATE TABLE IF NOT EXISTS OTApprovalExtn (
+  ReqId INT NOT NULL PRIMARY KEY,
+  Emp_code INT,
+  dt DATETIME,
+  hod_empCode INT,
+  OtHrsByHOD DECIMAL(18,2),
+  AprOTHrs DECIMAL(18,2),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  Remark VARCHAR(500),
+  AprFeedbck VARCHAR(500),
+  ReqDt DATETIME,
+  AprDt DATETIME,
+  InOTHrsActual DECIMAL(18,2),
+  OutOTHrsActual DECIMAL(18,2),
+  OTHrsActual DECIMAL(18,2),
+  InOTHrsByEMP DECIMAL(18,2),
+  OutOTHrsByEMP DECIMAL(18,2),
+  OTHrsByEMP DECIMAL(18,2),
+  InOTHrsByHOD DECIMAL(18,2),
+  OutOTHrsByHOD DECIMAL(18,2),
+  AprInOTHrs DECIMAL(18,2),
+  AprOutOTHrs DECIMAL(18,2),
+  OTCategoryId INT,
+  COPlusHrsEmp DECIMAL(18,2),
+  COPlusHrsHOD DECIMAL(18,2),
+  DocName VARCHAR(200),
+  Appr_empcode INT
+);
+
 -- part 002/004
 -- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
 CREATE TABLE IF NOT EXISTS SpineSch (

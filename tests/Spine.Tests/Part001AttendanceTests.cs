@@ -159,14 +159,14 @@ namespace Spine.Tests
             Assert.Equal(("Plant", "NGT"), ((string)shifts.Rows[0]["AttenGroupName"], (string)shifts.Rows[0]["ShiftCode"]));
         }
 
-        // The swipe requests' workflow: one stage, the employee's HOD (employee 2) approves.
-        private void SwipeWorkflow()
+        // A request module's workflow: one stage, the employee's HOD (employee 2) approves.
+        private void Workflow(SpineWorkFlow.WorkFlowRules.Modules module)
         {
-            db.Exec("delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log; delete from AttenSwipeTrans");
+            db.Exec("delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log");
             db.Exec("insert into Aprlevel_Mast (Apr_level_Id, Apr_level_Name) values (1, 'Self'), (2, 'HOD')");
             db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (1, 1, 1), (1, 2, 2)");
             var rule = new SpineWorkFlow.WorkFlowRules(db.Provider) { Apr_level_Id = 2, TimeLimit = 3, OnPending = 2, OnApproved = 1, OnCancel = 1, AppType = "" };
-            rule.SaveWorkFlowRule((int)SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest, 0);
+            rule.SaveWorkFlowRule((int)module, 0);
             Assert.Null(rule.ex);
         }
 
@@ -176,7 +176,7 @@ namespace Spine.Tests
         public void MissedSwipeRequestApprovedThroughWorkflow()
         {
             RecalculatedWeek();
-            SwipeWorkflow();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest);
             var req = new SwipeRequest(db.Provider)
             {
                 EmpCode = 1, App_date = Mon.AddDays(3), FromDate = Mon.AddDays(3), InOutMode = "B", SwipeReqType = 0,
@@ -193,6 +193,26 @@ namespace Spine.Tests
             Assert.Equal(2, Convert.ToInt32(db.Scalar("select count(*) from Attendence where emp_code = 1 and Dt = '2024-01-11'")));
             var day = Day(1, Mon.AddDays(3));
             Assert.Equal(("DP", 8.55m), ((string)day["DAType1"], (decimal)day["TotHrs"]));
+        }
+
+        // V4: an overtime request by the employee goes to the HOD, who approves it.
+        [Fact]
+        public void OvertimeRequestApprovedByHod()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.Overtime_Approve);
+            var ot = new OT(db.Provider)
+            {
+                EmpCode = 1, App_date = Mon, ReqDt = Mon, hod_empCode = 2, OTHrsActual = 2, OTHrsByEMP = 2, OutOTHrsByEMP = 2,
+                AppStatus = "I", Remark = "month end closing", IsEditable = "Y"
+            };
+            Assert.True(ot.SaveOTApproval(false, false, true), "" + ot.ex);
+            var hod = new OT(db.Provider);
+            hod.FillOTApproval(ot.ReqId);
+            hod.AppStatus = "A"; hod.ActualApproverCode = 2; hod.Appr_Remark = "approved"; hod.IsCallFromHOD = true;
+            Assert.True(hod.SaveOTApproval(), "" + hod.ex);
+            Assert.Equal(("A", 2m), ((string)db.Scalar("select AppStatus from OTApprovalExtn where ReqId = " + ot.ReqId),
+                Convert.ToDecimal(db.Scalar("select OTHrsByEMP from OTApprovalExtn where ReqId = " + ot.ReqId))));
         }
 
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.
