@@ -876,6 +876,41 @@ CREATE TABLE IF NOT EXISTS OTApprovalExtn (
   Appr_empcode INT
 );
 
+-- 001 timesheets: the periods (TimeSheetDef) and an employee's sheet for a period (TimeSheetMast).
+CREATE TABLE IF NOT EXISTS TimeSheetDef (
+  SheetId INT NOT NULL PRIMARY KEY,
+  FromDt DATETIME,
+  ToDt DATETIME,
+  SheetDesc VARCHAR(200),
+  IsActive TINYINT
+);
+CREATE TABLE IF NOT EXISTS TimeSheetMast (
+  SheetMastId INT NOT NULL PRIMARY KEY,
+  SheetId INT,
+  emp_code INT,
+  IsEditable TINYINT,
+  AppDate DATETIME,
+  AppTime DATETIME,
+  ApproveDate DATETIME,
+  ApproveTime DATETIME,
+  AppStatus VARCHAR(2),
+  Remark VARCHAR(500),
+  SubmitToHOD1 TINYINT,
+  HODEmpCode INT
+);
+CREATE TABLE IF NOT EXISTS TimeSheetProjList (
+  emp_code INT NOT NULL PRIMARY KEY,
+  ProjectIds VARCHAR(500)
+);
+CREATE TABLE IF NOT EXISTS DayWisePropSum (
+  SheetMastId INT,
+  EmpCode INT,
+  TransDate DATETIME,
+  MasterType VARCHAR(5),
+  MasterVal INT,
+  DayFactor DECIMAL(18,2)
+);
+
 -- part 002/004
 -- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
 CREATE TABLE IF NOT EXISTS SpineSch (

@@ -215,6 +215,26 @@ namespace Spine.Tests
                 Convert.ToDecimal(db.Scalar("select OTHrsByEMP from OTApprovalExtn where ReqId = " + ot.ReqId))));
         }
 
+        // V7: a timesheet period is defined and read back, and the employee is given the
+        // projects his sheets are filled against.
+        [Fact]
+        public void TimesheetPeriodAndProjectsSaved()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetDef; delete from TimeSheetProjList");
+            var def = new TimeSheet(db.Provider) { FromDt = new DateTime(2024, 1, 1), ToDt = new DateTime(2024, 1, 31), SheetDesc = "January", IsActive = 1 };
+            def.SaveTimeSheetDef(0);
+            var readDef = new TimeSheet(db.Provider) { SheetId = def.SheetId };
+            readDef.fillTimeSheetDef(def.SheetId);
+            Assert.Equal(("January", new DateTime(2024, 1, 31)), (readDef.SheetDesc, readDef.ToDt));
+
+            var projects = new TimeSheet(db.Provider) { emp_code = 1, ProjectIds = "3,7" };
+            Assert.True(projects.SaveTimeSheetProjList(new System.Collections.Generic.List<string> { "3", "7" }), "" + projects.ex);
+            var read = new TimeSheet(db.Provider) { emp_code = 1 };
+            Assert.True(read.FillTimeSheetProjList());
+            Assert.Equal("3,7", read.ProjectIds);
+        }
+
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.
         [Fact]
         public void HolidayCalendarSavedCopiedAndListed()
