@@ -911,6 +911,74 @@ CREATE TABLE IF NOT EXISTS DayWisePropSum (
   DayFactor DECIMAL(18,2)
 );
 
+-- 001 compensatory off earned for extra work (CompensatoryOff), the lump-sum conveyance
+-- requests (ConveyanceTrans) and the short leave settings of an attendance group.
+CREATE TABLE IF NOT EXISTS CompOffTrans_CU (
+  TransNo INT NOT NULL PRIMARY KEY,
+  EmpCode INT,
+  AppDt DATETIME,
+  ForDt DATETIME,
+  CatId INT,
+  ActualInTime DATETIME,
+  ActualOutTime DATETIME,
+  TotWrkHrs DECIMAL(18,2),
+  ExtraWrkHrs DECIMAL(18,2),
+  COPlusHrs DECIMAL(18,2),
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  ApprCode INT,
+  ApprRemark VARCHAR(500),
+  ApprDate DATETIME,
+  LateHrs DECIMAL(18,2)
+);
+CREATE TABLE IF NOT EXISTS ConveyanceTrans_CU (
+  TransNo INT NOT NULL PRIMARY KEY,
+  EmpCode INT,
+  AppDt DATETIME,
+  ForDt DATETIME,
+  CatId INT,
+  ActualInTime DATETIME,
+  ActualOutTime DATETIME,
+  TotWrkHrs DECIMAL(18,2),
+  ExtraWrkHrs DECIMAL(18,2),
+  Destination VARCHAR(200),
+  AmtLimit DECIMAL(18,2),
+  AmtCredited DECIMAL(18,2),
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  ApprCode INT,
+  ApprRemark VARCHAR(500),
+  ApprDate DATETIME
+);
+CREATE TABLE IF NOT EXISTS ShortLeaveSettings (
+  SrNo INT NOT NULL PRIMARY KEY,
+  AttenGroupID INT,
+  AllowLateComing TINYINT,
+  AllowEarlyGoing TINYINT,
+  AllowBreakBtwnWrkHrs TINYINT,
+  AllowFutureDt TINYINT,
+  AllowFutureDtDays INT,
+  AllowPastDt TINYINT,
+  AllowPastDtDays INT,
+  AllowTodayDt TINYINT,
+  NotAllowedDays VARCHAR(100),
+  NotAllowedBtwnDays TINYINT,
+  NotAllowedBtwnDaysFrmDay INT,
+  NotAllowedBtwnDaysToDay INT,
+  InstLimit_Daily INT,
+  InstLimit_Monthly INT,
+  InstLimit_Yearly INT,
+  InstLimit_MnthPattern TINYINT,
+  InstLimit_YrPattern TINYINT,
+  MinLimit_Daily INT,
+  MinLimit_Monthly INT,
+  MinLimit_Yearly INT,
+  MinLimit_MnthPattern TINYINT,
+  MinLimit_YrPattern TINYINT
+);
+
 -- part 002/004
 -- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
 CREATE TABLE IF NOT EXISTS SpineSch (

@@ -235,6 +235,60 @@ namespace Spine.Tests
             Assert.Equal("3,7", read.ProjectIds);
         }
 
+        // V9: compensatory off for work on the weekly off is asked for and approved by the HOD.
+        [Fact]
+        public void CompensatoryOffApprovedByHod()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.CompOff);
+            db.Exec("delete from CompOffTrans_CU");
+            var co = new CompensatoryOff(db.Provider)
+            {
+                EmpCode = 1, AppDt = Mon, ForDt = Mon.AddDays(-1), CatId = 1, ActualInTime = new DateTime(1900, 1, 1, 9, 0, 0),
+                ActualOutTime = new DateTime(1900, 1, 1, 14, 0, 0), TotWrkHrs = 5, ExtraWrkHrs = 5, COPlusHrs = 0.5, Remark = "stock taking", AppStatus = "I", IsEditable = "Y"
+            };
+            Assert.True(co.SaveCompensatoryOff(), "" + co.ex);
+            var hod = new CompensatoryOff(db.Provider) { TransNo = co.TransNo };
+            hod.GetCompoffTrans_CUDetails(co.TransNo);
+            hod.AppStatus = "A"; hod.ApprCode = 2; hod.ApprRemark = "ok";
+            Assert.True(hod.SaveCompensatoryOff(), "" + hod.ex);
+            Assert.Equal(("A", 0.5m), ((string)db.Scalar("select AppStatus from CompOffTrans_CU where TransNo = " + co.TransNo),
+                Convert.ToDecimal(db.Scalar("select COPlusHrs from CompOffTrans_CU where TransNo = " + co.TransNo))));
+        }
+
+        // V10: an attendance group's short leave rules are saved and read back.
+        [Fact]
+        public void ShortLeaveSettingsSavedAndRead()
+        {
+            db.Exec("delete from ShortLeaveSettings");
+            var set = new ShortLeavesSettings(db.Provider) { AttenGroupID = 4, AllowLateComing = 1, AllowEarlyGoing = 1, AllowPastDt = 1, AllowPastDtDays = 3, InstLimit_Monthly = 2, MinLimit_Daily = 90, NotAllowedDays = "" };
+            Assert.True(set.SaveShortLeavesSettings(), "" + set.ex);
+            var read = new ShortLeavesSettings(db.Provider);
+            read.FillShortLeavesSettings(4);
+            Assert.Equal((1, 3, 2, 90), ((int)read.AllowLateComing, read.AllowPastDtDays, read.InstLimit_Monthly, read.MinLimit_Daily));
+        }
+
+        // V11: a lump-sum conveyance request for a day's travel is approved by the HOD.
+        [Fact]
+        public void ConveyanceRequestApprovedByHod()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.LumpsumConveyanceRequest);
+            db.Exec("delete from ConveyanceTrans_CU");
+            var cv = new ConveyanceTrans(db.Provider)
+            {
+                EmpCode = 1, AppDt = Mon, ForDt = Mon, CatId = 1, ActualInTime = new DateTime(1900, 1, 1, 9, 0, 0), ActualOutTime = new DateTime(1900, 1, 1, 18, 0, 0),
+                TotWrkHrs = 9, Destination = "Pune plant", AmtLimit = 500, AmtCredited = 450, Remark = "site visit", AppStatus = "I", IsEditable = "Y"
+            };
+            Assert.True(cv.SaveConveyanceTrans(), TorriTix.GlobalFunctions.GErrorMsg);
+            var hod = new ConveyanceTrans(db.Provider) { TransNo = cv.TransNo };
+            Assert.True(hod.FillConveyanceTrans());
+            hod.AppStatus = "A"; hod.ApprCode = 2; hod.ApprRemark = "ok";
+            Assert.True(hod.SaveConveyanceTrans(), TorriTix.GlobalFunctions.GErrorMsg);
+            Assert.Equal(("A", 450m), ((string)db.Scalar("select AppStatus from ConveyanceTrans_CU where TransNo = " + cv.TransNo),
+                Convert.ToDecimal(db.Scalar("select AmtCredited from ConveyanceTrans_CU where TransNo = " + cv.TransNo))));
+        }
+
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.
         [Fact]
         public void HolidayCalendarSavedCopiedAndListed()
