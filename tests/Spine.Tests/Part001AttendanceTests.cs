@@ -289,6 +289,68 @@ namespace Spine.Tests
                 Convert.ToDecimal(db.Scalar("select AmtCredited from ConveyanceTrans_CU where TransNo = " + cv.TransNo))));
         }
 
+        // A shift whose day type follows the hours worked (DayWork): short of the half day is
+        // absent, between half and full a half day, a full shift a present day.
+        [Fact]
+        public void DayWorkShiftMarksAbsentHalfAndFullDays()
+        {
+            Staff();
+            db.Exec("update Shifts set DayWork = 1 where ShiftId = 1");
+            Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(13), "O");
+            Swipe(1, Mon.AddDays(1).AddHours(9), "I"); Swipe(1, Mon.AddDays(1).AddHours(16), "O");
+            Swipe(1, Mon.AddDays(2).AddHours(9), "I"); Swipe(1, Mon.AddDays(2).AddHours(18), "O");
+            Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(Mon, Mon.AddDays(2), " and empinfo.emp_code = 1 "));
+            Assert.Equal(("ABS", 1m), ((string)Day(1, Mon)["DAType1"], (decimal)Day(1, Mon)["Portion"]));
+            var half = Day(1, Mon.AddDays(1));
+            Assert.Equal(("DP", "ABS", 0.5m), ((string)half["DAType1"], (string)half["DAType2"], (decimal)half["Portion"]));
+            Assert.Equal(("DP", "---"), ((string)Day(1, Mon.AddDays(2))["DAType1"], (string)Day(1, Mon.AddDays(2))["DAType2"]));
+        }
+
+        // A night shift (22:00-06:00) counts on the day it starts; leaving early gives early
+        // hours and the shift's going-early mark.
+        [Fact]
+        public void NightShiftCountsOnItsStartDayAndEarlyGoingIsMarked()
+        {
+            Staff();
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs, nightshift) values (2, 'NGT', '1900-01-01 22:00', '1900-01-02 06:00', '1900-01-01 12:00', 8, 4, 'Y')");
+            db.Exec("update ShiftTrans set ShiftId = 2 where emp_code = 2");
+            Swipe(2, Mon.AddHours(22), "I"); Swipe(2, Mon.AddDays(1).AddHours(6), "O");
+            Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(17).AddMinutes(30), "O");
+            Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(Mon, Mon, " and empinfo.emp_code in (1, 2) "));
+            var night = Day(2, Mon);
+            Assert.Equal((new DateTime(2024, 1, 8, 22, 0, 0), new DateTime(2024, 1, 9, 6, 0, 0), 8m),
+                ((DateTime)night["InTime"], (DateTime)night["OutTime"], (decimal)night["TotHrs"]));
+            var early = Day(1, Mon);
+            Assert.Equal((0.30m, 1m), ((decimal)early["EarlyHrs"], (decimal)early["LateMark"]));
+        }
+
+        // A swipe request category allows one request a month: the portal compares the month's
+        // requests with the limit. A rejected request adds no swipe and no longer counts.
+        [Fact]
+        public void SwipeRequestLimitAndRejection()
+        {
+            RecalculatedWeek();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest);
+            db.Exec("delete from SwipeReqCategory; insert into SwipeReqCategory (SwipeReqCategoryId, SwipeReqCategoryName, UserAttenType, MaxReqAllow) values (1, 'Forgot card', 'DP', 1)");
+            var req = new SwipeRequest(db.Provider)
+            {
+                EmpCode = 1, App_date = Mon.AddDays(3), FromDate = Mon.AddDays(3), InOutMode = "I", SwipeReqType = 0, SwipeReqCatId = 1,
+                InTime = new DateTime(1900, 1, 1, 9, 0, 0), OutTime = new DateTime(1900, 1, 1, 9, 0, 0), Remark = "card", AppStatus = "I"
+            };
+            Assert.True(req.SaveSwipeRequest(), "" + req.ex);
+            var check = new SwipeRequest(db.Provider);
+            Assert.Equal(1, check.GetMaxReqAllow(1));
+            Assert.Equal(1, check.ValidateSwipeMaxReqAllow(1, 0, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)));   // a second one is over the limit
+
+            var hod = new SwipeRequest(db.Provider) { Transno = req.Transno };
+            hod.FillSwipeRequest();
+            hod.AppStatus = "R"; hod.FinalApproverEmpCode = 2; hod.Appr_Remark = "no";
+            Assert.True(hod.SaveSwipeRequest(), "" + hod.ex);
+            Assert.Equal("R", (string)db.Scalar("select AppStatus from AttenSwipeTrans where TransNo = " + req.Transno));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("select count(*) from Attendence where emp_code = 1 and Dt = '2024-01-11'")));
+            Assert.Equal(0, check.ValidateSwipeMaxReqAllow(1, 0, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)));
+        }
+
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.
         [Fact]
         public void HolidayCalendarSavedCopiedAndListed()
