@@ -952,6 +952,25 @@ CREATE TABLE IF NOT EXISTS ConveyanceTrans_CU (
   ApprRemark VARCHAR(500),
   ApprDate DATETIME
 );
+CREATE TABLE IF NOT EXISTS ShortLeaveTrans (
+  TransNo INT NOT NULL PRIMARY KEY,
+  Emp_Code INT,
+  App_Date DATETIME,
+  Req_Date DATETIME,
+  LeaveReqType INT,
+  Leave_Minutes INT,
+  Leave_FromTime DATETIME,
+  Leave_ToTime DATETIME,
+  Shift_ID INT,
+  Remark VARCHAR(500),
+  AppliedBy_Emp_Code INT,
+  AppliedBY INT,
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  Appr_Emp_Code INT,
+  Appr_Date DATETIME,
+  Appr_Remark VARCHAR(500)
+);
 CREATE TABLE IF NOT EXISTS ShortLeaveSettings (
   SrNo INT NOT NULL PRIMARY KEY,
   AttenGroupID INT,

@@ -256,16 +256,34 @@ namespace Spine.Tests
                 Convert.ToDecimal(db.Scalar("select COPlusHrs from CompOffTrans_CU where TransNo = " + co.TransNo))));
         }
 
-        // V10: an attendance group's short leave rules are saved and read back.
+        // V10: short leaves under the group's rules: a late-coming short leave is applied for and
+        // goes to the HOD; the month allows one, so a second is refused; early going is not allowed.
         [Fact]
-        public void ShortLeaveSettingsSavedAndRead()
+        public void ShortLeaveAppliedAndLimited()
         {
-            db.Exec("delete from ShortLeaveSettings");
-            var set = new ShortLeavesSettings(db.Provider) { AttenGroupID = 4, AllowLateComing = 1, AllowEarlyGoing = 1, AllowPastDt = 1, AllowPastDtDays = 3, InstLimit_Monthly = 2, MinLimit_Daily = 90, NotAllowedDays = "" };
-            Assert.True(set.SaveShortLeavesSettings(), "" + set.ex);
-            var read = new ShortLeavesSettings(db.Provider);
-            read.FillShortLeavesSettings(4);
-            Assert.Equal((1, 3, 2, 90), ((int)read.AllowLateComing, read.AllowPastDtDays, read.InstLimit_Monthly, read.MinLimit_Daily));
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.ShortLeaves);
+            db.Exec("delete from ShortLeaveSettings; delete from ShortLeaveTrans; delete from EmpAttenGroup");
+            db.Exec("insert into EmpAttenGroup (emp_code, AttenGroupId) values (1, 4)");
+            Assert.True(new ShortLeavesSettings(db.Provider) { AttenGroupID = 4, AllowLateComing = 1, AllowPastDt = 1, AllowPastDtDays = 10, InstLimit_Monthly = 1, InstLimit_MnthPattern = 1, NotAllowedDays = "" }.SaveShortLeavesSettings(), "settings");
+            DateTime day = DateTime.Today.AddDays(-2);
+            ShortLeaves Apply(byte type) => new ShortLeaves(db.Provider)
+            {
+                EmpCode = 1, AppDate = DateTime.Today, ReqDate = day, LeaveReqType = type, LeaveMinutes = 30, ShiftID = 1,
+                Remark = "bus late", AppliedBY = 1, AppliedByEmp_Code = 1, AppStatus = "I", IsEditable = "Y"
+            };
+            var first = Apply(1);
+            Assert.True(first.SaveShortLeaveTrans(), "apply " + first.ErrorMsg + first.ex);
+            Assert.Equal("I", (string)db.Scalar("select AppStatus from ShortLeaveTrans where TransNo = " + first.TransNo));
+            Assert.Equal(",2,", (string)db.Scalar("select AvlbApproverList from WorkFlow_Log where WorkModule_ID = 21 and App_ID = " + first.TransNo));   // waits for the HOD
+
+            var second = Apply(1);
+            Assert.False(second.SaveShortLeaveTrans());
+            Assert.NotEqual("", second.ErrorMsg);
+            var early = Apply(2);
+            Assert.False(early.SaveShortLeaveTrans());
+            Assert.Equal("Short Time Off for Request Type Early Going not allowed.", early.ErrorMsg);
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("select count(*) from ShortLeaveTrans")));
         }
 
         // V11: a lump-sum conveyance request for a day's travel is approved by the HOD.
