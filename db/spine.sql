@@ -701,6 +701,34 @@ CREATE FUNCTION IF NOT EXISTS InMinutes(h DECIMAL(18,2)) RETURNS DECIMAL(18,2) D
 CREATE FUNCTION IF NOT EXISTS InHours(m DECIMAL(18,2)) RETURNS DECIMAL(18,2) DETERMINISTIC
   RETURN SIGN(m) * (FLOOR(ABS(m) / 60) + MOD(ABS(m), 60) / 100);
 
+-- 001 shift rosters: a roster's weeks (the shift of each day of each week), the date a roster
+-- starts at a week, and the rosters given to employees (ShiftRosterMast).
+CREATE TABLE IF NOT EXISTS ShiftRosterMaster (
+  RosterId INT NOT NULL PRIMARY KEY,
+  RosterName VARCHAR(100),
+  RosterDesc VARCHAR(200)
+);
+CREATE TABLE IF NOT EXISTS ShiftRosterTrans (
+  ShiftRosterTransId INT NOT NULL PRIMARY KEY,
+  RosterId INT,
+  RWeekId INT,
+  RWeekDayNo INT,
+  ShiftId INT
+);
+CREATE TABLE IF NOT EXISTS ShiftRosterDef (
+  ShiftRosterDefId INT NOT NULL PRIMARY KEY,
+  RosterId INT,
+  ShiftId INT,
+  RosterStDate DATETIME,
+  RWeekId INT
+);
+CREATE TABLE IF NOT EXISTS ShiftRosterAssign (
+  ShiftRosterAssignId INT NOT NULL PRIMARY KEY,
+  Emp_Code INT,
+  RosterId INT,
+  ShiftAllotDate DATETIME
+);
+
 -- 001 attendance groups: hours of a full and a half day, the shifts of the group, and the
 -- employees in it (AttenGroupMaster, AttenGroupShifts).
 CREATE TABLE IF NOT EXISTS AttenGroupMaster (

@@ -369,6 +369,27 @@ namespace Spine.Tests
             Assert.Equal(0, check.ValidateSwipeMaxReqAllow(1, 0, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)));
         }
 
+        // V5: a one-week roster (weekdays on the general shift, the weekend on nights) starting
+        // on a Monday is generated for an employee: his shift of each day is in ShiftTrans.
+        [Fact]
+        public void RosterGeneratedForEmployee()
+        {
+            Staff();
+            db.Exec("delete from ShiftRosterMaster; delete from ShiftRosterTrans; delete from ShiftRosterDef; delete from ShiftRosterAssign");
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs) values (2, 'NGT', '1900-01-01 22:00', '1900-01-02 06:00', '1900-01-01 12:00', 8, 4)");
+            string err = "";
+            var roster = new ShiftRosterMast(db.Provider) { RosterName = "Plant week", RosterDesc = "" };
+            Assert.True(roster.SaveRosterMaster(ref err), err);
+            for (int day = 1; day <= 7; day++)
+                new ShiftRosterMast(db.Provider) { RosterId = roster.RosterId, RWeekId = 1, RWeekDayNo = day, ShiftId = day <= 5 ? 1 : 2 }.SaveShiftRosterTrans();
+            Assert.True(new ShiftRosterMast(db.Provider) { RosterId = roster.RosterId, ShiftId = 1, RosterStDate = Mon, RWeekId = 1 }.SaveShiftRosterDef(ref err), err);
+
+            var status = new ShiftRosterMast(db.Provider).GenerateRosterForEmployees("1_" + roster.RosterId + "_" + Mon.ToString("dd-MMM-yyyy"), Mon.AddDays(6));
+            Assert.Equal(ShiftRosterMast.ResultStatus.Success, status);
+            var days = Query("select Dt, ShiftId from ShiftTrans where emp_code = 1 and Dt >= '2024-01-08' order by Dt").Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ShiftId"])).ToArray();
+            Assert.Equal(new[] { 1, 1, 1, 1, 1, 2, 2 }, days);
+        }
+
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.
         [Fact]
         public void HolidayCalendarSavedCopiedAndListed()
