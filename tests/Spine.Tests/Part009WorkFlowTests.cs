@@ -99,7 +99,7 @@ namespace Spine.Tests
         }
 
         // Approval at the first stage hands the request to the next stage's approver; the
-        // workflow is not completed until that stage acts.
+        // workflow is completed when the last stage's approver approves.
         [Fact]
         public void ApprovalMovesTheRequestToTheNextStage()
         {
@@ -115,6 +115,10 @@ namespace Spine.Tests
             Assert.Equal(2, Convert.ToInt32(log.Rows[1]["w_Stage"]));
             Assert.Equal(Hr, Convert.ToInt32(log.Rows[1]["Apr_Emp_Code"]));
             Assert.Equal(0, Convert.ToInt32(log.Rows[1]["Action_ID"]));
+
+            Assert.True(Act(502, 2, Hr, out completed));
+            Assert.True(completed);
+            Assert.Equal(2, Convert.ToInt32(Log(502).Rows[1]["Action_ID"]));
         }
 
         // A rejection ends the workflow at once, even with stages left; an employee who is not

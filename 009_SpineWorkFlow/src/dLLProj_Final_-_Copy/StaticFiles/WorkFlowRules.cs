@@ -390,7 +390,7 @@ namespace SpineWorkFlow
                     if (ds != null)
                     {
                         availableApproverList = "";
-                        ds.Tables[0].DefaultView.RowFilter = "w_stage=" + tstage;
+                        ds.Tables[0].DefaultView.RowFilter = "w_stage=" + (_WorkflowCompleted ? RuleStage : tstage); // the acting stage's approvers when the workflow ends
                         sb.Remove(0, sb.Length);
                         if (ds.Tables[0].DefaultView.Count > 0)
                         {
