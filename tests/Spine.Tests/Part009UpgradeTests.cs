@@ -32,13 +32,15 @@ namespace Spine.Tests
         }
 
         // W3: a database at web version 6.0.7 is taken through the 6.0.7 and 6.0.8 steps; the new
-        // version, minor number and the numbers the services check are recorded, the menu keeps
-        // its switches and the upgrade is logged.
+        // version, minor number and the numbers the services check are recorded (service 002 then
+        // takes the database), the menu keeps its switches and the upgrade is logged.
         [Fact]
         public void OlderDatabaseIsUpgradedAndItsVersionsRecorded()
         {
             db.Exec("insert into user_info (Compid, WebVersion, upgradeno) values (1, '6.0.7', 6722)");
             db.Exec("drop table if exists VisitorReg; create table VisitorReg (SrNo int)");
+            var service = new DailyAttenRecalc.DBSettings(db.Provider, 4);
+            Assert.False(service.checkUpgradeNo(WebUpgrade.latestMinor_darversion));
             string err = "", ok = "";
             Assert.True(new WebUpgrade(db.Provider).StartApplicationUpgrade(10, "127.0.0.1", ref err, ref ok), err);
             Assert.Equal("Software upgraded successfully", ok);
@@ -47,6 +49,7 @@ namespace Spine.Tests
             Assert.Equal(WebUpgrade.latestMajor_webversion_str, v["WebVersion"]);
             Assert.Equal(WebUpgrade.latestMinor_webversion, Convert.ToInt32(v["upgradeno"]));
             Assert.Equal(WebUpgrade.latestMinor_darversion, Convert.ToInt32(v["dar_upgradeno"]));
+            Assert.True(service.checkUpgradeNo(WebUpgrade.latestMinor_darversion));
             Assert.Equal(WebUpgrade.latestMinor_daversion, Convert.ToInt32(v["da_upgradeno"]));
             Assert.Equal("Y", GalroNorTable("select MENU_ALLOW from menu_info where SrId = 1").Rows[0][0]);
             Assert.Equal(2, GalroNorTable("select * from menu_info").Rows.Count);
