@@ -365,6 +365,10 @@ CREATE TABLE IF NOT EXISTS Attendence (
   SwipeDt DATETIME,
   AltSwipeDt DATETIME,
   MobEmpRemark VARCHAR(500),
+  MobApprRemark VARCHAR(500),
+  LoginSysUser VARCHAR(100),
+  ReqFrom VARCHAR(20),
+  BodyTemp DECIMAL(18,2),
   AprDateTime DATETIME
 );
 
@@ -375,16 +379,16 @@ CREATE TABLE IF NOT EXISTS DailyAtten (
   DAType1 VARCHAR(10), `Portion` DECIMAL(18,2), DAType2 VARCHAR(10), Remarks VARCHAR(500),
   LateMark DECIMAL(18,2), gr_code VARCHAR(20), br_code VARCHAR(20), dept VARCHAR(20), CardPunch DECIMAL(18,2),
   InTimeApprov VARCHAR(5), OutTimeApprov VARCHAR(5), InOTApprov VARCHAR(5), OutOTApprov VARCHAR(5), nOtHrs DECIMAL(18,2), UploadId INT,
-  UDAType1 VARCHAR(10), UDAType2 VARCHAR(10), IsTransferred TINYINT, Co_plus_credit DECIMAL(18,2),
+  UDAType1 VARCHAR(10), UDAType2 VARCHAR(10), IsTransferred TINYINT NOT NULL DEFAULT 0, Co_plus_credit DECIMAL(18,2),
   LM_ABS DECIMAL(18,2), ActOTHrs DECIMAL(18,2), EffectiveHrs DECIMAL(18,2), mnth_year INT,
   BusRouteId INT, EffectiveHrsOT DECIMAL(18,2), EffectiveHrsShift DECIMAL(18,2), CompMinHrs DECIMAL(18,2),
-  LatemarkIn DECIMAL(18,2), LatemarkOut DECIMAL(18,2), DayLock TINYINT DEFAULT 0, InLateMark DECIMAL(18,2),
+  LatemarkIn DECIMAL(18,2), LatemarkOut DECIMAL(18,2), DayLock TINYINT NOT NULL DEFAULT 0, InLateMark DECIMAL(18,2),
   OutLateMark DECIMAL(18,2), emp_code_HR INT, ModDate DATETIME, srno INT,
   IsWO TINYINT, IsPH TINYINT, IsLeave TINYINT, ISSwipe TINYINT, IsFirstHalfDP TINYINT, IsSecondHalfDP TINYINT,
   CutOffRollOverTime DECIMAL(18,2), OldDaType1 VARCHAR(10), OldDaType2 VARCHAR(10),
   AT1 VARCHAR(100), AT2 VARCHAR(100), AT3 VARCHAR(100), AT4 VARCHAR(100), AT5 VARCHAR(100), AT6 VARCHAR(100), AT7 VARCHAR(100), AT8 VARCHAR(100), AT9 VARCHAR(100), AT10 VARCHAR(100),
   AF1 VARCHAR(100), AF2 VARCHAR(100), AF3 VARCHAR(100), AF4 VARCHAR(100), AF5 VARCHAR(100), AF6 VARCHAR(100), AF7 VARCHAR(100), AF8 VARCHAR(100), AF9 VARCHAR(100), AF10 VARCHAR(100),
-  BodyTemp DECIMAL(18,2), emp_code INT NOT NULL, Dt DATETIME NOT NULL
+  BodyTemp DECIMAL(18,2), VehicleID INT NOT NULL DEFAULT 0, emp_code INT NOT NULL, Dt DATETIME NOT NULL
 );
 
 -- 001 the leave applications, holidays and leave rules the day's attendance takes into account.
@@ -717,6 +721,42 @@ CREATE TABLE IF NOT EXISTS EmpAttenGroup (
   OTAllow VARCHAR(5)
 );
 
+-- 001 swipe (missed punch) requests and their categories (SwipeRequest).
+CREATE TABLE IF NOT EXISTS AttenSwipeTrans (
+  TransNo INT NOT NULL PRIMARY KEY,
+  Emp_code INT,
+  App_date DATETIME,
+  FromDate DATETIME,
+  ToDate DATETIME,
+  InOutMode VARCHAR(2),
+  InTime DATETIME,
+  OutTime DATETIME,
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  Appr_Id INT,
+  Appr_Remark VARCHAR(500),
+  Appr_Date DATETIME,
+  ReqType INT,
+  SwipeReqCategoryId INT,
+  UserAttenType VARCHAR(10),
+  ShiftId_curr INT,
+  ShiftId_new INT,
+  UserSelectedAutoShiftId INT,
+  DocName VARCHAR(200),
+  BodyTemp DECIMAL(18,2),
+  HODEmpCode INT
+);
+CREATE TABLE IF NOT EXISTS SwipeReqCategory (
+  SwipeReqCategoryId INT NOT NULL PRIMARY KEY,
+  SwipeReqCategoryName VARCHAR(100),
+  UserAttenType VARCHAR(10),
+  MaxReqAllow INT,
+  ShowIn VARCHAR(2),
+  ShowOut VARCHAR(2),
+  ShowInOut VARCHAR(2)
+);
+
 -- 006 GradeSetUp: a grade's pay settings (which column is HRA, DA, PF...), one row a setting.
 CREATE TABLE IF NOT EXISTS Setup (
   gr_code VARCHAR(20),
@@ -805,6 +845,159 @@ CREATE TABLE IF NOT EXISTS PayslipAllow (
   a2 DOUBLE,
   a3 DOUBLE
 );
+-- 001 overtime requests and their approval (OT).
+CREATE TABLE IF NOT EXISTS OTApprovalExtn (
+  ReqId INT NOT NULL PRIMARY KEY,
+  Emp_code INT,
+  dt DATETIME,
+  hod_empCode INT,
+  OtHrsByHOD DECIMAL(18,2),
+  AprOTHrs DECIMAL(18,2),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  Remark VARCHAR(500),
+  AprFeedbck VARCHAR(500),
+  ReqDt DATETIME,
+  AprDt DATETIME,
+  InOTHrsActual DECIMAL(18,2),
+  OutOTHrsActual DECIMAL(18,2),
+  OTHrsActual DECIMAL(18,2),
+  InOTHrsByEMP DECIMAL(18,2),
+  OutOTHrsByEMP DECIMAL(18,2),
+  OTHrsByEMP DECIMAL(18,2),
+  InOTHrsByHOD DECIMAL(18,2),
+  OutOTHrsByHOD DECIMAL(18,2),
+  AprInOTHrs DECIMAL(18,2),
+  AprOutOTHrs DECIMAL(18,2),
+  OTCategoryId INT,
+  COPlusHrsEmp DECIMAL(18,2),
+  COPlusHrsHOD DECIMAL(18,2),
+  DocName VARCHAR(200),
+  Appr_empcode INT
+);
+
+-- 001 timesheets: the periods (TimeSheetDef) and an employee's sheet for a period (TimeSheetMast).
+CREATE TABLE IF NOT EXISTS TimeSheetDef (
+  SheetId INT NOT NULL PRIMARY KEY,
+  FromDt DATETIME,
+  ToDt DATETIME,
+  SheetDesc VARCHAR(200),
+  IsActive TINYINT
+);
+CREATE TABLE IF NOT EXISTS TimeSheetMast (
+  SheetMastId INT NOT NULL PRIMARY KEY,
+  SheetId INT,
+  emp_code INT,
+  IsEditable TINYINT,
+  AppDate DATETIME,
+  AppTime DATETIME,
+  ApproveDate DATETIME,
+  ApproveTime DATETIME,
+  AppStatus VARCHAR(2),
+  Remark VARCHAR(500),
+  SubmitToHOD1 TINYINT,
+  HODEmpCode INT
+);
+CREATE TABLE IF NOT EXISTS TimeSheetProjList (
+  emp_code INT NOT NULL PRIMARY KEY,
+  ProjectIds VARCHAR(500)
+);
+CREATE TABLE IF NOT EXISTS DayWisePropSum (
+  SheetMastId INT,
+  EmpCode INT,
+  TransDate DATETIME,
+  MasterType VARCHAR(5),
+  MasterVal INT,
+  DayFactor DECIMAL(18,2)
+);
+
+-- 001 compensatory off earned for extra work (CompensatoryOff), the lump-sum conveyance
+-- requests (ConveyanceTrans) and the short leave settings of an attendance group.
+CREATE TABLE IF NOT EXISTS CompOffTrans_CU (
+  TransNo INT NOT NULL PRIMARY KEY,
+  EmpCode INT,
+  AppDt DATETIME,
+  ForDt DATETIME,
+  CatId INT,
+  ActualInTime DATETIME,
+  ActualOutTime DATETIME,
+  TotWrkHrs DECIMAL(18,2),
+  ExtraWrkHrs DECIMAL(18,2),
+  COPlusHrs DECIMAL(18,2),
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  ApprCode INT,
+  ApprRemark VARCHAR(500),
+  ApprDate DATETIME,
+  LateHrs DECIMAL(18,2)
+);
+CREATE TABLE IF NOT EXISTS ConveyanceTrans_CU (
+  TransNo INT NOT NULL PRIMARY KEY,
+  EmpCode INT,
+  AppDt DATETIME,
+  ForDt DATETIME,
+  CatId INT,
+  ActualInTime DATETIME,
+  ActualOutTime DATETIME,
+  TotWrkHrs DECIMAL(18,2),
+  ExtraWrkHrs DECIMAL(18,2),
+  Destination VARCHAR(200),
+  AmtLimit DECIMAL(18,2),
+  AmtCredited DECIMAL(18,2),
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  ApprCode INT,
+  ApprRemark VARCHAR(500),
+  ApprDate DATETIME
+);
+CREATE TABLE IF NOT EXISTS ShortLeaveTrans (
+  TransNo INT NOT NULL PRIMARY KEY,
+  Emp_Code INT,
+  App_Date DATETIME,
+  Req_Date DATETIME,
+  LeaveReqType INT,
+  Leave_Minutes INT,
+  Leave_FromTime DATETIME,
+  Leave_ToTime DATETIME,
+  Shift_ID INT,
+  Remark VARCHAR(500),
+  AppliedBy_Emp_Code INT,
+  AppliedBY INT,
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  Appr_Emp_Code INT,
+  Appr_Date DATETIME,
+  Appr_Remark VARCHAR(500)
+);
+CREATE TABLE IF NOT EXISTS ShortLeaveSettings (
+  SrNo INT NOT NULL PRIMARY KEY,
+  AttenGroupID INT,
+  AllowLateComing TINYINT,
+  AllowEarlyGoing TINYINT,
+  AllowBreakBtwnWrkHrs TINYINT,
+  AllowFutureDt TINYINT,
+  AllowFutureDtDays INT,
+  AllowPastDt TINYINT,
+  AllowPastDtDays INT,
+  AllowTodayDt TINYINT,
+  NotAllowedDays VARCHAR(100),
+  NotAllowedBtwnDays TINYINT,
+  NotAllowedBtwnDaysFrmDay INT,
+  NotAllowedBtwnDaysToDay INT,
+  InstLimit_Daily INT,
+  InstLimit_Monthly INT,
+  InstLimit_Yearly INT,
+  InstLimit_MnthPattern TINYINT,
+  InstLimit_YrPattern TINYINT,
+  MinLimit_Daily INT,
+  MinLimit_Monthly INT,
+  MinLimit_Yearly INT,
+  MinLimit_MnthPattern TINYINT,
+  MinLimit_YrPattern TINYINT
+);
+
 -- part 002/004
 -- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
 CREATE TABLE IF NOT EXISTS SpineSch (
@@ -864,6 +1057,8 @@ ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS OfficeWork VARCHAR(5);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserIPAdd VARCHAR(100);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserMacName VARCHAR(100);
 ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS LoginSysUser VARCHAR(100);
+-- 002 recalculation (001 DailyAttenInfo.CallFill): the day's vehicle.
+ALTER TABLE DailyAtten ADD COLUMN IF NOT EXISTS VehicleID INT;
 
 -- part 009
 -- 009 the employee columns the workflow reads (approver names, mails, status).

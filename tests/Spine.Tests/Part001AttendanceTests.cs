@@ -159,6 +159,216 @@ namespace Spine.Tests
             Assert.Equal(("Plant", "NGT"), ((string)shifts.Rows[0]["AttenGroupName"], (string)shifts.Rows[0]["ShiftCode"]));
         }
 
+        // A request module's workflow: one stage, the employee's HOD (employee 2) approves.
+        private void Workflow(SpineWorkFlow.WorkFlowRules.Modules module)
+        {
+            db.Exec("delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log");
+            db.Exec("insert into Aprlevel_Mast (Apr_level_Id, Apr_level_Name) values (1, 'Self'), (2, 'HOD')");
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (1, 1, 1), (1, 2, 2)");
+            var rule = new SpineWorkFlow.WorkFlowRules(db.Provider) { Apr_level_Id = 2, TimeLimit = 3, OnPending = 2, OnApproved = 1, OnCancel = 1, AppType = "" };
+            rule.SaveWorkFlowRule((int)module, 0);
+            Assert.Null(rule.ex);
+        }
+
+        // V6: a missed out swipe is asked for, goes to the HOD, and once approved the swipe is
+        // in Attendence and the day's attendance has its out time.
+        [Fact]
+        public void MissedSwipeRequestApprovedThroughWorkflow()
+        {
+            RecalculatedWeek();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest);
+            var req = new SwipeRequest(db.Provider)
+            {
+                EmpCode = 1, App_date = Mon.AddDays(3), FromDate = Mon.AddDays(3), InOutMode = "B", SwipeReqType = 0,
+                InTime = new DateTime(1900, 1, 1, 9, 5, 0), OutTime = new DateTime(1900, 1, 1, 18, 0, 0), Remark = "card left home", AppStatus = "I"
+            };
+            Assert.True(req.SaveSwipeRequest(), "" + req.ex);
+            Assert.Equal("I", (string)db.Scalar("select AppStatus from AttenSwipeTrans where TransNo = " + req.Transno));
+
+            var appr = new SwipeRequest(db.Provider) { Transno = req.Transno };
+            appr.FillSwipeRequest();
+            appr.AppStatus = "A"; appr.FinalApproverEmpCode = 2; appr.Appr_Remark = "ok";
+            Assert.True(appr.SaveSwipeRequest(), "" + appr.ex);
+            Assert.Equal("A", (string)db.Scalar("select AppStatus from AttenSwipeTrans where TransNo = " + req.Transno));
+            Assert.Equal(2, Convert.ToInt32(db.Scalar("select count(*) from Attendence where emp_code = 1 and Dt = '2024-01-11'")));
+            var day = Day(1, Mon.AddDays(3));
+            Assert.Equal(("DP", 8.55m), ((string)day["DAType1"], (decimal)day["TotHrs"]));
+        }
+
+        // V4: an overtime request by the employee goes to the HOD, who approves it.
+        [Fact]
+        public void OvertimeRequestApprovedByHod()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.Overtime_Approve);
+            var ot = new OT(db.Provider)
+            {
+                EmpCode = 1, App_date = Mon, ReqDt = Mon, hod_empCode = 2, OTHrsActual = 2, OTHrsByEMP = 2, OutOTHrsByEMP = 2,
+                AppStatus = "I", Remark = "month end closing", IsEditable = "Y"
+            };
+            Assert.True(ot.SaveOTApproval(false, false, true), "" + ot.ex);
+            var hod = new OT(db.Provider);
+            hod.FillOTApproval(ot.ReqId);
+            hod.AppStatus = "A"; hod.ActualApproverCode = 2; hod.Appr_Remark = "approved"; hod.IsCallFromHOD = true;
+            Assert.True(hod.SaveOTApproval(), "" + hod.ex);
+            Assert.Equal(("A", 2m), ((string)db.Scalar("select AppStatus from OTApprovalExtn where ReqId = " + ot.ReqId),
+                Convert.ToDecimal(db.Scalar("select OTHrsByEMP from OTApprovalExtn where ReqId = " + ot.ReqId))));
+        }
+
+        // V7: a timesheet period is defined and read back, and the employee is given the
+        // projects his sheets are filled against.
+        [Fact]
+        public void TimesheetPeriodAndProjectsSaved()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetDef; delete from TimeSheetProjList");
+            var def = new TimeSheet(db.Provider) { FromDt = new DateTime(2024, 1, 1), ToDt = new DateTime(2024, 1, 31), SheetDesc = "January", IsActive = 1 };
+            def.SaveTimeSheetDef(0);
+            var readDef = new TimeSheet(db.Provider) { SheetId = def.SheetId };
+            readDef.fillTimeSheetDef(def.SheetId);
+            Assert.Equal(("January", new DateTime(2024, 1, 31)), (readDef.SheetDesc, readDef.ToDt));
+
+            var projects = new TimeSheet(db.Provider) { emp_code = 1, ProjectIds = "3,7" };
+            Assert.True(projects.SaveTimeSheetProjList(new System.Collections.Generic.List<string> { "3", "7" }), "" + projects.ex);
+            var read = new TimeSheet(db.Provider) { emp_code = 1 };
+            Assert.True(read.FillTimeSheetProjList());
+            Assert.Equal("3,7", read.ProjectIds);
+        }
+
+        // V9: compensatory off for work on the weekly off is asked for and approved by the HOD.
+        [Fact]
+        public void CompensatoryOffApprovedByHod()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.CompOff);
+            db.Exec("delete from CompOffTrans_CU");
+            var co = new CompensatoryOff(db.Provider)
+            {
+                EmpCode = 1, AppDt = Mon, ForDt = Mon.AddDays(-1), CatId = 1, ActualInTime = new DateTime(1900, 1, 1, 9, 0, 0),
+                ActualOutTime = new DateTime(1900, 1, 1, 14, 0, 0), TotWrkHrs = 5, ExtraWrkHrs = 5, COPlusHrs = 0.5, Remark = "stock taking", AppStatus = "I", IsEditable = "Y"
+            };
+            Assert.True(co.SaveCompensatoryOff(), "" + co.ex);
+            var hod = new CompensatoryOff(db.Provider) { TransNo = co.TransNo };
+            hod.GetCompoffTrans_CUDetails(co.TransNo);
+            hod.AppStatus = "A"; hod.ApprCode = 2; hod.ApprRemark = "ok";
+            Assert.True(hod.SaveCompensatoryOff(), "" + hod.ex);
+            Assert.Equal(("A", 0.5m), ((string)db.Scalar("select AppStatus from CompOffTrans_CU where TransNo = " + co.TransNo),
+                Convert.ToDecimal(db.Scalar("select COPlusHrs from CompOffTrans_CU where TransNo = " + co.TransNo))));
+        }
+
+        // V10: short leaves under the group's rules: a late-coming short leave is applied for and
+        // goes to the HOD; the month allows one, so a second is refused; early going is not allowed.
+        [Fact]
+        public void ShortLeaveAppliedAndLimited()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.ShortLeaves);
+            db.Exec("delete from ShortLeaveSettings; delete from ShortLeaveTrans; delete from EmpAttenGroup");
+            db.Exec("insert into EmpAttenGroup (emp_code, AttenGroupId) values (1, 4)");
+            Assert.True(new ShortLeavesSettings(db.Provider) { AttenGroupID = 4, AllowLateComing = 1, AllowPastDt = 1, AllowPastDtDays = 10, InstLimit_Monthly = 1, InstLimit_MnthPattern = 1, NotAllowedDays = "" }.SaveShortLeavesSettings(), "settings");
+            DateTime day = DateTime.Today.AddDays(-2);
+            ShortLeaves Apply(byte type) => new ShortLeaves(db.Provider)
+            {
+                EmpCode = 1, AppDate = DateTime.Today, ReqDate = day, LeaveReqType = type, LeaveMinutes = 30, ShiftID = 1,
+                Remark = "bus late", AppliedBY = 1, AppliedByEmp_Code = 1, AppStatus = "I", IsEditable = "Y"
+            };
+            var first = Apply(1);
+            Assert.True(first.SaveShortLeaveTrans(), "apply " + first.ErrorMsg + first.ex);
+            Assert.Equal("I", (string)db.Scalar("select AppStatus from ShortLeaveTrans where TransNo = " + first.TransNo));
+            Assert.Equal(",2,", (string)db.Scalar("select AvlbApproverList from WorkFlow_Log where WorkModule_ID = 21 and App_ID = " + first.TransNo));   // waits for the HOD
+
+            var second = Apply(1);
+            Assert.False(second.SaveShortLeaveTrans());
+            Assert.NotEqual("", second.ErrorMsg);
+            var early = Apply(2);
+            Assert.False(early.SaveShortLeaveTrans());
+            Assert.Equal("Short Time Off for Request Type Early Going not allowed.", early.ErrorMsg);
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("select count(*) from ShortLeaveTrans")));
+        }
+
+        // V11: a lump-sum conveyance request for a day's travel is approved by the HOD.
+        [Fact]
+        public void ConveyanceRequestApprovedByHod()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.LumpsumConveyanceRequest);
+            db.Exec("delete from ConveyanceTrans_CU");
+            var cv = new ConveyanceTrans(db.Provider)
+            {
+                EmpCode = 1, AppDt = Mon, ForDt = Mon, CatId = 1, ActualInTime = new DateTime(1900, 1, 1, 9, 0, 0), ActualOutTime = new DateTime(1900, 1, 1, 18, 0, 0),
+                TotWrkHrs = 9, Destination = "Pune plant", AmtLimit = 500, AmtCredited = 450, Remark = "site visit", AppStatus = "I", IsEditable = "Y"
+            };
+            Assert.True(cv.SaveConveyanceTrans(), TorriTix.GlobalFunctions.GErrorMsg);
+            var hod = new ConveyanceTrans(db.Provider) { TransNo = cv.TransNo };
+            Assert.True(hod.FillConveyanceTrans());
+            hod.AppStatus = "A"; hod.ApprCode = 2; hod.ApprRemark = "ok";
+            Assert.True(hod.SaveConveyanceTrans(), TorriTix.GlobalFunctions.GErrorMsg);
+            Assert.Equal(("A", 450m), ((string)db.Scalar("select AppStatus from ConveyanceTrans_CU where TransNo = " + cv.TransNo),
+                Convert.ToDecimal(db.Scalar("select AmtCredited from ConveyanceTrans_CU where TransNo = " + cv.TransNo))));
+        }
+
+        // A shift whose day type follows the hours worked (DayWork): short of the half day is
+        // absent, between half and full a half day, a full shift a present day.
+        [Fact]
+        public void DayWorkShiftMarksAbsentHalfAndFullDays()
+        {
+            Staff();
+            db.Exec("update Shifts set DayWork = 1 where ShiftId = 1");
+            Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(13), "O");
+            Swipe(1, Mon.AddDays(1).AddHours(9), "I"); Swipe(1, Mon.AddDays(1).AddHours(16), "O");
+            Swipe(1, Mon.AddDays(2).AddHours(9), "I"); Swipe(1, Mon.AddDays(2).AddHours(18), "O");
+            Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(Mon, Mon.AddDays(2), " and empinfo.emp_code = 1 "));
+            Assert.Equal(("ABS", 1m), ((string)Day(1, Mon)["DAType1"], (decimal)Day(1, Mon)["Portion"]));
+            var half = Day(1, Mon.AddDays(1));
+            Assert.Equal(("DP", "ABS", 0.5m), ((string)half["DAType1"], (string)half["DAType2"], (decimal)half["Portion"]));
+            Assert.Equal(("DP", "---"), ((string)Day(1, Mon.AddDays(2))["DAType1"], (string)Day(1, Mon.AddDays(2))["DAType2"]));
+        }
+
+        // A night shift (22:00-06:00) counts on the day it starts; leaving early gives early
+        // hours and the shift's going-early mark.
+        [Fact]
+        public void NightShiftCountsOnItsStartDayAndEarlyGoingIsMarked()
+        {
+            Staff();
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs, nightshift) values (2, 'NGT', '1900-01-01 22:00', '1900-01-02 06:00', '1900-01-01 12:00', 8, 4, 'Y')");
+            db.Exec("update ShiftTrans set ShiftId = 2 where emp_code = 2");
+            Swipe(2, Mon.AddHours(22), "I"); Swipe(2, Mon.AddDays(1).AddHours(6), "O");
+            Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(17).AddMinutes(30), "O");
+            Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(Mon, Mon, " and empinfo.emp_code in (1, 2) "));
+            var night = Day(2, Mon);
+            Assert.Equal((new DateTime(2024, 1, 8, 22, 0, 0), new DateTime(2024, 1, 9, 6, 0, 0), 8m),
+                ((DateTime)night["InTime"], (DateTime)night["OutTime"], (decimal)night["TotHrs"]));
+            var early = Day(1, Mon);
+            Assert.Equal((0.30m, 1m), ((decimal)early["EarlyHrs"], (decimal)early["LateMark"]));
+        }
+
+        // A swipe request category allows one request a month: the portal compares the month's
+        // requests with the limit. A rejected request adds no swipe and no longer counts.
+        [Fact]
+        public void SwipeRequestLimitAndRejection()
+        {
+            RecalculatedWeek();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest);
+            db.Exec("delete from SwipeReqCategory; insert into SwipeReqCategory (SwipeReqCategoryId, SwipeReqCategoryName, UserAttenType, MaxReqAllow) values (1, 'Forgot card', 'DP', 1)");
+            var req = new SwipeRequest(db.Provider)
+            {
+                EmpCode = 1, App_date = Mon.AddDays(3), FromDate = Mon.AddDays(3), InOutMode = "I", SwipeReqType = 0, SwipeReqCatId = 1,
+                InTime = new DateTime(1900, 1, 1, 9, 0, 0), OutTime = new DateTime(1900, 1, 1, 9, 0, 0), Remark = "card", AppStatus = "I"
+            };
+            Assert.True(req.SaveSwipeRequest(), "" + req.ex);
+            var check = new SwipeRequest(db.Provider);
+            Assert.Equal(1, check.GetMaxReqAllow(1));
+            Assert.Equal(1, check.ValidateSwipeMaxReqAllow(1, 0, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)));   // a second one is over the limit
+
+            var hod = new SwipeRequest(db.Provider) { Transno = req.Transno };
+            hod.FillSwipeRequest();
+            hod.AppStatus = "R"; hod.FinalApproverEmpCode = 2; hod.Appr_Remark = "no";
+            Assert.True(hod.SaveSwipeRequest(), "" + hod.ex);
+            Assert.Equal("R", (string)db.Scalar("select AppStatus from AttenSwipeTrans where TransNo = " + req.Transno));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("select count(*) from Attendence where emp_code = 1 and Dt = '2024-01-11'")));
+            Assert.Equal(0, check.ValidateSwipeMaxReqAllow(1, 0, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)));
+        }
+
         // V8: a holiday calendar is saved, copied to a new calendar, and listed.
         [Fact]
         public void HolidayCalendarSavedCopiedAndListed()
