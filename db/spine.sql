@@ -291,3 +291,16 @@ CREATE TABLE IF NOT EXISTS PayslipAllow (
   a2 DOUBLE,
   a3 DOUBLE
 );
+
+-- 006 TaxProjection: income tax slabs of a financial year (f_year-t_year), old and new regime.
+CREATE TABLE IF NOT EXISTS TaxSlab (
+  f_year INT,
+  t_year INT,
+  IncomeFrom DOUBLE,
+  IncomeTo DOUBLE,
+  Rate DOUBLE,
+  Surcharge DOUBLE,
+  Cess DOUBLE,
+  HCess DOUBLE
+);
+CREATE TABLE IF NOT EXISTS TaxSlabNew LIKE TaxSlab;

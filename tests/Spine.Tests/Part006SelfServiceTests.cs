@@ -209,5 +209,34 @@ namespace Spine.Tests
             }
             finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'WebAddSupplimen'"); }
         }
+
+        private static readonly string NewRegimeSlabs2526 = "insert into TaxSlabNew values (2025, 2026, 0, 300000, 0, 0, 4, 0), (2025, 2026, 300001, 700000, 5, 0, 4, 0), " +
+            "(2025, 2026, 700001, 1000000, 10, 0, 4, 0), (2025, 2026, 1000001, 99999999, 15, 0, 4, 0)";
+
+        private Hashtable Tax(double income, double rebate = 25000)
+        {
+            return new TaxProjection(db.Provider).CalculateIncomeTax_1415(income, 202504, 202603, "2526", 1, ref rebate);
+        }
+
+        // B4: the tax projection's income tax runs the income through the year's slabs and adds the cess.
+        [Fact]
+        public void IncomeTaxIsComputedFromTheSlabs()
+        {
+            db.Exec("delete from TaxSlabNew");
+            db.Exec(NewRegimeSlabs2526);
+            Hashtable tax = Tax(900000);
+            Assert.Equal((40000.0, 1600.0), (Convert.ToDouble(tax["TaxAmt"]), Convert.ToDouble(tax["CessAmt"])));
+        }
+
+        // B4: at the rebate limit the tax is rebated away; a rupee above it, marginal relief caps the tax at that rupee.
+        [Fact]
+        public void RebateLimitIsASlabBoundaryWithMarginalRelief()
+        {
+            db.Exec("delete from TaxSlabNew");
+            db.Exec(NewRegimeSlabs2526);
+            Assert.Equal(0.0, Convert.ToDouble(Tax(700000)["TaxAmt"]));
+            Assert.Equal(1.0, Convert.ToDouble(Tax(700001)["TaxAmt"]));
+            Assert.Equal(20000.0, Convert.ToDouble(Tax(700000, 0)["TaxAmt"]));   // no rebate given, the slab's tax stands
+        }
     }
 }
