@@ -304,3 +304,34 @@ CREATE TABLE IF NOT EXISTS TaxSlab (
   HCess DOUBLE
 );
 CREATE TABLE IF NOT EXISTS TaxSlabNew LIKE TaxSlab;
+
+-- 006 ThoughtDef / HomePageComp: polls (for everyone, or for the listed grades, branches, ...)
+-- and who has voted.
+CREATE TABLE IF NOT EXISTS PollMast (
+  PollId INT NOT NULL PRIMARY KEY,
+  FromDate DATETIME,
+  ToDate DATETIME,
+  PollType INT,
+  PollText VARCHAR(500),
+  OptType1 VARCHAR(200),
+  OptType2 VARCHAR(200),
+  OptType3 VARCHAR(200),
+  OptType4 VARCHAR(200),
+  OptVal1 INT DEFAULT 0,
+  OptVal2 INT DEFAULT 0,
+  OptVal3 INT DEFAULT 0,
+  OptVal4 INT DEFAULT 0,
+  DateEntered DATETIME,
+  GradeIds VARCHAR(500),
+  BranchIds VARCHAR(500),
+  DeptIds VARCHAR(500),
+  DesigIds VARCHAR(500),
+  DivisionIds VARCHAR(500),
+  GroupIds VARCHAR(500),
+  CategoryIDs VARCHAR(500),
+  UnitIds VARCHAR(500)
+);
+CREATE TABLE IF NOT EXISTS PollTrans (
+  PollId INT,
+  emp_code INT
+);

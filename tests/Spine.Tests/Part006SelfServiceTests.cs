@@ -238,5 +238,25 @@ namespace Spine.Tests
             Assert.Equal(1.0, Convert.ToDouble(Tax(700001)["TaxAmt"]));
             Assert.Equal(20000.0, Convert.ToDouble(Tax(700000, 0)["TaxAmt"]));   // no rebate given, the slab's tax stands
         }
+
+        // B7/B1: a poll published for a grade is the poll of the day of that grade's employees
+        // only; their votes are counted and each employee votes once.
+        [Fact]
+        public void GradePollIsShownToItsGradeAndVotesAreCounted()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, GradeId) values (9071, 'B7-1', 'Gita', 1), (9072, 'B7-2', 'Hari', 2)");
+            var notices = new ThoughtDef(db.Provider) { FromDate = DateTime.Today.AddDays(-1), ToDate = DateTime.Today.AddDays(1), PollType = 1,
+                PollText = "Canteen at one?", OptType1 = "Yes", OptType2 = "No", OptType3 = "", OptType4 = "", GradeIds = "1" };
+            Assert.True(notices.SavePoll());
+            Assert.Null(new HomePageComp().PollOfTheDay(DateTime.Today, 9072));
+            var home = new HomePageComp();
+            Assert.NotNull(home.PollOfTheDay(DateTime.Today, 9071));
+            Assert.Equal("Canteen at one?", home.mPollText);
+            Assert.False(new HomePageComp().CheckPoll(notices.PollId, 9071));
+            Assert.True(home.UpdatePoll("OptVal1", home.mPollID, 9071));
+            Assert.True(new HomePageComp().CheckPoll(notices.PollId, 9071));
+            Assert.Equal(1, new HomePageComp().TotalVoteCount(notices.PollId));
+            Assert.False(home.UpdatePoll("OptVal1; delete from PollMast", home.mPollID, 9071));   // only an option column may be counted
+        }
     }
 }

@@ -246,7 +246,7 @@ namespace BridaFen
                 ds = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters);
                 if (ds != null)
                 {
-                    valid = true;
+                    valid = false;
                     mPollID = Convert.ToInt32(ds.Tables[0].Rows[0]["PollId"]);
                     mPollText = Convert.ToString(ds.Tables[0].Rows[0]["PollText"]);
                     mOptType1 = Convert.ToString(ds.Tables[0].Rows[0]["OptType1"]);
@@ -294,7 +294,7 @@ namespace BridaFen
                         && ((mCat == "") || ((CategoryID != "") && (mCat != "") && (mCat.Contains("," + CategoryID + ","))))
                         && ((mGrp == "") || ((GroupId != "") && (mGrp != "") && (mGrp.Contains("," + GroupId + ",")))))
                     {
-                        valid = false;
+                        valid = true;
                     }
                     if (mGrds == "" && mBrnds == "" && mDpts == "" && mDiv == "" && mUnit == "" && mCat == "" && mGrp == "")
                     {
@@ -438,7 +438,7 @@ namespace BridaFen
                mCmd1.CommandText = sb.ToString();
                mCmd1.Parameters.Clear();
                mCmd1.Parameters.Add("@PollId", OleDbType.Integer);
-               mCmd1.Parameters["@PollId"].Value = mPollID;
+               mCmd1.Parameters["@PollId"].Value = mpollid;
 
                dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
                if (dr.HasRows)
@@ -478,7 +478,7 @@ namespace BridaFen
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@PollId", OleDbType.Integer);
                 mCmd1.Parameters.Add("@empCode", OleDbType.Integer);
-                mCmd1.Parameters["@PollId"].Value = mPollID;
+                mCmd1.Parameters["@PollId"].Value = mpollid;
                 mCmd1.Parameters["@empCode"].Value = mempCode;
 
                 dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
