@@ -160,9 +160,11 @@ CREATE TABLE IF NOT EXISTS LoanType (
   LoanDesc VARCHAR(100)
 );
 CREATE TABLE IF NOT EXISTS Col_Mast (
-  col_code VARCHAR(20) NOT NULL PRIMARY KEY,
+  gr_code VARCHAR(20),
+  col_code VARCHAR(20),
   col_name VARCHAR(100)
 );
+ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
 ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS col_name VARCHAR(100);
 CREATE TABLE IF NOT EXISTS EmpLoan (
   loan_no INT NOT NULL PRIMARY KEY,
@@ -334,4 +336,22 @@ CREATE TABLE IF NOT EXISTS PollMast (
 CREATE TABLE IF NOT EXISTS PollTrans (
   PollId INT,
   emp_code INT
+);
+
+-- 006 ReimMast: an employee's reimbursement heads of a year (yearly amount, used, balance,
+-- exempted by bills (SupportingAmt) or as declared (TaxDecAmt)).
+CREATE TABLE IF NOT EXISTS Reim_Mas (
+  emp_code INT,
+  gr_code VARCHAR(20),
+  col_code VARCHAR(20),
+  Year1 INT,
+  Year2 INT,
+  OpBal DOUBLE,
+  YearAmt DOUBLE,
+  Used_amount DOUBLE,
+  Bal_amount DOUBLE,
+  AvailableBal DOUBLE,
+  AvailableAmt DOUBLE,
+  SupportingAmt DOUBLE,
+  TaxDecAmt DOUBLE
 );

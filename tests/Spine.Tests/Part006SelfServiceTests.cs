@@ -258,5 +258,21 @@ namespace Spine.Tests
             Assert.Equal(1, new HomePageComp().TotalVoteCount(notices.PollId));
             Assert.False(home.UpdatePoll("OptVal1; delete from PollMast", home.mPollID, 9071));   // only an option column may be counted
         }
+
+        // B6: an employee's reimbursement heads of the year, and the amount exempted from tax:
+        // by the bills given (made) or as declared.
+        [Fact]
+        public void ReimbursementHeadsAndExemptionAreRead()
+        {
+            db.Exec("insert into Col_Mast (gr_code, col_code, col_name) values ('G6', 'r1', 'Medical'), ('G6', 'r2', 'Fuel')");
+            db.Exec("insert into Reim_Mas (emp_code, gr_code, col_code, Year1, Year2, OpBal, YearAmt, Used_amount, Bal_amount, SupportingAmt, TaxDecAmt) values " +
+                    "(9063, 'G6', 'r1', 2025, 2026, 0, 15000, 5000, 10000, 4200, 15000), (9063, 'G6', 'r2', 2025, 2026, 1000, 24000, 24000, 1000, 0, 0)");
+            var reim = new ReimMast(db.Provider);
+            DataTable heads = reim.GetReimDetails(9063, "G6", 2025, 2026).Tables[0];
+            Assert.Equal(new[] { "Medical|15000|5000|10000", "Fuel|24000|24000|1000" }, heads.Rows.Cast<DataRow>().Select(r => r["PaymentHead"] + "|" + r["Yr_amt"] + "|" + r["Used_amount"] + "|" + r["Bal_amount"]));
+            Assert.Equal(4200, reim.ReimExemptionAmt(9063, 2025, "r1", "Made"));
+            Assert.Equal(15000, reim.ReimExemptionAmt(9063, 2025, "r1", "Declared"));
+            Assert.Equal(4200, reim.ReimExemptionAmt(9063, 2025, "r1", "Declared", "1"));   // the setting to exempt what was actually given
+        }
     }
 }

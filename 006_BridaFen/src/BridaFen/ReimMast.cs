@@ -299,6 +299,7 @@ namespace BridaFen
                 {
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT col_mast.col_name AS PaymentHead, col_mast.col_Code,reim_mas.OpBal,");
