@@ -355,3 +355,14 @@ CREATE TABLE IF NOT EXISTS Reim_Mas (
   SupportingAmt DOUBLE,
   TaxDecAmt DOUBLE
 );
+
+-- 006 AccessUD: who uses a licensed module (reimbursement: WebReimMast) and the module's user
+-- list (Reim_UD: User_Val 1 = user, Key_Val = the encoded pair that guards it).
+CREATE TABLE IF NOT EXISTS WebReimMast (
+  emp_code INT
+);
+CREATE TABLE IF NOT EXISTS Reim_UD (
+  emp_code INT NOT NULL PRIMARY KEY,
+  User_Val INT,
+  Key_Val VARCHAR(100)
+);

@@ -274,5 +274,21 @@ namespace Spine.Tests
             Assert.Equal(15000, reim.ReimExemptionAmt(9063, 2025, "r1", "Declared"));
             Assert.Equal(4200, reim.ReimExemptionAmt(9063, 2025, "r1", "Declared", "1"));   // the setting to exempt what was actually given
         }
+
+        // B11: a licensed module's user list: employees who have used reimbursements become its
+        // users (locked in: they have requests), the others are listed as non-users; serving users are counted.
+        [Fact]
+        public void ModuleUserListIsBuiltAndCounted()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, do_resign) values (9121, 'B11-3', 'Mala', '2099-12-31'), (9122, 'B11-4', 'Nand', '2099-12-31'), (9123, 'B11-5', 'Om', '2020-01-01')");
+            db.Exec("insert into WebReimMast (emp_code) values (9121), (9121), (9123)");
+            var ud = new AccessUD(db.Provider, "Reimbursement");
+            Assert.True(ud.GetSetNewEntries());
+            DataTable users = new AccessUD(db.Provider, "Reimbursement").GetAllEmpUD(" and empinfo.emp_code between 9121 and 9123");
+            Assert.Equal(new[] { "9121|1|1", "9122|0|0", "9123|1|1" }, users.Rows.Cast<DataRow>().Select(r => r["EMP_CODE"] + "|" + r["USER_VAL"] + "|" + r["ISLOCK"]).OrderBy(v => v));
+            Assert.Equal(TorriTix.GlobalFunctions.ServerEncodeData("91211"), db.Scalar("select Key_Val from Reim_UD where emp_code = 9121"));
+            Assert.True(ud.GetUsedCount());
+            Assert.Equal(1, ud.intUsedCount);   // Om has left
+        }
     }
 }

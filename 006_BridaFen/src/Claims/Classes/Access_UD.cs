@@ -287,7 +287,7 @@ namespace BridaFen
                 sb.Append(" and empinfo.do_resign>= ? ");
                 mCmd1.CommandText = sb.ToString();
                 mCmd1.Parameters.Clear();
-                mCmd1.Parameters.Add("@do_resign", OleDbType.DBDate).Value = DateTime.Now.Date.ToString();
+                mCmd1.Parameters.Add("@do_resign", OleDbType.DBDate).Value = DateTime.Now.Date;
 
                 dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
 
