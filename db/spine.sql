@@ -121,6 +121,8 @@ ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS photo VARCHAR(200);
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_birth DATETIME;
 ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS groupjoindt DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS mob_tel VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS WebFlag TINYINT;
 CREATE TABLE IF NOT EXISTS DesigMaster (
   DesigId INT NOT NULL PRIMARY KEY,
   DesigName VARCHAR(100)
@@ -365,4 +367,18 @@ CREATE TABLE IF NOT EXISTS Reim_UD (
   emp_code INT NOT NULL PRIMARY KEY,
   User_Val INT,
   Key_Val VARCHAR(100)
+);
+
+-- 006 EmpUserLogin: an employee's request for a portal login and its approval.
+CREATE TABLE IF NOT EXISTS EmpUserLogin (
+  emp_code INT NOT NULL PRIMARY KEY,
+  userkey VARCHAR(100),
+  CheckAgree TINYINT,
+  AgreeDate DATETIME,
+  SubmitDetails TINYINT,
+  SubmitDate DATETIME,
+  emp_code_Apr INT,
+  ApproveDate DATETIME,
+  ApproveStatus VARCHAR(1),
+  Appr_Remark VARCHAR(500)
 );

@@ -290,5 +290,37 @@ namespace Spine.Tests
             Assert.True(ud.GetUsedCount());
             Assert.Equal(1, ud.intUsedCount);   // Om has left
         }
+
+        // B2: an employee asks for a portal login; the approver approves it and the employee's
+        // portal access is switched on.
+        [Fact]
+        public void LoginRequestIsSavedAndApproved()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, WebFlag) values (9024, 'B2-4', 'Ria', 0), (9025, 'B2-5', 'Sam', 1)");
+            var login = new EmpUserLogin { emp_code = 9024, userkey = "ria", CheckAgree = 1, AgreeDate = DateTime.Today, SubmitDetails = 1, SubmitDate = DateTime.Today, ApproveStatus = "P" };
+            login.SaveEmpUserLogin();
+            var approve = new EmpUserLogin { emp_code = 9024 };
+            approve.FillEmpUserLogin();
+            Assert.Equal(("ria", "P", "Ria"), (approve.userkey, approve.ApproveStatus, approve.EmpName));
+            approve.emp_code_Apr = 9025; approve.ApproveDate = DateTime.Today; approve.ApproveStatus = "A"; approve.Appr_Remark = "ok";
+            approve.ApproveEmpLogin();
+            var read = new EmpUserLogin { emp_code = 9024 };
+            read.FillEmpUserLogin();
+            Assert.Equal(("A", 9025, "ok"), (read.ApproveStatus, read.emp_code_Apr, read.Appr_Remark));
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("select WebFlag from EmpInfo where Emp_Code = 9024")));
+        }
+
+        // B2: a refused login request goes back to the employee (not submitted) and gives no portal access.
+        [Fact]
+        public void RefusedLoginRequestIsReturned()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, WebFlag) values (9026, 'B2-6', 'Tara', 1)");
+            new EmpUserLogin { emp_code = 9026, userkey = "tara", CheckAgree = 1, SubmitDetails = 1, SubmitDate = DateTime.Today, ApproveStatus = "P" }.SaveEmpUserLogin();
+            new EmpUserLogin { emp_code = 9026, emp_code_Apr = 9025, ApproveDate = DateTime.Today, ApproveStatus = "R", Appr_Remark = "photo missing" }.ApproveEmpLogin();
+            var read = new EmpUserLogin { emp_code = 9026 };
+            read.FillEmpUserLogin();
+            Assert.Equal(("R", (byte)0), (read.ApproveStatus, read.SubmitDetails));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("select WebFlag from EmpInfo where Emp_Code = 9026")));
+        }
     }
 }
