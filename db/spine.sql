@@ -382,3 +382,11 @@ CREATE TABLE IF NOT EXISTS EmpUserLogin (
   ApproveStatus VARCHAR(1),
   Appr_Remark VARCHAR(500)
 );
+
+-- 006 ThoughtDef: the thought of the day, one a calendar day.
+CREATE TABLE IF NOT EXISTS ThoughtMast (
+  SrNo INT NOT NULL PRIMARY KEY,
+  tipDate DATETIME,
+  TipText VARCHAR(1000),
+  ImgFile VARCHAR(200)
+);

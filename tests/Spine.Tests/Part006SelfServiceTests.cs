@@ -322,5 +322,19 @@ namespace Spine.Tests
             Assert.Equal(("R", (byte)0), (read.ApproveStatus, read.SubmitDetails));
             Assert.Equal(0, Convert.ToInt32(db.Scalar("select WebFlag from EmpInfo where Emp_Code = 9026")));
         }
+
+        // B7/B1: the thought of a calendar day is saved (saved again, it replaces that day's
+        // thought) and the home page shows it on that day.
+        [Fact]
+        public void ThoughtOfTheDayIsSavedAndShown()
+        {
+            string msg = "";
+            var notices = new ThoughtDef(db.Provider) { TipDate = new DateTime(2026, 8, 15), TipText = "Freedom is a habit." };
+            Assert.True(notices.SaveThoughtMast("Aug 15", notices.TipText, "", ref msg));
+            var again = new ThoughtDef(db.Provider) { TipDate = new DateTime(2026, 8, 15), TipText = "Be the change." };
+            Assert.True(again.SaveThoughtMast("Aug 15", again.TipText, "", ref msg));
+            Assert.Equal("Be the change.", new HomePageComp().ThoughtToday(15, 8));
+            Assert.Equal("", new HomePageComp().ThoughtToday(16, 8));
+        }
     }
 }
