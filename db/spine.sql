@@ -127,6 +127,8 @@ CREATE TABLE IF NOT EXISTS DesigMaster (
   DesigId INT NOT NULL PRIMARY KEY,
   DesigName VARCHAR(100)
 );
+ALTER TABLE DesigMaster ADD COLUMN IF NOT EXISTS DesigId INT;
+ALTER TABLE DesigMaster ADD COLUMN IF NOT EXISTS DesigName VARCHAR(100);
 
 -- 006 ThoughtDef: meals of the day.
 CREATE TABLE IF NOT EXISTS MealMast (
@@ -135,18 +137,27 @@ CREATE TABLE IF NOT EXISTS MealMast (
   MealDate DATE,
   MealDesc VARCHAR(200)
 );
+ALTER TABLE MealMast ADD COLUMN IF NOT EXISTS SrNo INT;
+ALTER TABLE MealMast ADD COLUMN IF NOT EXISTS MealType VARCHAR(20);
+ALTER TABLE MealMast ADD COLUMN IF NOT EXISTS MealDate DATE;
+ALTER TABLE MealMast ADD COLUMN IF NOT EXISTS MealDesc VARCHAR(200);
 
 -- 006 LangMast: languages and the labels/messages of each.
 CREATE TABLE IF NOT EXISTS Lang_Mast (
   Lang_ID INT NOT NULL PRIMARY KEY,
   Lang_Name VARCHAR(50)
 );
+ALTER TABLE Lang_Mast ADD COLUMN IF NOT EXISTS Lang_ID INT;
+ALTER TABLE Lang_Mast ADD COLUMN IF NOT EXISTS Lang_Name VARCHAR(50);
 CREATE TABLE IF NOT EXISTS LangUserData (
   Lang_Id INT NOT NULL,
   UserKey VARCHAR(100) NOT NULL,
   UserValue VARCHAR(1000),
   PRIMARY KEY (Lang_Id, UserKey)
 );
+ALTER TABLE LangUserData ADD COLUMN IF NOT EXISTS Lang_Id INT;
+ALTER TABLE LangUserData ADD COLUMN IF NOT EXISTS UserKey VARCHAR(100);
+ALTER TABLE LangUserData ADD COLUMN IF NOT EXISTS UserValue VARCHAR(1000);
 
 -- 006 OrgChartInfo: who reports to whom, by level.
 CREATE TABLE IF NOT EXISTS OrgChart (
@@ -154,6 +165,9 @@ CREATE TABLE IF NOT EXISTS OrgChart (
   HeadEmpCode INT,
   LevelId INT
 );
+ALTER TABLE OrgChart ADD COLUMN IF NOT EXISTS Emp_Code INT;
+ALTER TABLE OrgChart ADD COLUMN IF NOT EXISTS HeadEmpCode INT;
+ALTER TABLE OrgChart ADD COLUMN IF NOT EXISTS LevelId INT;
 
 -- 006 EmpLoan: an employee's loans and the ledger of each (G given, S salary deduction,
 -- R repaid, C interest charged, P interest provision).
@@ -161,11 +175,14 @@ CREATE TABLE IF NOT EXISTS LoanType (
   LoanTypeId INT NOT NULL PRIMARY KEY,
   LoanDesc VARCHAR(100)
 );
+ALTER TABLE LoanType ADD COLUMN IF NOT EXISTS LoanTypeId INT;
+ALTER TABLE LoanType ADD COLUMN IF NOT EXISTS LoanDesc VARCHAR(100);
 CREATE TABLE IF NOT EXISTS Col_Mast (
   gr_code VARCHAR(20),
   col_code VARCHAR(20),
   col_name VARCHAR(100)
 );
+ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS col_code VARCHAR(20);
 ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
 ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS col_name VARCHAR(100);
 CREATE TABLE IF NOT EXISTS EmpLoan (
@@ -179,6 +196,15 @@ CREATE TABLE IF NOT EXISTS EmpLoan (
   ins_loan DOUBLE,
   int_amount DOUBLE
 );
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS loan_no INT;
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS loan_code VARCHAR(20);
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS LoanTypeId INT;
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS date_taken DATE;
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS loan_amt DOUBLE;
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS bal_loan DOUBLE;
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS ins_loan DOUBLE;
+ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS int_amount DOUBLE;
 CREATE TABLE IF NOT EXISTS LoanTrans (
   loan_no INT,
   Dt DATE,
@@ -187,6 +213,12 @@ CREATE TABLE IF NOT EXISTS LoanTrans (
   EntryType CHAR(1),
   Narration VARCHAR(200)
 );
+ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS loan_no INT;
+ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS Dt DATE;
+ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS Amt DOUBLE;
+ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS SalInt DOUBLE;
+ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS EntryType CHAR(1);
+ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS Narration VARCHAR(200);
 
 -- 006 ESSDataFilter: the months from which the portal shows each kind of data, and the
 -- portal's page visit statistics.
@@ -205,24 +237,762 @@ CREATE TABLE IF NOT EXISTS WebStats (
   HODEmpCode INT,
   UserIP VARCHAR(50)
 );
+ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS emp_Code INT;
+ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS dt DATE;
+ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS UrlName VARCHAR(500);
+ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS VisitTime DATETIME;
+ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS PageDesc VARCHAR(200);
+ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS HODEmpCode INT;
+ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS UserIP VARCHAR(50);
 CREATE OR REPLACE VIEW WebStatsEmpList AS SELECT Emp_Code, Emp_T_Code, Emp_Name FROM EmpInfo;
 
+-- part 001
+-- 001 ValsaRel (attendance). The employee columns the attendance reads: holiday calendar,
+-- weekly offs, punches a day, grade, and whether recalculation takes the employee.
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpCalendar VARCHAR(50);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS wklyoff VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CardPunch INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS br_code VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS dept VARCHAR(20);
+
+-- 001 attendance months (the attendance month may start on another day than the 1st).
+CREATE TABLE IF NOT EXISTS Month (
+  mnth_year INT,
+  year INT,
+  mnth INT,
+  tot_day INT,
+  DTFrom DATETIME,
+  DTto DATETIME,
+  ProcessDT DATETIME
+);
+
+-- 001 Shifts: a shift's times and rules (Shifts.CallFillShifts reads every column).
+CREATE TABLE IF NOT EXISTS Shifts (
+  ShiftId INT NOT NULL PRIMARY KEY,
+  ShiftCode VARCHAR(200) DEFAULT '',
+  InTime DATETIME,
+  OutTime DATETIME,
+  nightshift VARCHAR(200) DEFAULT '',
+  MinOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  OTType VARCHAR(200) DEFAULT '',
+  IncludeinOT VARCHAR(200) DEFAULT '',
+  TotalHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  HalfHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MinInOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MinOutOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  PassWord TINYINT NOT NULL DEFAULT 0,
+  Swapping TINYINT NOT NULL DEFAULT 0,
+  LateMark TINYINT NOT NULL DEFAULT 0,
+  LateMarkNo DECIMAL(18,2) NOT NULL DEFAULT 0,
+  DayAbsentNo DECIMAL(18,2) NOT NULL DEFAULT 0,
+  LateMarkCal TINYINT NOT NULL DEFAULT 0,
+  MinAsLatemark TINYINT NOT NULL DEFAULT 0,
+  GraceLateMarkNo DECIMAL(18,2) NOT NULL DEFAULT 0,
+  DayWork TINYINT NOT NULL DEFAULT 0,
+  BetweenWOPH TINYINT NOT NULL DEFAULT 0,
+  DayWorkCal TINYINT NOT NULL DEFAULT 0,
+  ShowMemoTimeOnly TINYINT NOT NULL DEFAULT 0,
+  OverTime TINYINT NOT NULL DEFAULT 0,
+  DayOT TINYINT NOT NULL DEFAULT 0,
+  OtApprov TINYINT NOT NULL DEFAULT 0,
+  OtRoundOff TINYINT NOT NULL DEFAULT 0,
+  InOtApprov TINYINT NOT NULL DEFAULT 0,
+  OutOtApprov TINYINT NOT NULL DEFAULT 0,
+  WeeklyOffHrsOT TINYINT NOT NULL DEFAULT 0,
+  LateOT TINYINT NOT NULL DEFAULT 0,
+  LateAllowHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  DayLate TINYINT NOT NULL DEFAULT 0,
+  SubSeqLatemark TINYINT NOT NULL DEFAULT 0,
+  NShiftCutOff DATETIME,
+  WorkHrsAsOT VARCHAR(200) DEFAULT '',
+  IsWeeklyOff TINYINT NOT NULL DEFAULT 0,
+  MaxOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  InCutOffTime DATETIME,
+  OutCutOffTime DATETIME,
+  InCutOffTime_Out DATETIME,
+  OutCutOffTime_In DATETIME,
+  IsLateCutOffTime TINYINT NOT NULL DEFAULT 0,
+  ShiftEmail VARCHAR(200) DEFAULT '',
+  IsLateCutOffOutTime TINYINT NOT NULL DEFAULT 0,
+  Remark VARCHAR(200) DEFAULT '',
+  ISOtToCO TINYINT,
+  OtCoFrom DECIMAL(18,2),
+  OtCoTo DECIMAL(18,2),
+  TeaBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
+  LunchBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
+  DinnerBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
+  HalfdayLatemark TINYINT NOT NULL DEFAULT 0,
+  ReduceLunchHr TINYINT NOT NULL DEFAULT 0,
+  ConvertWOPtoCo TINYINT NOT NULL DEFAULT 0,
+  ConvertPHPtoCo TINYINT NOT NULL DEFAULT 0,
+  RemoveSwipeOndayOfApp TINYINT NOT NULL DEFAULT 0,
+  CalcCompensation TINYINT NOT NULL DEFAULT 0,
+  CalcLateMarkABS TINYINT NOT NULL DEFAULT 0,
+  DailyIntimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MnthIntimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MnthIntimeGraceInstForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
+  DailyOuttimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MnthOuttimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MnthOuttimeGraceInstForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MnthlyGraceTimeDayWork DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MnthGraceInstanceDayWork DECIMAL(18,2) NOT NULL DEFAULT 0,
+  DailyGraceTimeDayWork DECIMAL(18,2) NOT NULL DEFAULT 0,
+  RemoveLateHrinTotHrDayWork TINYINT NOT NULL DEFAULT 0,
+  RemoveEarlyHrinTotHrDayWork TINYINT NOT NULL DEFAULT 0,
+  RoundOffDailyOT TINYINT NOT NULL DEFAULT 0,
+  CalcAutoCO_plus TINYINT NOT NULL DEFAULT 0,
+  MinDailyOTMinutes DECIMAL(18,2) NOT NULL DEFAULT 0,
+  DayCoCredit DECIMAL(18,2) NOT NULL DEFAULT 0,
+  OTminutesForCo DECIMAL(18,2) NOT NULL DEFAULT 0,
+  co_CfVariable VARCHAR(200) DEFAULT '',
+  OTApprovalReq TINYINT NOT NULL DEFAULT 0,
+  AllowGrade VARCHAR(200) DEFAULT '',
+  AllowBranch VARCHAR(200) DEFAULT '',
+  AllowDept VARCHAR(200) DEFAULT '',
+  AllowGroup VARCHAR(200) DEFAULT '',
+  AllowUnit VARCHAR(200) DEFAULT '',
+  AllowCategory VARCHAR(200) DEFAULT '',
+  AllowDivision VARCHAR(200) DEFAULT '',
+  AllowDesig VARCHAR(200) DEFAULT '',
+  CutOffRollOverTime DECIMAL(18,2) NOT NULL DEFAULT 0,
+  isNotWorkShift TINYINT NOT NULL DEFAULT 0,
+  ForAutoShift TINYINT NOT NULL DEFAULT 0,
+  FulldayLatemark TINYINT NOT NULL DEFAULT 0,
+  CoEnchReduceHrs_CU DECIMAL(18,2) NOT NULL DEFAULT 0,
+  CoEnchConsiderLateHrs_CU VARCHAR(200) DEFAULT '',
+  WaveOffCOHours_CU VARCHAR(200) DEFAULT '',
+  RestrictHalfDayLeave TINYINT NOT NULL DEFAULT 0,
+  IsAvlShiftChange TINYINT NOT NULL DEFAULT 0,
+  DoNotRmvSwipeForLeaveTypes VARCHAR(200) DEFAULT '',
+  IsPunchesThoughUtiliy TINYINT NOT NULL DEFAULT 0
+
+);
+
+-- 001 ShiftTrans: the shift an employee works from a date on.
+CREATE TABLE IF NOT EXISTS ShiftTrans (
+  TransId INT NOT NULL PRIMARY KEY,
+  ShiftId INT,
+  emp_code INT,
+  Dt DATETIME,
+  SaturdayShiftId INT,
+  UploadId INT,
+  AltShiftDays VARCHAR(50),
+  emp_code_alt INT
+);
+
+-- 001 LateMark: the late marks a shift gives for minutes late (TimeType 'T').
+CREATE TABLE IF NOT EXISTS LateMark (
+  SrNo INT,
+  ShiftId INT,
+  TimeType VARCHAR(5),
+  TimeFrom INT,
+  TimeTo INT,
+  LateMark DECIMAL(18,2)
+);
+
+-- 001 Attendence: the swipes (punches) of employees, In_Out 'I', 'O' or 'Z' (either).
+CREATE TABLE IF NOT EXISTS Attendence (
+  SrNo INT NOT NULL PRIMARY KEY,
+  emp_code INT,
+  Dt DATETIME,
+  In_Out VARCHAR(2),
+  Entry_Time DATETIME,
+  EntryDateTime DATETIME,
+  OfficeWork VARCHAR(5),
+  OriIn_Out VARCHAR(2),
+  UserMacName VARCHAR(100),
+  UserIPAdd VARCHAR(50),
+  SwipeDt DATETIME,
+  AltSwipeDt DATETIME,
+  MobEmpRemark VARCHAR(500),
+  AprDateTime DATETIME
+);
+
+-- 001 DailyAtten: the day's attendance the recalculation writes.
+CREATE TABLE IF NOT EXISTS DailyAtten (
+  ShiftId INT, ShiftInTime DATETIME, ShiftOutTime DATETIME, InTime DATETIME, OutTime DATETIME,
+  TotHrs DECIMAL(18,2), LateHrs DECIMAL(18,2), EarlyHrs DECIMAL(18,2), ExtraHrs DECIMAL(18,2), OtHrs DECIMAL(18,2),
+  DAType1 VARCHAR(10), `Portion` DECIMAL(18,2), DAType2 VARCHAR(10), Remarks VARCHAR(500),
+  LateMark DECIMAL(18,2), gr_code VARCHAR(20), br_code VARCHAR(20), dept VARCHAR(20), CardPunch DECIMAL(18,2),
+  InTimeApprov VARCHAR(5), OutTimeApprov VARCHAR(5), InOTApprov VARCHAR(5), OutOTApprov VARCHAR(5), nOtHrs DECIMAL(18,2), UploadId INT,
+  UDAType1 VARCHAR(10), UDAType2 VARCHAR(10), IsTransferred TINYINT, Co_plus_credit DECIMAL(18,2),
+  LM_ABS DECIMAL(18,2), ActOTHrs DECIMAL(18,2), EffectiveHrs DECIMAL(18,2), mnth_year INT,
+  BusRouteId INT, EffectiveHrsOT DECIMAL(18,2), EffectiveHrsShift DECIMAL(18,2), CompMinHrs DECIMAL(18,2),
+  LatemarkIn DECIMAL(18,2), LatemarkOut DECIMAL(18,2), DayLock TINYINT DEFAULT 0, InLateMark DECIMAL(18,2),
+  OutLateMark DECIMAL(18,2), emp_code_HR INT, ModDate DATETIME, srno INT,
+  IsWO TINYINT, IsPH TINYINT, IsLeave TINYINT, ISSwipe TINYINT, IsFirstHalfDP TINYINT, IsSecondHalfDP TINYINT,
+  CutOffRollOverTime DECIMAL(18,2), OldDaType1 VARCHAR(10), OldDaType2 VARCHAR(10),
+  AT1 VARCHAR(100), AT2 VARCHAR(100), AT3 VARCHAR(100), AT4 VARCHAR(100), AT5 VARCHAR(100), AT6 VARCHAR(100), AT7 VARCHAR(100), AT8 VARCHAR(100), AT9 VARCHAR(100), AT10 VARCHAR(100),
+  AF1 VARCHAR(100), AF2 VARCHAR(100), AF3 VARCHAR(100), AF4 VARCHAR(100), AF5 VARCHAR(100), AF6 VARCHAR(100), AF7 VARCHAR(100), AF8 VARCHAR(100), AF9 VARCHAR(100), AF10 VARCHAR(100),
+  BodyTemp DECIMAL(18,2), emp_code INT NOT NULL, Dt DATETIME NOT NULL
+);
+
+-- 001 the leave applications, holidays and leave rules the day's attendance takes into account.
+CREATE TABLE IF NOT EXISTS LeaveTrans (
+  TransNo INT NOT NULL PRIMARY KEY,
+  emp_code INT,
+  FromDate DATETIME,
+  ToDate DATETIME,
+  AppDay DECIMAL(18,2),
+  Type1 VARCHAR(10),
+  HalfType1 VARCHAR(10),
+  Type2 VARCHAR(10),
+  HalfType2 VARCHAR(10),
+  AppType VARCHAR(10),
+  UserAppType VARCHAR(10),
+  LeaveType VARCHAR(10),
+  AppStatus VARCHAR(2),
+  RefTransNo INT,
+  Remarks VARCHAR(500),
+  slmode VARCHAR(10),
+  ApprovedDate DATETIME
+);
+CREATE TABLE IF NOT EXISTS Holidays (
+  SerialNo INT NOT NULL PRIMARY KEY,
+  Dt DATETIME,
+  Remarks VARCHAR(200),
+  EmpCalendar VARCHAR(50),
+  HolidayImage VARCHAR(200),
+  HolidayType INT,
+  AttenType VARCHAR(10),
+  CalType INT
+);
+CREATE TABLE IF NOT EXISTS Leave_Info (
+  gr_code VARCHAR(20),
+  excludeWOPH VARCHAR(10)
+);
+
+-- 001 AttenTypeMaster: the day types (TypeMast). SpineType is the code's own type, UserAttenType
+-- the name the company shows; DefaultFlag 'Y' marks the type the recalculation writes. The
+-- product's own types ship here, each shown under its own name.
+CREATE TABLE IF NOT EXISTS AttenTypeMaster (
+  AttenTypeId INT NOT NULL PRIMARY KEY,
+  SpineType VARCHAR(10),
+  UserAttenType VARCHAR(10),
+  TypeDesc VARCHAR(100),
+  Remark VARCHAR(200),
+  DefaultFlag CHAR(1),
+  ColourValue VARCHAR(20)
+);
+INSERT IGNORE INTO AttenTypeMaster (AttenTypeId, SpineType, UserAttenType, TypeDesc, DefaultFlag) VALUES
+  (1, 'DP', 'DP', 'Day present', 'Y'), (2, 'ABS', 'ABS', 'Absent', 'Y'), (3, 'WO', 'WO', 'Weekly off', 'Y'),
+  (4, 'PH', 'PH', 'Paid holiday', 'Y'), (5, 'WOP', 'WOP', 'Present on weekly off', 'Y'),
+  (6, 'PHP', 'PHP', 'Present on holiday', 'Y'), (7, 'OD', 'OD', 'On duty', 'Y'), (8, 'CO+', 'CO+', 'Compensatory off earned', 'Y'),
+  (9, 'CO-', 'CO-', 'Compensatory off taken', 'Y'), (10, 'PL', 'PL', 'Privilege leave', 'Y'), (11, 'CL', 'CL', 'Casual leave', 'Y'),
+  (12, 'SL', 'SL', 'Sick leave', 'Y'), (13, 'OL', 'OL', 'Other leave', 'Y'), (14, 'LWP', 'LWP', 'Leave without pay', 'Y'),
+  (15, 'L1', 'L1', 'Leave 1', 'Y'), (16, 'L2', 'L2', 'Leave 2', 'Y'), (17, 'L3', 'L3', 'Leave 3', 'Y'), (18, 'L4', 'L4', 'Leave 4', 'Y'), (19, 'L5', 'L5', 'Leave 5', 'Y');
+INSERT INTO DataNo_WebNew (TransNo, TabName, FieldName) SELECT 19, 'AttenTypeMaster', 'AttenTypeId' FROM DUAL
+  WHERE NOT EXISTS (SELECT 1 FROM DataNo_WebNew WHERE TabName = 'AttenTypeMaster');
+
+-- 001 what the recalculation reads of an employee (BridaFen.EmpInfo.CallFill_EmpInfo): the
+-- employee master, the portal login row and the organisation masters it joins.
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add1 VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add2 VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add3 VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add80d VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add80d1 VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add80dd VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS AltEmailID VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BranchId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CategoryId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Child VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CompId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS com_name VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS date_cm DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DeptId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DivisionId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_birth DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Emp_Type VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EsicRemarks VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS esic_empcode_t VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS esic_flag VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS esic_no VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ext_no VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS father_name VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS fpf_no VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS GradeId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS GroupId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS isprofessional VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS lab_flag VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS loc_add1 VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS loc_add2 VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS loc_add3 VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS loc_add4 VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS LstPassDt DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS marital_status VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS mob_tel VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS NameTitle VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS NRIFlag VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS off_tel VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS password VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS per_tel VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS PfRemarks VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS PfSettledate DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pf_empcode VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pf_flag VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pf_no VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pf_noncont VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS photo VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pin_code VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ProbDate DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pt_no VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS sex VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS stayingin VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS SysUserName VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS tel_no VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ticket_no VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS UnitId INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS WebUserGroupIds VARCHAR(100);
+CREATE TABLE IF NOT EXISTS EmpUserLogin (
+  Emp_Code INT NOT NULL PRIMARY KEY
+);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add1 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add2 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add3 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add4 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ChildInHostel VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS AssignAutoShift VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Add80DSSR VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS pan_no_new VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS AadharNo_new VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS TaxRegime_2021 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS TaxRegime_2122 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS TaxRegime_2223 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS fb_link VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS li_link VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS tw_link VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ko_link VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Old_Emp_Code VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS SpouseSrCitizen VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Taxregime_2324 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Taxregime_2425 VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Taxregime_2526 VARCHAR(100);
+CREATE TABLE IF NOT EXISTS DivisionMaster (
+  DivisionId INT NOT NULL PRIMARY KEY,
+  DivisionName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS EmpCategory (
+  CategoryID INT NOT NULL PRIMARY KEY,
+  CategoryName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS EmpGroup (
+  GroupID INT NOT NULL PRIMARY KEY,
+  GroupName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS EmpUnit (
+  UnitID INT NOT NULL PRIMARY KEY,
+  UnitName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS BankMaster (
+  BankId INT NOT NULL PRIMARY KEY,
+  BankName VARCHAR(100)
+);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BankId INT;
+-- 001 MonthlyAtten: the month's attendance summary of an employee (MonthlyAttenInfo).
+CREATE TABLE IF NOT EXISTS MonthlyAtten (
+  day_present DECIMAL(18,2),
+  sk_leave DECIMAL(18,2),
+  priv_leave DECIMAL(18,2),
+  cas_leave DECIMAL(18,2),
+  compen_leave_enjoy DECIMAL(18,2),
+  compen_leave_accrued DECIMAL(18,2),
+  OthLeave DECIMAL(18,2),
+  wkly_off DECIMAL(18,2),
+  paid_holiday DECIMAL(18,2),
+  leave_wo_pay DECIMAL(18,2),
+  day_absent DECIMAL(18,2),
+  ot_hours DECIMAL(18,2),
+  TotHrs DECIMAL(18,2),
+  LateHrs DECIMAL(18,2),
+  EarlyHrs DECIMAL(18,2),
+  ExtraHrs DECIMAL(18,2),
+  LateMark DECIMAL(18,2),
+  Paid_Holiday_Paid DECIMAL(18,2),
+  Wkly_Off_paid DECIMAL(18,2),
+  gr_code VARCHAR(100),
+  br_code VARCHAR(100),
+  dept VARCHAR(100),
+  not_hours DECIMAL(18,2),
+  Extra_Off DECIMAL(18,2),
+  WklyOffHrs DECIMAL(18,2),
+  L1 DECIMAL(18,2),
+  L1_increm DECIMAL(18,2),
+  L1_ench DECIMAL(18,2),
+  L2 DECIMAL(18,2),
+  L2_increm DECIMAL(18,2),
+  L2_ench DECIMAL(18,2),
+  L3 DECIMAL(18,2),
+  L3_increm DECIMAL(18,2),
+  L3_ench DECIMAL(18,2),
+  L4 DECIMAL(18,2),
+  L4_increm DECIMAL(18,2),
+  L4_ench DECIMAL(18,2),
+  L5 DECIMAL(18,2),
+  L5_increm DECIMAL(18,2),
+  L5_ench DECIMAL(18,2),
+  ActOTHrs DECIMAL(18,2),
+  EffectiveHrs DECIMAL(18,2),
+  EffectiveHrsOT DECIMAL(18,2),
+  EffectiveHrsShift DECIMAL(18,2),
+  CompMinHrs DECIMAL(18,2),
+  LatemarkIn DECIMAL(18,2),
+  LatemarkOut DECIMAL(18,2),
+  AF1 DECIMAL(18,2),
+  AF2 DECIMAL(18,2),
+  AF3 DECIMAL(18,2),
+  AF4 DECIMAL(18,2),
+  AF5 DECIMAL(18,2),
+  AF6 DECIMAL(18,2),
+  AF7 DECIMAL(18,2),
+  AF8 DECIMAL(18,2),
+  AF9 DECIMAL(18,2),
+  AF10 DECIMAL(18,2),
+  AT1 DECIMAL(18,2),
+  AT2 DECIMAL(18,2),
+  AT3 DECIMAL(18,2),
+  AT4 DECIMAL(18,2),
+  AT5 DECIMAL(18,2),
+  AT6 DECIMAL(18,2),
+  AT7 DECIMAL(18,2),
+  AT8 DECIMAL(18,2),
+  AT9 DECIMAL(18,2),
+  AT10 DECIMAL(18,2),
+  GradeId INT,
+  BranchId INT,
+  DeptId INT,
+  LM_PL DECIMAL(18,2),
+  LM_CL DECIMAL(18,2),
+  LM_SL DECIMAL(18,2),
+  LM_OL DECIMAL(18,2),
+  LM_COM DECIMAL(18,2),
+  LM_LWP DECIMAL(18,2),
+  LM_L1 DECIMAL(18,2),
+  LM_L2 DECIMAL(18,2),
+  LM_L3 DECIMAL(18,2),
+  LM_L4 DECIMAL(18,2),
+  LM_L5 DECIMAL(18,2),
+  Muster_PL DECIMAL(18,2),
+  Muster_CL DECIMAL(18,2),
+  Muster_SL DECIMAL(18,2),
+  Muster_OL DECIMAL(18,2),
+  Muster_COM DECIMAL(18,2),
+  Muster_LWP DECIMAL(18,2),
+  Muster_L1 DECIMAL(18,2),
+  Muster_L2 DECIMAL(18,2),
+  Muster_L3 DECIMAL(18,2),
+  Muster_L4 DECIMAL(18,2),
+  Muster_L5 DECIMAL(18,2),
+  Adj_PL DECIMAL(18,2),
+  Adj_CL DECIMAL(18,2),
+  Adj_SL DECIMAL(18,2),
+  Adj_OL DECIMAL(18,2),
+  Adj_COM DECIMAL(18,2),
+  Adj_L1 DECIMAL(18,2),
+  Adj_L2 DECIMAL(18,2),
+  Adj_L3 DECIMAL(18,2),
+  Adj_L4 DECIMAL(18,2),
+  Adj_L5 DECIMAL(18,2),
+  Ench_PL DECIMAL(18,2),
+  Ench_CL DECIMAL(18,2),
+  Ench_SL DECIMAL(18,2),
+  Ench_OL DECIMAL(18,2),
+  Ench_COM DECIMAL(18,2),
+  Ench_L1 DECIMAL(18,2),
+  Ench_L2 DECIMAL(18,2),
+  Ench_L3 DECIMAL(18,2),
+  Ench_L4 DECIMAL(18,2),
+  Ench_L5 DECIMAL(18,2),
+  Adj_LWP DECIMAL(18,2),
+  Ench_LWP DECIMAL(18,2),
+  srno INT,
+  emp_code INT,
+  mnth_year INT
+);
+
+-- 001 the grade, branch and department masters the monthly summary joins by name.
+CREATE TABLE IF NOT EXISTS EmpGrade (
+  GradeId INT NOT NULL PRIMARY KEY,
+  Grade VARCHAR(20)
+);
+CREATE TABLE IF NOT EXISTS EmpBranch (Branch VARCHAR(20) NOT NULL PRIMARY KEY, State_ID INT, Checker CHAR(1));
+-- (invisible: the other parts insert into EmpBranch without naming columns)
+ALTER TABLE EmpBranch ADD COLUMN IF NOT EXISTS BranchId INT INVISIBLE;
+CREATE TABLE IF NOT EXISTS EmpDept (
+  DeptId INT NOT NULL PRIMARY KEY,
+  Dept VARCHAR(20)
+);
+
+-- 001 DailyAttenView: the day's attendance one row a day type, the second half of a split day
+-- on a row of its own (the monthly summary and the statistics add up Portion by DAType).
+CREATE OR REPLACE VIEW DailyAttenView AS
+  SELECT emp_code, Dt, DAType1 AS DAType, UDAType1 AS UDAType, DailyAtten.`Portion`, AF1, AF2 FROM DailyAtten
+  UNION ALL
+  SELECT emp_code, Dt, DAType2, UDAType2, DailyAtten.`Portion`, AF1, AF2 FROM DailyAtten WHERE DAType2 IS NOT NULL AND DAType2 <> '---';
+
+-- 001 InMinutes and InHours: hours written h.mm (8.20 is 8 hours 20 minutes) to minutes and back;
+-- the summaries add hours up through them, as on the other databases.
+CREATE FUNCTION IF NOT EXISTS InMinutes(h DECIMAL(18,2)) RETURNS DECIMAL(18,2) DETERMINISTIC
+  RETURN SIGN(h) * (FLOOR(ABS(h)) * 60 + ROUND((ABS(h) - FLOOR(ABS(h))) * 100));
+CREATE FUNCTION IF NOT EXISTS InHours(m DECIMAL(18,2)) RETURNS DECIMAL(18,2) DETERMINISTIC
+  RETURN SIGN(m) * (FLOOR(ABS(m) / 60) + MOD(ABS(m), 60) / 100);
+
+-- 001 attendance groups: hours of a full and a half day, the shifts of the group, and the
+-- employees in it (AttenGroupMaster, AttenGroupShifts).
+CREATE TABLE IF NOT EXISTS AttenGroupMaster (
+  AttenGroupId INT NOT NULL PRIMARY KEY,
+  AttenGroupName VARCHAR(100),
+  FullDayHrs DECIMAL(18,2),
+  HalfDayHrs DECIMAL(18,2),
+  ConvLeaveType VARCHAR(20)
+);
+CREATE TABLE IF NOT EXISTS AttenGroupShifts (
+  AttenGroupId INT,
+  ShiftId INT
+);
+CREATE TABLE IF NOT EXISTS EmpAttenGroup (
+  emp_code INT NOT NULL PRIMARY KEY,
+  AttenGroupId INT,
+  COPlusAllow VARCHAR(5),
+  OTAllow VARCHAR(5)
+);
+
+-- part 009
+-- 009 the employee columns the workflow reads (approver names, mails, status).
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Mob_Tel VARCHAR(20);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Resign DATETIME;
+
+-- 009 WorkFlowRules: the approval levels (level 1 is the employee himself), the modules and
+-- each module's rule: for a stage, the level that approves and the level that follows on
+-- pending, approval and cancellation.
+CREATE TABLE IF NOT EXISTS Aprlevel_Mast (
+  Apr_level_Id INT NOT NULL PRIMARY KEY,
+  Apr_level_Name VARCHAR(100),
+  Remark VARCHAR(255)
+);
+CREATE TABLE IF NOT EXISTS WorkModule_Mast (
+  WorkModule_ID INT NOT NULL PRIMARY KEY,
+  WorkModule_Name VARCHAR(100),
+  IsWorkflow TINYINT,
+  IsQAS TINYINT
+);
+CREATE TABLE IF NOT EXISTS WorkFlow_Rule (
+  WorkModule_ID INT NOT NULL,
+  w_Stage INT NOT NULL,
+  Apr_level_Id INT,
+  Emp_Code INT,
+  TimeLimit INT,
+  OnPending INT,
+  OnApproved INT,
+  OnCancel INT,
+  OnPending1 INT,
+  OnApproved1 INT,
+  OnCancel1 INT,
+  CutOffVal DECIMAL(18,2),
+  AppType VARCHAR(200),
+  QSheet_Id VARCHAR(20),
+  PostQSheet_Id VARCHAR(20)
+);
+-- 009 an employee's approver at each level; the _Extn table holds the secondary approvers and
+-- the view WorkFlowEmpInfo, which the approver lists read, joins both.
+CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo (
+  Emp_Code INT NOT NULL,
+  Apr_Level_Id INT NOT NULL,
+  Apr_Emp_Code INT,
+  ServiceFlag TINYINT
+);
+CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo_Extn (
+  Emp_Code INT NOT NULL,
+  Apr_Level_Id INT NOT NULL,
+  Apr_Emp_Code INT
+);
+CREATE OR REPLACE VIEW WorkFlowEmpInfo AS
+  SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo
+  UNION SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo_Extn;
+-- 009 the workflow log: one row a request and stage, Action_ID 0 in process, 1 pending,
+-- 2 approved, 3 rejected, 4 lapsed.
+CREATE TABLE IF NOT EXISTS WorkFlow_Log (
+  App_ID INT NOT NULL,
+  WorkModule_ID INT NOT NULL,
+  w_Stage INT NOT NULL,
+  App_Date DATETIME,
+  Apr_Emp_Code INT,
+  Action_ID INT,
+  Exp_Date DATETIME,
+  Enabled_Flag VARCHAR(1),
+  Approved_Flag VARCHAR(1),
+  Emp_Code INT,
+  Viewed_Flag VARCHAR(1),
+  WorkLogDate DATETIME,
+  WorkLogTime DATETIME,
+  Feedback_Apr VARCHAR(255),
+  QSheet_Id INT,
+  Apr_Emp_Code_Actual INT,
+  AvlbApproverList VARCHAR(1000),
+  App_Details VARCHAR(4000)
+);
+-- 009 HRUserSetup.WebSetUp.FillLeaveSetting: the leave types each grade may apply for on the web.
+CREATE TABLE IF NOT EXISTS WebCategorySetup (
+  Gr_Code VARCHAR(20) NOT NULL,
+  Web_PL TINYINT, Web_CL TINYINT, Web_SL TINYINT, Web_OL TINYINT, Web_CO TINYINT,
+  Web_L1 TINYINT, Web_L2 TINYINT, Web_L3 TINYINT, Web_L4 TINYINT, Web_L5 TINYINT
+);
+-- 009 WorkLoad: an approver's team handed to another approver (T), for good (P) or handed
+-- back (R); WorkLoad_Trans keeps the employees moved.
+CREATE TABLE IF NOT EXISTS WorkLoad_Mast (
+  WorkLoadId INT NOT NULL PRIMARY KEY,
+  TransDt DATETIME,
+  TransTime DATETIME,
+  Apr_Level_Id INT,
+  OldApr_EmpCode INT,
+  NewApr_EmpCode INT,
+  AprFlag VARCHAR(1),
+  IsRevoke VARCHAR(1)
+);
+CREATE TABLE IF NOT EXISTS WorkLoad_Trans (
+  WorkLoadId INT NOT NULL,
+  Emp_Code INT,
+  Apr_Emp_Code INT
+);
+-- 009 RestrictUserGroup: the groups of a module's users, by the lists of grades, branches,
+-- departments, categories, groups, units and divisions they cover.
+CREATE TABLE IF NOT EXISTS RestrictRoleMast (
+  ResGroupId INT NOT NULL,
+  WorkModule_ID INT NOT NULL,
+  ResDesc VARCHAR(200),
+  GradeAllowList VARCHAR(1000),
+  BranchAllowList VARCHAR(1000),
+  DeptAllowList VARCHAR(1000),
+  CategoryAllowList VARCHAR(1000),
+  GroupAllowList VARCHAR(1000),
+  UnitAllowList VARCHAR(1000),
+  DivisionAllowList VARCHAR(1000)
+);
+-- 009 questionnaires: modules and categories of questions, the question bank and each
+-- question's possible answers, question sheets (a module's questionnaire) with their questions,
+-- and the answers employees give.
+CREATE TABLE IF NOT EXISTS QuestionModule (
+  QueModuleId INT NOT NULL PRIMARY KEY,
+  QueModuleName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS QuestionCategory (
+  QueCategoryId INT NOT NULL PRIMARY KEY,
+  QueCategoryName VARCHAR(100)
+);
+CREATE TABLE IF NOT EXISTS QuestionBank (
+  Que_id INT NOT NULL PRIMARY KEY,
+  QueCategoryId INT,
+  Question VARCHAR(1000),
+  IsCompulsory TINYINT
+);
+CREATE TABLE IF NOT EXISTS AnswerMast (
+  Ans_id INT NOT NULL PRIMARY KEY,
+  Que_id INT,
+  PossibleAns VARCHAR(500),
+  AnsOrderNo INT,
+  IsAnswer TINYINT,
+  Others VARCHAR(500),
+  Rating DOUBLE
+);
+CREATE TABLE IF NOT EXISTS QuestionSheet (
+  Qsheet_id INT NOT NULL PRIMARY KEY,
+  WorkModule_ID INT,
+  Qtitle VARCHAR(200),
+  QSheetDate DATETIME,
+  QSheetTime DATETIME,
+  PreparedBy INT,
+  IsActive TINYINT,
+  Qdesc VARCHAR(1000),
+  Remark VARCHAR(1000),
+  QueCategoryID INT
+);
+CREATE TABLE IF NOT EXISTS QuestionSheetDef (
+  Qsheet_id INT NOT NULL,
+  Que_id INT NOT NULL,
+  OrderNo INT
+);
+CREATE TABLE IF NOT EXISTS EmpAnswer (
+  Emp_code INT NOT NULL,
+  Qsheet_id INT NOT NULL,
+  Que_id INT NOT NULL,
+  Ans_id INT,
+  AnsDate DATETIME,
+  AnsTime DATETIME,
+  OtherValue VARCHAR(1000),
+  Rating DOUBLE,
+  UniId VARCHAR(100),
+  App_id INT,
+  PreApp_id INT
+);
+-- 009 EmailApproveLog: the approval links mailed to each approver of a request's stage
+-- (EmId in the link) and what the approver answered through them.
+CREATE TABLE IF NOT EXISTS EmailApproveLog (
+  EmId VARCHAR(50) NOT NULL PRIMARY KEY,
+  AppId INT,
+  WorkModule_id INT,
+  AprEmp_code INT,
+  AppStatus VARCHAR(1),
+  AppRemark VARCHAR(255),
+  IsClosed TINYINT
+);
+-- 009 WebUpgrade: the version the database is at (web major version, minor upgrade number and
+-- the numbers the services check), and the portal's menu rebuilt after an upgrade.
+CREATE TABLE IF NOT EXISTS user_info (
+  Compid INT
+);
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebVersion VARCHAR(20);
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebLastUpdate DATETIME;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
+ALTER TABLE user_info ADD COLUMN IF NOT EXISTS eds_upgradeno INT;
+CREATE TABLE IF NOT EXISTS menu_info (
+  SrId INT NOT NULL PRIMARY KEY,
+  MENU_ALLOW VARCHAR(1),
+  admin_menu VARCHAR(1)
+);
 -- 006 GradeSetUp: a grade's pay settings (which column is HRA, DA, PF...), one row a setting.
 CREATE TABLE IF NOT EXISTS Setup (
   gr_code VARCHAR(20),
   name VARCHAR(50),
   code VARCHAR(50)
 );
+ALTER TABLE Setup ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
+ALTER TABLE Setup ADD COLUMN IF NOT EXISTS name VARCHAR(50);
+ALTER TABLE Setup ADD COLUMN IF NOT EXISTS code VARCHAR(50);
 
 -- 006 EmployeeReportWriter: the masters an employee report joins, and a pay table to report on.
 CREATE TABLE IF NOT EXISTS DivisionMaster (DivisionId INT NOT NULL PRIMARY KEY, DivisionName VARCHAR(100));
+ALTER TABLE DivisionMaster ADD COLUMN IF NOT EXISTS DivisionId INT;
+ALTER TABLE DivisionMaster ADD COLUMN IF NOT EXISTS DivisionName VARCHAR(100);
 CREATE TABLE IF NOT EXISTS BankMaster (BankId INT NOT NULL PRIMARY KEY, BankName VARCHAR(100));
+ALTER TABLE BankMaster ADD COLUMN IF NOT EXISTS BankId INT;
+ALTER TABLE BankMaster ADD COLUMN IF NOT EXISTS BankName VARCHAR(100);
 CREATE TABLE IF NOT EXISTS EmpGroup (GroupId INT NOT NULL PRIMARY KEY, GroupName VARCHAR(100));
+ALTER TABLE EmpGroup ADD COLUMN IF NOT EXISTS GroupId INT;
+ALTER TABLE EmpGroup ADD COLUMN IF NOT EXISTS GroupName VARCHAR(100);
 CREATE TABLE IF NOT EXISTS EmpCategory (CategoryId INT NOT NULL PRIMARY KEY, CategoryName VARCHAR(100));
+ALTER TABLE EmpCategory ADD COLUMN IF NOT EXISTS CategoryId INT;
+ALTER TABLE EmpCategory ADD COLUMN IF NOT EXISTS CategoryName VARCHAR(100);
 CREATE TABLE IF NOT EXISTS EmpUnit (UnitId INT NOT NULL PRIMARY KEY, UnitName VARCHAR(100));
+ALTER TABLE EmpUnit ADD COLUMN IF NOT EXISTS UnitId INT;
+ALTER TABLE EmpUnit ADD COLUMN IF NOT EXISTS UnitName VARCHAR(100);
 CREATE TABLE IF NOT EXISTS StateMast (State_ID INT NOT NULL PRIMARY KEY, StateName VARCHAR(100));
+ALTER TABLE StateMast ADD COLUMN IF NOT EXISTS State_ID INT;
+ALTER TABLE StateMast ADD COLUMN IF NOT EXISTS StateName VARCHAR(100);
 CREATE TABLE IF NOT EXISTS EmpBranch (Branch VARCHAR(20) NOT NULL PRIMARY KEY, State_ID INT, Checker CHAR(1));
+ALTER TABLE EmpBranch ADD COLUMN IF NOT EXISTS Branch VARCHAR(20);
+ALTER TABLE EmpBranch ADD COLUMN IF NOT EXISTS State_ID INT;
+ALTER TABLE EmpBranch ADD COLUMN IF NOT EXISTS Checker CHAR(1);
 CREATE TABLE IF NOT EXISTS EmpPay (emp_code INT NOT NULL PRIMARY KEY, BASIC DOUBLE);
+ALTER TABLE EmpPay ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE EmpPay ADD COLUMN IF NOT EXISTS BASIC DOUBLE;
 
 -- 006 EmpInfoEdit: an employee's family members and his requests to change them
 -- (TempUpdateReq: AppStatus P pending / A approved; RecordStatus NW new, SV saved).
@@ -242,6 +1012,20 @@ CREATE TABLE IF NOT EXISTS FamilyMem (
   ServiceFlag TINYINT,
   Aadarno VARCHAR(20)
 );
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS mem_id INT;
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS SrNo INT;
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS MemName VARCHAR(100);
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS DOB DATETIME;
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS Relation VARCHAR(50);
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS Business VARCHAR(100);
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS age INT;
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS UploadId INT;
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS ContactNo VARCHAR(50);
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS IsEmergency VARCHAR(1);
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS f_Gender VARCHAR(1);
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS ServiceFlag TINYINT;
+ALTER TABLE FamilyMem ADD COLUMN IF NOT EXISTS Aadarno VARCHAR(20);
 CREATE TABLE IF NOT EXISTS FamilyMemReq (
   SrNo INT NOT NULL PRIMARY KEY,
   RequestId INT,
@@ -259,6 +1043,21 @@ CREATE TABLE IF NOT EXISTS FamilyMemReq (
   RecordStatus VARCHAR(2),
   Aadarno VARCHAR(20)
 );
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS SrNo INT;
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS RequestId INT;
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS mem_id INT;
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS MemName VARCHAR(100);
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS DOB DATETIME;
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS Relation VARCHAR(50);
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS Business VARCHAR(100);
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS age INT;
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS UploadId INT;
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS ContactNo VARCHAR(50);
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS IsEmergency VARCHAR(1);
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS f_Gender VARCHAR(1);
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS RecordStatus VARCHAR(2);
+ALTER TABLE FamilyMemReq ADD COLUMN IF NOT EXISTS Aadarno VARCHAR(20);
 CREATE TABLE IF NOT EXISTS TempUpdateReq (
   RequestId INT NOT NULL PRIMARY KEY,
   menuId INT,
@@ -271,6 +1070,16 @@ CREATE TABLE IF NOT EXISTS TempUpdateReq (
   ApproverRemark VARCHAR(500),
   RecordStatus VARCHAR(2)
 );
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS RequestId INT;
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS menuId INT;
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS ReqDate DATETIME;
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS Remark VARCHAR(500);
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS AppStatus VARCHAR(1);
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS ApproveDt DATETIME;
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS Apr_Emp_code INT;
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS ApproverRemark VARCHAR(500);
+ALTER TABLE TempUpdateReq ADD COLUMN IF NOT EXISTS RecordStatus VARCHAR(2);
 
 -- 006 Payslip: the months processed for an employee (webflag 1: published to the portal) and
 -- the payslip's allowance lines, a1..aN being the pay columns (BraneBex.GSpinePayColNo).
@@ -279,6 +1088,8 @@ CREATE TABLE IF NOT EXISTS Atten (
   mnth_year INT NOT NULL,
   webflag INT
 );
+ALTER TABLE Atten ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE Atten ADD COLUMN IF NOT EXISTS mnth_year INT;
 ALTER TABLE Atten ADD COLUMN IF NOT EXISTS webflag INT;
 CREATE TABLE IF NOT EXISTS PayslipAllow (
   emp_code INT,
@@ -295,6 +1106,81 @@ CREATE TABLE IF NOT EXISTS PayslipAllow (
   a2 DOUBLE,
   a3 DOUBLE
 );
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS salYear INT;
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS col_code VARCHAR(20);
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS col_name VARCHAR(100);
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS suptype VARCHAR(1);
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS supsubtype VARCHAR(1);
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS intype VARCHAR(1);
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS ColOrder INT;
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS slip INT;
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS new_basic DOUBLE;
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS a1 DOUBLE;
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS a2 DOUBLE;
+ALTER TABLE PayslipAllow ADD COLUMN IF NOT EXISTS a3 DOUBLE;
+-- part 002/004
+-- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
+CREATE TABLE IF NOT EXISTS SpineSch (
+  SchId INT NOT NULL,
+  SchService VARCHAR(10),
+  SchTime DATETIME,
+  SchServicePara VARCHAR(50)
+);
+CREATE TABLE IF NOT EXISTS ServerInfo (CompanyCode VARCHAR(20) NOT NULL);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ServerId INT;
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataBaseId INT;
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataNAME VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataSERVER VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataUID VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataPASS VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS CompanyName VARCHAR(100);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS clientLogo VARCHAR(200);
+ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ProviderName VARCHAR(500);
+-- 002 DailyAttendance.SaveServiceRunDt: the days the service ran, by module.
+CREATE TABLE IF NOT EXISTS ServiceRunDt (
+  Module INT,
+  Dt DATETIME
+);
+-- checkUpgradeNo: the upgrade numbers a client database has reached.
+CREATE TABLE IF NOT EXISTS User_Info (dar_upgradeno INT);
+ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
+ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
+-- 004: the sources of punches (the attendance API or a client table).
+CREATE TABLE IF NOT EXISTS ApiConfig (
+  UserTransNo INT NOT NULL,
+  UserDbName VARCHAR(100),
+  UserDbType TINYINT,
+  UserTabName VARCHAR(100),
+  UserConnStr VARCHAR(500),
+  SelQueryStr VARCHAR(2000),
+  UpQueryStr VARCHAR(2000),
+  UserKeyField VARCHAR(100),
+  LastAccessDt DATETIME,
+  AttenMode TINYINT,
+  ConnActive TINYINT,
+  UserErrField VARCHAR(100)
+);
+-- 004 getEmpDetails: employees by code or ticket number.
+CREATE TABLE IF NOT EXISTS EmpInfo (Emp_Code INT NOT NULL PRIMARY KEY);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS emp_t_code VARCHAR(50);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS emp_name VARCHAR(200);
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ticket_no INT;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
+ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
+-- 004 push (001 DailyAttendance.SaveAttendence): the swipes.
+CREATE TABLE IF NOT EXISTS Attendence (SrNo INT NOT NULL);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS dt DATETIME;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS in_out VARCHAR(5);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS entry_time DATETIME;
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS OfficeWork VARCHAR(5);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserIPAdd VARCHAR(100);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserMacName VARCHAR(100);
+ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS LoginSysUser VARCHAR(100);
+-- 002 recalculation (001 DailyAttenInfo.CallFill): the day's vehicle.
+ALTER TABLE DailyAtten ADD COLUMN IF NOT EXISTS VehicleID INT;
+
 
 -- 006 TaxProjection: income tax slabs of a financial year (f_year-t_year), old and new regime.
 CREATE TABLE IF NOT EXISTS TaxSlab (
@@ -307,6 +1193,14 @@ CREATE TABLE IF NOT EXISTS TaxSlab (
   Cess DOUBLE,
   HCess DOUBLE
 );
+ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS f_year INT;
+ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS t_year INT;
+ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS IncomeFrom DOUBLE;
+ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS IncomeTo DOUBLE;
+ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS Rate DOUBLE;
+ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS Surcharge DOUBLE;
+ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS Cess DOUBLE;
+ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS HCess DOUBLE;
 CREATE TABLE IF NOT EXISTS TaxSlabNew LIKE TaxSlab;
 
 -- 006 ThoughtDef / HomePageComp: polls (for everyone, or for the listed grades, branches, ...)
@@ -335,10 +1229,34 @@ CREATE TABLE IF NOT EXISTS PollMast (
   CategoryIDs VARCHAR(500),
   UnitIds VARCHAR(500)
 );
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS PollId INT;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS FromDate DATETIME;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS ToDate DATETIME;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS PollType INT;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS PollText VARCHAR(500);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptType1 VARCHAR(200);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptType2 VARCHAR(200);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptType3 VARCHAR(200);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptType4 VARCHAR(200);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptVal1 INT DEFAULT 0;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptVal2 INT DEFAULT 0;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptVal3 INT DEFAULT 0;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptVal4 INT DEFAULT 0;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS DateEntered DATETIME;
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS GradeIds VARCHAR(500);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS BranchIds VARCHAR(500);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS DeptIds VARCHAR(500);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS DesigIds VARCHAR(500);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS DivisionIds VARCHAR(500);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS GroupIds VARCHAR(500);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS CategoryIDs VARCHAR(500);
+ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS UnitIds VARCHAR(500);
 CREATE TABLE IF NOT EXISTS PollTrans (
   PollId INT,
   emp_code INT
 );
+ALTER TABLE PollTrans ADD COLUMN IF NOT EXISTS PollId INT;
+ALTER TABLE PollTrans ADD COLUMN IF NOT EXISTS emp_code INT;
 
 -- 006 ReimMast: an employee's reimbursement heads of a year (yearly amount, used, balance,
 -- exempted by bills (SupportingAmt) or as declared (TaxDecAmt)).
@@ -357,17 +1275,34 @@ CREATE TABLE IF NOT EXISTS Reim_Mas (
   SupportingAmt DOUBLE,
   TaxDecAmt DOUBLE
 );
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS col_code VARCHAR(20);
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS Year1 INT;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS Year2 INT;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS OpBal DOUBLE;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS YearAmt DOUBLE;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS Used_amount DOUBLE;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS Bal_amount DOUBLE;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS AvailableBal DOUBLE;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS AvailableAmt DOUBLE;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS SupportingAmt DOUBLE;
+ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS TaxDecAmt DOUBLE;
 
 -- 006 AccessUD: who uses a licensed module (reimbursement: WebReimMast) and the module's user
 -- list (Reim_UD: User_Val 1 = user, Key_Val = the encoded pair that guards it).
 CREATE TABLE IF NOT EXISTS WebReimMast (
   emp_code INT
 );
+ALTER TABLE WebReimMast ADD COLUMN IF NOT EXISTS emp_code INT;
 CREATE TABLE IF NOT EXISTS Reim_UD (
   emp_code INT NOT NULL PRIMARY KEY,
   User_Val INT,
   Key_Val VARCHAR(100)
 );
+ALTER TABLE Reim_UD ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE Reim_UD ADD COLUMN IF NOT EXISTS User_Val INT;
+ALTER TABLE Reim_UD ADD COLUMN IF NOT EXISTS Key_Val VARCHAR(100);
 
 -- 006 EmpUserLogin: an employee's request for a portal login and its approval.
 CREATE TABLE IF NOT EXISTS EmpUserLogin (
@@ -382,6 +1317,16 @@ CREATE TABLE IF NOT EXISTS EmpUserLogin (
   ApproveStatus VARCHAR(1),
   Appr_Remark VARCHAR(500)
 );
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS userkey VARCHAR(100);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS CheckAgree TINYINT;
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS AgreeDate DATETIME;
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS SubmitDetails TINYINT;
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS SubmitDate DATETIME;
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS emp_code_Apr INT;
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ApproveDate DATETIME;
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ApproveStatus VARCHAR(1);
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Appr_Remark VARCHAR(500);
 
 -- 006 ThoughtDef: the thought of the day, one a calendar day.
 CREATE TABLE IF NOT EXISTS ThoughtMast (
@@ -390,3 +1335,7 @@ CREATE TABLE IF NOT EXISTS ThoughtMast (
   TipText VARCHAR(1000),
   ImgFile VARCHAR(200)
 );
+ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS SrNo INT;
+ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS tipDate DATETIME;
+ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS TipText VARCHAR(1000);
+ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS ImgFile VARCHAR(200);

@@ -137,7 +137,7 @@ namespace DailyAttenRecalc
         /// Function to validate the schedule server key
         /// </summary>
         /// <returns></returns>
-        private bool ValidateKey(ref string pMsg, ref int pDBConnector)
+        internal static bool ValidateKey(ref string pMsg, ref int pDBConnector)
         {
             string skey = string.Empty;
             try
@@ -286,7 +286,7 @@ namespace DailyAttenRecalc
         /// <param name="Msg">Exception or status message</param>
         /// <param name="forTable">Table name</param>
 
-        private void writeTransferLog(int recCounter, string Msg, string forTable = "")
+        internal static void writeTransferLog(int recCounter, string Msg, string forTable = "")
         {
             try
             {
@@ -294,7 +294,7 @@ namespace DailyAttenRecalc
                 {
                     string pFilepath = string.Empty; string pFilename = string.Empty;
                     string recordEntryStr = string.Empty; string strLogfile = string.Empty;
-                    pFilepath = GetLogFilePath() + "\\";
+                    pFilepath = GetLogFilePath() + Path.DirectorySeparatorChar;
                     pFilename = pFilepath + System.DateTime.Now.ToString("ddMMyyyy") + ".txt";
 
                     recordEntryStr = "[ " + System.DateTime.Now.ToString() + " ]";
@@ -322,26 +322,26 @@ namespace DailyAttenRecalc
             }
         }
 
-        private string GetLogFilePath()
+        internal static string GetLogFilePath()
         {
             string LogFilePath = string.Empty;
             var currentPath = string.Empty;
 
             if (Convert.ToString(ConfigurationManager.AppSettings[("LogFile")] ?? "").Trim() != string.Empty)
             {
-                LogFilePath = Convert.ToString(ConfigurationManager.AppSettings[("LogFile")] ?? "").Trim() + "\\LogFiles";
+                LogFilePath = Convert.ToString(ConfigurationManager.AppSettings[("LogFile")] ?? "").Trim() + Path.DirectorySeparatorChar + "LogFiles";
 
                 string drive1 = Path.GetPathRoot(LogFilePath);
                 if (!Directory.Exists(drive1))
                 {
                     currentPath = Assembly.GetEntryAssembly().Location;
-                    LogFilePath = currentPath.Substring(0, currentPath.LastIndexOf('\\')) + "\\LogFiles";
+                    LogFilePath = Path.Combine(Path.GetDirectoryName(currentPath), "LogFiles");
                 }
             }
             else
             {
                 currentPath = Assembly.GetEntryAssembly().Location;
-                LogFilePath = currentPath.Substring(0, currentPath.LastIndexOf('\\')) + "\\LogFiles";
+                LogFilePath = Path.Combine(Path.GetDirectoryName(currentPath), "LogFiles");
             }
 
             if (!Directory.Exists(LogFilePath))
