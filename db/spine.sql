@@ -1339,3 +1339,11 @@ ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS SrNo INT;
 ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS tipDate DATETIME;
 ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS TipText VARCHAR(1000);
 ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS ImgFile VARCHAR(200);
+
+-- 006 HomePageComp.GetMenuList: the portal's menus (menu_info is part 009's: the columns it lacks are
+-- invisible, so that positional inserts into it keep working).
+CREATE TABLE IF NOT EXISTS menu_info (SrId INT NOT NULL PRIMARY KEY);
+ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_id VARCHAR(20) INVISIBLE;
+ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_title VARCHAR(200) INVISIBLE;
+ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS sub_menu_id VARCHAR(20) INVISIBLE;
+ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_order INT INVISIBLE;

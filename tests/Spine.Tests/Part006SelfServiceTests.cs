@@ -336,5 +336,22 @@ namespace Spine.Tests
             Assert.Equal("Be the change.", new HomePageComp().ThoughtToday(15, 8));
             Assert.Equal("", new HomePageComp().ThoughtToday(16, 8));
         }
+
+        // B1: the licence stays in force: whatever key the portal hands in, the licence module
+        // refuses it, so the menus of the licensed reimbursement and PMS counts stay hidden.
+        [Fact]
+        public void LicensedMenusStayHiddenWhateverTheKey()
+        {
+            db.Exec("insert ignore into menu_info (SrId, menu_id, menu_title, menu_order) values (762, 'ZZ01', 'Reimbursement users', 1), (9901, 'ZZ02', 'My payslip', 2)");
+            var menus = new System.Web.UI.WebControls.SqlDataSource();
+            new HomePageComp { EssKey = "SPINE-ESS-FULL-2026" }.GetMenuList(ref menus, "");
+            Assert.Contains("not in(762)", menus.SelectCommand);
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+            {
+                var shown = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter(menus.SelectCommand, c).Fill(shown);
+                Assert.Equal(new[] { "ZZ02" }, Col(shown, "menu_id").Where(m => m.StartsWith("ZZ")));
+            }
+        }
     }
 }
