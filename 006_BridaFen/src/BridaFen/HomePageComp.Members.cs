@@ -60,10 +60,28 @@ namespace BridaFen
             objDB = PelriZa.Factory.GalroNor.CreateFactory(mProvider);
         }
 
-        // The appraisal periods of the employee's PMS category (or of no category), for an IN (...) list.
+        // The appraisal periods open to the employee's PMS category: those for every category
+        // (PMSCategoryIDs empty) or whose comma list of categories holds his.
         private string EmpAprPeriod_PMSCatWise(int mEmpCode, string with_nolock)
         {
-            return " SELECT PeriodId FROM AppraisalPeriod " + with_nolock + " WHERE IsActive = 1 AND (PMSCategoryId IS NULL OR PMSCategoryId = 0 OR PMSCategoryId IN (SELECT PMSCategoryId FROM empinfo " + with_nolock + " WHERE emp_code = " + mEmpCode + ")) ";
+            string mList, mCat;
+            switch (BraneBex.GDatabaseType)
+            {
+                case (int)BraneBex.GetDatabaseType.MySQL:
+                    mList = "CONCAT(',', AppraisalPeriod.PMSCategoryIDs, ',')";
+                    mCat = "CONCAT('%,', empinfo.PMSCategoryId, ',%')";
+                    break;
+                case (int)BraneBex.GetDatabaseType.Oracle:
+                    mList = "',' || AppraisalPeriod.PMSCategoryIDs || ','";
+                    mCat = "'%,' || empinfo.PMSCategoryId || ',%'";
+                    break;
+                default:
+                    mList = "',' + AppraisalPeriod.PMSCategoryIDs + ','";
+                    mCat = "'%,' + CAST(empinfo.PMSCategoryId AS VARCHAR(10)) + ',%'";
+                    break;
+            }
+            return " SELECT AppraisalPeriod.PeriodId FROM AppraisalPeriod " + with_nolock + ", empinfo " + with_nolock +
+                   " WHERE empinfo.emp_code = " + mEmpCode + " AND (AppraisalPeriod.PMSCategoryIDs IS NULL OR " + mList + " LIKE " + mCat + ") ";
         }
 
         // The employee's grade, branch, department, division, unit, category and group, which
