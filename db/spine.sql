@@ -1347,3 +1347,11 @@ ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_id VARCHAR(20) INVISIBLE;
 ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_title VARCHAR(200) INVISIBLE;
 ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS sub_menu_id VARCHAR(20) INVISIBLE;
 ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_order INT INVISIBLE;
+
+-- 006 SpineCharts: the languages an employee knows (for the dashboard's charts).
+CREATE TABLE IF NOT EXISTS EmpLang (
+  emp_code INT,
+  lang_id INT
+);
+ALTER TABLE EmpLang ADD COLUMN IF NOT EXISTS emp_code INT;
+ALTER TABLE EmpLang ADD COLUMN IF NOT EXISTS lang_id INT;

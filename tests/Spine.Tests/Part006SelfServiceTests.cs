@@ -353,5 +353,17 @@ namespace Spine.Tests
                 Assert.Equal(new[] { "ZZ02" }, Col(shown, "menu_id").Where(m => m.StartsWith("ZZ")));
             }
         }
+
+        // B7: the dashboard chart counts the serving employees who know each language.
+        [Fact]
+        public void DashboardChartCountsServingEmployeesPerLanguage()
+        {
+            db.Exec("insert into Lang_Mast (Lang_ID, Lang_Name) values (11, 'Marathi'), (12, 'Tamil')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, do_left) values " +
+                    "(9081, 'B7-3', 'Ajay', 'Y', '2020-01-01', '2099-12-31'), (9082, 'B7-4', 'Bina', 'Y', '2020-01-01', '2099-12-31'), (9083, 'B7-5', 'Chetan', 'Y', '2020-01-01', '2021-01-31')");
+            db.Exec("insert into EmpLang (emp_code, lang_id) values (9081, 11), (9082, 11), (9082, 12), (9083, 12)");
+            DataTable chart = new SpineCharts(db.Provider).GraphData("EmpLang", "lang_mast.Lang_Name", " and empinfo.emp_code between 9081 and 9083").Tables[0];
+            Assert.Equal(new[] { "Marathi|2", "Tamil|1" }, chart.Rows.Cast<DataRow>().Select(r => r["Entity"] + "|" + r["EmpCount"]));
+        }
     }
 }
