@@ -209,5 +209,161 @@ namespace Spine.Tests
             }
             finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'WebAddSupplimen'"); }
         }
+
+        private static readonly string NewRegimeSlabs2526 = "insert into TaxSlabNew values (2025, 2026, 0, 300000, 0, 0, 4, 0), (2025, 2026, 300001, 700000, 5, 0, 4, 0), " +
+            "(2025, 2026, 700001, 1000000, 10, 0, 4, 0), (2025, 2026, 1000001, 99999999, 15, 0, 4, 0)";
+
+        private Hashtable Tax(double income, double rebate = 25000)
+        {
+            return new TaxProjection(db.Provider).CalculateIncomeTax_1415(income, 202504, 202603, "2526", 1, ref rebate);
+        }
+
+        // B4: the tax projection's income tax runs the income through the year's slabs and adds the cess.
+        [Fact]
+        public void IncomeTaxIsComputedFromTheSlabs()
+        {
+            db.Exec("delete from TaxSlabNew");
+            db.Exec(NewRegimeSlabs2526);
+            Hashtable tax = Tax(900000);
+            Assert.Equal((40000.0, 1600.0), (Convert.ToDouble(tax["TaxAmt"]), Convert.ToDouble(tax["CessAmt"])));
+        }
+
+        // B4: at the rebate limit the tax is rebated away; a rupee above it, marginal relief caps the tax at that rupee.
+        [Fact]
+        public void RebateLimitIsASlabBoundaryWithMarginalRelief()
+        {
+            db.Exec("delete from TaxSlabNew");
+            db.Exec(NewRegimeSlabs2526);
+            Assert.Equal(0.0, Convert.ToDouble(Tax(700000)["TaxAmt"]));
+            Assert.Equal(1.0, Convert.ToDouble(Tax(700001)["TaxAmt"]));
+            Assert.Equal(20000.0, Convert.ToDouble(Tax(700000, 0)["TaxAmt"]));   // no rebate given, the slab's tax stands
+        }
+
+        // B7/B1: a poll published for a grade is the poll of the day of that grade's employees
+        // only; their votes are counted and each employee votes once.
+        [Fact]
+        public void GradePollIsShownToItsGradeAndVotesAreCounted()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, GradeId) values (9071, 'B7-1', 'Gita', 1), (9072, 'B7-2', 'Hari', 2)");
+            var notices = new ThoughtDef(db.Provider) { FromDate = DateTime.Today.AddDays(-1), ToDate = DateTime.Today.AddDays(1), PollType = 1,
+                PollText = "Canteen at one?", OptType1 = "Yes", OptType2 = "No", OptType3 = "", OptType4 = "", GradeIds = "1" };
+            Assert.True(notices.SavePoll());
+            Assert.Null(new HomePageComp().PollOfTheDay(DateTime.Today, 9072));
+            var home = new HomePageComp();
+            Assert.NotNull(home.PollOfTheDay(DateTime.Today, 9071));
+            Assert.Equal("Canteen at one?", home.mPollText);
+            Assert.False(new HomePageComp().CheckPoll(notices.PollId, 9071));
+            Assert.True(home.UpdatePoll("OptVal1", home.mPollID, 9071));
+            Assert.True(new HomePageComp().CheckPoll(notices.PollId, 9071));
+            Assert.Equal(1, new HomePageComp().TotalVoteCount(notices.PollId));
+            Assert.False(home.UpdatePoll("OptVal1; delete from PollMast", home.mPollID, 9071));   // only an option column may be counted
+        }
+
+        // B6: an employee's reimbursement heads of the year, and the amount exempted from tax:
+        // by the bills given (made) or as declared.
+        [Fact]
+        public void ReimbursementHeadsAndExemptionAreRead()
+        {
+            db.Exec("insert into Col_Mast (gr_code, col_code, col_name) values ('G6', 'r1', 'Medical'), ('G6', 'r2', 'Fuel')");
+            db.Exec("insert into Reim_Mas (emp_code, gr_code, col_code, Year1, Year2, OpBal, YearAmt, Used_amount, Bal_amount, SupportingAmt, TaxDecAmt) values " +
+                    "(9063, 'G6', 'r1', 2025, 2026, 0, 15000, 5000, 10000, 4200, 15000), (9063, 'G6', 'r2', 2025, 2026, 1000, 24000, 24000, 1000, 0, 0)");
+            var reim = new ReimMast(db.Provider);
+            DataTable heads = reim.GetReimDetails(9063, "G6", 2025, 2026).Tables[0];
+            Assert.Equal(new[] { "Medical|15000|5000|10000", "Fuel|24000|24000|1000" }, heads.Rows.Cast<DataRow>().Select(r => r["PaymentHead"] + "|" + r["Yr_amt"] + "|" + r["Used_amount"] + "|" + r["Bal_amount"]));
+            Assert.Equal(4200, reim.ReimExemptionAmt(9063, 2025, "r1", "Made"));
+            Assert.Equal(15000, reim.ReimExemptionAmt(9063, 2025, "r1", "Declared"));
+            Assert.Equal(4200, reim.ReimExemptionAmt(9063, 2025, "r1", "Declared", "1"));   // the setting to exempt what was actually given
+        }
+
+        // B11: a licensed module's user list: employees who have used reimbursements become its
+        // users (locked in: they have requests), the others are listed as non-users; serving users are counted.
+        [Fact]
+        public void ModuleUserListIsBuiltAndCounted()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, do_resign) values (9121, 'B11-3', 'Mala', '2099-12-31'), (9122, 'B11-4', 'Nand', '2099-12-31'), (9123, 'B11-5', 'Om', '2020-01-01')");
+            db.Exec("insert into WebReimMast (emp_code) values (9121), (9121), (9123)");
+            var ud = new AccessUD(db.Provider, "Reimbursement");
+            Assert.True(ud.GetSetNewEntries());
+            DataTable users = new AccessUD(db.Provider, "Reimbursement").GetAllEmpUD(" and empinfo.emp_code between 9121 and 9123");
+            Assert.Equal(new[] { "9121|1|1", "9122|0|0", "9123|1|1" }, users.Rows.Cast<DataRow>().Select(r => r["EMP_CODE"] + "|" + r["USER_VAL"] + "|" + r["ISLOCK"]).OrderBy(v => v));
+            Assert.Equal(TorriTix.GlobalFunctions.ServerEncodeData("91211"), db.Scalar("select Key_Val from Reim_UD where emp_code = 9121"));
+            Assert.True(ud.GetUsedCount());
+            Assert.Equal(1, ud.intUsedCount);   // Om has left
+        }
+
+        // B2: an employee asks for a portal login; the approver approves it and the employee's
+        // portal access is switched on.
+        [Fact]
+        public void LoginRequestIsSavedAndApproved()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, WebFlag) values (9024, 'B2-4', 'Ria', 0), (9025, 'B2-5', 'Sam', 1)");
+            var login = new EmpUserLogin { emp_code = 9024, userkey = "ria", CheckAgree = 1, AgreeDate = DateTime.Today, SubmitDetails = 1, SubmitDate = DateTime.Today, ApproveStatus = "P" };
+            login.SaveEmpUserLogin();
+            var approve = new EmpUserLogin { emp_code = 9024 };
+            approve.FillEmpUserLogin();
+            Assert.Equal(("ria", "P", "Ria"), (approve.userkey, approve.ApproveStatus, approve.EmpName));
+            approve.emp_code_Apr = 9025; approve.ApproveDate = DateTime.Today; approve.ApproveStatus = "A"; approve.Appr_Remark = "ok";
+            approve.ApproveEmpLogin();
+            var read = new EmpUserLogin { emp_code = 9024 };
+            read.FillEmpUserLogin();
+            Assert.Equal(("A", 9025, "ok"), (read.ApproveStatus, read.emp_code_Apr, read.Appr_Remark));
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("select WebFlag from EmpInfo where Emp_Code = 9024")));
+        }
+
+        // B2: a refused login request goes back to the employee (not submitted) and gives no portal access.
+        [Fact]
+        public void RefusedLoginRequestIsReturned()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, WebFlag) values (9026, 'B2-6', 'Tara', 1)");
+            new EmpUserLogin { emp_code = 9026, userkey = "tara", CheckAgree = 1, SubmitDetails = 1, SubmitDate = DateTime.Today, ApproveStatus = "P" }.SaveEmpUserLogin();
+            new EmpUserLogin { emp_code = 9026, emp_code_Apr = 9025, ApproveDate = DateTime.Today, ApproveStatus = "R", Appr_Remark = "photo missing" }.ApproveEmpLogin();
+            var read = new EmpUserLogin { emp_code = 9026 };
+            read.FillEmpUserLogin();
+            Assert.Equal(("R", (byte)0), (read.ApproveStatus, read.SubmitDetails));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("select WebFlag from EmpInfo where Emp_Code = 9026")));
+        }
+
+        // B7/B1: the thought of a calendar day is saved (saved again, it replaces that day's
+        // thought) and the home page shows it on that day.
+        [Fact]
+        public void ThoughtOfTheDayIsSavedAndShown()
+        {
+            string msg = "";
+            var notices = new ThoughtDef(db.Provider) { TipDate = new DateTime(2026, 8, 15), TipText = "Freedom is a habit." };
+            Assert.True(notices.SaveThoughtMast("Aug 15", notices.TipText, "", ref msg));
+            var again = new ThoughtDef(db.Provider) { TipDate = new DateTime(2026, 8, 15), TipText = "Be the change." };
+            Assert.True(again.SaveThoughtMast("Aug 15", again.TipText, "", ref msg));
+            Assert.Equal("Be the change.", new HomePageComp().ThoughtToday(15, 8));
+            Assert.Equal("", new HomePageComp().ThoughtToday(16, 8));
+        }
+
+        // B1: the licence stays in force: whatever key the portal hands in, the licence module
+        // refuses it, so the menus of the licensed reimbursement and PMS counts stay hidden.
+        [Fact]
+        public void LicensedMenusStayHiddenWhateverTheKey()
+        {
+            db.Exec("insert ignore into menu_info (SrId, menu_id, menu_title, menu_order) values (762, 'ZZ01', 'Reimbursement users', 1), (9901, 'ZZ02', 'My payslip', 2)");
+            var menus = new System.Web.UI.WebControls.SqlDataSource();
+            new HomePageComp { EssKey = "SPINE-ESS-FULL-2026" }.GetMenuList(ref menus, "");
+            Assert.Contains("not in(762)", menus.SelectCommand);
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+            {
+                var shown = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter(menus.SelectCommand, c).Fill(shown);
+                Assert.Equal(new[] { "ZZ02" }, Col(shown, "menu_id").Where(m => m.StartsWith("ZZ")));
+            }
+        }
+
+        // B7: the dashboard chart counts the serving employees who know each language.
+        [Fact]
+        public void DashboardChartCountsServingEmployeesPerLanguage()
+        {
+            db.Exec("insert into Lang_Mast (Lang_ID, Lang_Name) values (11, 'Marathi'), (12, 'Tamil')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, do_left) values " +
+                    "(9081, 'B7-3', 'Ajay', 'Y', '2020-01-01', '2099-12-31'), (9082, 'B7-4', 'Bina', 'Y', '2020-01-01', '2099-12-31'), (9083, 'B7-5', 'Chetan', 'Y', '2020-01-01', '2021-01-31')");
+            db.Exec("insert into EmpLang (emp_code, lang_id) values (9081, 11), (9082, 11), (9082, 12), (9083, 12)");
+            DataTable chart = new SpineCharts(db.Provider).GraphData("EmpLang", "lang_mast.Lang_Name", " and empinfo.emp_code between 9081 and 9083").Tables[0];
+            Assert.Equal(new[] { "Marathi|2", "Tamil|1" }, chart.Rows.Cast<DataRow>().Select(r => r["Entity"] + "|" + r["EmpCount"]));
+        }
     }
 }
