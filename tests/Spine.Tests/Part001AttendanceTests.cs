@@ -390,7 +390,7 @@ namespace Spine.Tests
             Assert.Equal(new[] { 1, 1, 1, 1, 1, 2, 2 }, days);
         }
 
-        // V8: a holiday calendar is saved, copied to a new calendar, and listed.
+        // V8: a holiday calendar is saved, copied to a new calendar, listed, and published.
         [Fact]
         public void HolidayCalendarSavedCopiedAndListed()
         {
@@ -404,6 +404,12 @@ namespace Spine.Tests
             Assert.True(new Holidays(db.Provider) { EmpCalendar = "MUM" }.CopyCalendar(2024, "PUN", 2));
             var list = new Holidays(db.Provider).GetHolidayList(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), "PUN", "").Tables[0];
             Assert.Equal(new[] { "Republic Day", "Holi" }, list.Rows.Cast<DataRow>().Select(r => (string)r["Remarks"]));
+
+            // published to an employee on his own calendar, the calendar becomes his
+            Staff();
+            db.Exec("update EmpInfo set EmpCalendar = 'E001' where Emp_Code = 1; delete from EmpUserLogin; insert into EmpUserLogin (Emp_Code) values (1)");
+            Assert.True(new Holidays(db.Provider) { EmpCalendar = "PUN" }.PublishCalenderForEmployees("1", 2024, 2));
+            Assert.Equal(("PUN", "PUN"), ((string)db.Scalar("select EmpCalendar from EmpInfo where Emp_Code = 1"), (string)db.Scalar("select EmpOptCalendar from EmpUserLogin where Emp_Code = 1")));
         }
 
         // V12: a day type is added to the master and read back; the attendance upload finds the
