@@ -215,6 +215,20 @@ namespace Spine.Tests
                 Convert.ToDecimal(db.Scalar("select OTHrsByEMP from OTApprovalExtn where ReqId = " + ot.ReqId))));
         }
 
+        // V4: with OT converted to comp-off for the employee's attendance group, the OT hours go to
+        // the day's column the OT settings name.
+        [Fact]
+        public void OvertimeConvertedToCompOff()
+        {
+            RecalculatedWeek();
+            db.Exec("delete from EmpAttenGroup; delete from AttenGroupMaster; delete from UserSetup where DisplayValue = 'OTSettings'");
+            db.Exec("insert into AttenGroupMaster values (5, 'Office', 9, 4.5, 'CO')");
+            db.Exec("insert into EmpAttenGroup (emp_code, AttenGroupId, COPlusAllow, OTAllow) values (1, 5, '', 'Y')");
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('OTtoCOPlusApproval', '1', 'OTSettings'), ('OTtoCO_OTHours', 'AF3', 'OTSettings')");
+            Assert.True(new OT(db.Provider).ConvertOTtoCO(2.30, 1, Mon));
+            Assert.Equal("2.3", Convert.ToString(db.Scalar("select AF3 from DailyAtten where emp_code = 1 and Dt = '2024-01-08'")));
+        }
+
         // V7: a timesheet period is defined and read back, and the employee is given the
         // projects his sheets are filled against.
         [Fact]
