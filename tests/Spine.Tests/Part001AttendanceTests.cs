@@ -271,9 +271,9 @@ namespace Spine.Tests
         }
 
         // V10: short leaves under the group's rules: a late-coming short leave is applied for and
-        // goes to the HOD; the month allows one, so a second is refused; early going is not allowed.
+        // the HOD approves it; the month allows one, so a second is refused; early going is not allowed.
         [Fact]
-        public void ShortLeaveAppliedAndLimited()
+        public void ShortLeaveAppliedApprovedAndLimited()
         {
             Staff();
             Workflow(SpineWorkFlow.WorkFlowRules.Modules.ShortLeaves);
@@ -291,6 +291,12 @@ namespace Spine.Tests
             Assert.Equal("I", (string)db.Scalar("select AppStatus from ShortLeaveTrans where TransNo = " + first.TransNo));
             Assert.Equal(",2,", (string)db.Scalar("select AvlbApproverList from WorkFlow_Log where WorkModule_ID = 21 and App_ID = " + first.TransNo));   // waits for the HOD
 
+            var hod = new ShortLeaves(db.Provider) { forApproval = true, TransNo = first.TransNo };
+            hod.GetShortLeaveTransDetails(first.TransNo);
+            hod.AppStatus = "A"; hod.FinalApproverEmpCode = 2; hod.ApprRemark = "ok";
+            Assert.True(hod.SaveShortLeaveTrans(), "approve " + hod.ErrorMsg + hod.ex);
+            Assert.Equal(("A", 2), ((string)db.Scalar("select AppStatus from ShortLeaveTrans where TransNo = " + first.TransNo),
+                Convert.ToInt32(db.Scalar("select Appr_Emp_Code from ShortLeaveTrans where TransNo = " + first.TransNo))));
             var second = Apply(1);
             Assert.False(second.SaveShortLeaveTrans());
             Assert.NotEqual("", second.ErrorMsg);
