@@ -970,7 +970,8 @@ CREATE TABLE IF NOT EXISTS TimeSheetMast (
   AppStatus VARCHAR(2),
   Remark VARCHAR(500),
   SubmitToHOD1 TINYINT,
-  HODEmpCode INT
+  HODEmpCode INT,
+  Apr_emp_code INT
 );
 CREATE TABLE IF NOT EXISTS TimeSheetProjList (
   emp_code INT NOT NULL PRIMARY KEY,
@@ -982,8 +983,12 @@ CREATE TABLE IF NOT EXISTS DayWisePropSum (
   TransDate DATETIME,
   MasterType VARCHAR(5),
   MasterVal INT,
-  DayFactor DECIMAL(18,2)
+  MasterText VARCHAR(100),
+  DayFactor DECIMAL(18,2),
+  ReportFactor DECIMAL(18,2)
 );
+-- (the projects a timesheet is filled against are the employee groups)
+ALTER TABLE EmpGroup ADD COLUMN IF NOT EXISTS IsActive TINYINT;
 
 -- 001 compensatory off earned for extra work (CompensatoryOff), the lump-sum conveyance
 -- requests (ConveyanceTrans) and the short leave settings of an attendance group.

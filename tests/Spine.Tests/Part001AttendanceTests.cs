@@ -247,6 +247,7 @@ namespace Spine.Tests
             var read = new TimeSheet(db.Provider) { emp_code = 1 };
             Assert.True(read.FillTimeSheetProjList());
             Assert.Equal("3,7", read.ProjectIds);
+
         }
 
         // V9: compensatory off for work on the weekly off is asked for and approved by the HOD.
