@@ -989,6 +989,8 @@ CREATE TABLE IF NOT EXISTS DayWisePropSum (
 );
 -- (the projects a timesheet is filled against are the employee groups)
 ALTER TABLE EmpGroup ADD COLUMN IF NOT EXISTS IsActive TINYINT;
+ALTER TABLE EmpGroup ADD COLUMN IF NOT EXISTS ProjectDeptID INT;
+ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ProjectDeptID INT;
 
 -- 001 compensatory off earned for extra work (CompensatoryOff), the lump-sum conveyance
 -- requests (ConveyanceTrans) and the short leave settings of an attendance group.

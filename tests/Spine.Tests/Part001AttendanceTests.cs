@@ -229,10 +229,11 @@ namespace Spine.Tests
             Assert.Equal("2.3", Convert.ToString(db.Scalar("select AF3 from DailyAtten where emp_code = 1 and Dt = '2024-01-08'")));
         }
 
-        // V7: a timesheet period is defined and read back, and the employee is given the
-        // projects his sheets are filled against.
+        // V7: a timesheet period is defined, the employee is given the projects (employee groups
+        // of his project department) his sheets are filled against, submits his sheet from the
+        // mobile app, and the HOD approves it.
         [Fact]
-        public void TimesheetPeriodAndProjectsSaved()
+        public void TimesheetDefinedSubmittedAndApproved()
         {
             Staff();
             db.Exec("delete from TimeSheetDef; delete from TimeSheetProjList");
@@ -248,6 +249,20 @@ namespace Spine.Tests
             Assert.True(read.FillTimeSheetProjList());
             Assert.Equal("3,7", read.ProjectIds);
 
+            // the sheet of the period, submitted from the mobile app, goes to the HOD
+            db.Exec("delete from EmpGroup; delete from EmpUserLogin; delete from TimeSheetMast; delete from DayWisePropSum");
+            db.Exec("insert into EmpGroup (GroupID, GroupName, IsActive, ProjectDeptID) values (3, 'Audit', 1, 1), (7, 'Payroll', 1, 1)");
+            db.Exec("insert into EmpUserLogin (Emp_Code, ProjectDeptID) values (1, 1)");
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
+            var sheet = new TimeSheet(db.Provider) { SheetId = def.SheetId, emp_code = 1, AppStatus = "I", Remark = "January", AppDate = Mon, AppTime = Mon, SubmitToHOD1 = 1, RequestFrom = "mobileapp" };
+            Assert.True(sheet.SaveTimeSheeetMast(0), "" + sheet.ex);
+            Assert.Equal(("I", 14), ((string)db.Scalar("select AppStatus from TimeSheetMast where SheetMastId = " + sheet.SheetMastId),
+                Convert.ToInt32(db.Scalar("select count(*) from DayWisePropSum where SheetMastId = " + sheet.SheetMastId))));   // two projects, seven days
+            var hod = new TimeSheet(db.Provider) { IsApprover = true, ActualApproverCode = 2, Apr_emp_code = 2 };
+            hod.FillTimeSheetMast(sheet.SheetMastId);
+            hod.AppStatus = "A"; hod.Remark = "ok";
+            Assert.True(hod.SaveTimeSheeetMast(sheet.SheetMastId), "" + hod.ex);
+            Assert.Equal("A", (string)db.Scalar("select AppStatus from TimeSheetMast where SheetMastId = " + sheet.SheetMastId));
         }
 
         // V9: compensatory off for work on the weekly off is asked for and approved by the HOD.
