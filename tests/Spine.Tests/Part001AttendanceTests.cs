@@ -378,14 +378,17 @@ namespace Spine.Tests
             Assert.Equal((0.30m, 1m), ((decimal)early["EarlyHrs"], (decimal)early["LateMark"]));
         }
 
-        // A swipe request category allows one request a month: the portal compares the month's
-        // requests with the limit. A rejected request adds no swipe and no longer counts.
+        // A swipe request category (saved from its page) allows one request a month: the portal
+        // compares the month's requests with the limit. A rejected request adds no swipe and no longer counts.
         [Fact]
         public void SwipeRequestLimitAndRejection()
         {
             RecalculatedWeek();
             Workflow(SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest);
-            db.Exec("delete from SwipeReqCategory; insert into SwipeReqCategory (SwipeReqCategoryId, SwipeReqCategoryName, UserAttenType, MaxReqAllow) values (1, 'Forgot card', 'DP', 1)");
+            db.Exec("delete from SwipeReqCategory; delete from DataNo_WebNew where TabName = 'SwipeReqCategory'");
+            var cat = new SwipeRequest(db.Provider) { SwipeCategoryName = "Forgot card", SwipeCategoryUserAttenType = "DP", SwipeCatMaxReqAllow = 1, ShowIn = 1 };
+            cat.SaveSwipeReqCategory();
+            Assert.Equal(1, cat.SwipeCategoryId);
             var req = new SwipeRequest(db.Provider)
             {
                 EmpCode = 1, App_date = Mon.AddDays(3), FromDate = Mon.AddDays(3), InOutMode = "I", SwipeReqType = 0, SwipeReqCatId = 1,
