@@ -775,6 +775,16 @@ CREATE TABLE IF NOT EXISTS ShiftRosterAssign (
   ShiftAllotDate DATETIME
 );
 
+-- 001 geo-fences: the four corners of an area the mobile swipes must fall in (DailyAttenInfo).
+CREATE TABLE IF NOT EXISTS FenceMaster (
+  FenceID INT NOT NULL PRIMARY KEY,
+  FenceName VARCHAR(100),
+  NEX DOUBLE, NEY DOUBLE, NWX DOUBLE, NWY DOUBLE, SEX DOUBLE, SEY DOUBLE, SWX DOUBLE, SWY DOUBLE,
+  emp_code INT,
+  createdOn DATETIME,
+  ReqStatus VARCHAR(5)
+);
+
 -- 001 attendance groups: hours of a full and a half day, the shifts of the group, and the
 -- employees in it (AttenGroupMaster, AttenGroupShifts).
 CREATE TABLE IF NOT EXISTS AttenGroupMaster (

@@ -91,7 +91,7 @@ namespace Spine.Tests
         }
 
         // V2: the day's attendance as the reports show it: the muster's month summary, the list
-        // of late comers, and the lock that keeps a day when the attendance data is deleted.
+        // of late comers, a geo-fence, and the lock that keeps a day when the attendance data is deleted.
         [Fact]
         public void DailyAttendanceReportsAndDelete()
         {
@@ -104,6 +104,10 @@ namespace Spine.Tests
             Assert.Equal((1m, 1m), (summary["PH"], summary["WO"]));
             var late = info.EmpListWithLateMark(Mon.AddDays(1), 1, "").Tables[0];
             Assert.Equal("Asha Rao", (string)late.Rows.Cast<DataRow>().Single()["Emp_Name"]);
+
+            var fence = new DailyAttenInfo(db.Provider) { fenceName = "Plant gate", NEX = 18.52, NEY = 73.86, NWX = 18.52, NWY = 73.85, SEX = 18.51, SEY = 73.86, SWX = 18.51, SWY = 73.85, emp_code = 2 };
+            Assert.True(fence.SaveFenceMaster(), "" + fence.ex);
+            Assert.Equal(("Plant gate", 73.86), ((string)info.getFenceDetails(fence.fenceID.ToString()).Rows[0]["FenceName"], (double)info.getFenceDetails(fence.fenceID.ToString()).Rows[0]["NEY"]));
 
             Assert.Equal(7, info.LockDailyAttenData(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "));
             info.DeleteAttendanceData(Mon, Mon.AddDays(6), "", "1", true);
