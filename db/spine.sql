@@ -720,6 +720,19 @@ CREATE TABLE IF NOT EXISTS MonthlyAtten (
   mnth_year INT
 );
 
+-- 001 MonthlyAttenOT: the month's overtime of an employee (OT.MonthlyOTSummaryGeneration).
+CREATE TABLE IF NOT EXISTS MonthlyAttenOT (
+  srno INT,
+  emp_code INT,
+  mnth_year INT,
+  ot_hours DECIMAL(18,2),
+  ActOTHrs DECIMAL(18,2),
+  EffectiveHrsOT DECIMAL(18,2),
+  AT9 DECIMAL(18,2),
+  AT10 DECIMAL(18,2),
+  nOTHrs DECIMAL(18,2)
+);
+
 -- 001 the grade, branch and department masters the monthly summary joins by name.
 CREATE TABLE IF NOT EXISTS EmpGrade (
   GradeId INT NOT NULL PRIMARY KEY,

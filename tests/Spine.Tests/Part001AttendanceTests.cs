@@ -219,6 +219,18 @@ namespace Spine.Tests
                 Convert.ToDecimal(db.Scalar("select OTHrsByEMP from OTApprovalExtn where ReqId = " + ot.ReqId))));
         }
 
+        // V4: the month's overtime summary adds up the days' OT hours (h.mm) of the employee.
+        [Fact]
+        public void MonthlyOvertimeSummary()
+        {
+            RecalculatedWeek();
+            db.Exec("delete from MonthlyAttenOT; update DailyAtten set OtHrs = 1.40 where emp_code = 1 and Dt = '2024-01-08'; update DailyAtten set OtHrs = 0.30 where emp_code = 1 and Dt = '2024-01-09'");
+            var ot = new OT(db.Provider);
+            ot.MnthlySummGennProggChanged += (sender, progress) => { };
+            Assert.True(ot.MonthlyOTSummaryGeneration(202401, Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "), "" + ot.ex);
+            Assert.Equal(2.10m, Convert.ToDecimal(db.Scalar("select ot_hours from MonthlyAttenOT where emp_code = 1 and mnth_year = 202401")));   // 1:40 + 0:30
+        }
+
         // V4: with OT converted to comp-off for the employee's attendance group, the OT hours go to
         // the day's column the OT settings name.
         [Fact]

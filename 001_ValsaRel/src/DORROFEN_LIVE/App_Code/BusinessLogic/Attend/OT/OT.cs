@@ -242,7 +242,7 @@ namespace ValsaRel
                 mCmd1.CommandText = "SELECT * FROM Shifts";
                 mCmd1.Parameters.Clear();
                 dt1 = GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
-                dv1 = dt1.AsDataView();
+                dv1 = new DataView(dt1);
 
 
                 //===========Shift =================
@@ -257,7 +257,7 @@ namespace ValsaRel
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@Dt", OleDbType.Date).Value = pToDate;
                 dt2 = GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
-                dv2 = dt2.AsDataView();
+                dv2 = new DataView(dt2);
 
                 //Employee List
                 sb.Clear();
