@@ -446,7 +446,7 @@ namespace ValsaRel
                 DataTable dt = mds.Tables[0];
 
 
-                dt1 = dt.AsDataView().ToTable(true, "GroupCaption", "cnt");
+                dt1 = new DataView(dt).ToTable(true, "GroupCaption", "cnt");
 
 
                 return dt1;
