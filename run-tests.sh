@@ -36,7 +36,8 @@ SQL
 
 out=$(mktemp)
 status=0
-dotnet test Spine.sln "$@" 2>&1 | tee "$out" || status=$?
+# The whole solution first: the service tests start the built service exes.
+{ dotnet build Spine.sln && dotnet test Spine.sln --no-build "$@"; } 2>&1 | tee "$out" || status=$?
 # The closing line in the plain form: "tests: N passed, N failed".
 passed=$(grep -oE 'Passed: +[0-9]+' "$out" | awk '{s += $2} END {print s + 0}')
 failed=$(grep -oE 'Failed: +[0-9]+' "$out" | awk '{s += $2} END {print s + 0}')
