@@ -8,11 +8,95 @@ CREATE TABLE IF NOT EXISTS DataNo_WebNew (
   FieldName VARCHAR(100) NOT NULL
 );
 
--- The employee master: the columns every part reads; later sections add theirs.
+-- The employee master: the columns the parts read.
+-- 006 BridaFen (employee self service). The employee master columns the portal reads.
+-- 001 ValsaRel (attendance). The employee columns the attendance reads: holiday calendar,
+-- weekly offs, punches a day, grade, and whether recalculation takes the employee.
+-- 001 what the recalculation reads of an employee (BridaFen.EmpInfo.CallFill_EmpInfo): the
+-- employee master, the portal login row and the organisation masters it joins.
+-- 009 the employee columns the workflow reads (approver names, mails, status).
+-- 009 ChatAppQA reads the employee's grade through part 006's EmpInfo.CallFill_EmpInfo, whose
+-- query joins these tables and reads these columns.
+-- 004 getEmpDetails: employees by code or ticket number.
 CREATE TABLE IF NOT EXISTS EmpInfo (
-  Emp_Code INT NOT NULL PRIMARY KEY,
+  Emp_Code INT NOT NULL,
   Emp_T_Code VARCHAR(20),
-  Emp_Name VARCHAR(100)
+  Emp_Name VARCHAR(100),
+  DesigId INT,
+  do_resignoffer DATETIME,
+  do_resign DATETIME,
+  do_left DATETIME,
+  checker CHAR(1),
+  ticket_no VARCHAR(20),
+  br_code VARCHAR(20),
+  dept VARCHAR(50),
+  gr_code VARCHAR(20),
+  do_join DATETIME,
+  DivisionId INT,
+  BankId INT,
+  GroupId INT,
+  CategoryId INT,
+  UnitId INT,
+  GradeId INT,
+  BranchId INT,
+  DeptId INT,
+  Email VARCHAR(100),
+  photo VARCHAR(200),
+  do_birth DATETIME,
+  groupjoindt DATETIME,
+  mob_tel VARCHAR(20),
+  WebFlag TINYINT,
+  EmpStatus VARCHAR(2),
+  EmpCalendar VARCHAR(50),
+  wklyoff VARCHAR(20),
+  CardPunch INT,
+  add1 VARCHAR(100),
+  add2 VARCHAR(100),
+  add3 VARCHAR(100),
+  add80d VARCHAR(100),
+  add80d1 VARCHAR(100),
+  add80dd VARCHAR(100),
+  AltEmailID VARCHAR(100),
+  Child VARCHAR(100),
+  CompId INT,
+  com_name VARCHAR(100),
+  date_cm DATETIME,
+  Emp_Type VARCHAR(100),
+  EsicRemarks VARCHAR(100),
+  esic_empcode_t VARCHAR(100),
+  esic_flag VARCHAR(100),
+  esic_no VARCHAR(100),
+  ext_no VARCHAR(100),
+  father_name VARCHAR(100),
+  fpf_no VARCHAR(100),
+  isprofessional VARCHAR(100),
+  lab_flag VARCHAR(100),
+  loc_add1 VARCHAR(100),
+  loc_add2 VARCHAR(100),
+  loc_add3 VARCHAR(100),
+  loc_add4 VARCHAR(100),
+  LstPassDt DATETIME,
+  marital_status VARCHAR(100),
+  NameTitle VARCHAR(100),
+  NRIFlag VARCHAR(100),
+  off_tel VARCHAR(100),
+  password VARCHAR(100),
+  per_tel VARCHAR(100),
+  PfRemarks VARCHAR(100),
+  PfSettledate DATETIME,
+  pf_empcode VARCHAR(100),
+  pf_flag VARCHAR(100),
+  pf_no VARCHAR(100),
+  pf_noncont VARCHAR(100),
+  pin_code VARCHAR(100),
+  ProbDate DATETIME,
+  pt_no VARCHAR(100),
+  sex VARCHAR(100),
+  stayingin VARCHAR(100),
+  SysUserName VARCHAR(100),
+  tel_no VARCHAR(100),
+  WebUserGroupIds VARCHAR(100),
+  PRIMARY KEY (Emp_Code)
 );
 
 -- 010 WebConnection.SpineOLEDB: the client databases known to the admin database.
@@ -21,12 +105,17 @@ CREATE TABLE IF NOT EXISTS ServerInfo (
   CompanyName VARCHAR(100),
   ProviderName VARCHAR(500),
   DataBaseId INT,
-  clientLogo VARCHAR(200)
+  clientLogo VARCHAR(200),
+  ServerId INT,
+  DataNAME VARCHAR(100),
+  DataSERVER VARCHAR(100),
+  DataUID VARCHAR(100),
+  DataPASS VARCHAR(100)
 );
 
 -- 010 UserWebLog: the pages a user visited, and the records a visit touched.
 CREATE TABLE IF NOT EXISTS UserWebLog (
-  SrId INT NOT NULL PRIMARY KEY,
+  SrId INT NOT NULL,
   Emp_code INT,
   UserType TINYINT,
   TopMenuName VARCHAR(100),
@@ -34,8 +123,10 @@ CREATE TABLE IF NOT EXISTS UserWebLog (
   LogDesc VARCHAR(1000),
   LogDate DATETIME,
   ActionId INT,
-  UserIP VARCHAR(50)
+  UserIP VARCHAR(50),
+  PRIMARY KEY (SrId)
 );
+
 CREATE TABLE IF NOT EXISTS UserRecWebLog (
   SrId INT NOT NULL,
   LogDesc VARCHAR(1000),
@@ -45,7 +136,7 @@ CREATE OR REPLACE VIEW UserWebLogEmpList AS SELECT Emp_Code, Emp_T_Code FROM Emp
 
 -- 010 DbCommon.AddWebAlert: the alerts shown to an approver on the portal.
 CREATE TABLE IF NOT EXISTS NotificationMast (
-  NoteId INT NOT NULL PRIMARY KEY,
+  NoteId INT NOT NULL,
   Apr_Emp_code INT,
   OnAction VARCHAR(100),
   AlertNote VARCHAR(255),
@@ -56,10 +147,10 @@ CREATE TABLE IF NOT EXISTS NotificationMast (
   Ipadd VARCHAR(50),
   UserId INT,
   emp_code INT,
-  emailflag TINYINT
+  emailflag TINYINT,
+  PRIMARY KEY (NoteId)
 );
 
--- part 008
 -- 008 PayslipUserSetUp / TaxSetUp: the portal's settings, one row a setting, grouped by
 -- DisplayValue (PaySlip, OTSettings, AttenWebSetUp, WebPassSetting, Form16, ...); tax limits
 -- and loan rates are kept under SetupTypes that start with the financial year ("2526" + "80C").
@@ -68,9 +159,6 @@ CREATE TABLE IF NOT EXISTS UserSetup (
   SetupValue VARCHAR(2000),
   DisplayValue VARCHAR(100)
 );
-ALTER TABLE UserSetup ADD COLUMN IF NOT EXISTS SetupType VARCHAR(100);
-ALTER TABLE UserSetup ADD COLUMN IF NOT EXISTS SetupValue VARCHAR(2000);
-ALTER TABLE UserSetup ADD COLUMN IF NOT EXISTS DisplayValue VARCHAR(100);
 
 -- 008 PayslipUserSetUp.SaveLeaveUserSetup: the leave notes shown on the portal.
 CREATE TABLE IF NOT EXISTS WebNotes (
@@ -78,115 +166,72 @@ CREATE TABLE IF NOT EXISTS WebNotes (
   SetupValue VARCHAR(2000),
   DisplayValue VARCHAR(100)
 );
-ALTER TABLE WebNotes ADD COLUMN IF NOT EXISTS SetupType VARCHAR(100);
-ALTER TABLE WebNotes ADD COLUMN IF NOT EXISTS SetupValue VARCHAR(2000);
-ALTER TABLE WebNotes ADD COLUMN IF NOT EXISTS DisplayValue VARCHAR(100);
 
 -- 008 TaxSetUp.GetTaxLimit / ReturnTaxRebateNX: the income-tax sections, with a limit and an
 -- active flag for each year (ExeptionLimit_<year>, IsActive_<year>).
 CREATE TABLE IF NOT EXISTS TaxSectionMaster (
   SectionHead VARCHAR(50),
   SectionDetails VARCHAR(200),
-  SectionDesc VARCHAR(500)
+  SectionDesc VARCHAR(500),
+  ExeptionLimit_2025 DECIMAL(18,2) DEFAULT 0.00,
+  IsActive_2025 TINYINT DEFAULT 0,
+  ExeptionLimit_2026 DECIMAL(18,2) DEFAULT 0.00,
+  IsActive_2026 TINYINT DEFAULT 0
 );
-ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS SectionHead VARCHAR(50);
-ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS SectionDetails VARCHAR(200);
-ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS SectionDesc VARCHAR(500);
-ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2025 DECIMAL(18,2) DEFAULT 0;
-ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2025 TINYINT DEFAULT 0;
-ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS ExeptionLimit_2026 DECIMAL(18,2) DEFAULT 0;
-ALTER TABLE TaxSectionMaster ADD COLUMN IF NOT EXISTS IsActive_2026 TINYINT DEFAULT 0;
 
--- part 006
--- 006 BridaFen (employee self service). The employee master columns the portal reads.
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DesigId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resignoffer DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_left DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS checker CHAR(1);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ticket_no VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS br_code VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS dept VARCHAR(50);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DivisionId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BankId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS GroupId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CategoryId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS UnitId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS GradeId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BranchId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DeptId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS photo VARCHAR(200);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_birth DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS groupjoindt DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS mob_tel VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS WebFlag TINYINT;
 CREATE TABLE IF NOT EXISTS DesigMaster (
-  DesigId INT NOT NULL PRIMARY KEY,
-  DesigName VARCHAR(100)
+  DesigId INT NOT NULL,
+  DesigName VARCHAR(100),
+  PRIMARY KEY (DesigId)
 );
-ALTER TABLE DesigMaster ADD COLUMN IF NOT EXISTS DesigId INT;
-ALTER TABLE DesigMaster ADD COLUMN IF NOT EXISTS DesigName VARCHAR(100);
 
 -- 006 ThoughtDef: meals of the day.
 CREATE TABLE IF NOT EXISTS MealMast (
-  SrNo INT NOT NULL PRIMARY KEY,
+  SrNo INT NOT NULL,
   MealType VARCHAR(20),
   MealDate DATE,
-  MealDesc VARCHAR(200)
+  MealDesc VARCHAR(200),
+  PRIMARY KEY (SrNo)
 );
-ALTER TABLE MealMast ADD COLUMN IF NOT EXISTS SrNo INT;
-ALTER TABLE MealMast ADD COLUMN IF NOT EXISTS MealType VARCHAR(20);
-ALTER TABLE MealMast ADD COLUMN IF NOT EXISTS MealDate DATE;
-ALTER TABLE MealMast ADD COLUMN IF NOT EXISTS MealDesc VARCHAR(200);
 
 -- 006 LangMast: languages and the labels/messages of each.
 CREATE TABLE IF NOT EXISTS Lang_Mast (
-  Lang_ID INT NOT NULL PRIMARY KEY,
-  Lang_Name VARCHAR(50)
+  Lang_ID INT NOT NULL,
+  Lang_Name VARCHAR(50),
+  PRIMARY KEY (Lang_ID)
 );
-ALTER TABLE Lang_Mast ADD COLUMN IF NOT EXISTS Lang_ID INT;
-ALTER TABLE Lang_Mast ADD COLUMN IF NOT EXISTS Lang_Name VARCHAR(50);
+
 CREATE TABLE IF NOT EXISTS LangUserData (
   Lang_Id INT NOT NULL,
   UserKey VARCHAR(100) NOT NULL,
   UserValue VARCHAR(1000),
-  PRIMARY KEY (Lang_Id, UserKey)
+  PRIMARY KEY (Lang_Id,UserKey)
 );
-ALTER TABLE LangUserData ADD COLUMN IF NOT EXISTS Lang_Id INT;
-ALTER TABLE LangUserData ADD COLUMN IF NOT EXISTS UserKey VARCHAR(100);
-ALTER TABLE LangUserData ADD COLUMN IF NOT EXISTS UserValue VARCHAR(1000);
 
 -- 006 OrgChartInfo: who reports to whom, by level.
 CREATE TABLE IF NOT EXISTS OrgChart (
-  Emp_Code INT NOT NULL PRIMARY KEY,
+  Emp_Code INT NOT NULL,
   HeadEmpCode INT,
-  LevelId INT
+  LevelId INT,
+  PRIMARY KEY (Emp_Code)
 );
-ALTER TABLE OrgChart ADD COLUMN IF NOT EXISTS Emp_Code INT;
-ALTER TABLE OrgChart ADD COLUMN IF NOT EXISTS HeadEmpCode INT;
-ALTER TABLE OrgChart ADD COLUMN IF NOT EXISTS LevelId INT;
 
 -- 006 EmpLoan: an employee's loans and the ledger of each (G given, S salary deduction,
 -- R repaid, C interest charged, P interest provision).
 CREATE TABLE IF NOT EXISTS LoanType (
-  LoanTypeId INT NOT NULL PRIMARY KEY,
-  LoanDesc VARCHAR(100)
+  LoanTypeId INT NOT NULL,
+  LoanDesc VARCHAR(100),
+  PRIMARY KEY (LoanTypeId)
 );
-ALTER TABLE LoanType ADD COLUMN IF NOT EXISTS LoanTypeId INT;
-ALTER TABLE LoanType ADD COLUMN IF NOT EXISTS LoanDesc VARCHAR(100);
+
 CREATE TABLE IF NOT EXISTS Col_Mast (
   gr_code VARCHAR(20),
   col_code VARCHAR(20),
   col_name VARCHAR(100)
 );
-ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS col_code VARCHAR(20);
-ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
-ALTER TABLE Col_Mast ADD COLUMN IF NOT EXISTS col_name VARCHAR(100);
+
 CREATE TABLE IF NOT EXISTS EmpLoan (
-  loan_no INT NOT NULL PRIMARY KEY,
+  loan_no INT NOT NULL,
   emp_code INT,
   loan_code VARCHAR(20),
   LoanTypeId INT,
@@ -194,17 +239,10 @@ CREATE TABLE IF NOT EXISTS EmpLoan (
   loan_amt DOUBLE,
   bal_loan DOUBLE,
   ins_loan DOUBLE,
-  int_amount DOUBLE
+  int_amount DOUBLE,
+  PRIMARY KEY (loan_no)
 );
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS loan_no INT;
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS emp_code INT;
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS loan_code VARCHAR(20);
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS LoanTypeId INT;
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS date_taken DATE;
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS loan_amt DOUBLE;
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS bal_loan DOUBLE;
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS ins_loan DOUBLE;
-ALTER TABLE EmpLoan ADD COLUMN IF NOT EXISTS int_amount DOUBLE;
+
 CREATE TABLE IF NOT EXISTS LoanTrans (
   loan_no INT,
   Dt DATE,
@@ -213,12 +251,6 @@ CREATE TABLE IF NOT EXISTS LoanTrans (
   EntryType CHAR(1),
   Narration VARCHAR(200)
 );
-ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS loan_no INT;
-ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS Dt DATE;
-ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS Amt DOUBLE;
-ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS SalInt DOUBLE;
-ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS EntryType CHAR(1);
-ALTER TABLE LoanTrans ADD COLUMN IF NOT EXISTS Narration VARCHAR(200);
 
 -- 006 ESSDataFilter: the months from which the portal shows each kind of data, and the
 -- portal's page visit statistics.
@@ -226,8 +258,7 @@ CREATE TABLE IF NOT EXISTS UserRights (
   role_function VARCHAR(100),
   functionVal INT
 );
-ALTER TABLE UserRights ADD COLUMN IF NOT EXISTS role_function VARCHAR(100);
-ALTER TABLE UserRights ADD COLUMN IF NOT EXISTS functionVal INT;
+
 CREATE TABLE IF NOT EXISTS WebStats (
   emp_Code INT,
   dt DATE,
@@ -237,26 +268,7 @@ CREATE TABLE IF NOT EXISTS WebStats (
   HODEmpCode INT,
   UserIP VARCHAR(50)
 );
-ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS emp_Code INT;
-ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS dt DATE;
-ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS UrlName VARCHAR(500);
-ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS VisitTime DATETIME;
-ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS PageDesc VARCHAR(200);
-ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS HODEmpCode INT;
-ALTER TABLE WebStats ADD COLUMN IF NOT EXISTS UserIP VARCHAR(50);
 CREATE OR REPLACE VIEW WebStatsEmpList AS SELECT Emp_Code, Emp_T_Code, Emp_Name FROM EmpInfo;
-
--- part 001
--- 001 ValsaRel (attendance). The employee columns the attendance reads: holiday calendar,
--- weekly offs, punches a day, grade, and whether recalculation takes the employee.
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpCalendar VARCHAR(50);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS wklyoff VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CardPunch INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS br_code VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS dept VARCHAR(20);
 
 -- 001 attendance months (the attendance month may start on another day than the 1st).
 CREATE TABLE IF NOT EXISTS Month (
@@ -271,26 +283,26 @@ CREATE TABLE IF NOT EXISTS Month (
 
 -- 001 Shifts: a shift's times and rules (Shifts.CallFillShifts reads every column).
 CREATE TABLE IF NOT EXISTS Shifts (
-  ShiftId INT NOT NULL PRIMARY KEY,
+  ShiftId INT NOT NULL,
   ShiftCode VARCHAR(200) DEFAULT '',
   InTime DATETIME,
   OutTime DATETIME,
   nightshift VARCHAR(200) DEFAULT '',
-  MinOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MinOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   OTType VARCHAR(200) DEFAULT '',
   IncludeinOT VARCHAR(200) DEFAULT '',
-  TotalHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
-  HalfHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MinInOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MinOutOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  TotalHrs DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  HalfHrs DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  MinInOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  MinOutOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   PassWord TINYINT NOT NULL DEFAULT 0,
   Swapping TINYINT NOT NULL DEFAULT 0,
   LateMark TINYINT NOT NULL DEFAULT 0,
-  LateMarkNo DECIMAL(18,2) NOT NULL DEFAULT 0,
-  DayAbsentNo DECIMAL(18,2) NOT NULL DEFAULT 0,
+  LateMarkNo DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  DayAbsentNo DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   LateMarkCal TINYINT NOT NULL DEFAULT 0,
   MinAsLatemark TINYINT NOT NULL DEFAULT 0,
-  GraceLateMarkNo DECIMAL(18,2) NOT NULL DEFAULT 0,
+  GraceLateMarkNo DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   DayWork TINYINT NOT NULL DEFAULT 0,
   BetweenWOPH TINYINT NOT NULL DEFAULT 0,
   DayWorkCal TINYINT NOT NULL DEFAULT 0,
@@ -303,13 +315,13 @@ CREATE TABLE IF NOT EXISTS Shifts (
   OutOtApprov TINYINT NOT NULL DEFAULT 0,
   WeeklyOffHrsOT TINYINT NOT NULL DEFAULT 0,
   LateOT TINYINT NOT NULL DEFAULT 0,
-  LateAllowHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  LateAllowHrs DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   DayLate TINYINT NOT NULL DEFAULT 0,
   SubSeqLatemark TINYINT NOT NULL DEFAULT 0,
   NShiftCutOff DATETIME,
   WorkHrsAsOT VARCHAR(200) DEFAULT '',
   IsWeeklyOff TINYINT NOT NULL DEFAULT 0,
-  MaxOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MaxOTHrs DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   InCutOffTime DATETIME,
   OutCutOffTime DATETIME,
   InCutOffTime_Out DATETIME,
@@ -321,9 +333,9 @@ CREATE TABLE IF NOT EXISTS Shifts (
   ISOtToCO TINYINT,
   OtCoFrom DECIMAL(18,2),
   OtCoTo DECIMAL(18,2),
-  TeaBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
-  LunchBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
-  DinnerBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0,
+  TeaBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  LunchBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  DinnerBreakTime DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   HalfdayLatemark TINYINT NOT NULL DEFAULT 0,
   ReduceLunchHr TINYINT NOT NULL DEFAULT 0,
   ConvertWOPtoCo TINYINT NOT NULL DEFAULT 0,
@@ -331,22 +343,22 @@ CREATE TABLE IF NOT EXISTS Shifts (
   RemoveSwipeOndayOfApp TINYINT NOT NULL DEFAULT 0,
   CalcCompensation TINYINT NOT NULL DEFAULT 0,
   CalcLateMarkABS TINYINT NOT NULL DEFAULT 0,
-  DailyIntimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MnthIntimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MnthIntimeGraceInstForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
-  DailyOuttimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MnthOuttimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MnthOuttimeGraceInstForLMark DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MnthlyGraceTimeDayWork DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MnthGraceInstanceDayWork DECIMAL(18,2) NOT NULL DEFAULT 0,
-  DailyGraceTimeDayWork DECIMAL(18,2) NOT NULL DEFAULT 0,
+  DailyIntimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  MnthIntimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  MnthIntimeGraceInstForLMark DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  DailyOuttimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  MnthOuttimeGraceForLMark DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  MnthOuttimeGraceInstForLMark DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  MnthlyGraceTimeDayWork DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  MnthGraceInstanceDayWork DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  DailyGraceTimeDayWork DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   RemoveLateHrinTotHrDayWork TINYINT NOT NULL DEFAULT 0,
   RemoveEarlyHrinTotHrDayWork TINYINT NOT NULL DEFAULT 0,
   RoundOffDailyOT TINYINT NOT NULL DEFAULT 0,
   CalcAutoCO_plus TINYINT NOT NULL DEFAULT 0,
-  MinDailyOTMinutes DECIMAL(18,2) NOT NULL DEFAULT 0,
-  DayCoCredit DECIMAL(18,2) NOT NULL DEFAULT 0,
-  OTminutesForCo DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MinDailyOTMinutes DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  DayCoCredit DECIMAL(18,2) NOT NULL DEFAULT 0.00,
+  OTminutesForCo DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   co_CfVariable VARCHAR(200) DEFAULT '',
   OTApprovalReq TINYINT NOT NULL DEFAULT 0,
   AllowGrade VARCHAR(200) DEFAULT '',
@@ -357,30 +369,31 @@ CREATE TABLE IF NOT EXISTS Shifts (
   AllowCategory VARCHAR(200) DEFAULT '',
   AllowDivision VARCHAR(200) DEFAULT '',
   AllowDesig VARCHAR(200) DEFAULT '',
-  CutOffRollOverTime DECIMAL(18,2) NOT NULL DEFAULT 0,
+  CutOffRollOverTime DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   isNotWorkShift TINYINT NOT NULL DEFAULT 0,
   ForAutoShift TINYINT NOT NULL DEFAULT 0,
   FulldayLatemark TINYINT NOT NULL DEFAULT 0,
-  CoEnchReduceHrs_CU DECIMAL(18,2) NOT NULL DEFAULT 0,
+  CoEnchReduceHrs_CU DECIMAL(18,2) NOT NULL DEFAULT 0.00,
   CoEnchConsiderLateHrs_CU VARCHAR(200) DEFAULT '',
   WaveOffCOHours_CU VARCHAR(200) DEFAULT '',
   RestrictHalfDayLeave TINYINT NOT NULL DEFAULT 0,
   IsAvlShiftChange TINYINT NOT NULL DEFAULT 0,
   DoNotRmvSwipeForLeaveTypes VARCHAR(200) DEFAULT '',
-  IsPunchesThoughUtiliy TINYINT NOT NULL DEFAULT 0
-
+  IsPunchesThoughUtiliy TINYINT NOT NULL DEFAULT 0,
+  PRIMARY KEY (ShiftId)
 );
 
 -- 001 ShiftTrans: the shift an employee works from a date on.
 CREATE TABLE IF NOT EXISTS ShiftTrans (
-  TransId INT NOT NULL PRIMARY KEY,
+  TransId INT NOT NULL,
   ShiftId INT,
   emp_code INT,
   Dt DATETIME,
   SaturdayShiftId INT,
   UploadId INT,
   AltShiftDays VARCHAR(50),
-  emp_code_alt INT
+  emp_code_alt INT,
+  PRIMARY KEY (TransId)
 );
 
 -- 001 LateMark: the late marks a shift gives for minutes late (TimeType 'T').
@@ -394,8 +407,9 @@ CREATE TABLE IF NOT EXISTS LateMark (
 );
 
 -- 001 Attendence: the swipes (punches) of employees, In_Out 'I', 'O' or 'Z' (either).
+-- 004 push (001 DailyAttendance.SaveAttendence): the swipes.
 CREATE TABLE IF NOT EXISTS Attendence (
-  SrNo INT NOT NULL PRIMARY KEY,
+  SrNo INT NOT NULL,
   emp_code INT,
   Dt DATETIME,
   In_Out VARCHAR(2),
@@ -412,31 +426,97 @@ CREATE TABLE IF NOT EXISTS Attendence (
   LoginSysUser VARCHAR(100),
   ReqFrom VARCHAR(20),
   BodyTemp DECIMAL(18,2),
-  AprDateTime DATETIME
+  AprDateTime DATETIME,
+  PRIMARY KEY (SrNo)
 );
 
 -- 001 DailyAtten: the day's attendance the recalculation writes.
+-- 009 WorkFlowRules: an approver's weekly offs and holidays, which may put off a stage's expiry.
+-- 002 recalculation (001 DailyAttenInfo.CallFill): the day's vehicle.
 CREATE TABLE IF NOT EXISTS DailyAtten (
-  ShiftId INT, ShiftInTime DATETIME, ShiftOutTime DATETIME, InTime DATETIME, OutTime DATETIME,
-  TotHrs DECIMAL(18,2), LateHrs DECIMAL(18,2), EarlyHrs DECIMAL(18,2), ExtraHrs DECIMAL(18,2), OtHrs DECIMAL(18,2),
-  DAType1 VARCHAR(10), `Portion` DECIMAL(18,2), DAType2 VARCHAR(10), Remarks VARCHAR(500),
-  LateMark DECIMAL(18,2), gr_code VARCHAR(20), br_code VARCHAR(20), dept VARCHAR(20), CardPunch DECIMAL(18,2),
-  InTimeApprov VARCHAR(5), OutTimeApprov VARCHAR(5), InOTApprov VARCHAR(5), OutOTApprov VARCHAR(5), nOtHrs DECIMAL(18,2), UploadId INT,
-  UDAType1 VARCHAR(10), UDAType2 VARCHAR(10), IsTransferred TINYINT NOT NULL DEFAULT 0, Co_plus_credit DECIMAL(18,2),
-  LM_ABS DECIMAL(18,2), ActOTHrs DECIMAL(18,2), EffectiveHrs DECIMAL(18,2), mnth_year INT,
-  BusRouteId INT, EffectiveHrsOT DECIMAL(18,2), EffectiveHrsShift DECIMAL(18,2), CompMinHrs DECIMAL(18,2),
-  LatemarkIn DECIMAL(18,2), LatemarkOut DECIMAL(18,2), DayLock TINYINT NOT NULL DEFAULT 0, InLateMark DECIMAL(18,2),
-  OutLateMark DECIMAL(18,2), emp_code_HR INT, ModDate DATETIME, srno INT,
-  IsWO TINYINT, IsPH TINYINT, IsLeave TINYINT, ISSwipe TINYINT, IsFirstHalfDP TINYINT, IsSecondHalfDP TINYINT,
-  CutOffRollOverTime DECIMAL(18,2), OldDaType1 VARCHAR(10), OldDaType2 VARCHAR(10),
-  AT1 VARCHAR(100), AT2 VARCHAR(100), AT3 VARCHAR(100), AT4 VARCHAR(100), AT5 VARCHAR(100), AT6 VARCHAR(100), AT7 VARCHAR(100), AT8 VARCHAR(100), AT9 VARCHAR(100), AT10 VARCHAR(100),
-  AF1 VARCHAR(100), AF2 VARCHAR(100), AF3 VARCHAR(100), AF4 VARCHAR(100), AF5 VARCHAR(100), AF6 VARCHAR(100), AF7 VARCHAR(100), AF8 VARCHAR(100), AF9 VARCHAR(100), AF10 VARCHAR(100),
-  BodyTemp DECIMAL(18,2), VehicleID INT NOT NULL DEFAULT 0, emp_code INT NOT NULL, Dt DATETIME NOT NULL
+  ShiftId INT,
+  ShiftInTime DATETIME,
+  ShiftOutTime DATETIME,
+  InTime DATETIME,
+  OutTime DATETIME,
+  TotHrs DECIMAL(18,2),
+  LateHrs DECIMAL(18,2),
+  EarlyHrs DECIMAL(18,2),
+  ExtraHrs DECIMAL(18,2),
+  OtHrs DECIMAL(18,2),
+  DAType1 VARCHAR(10),
+  `Portion` DECIMAL(18,2),
+  DAType2 VARCHAR(10),
+  Remarks VARCHAR(500),
+  LateMark DECIMAL(18,2),
+  gr_code VARCHAR(20),
+  br_code VARCHAR(20),
+  dept VARCHAR(20),
+  CardPunch DECIMAL(18,2),
+  InTimeApprov VARCHAR(5),
+  OutTimeApprov VARCHAR(5),
+  InOTApprov VARCHAR(5),
+  OutOTApprov VARCHAR(5),
+  nOtHrs DECIMAL(18,2),
+  UploadId INT,
+  UDAType1 VARCHAR(10),
+  UDAType2 VARCHAR(10),
+  IsTransferred TINYINT NOT NULL DEFAULT 0,
+  Co_plus_credit DECIMAL(18,2),
+  LM_ABS DECIMAL(18,2),
+  ActOTHrs DECIMAL(18,2),
+  EffectiveHrs DECIMAL(18,2),
+  mnth_year INT,
+  BusRouteId INT,
+  EffectiveHrsOT DECIMAL(18,2),
+  EffectiveHrsShift DECIMAL(18,2),
+  CompMinHrs DECIMAL(18,2),
+  LatemarkIn DECIMAL(18,2),
+  LatemarkOut DECIMAL(18,2),
+  DayLock TINYINT NOT NULL DEFAULT 0,
+  InLateMark DECIMAL(18,2),
+  OutLateMark DECIMAL(18,2),
+  emp_code_HR INT,
+  ModDate DATETIME,
+  srno INT,
+  IsWO TINYINT,
+  IsPH TINYINT,
+  IsLeave TINYINT,
+  ISSwipe TINYINT,
+  IsFirstHalfDP TINYINT,
+  IsSecondHalfDP TINYINT,
+  CutOffRollOverTime DECIMAL(18,2),
+  OldDaType1 VARCHAR(10),
+  OldDaType2 VARCHAR(10),
+  AT1 VARCHAR(100),
+  AT2 VARCHAR(100),
+  AT3 VARCHAR(100),
+  AT4 VARCHAR(100),
+  AT5 VARCHAR(100),
+  AT6 VARCHAR(100),
+  AT7 VARCHAR(100),
+  AT8 VARCHAR(100),
+  AT9 VARCHAR(100),
+  AT10 VARCHAR(100),
+  AF1 VARCHAR(100),
+  AF2 VARCHAR(100),
+  AF3 VARCHAR(100),
+  AF4 VARCHAR(100),
+  AF5 VARCHAR(100),
+  AF6 VARCHAR(100),
+  AF7 VARCHAR(100),
+  AF8 VARCHAR(100),
+  AF9 VARCHAR(100),
+  AF10 VARCHAR(100),
+  BodyTemp DECIMAL(18,2),
+  VehicleID INT NOT NULL DEFAULT 0,
+  emp_code INT NOT NULL,
+  Dt DATETIME NOT NULL
 );
 
 -- 001 the leave applications, holidays and leave rules the day's attendance takes into account.
 CREATE TABLE IF NOT EXISTS LeaveTrans (
-  TransNo INT NOT NULL PRIMARY KEY,
+  TransNo INT NOT NULL,
   emp_code INT,
   FromDate DATETIME,
   ToDate DATETIME,
@@ -452,18 +532,22 @@ CREATE TABLE IF NOT EXISTS LeaveTrans (
   RefTransNo INT,
   Remarks VARCHAR(500),
   slmode VARCHAR(10),
-  ApprovedDate DATETIME
+  ApprovedDate DATETIME,
+  PRIMARY KEY (TransNo)
 );
+
 CREATE TABLE IF NOT EXISTS Holidays (
-  SerialNo INT NOT NULL PRIMARY KEY,
+  SerialNo INT NOT NULL,
   Dt DATETIME,
   Remarks VARCHAR(200),
   EmpCalendar VARCHAR(50),
   HolidayImage VARCHAR(200),
   HolidayType INT,
   AttenType VARCHAR(10),
-  CalType INT
+  CalType INT,
+  PRIMARY KEY (SerialNo)
 );
+
 CREATE TABLE IF NOT EXISTS Leave_Info (
   gr_code VARCHAR(20),
   excludeWOPH VARCHAR(10)
@@ -473,13 +557,14 @@ CREATE TABLE IF NOT EXISTS Leave_Info (
 -- the name the company shows; DefaultFlag 'Y' marks the type the recalculation writes. The
 -- product's own types ship here, each shown under its own name.
 CREATE TABLE IF NOT EXISTS AttenTypeMaster (
-  AttenTypeId INT NOT NULL PRIMARY KEY,
+  AttenTypeId INT NOT NULL,
   SpineType VARCHAR(10),
   UserAttenType VARCHAR(10),
   TypeDesc VARCHAR(100),
   Remark VARCHAR(200),
   DefaultFlag CHAR(1),
-  ColourValue VARCHAR(20)
+  ColourValue VARCHAR(20),
+  PRIMARY KEY (AttenTypeId)
 );
 INSERT IGNORE INTO AttenTypeMaster (AttenTypeId, SpineType, UserAttenType, TypeDesc, DefaultFlag) VALUES
   (1, 'DP', 'DP', 'Day present', 'Y'), (2, 'ABS', 'ABS', 'Absent', 'Y'), (3, 'WO', 'WO', 'Weekly off', 'Y'),
@@ -491,114 +576,80 @@ INSERT IGNORE INTO AttenTypeMaster (AttenTypeId, SpineType, UserAttenType, TypeD
 INSERT INTO DataNo_WebNew (TransNo, TabName, FieldName) SELECT 19, 'AttenTypeMaster', 'AttenTypeId' FROM DUAL
   WHERE NOT EXISTS (SELECT 1 FROM DataNo_WebNew WHERE TabName = 'AttenTypeMaster');
 
--- 001 what the recalculation reads of an employee (BridaFen.EmpInfo.CallFill_EmpInfo): the
--- employee master, the portal login row and the organisation masters it joins.
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add1 VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add2 VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add3 VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add80d VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add80d1 VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add80dd VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS AltEmailID VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BranchId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CategoryId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Child VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS CompId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS com_name VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS date_cm DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DeptId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS DivisionId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_birth DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Emp_Type VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EsicRemarks VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS esic_empcode_t VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS esic_flag VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS esic_no VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ext_no VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS father_name VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS fpf_no VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS GradeId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS GroupId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS isprofessional VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS lab_flag VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS loc_add1 VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS loc_add2 VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS loc_add3 VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS loc_add4 VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS LstPassDt DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS marital_status VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS mob_tel VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS NameTitle VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS NRIFlag VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS off_tel VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS password VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS per_tel VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS PfRemarks VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS PfSettledate DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pf_empcode VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pf_flag VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pf_no VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pf_noncont VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS photo VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pin_code VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ProbDate DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS pt_no VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS sex VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS stayingin VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS SysUserName VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS tel_no VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ticket_no VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS UnitId INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS WebUserGroupIds VARCHAR(100);
+-- 006 EmpUserLogin: an employee's request for a portal login and its approval.
 CREATE TABLE IF NOT EXISTS EmpUserLogin (
-  Emp_Code INT NOT NULL PRIMARY KEY
+  Emp_Code INT NOT NULL,
+  IsHolidayCalOpen VARCHAR(2),
+  EmpOptCalendar VARCHAR(50),
+  HolidayYear VARCHAR(10),
+  per_add1 VARCHAR(100),
+  per_add2 VARCHAR(100),
+  per_add3 VARCHAR(100),
+  per_add4 VARCHAR(100),
+  ChildInHostel VARCHAR(100),
+  AssignAutoShift VARCHAR(100),
+  Add80DSSR VARCHAR(100),
+  pan_no_new VARCHAR(100),
+  AadharNo_new VARCHAR(100),
+  TaxRegime_2021 VARCHAR(100),
+  TaxRegime_2122 VARCHAR(100),
+  TaxRegime_2223 VARCHAR(100),
+  fb_link VARCHAR(100),
+  li_link VARCHAR(100),
+  tw_link VARCHAR(100),
+  ko_link VARCHAR(100),
+  Old_Emp_Code VARCHAR(100),
+  SpouseSrCitizen VARCHAR(100),
+  Taxregime_2324 VARCHAR(100),
+  Taxregime_2425 VARCHAR(100),
+  Taxregime_2526 VARCHAR(100),
+  ProjectDeptID INT,
+  userkey VARCHAR(100),
+  CheckAgree TINYINT,
+  AgreeDate DATETIME,
+  SubmitDetails TINYINT,
+  SubmitDate DATETIME,
+  emp_code_Apr INT,
+  ApproveDate DATETIME,
+  ApproveStatus VARCHAR(1),
+  Appr_Remark VARCHAR(500),
+  PRIMARY KEY (Emp_Code)
 );
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS IsHolidayCalOpen VARCHAR(2);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS EmpOptCalendar VARCHAR(50);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS HolidayYear VARCHAR(10);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add1 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add2 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add3 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add4 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ChildInHostel VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS AssignAutoShift VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Add80DSSR VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS pan_no_new VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS AadharNo_new VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS TaxRegime_2021 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS TaxRegime_2122 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS TaxRegime_2223 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS fb_link VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS li_link VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS tw_link VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ko_link VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Old_Emp_Code VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS SpouseSrCitizen VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Taxregime_2324 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Taxregime_2425 VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Taxregime_2526 VARCHAR(100);
+
+-- 006 EmployeeReportWriter: the masters an employee report joins, and a pay table to report on.
 CREATE TABLE IF NOT EXISTS DivisionMaster (
-  DivisionId INT NOT NULL PRIMARY KEY,
-  DivisionName VARCHAR(100)
+  DivisionId INT NOT NULL,
+  DivisionName VARCHAR(100),
+  PRIMARY KEY (DivisionId)
 );
+
 CREATE TABLE IF NOT EXISTS EmpCategory (
-  CategoryID INT NOT NULL PRIMARY KEY,
-  CategoryName VARCHAR(100)
+  CategoryID INT NOT NULL,
+  CategoryName VARCHAR(100),
+  PRIMARY KEY (CategoryID)
 );
+
+-- (the projects a timesheet is filled against are the employee groups)
 CREATE TABLE IF NOT EXISTS EmpGroup (
-  GroupID INT NOT NULL PRIMARY KEY,
-  GroupName VARCHAR(100)
+  GroupID INT NOT NULL,
+  GroupName VARCHAR(100),
+  IsActive TINYINT,
+  ProjectDeptID INT,
+  PRIMARY KEY (GroupID)
 );
+
 CREATE TABLE IF NOT EXISTS EmpUnit (
-  UnitID INT NOT NULL PRIMARY KEY,
-  UnitName VARCHAR(100)
+  UnitID INT NOT NULL,
+  UnitName VARCHAR(100),
+  PRIMARY KEY (UnitID)
 );
+
 CREATE TABLE IF NOT EXISTS BankMaster (
-  BankId INT NOT NULL PRIMARY KEY,
-  BankName VARCHAR(100)
+  BankId INT NOT NULL,
+  BankName VARCHAR(100),
+  PRIMARY KEY (BankId)
 );
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS BankId INT;
+
 -- 001 MonthlyAtten: the month's attendance summary of an employee (MonthlyAttenInfo).
 CREATE TABLE IF NOT EXISTS MonthlyAtten (
   day_present DECIMAL(18,2),
@@ -735,15 +786,24 @@ CREATE TABLE IF NOT EXISTS MonthlyAttenOT (
 
 -- 001 the grade, branch and department masters the monthly summary joins by name.
 CREATE TABLE IF NOT EXISTS EmpGrade (
-  GradeId INT NOT NULL PRIMARY KEY,
-  Grade VARCHAR(20)
+  GradeId INT NOT NULL,
+  Grade VARCHAR(20),
+  PRIMARY KEY (GradeId)
 );
-CREATE TABLE IF NOT EXISTS EmpBranch (Branch VARCHAR(20) NOT NULL PRIMARY KEY, State_ID INT, Checker CHAR(1));
+
 -- (invisible: the other parts insert into EmpBranch without naming columns)
-ALTER TABLE EmpBranch ADD COLUMN IF NOT EXISTS BranchId INT INVISIBLE;
+CREATE TABLE IF NOT EXISTS EmpBranch (
+  Branch VARCHAR(20) NOT NULL,
+  State_ID INT,
+  Checker CHAR(1),
+  BranchId INT INVISIBLE,
+  PRIMARY KEY (Branch)
+);
+
 CREATE TABLE IF NOT EXISTS EmpDept (
-  DeptId INT NOT NULL PRIMARY KEY,
-  Dept VARCHAR(20)
+  DeptId INT NOT NULL,
+  Dept VARCHAR(20),
+  PRIMARY KEY (DeptId)
 );
 
 -- 001 DailyAttenView: the day's attendance one row a day type, the second half of a split day
@@ -763,64 +823,83 @@ CREATE FUNCTION IF NOT EXISTS InHours(m DECIMAL(18,2)) RETURNS DECIMAL(18,2) DET
 -- 001 shift rosters: a roster's weeks (the shift of each day of each week), the date a roster
 -- starts at a week, and the rosters given to employees (ShiftRosterMast).
 CREATE TABLE IF NOT EXISTS ShiftRosterMaster (
-  RosterId INT NOT NULL PRIMARY KEY,
+  RosterId INT NOT NULL,
   RosterName VARCHAR(100),
-  RosterDesc VARCHAR(200)
+  RosterDesc VARCHAR(200),
+  PRIMARY KEY (RosterId)
 );
+
 CREATE TABLE IF NOT EXISTS ShiftRosterTrans (
-  ShiftRosterTransId INT NOT NULL PRIMARY KEY,
+  ShiftRosterTransId INT NOT NULL,
   RosterId INT,
   RWeekId INT,
   RWeekDayNo INT,
-  ShiftId INT
+  ShiftId INT,
+  PRIMARY KEY (ShiftRosterTransId)
 );
+
 CREATE TABLE IF NOT EXISTS ShiftRosterDef (
-  ShiftRosterDefId INT NOT NULL PRIMARY KEY,
+  ShiftRosterDefId INT NOT NULL,
   RosterId INT,
   ShiftId INT,
   RosterStDate DATETIME,
-  RWeekId INT
+  RWeekId INT,
+  PRIMARY KEY (ShiftRosterDefId)
 );
+
 CREATE TABLE IF NOT EXISTS ShiftRosterAssign (
-  ShiftRosterAssignId INT NOT NULL PRIMARY KEY,
+  ShiftRosterAssignId INT NOT NULL,
   Emp_Code INT,
   RosterId INT,
-  ShiftAllotDate DATETIME
+  ShiftAllotDate DATETIME,
+  PRIMARY KEY (ShiftRosterAssignId)
 );
 
 -- 001 geo-fences: the four corners of an area the mobile swipes must fall in (DailyAttenInfo).
 CREATE TABLE IF NOT EXISTS FenceMaster (
-  FenceID INT NOT NULL PRIMARY KEY,
+  FenceID INT NOT NULL,
   FenceName VARCHAR(100),
-  NEX DOUBLE, NEY DOUBLE, NWX DOUBLE, NWY DOUBLE, SEX DOUBLE, SEY DOUBLE, SWX DOUBLE, SWY DOUBLE,
+  NEX DOUBLE,
+  NEY DOUBLE,
+  NWX DOUBLE,
+  NWY DOUBLE,
+  SEX DOUBLE,
+  SEY DOUBLE,
+  SWX DOUBLE,
+  SWY DOUBLE,
   emp_code INT,
   createdOn DATETIME,
-  ReqStatus VARCHAR(5)
+  ReqStatus VARCHAR(5),
+  PRIMARY KEY (FenceID)
 );
 
 -- 001 attendance groups: hours of a full and a half day, the shifts of the group, and the
 -- employees in it (AttenGroupMaster, AttenGroupShifts).
 CREATE TABLE IF NOT EXISTS AttenGroupMaster (
-  AttenGroupId INT NOT NULL PRIMARY KEY,
+  AttenGroupId INT NOT NULL,
   AttenGroupName VARCHAR(100),
   FullDayHrs DECIMAL(18,2),
   HalfDayHrs DECIMAL(18,2),
-  ConvLeaveType VARCHAR(20)
+  ConvLeaveType VARCHAR(20),
+  PRIMARY KEY (AttenGroupId)
 );
+
 CREATE TABLE IF NOT EXISTS AttenGroupShifts (
   AttenGroupId INT,
   ShiftId INT
 );
+
 CREATE TABLE IF NOT EXISTS EmpAttenGroup (
-  emp_code INT NOT NULL PRIMARY KEY,
+  emp_code INT NOT NULL,
   AttenGroupId INT,
   COPlusAllow VARCHAR(5),
-  OTAllow VARCHAR(5)
+  OTAllow VARCHAR(5),
+  PRIMARY KEY (emp_code)
 );
 
 -- 001 swipe (missed punch) requests and their categories (SwipeRequest).
 CREATE TABLE IF NOT EXISTS AttenSwipeTrans (
-  TransNo INT NOT NULL PRIMARY KEY,
+  TransNo INT NOT NULL,
   Emp_code INT,
   App_date DATETIME,
   FromDate DATETIME,
@@ -842,16 +921,19 @@ CREATE TABLE IF NOT EXISTS AttenSwipeTrans (
   UserSelectedAutoShiftId INT,
   DocName VARCHAR(200),
   BodyTemp DECIMAL(18,2),
-  HODEmpCode INT
+  HODEmpCode INT,
+  PRIMARY KEY (TransNo)
 );
+
 CREATE TABLE IF NOT EXISTS SwipeReqCategory (
-  SwipeReqCategoryId INT NOT NULL PRIMARY KEY,
+  SwipeReqCategoryId INT NOT NULL,
   SwipeReqCategoryName VARCHAR(100),
   UserAttenType VARCHAR(10),
   MaxReqAllow INT,
   ShowIn VARCHAR(2),
   ShowOut VARCHAR(2),
-  ShowInOut VARCHAR(2)
+  ShowInOut VARCHAR(2),
+  PRIMARY KEY (SwipeReqCategoryId)
 );
 
 -- 006 GradeSetUp: a grade's pay settings (which column is HRA, DA, PF...), one row a setting.
@@ -861,20 +943,22 @@ CREATE TABLE IF NOT EXISTS Setup (
   code VARCHAR(50)
 );
 
--- 006 EmployeeReportWriter: the masters an employee report joins, and a pay table to report on.
-CREATE TABLE IF NOT EXISTS DivisionMaster (DivisionId INT NOT NULL PRIMARY KEY, DivisionName VARCHAR(100));
-CREATE TABLE IF NOT EXISTS BankMaster (BankId INT NOT NULL PRIMARY KEY, BankName VARCHAR(100));
-CREATE TABLE IF NOT EXISTS EmpGroup (GroupId INT NOT NULL PRIMARY KEY, GroupName VARCHAR(100));
-CREATE TABLE IF NOT EXISTS EmpCategory (CategoryId INT NOT NULL PRIMARY KEY, CategoryName VARCHAR(100));
-CREATE TABLE IF NOT EXISTS EmpUnit (UnitId INT NOT NULL PRIMARY KEY, UnitName VARCHAR(100));
-CREATE TABLE IF NOT EXISTS StateMast (State_ID INT NOT NULL PRIMARY KEY, StateName VARCHAR(100));
-CREATE TABLE IF NOT EXISTS EmpBranch (Branch VARCHAR(20) NOT NULL PRIMARY KEY, State_ID INT, Checker CHAR(1));
-CREATE TABLE IF NOT EXISTS EmpPay (emp_code INT NOT NULL PRIMARY KEY, BASIC DOUBLE);
+CREATE TABLE IF NOT EXISTS StateMast (
+  State_ID INT NOT NULL,
+  StateName VARCHAR(100),
+  PRIMARY KEY (State_ID)
+);
+
+CREATE TABLE IF NOT EXISTS EmpPay (
+  emp_code INT NOT NULL,
+  BASIC DOUBLE,
+  PRIMARY KEY (emp_code)
+);
 
 -- 006 EmpInfoEdit: an employee's family members and his requests to change them
 -- (TempUpdateReq: AppStatus P pending / A approved; RecordStatus NW new, SV saved).
 CREATE TABLE IF NOT EXISTS FamilyMem (
-  mem_id INT NOT NULL PRIMARY KEY,
+  mem_id INT NOT NULL,
   emp_code INT,
   SrNo INT,
   MemName VARCHAR(100),
@@ -887,10 +971,12 @@ CREATE TABLE IF NOT EXISTS FamilyMem (
   IsEmergency VARCHAR(1),
   f_Gender VARCHAR(1),
   ServiceFlag TINYINT,
-  Aadarno VARCHAR(20)
+  Aadarno VARCHAR(20),
+  PRIMARY KEY (mem_id)
 );
+
 CREATE TABLE IF NOT EXISTS FamilyMemReq (
-  SrNo INT NOT NULL PRIMARY KEY,
+  SrNo INT NOT NULL,
   RequestId INT,
   emp_code INT,
   mem_id INT,
@@ -904,10 +990,12 @@ CREATE TABLE IF NOT EXISTS FamilyMemReq (
   IsEmergency VARCHAR(1),
   f_Gender VARCHAR(1),
   RecordStatus VARCHAR(2),
-  Aadarno VARCHAR(20)
+  Aadarno VARCHAR(20),
+  PRIMARY KEY (SrNo)
 );
+
 CREATE TABLE IF NOT EXISTS TempUpdateReq (
-  RequestId INT NOT NULL PRIMARY KEY,
+  RequestId INT NOT NULL,
   menuId INT,
   ReqDate DATETIME,
   emp_code INT,
@@ -916,7 +1004,8 @@ CREATE TABLE IF NOT EXISTS TempUpdateReq (
   ApproveDt DATETIME,
   Apr_Emp_code INT,
   ApproverRemark VARCHAR(500),
-  RecordStatus VARCHAR(2)
+  RecordStatus VARCHAR(2),
+  PRIMARY KEY (RequestId)
 );
 
 -- 006 Payslip: the months processed for an employee (webflag 1: published to the portal) and
@@ -926,7 +1015,7 @@ CREATE TABLE IF NOT EXISTS Atten (
   mnth_year INT NOT NULL,
   webflag INT
 );
-ALTER TABLE Atten ADD COLUMN IF NOT EXISTS webflag INT;
+
 CREATE TABLE IF NOT EXISTS PayslipAllow (
   emp_code INT,
   salYear INT,
@@ -942,9 +1031,10 @@ CREATE TABLE IF NOT EXISTS PayslipAllow (
   a2 DOUBLE,
   a3 DOUBLE
 );
+
 -- 001 overtime requests and their approval (OT).
 CREATE TABLE IF NOT EXISTS OTApprovalExtn (
-  ReqId INT NOT NULL PRIMARY KEY,
+  ReqId INT NOT NULL,
   Emp_code INT,
   dt DATETIME,
   hod_empCode INT,
@@ -970,19 +1060,22 @@ CREATE TABLE IF NOT EXISTS OTApprovalExtn (
   COPlusHrsEmp DECIMAL(18,2),
   COPlusHrsHOD DECIMAL(18,2),
   DocName VARCHAR(200),
-  Appr_empcode INT
+  Appr_empcode INT,
+  PRIMARY KEY (ReqId)
 );
 
 -- 001 timesheets: the periods (TimeSheetDef) and an employee's sheet for a period (TimeSheetMast).
 CREATE TABLE IF NOT EXISTS TimeSheetDef (
-  SheetId INT NOT NULL PRIMARY KEY,
+  SheetId INT NOT NULL,
   FromDt DATETIME,
   ToDt DATETIME,
   SheetDesc VARCHAR(200),
-  IsActive TINYINT
+  IsActive TINYINT,
+  PRIMARY KEY (SheetId)
 );
+
 CREATE TABLE IF NOT EXISTS TimeSheetMast (
-  SheetMastId INT NOT NULL PRIMARY KEY,
+  SheetMastId INT NOT NULL,
   SheetId INT,
   emp_code INT,
   IsEditable TINYINT,
@@ -994,12 +1087,16 @@ CREATE TABLE IF NOT EXISTS TimeSheetMast (
   Remark VARCHAR(500),
   SubmitToHOD1 TINYINT,
   HODEmpCode INT,
-  Apr_emp_code INT
+  Apr_emp_code INT,
+  PRIMARY KEY (SheetMastId)
 );
+
 CREATE TABLE IF NOT EXISTS TimeSheetProjList (
-  emp_code INT NOT NULL PRIMARY KEY,
-  ProjectIds VARCHAR(500)
+  emp_code INT NOT NULL,
+  ProjectIds VARCHAR(500),
+  PRIMARY KEY (emp_code)
 );
+
 CREATE TABLE IF NOT EXISTS DayWisePropSum (
   SheetMastId INT,
   EmpCode INT,
@@ -1010,15 +1107,11 @@ CREATE TABLE IF NOT EXISTS DayWisePropSum (
   DayFactor DECIMAL(18,2),
   ReportFactor DECIMAL(18,2)
 );
--- (the projects a timesheet is filled against are the employee groups)
-ALTER TABLE EmpGroup ADD COLUMN IF NOT EXISTS IsActive TINYINT;
-ALTER TABLE EmpGroup ADD COLUMN IF NOT EXISTS ProjectDeptID INT;
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ProjectDeptID INT;
 
 -- 001 compensatory off earned for extra work (CompensatoryOff), the lump-sum conveyance
 -- requests (ConveyanceTrans) and the short leave settings of an attendance group.
 CREATE TABLE IF NOT EXISTS CompOffTrans_CU (
-  TransNo INT NOT NULL PRIMARY KEY,
+  TransNo INT NOT NULL,
   EmpCode INT,
   AppDt DATETIME,
   ForDt DATETIME,
@@ -1034,10 +1127,12 @@ CREATE TABLE IF NOT EXISTS CompOffTrans_CU (
   ApprCode INT,
   ApprRemark VARCHAR(500),
   ApprDate DATETIME,
-  LateHrs DECIMAL(18,2)
+  LateHrs DECIMAL(18,2),
+  PRIMARY KEY (TransNo)
 );
+
 CREATE TABLE IF NOT EXISTS ConveyanceTrans_CU (
-  TransNo INT NOT NULL PRIMARY KEY,
+  TransNo INT NOT NULL,
   EmpCode INT,
   AppDt DATETIME,
   ForDt DATETIME,
@@ -1054,10 +1149,12 @@ CREATE TABLE IF NOT EXISTS ConveyanceTrans_CU (
   IsEditable VARCHAR(2),
   ApprCode INT,
   ApprRemark VARCHAR(500),
-  ApprDate DATETIME
+  ApprDate DATETIME,
+  PRIMARY KEY (TransNo)
 );
+
 CREATE TABLE IF NOT EXISTS ShortLeaveTrans (
-  TransNo INT NOT NULL PRIMARY KEY,
+  TransNo INT NOT NULL,
   Emp_Code INT,
   App_Date DATETIME,
   Req_Date DATETIME,
@@ -1073,10 +1170,12 @@ CREATE TABLE IF NOT EXISTS ShortLeaveTrans (
   IsEditable VARCHAR(2),
   Appr_Emp_Code INT,
   Appr_Date DATETIME,
-  Appr_Remark VARCHAR(500)
+  Appr_Remark VARCHAR(500),
+  PRIMARY KEY (TransNo)
 );
+
 CREATE TABLE IF NOT EXISTS ShortLeaveSettings (
-  SrNo INT NOT NULL PRIMARY KEY,
+  SrNo INT NOT NULL,
   AttenGroupID INT,
   AllowLateComing TINYINT,
   AllowEarlyGoing TINYINT,
@@ -1099,31 +1198,28 @@ CREATE TABLE IF NOT EXISTS ShortLeaveSettings (
   MinLimit_Monthly INT,
   MinLimit_Yearly INT,
   MinLimit_MnthPattern TINYINT,
-  MinLimit_YrPattern TINYINT
+  MinLimit_YrPattern TINYINT,
+  PRIMARY KEY (SrNo)
 );
-
--- part 009
--- 009 the employee columns the workflow reads (approver names, mails, status).
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Email VARCHAR(100);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Mob_Tel VARCHAR(20);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS EmpStatus VARCHAR(2);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Join DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS Do_Resign DATETIME;
 
 -- 009 WorkFlowRules: the approval levels (level 1 is the employee himself), the modules and
 -- each module's rule: for a stage, the level that approves and the level that follows on
 -- pending, approval and cancellation.
 CREATE TABLE IF NOT EXISTS Aprlevel_Mast (
-  Apr_level_Id INT NOT NULL PRIMARY KEY,
+  Apr_level_Id INT NOT NULL,
   Apr_level_Name VARCHAR(100),
-  Remark VARCHAR(255)
+  Remark VARCHAR(255),
+  PRIMARY KEY (Apr_level_Id)
 );
+
 CREATE TABLE IF NOT EXISTS WorkModule_Mast (
-  WorkModule_ID INT NOT NULL PRIMARY KEY,
+  WorkModule_ID INT NOT NULL,
   WorkModule_Name VARCHAR(100),
   IsWorkflow TINYINT,
-  IsQAS TINYINT
+  IsQAS TINYINT,
+  PRIMARY KEY (WorkModule_ID)
 );
+
 CREATE TABLE IF NOT EXISTS WorkFlow_Rule (
   WorkModule_ID INT NOT NULL,
   w_Stage INT NOT NULL,
@@ -1141,6 +1237,7 @@ CREATE TABLE IF NOT EXISTS WorkFlow_Rule (
   QSheet_Id VARCHAR(20),
   PostQSheet_Id VARCHAR(20)
 );
+
 -- 009 an employee's approver at each level; the _Extn table holds the secondary approvers and
 -- the view WorkFlowEmpInfo, which the approver lists read, joins both.
 CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo (
@@ -1149,6 +1246,7 @@ CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo (
   Apr_Emp_Code INT,
   ServiceFlag TINYINT
 );
+
 CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo_Extn (
   Emp_Code INT NOT NULL,
   Apr_Level_Id INT NOT NULL,
@@ -1157,6 +1255,7 @@ CREATE TABLE IF NOT EXISTS WorkFlow_EmpInfo_Extn (
 CREATE OR REPLACE VIEW WorkFlowEmpInfo AS
   SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo
   UNION SELECT Emp_Code, Apr_Level_Id, Apr_Emp_Code FROM WorkFlow_EmpInfo_Extn;
+
 -- 009 the workflow log: one row a request and stage, Action_ID 0 in process, 1 pending,
 -- 2 approved, 3 rejected, 4 lapsed.
 CREATE TABLE IF NOT EXISTS WorkFlow_Log (
@@ -1179,35 +1278,42 @@ CREATE TABLE IF NOT EXISTS WorkFlow_Log (
   AvlbApproverList VARCHAR(1000),
   App_Details VARCHAR(4000)
 );
--- 009 WorkFlowRules: an approver's weekly offs and holidays, which may put off a stage's expiry.
-CREATE TABLE IF NOT EXISTS DailyAtten (
-  emp_code INT NOT NULL,
-  Dt DATETIME NOT NULL
-);
-ALTER TABLE DailyAtten ADD COLUMN IF NOT EXISTS DAType1 VARCHAR(10), ADD COLUMN IF NOT EXISTS DAType2 VARCHAR(10);
+
 -- 009 HRUserSetup.WebSetUp.FillLeaveSetting: the leave types each grade may apply for on the web.
 CREATE TABLE IF NOT EXISTS WebCategorySetup (
   Gr_Code VARCHAR(20) NOT NULL,
-  Web_PL TINYINT, Web_CL TINYINT, Web_SL TINYINT, Web_OL TINYINT, Web_CO TINYINT,
-  Web_L1 TINYINT, Web_L2 TINYINT, Web_L3 TINYINT, Web_L4 TINYINT, Web_L5 TINYINT
+  Web_PL TINYINT,
+  Web_CL TINYINT,
+  Web_SL TINYINT,
+  Web_OL TINYINT,
+  Web_CO TINYINT,
+  Web_L1 TINYINT,
+  Web_L2 TINYINT,
+  Web_L3 TINYINT,
+  Web_L4 TINYINT,
+  Web_L5 TINYINT
 );
+
 -- 009 WorkLoad: an approver's team handed to another approver (T), for good (P) or handed
 -- back (R); WorkLoad_Trans keeps the employees moved.
 CREATE TABLE IF NOT EXISTS WorkLoad_Mast (
-  WorkLoadId INT NOT NULL PRIMARY KEY,
+  WorkLoadId INT NOT NULL,
   TransDt DATETIME,
   TransTime DATETIME,
   Apr_Level_Id INT,
   OldApr_EmpCode INT,
   NewApr_EmpCode INT,
   AprFlag VARCHAR(1),
-  IsRevoke VARCHAR(1)
+  IsRevoke VARCHAR(1),
+  PRIMARY KEY (WorkLoadId)
 );
+
 CREATE TABLE IF NOT EXISTS WorkLoad_Trans (
   WorkLoadId INT NOT NULL,
   Emp_Code INT,
   Apr_Emp_Code INT
 );
+
 -- 009 RestrictUserGroup: the groups of a module's users, by the lists of grades, branches,
 -- departments, categories, groups, units and divisions they cover.
 CREATE TABLE IF NOT EXISTS RestrictRoleMast (
@@ -1222,34 +1328,43 @@ CREATE TABLE IF NOT EXISTS RestrictRoleMast (
   UnitAllowList VARCHAR(1000),
   DivisionAllowList VARCHAR(1000)
 );
+
 -- 009 questionnaires: modules and categories of questions, the question bank and each
 -- question's possible answers, question sheets (a module's questionnaire) with their questions,
 -- and the answers employees give.
 CREATE TABLE IF NOT EXISTS QuestionModule (
-  QueModuleId INT NOT NULL PRIMARY KEY,
-  QueModuleName VARCHAR(100)
+  QueModuleId INT NOT NULL,
+  QueModuleName VARCHAR(100),
+  PRIMARY KEY (QueModuleId)
 );
+
 CREATE TABLE IF NOT EXISTS QuestionCategory (
-  QueCategoryId INT NOT NULL PRIMARY KEY,
-  QueCategoryName VARCHAR(100)
+  QueCategoryId INT NOT NULL,
+  QueCategoryName VARCHAR(100),
+  PRIMARY KEY (QueCategoryId)
 );
+
 CREATE TABLE IF NOT EXISTS QuestionBank (
-  Que_id INT NOT NULL PRIMARY KEY,
+  Que_id INT NOT NULL,
   QueCategoryId INT,
   Question VARCHAR(1000),
-  IsCompulsory TINYINT
+  IsCompulsory TINYINT,
+  PRIMARY KEY (Que_id)
 );
+
 CREATE TABLE IF NOT EXISTS AnswerMast (
-  Ans_id INT NOT NULL PRIMARY KEY,
+  Ans_id INT NOT NULL,
   Que_id INT,
   PossibleAns VARCHAR(500),
   AnsOrderNo INT,
   IsAnswer TINYINT,
   Others VARCHAR(500),
-  Rating DOUBLE
+  Rating DOUBLE,
+  PRIMARY KEY (Ans_id)
 );
+
 CREATE TABLE IF NOT EXISTS QuestionSheet (
-  Qsheet_id INT NOT NULL PRIMARY KEY,
+  Qsheet_id INT NOT NULL,
   WorkModule_ID INT,
   Qtitle VARCHAR(200),
   QSheetDate DATETIME,
@@ -1258,13 +1373,16 @@ CREATE TABLE IF NOT EXISTS QuestionSheet (
   IsActive TINYINT,
   Qdesc VARCHAR(1000),
   Remark VARCHAR(1000),
-  QueCategoryID INT
+  QueCategoryID INT,
+  PRIMARY KEY (Qsheet_id)
 );
+
 CREATE TABLE IF NOT EXISTS QuestionSheetDef (
   Qsheet_id INT NOT NULL,
   Que_id INT NOT NULL,
   OrderNo INT
 );
+
 CREATE TABLE IF NOT EXISTS EmpAnswer (
   Emp_code INT NOT NULL,
   Qsheet_id INT NOT NULL,
@@ -1278,164 +1396,60 @@ CREATE TABLE IF NOT EXISTS EmpAnswer (
   App_id INT,
   PreApp_id INT
 );
+
 -- 009 EmailApproveLog: the approval links mailed to each approver of a request's stage
 -- (EmId in the link) and what the approver answered through them.
 CREATE TABLE IF NOT EXISTS EmailApproveLog (
-  EmId VARCHAR(50) NOT NULL PRIMARY KEY,
+  EmId VARCHAR(50) NOT NULL,
   AppId INT,
   WorkModule_id INT,
   AprEmp_code INT,
   AppStatus VARCHAR(1),
   AppRemark VARCHAR(255),
-  IsClosed TINYINT
+  IsClosed TINYINT,
+  PRIMARY KEY (EmId)
 );
+
 -- 009 WebUpgrade: the version the database is at (web major version, minor upgrade number and
 -- the numbers the services check), and the portal's menu rebuilt after an upgrade.
+-- checkUpgradeNo: the upgrade numbers a client database has reached.
 CREATE TABLE IF NOT EXISTS user_info (
-  Compid INT
+  Compid INT,
+  WebVersion VARCHAR(20),
+  upgradeno INT,
+  WebLastUpdate DATETIME,
+  da_upgradeno INT,
+  dar_upgradeno INT,
+  eds_upgradeno INT
 );
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS Compid INT;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebVersion VARCHAR(20);
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS upgradeno INT;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS WebLastUpdate DATETIME;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
-ALTER TABLE user_info ADD COLUMN IF NOT EXISTS eds_upgradeno INT;
+
+-- 006 HomePageComp.GetMenuList: the portal's menus (menu_info is part 009's: the columns it lacks are
+-- invisible, so that positional inserts into it keep working).
 CREATE TABLE IF NOT EXISTS menu_info (
-  SrId INT NOT NULL PRIMARY KEY,
+  SrId INT NOT NULL,
   MENU_ALLOW VARCHAR(1),
-  admin_menu VARCHAR(1)
+  admin_menu VARCHAR(1),
+  menu_id VARCHAR(20) INVISIBLE,
+  menu_title VARCHAR(200) INVISIBLE,
+  sub_menu_id VARCHAR(20) INVISIBLE,
+  menu_order INT INVISIBLE,
+  PRIMARY KEY (SrId)
 );
--- 009 ChatAppQA reads the employee's grade through part 006's EmpInfo.CallFill_EmpInfo, whose
--- query joins these tables and reads these columns.
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS add1 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS add2 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS add3 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS add80d VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS add80d1 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS add80dd VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS AltEmailID VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS BankId INT,
-  ADD COLUMN IF NOT EXISTS BranchId INT,
-  ADD COLUMN IF NOT EXISTS br_code VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS CardPunch VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS CategoryId INT,
-  ADD COLUMN IF NOT EXISTS Child VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS CompId INT,
-  ADD COLUMN IF NOT EXISTS com_name VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS date_cm DATETIME,
-  ADD COLUMN IF NOT EXISTS dept VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS DeptId INT,
-  ADD COLUMN IF NOT EXISTS DivisionId INT,
-  ADD COLUMN IF NOT EXISTS do_birth DATETIME,
-  ADD COLUMN IF NOT EXISTS Emp_Type VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS EsicRemarks VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS esic_empcode_t VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS esic_flag VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS esic_no VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS ext_no VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS father_name VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS fpf_no VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS GradeId INT,
-  ADD COLUMN IF NOT EXISTS GroupId INT,
-  ADD COLUMN IF NOT EXISTS gr_code VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS isprofessional VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS lab_flag VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS loc_add1 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS loc_add2 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS loc_add3 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS loc_add4 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS LstPassDt DATETIME,
-  ADD COLUMN IF NOT EXISTS marital_status VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS NameTitle VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS NRIFlag VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS off_tel VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS password VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS per_tel VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS PfRemarks VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS PfSettledate DATETIME,
-  ADD COLUMN IF NOT EXISTS pf_empcode VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS pf_flag VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS pf_no VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS pf_noncont VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS photo VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS pin_code VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS ProbDate DATETIME,
-  ADD COLUMN IF NOT EXISTS pt_no VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS sex VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS stayingin VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS SysUserName VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS tel_no VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS ticket_no VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS UnitId INT,
-  ADD COLUMN IF NOT EXISTS WebUserGroupIds VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS wklyoff VARCHAR(100);
-CREATE TABLE IF NOT EXISTS DivisionMaster (
-  DivisionId INT NOT NULL PRIMARY KEY,
-  DivisionName VARCHAR(100)
-);
-CREATE TABLE IF NOT EXISTS EmpCategory (
-  CategoryID INT NOT NULL PRIMARY KEY,
-  CategoryName VARCHAR(100)
-);
-CREATE TABLE IF NOT EXISTS EmpGroup (
-  GroupID INT NOT NULL PRIMARY KEY,
-  GroupName VARCHAR(100)
-);
-CREATE TABLE IF NOT EXISTS EmpUnit (
-  UnitID INT NOT NULL PRIMARY KEY,
-  UnitName VARCHAR(100)
-);
-CREATE TABLE IF NOT EXISTS BankMaster (
-  BankId INT NOT NULL PRIMARY KEY
-);
-CREATE TABLE IF NOT EXISTS EmpUserLogin (
-  Emp_Code INT NOT NULL PRIMARY KEY
-);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS per_add1 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS per_add2 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS per_add3 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS per_add4 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS ChildInHostel VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS AssignAutoShift VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS Add80DSSR VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS pan_no_new VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS AadharNo_new VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS TaxRegime_2021 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS TaxRegime_2122 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS TaxRegime_2223 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS fb_link VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS li_link VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS tw_link VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS ko_link VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS Old_Emp_Code VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS SpouseSrCitizen VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS Taxregime_2324 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS Taxregime_2425 VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS Taxregime_2526 VARCHAR(100);
+
 -- 009 ChatAppQA: the chat's questions and answers, and the attendance types (part 001) whose
 -- leave balances the chat offers.
 CREATE TABLE IF NOT EXISTS AppQueries (
-  QID INT NOT NULL PRIMARY KEY,
+  QID INT NOT NULL,
   Question VARCHAR(500),
   Answer VARCHAR(500),
   AnsMode TINYINT,
   Key_Words VARCHAR(500),
   QasType TINYINT,
   AnsCls VARCHAR(100),
-  AnsPara VARCHAR(100)
+  AnsPara VARCHAR(100),
+  PRIMARY KEY (QID)
 );
-CREATE TABLE IF NOT EXISTS AttenTypeMaster (
-  AttenTypeId INT NOT NULL PRIMARY KEY
-);
-ALTER TABLE AttenTypeMaster ADD COLUMN IF NOT EXISTS SpineType VARCHAR(10),
-  ADD COLUMN IF NOT EXISTS UserAttenType VARCHAR(50),
-  ADD COLUMN IF NOT EXISTS TypeDesc VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS Remark VARCHAR(255),
-  ADD COLUMN IF NOT EXISTS DefaultFlag VARCHAR(1),
-  ADD COLUMN IF NOT EXISTS ColourValue VARCHAR(20);
 
--- part 002/004
 -- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
 CREATE TABLE IF NOT EXISTS SpineSch (
   SchId INT NOT NULL,
@@ -1443,25 +1457,13 @@ CREATE TABLE IF NOT EXISTS SpineSch (
   SchTime DATETIME,
   SchServicePara VARCHAR(50)
 );
-CREATE TABLE IF NOT EXISTS ServerInfo (CompanyCode VARCHAR(20) NOT NULL);
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ServerId INT;
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataBaseId INT;
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataNAME VARCHAR(100);
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataSERVER VARCHAR(100);
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataUID VARCHAR(100);
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS DataPASS VARCHAR(100);
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS CompanyName VARCHAR(100);
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS clientLogo VARCHAR(200);
-ALTER TABLE ServerInfo ADD COLUMN IF NOT EXISTS ProviderName VARCHAR(500);
+
 -- 002 DailyAttendance.SaveServiceRunDt: the days the service ran, by module.
 CREATE TABLE IF NOT EXISTS ServiceRunDt (
   Module INT,
   Dt DATETIME
 );
--- checkUpgradeNo: the upgrade numbers a client database has reached.
-CREATE TABLE IF NOT EXISTS User_Info (dar_upgradeno INT);
-ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS dar_upgradeno INT;
-ALTER TABLE User_Info ADD COLUMN IF NOT EXISTS da_upgradeno INT;
+
 -- 004: the sources of punches (the attendance API or a client table).
 CREATE TABLE IF NOT EXISTS ApiConfig (
   UserTransNo INT NOT NULL,
@@ -1477,26 +1479,6 @@ CREATE TABLE IF NOT EXISTS ApiConfig (
   ConnActive TINYINT,
   UserErrField VARCHAR(100)
 );
--- 004 getEmpDetails: employees by code or ticket number.
-CREATE TABLE IF NOT EXISTS EmpInfo (Emp_Code INT NOT NULL PRIMARY KEY);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS emp_t_code VARCHAR(50);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS emp_name VARCHAR(200);
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS ticket_no INT;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_join DATETIME;
-ALTER TABLE EmpInfo ADD COLUMN IF NOT EXISTS do_resign DATETIME;
--- 004 push (001 DailyAttendance.SaveAttendence): the swipes.
-CREATE TABLE IF NOT EXISTS Attendence (SrNo INT NOT NULL);
-ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS emp_code INT;
-ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS dt DATETIME;
-ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS in_out VARCHAR(5);
-ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS entry_time DATETIME;
-ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS OfficeWork VARCHAR(5);
-ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserIPAdd VARCHAR(100);
-ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS UserMacName VARCHAR(100);
-ALTER TABLE Attendence ADD COLUMN IF NOT EXISTS LoginSysUser VARCHAR(100);
--- 002 recalculation (001 DailyAttenInfo.CallFill): the day's vehicle.
-ALTER TABLE DailyAtten ADD COLUMN IF NOT EXISTS VehicleID INT;
-
 
 -- 006 TaxProjection: income tax slabs of a financial year (f_year-t_year), old and new regime.
 CREATE TABLE IF NOT EXISTS TaxSlab (
@@ -1509,20 +1491,22 @@ CREATE TABLE IF NOT EXISTS TaxSlab (
   Cess DOUBLE,
   HCess DOUBLE
 );
-ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS f_year INT;
-ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS t_year INT;
-ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS IncomeFrom DOUBLE;
-ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS IncomeTo DOUBLE;
-ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS Rate DOUBLE;
-ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS Surcharge DOUBLE;
-ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS Cess DOUBLE;
-ALTER TABLE TaxSlab ADD COLUMN IF NOT EXISTS HCess DOUBLE;
-CREATE TABLE IF NOT EXISTS TaxSlabNew LIKE TaxSlab;
+
+CREATE TABLE IF NOT EXISTS TaxSlabNew (
+  f_year INT,
+  t_year INT,
+  IncomeFrom DOUBLE,
+  IncomeTo DOUBLE,
+  Rate DOUBLE,
+  Surcharge DOUBLE,
+  Cess DOUBLE,
+  HCess DOUBLE
+);
 
 -- 006 ThoughtDef / HomePageComp: polls (for everyone, or for the listed grades, branches, ...)
 -- and who has voted.
 CREATE TABLE IF NOT EXISTS PollMast (
-  PollId INT NOT NULL PRIMARY KEY,
+  PollId INT NOT NULL,
   FromDate DATETIME,
   ToDate DATETIME,
   PollType INT,
@@ -1543,36 +1527,14 @@ CREATE TABLE IF NOT EXISTS PollMast (
   DivisionIds VARCHAR(500),
   GroupIds VARCHAR(500),
   CategoryIDs VARCHAR(500),
-  UnitIds VARCHAR(500)
+  UnitIds VARCHAR(500),
+  PRIMARY KEY (PollId)
 );
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS PollId INT;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS FromDate DATETIME;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS ToDate DATETIME;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS PollType INT;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS PollText VARCHAR(500);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptType1 VARCHAR(200);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptType2 VARCHAR(200);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptType3 VARCHAR(200);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptType4 VARCHAR(200);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptVal1 INT DEFAULT 0;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptVal2 INT DEFAULT 0;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptVal3 INT DEFAULT 0;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS OptVal4 INT DEFAULT 0;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS DateEntered DATETIME;
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS GradeIds VARCHAR(500);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS BranchIds VARCHAR(500);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS DeptIds VARCHAR(500);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS DesigIds VARCHAR(500);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS DivisionIds VARCHAR(500);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS GroupIds VARCHAR(500);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS CategoryIDs VARCHAR(500);
-ALTER TABLE PollMast ADD COLUMN IF NOT EXISTS UnitIds VARCHAR(500);
+
 CREATE TABLE IF NOT EXISTS PollTrans (
   PollId INT,
   emp_code INT
 );
-ALTER TABLE PollTrans ADD COLUMN IF NOT EXISTS PollId INT;
-ALTER TABLE PollTrans ADD COLUMN IF NOT EXISTS emp_code INT;
 
 -- 006 ReimMast: an employee's reimbursement heads of a year (yearly amount, used, balance,
 -- exempted by bills (SupportingAmt) or as declared (TaxDecAmt)).
@@ -1591,83 +1553,31 @@ CREATE TABLE IF NOT EXISTS Reim_Mas (
   SupportingAmt DOUBLE,
   TaxDecAmt DOUBLE
 );
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS emp_code INT;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS gr_code VARCHAR(20);
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS col_code VARCHAR(20);
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS Year1 INT;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS Year2 INT;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS OpBal DOUBLE;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS YearAmt DOUBLE;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS Used_amount DOUBLE;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS Bal_amount DOUBLE;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS AvailableBal DOUBLE;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS AvailableAmt DOUBLE;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS SupportingAmt DOUBLE;
-ALTER TABLE Reim_Mas ADD COLUMN IF NOT EXISTS TaxDecAmt DOUBLE;
 
 -- 006 AccessUD: who uses a licensed module (reimbursement: WebReimMast) and the module's user
 -- list (Reim_UD: User_Val 1 = user, Key_Val = the encoded pair that guards it).
 CREATE TABLE IF NOT EXISTS WebReimMast (
   emp_code INT
 );
-ALTER TABLE WebReimMast ADD COLUMN IF NOT EXISTS emp_code INT;
-CREATE TABLE IF NOT EXISTS Reim_UD (
-  emp_code INT NOT NULL PRIMARY KEY,
-  User_Val INT,
-  Key_Val VARCHAR(100)
-);
-ALTER TABLE Reim_UD ADD COLUMN IF NOT EXISTS emp_code INT;
-ALTER TABLE Reim_UD ADD COLUMN IF NOT EXISTS User_Val INT;
-ALTER TABLE Reim_UD ADD COLUMN IF NOT EXISTS Key_Val VARCHAR(100);
 
--- 006 EmpUserLogin: an employee's request for a portal login and its approval.
-CREATE TABLE IF NOT EXISTS EmpUserLogin (
-  emp_code INT NOT NULL PRIMARY KEY,
-  userkey VARCHAR(100),
-  CheckAgree TINYINT,
-  AgreeDate DATETIME,
-  SubmitDetails TINYINT,
-  SubmitDate DATETIME,
-  emp_code_Apr INT,
-  ApproveDate DATETIME,
-  ApproveStatus VARCHAR(1),
-  Appr_Remark VARCHAR(500)
+CREATE TABLE IF NOT EXISTS Reim_UD (
+  emp_code INT NOT NULL,
+  User_Val INT,
+  Key_Val VARCHAR(100),
+  PRIMARY KEY (emp_code)
 );
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS emp_code INT;
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS userkey VARCHAR(100);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS CheckAgree TINYINT;
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS AgreeDate DATETIME;
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS SubmitDetails TINYINT;
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS SubmitDate DATETIME;
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS emp_code_Apr INT;
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ApproveDate DATETIME;
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS ApproveStatus VARCHAR(1);
-ALTER TABLE EmpUserLogin ADD COLUMN IF NOT EXISTS Appr_Remark VARCHAR(500);
 
 -- 006 ThoughtDef: the thought of the day, one a calendar day.
 CREATE TABLE IF NOT EXISTS ThoughtMast (
-  SrNo INT NOT NULL PRIMARY KEY,
+  SrNo INT NOT NULL,
   tipDate DATETIME,
   TipText VARCHAR(1000),
-  ImgFile VARCHAR(200)
+  ImgFile VARCHAR(200),
+  PRIMARY KEY (SrNo)
 );
-ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS SrNo INT;
-ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS tipDate DATETIME;
-ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS TipText VARCHAR(1000);
-ALTER TABLE ThoughtMast ADD COLUMN IF NOT EXISTS ImgFile VARCHAR(200);
-
--- 006 HomePageComp.GetMenuList: the portal's menus (menu_info is part 009's: the columns it lacks are
--- invisible, so that positional inserts into it keep working).
-CREATE TABLE IF NOT EXISTS menu_info (SrId INT NOT NULL PRIMARY KEY);
-ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_id VARCHAR(20) INVISIBLE;
-ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_title VARCHAR(200) INVISIBLE;
-ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS sub_menu_id VARCHAR(20) INVISIBLE;
-ALTER TABLE menu_info ADD COLUMN IF NOT EXISTS menu_order INT INVISIBLE;
 
 -- 006 SpineCharts: the languages an employee knows (for the dashboard's charts).
 CREATE TABLE IF NOT EXISTS EmpLang (
   emp_code INT,
   lang_id INT
 );
-ALTER TABLE EmpLang ADD COLUMN IF NOT EXISTS emp_code INT;
-ALTER TABLE EmpLang ADD COLUMN IF NOT EXISTS lang_id INT;
