@@ -117,6 +117,58 @@ namespace Spine.Tests
             Assert.Equal(2, cmd.Parameters.Count);
         }
 
+        // T1: an e-mail is sent through SMTP to the server of the configuration, here a small one of
+        // the test's own on this machine. The mail settings come from the program's configuration, as
+        // in a service: in a domain of its own, where no web configuration stands in for it.
+        [Fact]
+        public void EmailIsSentThroughSmtp()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 2525);
+            listener.Start();
+            var received = System.Threading.Tasks.Task.Run(() => ReceiveOneMail(listener));
+            AppDomain domain = AppDomain.CreateDomain("mail", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(SendMails);
+                Assert.Equal("True|False", domain.GetData("sent"));
+            }
+            finally { AppDomain.Unload(domain); listener.Stop(); }
+            Assert.True(received.Wait(10000));
+            Assert.Contains("RCPT TO:<asha@localhost>", received.Result);
+            Assert.Contains("Subject: Payslip ready", received.Result);
+        }
+
+        // Answers one SMTP session and gives back what the client said.
+        private static string ReceiveOneMail(System.Net.Sockets.TcpListener listener)
+        {
+            using (var client = listener.AcceptTcpClient())
+            using (var stream = client.GetStream())
+            {
+                var reader = new StreamReader(stream, Encoding.ASCII);
+                var writer = new StreamWriter(stream, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
+                var said = new StringBuilder();
+                writer.WriteLine("220 localhost");
+                bool data = false;
+                for (string line; (line = reader.ReadLine()) != null;)
+                {
+                    said.AppendLine(line);
+                    if (data) { if (line == ".") { data = false; writer.WriteLine("250 queued"); } continue; }
+                    string verb = line.Split(' ')[0].ToUpperInvariant();
+                    if (verb == "DATA") { data = true; writer.WriteLine("354 go on"); }
+                    else if (verb == "QUIT") { writer.WriteLine("221 bye"); break; }
+                    else writer.WriteLine("250 ok");
+                }
+                return said.ToString();
+            }
+        }
+
+        private static void SendMails()
+        {
+            bool sent = GlobalFunctions.SendEMailAsyncro("hr@localhost", "asha@localhost", "Payslip ready", "Your payslip for March", false);
+            bool badAddress = GlobalFunctions.SendEMailAsyncro("hr@localhost", "not an address", "x", "y", false);
+            AppDomain.CurrentDomain.SetData("sent", sent + "|" + badAddress);
+        }
+
         // T1: e-mail and SMS texts built from their templates; the log writes where it is set.
         [Fact]
         public void MessageTemplatesAndTheLog()
