@@ -771,6 +771,26 @@ CREATE TABLE IF NOT EXISTS MonthlyAtten (
   mnth_year INT
 );
 
+-- 001 LeaveAdjTrans: leave adjustments and encashments (MonthlyAttenInfo.UploadReconciliation
+-- posts the differences between the payroll's month (Atten) and the portal's (MonthlyAtten)).
+CREATE TABLE IF NOT EXISTS LeaveAdjTrans (
+  TransNo INT NOT NULL,
+  RequestDt DATETIME,
+  emp_code INT,
+  EnchDays DOUBLE,
+  UserAppType VARCHAR(10),
+  AppType VARCHAR(10),
+  mnth_year INT,
+  Remark VARCHAR(500),
+  AdjType TINYINT,
+  AppStatus VARCHAR(1),
+  IsEditable VARCHAR(1),
+  Appr_emp_code INT,
+  Appr_Remark VARCHAR(500),
+  Appr_Date DATETIME,
+  PRIMARY KEY (TransNo)
+);
+
 -- 001 MonthlyAttenOT: the month's overtime of an employee (OT.MonthlyOTSummaryGeneration).
 CREATE TABLE IF NOT EXISTS MonthlyAttenOT (
   srno INT,
@@ -1010,10 +1030,12 @@ CREATE TABLE IF NOT EXISTS TempUpdateReq (
 
 -- 006 Payslip: the months processed for an employee (webflag 1: published to the portal) and
 -- the payslip's allowance lines, a1..aN being the pay columns (BraneBex.GSpinePayColNo).
+-- Atten.cas_leave: the casual leave the payroll counted, reconciled by 001 MonthlyAttenInfo.
 CREATE TABLE IF NOT EXISTS Atten (
   emp_code INT NOT NULL,
   mnth_year INT NOT NULL,
-  webflag INT
+  webflag INT,
+  cas_leave DECIMAL(18,2)
 );
 
 CREATE TABLE IF NOT EXISTS PayslipAllow (

@@ -130,6 +130,23 @@ namespace Spine.Tests
             Assert.Equal((17.20m, 0.40m, 1m), (read.TotHrs, read.LateHrs, read.LateMark));   // 9:00 + 8:20 hours
         }
 
+        // V3: the reconciliation posts the casual leave the payroll counted (2 days) beyond the
+        // portal's month (1 day) as an approved leave adjustment of the difference.
+        [Fact]
+        public void ReconciliationPostsUsedLeaveDifference()
+        {
+            Staff();
+            db.Exec("delete from MonthlyAtten; delete from Atten; delete from LeaveAdjTrans");
+            db.Exec("insert into MonthlyAtten (emp_code, mnth_year, cas_leave) values (1, 202401, 1)");
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag, cas_leave) values (1, 202401, 1, 2)");
+            var m = new MonthlyAttenInfo(db.Provider) { ApprEmpCode = 2 };
+            m.UploadReconciliation(" and empinfo.emp_code = 1 ", 1, 202401, "UsedLeaves", "cas_leave", "CL");
+            Assert.Null(m.errorMsg);
+            var adj = Query("select * from LeaveAdjTrans").Rows.Cast<DataRow>().Single();
+            Assert.Equal((1, 1.0, "CL", 2, "A", "[#LeaveAdjusted-CL-Used-PAY#]"), (Convert.ToInt32(adj["emp_code"]), (double)adj["EnchDays"],
+                (string)adj["AppType"], Convert.ToInt32(adj["AdjType"]), (string)adj["AppStatus"], (string)adj["Remark"]));
+        }
+
         // V5: a shift is defined and read back, given to an employee from a date, and put in an
         // attendance group with the group's day hours.
         [Fact]
