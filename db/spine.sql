@@ -1435,6 +1435,7 @@ CREATE TABLE IF NOT EXISTS EmailApproveLog (
 -- 009 WebUpgrade: the version the database is at (web major version, minor upgrade number and
 -- the numbers the services check), and the portal's menu rebuilt after an upgrade.
 -- checkUpgradeNo: the upgrade numbers a client database has reached.
+-- Setting: the company's attendance upload format (001 UploadAttenData.GetAttendanceFormat).
 CREATE TABLE IF NOT EXISTS user_info (
   Compid INT,
   WebVersion VARCHAR(20),
@@ -1442,7 +1443,8 @@ CREATE TABLE IF NOT EXISTS user_info (
   WebLastUpdate DATETIME,
   da_upgradeno INT,
   dar_upgradeno INT,
-  eds_upgradeno INT
+  eds_upgradeno INT,
+  Setting INT
 );
 
 -- 006 HomePageComp.GetMenuList: the portal's menus (menu_info is part 009's: the columns it lacks are

@@ -503,5 +503,13 @@ namespace Spine.Tests
             Assert.Equal(2, new UploadAttenData(db.Provider).GetEmpCode("E002", ref doj, ref dor));
             Assert.Equal(new DateTime(2020, 1, 1), doj);
         }
+
+        // V12: the upload reads the attendance file's format set for the company.
+        [Fact]
+        public void UploadReadsCompanysAttendanceFormat()
+        {
+            db.Exec("delete from user_info; insert into user_info (Compid, Setting) values (1, 3), (2, 1)");
+            Assert.Equal((3, 1), (new UploadAttenData(db.Provider).GetAttendanceFormat(1), new UploadAttenData(db.Provider).GetAttendanceFormat(2)));
+        }
     }
 }
