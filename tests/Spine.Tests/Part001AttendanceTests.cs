@@ -114,6 +114,20 @@ namespace Spine.Tests
             Assert.Equal(7, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
         }
 
+        // V2: the daily register lists the day's attendance of the employees who have a shift
+        // approver, as the recalculation wrote it.
+        [Fact]
+        public void DailyRegisterListsTheDaysAttendance()
+        {
+            RecalculatedWeek();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.Shift);
+            var reg = new DailyAttenRegister(db.Provider);
+            var ds = reg.fillDailyRegister(0, Mon.AddDays(1), null, "", false);
+            Assert.True(ds != null, "" + reg.ex);
+            var row = ds.Tables["DailyAtten"].Rows.Cast<DataRow>().Single();
+            Assert.Equal((1, "Asha Rao", "DP", 0.40m, 1m), (Convert.ToInt32(row["emp_code"]), (string)row["emp_name"], (string)row["DAType1"], (decimal)row["LateHrs"], (decimal)row["Portion"]));
+        }
+
         // V3: the monthly summary is generated from the days' attendance and read back.
         [Fact]
         public void MonthlySummaryGeneratedFromDays()

@@ -68,6 +68,7 @@ namespace ValsaRel
         {
             this.mProvider = mProvider;
             objDB = GalroNor.CreateFactory(this.mProvider);
+            mCon = new OleDbConnection(GlobalFunctions.ServerDecodeData(this.mProvider));
         }
 
         /// <summary>
@@ -281,7 +282,7 @@ namespace ValsaRel
                     sb = new StringBuilder();
                     sb.Append(" Select distinct empinfo.emp_code, srno, Dt, ShiftId, ShiftInTime, ShiftOutTime,");
                     sb.Append(" InTime, OutTime, TotHrs, LateHrs, EarlyHrs, ExtraHrs, OtHrs,");
-                    sb.Append(" DAType1, Portion, DAType2,");
+                    sb.Append(" DAType1, " + mDAType + ".Portion, DAType2,");
                     sb.Append(mDAType);
                     sb.Append(".Remarks,");
                     sb.Append(" VehicleID, LateMark,");
