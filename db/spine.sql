@@ -553,6 +553,23 @@ CREATE TABLE IF NOT EXISTS Leave_Info (
   excludeWOPH VARCHAR(10)
 );
 
+-- 001 DailyAttendance (sandwich rule): the day type each leave of a grade turns a weekly off or
+-- holiday between two leave days into; the recalculation starts only when they are all set.
+CREATE TABLE IF NOT EXISTS Leave_Info_Extn (
+  gr_code VARCHAR(20),
+  sk_sand VARCHAR(10),
+  priv_sand VARCHAR(10),
+  cas_sand VARCHAR(10),
+  com_sand VARCHAR(10),
+  oth_sand VARCHAR(10),
+  l1_sand VARCHAR(10),
+  l2_sand VARCHAR(10),
+  l3_sand VARCHAR(10),
+  l4_sand VARCHAR(10),
+  l5_sand VARCHAR(10),
+  Lwp_sand VARCHAR(10)
+);
+
 -- 001 AttenTypeMaster: the day types (TypeMast). SpineType is the code's own type, UserAttenType
 -- the name the company shows; DefaultFlag 'Y' marks the type the recalculation writes. The
 -- product's own types ship here, each shown under its own name.

@@ -407,6 +407,25 @@ namespace Spine.Tests
             Assert.Equal(("DP", "---"), ((string)Day(1, Mon.AddDays(2))["DAType1"], (string)Day(1, Mon.AddDays(2))["DAType2"]));
         }
 
+        // The sandwich rule: a weekly off between two absent days is absent too; with a day
+        // present after it, the weekly off stays.
+        [Fact]
+        public void SandwichRuleMarksWeeklyOffBetweenAbsencesAbsent()
+        {
+            Staff();
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('BetweenWOPH', '1', 'DayWork'), ('BetweenWOPHtoABS', '0', 'DayWork'), ('BetweenWOPHtoAll', '0', 'DayWork')");
+            try
+            {
+                DateTime sat = Mon.AddDays(5), sun = Mon.AddDays(6);
+                Swipe(2, sun.AddDays(1).AddHours(9), "I"); Swipe(2, sun.AddDays(1).AddHours(18), "O");
+                var da = new DailyAttendance(db.Provider);
+                Assert.True(da.ReCalculateAttendance(sat, sun.AddDays(1), " and empinfo.emp_code in (1, 2) "), da.errorMsg);
+                Assert.True(da.ReCalculateAttendance(sun, sun, " and empinfo.emp_code in (1, 2) "), da.errorMsg);   // Monday's attendance is there now
+                Assert.Equal(("ABS", "WO"), ((string)Day(1, sun)["DAType1"], (string)Day(2, sun)["DAType1"]));
+            }
+            finally { db.Exec("delete from UserSetup where DisplayValue = 'DayWork'"); }
+        }
+
         // A night shift (22:00-06:00) counts on the day it starts; leaving early gives early
         // hours and the shift's going-early mark.
         [Fact]

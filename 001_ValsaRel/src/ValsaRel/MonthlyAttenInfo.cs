@@ -1369,7 +1369,7 @@ namespace ValsaRel
 
                             decimal spVal = 0;
                             sb.Clear();
-                            sb.Append(" SELECT SUM(Portion) as Portion ");
+                            sb.Append(" SELECT SUM(DailyAtten.Portion) as \"Portion\" ");
                             sb.Append(" FROM DailyAtten ");
                             sb.Append(" WHERE DailyAtten.emp_code= ? ");
                             sb.Append(" AND DailyAtten.Dt >= ? AND DailyAtten.Dt <= ? ");

@@ -39,7 +39,7 @@ namespace ValsaRel
             {
                 BraneBex.GetCommand(ref mCmd);
                 sb.Remove(0, sb.Length);
-                sb.Append(" select UDAType1,Portion,UDAType2, DAType1, DAType2 from DailyAtten ");
+                sb.Append(" select UDAType1,DailyAtten.Portion,UDAType2, DAType1, DAType2 from DailyAtten ");
                 sb.Append(" where emp_code = ? And dt = ? ");
                 mCmd.Parameters.Clear();
                 mCmd.Parameters.Add("@emp_code", OleDbType.Integer);
@@ -316,7 +316,7 @@ namespace ValsaRel
                     mSandwichDays = Convert.ToInt32(Conversion.Val(mPayslipUserSetUp.Atten_ConsiderSandwichDays ?? ""));
                 }
                 sb = new StringBuilder();
-                sb.Append(" select UDAType1,Portion,UDAType2, DAType1, DAType2 from DailyAtten ");
+                sb.Append(" select UDAType1,DailyAtten.Portion,UDAType2, DAType1, DAType2 from DailyAtten ");
                 sb.Append(" where emp_code = ? And dt = ? ");
                 mCmd.Parameters.Clear();
                 mCmd.Parameters.Add("@emp_code", OleDbType.Integer);
