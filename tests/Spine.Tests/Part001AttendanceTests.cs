@@ -115,7 +115,7 @@ namespace Spine.Tests
         }
 
         // V2: the daily register lists the day's attendance of the employees who have a shift
-        // approver, as the recalculation wrote it.
+        // approver, as the recalculation wrote it, and a blank day where there is none yet.
         [Fact]
         public void DailyRegisterListsTheDaysAttendance()
         {
@@ -126,6 +126,9 @@ namespace Spine.Tests
             Assert.True(ds != null, "" + reg.ex);
             var row = ds.Tables["DailyAtten"].Rows.Cast<DataRow>().Single();
             Assert.Equal((1, "Asha Rao", "DP", 0.40m, 1m), (Convert.ToInt32(row["emp_code"]), (string)row["emp_name"], (string)row["DAType1"], (decimal)row["LateHrs"], (decimal)row["Portion"]));
+            // the HOD's register of a day not yet calculated holds a blank day for his employee
+            var hod = new DailyAttenRegister(db.Provider).fillDailyRegister(2, Mon.AddDays(7), null, "", false);
+            Assert.Equal((1, "---", 0), hod.Tables["DailyAtten"].Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["emp_code"]), (string)r["DAType1"], Convert.ToInt32(r["SrNo"]))).Single());
         }
 
         // V3: the monthly summary is generated from the days' attendance and read back.

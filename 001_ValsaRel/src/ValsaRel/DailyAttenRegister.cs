@@ -258,6 +258,7 @@ namespace ValsaRel
             }
 
             BraneBex.GetCommand(ref mCmd1);
+            mCmd1.Connection = mCon;
             BraneBex.GetCommand(ref mCmd);
             if (tempSave == true)
             {
@@ -355,7 +356,7 @@ namespace ValsaRel
                             break;
                     }
                     sb.Append(" 0 as TotHrs, 0 as LateHrs, 0 as EarlyHrs, 0 as ExtraHrs, 0 as OtHrs, ");
-                    sb.Append(" '---' as DAType1, 1 as  Portion,'---' as DAType2, '' as Remarks, 0 as VehicleID,");
+                    sb.Append(" '---' as DAType1, 1 as  \"Portion\",'---' as DAType2, '' as Remarks, 0 as VehicleID,");
                     sb.Append(" 0 as LateMark,'' as gr_code,'' as br_code,'' as dept, 0 as CardPunch,'N' as InTimeApprov,");
                     sb.Append(" 'N' as OutTimeApprov,'N' as InOTApprov,'N' as OutOTApprov, 0 as nOtHrs, 0 as UploadId, ");
                     sb.Append(" '---' as UDAType1, '---' as UDAType2,0 as IsTransferred,emp_name, emp_t_code ");
@@ -671,7 +672,7 @@ namespace ValsaRel
                         sb = new StringBuilder();
                         sb.Append(" Select empinfo.emp_code, srno, Dt, ShiftId, ShiftInTime, ShiftOutTime,");
                         sb.Append(" InTime, OutTime, TotHrs, LateHrs, EarlyHrs, ExtraHrs, OtHrs,");
-                        sb.Append(" DAType1, Portion, DAType2,");
+                        sb.Append(" DAType1, " + mDAType + ".Portion, DAType2,");
                         sb.Append(mDAType);
                         sb.Append(".Remarks,");
                         sb.Append(" VehicleID, LateMark,");
@@ -728,7 +729,7 @@ namespace ValsaRel
                                 break;
                         }
                         sb.Append(" 0 as TotHrs, 0 as LateHrs, 0 as EarlyHrs, 0 as ExtraHrs, 0 as OtHrs, ");
-                        sb.Append(" '---' as DAType1, 1 as  Portion,'---' as DAType2, '' as Remarks, 0 as VehicleID,");
+                        sb.Append(" '---' as DAType1, 1 as  \"Portion\",'---' as DAType2, '' as Remarks, 0 as VehicleID,");
                         sb.Append(" 0 as LateMark,'' as gr_code,'' as br_code,'' as dept, 0 as CardPunch,'N' as InTimeApprov,");
                         sb.Append(" 'N' as OutTimeApprov,'N' as InOTApprov,'N' as OutOTApprov, 0 as nOtHrs, 0 as UploadId, ");
                         sb.Append(" '---' as UDAType1, '---' as UDAType2,0 as IsTransferred,emp_name, emp_t_code ");
@@ -820,7 +821,7 @@ namespace ValsaRel
                                 sb.Remove(0, sb.Length);
                                 sb.Append(" Insert into DailyAtten ");
                                 sb.Append(" (srno,ShiftId,ShiftInTime,ShiftOutTime,InTime,OutTime,TotHrs,");
-                                sb.Append(" LateHrs,EarlyHrs,ExtraHrs,OtHrs,DAType1,UDAType1,Portion,DAType2,Remarks,");
+                                sb.Append(" LateHrs,EarlyHrs,ExtraHrs,OtHrs,DAType1,UDAType1,DailyAtten.Portion,DAType2,Remarks,");
                                 sb.Append(" VehicleID,LateMark,gr_code,br_code,dept,CardPunch,");
                                 sb.Append(" InOTApprov,OutOTApprov,nOtHrs,UploadId,UDAType2,emp_code,Dt) Values  ");
                                 sb.Append(" (?, ?, ?, ?, ?, ?, ?, ");

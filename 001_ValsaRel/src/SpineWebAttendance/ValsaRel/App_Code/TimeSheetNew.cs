@@ -195,7 +195,7 @@ namespace ValsaRel
                 }
                 sb.Append(" AND (DAType1 IN ('WO','PL','CL','SL','OL','L1','L2','L3','L4','L5','CO-','PH','ABS','LWP') ");
                 sb.Append(" OR DAType2 IN ('WO','PL','CL','SL','OL','L1','L2','L3','L4','L5','CO-','PH','ABS','LWP')) ");
-                sb.Append(" AND Portion=1 ");
+                sb.Append(" AND DailyAtten.Portion=1 ");
                 if (mFilterCond != "")
                 {
                     sb.Append(mFilterCond);
@@ -283,7 +283,7 @@ namespace ValsaRel
                 }
                 sb.Append(" AND (DAType1 IN('WO','PL','CL','SL','OL','L1','L2','L3','L4','L5','CO-','PH','ABS','LWP') ");
                 sb.Append(" OR DAType2 IN('WO','PL','CL','SL','OL','L1','L2','L3','L4','L5','CO-','PH','ABS','LWP')) ");
-                sb.Append(" AND Portion=1 ");
+                sb.Append(" AND DailyAtten.Portion=1 ");
                 if (mFilterCond != "")
                 {
                     sb.Append(mFilterCond);
