@@ -148,7 +148,7 @@ namespace Spine.Tests
         }
 
         // V3: the reconciliation posts the casual leave the payroll counted (2 days) beyond the
-        // portal's month (1 day) as an approved leave adjustment of the difference.
+        // portal's month (1 day) as an approved leave adjustment of the difference, and deletes it again.
         [Fact]
         public void ReconciliationPostsUsedLeaveDifference()
         {
@@ -162,6 +162,8 @@ namespace Spine.Tests
             var adj = Query("select * from LeaveAdjTrans").Rows.Cast<DataRow>().Single();
             Assert.Equal((1, 1.0, "CL", 2, "A", "[#LeaveAdjusted-CL-Used-PAY#]"), (Convert.ToInt32(adj["emp_code"]), (double)adj["EnchDays"],
                 (string)adj["AppType"], Convert.ToInt32(adj["AdjType"]), (string)adj["AppStatus"], (string)adj["Remark"]));
+            m.DeleteReconciliation("All", "", "", " empinfo.emp_code = 1 ");   // undone for the employee
+            Assert.Equal((null, 0), (m.errorMsg, Convert.ToInt32(db.Scalar("select count(*) from LeaveAdjTrans"))));
         }
 
         // V5: a shift is defined and read back, given to an employee from a date, and put in an
