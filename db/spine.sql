@@ -553,6 +553,23 @@ CREATE TABLE IF NOT EXISTS Leave_Info (
   excludeWOPH VARCHAR(10)
 );
 
+-- 001 DailyAttendance (sandwich rule): the day type each leave of a grade turns a weekly off or
+-- holiday between two leave days into; the recalculation starts only when they are all set.
+CREATE TABLE IF NOT EXISTS Leave_Info_Extn (
+  gr_code VARCHAR(20),
+  sk_sand VARCHAR(10),
+  priv_sand VARCHAR(10),
+  cas_sand VARCHAR(10),
+  com_sand VARCHAR(10),
+  oth_sand VARCHAR(10),
+  l1_sand VARCHAR(10),
+  l2_sand VARCHAR(10),
+  l3_sand VARCHAR(10),
+  l4_sand VARCHAR(10),
+  l5_sand VARCHAR(10),
+  Lwp_sand VARCHAR(10)
+);
+
 -- 001 AttenTypeMaster: the day types (TypeMast). SpineType is the code's own type, UserAttenType
 -- the name the company shows; DefaultFlag 'Y' marks the type the recalculation writes. The
 -- product's own types ship here, each shown under its own name.
@@ -769,6 +786,26 @@ CREATE TABLE IF NOT EXISTS MonthlyAtten (
   srno INT,
   emp_code INT,
   mnth_year INT
+);
+
+-- 001 LeaveAdjTrans: leave adjustments and encashments (MonthlyAttenInfo.UploadReconciliation
+-- posts the differences between the payroll's month (Atten) and the portal's (MonthlyAtten)).
+CREATE TABLE IF NOT EXISTS LeaveAdjTrans (
+  TransNo INT NOT NULL,
+  RequestDt DATETIME,
+  emp_code INT,
+  EnchDays DOUBLE,
+  UserAppType VARCHAR(10),
+  AppType VARCHAR(10),
+  mnth_year INT,
+  Remark VARCHAR(500),
+  AdjType TINYINT,
+  AppStatus VARCHAR(1),
+  IsEditable VARCHAR(1),
+  Appr_emp_code INT,
+  Appr_Remark VARCHAR(500),
+  Appr_Date DATETIME,
+  PRIMARY KEY (TransNo)
 );
 
 -- 001 MonthlyAttenOT: the month's overtime of an employee (OT.MonthlyOTSummaryGeneration).
@@ -1010,10 +1047,12 @@ CREATE TABLE IF NOT EXISTS TempUpdateReq (
 
 -- 006 Payslip: the months processed for an employee (webflag 1: published to the portal) and
 -- the payslip's allowance lines, a1..aN being the pay columns (BraneBex.GSpinePayColNo).
+-- Atten.cas_leave: the casual leave the payroll counted, reconciled by 001 MonthlyAttenInfo.
 CREATE TABLE IF NOT EXISTS Atten (
   emp_code INT NOT NULL,
   mnth_year INT NOT NULL,
-  webflag INT
+  webflag INT,
+  cas_leave DECIMAL(18,2)
 );
 
 CREATE TABLE IF NOT EXISTS PayslipAllow (
@@ -1413,6 +1452,7 @@ CREATE TABLE IF NOT EXISTS EmailApproveLog (
 -- 009 WebUpgrade: the version the database is at (web major version, minor upgrade number and
 -- the numbers the services check), and the portal's menu rebuilt after an upgrade.
 -- checkUpgradeNo: the upgrade numbers a client database has reached.
+-- Setting: the company's attendance upload format (001 UploadAttenData.GetAttendanceFormat).
 CREATE TABLE IF NOT EXISTS user_info (
   Compid INT,
   WebVersion VARCHAR(20),
@@ -1420,7 +1460,8 @@ CREATE TABLE IF NOT EXISTS user_info (
   WebLastUpdate DATETIME,
   da_upgradeno INT,
   dar_upgradeno INT,
-  eds_upgradeno INT
+  eds_upgradeno INT,
+  Setting INT
 );
 
 -- 006 HomePageComp.GetMenuList: the portal's menus (menu_info is part 009's: the columns it lacks are

@@ -114,6 +114,23 @@ namespace Spine.Tests
             Assert.Equal(7, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
         }
 
+        // V2: the daily register lists the day's attendance of the employees who have a shift
+        // approver, as the recalculation wrote it, and a blank day where there is none yet.
+        [Fact]
+        public void DailyRegisterListsTheDaysAttendance()
+        {
+            RecalculatedWeek();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.Shift);
+            var reg = new DailyAttenRegister(db.Provider);
+            var ds = reg.fillDailyRegister(0, Mon.AddDays(1), null, "", false);
+            Assert.True(ds != null, "" + reg.ex);
+            var row = ds.Tables["DailyAtten"].Rows.Cast<DataRow>().Single();
+            Assert.Equal((1, "Asha Rao", "DP", 0.40m, 1m), (Convert.ToInt32(row["emp_code"]), (string)row["emp_name"], (string)row["DAType1"], (decimal)row["LateHrs"], (decimal)row["Portion"]));
+            // the HOD's register of a day not yet calculated holds a blank day for his employee
+            var hod = new DailyAttenRegister(db.Provider).fillDailyRegister(2, Mon.AddDays(7), null, "", false);
+            Assert.Equal((1, "---", 0), hod.Tables["DailyAtten"].Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["emp_code"]), (string)r["DAType1"], Convert.ToInt32(r["SrNo"]))).Single());
+        }
+
         // V3: the monthly summary is generated from the days' attendance and read back.
         [Fact]
         public void MonthlySummaryGeneratedFromDays()
@@ -128,6 +145,25 @@ namespace Spine.Tests
             read.CallFill(1, 202401);
             Assert.Equal((2m, 3m, 1m, 1m), (read.day_present, read.day_absent, read.wkly_off, read.paid_holiday));
             Assert.Equal((17.20m, 0.40m, 1m), (read.TotHrs, read.LateHrs, read.LateMark));   // 9:00 + 8:20 hours
+        }
+
+        // V3: the reconciliation posts the casual leave the payroll counted (2 days) beyond the
+        // portal's month (1 day) as an approved leave adjustment of the difference, and deletes it again.
+        [Fact]
+        public void ReconciliationPostsUsedLeaveDifference()
+        {
+            Staff();
+            db.Exec("delete from MonthlyAtten; delete from Atten; delete from LeaveAdjTrans");
+            db.Exec("insert into MonthlyAtten (emp_code, mnth_year, cas_leave) values (1, 202401, 1)");
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag, cas_leave) values (1, 202401, 1, 2)");
+            var m = new MonthlyAttenInfo(db.Provider) { ApprEmpCode = 2 };
+            m.UploadReconciliation(" and empinfo.emp_code = 1 ", 1, 202401, "UsedLeaves", "cas_leave", "CL");
+            Assert.Null(m.errorMsg);
+            var adj = Query("select * from LeaveAdjTrans").Rows.Cast<DataRow>().Single();
+            Assert.Equal((1, 1.0, "CL", 2, "A", "[#LeaveAdjusted-CL-Used-PAY#]"), (Convert.ToInt32(adj["emp_code"]), (double)adj["EnchDays"],
+                (string)adj["AppType"], Convert.ToInt32(adj["AdjType"]), (string)adj["AppStatus"], (string)adj["Remark"]));
+            m.DeleteReconciliation("All", "", "", " empinfo.emp_code = 1 ");   // undone for the employee
+            Assert.Equal((null, 0), (m.errorMsg, Convert.ToInt32(db.Scalar("select count(*) from LeaveAdjTrans"))));
         }
 
         // V5: a shift is defined and read back, given to an employee from a date, and put in an
@@ -376,6 +412,25 @@ namespace Spine.Tests
             Assert.Equal(("DP", "---"), ((string)Day(1, Mon.AddDays(2))["DAType1"], (string)Day(1, Mon.AddDays(2))["DAType2"]));
         }
 
+        // The sandwich rule: a weekly off between two absent days is absent too; with a day
+        // present after it, the weekly off stays.
+        [Fact]
+        public void SandwichRuleMarksWeeklyOffBetweenAbsencesAbsent()
+        {
+            Staff();
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('BetweenWOPH', '1', 'DayWork'), ('BetweenWOPHtoABS', '0', 'DayWork'), ('BetweenWOPHtoAll', '0', 'DayWork')");
+            try
+            {
+                DateTime sat = Mon.AddDays(5), sun = Mon.AddDays(6);
+                Swipe(2, sun.AddDays(1).AddHours(9), "I"); Swipe(2, sun.AddDays(1).AddHours(18), "O");
+                var da = new DailyAttendance(db.Provider);
+                Assert.True(da.ReCalculateAttendance(sat, sun.AddDays(1), " and empinfo.emp_code in (1, 2) "), da.errorMsg);
+                Assert.True(da.ReCalculateAttendance(sun, sun, " and empinfo.emp_code in (1, 2) "), da.errorMsg);   // Monday's attendance is there now
+                Assert.Equal(("ABS", "WO"), ((string)Day(1, sun)["DAType1"], (string)Day(2, sun)["DAType1"]));
+            }
+            finally { db.Exec("delete from UserSetup where DisplayValue = 'DayWork'"); }
+        }
+
         // A night shift (22:00-06:00) counts on the day it starts; leaving early gives early
         // hours and the shift's going-early mark.
         [Fact]
@@ -485,6 +540,14 @@ namespace Spine.Tests
             db.Exec("update EmpInfo set do_resign = '2030-12-31' where Emp_Code = 2");
             Assert.Equal(2, new UploadAttenData(db.Provider).GetEmpCode("E002", ref doj, ref dor));
             Assert.Equal(new DateTime(2020, 1, 1), doj);
+        }
+
+        // V12: the upload reads the attendance file's format set for the company.
+        [Fact]
+        public void UploadReadsCompanysAttendanceFormat()
+        {
+            db.Exec("delete from user_info; insert into user_info (Compid, Setting) values (1, 3), (2, 1)");
+            Assert.Equal((3, 1), (new UploadAttenData(db.Provider).GetAttendanceFormat(1), new UploadAttenData(db.Provider).GetAttendanceFormat(2)));
         }
     }
 }
