@@ -511,7 +511,8 @@ CREATE TABLE IF NOT EXISTS DailyAtten (
   BodyTemp DECIMAL(18,2),
   VehicleID INT NOT NULL DEFAULT 0,
   emp_code INT NOT NULL,
-  Dt DATETIME NOT NULL
+  Dt DATETIME NOT NULL,
+  PRIMARY KEY (emp_code, Dt)
 );
 
 -- 001 the leave applications, holidays and leave rules the day's attendance takes into account.

@@ -247,7 +247,16 @@ namespace System.Data.OleDb
         public new OleDbCommand UpdateCommand { get { return (OleDbCommand)base.UpdateCommand; } set { base.UpdateCommand = value; } }
         public new OleDbCommand DeleteCommand { get { return (OleDbCommand)base.DeleteCommand; } set { base.DeleteCommand = value; } }
 
+        public event OleDbRowUpdatingEventHandler RowUpdating;
         public event OleDbRowUpdatedEventHandler RowUpdated;
+        protected override RowUpdatingEventArgs CreateRowUpdatingEvent(DataRow dataRow, IDbCommand command, StatementType statementType, DataTableMapping tableMapping)
+        {
+            return new OleDbRowUpdatingEventArgs(dataRow, command, statementType, tableMapping);
+        }
+        protected override void OnRowUpdating(RowUpdatingEventArgs value)
+        {
+            RowUpdating?.Invoke(this, (OleDbRowUpdatingEventArgs)value);
+        }
         protected override RowUpdatedEventArgs CreateRowUpdatedEvent(DataRow dataRow, IDbCommand command, StatementType statementType, DataTableMapping tableMapping)
         {
             return new OleDbRowUpdatedEventArgs(dataRow, command, statementType, tableMapping);
@@ -268,6 +277,14 @@ namespace System.Data.OleDb
 
     public delegate void OleDbRowUpdatedEventHandler(object sender, OleDbRowUpdatedEventArgs e);
 
+    public sealed class OleDbRowUpdatingEventArgs : RowUpdatingEventArgs
+    {
+        public OleDbRowUpdatingEventArgs(DataRow dataRow, IDbCommand command, StatementType statementType, DataTableMapping tableMapping)
+            : base(dataRow, command, statementType, tableMapping) { }
+    }
+
+    public delegate void OleDbRowUpdatingEventHandler(object sender, OleDbRowUpdatingEventArgs e);
+
     // Builds the INSERT, UPDATE and DELETE of an adapter from its SELECT, with `?` markers.
     public sealed class OleDbCommandBuilder : DbCommandBuilder
     {
@@ -280,7 +297,13 @@ namespace System.Data.OleDb
         protected override string GetParameterName(int parameterOrdinal) { return "p" + parameterOrdinal; }
         protected override string GetParameterName(string parameterName) { return parameterName; }
         protected override string GetParameterPlaceholder(int parameterOrdinal) { return "?"; }
-        protected override void SetRowUpdatingHandler(DbDataAdapter adapter) { }
+        // The adapter asks the builder for the command of each row it updates.
+        protected override void SetRowUpdatingHandler(DbDataAdapter adapter)
+        {
+            if (adapter == DataAdapter) ((OleDbDataAdapter)adapter).RowUpdating -= Updating;
+            else ((OleDbDataAdapter)adapter).RowUpdating += Updating;
+        }
+        private void Updating(object sender, OleDbRowUpdatingEventArgs e) { RowUpdatingHandler(e); }
     }
 
     // What the code catches: a database error, with the OLE DB code for an integrity violation.

@@ -126,6 +126,11 @@ namespace Spine.Tests
             Assert.True(ds != null, "" + reg.ex);
             var row = ds.Tables["DailyAtten"].Rows.Cast<DataRow>().Single();
             Assert.Equal((1, "Asha Rao", "DP", 0.40m, 1m), (Convert.ToInt32(row["emp_code"]), (string)row["emp_name"], (string)row["DAType1"], (decimal)row["LateHrs"], (decimal)row["Portion"]));
+            // a remark written on the register is saved to the day's attendance
+            row["Remarks"] = "Late: bus";
+            reg.SaveDailyRegister(ds, false);
+            Assert.Null(reg.ex);
+            Assert.Equal("Late: bus", db.Scalar("select Remarks from DailyAtten where emp_code = 1 and Dt = '" + Mon.AddDays(1).ToString("yyyy-MM-dd") + "'"));
             // the HOD's register of a day not yet calculated holds a blank day for his employee
             var hod = new DailyAttenRegister(db.Provider).fillDailyRegister(2, Mon.AddDays(7), null, "", false);
             Assert.Equal((1, "---", 0), hod.Tables["DailyAtten"].Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["emp_code"]), (string)r["DAType1"], Convert.ToInt32(r["SrNo"]))).Single());
