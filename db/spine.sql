@@ -1581,3 +1581,87 @@ CREATE TABLE IF NOT EXISTS EmpLang (
   emp_code INT,
   lang_id INT
 );
+
+-- 006 ThoughtDef / HomePageComp.CompanyPolicyDocs: policy documents and events (the Ids
+-- columns list the grades, branches, ... a document is kept from), their categories, and
+-- who has accepted a document.
+CREATE TABLE IF NOT EXISTS CompPolicyDocs (
+  DocId INT NOT NULL,
+  DocTitle VARCHAR(200),
+  DocDesc VARCHAR(1000),
+  DocUrl VARCHAR(500),
+  WebFlag INT,
+  OrderId INT,
+  DocType VARCHAR(5),
+  DocSubType VARCHAR(5),
+  GradeIds VARCHAR(500),
+  BranchIds VARCHAR(500),
+  DeptIds VARCHAR(500),
+  DesigId VARCHAR(500),
+  DivisionId VARCHAR(500),
+  GroupId VARCHAR(500),
+  CategoryId VARCHAR(500),
+  UnitId VARCHAR(500),
+  DocEntryDate DATETIME,
+  DocCategoryId INT,
+  IsVisible TINYINT,
+  EventStartDate DATETIME,
+  EventEndDate DATETIME,
+  IsEmpAccRequire TINYINT,
+  gr_code VARCHAR(500),
+  br_code VARCHAR(500),
+  Dept VARCHAR(500),
+  PRIMARY KEY (DocId)
+);
+
+CREATE TABLE IF NOT EXISTS DocCategoryMast (
+  DocCategoryId INT NOT NULL,
+  DocCategoryName VARCHAR(100),
+  PRIMARY KEY (DocCategoryId)
+);
+
+CREATE TABLE IF NOT EXISTS PolicyDocAcceptance (
+  SrNo INT NOT NULL,
+  DocId INT,
+  Emp_code INT,
+  AccDateTime DATETIME,
+  PRIMARY KEY (SrNo)
+);
+
+-- 006 ThoughtDef: the new joinees and rewards shown on the dashboard (DetailType/ListType 1
+-- new joinee, 2 reward), the details of each and the employees listed under them.
+CREATE TABLE IF NOT EXISTS NewJoinee_RewardsDetails (
+  Id INT NOT NULL,
+  Title VARCHAR(200),
+  Descp VARCHAR(1000),
+  isActive INT,
+  DetailType INT,
+  CreatedDate DATETIME,
+  DivisionId VARCHAR(500),
+  GroupId VARCHAR(500),
+  CategoryId VARCHAR(500),
+  UnitId VARCHAR(500),
+  GradeIds VARCHAR(500),
+  BranchIds VARCHAR(500),
+  DeptIds VARCHAR(500),
+  StartDate DATETIME,
+  EndDate DATETIME,
+  PRIMARY KEY (Id)
+);
+
+CREATE TABLE IF NOT EXISTS NewJoinee_RewardsList (
+  ListId INT NOT NULL,
+  Emp_code INT,
+  IsDesigHide TINYINT,
+  IsdeptHide TINYINT,
+  Achievement VARCHAR(500),
+  Cust_Title VARCHAR(200),
+  Cust_Descp VARCHAR(255),
+  DisplayOrder INT,
+  ListType INT,
+  StartDate DATETIME,
+  EndDate DATETIME,
+  isActive INT,
+  DetailId INT,
+  PRIMARY KEY (ListId)
+);

@@ -354,6 +354,47 @@ namespace Spine.Tests
             }
         }
 
+        // B7/B1: policy documents are saved (a document may be kept from the grades it lists) and
+        // the home page lists an employee the documents that are his, last in order first.
+        [Fact]
+        public void PolicyDocumentsAreSavedAndListedToTheirEmployees()
+        {
+            db.Exec("insert into EmpGrade values (71, 'G71'), (72, 'G72')");
+            db.Exec("insert into EmpDept values (71, 'D71')");
+            db.Exec("insert into EmpBranch (Branch, BranchId) values ('B71', 71)");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code, br_code, dept) values (9073, 'B7-6', 'Ila', 'G71', 'B71', 'D71'), (9074, 'B7-7', 'Jas', 'G72', 'B71', 'D71')");
+            Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Leave policy", DocDesc = "Leaves of a year", DocUrl = "leave.pdf", OrderId = 1, DocType = "C", IsVisible = 1 }.SaveCompPolicyDocs());
+            Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Travel policy", DocDesc = "Fares", OrderId = 2, DocType = "C", Grade = "72", IsVisible = 1 }.SaveCompPolicyDocs());
+            Func<int, string[]> listed = emp => Col(new HomePageComp().CompanyPolicyDocs("C", "", emp).Tables[0], "DocTitle");
+            Assert.Equal(new[] { "Travel policy", "Leave policy" }, listed(9073));
+            Assert.Equal(new[] { "Leave policy" }, listed(9074));   // kept from grade 72
+        }
+
+        // B7: the dashboard's new joinees (while their days run) and a reward's winners are saved and listed.
+        [Fact]
+        public void NewJoineesAndRewardsAreSavedAndListed()
+        {
+            db.Exec("insert into EmpGrade values (73, 'G73')");
+            db.Exec("insert into EmpDept values (73, 'D73')");
+            db.Exec("insert into EmpBranch (Branch, BranchId) values ('B73', 73)");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code, br_code, dept) values " +
+                    "(9075, 'B7-8', 'Kavi', 'G73', 'B73', 'D73'), (9076, 'B7-9', 'Lina', 'G73', 'B73', 'D73'), (9077, 'B7-10', 'Mohan', 'G73', 'B73', 'D73')");
+            string err = "";
+            Assert.True(new ThoughtDef(db.Provider) { Type = 1, Title = "Welcome aboard", isActive = 1 }.SaveNewJoinee_Reward());
+            Assert.True(new ThoughtDef(db.Provider) { ListType = 1, EmpCode = 9075, DisplayOrder = 1, NJ_StartDate = DateTime.Today.AddDays(-1), NJ_EndDate = DateTime.Today.AddDays(7) }.SaveNewJoinee_RewardsList(ref err));
+            Assert.True(new ThoughtDef(db.Provider) { ListType = 1, EmpCode = 9077, DisplayOrder = 2, NJ_StartDate = DateTime.Today.AddDays(-40), NJ_EndDate = DateTime.Today.AddDays(-10) }.SaveNewJoinee_RewardsList(ref err));
+            Assert.False(new ThoughtDef(db.Provider) { ListType = 1, EmpCode = 9075, DisplayOrder = 3 }.SaveNewJoinee_RewardsList(ref err));
+            Assert.Equal("Employee Already Added! ", err);
+            Assert.Equal(new[] { "Kavi" }, Col(new ThoughtDef(db.Provider).GetNewJoinee_RewardsList(1, false, true, 9076).Tables[0], "Name"));
+
+            var award = new ThoughtDef(db.Provider) { Type = 2, Title = "Star of the month", isActive = 1, Rewards_StartDate = DateTime.Today, Rewards_EndDate = DateTime.Today.AddDays(30) };
+            Assert.True(award.SaveNewJoinee_Reward());
+            Assert.True(new ThoughtDef(db.Provider) { ListType = 2, ID = award.ID, EmpCode = 9076, DisplayOrder = 1, Achievement = "Closed the books", isActiveList_RR_NJ = 1 }.SaveNewJoinee_RewardsList(ref err));
+            Assert.Equal(new[] { "Star of the month" }, Col(new ThoughtDef(db.Provider).GetNewJoinee_RewardDetailsNew(2, true).Tables[0], "Title"));
+            DataTable winners = new ThoughtDef(db.Provider).GetNewJoinee_RewardsList(2, false, true, 9075, award.ID).Tables[0];
+            Assert.Equal(new[] { "Lina|Closed the books" }, winners.Rows.Cast<DataRow>().Select(r => r["Name"] + "|" + r["Achievement"]));
+        }
+
         // B7: the dashboard chart counts the serving employees who know each language.
         [Fact]
         public void DashboardChartCountsServingEmployeesPerLanguage()
