@@ -1665,3 +1665,90 @@ CREATE TABLE IF NOT EXISTS NewJoinee_RewardsList (
   DetailId INT,
   PRIMARY KEY (ListId)
 );
+
+-- 006 EmpPersonalDetail / EmpInfoEdit: an employee's personal details, and his requests to
+-- change his passport or driving licence (approved into PersonalDetail).
+CREATE TABLE IF NOT EXISTS PersonalDetail (
+  Emp_code INT NOT NULL,
+  AnvDt DATETIME,
+  PlaceOfBirth VARCHAR(100),
+  Nationality VARCHAR(50),
+  Religion VARCHAR(50),
+  Languages VARCHAR(200),
+  PassportNo VARCHAR(50),
+  IssuedDate DATETIME,
+  IssuePlace VARCHAR(100),
+  Emigration VARCHAR(50),
+  ExpiryDate DATETIME,
+  Height VARCHAR(20),
+  Weight VARCHAR(20),
+  BloodGroup VARCHAR(10),
+  Remarks VARCHAR(500),
+  Nominee VARCHAR(100),
+  KneeName VARCHAR(100),
+  Caste VARCHAR(50),
+  IdentificationMark VARCHAR(200),
+  Handicappe VARCHAR(5),
+  HcNature VARCHAR(100),
+  HcPercentage DOUBLE,
+  DrvLicenseNo VARCHAR(50),
+  LicIssueDate DATETIME,
+  LicExpDate DATETIME,
+  TwoWheeler VARCHAR(5),
+  ThreeWheeler VARCHAR(5),
+  FourWheeler VARCHAR(5),
+  VehicleDet VARCHAR(200),
+  ExtraActivities VARCHAR(200),
+  Hobbies VARCHAR(200),
+  AreaofInterest VARCHAR(200),
+  SubCaste VARCHAR(50),
+  ServiceFlag TINYINT,
+  PRIMARY KEY (Emp_code)
+);
+
+CREATE TABLE IF NOT EXISTS PersonalDetailReq (
+  ReqId INT NOT NULL,
+  Emp_code INT,
+  PassportNo VARCHAR(50),
+  IssuedDate DATETIME,
+  IssuePlace VARCHAR(100),
+  Emigration VARCHAR(50),
+  ExpiryDate DATETIME,
+  DrvLicenseNo VARCHAR(50),
+  LicIssueDate DATETIME,
+  LicExpDate DATETIME,
+  TwoWheeler VARCHAR(5),
+  ThreeWheeler VARCHAR(5),
+  FourWheeler VARCHAR(5),
+  VehicleDet VARCHAR(200),
+  ReqDate DATETIME,
+  ReqTime DATETIME,
+  ReqType CHAR(1),
+  ForMem TINYINT,
+  Mem_Id INT,
+  ApproveFlag CHAR(1),
+  ApproverCode INT,
+  ApproveDate DATETIME,
+  ApproveTime DATETIME,
+  PRIMARY KEY (ReqId)
+);
+
+-- 006 EmpPersonalDetail: the documents an employee hands in for his milestones (other
+-- details), and HR's check of them.
+CREATE TABLE IF NOT EXISTS MileStoneMast (
+  MM_ID INT NOT NULL,
+  MM_NAME VARCHAR(100),
+  MM_DOCFLAG CHAR(1),
+  ForOnboardMand TINYINT,
+  PRIMARY KEY (MM_ID)
+);
+
+CREATE TABLE IF NOT EXISTS EmpMileStone (
+  MM_ID INT NOT NULL,
+  EMP_CODE INT NOT NULL,
+  ME_FLAG TINYINT,
+  ME_DOCNAME VARCHAR(200),
+  SubDt DATETIME,
+  ME_COMPLETED CHAR(1),
+  ApproverRemark VARCHAR(500)
+);

@@ -291,6 +291,40 @@ namespace Spine.Tests
             Assert.Equal(1, ud.intUsedCount);   // Om has left
         }
 
+        // B2: an employee's new passport goes in as a request; once approved it is his personal
+        // detail, read back as the profile page reads it.
+        [Fact]
+        public void ApprovedPassportRequestBecomesPersonalDetail()
+        {
+            db.Exec("insert into PersonalDetail (Emp_code, Nationality, PassportNo) values (9027, 'Indian', 'K0000001')");
+            string reqId = "";
+            var req = new EmpInfoEdit(db.Provider) { emp_code = 9027, PassportNo = "Z1234567", PassIssuedDate = new DateTime(2024, 1, 10), PassIssuePlace = "Pune", PassImmigration = "ECNR", PassExpiryDate = new DateTime(2034, 1, 9) };
+            Assert.True(req.savePassportDetailReq(ref reqId));
+            Func<EmpPersonalDetail> read = () => { var p = new EmpPersonalDetail(db.Provider); p.CallFill_PersonalDetail(9027); return p; };
+            Assert.Equal("K0000001", read().Passportno);   // not his until approved
+            req.menuId = 184;
+            Assert.True(req.updatePersonalDetailReq("A", Convert.ToInt32(reqId), 9025));
+            var pers = read();
+            Assert.Equal(("Z1234567", "Pune", "ECNR", new DateTime(2034, 1, 9), "Indian"), (pers.Passportno, pers.PPIssuePlace, pers.Emigration, pers.PPExpirydate.Value, pers.Nationality));
+        }
+
+        // B2: an employee hands in the document of a milestone (his other details); HR's document
+        // report lists it, pending, then completed once HR accepts it.
+        [Fact]
+        public void MilestoneDocumentIsHandedInAndReported()
+        {
+            db.Exec("insert into MileStoneMast (MM_ID, MM_NAME, MM_DOCFLAG) values (91, 'Degree certificate', 'Y')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker) values (9028, 'B2-8', 'Uday', 'Y')");
+            db.Exec("insert into EmpMileStone (MM_ID, EMP_CODE, ME_FLAG) values (91, 9028, 1)");
+            var pers = new EmpPersonalDetail(db.Provider);
+            Assert.True(pers.UpdateEmpOtherDetails("degree.pdf", 91, 9028));
+            Func<string, string[]> report = done => pers.EmployeeDocumentReports("", "", "", "", done, " and empinfo.emp_code = 9028", "empinfo.emp_code", "")
+                .Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["MM_NAME"] + "|" + r["ME_DOCNAME"] + "|" + r["ME_COMPLETED"]).ToArray();
+            Assert.Equal(new[] { "B2-8|Degree certificate|degree.pdf|N" }, report(""));
+            Assert.True(pers.UpdateEmpMileStoneAuthorizeStatus(91, 9028, "Y", "", "ok"));
+            Assert.Equal(new[] { "B2-8|Degree certificate|degree.pdf|Y" }, report("Y"));
+        }
+
         // B2: an employee asks for a portal login; the approver approves it and the employee's
         // portal access is switched on.
         [Fact]
