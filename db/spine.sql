@@ -1752,3 +1752,34 @@ CREATE TABLE IF NOT EXISTS EmpMileStone (
   ME_COMPLETED CHAR(1),
   ApproverRemark VARCHAR(500)
 );
+
+-- 006 TaxProjection: an employee's tax declarations (investments, rent paid, loans: type and
+-- type_of_payment), as declared on the portal (WebDecAmt/WebMadeAmt) and as HR accepts them
+-- (decamt/amt, 0 until then).
+CREATE TABLE IF NOT EXISTS Expenses (
+  sr_no INT NOT NULL,
+  emp_code INT,
+  dt DATETIME,
+  type VARCHAR(5),
+  type_of_payment VARCHAR(5),
+  nar VARCHAR(500),
+  WebDecAmt DOUBLE,
+  stayingin VARCHAR(5),
+  IsHouseLetOut VARCHAR(5),
+  DocName VARCHAR(200),
+  WebMadeAmt DOUBLE,
+  HOwnerPan VARCHAR(20),
+  HOwnerName VARCHAR(100),
+  HOwnerAdd1 VARCHAR(100),
+  HOwnerAdd2 VARCHAR(100),
+  HOwnerAdd3 VARCHAR(100),
+  HOwnerAdd4 VARCHAR(100),
+  LenderType VARCHAR(20),
+  IsProjOnly TINYINT,
+  RefSr_no INT,
+  amt DOUBLE DEFAULT 0,
+  decamt DOUBLE DEFAULT 0,
+  ApproverRemark VARCHAR(500),
+  submitflag CHAR(1),
+  PRIMARY KEY (sr_no)
+);

@@ -239,6 +239,27 @@ namespace Spine.Tests
             Assert.Equal(20000.0, Convert.ToDouble(Tax(700000, 0)["TaxAmt"]));   // no rebate given, the slab's tax stands
         }
 
+        // B4: an employee declares his 80C investment and the rent he pays. The investment counts
+        // in the projection once HR accepts it, at the amount accepted; the rent (for the HRA
+        // exemption) counts as declared until HR passes an amount, and the rent proof lists it under the landlord.
+        [Fact]
+        public void DeclaredInvestmentAndRentCountInTheProjection()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, stayingin) values (9041, 'B4-1', 'Veda', 'M')");
+            DateTime from = new DateTime(2025, 4, 1), to = new DateTime(2026, 3, 31);
+            new TaxProjection(db.Provider) { InvestmentType = "Investment U/S 80C", WebInvestDate = new DateTime(2025, 6, 1), Narr = "PPF", WebInvestAmt = 150000 }.AddPerks(9041, 0);
+            new TaxProjection(db.Provider) { InvestmentType = "Rent paid ( For HRA Exemption )", WebInvestDate = from, Narr = "Flat", WebInvestAmt = 240000, HOwnerName = "Mr Rao" }.AddPerks(9041, 0);
+            var tax = new TaxProjection(db.Provider);
+            Assert.Equal((0.0, 240000.0), (tax.GetInvestmentUsedAmt(9041, "Investment U/S 80C", "dec", from, to), tax.GetRentPaidAmt(9041, "dec", from, to)));
+            Func<string, int> srNo = type => Convert.ToInt32(db.Scalar("select sr_no from Expenses where emp_code = 9041 and type = '" + type + "'"));
+            Assert.True(new HomePageComp().UpdateWebPerksAmt(srNo("M"), "Declared", 120000, 150000, "Accept", "receipt for 1.2 lakh", ""));
+            Assert.True(new HomePageComp().UpdateWebPerksAmt(srNo("P"), "Declared", 200000, 240000, "Accept", "", ""));
+            Assert.Equal((120000.0, 200000.0), (tax.GetInvestmentUsedAmt(9041, "Investment U/S 80C", "dec", from, to), tax.GetRentPaidAmt(9041, "dec", from, to)));
+            DataTable proof = tax.HRAReport(9041, "2025-04-01", "2026-03-31", "dec");
+            Assert.Equal(new[] { "Mr Rao|200000" }, proof.Rows.Cast<DataRow>().Select(r => r["HOwnerName"] + "|" + Convert.ToDouble(r["Rent"])));
+            Assert.Equal("M", db.Scalar("select stayingin from Expenses where type = 'P' and emp_code = 9041"));   // the rent's city class, from the employee
+        }
+
         // B7/B1: a poll published for a grade is the poll of the day of that grade's employees
         // only; their votes are counted and each employee votes once.
         [Fact]
