@@ -1557,7 +1557,9 @@ CREATE TABLE IF NOT EXISTS Reim_Mas (
 -- 006 AccessUD: who uses a licensed module (reimbursement: WebReimMast) and the module's user
 -- list (Reim_UD: User_Val 1 = user, Key_Val = the encoded pair that guards it).
 CREATE TABLE IF NOT EXISTS WebReimMast (
-  emp_code INT
+  emp_code INT,
+  SrNo INT,
+  VouchDate DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS Reim_UD (
@@ -1782,4 +1784,75 @@ CREATE TABLE IF NOT EXISTS Expenses (
   ApproverRemark VARCHAR(500),
   submitflag CHAR(1),
   PRIMARY KEY (sr_no)
+);
+
+-- 006 HomePageComp.ApproverPendingList: the requests of the other modules whose pending
+-- approvals the home page counts (training, travel expenses, help desk, appraisal, HR
+-- queries, leave encashment and adjustment).
+CREATE TABLE IF NOT EXISTS TrainingRequest (
+  ReqNo INT NOT NULL,
+  ReqDt DATETIME,
+  PRIMARY KEY (ReqNo)
+);
+
+CREATE TABLE IF NOT EXISTS TravelExpenseMast (
+  VouchNo INT NOT NULL,
+  ExpFromDate DATETIME,
+  PRIMARY KEY (VouchNo)
+);
+
+CREATE TABLE IF NOT EXISTS HelpDeskQuery (
+  TransNo INT NOT NULL,
+  ReqDate DATETIME,
+  PRIMARY KEY (TransNo)
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalPeriod (
+  PeriodId INT NOT NULL,
+  IsActive TINYINT,
+  PRIMARY KEY (PeriodId)
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalMast (
+  PeriodId INT,
+  emp_code INT,
+  IsActive TINYINT
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalTargetMast (
+  TargetTransNo INT NOT NULL,
+  PeriodId INT,
+  AppStatus CHAR(1),
+  PRIMARY KEY (TargetTransNo)
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalSubmit (
+  emp_code INT,
+  PeriodId INT,
+  SubmitHODFlag1 TINYINT,
+  SubmitHODFlag2 TINYINT,
+  SubmitHODFlag3 TINYINT,
+  SubmitHODFlag4 TINYINT,
+  SubmitHODFlag5 TINYINT,
+  HeadEmp_Code1 INT,
+  HeadEmp_Code2 INT,
+  HeadEmp_Code3 INT,
+  HeadEmp_Code4 INT,
+  HeadEmp_Code5 INT
+);
+
+CREATE TABLE IF NOT EXISTS HRQueryMast (
+  HRQueryId INT NOT NULL,
+  HeadQueryId INT,
+  emp_code INT,
+  QueHRCategoryId INT,
+  IsEditMode TINYINT,
+  IsClosed TINYINT,
+  PRIMARY KEY (HRQueryId)
+);
+
+CREATE TABLE IF NOT EXISTS LeaveAdjTrans (
+  TransNo INT NOT NULL,
+  AdjType INT,
+  PRIMARY KEY (TransNo)
 );

@@ -155,6 +155,25 @@ namespace Spine.Tests
             finally { db.Exec("delete from UserSetup where SetupType = 'ShowWorkAnniversaryAsPer'"); }
         }
 
+        // B1: the approver's home page counts what waits for him: an employee's swipe request goes
+        // to his HOD through the workflow and is on the HOD's pending approvals, not on the employee's.
+        [Fact]
+        public void ApproverPendingListCountsTheRequestWaitingForHim()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker) values (9013, 'B1-3', 'Wasim', 'Y'), (9014, 'B1-4', 'Xena', 'Y')");
+            db.Exec("delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log");
+            db.Exec("insert into Aprlevel_Mast (Apr_level_Id, Apr_level_Name) values (1, 'Self'), (2, 'HOD')");
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (9013, 1, 9013), (9013, 2, 9014)");
+            new SpineWorkFlow.WorkFlowRules(db.Provider) { Apr_level_Id = 2, TimeLimit = 3, OnPending = 2, OnApproved = 1, OnCancel = 1, AppType = "" }.SaveWorkFlowRule((int)SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest, 0);
+            var req = new ValsaRel.SwipeRequest(db.Provider) { EmpCode = 9013, App_date = new DateTime(2026, 2, 4), FromDate = new DateTime(2026, 2, 4), InOutMode = "B", SwipeReqType = 0,
+                InTime = new DateTime(1900, 1, 1, 9, 0, 0), OutTime = new DateTime(1900, 1, 1, 18, 0, 0), Remark = "card left home", AppStatus = "I" };
+            Assert.True(req.SaveSwipeRequest(), "" + req.ex);
+            Func<int, string[]> pending = emp => new HomePageComp().ApproverPendingList(emp, true, false).Tables[0].Rows.Cast<DataRow>()
+                .Where(r => r["mCount"] != DBNull.Value).Select(r => r["WorkModule_Name"] + "|" + r["mCount"]).ToArray();
+            Assert.Equal(new[] { "Swipe Request|1" }, pending(9014));
+            Assert.Empty(pending(9013));
+        }
+
         // B2: an employee opens a request to edit his family members: they are copied into the
         // request, read back, and the request stays pending once saved.
         [Fact]
