@@ -279,6 +279,20 @@ namespace Spine.Tests
             Assert.Equal("M", db.Scalar("select stayingin from Expenses where type = 'P' and emp_code = 9041"));   // the rent's city class, from the employee
         }
 
+        // B4: a declaration HR rejects no longer counts, and its narration keeps the amount declared.
+        [Fact]
+        public void RejectedDeclarationNoLongerCounts()
+        {
+            DateTime from = new DateTime(2025, 4, 1), to = new DateTime(2026, 3, 31);
+            new TaxProjection(db.Provider) { InvestmentType = "Deduction U/S 80E", WebInvestDate = new DateTime(2025, 7, 1), Narr = "Study loan", WebInvestAmt = 30000 }.AddPerks(9043, 0);
+            int srNo = Convert.ToInt32(db.Scalar("select sr_no from Expenses where emp_code = 9043"));
+            Assert.True(new HomePageComp().UpdateWebPerksAmt(srNo, "Declared", 30000, 30000, "Accept", "", ""));
+            Assert.Equal(30000.0, new TaxProjection(db.Provider).GetInvestmentUsedAmt(9043, "Deduction U/S 80E", "dec", from, to));
+            Assert.True(new HomePageComp().UpdateWebPerksAmt(srNo, "Declared", 30000, 30000, "Reject", "no certificate", ""));
+            Assert.Equal(0.0, new TaxProjection(db.Provider).GetInvestmentUsedAmt(9043, "Deduction U/S 80E", "dec", from, to));
+            Assert.Equal("Study loan Org. Dec Amt 30000", db.Scalar("select nar from Expenses where sr_no = " + srNo));
+        }
+
         // B7/B1: a poll published for a grade is the poll of the day of that grade's employees
         // only; their votes are counted and each employee votes once.
         [Fact]
