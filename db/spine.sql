@@ -230,6 +230,7 @@ CREATE TABLE IF NOT EXISTS Col_Mast (
   col_name VARCHAR(100)
 );
 
+-- (invisible: tests insert into EmpLoan without naming columns)
 CREATE TABLE IF NOT EXISTS EmpLoan (
   loan_no INT NOT NULL,
   emp_code INT,
@@ -240,6 +241,8 @@ CREATE TABLE IF NOT EXISTS EmpLoan (
   bal_loan DOUBLE,
   ins_loan DOUBLE,
   int_amount DOUBLE,
+  LoanTaxCategory INT INVISIBLE DEFAULT 0,
+  gr_code VARCHAR(20) INVISIBLE,
   PRIMARY KEY (loan_no)
 );
 
@@ -1029,7 +1032,31 @@ CREATE TABLE IF NOT EXISTS PayslipAllow (
   new_basic DOUBLE,
   a1 DOUBLE,
   a2 DOUBLE,
-  a3 DOUBLE
+  a3 DOUBLE,
+  f_slab VARCHAR(5),
+  loan_part INT,
+  taxable INT,
+  tax_percent DOUBLE,
+  round_to INT,
+  ex_limit DOUBLE,
+  LoanInt DOUBLE,
+  ActualBasis INT,
+  AccountCode VARCHAR(20),
+  OppAccountCode VARCHAR(20),
+  P_day DOUBLE,
+  Webflag INT
+);
+
+-- 006 TaxProjection: supplementary pay, adjusted into a month and paid in another.
+CREATE TABLE IF NOT EXISTS Suplimen (
+  emp_code INT,
+  new_basic DOUBLE,
+  a1 DOUBLE,
+  a2 DOUBLE,
+  a3 DOUBLE,
+  AdjustIn INT,
+  PaidIn INT,
+  SupType VARCHAR(1)
 );
 
 -- 001 overtime requests and their approval (OT).
@@ -1783,6 +1810,17 @@ CREATE TABLE IF NOT EXISTS Expenses (
   decamt DOUBLE DEFAULT 0,
   ApproverRemark VARCHAR(500),
   submitflag CHAR(1),
+  rent_value DOUBLE,
+  rent_per_a DOUBLE,
+  cost_of_fur DOUBLE,
+  providedfor VARCHAR(5),
+  vehiexpby VARCHAR(5),
+  hp DOUBLE,
+  driver VARCHAR(5),
+  VehicleValue DOUBLE,
+  Perkvalue DOUBLE,
+  LeasedByEmployer VARCHAR(5),
+  AddHsgExempt CHAR(1),
   PRIMARY KEY (sr_no)
 );
 

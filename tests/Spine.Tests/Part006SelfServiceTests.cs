@@ -279,6 +279,31 @@ namespace Spine.Tests
             Assert.Equal("M", db.Scalar("select stayingin from Expenses where type = 'P' and emp_code = 9041"));   // the rent's city class, from the employee
         }
 
+        // B4: the year's projection from the months' pay and what HR accepted: the HRA exemption is
+        // the least of the HRA received (240000), the rent over a tenth of the basic (250000 - 60000)
+        // and half the basic in a metro (300000); the 80C investment is carried with the perks.
+        [Fact]
+        public void ProjectionComputesHraExemptionAndInvestment()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9042, 'B4-2', 'Yash', 'Y', 'G42', '2020-01-01', '2099-12-31', '1990-01-01')");
+            db.Exec("insert into Setup (gr_code, name, code) values ('G42', 'H.R.A', 'a1'), ('G42', 'D.A', 'a2'), ('G42', 'ExcludeAccomodation', '')");
+            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9042, " + m + ", 1)")));
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, a1, a2, a3, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " + string.Join(",", months.Select(m =>
+                "(9042, " + m + ", 'new_basic', 'Basic', '', '', 50000, 0, 0, 0, 1, 1, 0, 0, 0, ''), (9042, " + m + ", 'a1', 'HRA', '', '', 0, 20000, 0, 0, 1, 1, 0, 0, 0, '')")));
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, stayingin, decamt) values (942, 9042, '2025-04-01', 'P', 'R', 'M', 250000), (943, 9042, '2025-06-01', 'M', 'I', '', 150000)");
+            db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'; insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('HRAExcempt', '0', 'Form16')");   // the exemption over the year
+            byte cols = WebConnection.BraneBex.GSpinePayColNo;
+            WebConnection.BraneBex.GSpinePayColNo = 3;
+            try
+            {
+                DataTable figures = new TaxProjection(db.Provider).ProjectedSalary0708(9042, 202504, 202603).Tables["ReimExemption"];
+                Func<string, double> fig = name => Convert.ToDouble(figures.Select("Col_Name = '" + name + "'")[0]["Col_Amt"]);
+                Assert.Equal((190000.0, 150000.0), (fig("HRA"), fig("Investment")));
+            }
+            finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'"); }
+        }
+
         // B4: a declaration HR rejects no longer counts, and its narration keeps the amount declared.
         [Fact]
         public void RejectedDeclarationNoLongerCounts()

@@ -174,6 +174,26 @@ namespace BridaFen
                         sb.Append(" and emp_code=? and dt>=? and dt<=? group by type_of_payment||type,IsHouseLetOut order by type_of_payment||type ");
 
 						break;
+
+					case (int)BraneBex.GetDatabaseType.MySQL:
+
+						if (IntMadeOrDec=="W")
+						{
+                            sb.Append("select concat(type_of_payment,type) as mType,sum(webdecamt) as RentAmt,IsHouseLetOut from expenses where 1=1 ");
+                        }
+                        else if (IntMadeOrDec == "D")
+                        {
+                            sb.Append("select concat(type_of_payment,type) as mType,sum(decamt) as RentAmt,IsHouseLetOut from expenses where 1=1 ");
+                            sb.Append(" and (IsProjOnly=0 or IsProjOnly IS NULL) ");
+                        }
+						else
+						{
+                            sb.Append("select concat(type_of_payment,type) as mType,sum(amt) as RentAmt,IsHouseLetOut from expenses where 1=1 ");
+                            sb.Append(" and (IsProjOnly=0 or IsProjOnly IS NULL) ");
+						}
+                        sb.Append(" and emp_code=? and dt>=? and dt<=? group by concat(type_of_payment,type),IsHouseLetOut order by concat(type_of_payment,type) ");
+
+						break;
 				}
 				
 				cmd1.CommandText=sb.ToString();
