@@ -1815,7 +1815,7 @@ CREATE TABLE IF NOT EXISTS Expenses (
   cost_of_fur DOUBLE,
   providedfor VARCHAR(5),
   vehiexpby VARCHAR(5),
-  hp DOUBLE,
+  hp VARCHAR(5),
   driver VARCHAR(5),
   VehicleValue DOUBLE,
   Perkvalue DOUBLE,

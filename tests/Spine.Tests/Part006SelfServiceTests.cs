@@ -281,7 +281,8 @@ namespace Spine.Tests
 
         // B4: the year's projection from the months' pay and what HR accepted: the HRA exemption is
         // the least of the HRA received (240000), the rent over a tenth of the basic (250000 - 60000)
-        // and half the basic in a metro (300000); the 80C investment is carried with the perks.
+        // and half the basic in a metro (300000); the 80C investment is carried with the perks, among
+        // them the car the employer provides and runs for official and private use (small engine: 1800 a month).
         [Fact]
         public void ProjectionComputesHraExemptionAndInvestment()
         {
@@ -292,6 +293,7 @@ namespace Spine.Tests
             db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, a1, a2, a3, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " + string.Join(",", months.Select(m =>
                 "(9042, " + m + ", 'new_basic', 'Basic', '', '', 50000, 0, 0, 0, 1, 1, 0, 0, 0, ''), (9042, " + m + ", 'a1', 'HRA', '', '', 0, 20000, 0, 0, 1, 1, 0, 0, 0, '')")));
             db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, stayingin, decamt) values (942, 9042, '2025-04-01', 'P', 'R', 'M', 250000), (943, 9042, '2025-06-01', 'M', 'I', '', 150000)");
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, providedfor, vehiexpby, hp, driver, decamt) values (944, 9042, '2025-04-01', '1', 'V', 'B', 'R', 'L', '0', 12)");
             db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'; insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('HRAExcempt', '0', 'Form16')");   // the exemption over the year
             byte cols = WebConnection.BraneBex.GSpinePayColNo;
             WebConnection.BraneBex.GSpinePayColNo = 3;
@@ -299,7 +301,7 @@ namespace Spine.Tests
             {
                 DataTable figures = new TaxProjection(db.Provider).ProjectedSalary0708(9042, 202504, 202603).Tables["ReimExemption"];
                 Func<string, double> fig = name => Convert.ToDouble(figures.Select("Col_Name = '" + name + "'")[0]["Col_Amt"]);
-                Assert.Equal((190000.0, 150000.0), (fig("HRA"), fig("Investment")));
+                Assert.Equal((190000.0, 150000.0, 21600.0), (fig("HRA"), fig("Investment"), fig("Vehicle")));
             }
             finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'"); }
         }
