@@ -230,6 +230,7 @@ CREATE TABLE IF NOT EXISTS Col_Mast (
   col_name VARCHAR(100)
 );
 
+-- (invisible: tests insert into EmpLoan without naming columns)
 CREATE TABLE IF NOT EXISTS EmpLoan (
   loan_no INT NOT NULL,
   emp_code INT,
@@ -240,6 +241,8 @@ CREATE TABLE IF NOT EXISTS EmpLoan (
   bal_loan DOUBLE,
   ins_loan DOUBLE,
   int_amount DOUBLE,
+  LoanTaxCategory INT INVISIBLE DEFAULT 0,
+  gr_code VARCHAR(20) INVISIBLE,
   PRIMARY KEY (loan_no)
 );
 
@@ -1069,7 +1072,31 @@ CREATE TABLE IF NOT EXISTS PayslipAllow (
   new_basic DOUBLE,
   a1 DOUBLE,
   a2 DOUBLE,
-  a3 DOUBLE
+  a3 DOUBLE,
+  f_slab VARCHAR(5),
+  loan_part INT,
+  taxable INT,
+  tax_percent DOUBLE,
+  round_to INT,
+  ex_limit DOUBLE,
+  LoanInt DOUBLE,
+  ActualBasis INT,
+  AccountCode VARCHAR(20),
+  OppAccountCode VARCHAR(20),
+  P_day DOUBLE,
+  Webflag INT
+);
+
+-- 006 TaxProjection: supplementary pay, adjusted into a month and paid in another.
+CREATE TABLE IF NOT EXISTS Suplimen (
+  emp_code INT,
+  new_basic DOUBLE,
+  a1 DOUBLE,
+  a2 DOUBLE,
+  a3 DOUBLE,
+  AdjustIn INT,
+  PaidIn INT,
+  SupType VARCHAR(1)
 );
 
 -- 001 overtime requests and their approval (OT).
@@ -1599,7 +1626,9 @@ CREATE TABLE IF NOT EXISTS Reim_Mas (
 -- 006 AccessUD: who uses a licensed module (reimbursement: WebReimMast) and the module's user
 -- list (Reim_UD: User_Val 1 = user, Key_Val = the encoded pair that guards it).
 CREATE TABLE IF NOT EXISTS WebReimMast (
-  emp_code INT
+  emp_code INT,
+  SrNo INT,
+  VouchDate DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS Reim_UD (
@@ -1622,4 +1651,288 @@ CREATE TABLE IF NOT EXISTS ThoughtMast (
 CREATE TABLE IF NOT EXISTS EmpLang (
   emp_code INT,
   lang_id INT
+);
+
+-- 006 ThoughtDef / HomePageComp.CompanyPolicyDocs: policy documents and events (the Ids
+-- columns list the grades, branches, ... a document is kept from), their categories, and
+-- who has accepted a document.
+CREATE TABLE IF NOT EXISTS CompPolicyDocs (
+  DocId INT NOT NULL,
+  DocTitle VARCHAR(200),
+  DocDesc VARCHAR(1000),
+  DocUrl VARCHAR(500),
+  WebFlag INT,
+  OrderId INT,
+  DocType VARCHAR(5),
+  DocSubType VARCHAR(5),
+  GradeIds VARCHAR(500),
+  BranchIds VARCHAR(500),
+  DeptIds VARCHAR(500),
+  DesigId VARCHAR(500),
+  DivisionId VARCHAR(500),
+  GroupId VARCHAR(500),
+  CategoryId VARCHAR(500),
+  UnitId VARCHAR(500),
+  DocEntryDate DATETIME,
+  DocCategoryId INT,
+  IsVisible TINYINT,
+  EventStartDate DATETIME,
+  EventEndDate DATETIME,
+  IsEmpAccRequire TINYINT,
+  gr_code VARCHAR(500),
+  br_code VARCHAR(500),
+  Dept VARCHAR(500),
+  PRIMARY KEY (DocId)
+);
+
+CREATE TABLE IF NOT EXISTS DocCategoryMast (
+  DocCategoryId INT NOT NULL,
+  DocCategoryName VARCHAR(100),
+  PRIMARY KEY (DocCategoryId)
+);
+
+CREATE TABLE IF NOT EXISTS PolicyDocAcceptance (
+  SrNo INT NOT NULL,
+  DocId INT,
+  Emp_code INT,
+  AccDateTime DATETIME,
+  PRIMARY KEY (SrNo)
+);
+
+-- 006 ThoughtDef: the new joinees and rewards shown on the dashboard (DetailType/ListType 1
+-- new joinee, 2 reward), the details of each and the employees listed under them.
+CREATE TABLE IF NOT EXISTS NewJoinee_RewardsDetails (
+  Id INT NOT NULL,
+  Title VARCHAR(200),
+  Descp VARCHAR(1000),
+  isActive INT,
+  DetailType INT,
+  CreatedDate DATETIME,
+  DivisionId VARCHAR(500),
+  GroupId VARCHAR(500),
+  CategoryId VARCHAR(500),
+  UnitId VARCHAR(500),
+  GradeIds VARCHAR(500),
+  BranchIds VARCHAR(500),
+  DeptIds VARCHAR(500),
+  StartDate DATETIME,
+  EndDate DATETIME,
+  PRIMARY KEY (Id)
+);
+
+CREATE TABLE IF NOT EXISTS NewJoinee_RewardsList (
+  ListId INT NOT NULL,
+  Emp_code INT,
+  IsDesigHide TINYINT,
+  IsdeptHide TINYINT,
+  Achievement VARCHAR(500),
+  Cust_Title VARCHAR(200),
+  Cust_Descp VARCHAR(255),
+  DisplayOrder INT,
+  ListType INT,
+  StartDate DATETIME,
+  EndDate DATETIME,
+  isActive INT,
+  DetailId INT,
+  PRIMARY KEY (ListId)
+);
+
+-- 006 EmpPersonalDetail / EmpInfoEdit: an employee's personal details, and his requests to
+-- change his passport or driving licence (approved into PersonalDetail).
+CREATE TABLE IF NOT EXISTS PersonalDetail (
+  Emp_code INT NOT NULL,
+  AnvDt DATETIME,
+  PlaceOfBirth VARCHAR(100),
+  Nationality VARCHAR(50),
+  Religion VARCHAR(50),
+  Languages VARCHAR(200),
+  PassportNo VARCHAR(50),
+  IssuedDate DATETIME,
+  IssuePlace VARCHAR(100),
+  Emigration VARCHAR(50),
+  ExpiryDate DATETIME,
+  Height VARCHAR(20),
+  Weight VARCHAR(20),
+  BloodGroup VARCHAR(10),
+  Remarks VARCHAR(500),
+  Nominee VARCHAR(100),
+  KneeName VARCHAR(100),
+  Caste VARCHAR(50),
+  IdentificationMark VARCHAR(200),
+  Handicappe VARCHAR(5),
+  HcNature VARCHAR(100),
+  HcPercentage DOUBLE,
+  DrvLicenseNo VARCHAR(50),
+  LicIssueDate DATETIME,
+  LicExpDate DATETIME,
+  TwoWheeler VARCHAR(5),
+  ThreeWheeler VARCHAR(5),
+  FourWheeler VARCHAR(5),
+  VehicleDet VARCHAR(200),
+  ExtraActivities VARCHAR(200),
+  Hobbies VARCHAR(200),
+  AreaofInterest VARCHAR(200),
+  SubCaste VARCHAR(50),
+  ServiceFlag TINYINT,
+  PRIMARY KEY (Emp_code)
+);
+
+CREATE TABLE IF NOT EXISTS PersonalDetailReq (
+  ReqId INT NOT NULL,
+  Emp_code INT,
+  PassportNo VARCHAR(50),
+  IssuedDate DATETIME,
+  IssuePlace VARCHAR(100),
+  Emigration VARCHAR(50),
+  ExpiryDate DATETIME,
+  DrvLicenseNo VARCHAR(50),
+  LicIssueDate DATETIME,
+  LicExpDate DATETIME,
+  TwoWheeler VARCHAR(5),
+  ThreeWheeler VARCHAR(5),
+  FourWheeler VARCHAR(5),
+  VehicleDet VARCHAR(200),
+  ReqDate DATETIME,
+  ReqTime DATETIME,
+  ReqType CHAR(1),
+  ForMem TINYINT,
+  Mem_Id INT,
+  ApproveFlag CHAR(1),
+  ApproverCode INT,
+  ApproveDate DATETIME,
+  ApproveTime DATETIME,
+  PRIMARY KEY (ReqId)
+);
+
+-- 006 EmpPersonalDetail: the documents an employee hands in for his milestones (other
+-- details), and HR's check of them.
+CREATE TABLE IF NOT EXISTS MileStoneMast (
+  MM_ID INT NOT NULL,
+  MM_NAME VARCHAR(100),
+  MM_DOCFLAG CHAR(1),
+  ForOnboardMand TINYINT,
+  PRIMARY KEY (MM_ID)
+);
+
+CREATE TABLE IF NOT EXISTS EmpMileStone (
+  MM_ID INT NOT NULL,
+  EMP_CODE INT NOT NULL,
+  ME_FLAG TINYINT,
+  ME_DOCNAME VARCHAR(200),
+  SubDt DATETIME,
+  ME_COMPLETED CHAR(1),
+  ApproverRemark VARCHAR(500)
+);
+
+-- 006 TaxProjection: an employee's tax declarations (investments, rent paid, loans: type and
+-- type_of_payment), as declared on the portal (WebDecAmt/WebMadeAmt) and as HR accepts them
+-- (decamt/amt, 0 until then).
+CREATE TABLE IF NOT EXISTS Expenses (
+  sr_no INT NOT NULL,
+  emp_code INT,
+  dt DATETIME,
+  type VARCHAR(5),
+  type_of_payment VARCHAR(5),
+  nar VARCHAR(500),
+  WebDecAmt DOUBLE,
+  stayingin VARCHAR(5),
+  IsHouseLetOut VARCHAR(5),
+  DocName VARCHAR(200),
+  WebMadeAmt DOUBLE,
+  HOwnerPan VARCHAR(20),
+  HOwnerName VARCHAR(100),
+  HOwnerAdd1 VARCHAR(100),
+  HOwnerAdd2 VARCHAR(100),
+  HOwnerAdd3 VARCHAR(100),
+  HOwnerAdd4 VARCHAR(100),
+  LenderType VARCHAR(20),
+  IsProjOnly TINYINT,
+  RefSr_no INT,
+  amt DOUBLE DEFAULT 0,
+  decamt DOUBLE DEFAULT 0,
+  ApproverRemark VARCHAR(500),
+  submitflag CHAR(1),
+  rent_value DOUBLE,
+  rent_per_a DOUBLE,
+  cost_of_fur DOUBLE,
+  providedfor VARCHAR(5),
+  vehiexpby VARCHAR(5),
+  hp VARCHAR(5),
+  driver VARCHAR(5),
+  VehicleValue DOUBLE,
+  Perkvalue DOUBLE,
+  LeasedByEmployer VARCHAR(5),
+  AddHsgExempt CHAR(1),
+  PRIMARY KEY (sr_no)
+);
+
+-- 006 HomePageComp.ApproverPendingList: the requests of the other modules whose pending
+-- approvals the home page counts (training, travel expenses, help desk, appraisal, HR
+-- queries, leave encashment and adjustment).
+CREATE TABLE IF NOT EXISTS TrainingRequest (
+  ReqNo INT NOT NULL,
+  ReqDt DATETIME,
+  PRIMARY KEY (ReqNo)
+);
+
+CREATE TABLE IF NOT EXISTS TravelExpenseMast (
+  VouchNo INT NOT NULL,
+  ExpFromDate DATETIME,
+  PRIMARY KEY (VouchNo)
+);
+
+CREATE TABLE IF NOT EXISTS HelpDeskQuery (
+  TransNo INT NOT NULL,
+  ReqDate DATETIME,
+  PRIMARY KEY (TransNo)
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalPeriod (
+  PeriodId INT NOT NULL,
+  IsActive TINYINT,
+  PRIMARY KEY (PeriodId)
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalMast (
+  PeriodId INT,
+  emp_code INT,
+  IsActive TINYINT
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalTargetMast (
+  TargetTransNo INT NOT NULL,
+  PeriodId INT,
+  AppStatus CHAR(1),
+  PRIMARY KEY (TargetTransNo)
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalSubmit (
+  emp_code INT,
+  PeriodId INT,
+  SubmitHODFlag1 TINYINT,
+  SubmitHODFlag2 TINYINT,
+  SubmitHODFlag3 TINYINT,
+  SubmitHODFlag4 TINYINT,
+  SubmitHODFlag5 TINYINT,
+  HeadEmp_Code1 INT,
+  HeadEmp_Code2 INT,
+  HeadEmp_Code3 INT,
+  HeadEmp_Code4 INT,
+  HeadEmp_Code5 INT
+);
+
+CREATE TABLE IF NOT EXISTS HRQueryMast (
+  HRQueryId INT NOT NULL,
+  HeadQueryId INT,
+  emp_code INT,
+  QueHRCategoryId INT,
+  IsEditMode TINYINT,
+  IsClosed TINYINT,
+  PRIMARY KEY (HRQueryId)
+);
+
+CREATE TABLE IF NOT EXISTS LeaveAdjTrans (
+  TransNo INT NOT NULL,
+  AdjType INT,
+  PRIMARY KEY (TransNo)
 );

@@ -155,6 +155,25 @@ namespace Spine.Tests
             finally { db.Exec("delete from UserSetup where SetupType = 'ShowWorkAnniversaryAsPer'"); }
         }
 
+        // B1: the approver's home page counts what waits for him: an employee's swipe request goes
+        // to his HOD through the workflow and is on the HOD's pending approvals, not on the employee's.
+        [Fact]
+        public void ApproverPendingListCountsTheRequestWaitingForHim()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker) values (9013, 'B1-3', 'Wasim', 'Y'), (9014, 'B1-4', 'Xena', 'Y')");
+            db.Exec("delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log");
+            db.Exec("insert into Aprlevel_Mast (Apr_level_Id, Apr_level_Name) values (1, 'Self'), (2, 'HOD')");
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (9013, 1, 9013), (9013, 2, 9014)");
+            new SpineWorkFlow.WorkFlowRules(db.Provider) { Apr_level_Id = 2, TimeLimit = 3, OnPending = 2, OnApproved = 1, OnCancel = 1, AppType = "" }.SaveWorkFlowRule((int)SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest, 0);
+            var req = new ValsaRel.SwipeRequest(db.Provider) { EmpCode = 9013, App_date = new DateTime(2026, 2, 4), FromDate = new DateTime(2026, 2, 4), InOutMode = "B", SwipeReqType = 0,
+                InTime = new DateTime(1900, 1, 1, 9, 0, 0), OutTime = new DateTime(1900, 1, 1, 18, 0, 0), Remark = "card left home", AppStatus = "I" };
+            Assert.True(req.SaveSwipeRequest(), "" + req.ex);
+            Func<int, string[]> pending = emp => new HomePageComp().ApproverPendingList(emp, true, false).Tables[0].Rows.Cast<DataRow>()
+                .Where(r => r["mCount"] != DBNull.Value).Select(r => r["WorkModule_Name"] + "|" + r["mCount"]).ToArray();
+            Assert.Equal(new[] { "Swipe Request|1" }, pending(9014));
+            Assert.Empty(pending(9013));
+        }
+
         // B2: an employee opens a request to edit his family members: they are copied into the
         // request, read back, and the request stays pending once saved.
         [Fact]
@@ -239,6 +258,68 @@ namespace Spine.Tests
             Assert.Equal(20000.0, Convert.ToDouble(Tax(700000, 0)["TaxAmt"]));   // no rebate given, the slab's tax stands
         }
 
+        // B4: an employee declares his 80C investment and the rent he pays. The investment counts
+        // in the projection once HR accepts it, at the amount accepted; the rent (for the HRA
+        // exemption) counts as declared until HR passes an amount, and the rent proof lists it under the landlord.
+        [Fact]
+        public void DeclaredInvestmentAndRentCountInTheProjection()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, stayingin) values (9041, 'B4-1', 'Veda', 'M')");
+            DateTime from = new DateTime(2025, 4, 1), to = new DateTime(2026, 3, 31);
+            new TaxProjection(db.Provider) { InvestmentType = "Investment U/S 80C", WebInvestDate = new DateTime(2025, 6, 1), Narr = "PPF", WebInvestAmt = 150000 }.AddPerks(9041, 0);
+            new TaxProjection(db.Provider) { InvestmentType = "Rent paid ( For HRA Exemption )", WebInvestDate = from, Narr = "Flat", WebInvestAmt = 240000, HOwnerName = "Mr Rao" }.AddPerks(9041, 0);
+            var tax = new TaxProjection(db.Provider);
+            Assert.Equal((0.0, 240000.0), (tax.GetInvestmentUsedAmt(9041, "Investment U/S 80C", "dec", from, to), tax.GetRentPaidAmt(9041, "dec", from, to)));
+            Func<string, int> srNo = type => Convert.ToInt32(db.Scalar("select sr_no from Expenses where emp_code = 9041 and type = '" + type + "'"));
+            Assert.True(new HomePageComp().UpdateWebPerksAmt(srNo("M"), "Declared", 120000, 150000, "Accept", "receipt for 1.2 lakh", ""));
+            Assert.True(new HomePageComp().UpdateWebPerksAmt(srNo("P"), "Declared", 200000, 240000, "Accept", "", ""));
+            Assert.Equal((120000.0, 200000.0), (tax.GetInvestmentUsedAmt(9041, "Investment U/S 80C", "dec", from, to), tax.GetRentPaidAmt(9041, "dec", from, to)));
+            DataTable proof = tax.HRAReport(9041, "2025-04-01", "2026-03-31", "dec");
+            Assert.Equal(new[] { "Mr Rao|200000" }, proof.Rows.Cast<DataRow>().Select(r => r["HOwnerName"] + "|" + Convert.ToDouble(r["Rent"])));
+            Assert.Equal("M", db.Scalar("select stayingin from Expenses where type = 'P' and emp_code = 9041"));   // the rent's city class, from the employee
+        }
+
+        // B4: the year's projection from the months' pay and what HR accepted: the HRA exemption is
+        // the least of the HRA received (240000), the rent over a tenth of the basic (250000 - 60000)
+        // and half the basic in a metro (300000); the 80C investment is carried with the perks, among
+        // them the car the employer provides and runs for official and private use (small engine: 1800 a month).
+        [Fact]
+        public void ProjectionComputesHraExemptionAndInvestment()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9042, 'B4-2', 'Yash', 'Y', 'G42', '2020-01-01', '2099-12-31', '1990-01-01')");
+            db.Exec("insert into Setup (gr_code, name, code) values ('G42', 'H.R.A', 'a1'), ('G42', 'D.A', 'a2'), ('G42', 'ExcludeAccomodation', '')");
+            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9042, " + m + ", 1)")));
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, a1, a2, a3, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " + string.Join(",", months.Select(m =>
+                "(9042, " + m + ", 'new_basic', 'Basic', '', '', 50000, 0, 0, 0, 1, 1, 0, 0, 0, ''), (9042, " + m + ", 'a1', 'HRA', '', '', 0, 20000, 0, 0, 1, 1, 0, 0, 0, '')")));
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, stayingin, decamt) values (942, 9042, '2025-04-01', 'P', 'R', 'M', 250000), (943, 9042, '2025-06-01', 'M', 'I', '', 150000)");
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, providedfor, vehiexpby, hp, driver, decamt) values (944, 9042, '2025-04-01', '1', 'V', 'B', 'R', 'L', '0', 12)");
+            db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'; insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('HRAExcempt', '0', 'Form16')");   // the exemption over the year
+            byte cols = WebConnection.BraneBex.GSpinePayColNo;
+            WebConnection.BraneBex.GSpinePayColNo = 3;
+            try
+            {
+                DataTable figures = new TaxProjection(db.Provider).ProjectedSalary0708(9042, 202504, 202603).Tables["ReimExemption"];
+                Func<string, double> fig = name => Convert.ToDouble(figures.Select("Col_Name = '" + name + "'")[0]["Col_Amt"]);
+                Assert.Equal((190000.0, 150000.0, 21600.0), (fig("HRA"), fig("Investment"), fig("Vehicle")));
+            }
+            finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'"); }
+        }
+
+        // B4: a declaration HR rejects no longer counts, and its narration keeps the amount declared.
+        [Fact]
+        public void RejectedDeclarationNoLongerCounts()
+        {
+            DateTime from = new DateTime(2025, 4, 1), to = new DateTime(2026, 3, 31);
+            new TaxProjection(db.Provider) { InvestmentType = "Deduction U/S 80E", WebInvestDate = new DateTime(2025, 7, 1), Narr = "Study loan", WebInvestAmt = 30000 }.AddPerks(9043, 0);
+            int srNo = Convert.ToInt32(db.Scalar("select sr_no from Expenses where emp_code = 9043"));
+            Assert.True(new HomePageComp().UpdateWebPerksAmt(srNo, "Declared", 30000, 30000, "Accept", "", ""));
+            Assert.Equal(30000.0, new TaxProjection(db.Provider).GetInvestmentUsedAmt(9043, "Deduction U/S 80E", "dec", from, to));
+            Assert.True(new HomePageComp().UpdateWebPerksAmt(srNo, "Declared", 30000, 30000, "Reject", "no certificate", ""));
+            Assert.Equal(0.0, new TaxProjection(db.Provider).GetInvestmentUsedAmt(9043, "Deduction U/S 80E", "dec", from, to));
+            Assert.Equal("Study loan Org. Dec Amt 30000", db.Scalar("select nar from Expenses where sr_no = " + srNo));
+        }
+
         // B7/B1: a poll published for a grade is the poll of the day of that grade's employees
         // only; their votes are counted and each employee votes once.
         [Fact]
@@ -289,6 +370,40 @@ namespace Spine.Tests
             Assert.Equal(TorriTix.GlobalFunctions.ServerEncodeData("91211"), db.Scalar("select Key_Val from Reim_UD where emp_code = 9121"));
             Assert.True(ud.GetUsedCount());
             Assert.Equal(1, ud.intUsedCount);   // Om has left
+        }
+
+        // B2: an employee's new passport goes in as a request; once approved it is his personal
+        // detail, read back as the profile page reads it.
+        [Fact]
+        public void ApprovedPassportRequestBecomesPersonalDetail()
+        {
+            db.Exec("insert into PersonalDetail (Emp_code, Nationality, PassportNo) values (9027, 'Indian', 'K0000001')");
+            string reqId = "";
+            var req = new EmpInfoEdit(db.Provider) { emp_code = 9027, PassportNo = "Z1234567", PassIssuedDate = new DateTime(2024, 1, 10), PassIssuePlace = "Pune", PassImmigration = "ECNR", PassExpiryDate = new DateTime(2034, 1, 9) };
+            Assert.True(req.savePassportDetailReq(ref reqId));
+            Func<EmpPersonalDetail> read = () => { var p = new EmpPersonalDetail(db.Provider); p.CallFill_PersonalDetail(9027); return p; };
+            Assert.Equal("K0000001", read().Passportno);   // not his until approved
+            req.menuId = 184;
+            Assert.True(req.updatePersonalDetailReq("A", Convert.ToInt32(reqId), 9025));
+            var pers = read();
+            Assert.Equal(("Z1234567", "Pune", "ECNR", new DateTime(2034, 1, 9), "Indian"), (pers.Passportno, pers.PPIssuePlace, pers.Emigration, pers.PPExpirydate.Value, pers.Nationality));
+        }
+
+        // B2: an employee hands in the document of a milestone (his other details); HR's document
+        // report lists it, pending, then completed once HR accepts it.
+        [Fact]
+        public void MilestoneDocumentIsHandedInAndReported()
+        {
+            db.Exec("insert into MileStoneMast (MM_ID, MM_NAME, MM_DOCFLAG) values (91, 'Degree certificate', 'Y')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker) values (9028, 'B2-8', 'Uday', 'Y')");
+            db.Exec("insert into EmpMileStone (MM_ID, EMP_CODE, ME_FLAG) values (91, 9028, 1)");
+            var pers = new EmpPersonalDetail(db.Provider);
+            Assert.True(pers.UpdateEmpOtherDetails("degree.pdf", 91, 9028));
+            Func<string, string[]> report = done => pers.EmployeeDocumentReports("", "", "", "", done, " and empinfo.emp_code = 9028", "empinfo.emp_code", "")
+                .Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["MM_NAME"] + "|" + r["ME_DOCNAME"] + "|" + r["ME_COMPLETED"]).ToArray();
+            Assert.Equal(new[] { "B2-8|Degree certificate|degree.pdf|N" }, report(""));
+            Assert.True(pers.UpdateEmpMileStoneAuthorizeStatus(91, 9028, "Y", "", "ok"));
+            Assert.Equal(new[] { "B2-8|Degree certificate|degree.pdf|Y" }, report("Y"));
         }
 
         // B2: an employee asks for a portal login; the approver approves it and the employee's
@@ -352,6 +467,47 @@ namespace Spine.Tests
                 new MySql.Data.MySqlClient.MySqlDataAdapter(menus.SelectCommand, c).Fill(shown);
                 Assert.Equal(new[] { "ZZ02" }, Col(shown, "menu_id").Where(m => m.StartsWith("ZZ")));
             }
+        }
+
+        // B7/B1: policy documents are saved (a document may be kept from the grades it lists) and
+        // the home page lists an employee the documents that are his, last in order first.
+        [Fact]
+        public void PolicyDocumentsAreSavedAndListedToTheirEmployees()
+        {
+            db.Exec("insert into EmpGrade values (71, 'G71'), (72, 'G72')");
+            db.Exec("insert into EmpDept values (71, 'D71')");
+            db.Exec("insert into EmpBranch (Branch, BranchId) values ('B71', 71)");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code, br_code, dept) values (9073, 'B7-6', 'Ila', 'G71', 'B71', 'D71'), (9074, 'B7-7', 'Jas', 'G72', 'B71', 'D71')");
+            Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Leave policy", DocDesc = "Leaves of a year", DocUrl = "leave.pdf", OrderId = 1, DocType = "C", IsVisible = 1 }.SaveCompPolicyDocs());
+            Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Travel policy", DocDesc = "Fares", OrderId = 2, DocType = "C", Grade = "72", IsVisible = 1 }.SaveCompPolicyDocs());
+            Func<int, string[]> listed = emp => Col(new HomePageComp().CompanyPolicyDocs("C", "", emp).Tables[0], "DocTitle");
+            Assert.Equal(new[] { "Travel policy", "Leave policy" }, listed(9073));
+            Assert.Equal(new[] { "Leave policy" }, listed(9074));   // kept from grade 72
+        }
+
+        // B7: the dashboard's new joinees (while their days run) and a reward's winners are saved and listed.
+        [Fact]
+        public void NewJoineesAndRewardsAreSavedAndListed()
+        {
+            db.Exec("insert into EmpGrade values (73, 'G73')");
+            db.Exec("insert into EmpDept values (73, 'D73')");
+            db.Exec("insert into EmpBranch (Branch, BranchId) values ('B73', 73)");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code, br_code, dept) values " +
+                    "(9075, 'B7-8', 'Kavi', 'G73', 'B73', 'D73'), (9076, 'B7-9', 'Lina', 'G73', 'B73', 'D73'), (9077, 'B7-10', 'Mohan', 'G73', 'B73', 'D73')");
+            string err = "";
+            Assert.True(new ThoughtDef(db.Provider) { Type = 1, Title = "Welcome aboard", isActive = 1 }.SaveNewJoinee_Reward());
+            Assert.True(new ThoughtDef(db.Provider) { ListType = 1, EmpCode = 9075, DisplayOrder = 1, NJ_StartDate = DateTime.Today.AddDays(-1), NJ_EndDate = DateTime.Today.AddDays(7) }.SaveNewJoinee_RewardsList(ref err));
+            Assert.True(new ThoughtDef(db.Provider) { ListType = 1, EmpCode = 9077, DisplayOrder = 2, NJ_StartDate = DateTime.Today.AddDays(-40), NJ_EndDate = DateTime.Today.AddDays(-10) }.SaveNewJoinee_RewardsList(ref err));
+            Assert.False(new ThoughtDef(db.Provider) { ListType = 1, EmpCode = 9075, DisplayOrder = 3 }.SaveNewJoinee_RewardsList(ref err));
+            Assert.Equal("Employee Already Added! ", err);
+            Assert.Equal(new[] { "Kavi" }, Col(new ThoughtDef(db.Provider).GetNewJoinee_RewardsList(1, false, true, 9076).Tables[0], "Name"));
+
+            var award = new ThoughtDef(db.Provider) { Type = 2, Title = "Star of the month", isActive = 1, Rewards_StartDate = DateTime.Today, Rewards_EndDate = DateTime.Today.AddDays(30) };
+            Assert.True(award.SaveNewJoinee_Reward());
+            Assert.True(new ThoughtDef(db.Provider) { ListType = 2, ID = award.ID, EmpCode = 9076, DisplayOrder = 1, Achievement = "Closed the books", isActiveList_RR_NJ = 1 }.SaveNewJoinee_RewardsList(ref err));
+            Assert.Equal(new[] { "Star of the month" }, Col(new ThoughtDef(db.Provider).GetNewJoinee_RewardDetailsNew(2, true).Tables[0], "Title"));
+            DataTable winners = new ThoughtDef(db.Provider).GetNewJoinee_RewardsList(2, false, true, 9075, award.ID).Tables[0];
+            Assert.Equal(new[] { "Lina|Closed the books" }, winners.Rows.Cast<DataRow>().Select(r => r["Name"] + "|" + r["Achievement"]));
         }
 
         // B7: the dashboard chart counts the serving employees who know each language.
