@@ -1930,9 +1930,3 @@ CREATE TABLE IF NOT EXISTS HRQueryMast (
   IsClosed TINYINT,
   PRIMARY KEY (HRQueryId)
 );
-
-CREATE TABLE IF NOT EXISTS LeaveAdjTrans (
-  TransNo INT NOT NULL,
-  AdjType INT,
-  PRIMARY KEY (TransNo)
-);
