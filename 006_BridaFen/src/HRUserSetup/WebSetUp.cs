@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.OleDb;
 using System.Reflection;
 using System.Web;
 
@@ -11,6 +10,7 @@ namespace HRUserSetup
     public partial class WebSetUp
     {
         private PelriZa.Interface.IDatabase objDB;
+        private string mProvider;
 
         public string HideQueryCountToHR { get; set; }
         public string EditReqEmail { get; set; }
@@ -28,6 +28,7 @@ namespace HRUserSetup
 
         public WebSetUp(string mProvider)
         {
+            this.mProvider = mProvider;
             objDB = PelriZa.Factory.GalroNor.CreateFactory(mProvider);
         }
 
@@ -43,10 +44,7 @@ namespace HRUserSetup
 
         private void Fill(string pDisplayValue)
         {
-            OleDbCommand cmd = new OleDbCommand();
-            cmd.Parameters.Add("@DisplayValue", OleDbType.VarChar).Value = pDisplayValue;
-            DataSet ds = objDB.ExecDataSet("SELECT SetupType, SetupValue FROM UserSetup WHERE DisplayValue = ?", cmd.Parameters);
-            foreach (DataRow dr in ds.Tables[0].Rows)
+            foreach (DataRow dr in new PayslipUserSetUp(mProvider).getUserSetup(pDisplayValue).Rows)
             {
                 PropertyInfo p = GetType().GetProperty(Convert.ToString(dr["SetupType"]), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
                 if (p != null)

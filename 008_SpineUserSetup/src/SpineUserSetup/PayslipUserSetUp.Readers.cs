@@ -131,15 +131,7 @@ namespace HRUserSetup
         {
             try
             {
-                BraneBex.GetCommand(ref mCmd1);
-                mCmd1.CommandText = "SELECT SetupType, SetupValue, DisplayValue FROM UserSetup WHERE DisplayValue IN (" +
-                                    string.Join(",", pDisplayValues.Select(p => "?")) + ") ORDER BY SetupType";
-                mCmd1.Parameters.Clear();
-                for (int i = 0; i < pDisplayValues.Length; i++)
-                    mCmd1.Parameters.Add("@DisplayValue" + i, OleDbType.VarChar).Value = pDisplayValues[i];
-                DataSet mDS = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters);
-
-                foreach (DataRow mDR in mDS.Tables[0].Rows)
+                foreach (DataRow mDR in pDisplayValues.SelectMany(p => getUserSetup(p).Rows.Cast<DataRow>()))
                 {
                     string mValue = Convert.ToString(mDR["SetupValue"] + "");
                     switch (Convert.ToString(mDR["SetupType"]).ToLower())
