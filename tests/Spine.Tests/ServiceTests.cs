@@ -85,13 +85,22 @@ namespace Spine.Tests
             api.Start();
             ApiSettings("Parameter1Pre", "FromDate", "Parameter1Macro", "@MONTH_STARTDATE", "Parameter2Pre", "ToDate", "Parameter2Macro", "@MONTH_ENDDATE");
             db.Exec("DELETE FROM User_Info"); // a client database not upgraded yet
-            db.Exec("INSERT INTO EmpInfo (Emp_Code, Emp_T_Code, Emp_Name) VALUES (9401, 'E001', 'A'), (9402, 'E002', 'B')");
+            // Two employees on a 09:00-18:00 shift.
+            db.Exec("INSERT INTO EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, EmpCalendar, wklyoff, CardPunch, gr_code, EmpStatus) VALUES " +
+                "(9401, 'E001', 'A', 'Y', '2020-01-01', 1, '', 2, 'G1', 'A'), (9402, 'E002', 'B', 'Y', '2020-01-01', 1, '', 2, 'G1', 'A')");
+            db.Exec("INSERT INTO Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs) VALUES (94, 'A2', '1900-01-01 09:00', '1900-01-01 18:00', '1900-01-01 06:00', 9, 4.5)");
+            db.Exec("INSERT INTO ShiftTrans (TransId, ShiftId, emp_code, Dt) VALUES (941, 94, 9401, '2020-01-01'), (942, 94, 9402, '2020-01-01')");
             db.Exec("INSERT INTO ServerInfo (ServerId, CompanyCode, DataBaseId, ProviderName) VALUES (94, 'A2', 4, '" + db.ConnStr + "')");
             db.Exec("CREATE TABLE ClientPunch (SrNo INT, EmpCode VARCHAR(20), EntryTime DATETIME, TrfFlag INT)");
-            db.Exec("INSERT INTO ClientPunch VALUES (1, 'E002', '" + today.ToString("yyyy-MM-dd") + " 13:00:00', 0)");
+            db.Exec("INSERT INTO ClientPunch VALUES (1, 'E002', '" + today.ToString("yyyy-MM-dd") + " 18:00:00', 0)");
             db.Exec("INSERT INTO ApiConfig (UserTransNo, UserDbName, UserDbType, UserTabName, UserConnStr, SelQueryStr, UpQueryStr, UserKeyField, ConnActive) VALUES " +
                 "(941, 'SPINEAPI_2', 0, '', '', '', '', '', 1), " +
                 "(942, 'client', 4, 'ClientPunch', '" + db.ConnStr + "', 'SELECT SrNo, EmpCode, EntryTime FROM ClientPunch WHERE TrfFlag = 0', 'UPDATE ClientPunch SET TrfFlag = 1 WHERE SrNo = ?', 'SrNo', 1)");
+            // The database type and provider as a newly started service process has them; restored at the end.
+            var globals = (WebConnection.BraneBex.GDatabaseType, WebConnection.BraneBex.GProvider, WebConnection.BraneBex.GAdminProvider, WebConnection.BraneBex.GSpinePayColNo, PelriZa.Factory.GalroNor.dbType);
+            WebConnection.BraneBex.GDatabaseType = 0;
+            WebConnection.BraneBex.GProvider = "";
+            PelriZa.Factory.GalroNor.dbType = 2;
             try
             {
                 // The service (a ServiceBase: the test project does not reference System.ServiceProcess) right behind its licence check.
@@ -110,13 +119,21 @@ namespace Spine.Tests
                     var r = new MySql.Data.MySqlClient.MySqlCommand("SELECT emp_code, dt, entry_time, in_out FROM Attendence WHERE emp_code IN (9401, 9402) ORDER BY emp_code, entry_time", c).ExecuteReader();
                     while (r.Read()) rows.Add(r.GetInt32(0) + " " + D(r.GetDateTime(1)) + " " + r.GetDateTime(2).ToString("HH:mm") + " " + r.GetString(3));
                 }
-                Assert.Equal(new[] { "9401 " + D(today) + " 09:00 Z", "9402 " + D(today) + " 09:05 Z", "9402 " + D(today) + " 13:00 Z" }, rows);
+                Assert.Equal(new[] { "9401 " + D(today) + " 09:00 Z", "9402 " + D(today) + " 09:05 Z", "9402 " + D(today) + " 18:00 Z" }, rows);
                 Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT TrfFlag FROM ClientPunch")));
+
+                // The day of E002's punches from both sources, recalculated: present, in at 09:05, out at 18:00.
+                Assert.True(new ValsaRel.DailyAttendance(db.Provider).ReCalculateAttendance(today, today, " and empinfo.emp_code in (9402) "));
+                DataTable day = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter("SELECT InTime, OutTime, DAType1 FROM DailyAtten WHERE emp_code = 9402 AND Dt = '" + today.ToString("yyyy-MM-dd") + "'", db.ConnStr).Fill(day);
+                DataRow d = day.Rows.Cast<DataRow>().Single();
+                Assert.Equal((today.AddHours(9).AddMinutes(5), today.AddHours(18), "DP"), ((DateTime)d["InTime"], (DateTime)d["OutTime"], (string)d["DAType1"]));
             }
             finally
             {
                 api.Stop();
-                db.Exec("DELETE FROM ServerInfo WHERE ServerId = 94; DELETE FROM ApiConfig WHERE UserTransNo > 940; DROP TABLE ClientPunch; DELETE FROM User_Info WHERE da_upgradeno = " + SpineWorkFlow.WebUpgrade.latestMinor_daversion + " AND dar_upgradeno IS NULL");
+                (WebConnection.BraneBex.GDatabaseType, WebConnection.BraneBex.GProvider, WebConnection.BraneBex.GAdminProvider, WebConnection.BraneBex.GSpinePayColNo, PelriZa.Factory.GalroNor.dbType) = globals;
+                db.Exec("DELETE FROM ServerInfo WHERE ServerId = 94; DELETE FROM ShiftTrans WHERE TransId IN (941, 942); DELETE FROM Shifts WHERE ShiftId = 94; DELETE FROM ApiConfig WHERE UserTransNo > 940; DROP TABLE ClientPunch; DELETE FROM User_Info WHERE da_upgradeno = " + SpineWorkFlow.WebUpgrade.latestMinor_daversion + " AND dar_upgradeno IS NULL");
             }
         }
 

@@ -190,6 +190,7 @@ namespace SpineDailyAttenAPI
                             continue;
                         }
 
+                        new WebConnection.SpineOLEDB(Convert.ToString(row["CompanyCode"]).Trim(), provider);
                         DataTable dtConfig = objSettings.getApiConfigList(ref adminMsg);
                         if (dtConfig == null)
                         {
@@ -288,7 +289,7 @@ namespace SpineDailyAttenAPI
                     objAtten.EntryTime = lst[i].EntryTime;
                     objAtten.OfficeWork = "N";
                     objAtten.UserMacName = "[Attendance API]";
-                    objAtten.SaveAttendence();
+                    objAtten.SaveAttendenceNew();
                     if (objAtten.ex != null)
                     {
                         writeTransferLog(-1, "Error : " + objAtten.ex.Message, forDB + " employee " + lst[i].EmpCode);
@@ -309,11 +310,12 @@ namespace SpineDailyAttenAPI
         {
             System.Data.OleDb.OleDbCommand mCmd1 = null;
             WebConnection.BraneBex.GetCommand(ref mCmd1);
-            mCmd1.CommandText = " SELECT SrNo FROM Attendence WHERE emp_code = ? AND dt = ? AND entry_time = ? ";
+            // The EntryDateTime SaveAttendenceNew writes: the punch's date at its minute (the nearest minute where seconds are allowed).
+            DateTime entryTime = new DateTime(2000, 1, 1, punch.EntryTime.Hour, punch.EntryTime.Minute, 0).AddMinutes(new DailyAttendance(dbProvider).AllowSecondsForAtten && punch.EntryTime.Second >= 30 ? 1 : 0);
+            mCmd1.CommandText = " SELECT SrNo FROM Attendence WHERE emp_code = ? AND EntryDateTime = ? ";
             mCmd1.Parameters.Clear();
             mCmd1.Parameters.Add("@emp_code", System.Data.OleDb.OleDbType.Integer).Value = empCode;
-            mCmd1.Parameters.Add("@dt", System.Data.OleDb.OleDbType.DBDate).Value = punch.EntryDate.Date;
-            mCmd1.Parameters.Add("@entry_time", System.Data.OleDb.OleDbType.DBTimeStamp).Value = new DateTime(1900, 1, 1, punch.EntryTime.Hour, punch.EntryTime.Minute, punch.EntryTime.Second);
+            mCmd1.Parameters.Add("@EntryDateTime", System.Data.OleDb.OleDbType.DBTimeStamp).Value = punch.EntryDate.Date + entryTime.TimeOfDay;
             DataTable dt = TorriTix.GlobalFunctions.getDataTable(PelriZa.Factory.GalroNor.CreateFactory(dbProvider).ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
             return dt != null && dt.Rows.Count > 0;
         }
