@@ -938,6 +938,12 @@ CREATE TABLE IF NOT EXISTS EmpAttenGroup (
   PRIMARY KEY (emp_code)
 );
 
+-- 001 the shifts an employee may work beyond his group's (EmpShifts).
+CREATE TABLE IF NOT EXISTS EmpShifts (
+  emp_code INT,
+  ShiftId INT
+);
+
 -- 001 swipe (missed punch) requests and their categories (SwipeRequest).
 CREATE TABLE IF NOT EXISTS AttenSwipeTrans (
   TransNo INT NOT NULL,
@@ -993,6 +999,9 @@ CREATE TABLE IF NOT EXISTS StateMast (
 CREATE TABLE IF NOT EXISTS EmpPay (
   emp_code INT NOT NULL,
   BASIC DOUBLE,
+  V35 DOUBLE INVISIBLE,
+  V77 DOUBLE INVISIBLE,
+  V78 DOUBLE INVISIBLE,
   PRIMARY KEY (emp_code)
 );
 
@@ -1156,6 +1165,22 @@ CREATE TABLE IF NOT EXISTS TimeSheetMast (
   HODEmpCode INT,
   Apr_emp_code INT,
   PRIMARY KEY (SheetMastId)
+);
+
+-- 001 the from-to time entries of a sheet, by project (TimeSheet.saveTimeSheetMastList).
+CREATE TABLE IF NOT EXISTS TimeSheetMastList (
+  SrNo INT NOT NULL,
+  SheetMastId INT,
+  ProjId INT,
+  EffectiveDt DATETIME,
+  ActualDt DATETIME,
+  FromTime DATETIME,
+  ToTime DATETIME,
+  workHrs DECIMAL(18,2),
+  TSRemark VARCHAR(500),
+  Invoiceable TINYINT,
+  ItemVal DECIMAL(18,2),
+  PRIMARY KEY (SrNo)
 );
 
 CREATE TABLE IF NOT EXISTS TimeSheetProjList (

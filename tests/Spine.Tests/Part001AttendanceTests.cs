@@ -90,6 +90,22 @@ namespace Spine.Tests
             Assert.Equal(14, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
         }
 
+        // V1: the effective-hours utility puts an in swipe at the shift's start on a day the employee came early.
+        [Fact]
+        public void EffectiveHoursUtilityAddsShiftStartSwipe()
+        {
+            Staff();
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, ShiftId, ShiftInTime, ShiftOutTime, InTime, OutTime, LateHrs, EarlyHrs, AT3) values " +
+                    "(1, '2024-01-08', 1, 1, '1900-01-01 09:00', '1900-01-01 18:00', '2024-01-08 08:30', '2024-01-08 18:00', -0.30, 0, '0')");
+            db.Exec("insert into Attendence (SrNo, emp_code, Dt, In_Out, Entry_Time, EntryDateTime, SwipeDt) values (1, 1, '2024-01-08', 'I', '1900-01-01 08:30', '2024-01-08 08:30', '2024-01-08')");
+            var da = new DailyAttendance(db.Provider);
+            da.UtilityProgressChanged += (sender, progress) => { };
+            Assert.True(da.EffectiveHoursUtility("2024-01-08", "2024-01-08", " and empinfo.emp_code = 1 ", ""), da.errorMsg);
+            var added = Query("select * from Attendence where UserMacName = 'EffUtility'").Rows.Cast<DataRow>().Single();
+            Assert.Equal(("I", new DateTime(1900, 1, 1, 9, 0, 0)), ((string)added["In_Out"], (DateTime)added["Entry_Time"]));
+            Assert.Equal("1", (string)db.Scalar("select AT3 from DailyAtten where emp_code = 1"));
+        }
+
         // V2: the day's attendance as the reports show it: the muster's month summary, the list
         // of late comers, a geo-fence, and the lock that keeps a day when the attendance data is deleted.
         [Fact]
@@ -134,6 +150,21 @@ namespace Spine.Tests
             // the HOD's register of a day not yet calculated holds a blank day for his employee
             var hod = new DailyAttenRegister(db.Provider).fillDailyRegister(2, Mon.AddDays(7), null, "", false);
             Assert.Equal((1, "---", 0), hod.Tables["DailyAtten"].Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["emp_code"]), (string)r["DAType1"], Convert.ToInt32(r["SrNo"]))).Single());
+        }
+
+        // V2: the register in advance writes each employee's blank days with his shift times,
+        // and his weekly off (Sunday of the second week) as WO.
+        [Fact]
+        public void DailyRegisterInAdvanceWritesBlankDays()
+        {
+            Staff();
+            db.Exec("update ShiftTrans set SaturdayShiftId = 1; update EmpInfo set wklyoff = '12' where Emp_Code in (1, 2)");
+            var reg = new DailyAttenRegister(db.Provider);
+            Assert.True(reg.fillDailyRegisterInAdvance(Mon.AddDays(6), Mon.AddDays(7), " and empinfo.emp_code in (1, 2) ", false), "" + reg.ex);
+            var days = Query("select emp_code, Dt, ShiftId, ShiftInTime, ShiftOutTime, InTime, UDAType1 from DailyAtten order by Dt, emp_code").Rows.Cast<DataRow>()
+                .Select(r => (Convert.ToInt32(r["emp_code"]), ((DateTime)r["Dt"]).Day, Convert.ToInt32(r["ShiftId"]), (DateTime)r["ShiftInTime"], (DateTime)r["ShiftOutTime"], (DateTime)r["InTime"], (string)r["UDAType1"]));
+            DateTime nine = new DateTime(1900, 1, 1, 9, 0, 0), six = new DateTime(1900, 1, 1, 18, 0, 0), none = new DateTime(1900, 1, 1);
+            Assert.Equal(new[] { (1, 14, 1, nine, six, none, "WO"), (2, 14, 1, nine, six, none, "WO"), (1, 15, 1, nine, six, none, "---"), (2, 15, 1, nine, six, none, "---") }, days);
         }
 
         // V3: the monthly summary is generated from the days' attendance and read back.
@@ -196,12 +227,24 @@ namespace Spine.Tests
             tx.CommitTrans(true);
             Assert.Equal(night.ShiftId, Convert.ToInt32(db.Scalar("select ShiftId from ShiftTrans where emp_code = 2 and Dt = '2024-02-01'")));
 
+            db.Exec("delete from AttenGroupMaster; delete from AttenGroupShifts; delete from EmpAttenGroup");
             var group = new AttenGroupMaster(db.Provider) { AttenGroupName = "Plant", FullDayHrs = 8, HalfDayHrs = 4, ConvLeaveType = "CL" };
             Assert.True(group.SaveAttenGroupMaster(), "" + group.ex);
+            var readGroup = new AttenGroupMaster(db.Provider) { AttenGroupId = group.AttenGroupId };
+            Assert.True(readGroup.FillAttenGroupMaster());
+            Assert.Equal(("Plant", "CL"), (readGroup.AttenGroupName, readGroup.ConvLeaveType));
+            var groups = new System.Web.UI.WebControls.SqlDataSource();   // the groups' list, with an empty choice first
+            new AttenGroupMaster(db.Provider).FillAttenGroupMaster(ref groups, true);
+            Assert.Equal(new[] { "", "Plant" }, Query(groups.SelectCommand).Rows.Cast<DataRow>().Select(r => (string)r["AttenGroupName"]));
             Assert.True(new AttenGroupShifts(db.Provider).SaveData(new System.Collections.Generic.List<AttenGroupShifts> {
                 new AttenGroupShifts { AttenGroupId = group.AttenGroupId, ShiftId = night.ShiftId } }));
             var shifts = new AttenGroupShifts(db.Provider).GetAttenGroupShiftsData(group.AttenGroupId);
             Assert.Equal(("Plant", "NGT"), ((string)shifts.Rows[0]["AttenGroupName"], (string)shifts.Rows[0]["ShiftCode"]));
+
+            // the shifts an employee may work, beyond his group's: the general shift is his
+            Assert.True(new EmpShifts(db.Provider) { emp_code = 1, ShiftMapped = "1," }.SaveData());
+            Assert.Equal(new[] { ("GEN", true), ("NGT", false) }, new EmpShifts(db.Provider).GetShiftsData(1).Rows.Cast<DataRow>()
+                .Select(r => ((string)r["ShiftCode"], r["emp_code"] != DBNull.Value)));
         }
 
         // A request module's workflow: one stage, the employee's HOD (employee 2) approves.
@@ -315,6 +358,17 @@ namespace Spine.Tests
             Assert.True(sheet.SaveTimeSheeetMast(0), "" + sheet.ex);
             Assert.Equal(("I", 14), ((string)db.Scalar("select AppStatus from TimeSheetMast where SheetMastId = " + sheet.SheetMastId),
                 Convert.ToInt32(db.Scalar("select count(*) from DayWisePropSum where SheetMastId = " + sheet.SheetMastId))));   // two projects, seven days
+            // a from-to time entry on the sheet: two hours on the audit on Monday, the day's hours of the project follow
+            var entry = new TimeSheet(db.Provider)
+            {
+                SheetMastId = sheet.SheetMastId, ProjId = 3, emp_code = 1, EffectiveDt = Mon, ActualDt = Mon, FromTime = Mon.AddHours(9), ToTime = Mon.AddHours(11),
+                workHrs = 2, TotalworkHrs = 2, TSRemark = "ledger audit", Invoiceable = 1, ItemVal = 0, MasterType = "P"
+            };
+            Assert.True(entry.saveTimeSheetMastList(), "time entry");
+            var saved = Query("select * from TimeSheetMastList where SheetMastId = " + sheet.SheetMastId).Rows.Cast<DataRow>().Single();
+            Assert.Equal((3, Mon.AddHours(11), 2.0, "ledger audit"), (Convert.ToInt32(saved["ProjId"]), (DateTime)saved["ToTime"], Convert.ToDouble(saved["workHrs"]), (string)saved["TSRemark"]));
+            Assert.Equal(2m, Convert.ToDecimal(db.Scalar("select DayFactor from DayWisePropSum where MasterVal = 3 and TransDate = '2024-01-08' and SheetMastId = " + sheet.SheetMastId)));
+
             var hod = new TimeSheet(db.Provider) { IsApprover = true, ActualApproverCode = 2, Apr_emp_code = 2 };
             hod.FillTimeSheetMast(sheet.SheetMastId);
             hod.AppStatus = "A"; hod.Remark = "ok";
@@ -398,6 +452,15 @@ namespace Spine.Tests
             Assert.True(hod.SaveConveyanceTrans(), TorriTix.GlobalFunctions.GErrorMsg);
             Assert.Equal(("A", 450m), ((string)db.Scalar("select AppStatus from ConveyanceTrans_CU where TransNo = " + cv.TransNo),
                 Convert.ToDecimal(db.Scalar("select AmtCredited from ConveyanceTrans_CU where TransNo = " + cv.TransNo))));
+
+            // the month's summary of the approved conveyance, and the employee's destination and pay limits
+            var summary = new ConveyanceTrans(db.Provider).ConveyanceSummaryReport("01-Jan-2024", "31-Jan-2024", "", "", "A", "");
+            var sums = summary.Tables[0].Rows.Cast<DataRow>().Single();
+            Assert.Equal(("E001", 500m, 450m), ((string)sums["Emp_T_Code"], Convert.ToDecimal(sums["Limit"]), Convert.ToDecimal(sums["Credited"])));
+            db.Exec("delete from EmpPay where emp_code = 1; delete from EmpUserLogin; insert into EmpPay (emp_code, V35, V77, V78) values (1, 35, 77, 78); insert into EmpUserLogin (Emp_Code) values (1); update EmpInfo set loc_add4 = 'Pune plant' where Emp_Code = 1");
+            var dest = new ConveyanceTrans(db.Provider) { EmpCode = 1 };
+            dest.EmpPay_Destination();
+            Assert.Equal(("Pune plant", 35m, 77m, 78m), (dest.Destination, dest.V35, dest.V77, dest.V78));
         }
 
         // A shift whose day type follows the hours worked (DayWork): short of the half day is
@@ -540,6 +603,8 @@ namespace Spine.Tests
             var read = new TypeMast();
             read.CallfillDayTypeMaster(20);
             Assert.Equal(("TOUR", "On tour"), (read.UserAttenType, read.TypeDesc));
+            read.GetCountSpineType("OD");   // the product's own OD and the company's TOUR
+            Assert.Equal(2, read.Count);
 
             DateTime doj = DateTime.MinValue, dor = DateTime.MinValue;
             db.Exec("update EmpInfo set do_resign = '2030-12-31' where Emp_Code = 2");

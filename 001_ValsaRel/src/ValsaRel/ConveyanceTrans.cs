@@ -853,7 +853,7 @@ namespace ValsaRel
                 BraneBex.GetCommand(ref mCmd);
                 sb = new StringBuilder();
 
-                sb.Append(" SELECT empinfo.Emp_T_Code, empinfo.Emp_Name,Sum(AmtLimit) Limit ,Sum(AmtCredited) Credited ");
+                sb.Append(" SELECT empinfo.Emp_T_Code, empinfo.Emp_Name,Sum(AmtLimit) \"Limit\" ,Sum(AmtCredited) Credited ");
                 sb.Append(" FROM ConveyanceTrans_CU INNER JOIN empinfo ");
                 sb.Append(" ON empinfo.emp_code = ConveyanceTrans_CU.EmpCode ");
                 sb.Append(" Where 1=1 ");

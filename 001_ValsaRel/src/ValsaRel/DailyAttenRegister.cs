@@ -637,6 +637,7 @@ namespace ValsaRel
             }
 
             BraneBex.GetCommand(ref mCmd1);
+            mCmd1.Connection = mCon;
             BraneBex.GetCommand(ref mCmd);
             if (tempSave == true)
             {
@@ -871,21 +872,21 @@ namespace ValsaRel
                                             if (mFromDate.DayOfWeek == DayOfWeek.Saturday)
                                             {
                                                 mCmd1.Parameters["@ShiftId"].Value = Convert.ToInt32(templateDS.Tables["ShiftTrans"].DefaultView[j]["SShiftId"]);
-                                                mCmd1.Parameters["@ShiftInTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["SInTime"]).TimeOfDay;
-                                                mCmd1.Parameters["@ShiftOutTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["SOutTime"]).TimeOfDay;
+                                                mCmd1.Parameters["@ShiftInTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["SInTime"]);
+                                                mCmd1.Parameters["@ShiftOutTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["SOutTime"]);
                                             }
                                             else
                                             {
                                                 mCmd1.Parameters["@ShiftId"].Value = Convert.ToInt32(templateDS.Tables["ShiftTrans"].DefaultView[j]["NShiftId"]);
-                                                mCmd1.Parameters["@ShiftInTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["NInTime"]).TimeOfDay;
-                                                mCmd1.Parameters["@ShiftOutTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["NOutTime"]).TimeOfDay;
+                                                mCmd1.Parameters["@ShiftInTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["NInTime"]);
+                                                mCmd1.Parameters["@ShiftOutTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["NOutTime"]);
                                             }
                                         }
                                     }
                                 }
 
-                                mCmd1.Parameters["@InTime"].Value = dtDefault.TimeOfDay;
-                                mCmd1.Parameters["@OutTime"].Value = dtDefault.TimeOfDay;
+                                mCmd1.Parameters["@InTime"].Value = dtDefault;
+                                mCmd1.Parameters["@OutTime"].Value = dtDefault;
                                 mCmd1.Parameters["@TotHrs"].Value = 0;
                                 mCmd1.Parameters["@LateHrs"].Value = 0;
                                 mCmd1.Parameters["@EarlyHrs"].Value = 0;

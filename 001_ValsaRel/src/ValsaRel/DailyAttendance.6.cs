@@ -50,7 +50,7 @@ namespace ValsaRel
                         sb.Append(" iif(" + dailyAttenTableName + ".Portion = 1, DAType1 , DAType1 +'/'+DAType2) as DAType,");
                         sb.Append(" iif(" + dailyAttenTableName + ".Portion = 1, UDAType1 , UDAType1 +'/'+UDAType2) as UDAType,");
                         break;
-                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" case empinfo.sex when 'M' then 'Male' when 'F' then 'Female' else 'Other' end  as Gender, ");
                         sb.Append(" case " + dailyAttenTableName + ".Portion when 1 then DAType1 else DAType1 ||'/'||DAType2 end as DAType,");
                         sb.Append(" case " + dailyAttenTableName + ".Portion when 1 then UDAType1 else UDAType1 ||'/'||UDAType2 end as UDAType,");

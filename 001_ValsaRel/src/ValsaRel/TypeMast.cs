@@ -101,7 +101,7 @@ namespace ValsaRel
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@SpineType", OleDbType.VarChar);
                 mCmd1.Parameters["@SpineType"].Value = mSpineType;
-                Count = (int)mCmd1.ExecuteScalar();
+                Count = Convert.ToInt32(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters).Tables[0].Rows[0]["Count"]);
 
 
             }

@@ -180,12 +180,13 @@ namespace ValsaRel
                                 mCmd1.Parameters.Add("@Inout", OleDbType.VarChar);
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.GetDatabaseType.MySQL:
+                                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                                         mCmd1.Parameters.Add("@EntryTime", OleDbType.DBTime);
                                         break;
                                     case (int)BraneBex.GetDatabaseType.SqlServer:
                                     case (int)BraneBex.GetDatabaseType.MsAccess:
                                     case (int)BraneBex.GetDatabaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mCmd1.Parameters.Add("@EntryTime", OleDbType.DBTimeStamp);
                                         break; 
                                 }
@@ -203,11 +204,12 @@ namespace ValsaRel
 
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.GetDatabaseType.MySQL:
+                                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(mShiftInTime.Hour, mShiftInTime.Minute, mShiftInTime.Second);
                                         break;
                                     case (int)BraneBex.GetDatabaseType.SqlServer:
                                     case (int)BraneBex.GetDatabaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(1900, 1, 1, mShiftInTime.Hour, mShiftInTime.Minute, mShiftInTime.Second);
                                         break;
                                     case (int)BraneBex.GetDatabaseType.MsAccess:
@@ -346,12 +348,13 @@ namespace ValsaRel
                                 
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.GetDatabaseType.MySQL:
+                                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                                         mCmd1.Parameters.Add("@EntryTime", OleDbType.DBTime);
                                         break;
                                     case (int)BraneBex.GetDatabaseType.SqlServer:
                                     case (int)BraneBex.GetDatabaseType.MsAccess:
                                     case (int)BraneBex.GetDatabaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mCmd1.Parameters.Add("@EntryTime", OleDbType.DBTimeStamp);
                                         break;
                                 }
@@ -367,11 +370,12 @@ namespace ValsaRel
                                 mCmd1.Parameters["@Inout"].Value = "O";
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.GetDatabaseType.MySQL:
+                                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(mShiftOutTime.Hour, mShiftOutTime.Minute, mShiftOutTime.Second);
                                         break;
                                     case (int)BraneBex.GetDatabaseType.SqlServer:
                                     case (int)BraneBex.GetDatabaseType.Oracle:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mCmd1.Parameters["@EntryTime"].Value = new DateTime(1900, 1, 1, mShiftOutTime.Hour, mShiftOutTime.Minute, mShiftOutTime.Second);
                                         break;
                                     case (int)BraneBex.GetDatabaseType.MsAccess:

@@ -74,7 +74,7 @@ namespace ValsaRel
                 mCmd.Parameters["@AttenGroupName"].Value = AttenGroupName;
                 mCmd.Parameters["@FullDayHrs"].Value = FullDayHrs > 0 ? FullDayHrs : (object)DBNull.Value; 
                 mCmd.Parameters["@HalfDayHrs"].Value = HalfDayHrs > 0 ? HalfDayHrs : (object)DBNull.Value;
-                mCmd.Parameters["@ConvLeaveType"].Value = DBNull.Value;
+                mCmd.Parameters["@ConvLeaveType"].Value = ConvLeaveType;
                 mCmd.Parameters["@AttenGroupId"].Value = AttenGroupId;
                 objDB.ExecNonQuery(mCmd.CommandText, mCmd.Parameters);
                 return true;
@@ -134,6 +134,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         if (AddEmptyValue)
                         {
                             sb.Append(" SELECT 0 AttenGroupId,''  AttenGroupName,0 FullDayHrs,0 HalfDayHrs,null ConvLeaveType ");
