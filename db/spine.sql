@@ -18,6 +18,8 @@ CREATE TABLE IF NOT EXISTS DataNo_WebNew (
 -- 009 ChatAppQA reads the employee's grade through part 006's EmpInfo.CallFill_EmpInfo, whose
 -- query joins these tables and reads these columns.
 -- 004 getEmpDetails: employees by code or ticket number.
+-- 006 SpineCharts' age and service-year bands (age, no_years) and EmployeeReportWriter's field
+-- list (the columns from age on).
 CREATE TABLE IF NOT EXISTS EmpInfo (
   Emp_Code INT NOT NULL,
   Emp_T_Code VARCHAR(20),
@@ -96,6 +98,26 @@ CREATE TABLE IF NOT EXISTS EmpInfo (
   SysUserName VARCHAR(100),
   tel_no VARCHAR(100),
   WebUserGroupIds VARCHAR(100),
+  age INT,
+  no_years INT,
+  dt_promot DATETIME,
+  bank_acno VARCHAR(100),
+  mode VARCHAR(100),
+  accountcode VARCHAR(100),
+  Remarks VARCHAR(100),
+  esicimpno VARCHAR(100),
+  esicimpname VARCHAR(100),
+  freeze VARCHAR(100),
+  freezedate DATETIME,
+  freezereason VARCHAR(100),
+  i_n VARCHAR(100),
+  comp_adn VARCHAR(100),
+  tdsrate DOUBLE,
+  ReasonOfLeave VARCHAR(100),
+  AltBankAccNo VARCHAR(100),
+  AltBankAccNo1 VARCHAR(100),
+  AltBankAccNo2 VARCHAR(100),
+  surchargeapp VARCHAR(100),
   PRIMARY KEY (Emp_Code)
 );
 
@@ -208,6 +230,99 @@ CREATE TABLE IF NOT EXISTS LangUserData (
   PRIMARY KEY (Lang_Id,UserKey)
 );
 
+-- 006 LangMast: the portal's page labels and messages in each locale.
+CREATE TABLE IF NOT EXISTS LocalizationMast (
+  LocId INT NOT NULL,
+  LocalName VARCHAR(100),
+  PRIMARY KEY (LocId)
+);
+
+CREATE TABLE IF NOT EXISTS LabelInfo (
+  LabelInfoId INT NOT NULL,
+  LabelName VARCHAR(100),
+  LabelValue VARCHAR(500),
+  UserLabelName VARCHAR(500),
+  LocId INT,
+  MenuSrNo INT,
+  PRIMARY KEY (LabelInfoId)
+);
+
+CREATE TABLE IF NOT EXISTS MessageInfo (
+  MsgId INT NOT NULL,
+  MsgName VARCHAR(100),
+  MsgCode VARCHAR(50),
+  LocId INT,
+  MsgValue VARCHAR(1000),
+  PRIMARY KEY (MsgId)
+);
+
+-- 006 LangMast: the names of the employees and the masters in each language.
+CREATE TABLE IF NOT EXISTS empinfo_Lang (
+  emp_code INT,
+  Lang_id INT,
+  lemp_name VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS empgrade_Lang (
+  grade VARCHAR(20),
+  Lang_id INT,
+  lgrade VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS empbranch_Lang (
+  branch VARCHAR(20),
+  Lang_id INT,
+  lbranch VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS empdept_Lang (
+  dept VARCHAR(50),
+  Lang_id INT,
+  ldept VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS DesigMaster_Lang (
+  DesigId INT,
+  Lang_id INT,
+  lDesigName VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS DivisionMaster_Lang (
+  DivisionId INT,
+  Lang_id INT,
+  lDivisionName VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS EmpCategory_Lang (
+  CategoryID INT,
+  Lang_id INT,
+  lCategoryName VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS EmpGroup_Lang (
+  GroupId INT,
+  Lang_id INT,
+  lGroupName VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS EmpUnit_Lang (
+  UnitId INT,
+  Lang_id INT,
+  lUnitName VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS Userinfo_Lang (
+  com_name VARCHAR(100),
+  Lang_id INT
+);
+
+CREATE TABLE IF NOT EXISTS col_mast_lang (
+  gr_code VARCHAR(20),
+  col_code VARCHAR(20),
+  Lang_id INT,
+  lcol_name VARCHAR(100)
+);
+
 -- 006 OrgChartInfo: who reports to whom, by level.
 CREATE TABLE IF NOT EXISTS OrgChart (
   Emp_Code INT NOT NULL,
@@ -215,6 +330,17 @@ CREATE TABLE IF NOT EXISTS OrgChart (
   LevelId INT,
   PRIMARY KEY (Emp_Code)
 );
+
+-- 006 OrgChartInfo.GetOrganizationChartWithView: the chart with each employee's and head's name
+-- and designation (as GetOrganizationChart joins them).
+CREATE OR REPLACE VIEW OrgChartView AS
+  SELECT empinfo.emp_name, DesigMaster.DesigName, EmpinfoApprover.emp_name AS ApproverEmpName,
+    DesigMasterApprover.DesigName AS ApproverDesigName, OrgChart.Emp_Code, OrgChart.HeadEmpCode,
+    OrgChart.LevelId, empinfo.do_resignoffer, empinfo.do_resign, empinfo.do_left
+  FROM OrgChart INNER JOIN EmpInfo empinfo ON OrgChart.Emp_Code = empinfo.Emp_Code
+  LEFT JOIN DesigMaster ON empinfo.DesigId = DesigMaster.DesigId
+  INNER JOIN EmpInfo EmpinfoApprover ON OrgChart.HeadEmpCode = EmpinfoApprover.Emp_Code
+  LEFT JOIN DesigMaster DesigMasterApprover ON EmpinfoApprover.DesigId = DesigMasterApprover.DesigId;
 
 -- 006 EmpLoan: an employee's loans and the ledger of each (G given, S salary deduction,
 -- R repaid, C interest charged, P interest provision).
@@ -260,6 +386,21 @@ CREATE TABLE IF NOT EXISTS LoanTrans (
 CREATE TABLE IF NOT EXISTS UserRights (
   role_function VARCHAR(100),
   functionVal INT
+);
+
+-- 006 ESSDataFilter.SaveFill_Headlines: the portal's headlines (in the admin database).
+CREATE TABLE IF NOT EXISTS HeadlineMsg (
+  msg1 VARCHAR(500),
+  msg2 VARCHAR(500),
+  msg3 VARCHAR(500),
+  msg4 VARCHAR(500),
+  msg5 VARCHAR(500),
+  msg6 VARCHAR(500),
+  msg7 VARCHAR(500),
+  msg8 VARCHAR(500),
+  msg9 VARCHAR(500),
+  msg10 VARCHAR(500),
+  UserMsg VARCHAR(1000)
 );
 
 CREATE TABLE IF NOT EXISTS WebStats (
@@ -986,8 +1127,30 @@ CREATE TABLE IF NOT EXISTS Setup (
 
 CREATE TABLE IF NOT EXISTS StateMast (
   State_ID INT NOT NULL,
-  StateName VARCHAR(100),
+  State_Name VARCHAR(100),
   PRIMARY KEY (State_ID)
+);
+
+-- 006 EmployeeReportWriter: the report designs saved (set_mas, EntryType E: employee reports)
+-- and the fields of each (set_det).
+CREATE TABLE IF NOT EXISTS set_mas (
+  Srno INT NOT NULL,
+  SettingName VARCHAR(100),
+  Title1 VARCHAR(200),
+  Title2 VARCHAR(200),
+  Title3 VARCHAR(200),
+  EntryType CHAR(1),
+  PRIMARY KEY (Srno)
+);
+
+CREATE TABLE IF NOT EXISTS set_det (
+  Srno INT,
+  FieldName VARCHAR(100),
+  ColumnName VARCHAR(200),
+  OrderID INT,
+  SortID INT,
+  HideCol INT,
+  BreakCol INT
 );
 
 CREATE TABLE IF NOT EXISTS EmpPay (
@@ -1055,6 +1218,7 @@ CREATE TABLE IF NOT EXISTS TempUpdateReq (
 CREATE TABLE IF NOT EXISTS Atten (
   emp_code INT NOT NULL,
   mnth_year INT NOT NULL,
+  mnth INT,
   webflag INT,
   cas_leave DECIMAL(18,2)
 );
@@ -1096,6 +1260,7 @@ CREATE TABLE IF NOT EXISTS Suplimen (
   a3 DOUBLE,
   AdjustIn INT,
   PaidIn INT,
+  mnth_year INT,
   SupType VARCHAR(1)
 );
 
@@ -1502,6 +1667,9 @@ CREATE TABLE IF NOT EXISTS menu_info (
   menu_title VARCHAR(200) INVISIBLE,
   sub_menu_id VARCHAR(20) INVISIBLE,
   menu_order INT INVISIBLE,
+  menu_asp VARCHAR(200) INVISIBLE,
+  ModuleID VARCHAR(20) INVISIBLE,
+  TopMenuId VARCHAR(20) INVISIBLE,
   PRIMARY KEY (SrId)
 );
 
@@ -1620,7 +1788,23 @@ CREATE TABLE IF NOT EXISTS Reim_Mas (
   AvailableBal DOUBLE,
   AvailableAmt DOUBLE,
   SupportingAmt DOUBLE,
-  TaxDecAmt DOUBLE
+  TaxDecAmt DOUBLE,
+  Increment_col_code VARCHAR(20)
+);
+
+-- 006 ReimMast: the vouchers of a reimbursement head, and a grade's heads projected for tax.
+CREATE TABLE IF NOT EXISTS reim_trans (
+  emp_code INT,
+  col_code VARCHAR(20),
+  transdate DATETIME,
+  Amt_Approve DOUBLE,
+  Narration VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS stdreim (
+  gr_code VARCHAR(20),
+  col_code VARCHAR(20),
+  ProjBasedon INT
 );
 
 -- 006 AccessUD: who uses a licensed module (reimbursement: WebReimMast) and the module's user
@@ -1638,6 +1822,42 @@ CREATE TABLE IF NOT EXISTS Reim_UD (
   PRIMARY KEY (emp_code)
 );
 
+-- 006 AccessUD.ValidateAllUsers_UD: the other modules' user lists it checks, and the day's
+-- verdict of each list (module, verdict, date: all encoded).
+CREATE TABLE IF NOT EXISTS EXPENSE_UD (
+  emp_code INT NOT NULL,
+  User_Val INT,
+  Key_Val VARCHAR(100),
+  PRIMARY KEY (emp_code)
+);
+
+CREATE TABLE IF NOT EXISTS PMS_UD (
+  emp_code INT NOT NULL,
+  User_Val INT,
+  Key_Val VARCHAR(100),
+  PRIMARY KEY (emp_code)
+);
+
+CREATE TABLE IF NOT EXISTS TimeSheet_UD (
+  emp_code INT NOT NULL,
+  User_Val INT,
+  Key_Val VARCHAR(100),
+  PRIMARY KEY (emp_code)
+);
+
+CREATE TABLE IF NOT EXISTS TravelDesk_UD (
+  emp_code INT NOT NULL,
+  User_Val INT,
+  Key_Val VARCHAR(100),
+  PRIMARY KEY (emp_code)
+);
+
+CREATE TABLE IF NOT EXISTS UD_8a6b29ab23b1433fbe741a70 (
+  bb5143c8676b435188b0f9b55 VARCHAR(200),
+  fe7af19bd10a443080f172d66 VARCHAR(500),
+  b5837f5d6e1e4961957f5eed7 VARCHAR(200)
+);
+
 -- 006 ThoughtDef: the thought of the day, one a calendar day.
 CREATE TABLE IF NOT EXISTS ThoughtMast (
   SrNo INT NOT NULL,
@@ -1650,7 +1870,9 @@ CREATE TABLE IF NOT EXISTS ThoughtMast (
 -- 006 SpineCharts: the languages an employee knows (for the dashboard's charts).
 CREATE TABLE IF NOT EXISTS EmpLang (
   emp_code INT,
-  lang_id INT
+  lang_id INT,
+  Competency VARCHAR(50),
+  Fluency VARCHAR(50)
 );
 
 -- 006 ThoughtDef / HomePageComp.CompanyPolicyDocs: policy documents and events (the Ids

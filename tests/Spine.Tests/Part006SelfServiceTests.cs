@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Linq;
+using System.Web;
+using System.Web.UI.WebControls;
 using BridaFen;
 using Xunit;
 
@@ -18,6 +20,19 @@ namespace Spine.Tests
         public void Dispose() { db.Exec("delete from EmpInfo where Emp_Code >= 9000"); }
 
         private static string[] Col(DataTable dt, string col) { return dt.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[col])).ToArray(); }
+
+        // A page's data source run as the page runs it: its select command with its parameters' values in order.
+        private DataTable Select(SqlDataSource page)
+        {
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+            {
+                var cmd = new MySql.Data.MySqlClient.MySqlCommand(page.SelectCommand, c);
+                foreach (DictionaryEntry v in page.SelectParameters.GetValues(HttpContext.Current, null)) cmd.Parameters.AddWithValue("@p" + cmd.Parameters.Count, v.Value);
+                var t = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter(cmd).Fill(t);
+                return t;
+            }
+        }
 
         // B7: the canteen's menu of a day is saved and listed per day, items joined in order.
         [Fact]
@@ -45,12 +60,43 @@ namespace Spine.Tests
             Assert.Equal(new[] { "Hindi|lblLeave|Avkash" }, labels.Rows.Cast<DataRow>().Select(r => r["Lang_name"] + "|" + r["userkey"] + "|" + r["uservalue"]));
         }
 
-        // B9: the organisation chart is saved and read by level with each head's name and designation.
+        // B8: a page's label and a message in a locale are saved (numbered), saved again (changed) and
+        // read back; the employees' names in a language are listed, and the employees who have none.
+        [Fact]
+        public void PageLabelsMessagesAndEmployeeNamesPerLanguage()
+        {
+            db.Exec("insert into LocalizationMast (LocId, LocalName) values (2, 'Hindi')");
+            var label = new LangMast { LabelName = "lblFromDate", LabelValue = "From", UserLabelName = "Se", LocId = 2, MenuSrNo = 9821 };
+            Assert.True(label.SaveLabelInfo());
+            label.UserLabelName = "Tithi se";
+            Assert.True(label.SaveLabelInfo());
+            Assert.Equal(label.LabelInfoId, label.CheckWhetherExists("lblFromDate", 2, 9821));
+            var read = new LangMast();
+            read.GetItemLabelInfo(label.LabelInfoId);
+            Assert.Equal(("lblFromDate", "Tithi se", 9821), (read.LabelName, read.UserLabelName, read.MenuSrNo));
+            var msg = new LangMast { MsgName = "Saved", MsgCode = "M01", LocId = 2, MsgValue = "Saheja gaya" };
+            Assert.True(msg.SaveMessageInfo());
+            msg.MsgValue = "Surakshit";
+            Assert.True(msg.SaveMessageInfo());
+            Assert.Equal(msg.MsgId, msg.CheckWhetherMsgLabelExists("Saved", 2, "M01"));
+            Assert.Equal("Surakshit", db.Scalar("select MsgValue from MessageInfo where MsgId = " + msg.MsgId));
+
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, EmpStatus) values (9086, 'B8-1', 'Devi', 'Y', 'A'), (9087, 'B8-2', 'Eshan', 'Y', 'A')");
+            db.Exec("insert into empinfo_Lang (emp_code, Lang_id, lemp_name) values (9086, 3, 'Devi ji')");
+            DataTable named = new LangMast().GetEmployeeLangList("3", "1").Tables[0], unnamed = new LangMast().GetEmployeeLangList("3", "0").Tables[0];
+            Assert.Equal(new[] { "B8-1|Devi ji" }, named.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["lemp_name"]));
+            Assert.Equal((false, true), (Col(unnamed, "emp_t_code").Contains("B8-1"), Col(unnamed, "emp_t_code").Contains("B8-2")));
+        }
+
+        // B9: the organisation chart is saved and read by level with each head's name and designation;
+        // read through its view down from a head, up from an employee, and whole; an employee moved
+        // to a new code keeps his place in it.
         [Fact]
         public void OrganisationChartIsSavedAndReadByLevel()
         {
             db.Exec("insert into DesigMaster (DesigId, DesigName) values (901, 'Director'), (902, 'Manager')");
-            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, DesigId) values (9001, 'B9-1', 'Asha', 901), (9002, 'B9-2', 'Ravi', 902), (9003, 'B9-3', 'Meena', 902)");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, DesigId, EmpStatus, do_resign) values (9001, 'B9-1', 'Asha', 901, 'A', '2099-12-31'), " +
+                    "(9002, 'B9-2', 'Ravi', 902, 'A', '2099-12-31'), (9003, 'B9-3', 'Meena', 902, 'A', '2099-12-31'), (9004, 'B9-4', 'Ravi K', 902, 'A', '2099-12-31')");
             var chart = new OrgChartInfo(db.Provider);
             foreach (var (emp, head, level) in new[] { (9001, 9001, 1), (9002, 9001, 2), (9003, 9001, 3), (9003, 9002, 3) })
             {
@@ -61,6 +107,15 @@ namespace Spine.Tests
             Assert.Equal(1, chart.GetChildCount(9002));
             DataView level3 = chart.GetOrganizationChart(3);
             Assert.Equal(new[] { "Meena|Manager|Ravi|Manager" }, level3.Table.Rows.Cast<DataRow>().Select(r => r["emp_name"] + "|" + r["DesigName"] + "|" + r["ApproverEmpName"] + "|" + r["ApproverDesigName"]));
+
+            Func<string, string, string[]> view = (emp, direction) => chart.GetOrganizationChartWithView(emp, direction).Table.Rows.Cast<DataRow>()
+                .Where(r => Convert.ToInt32(r["Emp_Code"]) >= 9001 && Convert.ToInt32(r["Emp_Code"]) <= 9004).Select(r => r["emp_name"] + "|" + r["ApproverEmpName"]).ToArray();
+            Assert.Equal(new[] { "Asha|Asha", "Ravi|Asha", "Meena|Ravi" }, view("9001", "D"));
+            Assert.Equal(new[] { "Asha|Asha", "Ravi|Asha", "Meena|Ravi" }, view("9003", "U"));
+            Assert.Equal(new[] { "Asha|Asha", "Meena|Ravi", "Ravi|Asha" }, view("", "D").Distinct().OrderBy(v => v));
+            chart.EmpTransfer(9002, 9004);
+            Assert.Equal((0, 1, 2), (chart.GetChildCount(9002), chart.GetChildCount(9004), chart.GetEmpLevelId(9004) - 1));
+            Assert.Equal(new[] { "Meena|Manager|Ravi K|Manager" }, chart.GetOrganizationChart(3).Table.Rows.Cast<DataRow>().Select(r => r["emp_name"] + "|" + r["DesigName"] + "|" + r["ApproverEmpName"] + "|" + r["ApproverDesigName"]));
         }
 
         // B6: a loan's ledger runs the balance through its entries and totals what was given and repaid.
@@ -110,7 +165,7 @@ namespace Spine.Tests
             Assert.Equal(new[] { "B11-1|Kiran|Payslip|B11-2|Lata" }, stats.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["emp_name"] + "|" + r["PageDesc"] + "|" + r["HODCode"] + "|" + r["HODName"]));
         }
 
-        // B5: look-ups: the employee list of the active employees, and a grade's pay settings.
+        // B5: look-ups: the employee list of the active employees, the serving and the left ones, and a grade's pay settings.
         [Fact]
         public void EmployeeListAndGradeSettingsAreLookedUp()
         {
@@ -118,6 +173,9 @@ namespace Spine.Tests
                     "(9051, 'B5-1', 'Nina', 'Y', 'PUNE', 'G1', '2020-01-01', '2099-12-31'), (9052, 'B5-2', 'Omar', 'Y', 'PUNE', 'G1', '2020-01-01', '2021-06-30'), (9053, 'B5-3', 'Pia', 'N', 'PUNE', 'G1', '2020-01-01', '2099-12-31')");
             DataTable active = SearchData.EmployeeMaster("and empinfo.br_code = 'PUNE'", db.Provider, "1").Tables[0];
             Assert.Equal(new[] { "B5-1" }, Col(active, "Employee_Code"));
+            Func<string, string[]> byStatus = status => Col(SearchData.EmployeeMaster_LeftTrack("and empinfo.br_code = 'PUNE'", db.Provider, status), "Employee_Code");
+            Assert.Equal(new[] { "B5-1" }, byStatus("C"));   // serving
+            Assert.Equal(new[] { "B5-2" }, byStatus("L"));   // left
 
             db.Exec("insert into Setup (gr_code, name, code) values ('G1', 'H.R.A', 'HRA'), ('G1', 'D.A', 'DA'), ('G1', 'MEDICAL', '')");
             var grade = new GradeSetUp(db.Provider);
@@ -126,7 +184,9 @@ namespace Spine.Tests
             Assert.Equal("MED", grade.ReturnGradeSetup("G1", "MEDICAL", "MED"));   // an empty setting gives the default code
         }
 
-        // B10: the report writer reports the chosen fields of employees, pay columns under their names.
+        // B10: the report writer offers the employee master's fields (each with its table), lists the
+        // employee report designs saved and reads one's fields; it reports the chosen fields of
+        // employees, pay columns under their names.
         [Fact]
         public void ReportWriterReportsChosenFields()
         {
@@ -138,6 +198,17 @@ namespace Spine.Tests
             DataTable report = new EmployeeReportWriter(db.Provider).ViewReport("EmpPay", "EmpPay", "empinfo.emp_t_code, empinfo.emp_name, EmpPay.basic,", " and empinfo.br_code = 'B10' order by empinfo.emp_code").Tables[0];
             Assert.Equal(new[] { "Employee Code", "Employee Name", "Basic Salary" }, report.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new[] { "B10-1|Ira|25000", "B10-2|Jai|30000" }, report.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+
+            var writer = new EmployeeReportWriter(db.Provider);
+            string[] fields = writer.MasterFieldList().Rows.Cast<DataRow>().Select(r => r["FieldLabel"] + "|" + r["FieldName"] + "|" + r["TableName"]).ToArray();
+            Assert.Equal(("Employee Name|emp_name|empinfo", "Age|age|empinfo"), (fields[0], fields.Single(f => f.Contains("|age|"))));
+            Assert.Contains("State|State_Name|StateMast", fields);
+            db.Exec("insert into set_mas (Srno, SettingName, Title1, Title2, Title3, EntryType) values (1, 'Staff list', 'Acme', 'Staff', '', 'E'), (2, 'Payroll', 'Acme', '', '', 'P')");
+            db.Exec("insert into set_det (Srno, FieldName, ColumnName, OrderID, SortID, HideCol, BreakCol) values (1, 'emp_t_code', 'empinfo.emp_t_code', 1, 0, 0, 12), (1, 'basic', 'EmpPay.basic', 2, 0, 0, 12)");
+            Assert.Equal(new[] { "Staff list|Staff|1" }, writer.DesignReportList().Tables[0].Rows.Cast<DataRow>().Select(r => r["SettingName"] + "|" + r["Report_Title2"] + "|" + r["Serial_Number"]));
+            string selected = "", tab = "", module = "";
+            writer.RetriveReportSett(1, ref selected, ref tab, ref module);
+            Assert.Equal(("empinfo.emp_t_code,EmpPay.basic", "emppay", "EmpPay"), (selected, tab, module));
         }
 
         // B1: the home page's work anniversaries of the serving employees, by month and day; the
@@ -340,24 +411,45 @@ namespace Spine.Tests
             Assert.False(home.UpdatePoll("OptVal1; delete from PollMast", home.mPollID, 9071));   // only an option column may be counted
         }
 
-        // B6: an employee's reimbursement heads of the year, and the amount exempted from tax:
-        // by the bills given (made) or as declared.
+        // B6: an employee's reimbursement heads of the year (also as the portal's page lists them),
+        // and the amount exempted from tax: by the bills given (made) or as declared; the vouchers of
+        // a head, its use month by month (supplementary pay added in the month paid), and the grade's
+        // heads projected for tax.
         [Fact]
         public void ReimbursementHeadsAndExemptionAreRead()
         {
             db.Exec("insert into Col_Mast (gr_code, col_code, col_name) values ('G6', 'r1', 'Medical'), ('G6', 'r2', 'Fuel')");
-            db.Exec("insert into Reim_Mas (emp_code, gr_code, col_code, Year1, Year2, OpBal, YearAmt, Used_amount, Bal_amount, SupportingAmt, TaxDecAmt) values " +
-                    "(9063, 'G6', 'r1', 2025, 2026, 0, 15000, 5000, 10000, 4200, 15000), (9063, 'G6', 'r2', 2025, 2026, 1000, 24000, 24000, 1000, 0, 0)");
+            db.Exec("insert into Reim_Mas (emp_code, gr_code, col_code, Year1, Year2, OpBal, YearAmt, Used_amount, Bal_amount, AvailableBal, AvailableAmt, SupportingAmt, TaxDecAmt) values " +
+                    "(9063, 'G6', 'r1', 2025, 2026, 0, 15000, 5000, 10000, 10000, 15000, 4200, 15000), (9063, 'G6', 'r2', 2025, 2026, 1000, 24000, 24000, 1000, 1000, 25000, 0, 0)");
             var reim = new ReimMast(db.Provider);
             DataTable heads = reim.GetReimDetails(9063, "G6", 2025, 2026).Tables[0];
             Assert.Equal(new[] { "Medical|15000|5000|10000", "Fuel|24000|24000|1000" }, heads.Rows.Cast<DataRow>().Select(r => r["PaymentHead"] + "|" + r["Yr_amt"] + "|" + r["Used_amount"] + "|" + r["Bal_amount"]));
             Assert.Equal(4200, reim.ReimExemptionAmt(9063, 2025, "r1", "Made"));
             Assert.Equal(15000, reim.ReimExemptionAmt(9063, 2025, "r1", "Declared"));
             Assert.Equal(4200, reim.ReimExemptionAmt(9063, 2025, "r1", "Declared", "1"));   // the setting to exempt what was actually given
+
+            HttpContext.Current.Session["EmpCode"] = 9063;
+            var page = new SqlDataSource();
+            reim.FromYear = 2025; reim.ToYear = 2026;
+            reim.GetReimDetails(ref page);
+            Assert.Equal(new[] { "Medical|10000", "Fuel|1000" }, Select(page).Rows.Cast<DataRow>().Select(r => r["PaymentHead"] + "|" + r["Bal_amount"]));
+            db.Exec("insert into reim_trans (emp_code, col_code, transdate, Amt_Approve, Narration) values (9063, 'r1', '2025-05-10', 1200, 'Pharmacy'), (9063, 'r1', '2025-08-02', 3800, 'Hospital'), (9063, 'r2', '2025-05-11', 2000, 'Petrol')");
+            reim.TransFromDate = new DateTime(2025, 4, 1); reim.TransToDate = new DateTime(2026, 3, 31);
+            reim.ReimVouchEntry("r1", ref page);
+            Assert.Equal(new[] { "Hospital|3800", "Pharmacy|1200" }, Select(page).Rows.Cast<DataRow>().Select(r => r["Remark"] + "|" + r["Claimed_Amt"]));
+            db.Exec("alter table Atten add column if not exists a1 double, add column if not exists a2 double");   // the pay columns reimbursed
+            db.Exec("insert into Atten (emp_code, mnth_year, mnth, a1, a2) values (9063, 202504, 4, 1250, 0), (9063, 202505, 5, 1250, 0)");
+            db.Exec("insert into Suplimen (emp_code, mnth_year, PaidIn, a1, a2) values (9063, 202504, 202505, 300, 0)");
+            reim.FromYear = 202504; reim.ToYear = 202603;
+            reim.ReimUsed("a1", "a2", ref page);
+            Assert.Equal(new[] { "April|1250", "May|1550" }, Select(page).Rows.Cast<DataRow>().Select(r => r["PaidMonth"] + "|" + r["UsedAmt"]));
+            db.Exec("insert into stdreim (gr_code, col_code, ProjBasedon) values ('G6', 'r1', 1)");
+            Assert.Equal(new[] { "r1|1" }, reim.GetstdReimSetting("G6").Rows.Cast<DataRow>().Select(r => r["col_code"] + "|" + r["ProjBasedon"]));
         }
 
         // B11: a licensed module's user list: employees who have used reimbursements become its
-        // users (locked in: they have requests), the others are listed as non-users; serving users are counted.
+        // users (locked in: they have requests), the others are listed as non-users (or the serving
+        // ones only); serving users are counted; the day's check finds the list's keys intact.
         [Fact]
         public void ModuleUserListIsBuiltAndCounted()
         {
@@ -367,9 +459,33 @@ namespace Spine.Tests
             Assert.True(ud.GetSetNewEntries());
             DataTable users = new AccessUD(db.Provider, "Reimbursement").GetAllEmpUD(" and empinfo.emp_code between 9121 and 9123");
             Assert.Equal(new[] { "9121|1|1", "9122|0|0", "9123|1|1" }, users.Rows.Cast<DataRow>().Select(r => r["EMP_CODE"] + "|" + r["USER_VAL"] + "|" + r["ISLOCK"]).OrderBy(v => v));
+            DataTable serving = new AccessUD(db.Provider, "Reimbursement").GetAllEmpUD("#do_resign# and empinfo.emp_code between 9121 and 9123");
+            Assert.Equal(new[] { "9121", "9122" }, Col(serving, "EMP_CODE").OrderBy(v => v));
             Assert.Equal(TorriTix.GlobalFunctions.ServerEncodeData("91211"), db.Scalar("select Key_Val from Reim_UD where emp_code = 9121"));
             Assert.True(ud.GetUsedCount());
             Assert.Equal(1, ud.intUsedCount);   // Om has left
+            Assert.True(ud.ValidateAllUsers_UD());
+            string verdict = TorriTix.GlobalFunctions.ServerDecodeData(Convert.ToString(db.Scalar("select fe7af19bd10a443080f172d66 from UD_8a6b29ab23b1433fbe741a70 where bb5143c8676b435188b0f9b55 = '" + TorriTix.GlobalFunctions.ServerEncodeData("REIM_UD") + "'")));
+            Assert.EndsWith("$_$True", verdict);
+        }
+
+        // B11: after the portal's login, the headlines are saved in the admin database (saved again,
+        // changed) and read back; the menus of a top menu are listed with their pages and modules.
+        [Fact]
+        public void PortalHeadlinesAndMenusAreSavedAndListed()
+        {
+            db.Exec("insert into ServerInfo (CompanyCode, CompanyName, ProviderName, DataBaseId) values ('B11', 'Acme', '" + db.ConnStr + "', 4)");
+            new WebConnection.SpineOLEDB("B11", db.Provider);
+            new ESSDataFilter(db.Provider) { Msg1 = "Payroll closes on the 25th", Msg2 = "", UserMsg = "Welcome" }.SaveFill_Headlines();
+            new ESSDataFilter(db.Provider) { Msg1 = "Payroll closes on the 24th", Msg2 = "Holiday on Friday", UserMsg = "Welcome" }.SaveFill_Headlines();
+            var read = new ESSDataFilter(db.Provider);
+            read.CallFill_Headlines();
+            Assert.Equal(("Payroll closes on the 24th", "Holiday on Friday", "Welcome", 1L), (read.Msg1, read.Msg2, read.UserMsg, Convert.ToInt64(db.Scalar("select count(*) from HeadlineMsg"))));
+
+            db.Exec("insert into menu_info (SrId, menu_id, menu_title, menu_asp, menu_order, sub_menu_id, ModuleID, TopMenuId) values " +
+                    "(9831, 'Q701', 'Leave', 'leave.aspx', 2, '', 'ESS', 'Q7'), (9832, 'Q702', 'Payslip', 'payslip.aspx', 1, '', 'PAY', 'Q7'), (9833, 'Q801', 'Reports', 'reports.aspx', 3, '', 'ESS', 'Q8')");
+            DataTable menus = read.getMenu_Info("Q7");
+            Assert.Equal(new[] { "Q702|payslip.aspx|PAY", "Q701|leave.aspx|ESS" }, menus.Rows.Cast<DataRow>().Select(r => r["menu_id"] + "|" + r["menu_asp"] + "|" + r["ModuleID"]));
         }
 
         // B2: an employee's new passport goes in as a request; once approved it is his personal
@@ -510,16 +626,26 @@ namespace Spine.Tests
             Assert.Equal(new[] { "Lina|Closed the books" }, winners.Rows.Cast<DataRow>().Select(r => r["Name"] + "|" + r["Achievement"]));
         }
 
-        // B7: the dashboard chart counts the serving employees who know each language.
+        // B7: the dashboard charts count the serving employees: all of them, by age and service
+        // years (bands with employees), and by the languages they know; B8: the language report
+        // lists each serving employee's languages.
         [Fact]
         public void DashboardChartCountsServingEmployeesPerLanguage()
         {
             db.Exec("insert into Lang_Mast (Lang_ID, Lang_Name) values (11, 'Marathi'), (12, 'Tamil')");
-            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, do_left) values " +
-                    "(9081, 'B7-3', 'Ajay', 'Y', '2020-01-01', '2099-12-31'), (9082, 'B7-4', 'Bina', 'Y', '2020-01-01', '2099-12-31'), (9083, 'B7-5', 'Chetan', 'Y', '2020-01-01', '2021-01-31')");
-            db.Exec("insert into EmpLang (emp_code, lang_id) values (9081, 11), (9082, 11), (9082, 12), (9083, 12)");
-            DataTable chart = new SpineCharts(db.Provider).GraphData("EmpLang", "lang_mast.Lang_Name", " and empinfo.emp_code between 9081 and 9083").Tables[0];
-            Assert.Equal(new[] { "Marathi|2", "Tamil|1" }, chart.Rows.Cast<DataRow>().Select(r => r["Entity"] + "|" + r["EmpCount"]));
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, do_left, do_resign, age, no_years) values (9081, 'B7-3', 'Ajay', 'Y', '2020-01-01', '2099-12-31', '2099-12-31', 30, 3), " +
+                    "(9082, 'B7-4', 'Bina', 'Y', '2020-01-01', '2099-12-31', '2099-12-31', 50, 12), (9083, 'B7-5', 'Chetan', 'Y', '2020-01-01', '2021-01-31', '2021-01-31', 40, 1)");
+            db.Exec("insert into EmpLang (emp_code, lang_id, Competency, Fluency) values (9081, 11, 'Native', 'Speak'), (9082, 11, 'Good', 'Read'), (9082, 12, 'Fair', 'Speak'), (9083, 12, 'Good', 'Write')");
+            string ours = " and empinfo.emp_code between 9081 and 9083";
+            Func<string, string, string[]> chart = (table, field) => new SpineCharts(db.Provider).GraphData(table, field, ours).Tables[0]
+                .Rows.Cast<DataRow>().Where(r => Convert.ToInt32(r["EmpCount"]) > 0).Select(r => r["Entity"] + "|" + r["EmpCount"]).ToArray();
+            Assert.Equal(new[] { "Marathi|2", "Tamil|1" }, chart("EmpLang", "lang_mast.Lang_Name"));
+            Assert.Equal(2, Convert.ToInt32(new SpineCharts(db.Provider).GraphData("empinfoall", "", ours).Tables[0].Rows[0]["EmpCount"]));
+            Assert.Equal(new[] { "25 to 35|1", "46 to 55|1" }, chart("age", ""));
+            Assert.Equal(new[] { ".Below 5|1", "11 to 15|1" }, chart("no_years", ""));
+            DataTable report = new LangMast().GetLangCountReport(ours, "1");
+            Assert.Equal(new[] { "B7-3|Marathi|Native|Speak", "B7-4|Marathi|Good|Read", "B7-4|Tamil|Fair|Speak" },
+                report.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["FieldName"] + "|" + r["FieldCompetency"] + "|" + r["FieldFluency_Exp"]).OrderBy(v => v));
         }
     }
 }

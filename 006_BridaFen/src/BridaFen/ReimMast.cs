@@ -133,6 +133,19 @@ namespace BridaFen
                             sb.Append(" Where atten.emp_code=? and atten.mnth_year>=? and atten.mnth_year<=? order by atten.mnth_year ");
                         }
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                        {
+                            sb.Remove(0, sb.Length);
+                            sb.Append(" SELECT ELT(atten.mnth,'January','February','March','April','May','June','July','August','September','October','November','December')");
+                            sb.Append(" AS PaidMonth,atten." + ColCode + " + Ifnull(Suplimen." + ColCode + ",0) as  UsedAmt ");
+                            sb.Append(IncColCode != "" ? ", atten." + IncColCode + "+ Ifnull(Suplimen." + IncColCode + ", 0) as MnthlyInc" : "");
+                            sb.Append(" FROM atten " );
+                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + ", Sum(" + IncColCode + ") As " + IncColCode + " From Suplimen ");
+                            sb.Append(" Where Suplimen.emp_code=? and Suplimen.mnth_year>=? and Suplimen.mnth_year<=?  Group By emp_code, PaidIn");
+                            sb.Append(" ) Suplimen On Suplimen.emp_code = atten.emp_code And Suplimen.PaidIn = atten.mnth_year ");
+                            sb.Append(" Where atten.emp_code=? and atten.mnth_year>=? and atten.mnth_year<=? order by atten.mnth_year ");
+                        }
+                        break;
                 }
                 mSqlDataSource1.SelectCommand = sb.ToString();
                 mSqlDataSource1.ProviderName = objDB.ProviderName;
@@ -171,6 +184,7 @@ namespace BridaFen
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.Oracle:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT  transdate as Voucher_Date,Amt_Approve as Claimed_Amt,");
@@ -211,6 +225,7 @@ namespace BridaFen
                 {
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         {
                             sb.Remove(0, sb.Length);
                             sb.Append(" SELECT col_mast.col_name AS PaymentHead, col_mast.Col_Code ,reim_mas.OpBal,");

@@ -215,8 +215,8 @@ namespace BridaFen
                 if (strFilterCondition.Contains("#do_resign#"))
                 {
                     strFilterCondition = strFilterCondition.Replace("#do_resign#", " and empinfo.do_resign>= ?");
-                    mCmd1.Parameters.Add("@do_resign1", OleDbType.DBDate).Value = DateTime.Now.Date.ToString();
-                    mCmd1.Parameters.Add("@do_resign2", OleDbType.DBDate).Value = DateTime.Now.Date.ToString();
+                    mCmd1.Parameters.Add("@do_resign1", OleDbType.DBDate).Value = DateTime.Now.Date;
+                    mCmd1.Parameters.Add("@do_resign2", OleDbType.DBDate).Value = DateTime.Now.Date;
                 }
                 sb.Append(" Select * from ( "); 
                 sb.Append(" SELECT ");

@@ -321,7 +321,7 @@ namespace BridaFen
                         sb.Append(ToSafeCodeList(pEmpCode));
                         sb.Append(" ) ");
                     }
-                    sb.Append(" And do_resign >= ? ");
+                    sb.Append(pEmpCode != string.Empty ? " And do_resign >= ? " : " Where do_resign >= ? ");
                     sb.Append(" Union All ");
                     sb.Append(" select OrgChartView.emp_name, OrgChartView.DesigName, OrgChartView.ApproverEmpName, ");
                     sb.Append(" OrgChartView.ApproverDesigName, OrgChartView.Emp_Code, OrgChartView.HeadEmpCode, ");
@@ -346,7 +346,7 @@ namespace BridaFen
                         sb.Append(ToSafeCodeList(pEmpCode));
                         sb.Append(" ) ");
                     }
-                    sb.Append(" And do_resign >= ? ");
+                    sb.Append(pEmpCode != string.Empty ? " And do_resign >= ? " : " Where do_resign >= ? ");
                     sb.Append(" Union All ");
                     sb.Append(" Select OrgChartView.emp_name, OrgChartView.DesigName, OrgChartView.ApproverEmpName, OrgChartView.ApproverDesigName, OrgChartView.Emp_Code, ");
                     sb.Append(" OrgChartView.HeadEmpCode, OrgChartView.LevelId, OrgChartView.do_resignoffer, OrgChartView.do_resign, OrgChartView.do_left ");
@@ -393,6 +393,7 @@ namespace BridaFen
                 mCmd1.Parameters["@Do_resign2"].Value = DateTime.Today.Date;
 
 
+                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MySQL) { sb.Insert(" With".Length, " Recursive"); }
                 mCmd1.CommandText = sb.ToString();
                 ds = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters);
                 if (ds != null)
@@ -649,7 +650,7 @@ namespace BridaFen
                 objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
 
                 sb.Remove(0, sb.Length);
-                sb.Append(" Update OrgChart Set LevelId =? where empcode=? ");
+                sb.Append(" Update OrgChart Set LevelId =? where Emp_Code=? ");
 
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@LevelId", OleDbType.Integer);

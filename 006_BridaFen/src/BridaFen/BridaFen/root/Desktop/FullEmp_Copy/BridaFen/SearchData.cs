@@ -377,6 +377,7 @@ namespace BridaFen
 		public static string GetEmpStatsuFilter(string status)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
+			string dateFormat = WebConnection.BraneBex.GDatabaseType == (int)WebConnection.BraneBex.GetDatabaseType.MySQL ? "yyyy-MM-dd" : "dd-MMM-yyyy";
 			if (status == "A")
 			{
 				stringBuilder.Append(" AND EmpInfo.EmpStatus='A' ");
@@ -384,15 +385,15 @@ namespace BridaFen
 			else if (status == "C")
 			{
 				stringBuilder.Append("  AND EmpInfo.do_resign>='");
-				stringBuilder.Append(DateTime.Now.Date.ToString("dd-MMM-yyyy"));
+				stringBuilder.Append(DateTime.Now.Date.ToString(dateFormat));
 				stringBuilder.Append("' AND EmpInfo.do_join <= '");
-				stringBuilder.Append(DateTime.Now.Date.ToString("dd-MMM-yyyy"));
+				stringBuilder.Append(DateTime.Now.Date.ToString(dateFormat));
 				stringBuilder.Append("'");
 			}
 			else if (status == "L")
 			{
 				stringBuilder.Append("  AND EmpInfo.do_resign < '");
-				stringBuilder.Append(DateTime.Now.Date.ToString("dd-MMM-yyyy"));
+				stringBuilder.Append(DateTime.Now.Date.ToString(dateFormat));
 				stringBuilder.Append("'");
 			}
 			return stringBuilder.ToString();

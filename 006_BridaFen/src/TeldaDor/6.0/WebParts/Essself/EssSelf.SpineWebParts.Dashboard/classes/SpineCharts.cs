@@ -525,7 +525,7 @@ namespace BridaFen
                         mCmd1.Parameters["@do_join"].Value = DateTime.Now.Date;
                         break;
                 }
-                if (!IsYearWiseExp)
+                if (!IsYearWiseExp && TableName.ToLower() != "empinfoall")
                 {
                     sb.Append(" order by 2 ");
                 }
