@@ -615,9 +615,9 @@ namespace ValsaRel
                 objUserWebLog.TopMenuName = "Time";
                 objUserWebLog.ModuleName = "Attendance Utilities > Recalculation Muster";
                 objUserWebLog.Emp_code = -1;
-                objUserWebLog.UserType = 2;
+                objUserWebLog.UserType = (byte)SpineEnums.UserType.AdminPanel;
                 objUserWebLog.LogDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
-                objUserWebLog.ActionId = 4;
+                objUserWebLog.ActionId = (int)SpineEnums.UserWebActions.UserReportView;
                 objUserWebLog.UserIP = "";
                 objUserWebLog.saveUserWebLog(true);
                 intUserLogId = objUserWebLog.SrId;

@@ -142,19 +142,19 @@ namespace ValsaRel
                 //set Action Code
                 if (AppStatus == "I")
                 {
-                    mAction = 0;
+                    mAction = (byte)Enums.WorkFlow_Action.Intimate;
                 }
                 else if (AppStatus == "A")
                 {
-                    mAction = 2;
+                    mAction = (byte)Enums.WorkFlow_Action.Approve;
                 }
                 else if (AppStatus == "R")
                 {
-                    mAction = 3;
+                    mAction = (byte)Enums.WorkFlow_Action.Reject;
                 }
                 else if (AppStatus == "L")
                 {
-                    mAction = 4;
+                    mAction = (byte)Enums.WorkFlow_Action.Lapse;
                 }
 
                 //save workflow Details
@@ -168,7 +168,7 @@ namespace ValsaRel
                 objWorkflow.App_Details = GlobalFunctions.FormatWorkFlowAppDetails(GetWorkFlowAppDetails(ref dFilter), dFilter);
 
                 //Get Maximum Stage
-                mStage = objWorkflow.GetMaxStage(objWorkflow.WorkModule_ID, TransNo, "Workflow_Log", "", 0);
+                mStage = objWorkflow.GetMaxStage(objWorkflow.WorkModule_ID, TransNo, "Workflow_Log", "", (int)Enums.WorkFlow_Log_ProcessType.Workflow);
                 if (mStage == 0)
                 {
                     mStage = 1;
@@ -275,9 +275,9 @@ namespace ValsaRel
                             }
                             //applicant
                             mEmpEmailId = objEmpInfo.EmailAdd;
-                            mMsgToEmp = " has applied Lumpsum Conveyance Request for the date " + GlobalFunctions.FormatDate(ForDt, 133);
+                            mMsgToEmp = " has applied Lumpsum Conveyance Request for the date " + GlobalFunctions.FormatDate(ForDt);
                             mMsgToAprl = mEmpName + mMsgToEmp + mESSURL;
-                            mMailTemplate = GlobalFunctions.GetEmailTemplate(mMailSubject, mEmpName, mMsgToEmp, mMailURL, "", "", "", "");
+                            mMailTemplate = GlobalFunctions.GetEmailTemplate(mMailSubject, mEmpName, mMsgToEmp, mMailURL);
 
                             if (AprList != null)
                             {
@@ -341,7 +341,7 @@ namespace ValsaRel
                             }
 
                             //Message Details
-                            mMsgToEmp = "Your Lumpsum Conveyance Request for the date " + GlobalFunctions.FormatDate(ForDt, 133) + " has been ";
+                            mMsgToEmp = "Your Lumpsum Conveyance Request for the date " + GlobalFunctions.FormatDate(ForDt) + " has been ";
                             if (AppStatus == "A")
                             {
                                 mMsgToEmp += "Approved. ";
@@ -418,7 +418,7 @@ namespace ValsaRel
             try
             {
                 Dictionary<string, string> dWF = new Dictionary<string, string>();
-                dWF.Add("For Date", GlobalFunctions.FormatDate(ForDt, 133));
+                dWF.Add("For Date", GlobalFunctions.FormatDate(ForDt));
                 dWF.Add("In time", GlobalFunctions.FormatTime(Convert.ToString(ActualInTime), 106));
                 dWF.Add("Out time", GlobalFunctions.FormatTime(Convert.ToString(ActualOutTime), 106));
                 dWF.Add("Total Working Hours", Convert.ToString(TotWrkHrs));

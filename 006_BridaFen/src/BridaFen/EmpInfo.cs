@@ -64,7 +64,7 @@ namespace BridaFen
                                 sbLeavebalance.Append("<td  class='IqamaTd'>");
                                 if (Convert.ToString(dsSBDetails.Tables[0].Rows[0]["iqama_issueDate"]) != "")
                                 {
-                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["iqama_issueDate"]), 133));
+                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["iqama_issueDate"]), BraneBex.DisplayFormat.Medium));
                                 }
                                 else
                                 {
@@ -85,7 +85,7 @@ namespace BridaFen
                                 sbLeavebalance.Append("<td  class='IqamaTd'>");
                                 if (Convert.ToString(dsSBDetails.Tables[0].Rows[0]["iqama_expDate"]) != "")
                                 {
-                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["iqama_expDate"]), 133));
+                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["iqama_expDate"]), BraneBex.DisplayFormat.Medium));
                                 }
                                 else
                                 {
@@ -117,7 +117,7 @@ namespace BridaFen
                                 sbLeavebalance.Append("<td  class='IqamaTd'>");
                                 if (Convert.ToString(dsSBDetails.Tables[0].Rows[0]["AramcoId_IssueDate"]) != "")
                                 {
-                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["AramcoId_IssueDate"]), 133));
+                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["AramcoId_IssueDate"]), BraneBex.DisplayFormat.Medium));
                                 }
                                 else
                                 {
@@ -139,7 +139,7 @@ namespace BridaFen
                                 sbLeavebalance.Append("<td  class='IqamaTd'>");
                                 if (Convert.ToString(dsSBDetails.Tables[0].Rows[0]["AramcoId_expDate"]) != "")
                                 {
-                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["AramcoId_expDate"]), 133));
+                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["AramcoId_expDate"]), BraneBex.DisplayFormat.Medium));
                                 }
                                 else
                                 {
@@ -172,7 +172,7 @@ namespace BridaFen
                                 sbLeavebalance.Append("<td  class='IqamaTd'>");
                                 if (Convert.ToString(dsSBDetails.Tables[0].Rows[0]["AramcoCar_IssueDate"]) != "")
                                 {
-                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["AramcoCar_IssueDate"]), 133));
+                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["AramcoCar_IssueDate"]), BraneBex.DisplayFormat.Medium));
                                 }
                                 else
                                 {
@@ -193,7 +193,7 @@ namespace BridaFen
                                 sbLeavebalance.Append("<td  class='IqamaTd'>");
                                 if (Convert.ToString(dsSBDetails.Tables[0].Rows[0]["AramcoCar_expDate"]) != "")
                                 {
-                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["AramcoCar_expDate"]), 133));
+                                    sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(dsSBDetails.Tables[0].Rows[0]["AramcoCar_expDate"]), BraneBex.DisplayFormat.Medium));
                                 }
                                 else
                                 {
@@ -297,7 +297,7 @@ namespace BridaFen
                 if (Convert.ToString(ds1.Tables[0].Rows[0][strArr[i]]) != "")
                 {
                     if(strArr[i].IndexOf("date")>0)
-                       sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(ds1.Tables[0].Rows[0][strArr[i]]), 133));
+                       sbLeavebalance.Append(GlobalFunctions.FormatDate(Convert.ToDateTime(ds1.Tables[0].Rows[0][strArr[i]]), BraneBex.DisplayFormat.Medium));
                     else
                         sbLeavebalance.Append(Convert.ToString(ds1.Tables[0].Rows[0][strArr[i]]));
                 }

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Linq;
 
 namespace BridaFen
 {
@@ -73,12 +72,5 @@ namespace BridaFen
         public DataTable dtVisaMem { get; set; }
         public string Docno { get; set; }
         public bool CheckBioMatricTemplate = false;
-
-        // Days ahead within which a coming leaving date is already shown (UserSetup AppearEmpLeftDays).
-        private string getAppearEmpLeftDays()
-        {
-            object days = objDB.ExecDataSet("SELECT SetupValue FROM UserSetup WHERE SetupType = 'AppearEmpLeftDays'", new System.Data.OleDb.OleDbCommand().Parameters).Tables[0].Rows.Cast<DataRow>().Select(r => r[0]).FirstOrDefault();
-            return Convert.ToString((int)Microsoft.VisualBasic.Conversion.Val(Convert.ToString(days)));
-        }
     }
 }

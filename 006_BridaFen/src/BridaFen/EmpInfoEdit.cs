@@ -260,10 +260,10 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
-                        sb.Append(" case when do_left > (getdate() + " + getAppearEmpLeftDays() + ") then null else do_left end do_left, ");
+                        sb.Append(" case when do_left > (getdate() + " + GlobalFunctions.getAppearEmpLeftDays() + ") then null else do_left end do_left, ");
                         break;
                     case (int)BraneBex.GetDatabaseType.Oracle:
-                        sb.Append(" case when do_left > (sysdate + " + getAppearEmpLeftDays() + ") then null else  do_left end do_left, ");
+                        sb.Append(" case when do_left > (sysdate + " + GlobalFunctions.getAppearEmpLeftDays() + ") then null else  do_left end do_left, ");
                         break;
                 }
                 sb.Append(" empgreet,nickname,empcalendar, ");
@@ -299,7 +299,7 @@ namespace BridaFen
                 }
                 else if (mStatus == "3")
                 {
-                    sb.Append(" AND EmpInfo.EmpStatus='A' ");
+                    sb.Append(" AND EmpInfo.EmpStatus='" + GlobalFunctions.EmployeeStatus.Active + "' ");
                 }
                 if (pFromDt != string.Empty && pToDt != string.Empty)
                 {

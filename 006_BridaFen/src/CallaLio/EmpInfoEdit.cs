@@ -568,8 +568,8 @@ namespace BridaFen
                 }
 
                 //personal detail
-                if (moduleID == 2/*Personal Details*/ || moduleID == (int)EmpInfoEdit.EmpMasterType.PassportDetails
-                    || moduleID == (int)EmpInfoEdit.EmpMasterType.DrivingLicenseDetails || moduleID == 0/*All*/)
+                if (moduleID == 2/*Personal Details*/ || moduleID == (int)EmpInfoEdit.EmpMasterType.PersonalDetail_PassportData
+                    || moduleID == (int)EmpInfoEdit.EmpMasterType.PersonalDetailReq_DrivingLicenseData || moduleID == 0/*All*/)
                 {
                     sb1.Append(" SELECT PersonalDetailReq.ReqId,PersonalDetailReq.emp_code,PersonalDetailReq.ApproverCode,empinfo.emp_name,");
                     sb1.Append(" empinfo.emp_t_code, PersonalDetailReq.ReqDate, PersonalDetailReq.ReqTime,");
@@ -578,9 +578,9 @@ namespace BridaFen
                     sb1.Append(" case PersonalDetailReq.ReqType When 'R' Then 'Personal Details' ");
                     sb1.Append(" when 'P' Then 'Passport Details' ");
                     sb1.Append(" When 'D' Then 'Driving License Details' end AS Module,");
-                    sb1.Append(" case PersonalDetailReq.ReqType When 'R' Then " + (int)EmpInfoEdit.EmpMasterType.PersonalDetails);
-                    sb1.Append(" when 'P' Then " + (int)EmpInfoEdit.EmpMasterType.PassportDetails);
-                    sb1.Append(" When 'D' Then " + (int)EmpInfoEdit.EmpMasterType.DrivingLicenseDetails + " end as ModuleID ");
+                    sb1.Append(" case PersonalDetailReq.ReqType When 'R' Then " + (int)EmpInfoEdit.EmpMasterType.PersonalDetail_PersonalData);
+                    sb1.Append(" when 'P' Then " + (int)EmpInfoEdit.EmpMasterType.PersonalDetail_PassportData);
+                    sb1.Append(" When 'D' Then " + (int)EmpInfoEdit.EmpMasterType.PersonalDetailReq_DrivingLicenseData + " end as ModuleID ");
 
                     //ModuleID = 2 for Personal Details, 18 for Passport , 19 for Driving License
                     // change datatype in oracle to match database structure
@@ -619,16 +619,16 @@ namespace BridaFen
                     {
                         sb1.Append(" and PersonalDetailReq.ReqType='R' ");
                     }
-                    if (moduleID == (int)EmpInfoEdit.EmpMasterType.PassportDetails) //Passport Details
+                    if (moduleID == (int)EmpInfoEdit.EmpMasterType.PersonalDetail_PassportData) //Passport Details
                     {
                         sb1.Append(" and PersonalDetailReq.ReqType='P' ");
                     }
-                    if (moduleID == (int)EmpInfoEdit.EmpMasterType.DrivingLicenseDetails) //Driving License
+                    if (moduleID == (int)EmpInfoEdit.EmpMasterType.PersonalDetailReq_DrivingLicenseData) //Driving License
                     {
                         sb1.Append(" and PersonalDetailReq.ReqType='D' ");
                     }
 
-                    if (moduleID == 2 || moduleID == (int)EmpInfoEdit.EmpMasterType.PassportDetails || moduleID == (int)EmpInfoEdit.EmpMasterType.DrivingLicenseDetails)
+                    if (moduleID == 2 || moduleID == (int)EmpInfoEdit.EmpMasterType.PersonalDetail_PassportData || moduleID == (int)EmpInfoEdit.EmpMasterType.PersonalDetailReq_DrivingLicenseData)
                     {
                         sb1.Append(" Order by PersonalDetailReq.ReqDate, PersonalDetailReq.ReqTime ");
                     }
@@ -645,7 +645,7 @@ namespace BridaFen
                     sb1.Append(" empinfo.emp_name, empinfo.emp_t_code, EmpflagSett_req.ReqDate, EmpflagSett_req.ReqDate AS ReqTime, ");
                     sb1.Append(" EmpflagSett_req.ApproveFlag, EmpflagSett_req.ApproveDate, EmpflagSett_req.ApproveDate AS ApproveTime, ");
                     sb1.Append(" ApproverInfo.emp_name as Approver,ApproverRemark , 'Employee Flag Setting ' AS Module,");
-                    sb1.Append((int)EmpInfoEdit.EmpMasterType.EmployeeFlagSett);
+                    sb1.Append((int)EmpInfoEdit.EmpMasterType.EmpFlagSettings);
                     sb1.Append(" AS ModuleID ");
                     sb1.Append(" ,'' ForMem,'' Mem_Id ");
                     sb1.Append(" ,empinfo.br_code,empinfo.dept ");

@@ -1128,7 +1128,7 @@ namespace BridaFen
                     cmd1.Parameters.Add("@EmpCode", OleDbType.Integer);
                     cmd1.Parameters.Add("@date_taken", OleDbType.Date);
                     cmd1.Parameters["@EmpCode"].Value = mEmpCode;
-                    cmd1.Parameters["@date_taken"].Value = Convert.ToDateTime(GlobalFunctions.FormatDate(FinEndDate, 133));
+                    cmd1.Parameters["@date_taken"].Value = Convert.ToDateTime(GlobalFunctions.FormatDate(FinEndDate));
                     dsTemp.Tables.Clear();
                     dsTemp = objDB.ExecDataSet(cmd1.CommandText, cmd1.Parameters);
                     for (int LI = 0; LI < dsTemp.Tables[0].Rows.Count; LI++)

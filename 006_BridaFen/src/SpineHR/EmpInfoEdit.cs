@@ -24,6 +24,13 @@ namespace BridaFen
             PersonalDetails = 2,
             PassportDetails = 18,
             DrivingLicenseDetails = 19,
+            // the names EmpInfoEdit's requests give them (2 personal, 18 passport, 19 driving
+            // licence, 17 flag settings) and the employee's address, a header of its own
+            PersonalDetail_PersonalData = 2,
+            PersonalDetail_PassportData = 18,
+            PersonalDetailReq_DrivingLicenseData = 19,
+            EmpFlagSettings = 17,
+            Employee_Address = 3,
             EmployeeFlagSett = 17
         }
         /// <summary>

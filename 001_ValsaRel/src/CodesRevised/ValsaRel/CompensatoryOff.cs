@@ -282,7 +282,7 @@ namespace ValsaRel
                                 }
                                 emailaddress = objEMailFill.EmailAdd;
 
-                                strMessage = " has applied CO Encashment request for the date " + GlobalFunctions.FormatDate(ForDt, 133);
+                                strMessage = " has applied CO Encashment request for the date " + GlobalFunctions.FormatDate(ForDt, GlobalFunctions.DATETIME.Display);
 
                                 Message = EmpDetail + strMessage + statusMessage;
 
@@ -295,7 +295,7 @@ namespace ValsaRel
                                 if (!IsCallfromUtility)
                                 {
                                     objSpineEssData.ValidateEssKey(Convert.ToString(page.Session["ModuleKey"]));
-                                    msgBody = EmpDetail + " has applied CO Encashment request for the date " + GlobalFunctions.FormatDate(ForDt, 133) + newLineWhatsApp + newLineWhatsApp + statusMessage;
+                                    msgBody = EmpDetail + " has applied CO Encashment request for the date " + GlobalFunctions.FormatDate(ForDt, GlobalFunctions.DATETIME.Display) + newLineWhatsApp + newLineWhatsApp + statusMessage;
                                 }
 
                                 if (dtMail != null)
@@ -356,7 +356,7 @@ namespace ValsaRel
                                     hodEmail = objPSetup.AdminEmailAdd;
                                 }
 
-                                strMessage = "Your CO Encashment request for the date " + GlobalFunctions.FormatDate(ForDt, 133) + " has been ";
+                                strMessage = "Your CO Encashment request for the date " + GlobalFunctions.FormatDate(ForDt, GlobalFunctions.DATETIME.Display) + " has been ";
                                 string msgBody = string.Empty;
                                 string newLineWhatsApp = "%0a";
                                 SpineEssData.SpineEssData objSpineEssData = new SpineEssData.SpineEssData();
@@ -982,9 +982,9 @@ namespace ValsaRel
             try
             {
                 Dictionary<string, string> dApp = new Dictionary<string, string>();
-                dApp.Add("For Date", GlobalFunctions.FormatDate(ForDt, 133));
-                dApp.Add("In time", GlobalFunctions.FormatTime(Convert.ToString(ActualInTime), 107));
-                dApp.Add("Out time", GlobalFunctions.FormatTime(Convert.ToString(ActualOutTime), 107));
+                dApp.Add("For Date", GlobalFunctions.FormatDate(ForDt, GlobalFunctions.DATETIME.Display));
+                dApp.Add("In time", GlobalFunctions.FormatTime(Convert.ToString(ActualInTime), GlobalFunctions.TIMEFORMAT.HH_MM_AM));
+                dApp.Add("Out time", GlobalFunctions.FormatTime(Convert.ToString(ActualOutTime), GlobalFunctions.TIMEFORMAT.HH_MM_AM));
                 dApp.Add("Extra Hrs", Convert.ToString(ExtraWrkHrs));
                 dApp.Add("COPlus Hrs", Convert.ToString(COPlusHrs));
                 dApp.Add("Remark", Convert.ToString(Remark ?? ""));

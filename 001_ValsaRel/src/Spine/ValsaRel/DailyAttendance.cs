@@ -544,7 +544,7 @@ namespace ValsaRel
                 {
                     sb.Append(" AND WorkFlow_Rule.WorkModule_ID = ? ");
                     sb.Append(" And WorkFlow_EmpInfo.Apr_Emp_Code = ? ");
-                    sb.Append(" And WorkFlow_EmpInfo.Apr_level_id <> "+1 +"  ");
+                    sb.Append(" And WorkFlow_EmpInfo.Apr_level_id <> "+(byte)BraneBex.WorkFlow.EmpDefAuthorized +"  ");
                 }
                 sb.Append(mFilter);
                 mSqlDataSource1.SelectParameters.Clear();

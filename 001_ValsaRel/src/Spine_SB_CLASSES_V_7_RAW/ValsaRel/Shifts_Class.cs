@@ -444,8 +444,8 @@ namespace ValsaRel
 
             mSqlDataSource.SelectCommand = sb.ToString();
             mSqlDataSource.SelectParameters.Clear();
-            mSqlDataSource.SelectParameters.Add("@do_resign", System.Data.DbType.Date, DateTime.Now.ToString("dd-MMM-yyyy"));
-            mSqlDataSource.SelectParameters.Add("@do_join", System.Data.DbType.Date, DateTime.Now.ToString("dd-MMM-yyyy"));
+            mSqlDataSource.SelectParameters.Add("@do_resign", System.Data.DbType.Date, DateTime.Now.ToString(GlobalVariable.DateFormat));
+            mSqlDataSource.SelectParameters.Add("@do_join", System.Data.DbType.Date, DateTime.Now.ToString(GlobalVariable.DateFormat));
             mSqlDataSource.SelectParameters.Add("@do_resign1", System.Data.DbType.Date, pFromDate);
             mSqlDataSource.SelectParameters.Add("@do_resign2", System.Data.DbType.Date, pToDate);
 

@@ -129,7 +129,7 @@ namespace ValsaRel
                             sbAtten.Append("#CCCCFF");
                             sbAtten.Append("' data-toggle='tooltip' data-placement='top' title='");
                             sbAtten.Append(
-                                TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), 133));
+                                TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), (int) TorriTix.GlobalFunctions.dateFormat.ddmmyyyy));
                             sbAtten.Append(Convert.ToDateTime(dv[0]["Dt"]).DayOfWeek.ToString().Substring(0, 3));
                             sbAtten.Append(" ");                        
                             sbAtten.Append(" LateMark");
@@ -142,7 +142,7 @@ namespace ValsaRel
                                 sbAtten.Append(Convert.ToString(dv[0]["ColourValue1"]));
                                 sbAtten.Append("' data-toggle='tooltip' data-placement='top' title='");
                                 sbAtten.Append(
-                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), 133));
+                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), (int)TorriTix.GlobalFunctions.dateFormat.ddmmyyyy));
                                 sbAtten.Append(" ");
                                 sbAtten.Append(Convert.ToDateTime(dv[0]["Dt"]).DayOfWeek.ToString().Substring(0, 3));
                                 sbAtten.Append(" ");                            
@@ -153,7 +153,7 @@ namespace ValsaRel
                                 sbAtten.Append(Convert.ToString(dv[0]["ColourValue2"]));
                                 sbAtten.Append("' data-toggle='tooltip' data-placement='top' title='");
                                 sbAtten.Append(
-                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), 133));
+                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), (int)TorriTix.GlobalFunctions.dateFormat.ddmmyyyy));
                                 sbAtten.Append(" ");
                                 sbAtten.Append(Convert.ToDateTime(dv[0]["Dt"]).DayOfWeek.ToString().Substring(0, 3));
                                 sbAtten.Append(" ");                            
@@ -165,7 +165,7 @@ namespace ValsaRel
                                 sbAtten.Append(Convert.ToString(dv[0]["ColourValue1"]));
                                 sbAtten.Append("' data-toggle='tooltip' data-placement='top' title='");
                                 sbAtten.Append(
-                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), 133));
+                                    TorriTix.GlobalFunctions.FormatDate(Convert.ToDateTime(dv[0]["Dt"]), (int)TorriTix.GlobalFunctions.dateFormat.ddmmyyyy));
                                 sbAtten.Append(" ");
                                 sbAtten.Append(Convert.ToDateTime(dv[0]["Dt"]).DayOfWeek.ToString().Substring(0, 3));
                                 sbAtten.Append(" ");

@@ -152,62 +152,62 @@ namespace BridaFen
 
                 this.sb1.Remove(sb1.Length - 1, 1);
 
-                if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckAttenGroup == true))
+                if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckAttenGroup == true))
                 {
                     this.sb1.Append(" FROM attendancegroup INNER JOIN empattencontrol ");
                     this.sb1.Append(" ON attendancegroup.AttenGroup_code = empattencontrol.AttenGroup_code ");
                     this.sb1.Append(" WHERE empattencontrol.emp_code=? ");
                 }
-                if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckMultiCardPunch == true))
+                if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckMultiCardPunch == true))
                 {
                     this.sb1.Append(" FROM empmulticardpunchcontrol WHERE emp_code=? ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckExpenseGroup == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckExpenseGroup == true))
                 {
                     this.sb1.Append(" FROM expensegroup INNER JOIN empexpcontrol ");
                     this.sb1.Append(" ON expensegroup.ExpGroup_code = empexpcontrol.expgroup_code ");
                     this.sb1.Append(" WHERE emp_code=? ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckPMSCategory == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckPMSCategory == true))
                 {
                     this.sb1.Append(" FROM pmscategory INNER JOIN emppmscategorycontrol ");
                     this.sb1.Append(" ON pmscategory.catcode = emppmscategorycontrol.catcode ");
                     this.sb1.Append(" WHERE emp_code=? ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckTravelRequestGroup == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckTravelRequestGroup == true))
                 {
                     this.sb1.Append(" FROM travelrequestgroup INNER JOIN emptrcontrol ");
                     this.sb1.Append(" ON travelrequestgroup.trgroupcode = emptrcontrol.TrGroup_code ");
                     this.sb1.Append(" WHERE emp_code=? ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckRequestDeskGroupId == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckRequestDeskGroupId == true))
                 {
                     this.sb1.Append(" FROM requestdeskgroup INNER JOIN emprequestcontrol ");
                     this.sb1.Append(" ON requestdeskgroup.RDGroupId = emprequestcontrol.RDGroupId ");
                     this.sb1.Append(" WHERE emp_code=? ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckDiscussionGroup == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckDiscussionGroup == true))
                 {
                     this.sb1.Append(" FROM discussiongroup INNER JOIN empdiscontrol ");
                     this.sb1.Append(" ON discussiongroup.DisGroupId = empdiscontrol.DisGroupId ");
                     this.sb1.Append(" WHERE emp_code=? ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckTeam == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckTeam == true))
                 {
                     this.sb1.Append(" FROM Teams INNER JOIN EmpTeams ");
                     this.sb1.Append(" ON Teams.TMId = EmpTeams.TMId WHERE emp_code=? and ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckShift == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckShift == true))
                 {
                     this.sb1.Append(" FROM Shift INNER JOIN EmpShift ");
                     this.sb1.Append(" ON Shift.Shift_Name = EmpShift.Shift_Name WHERE emp_code=? and ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckTrnGrpId == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckTrnGrpId == true))
                 {
                     this.sb1.Append(" FROM AuthGroup INNER JOIN EmpAuthority ");
                     this.sb1.Append(" ON AuthGroup.GroupID = EmpAuthority.GroupID WHERE emp_code=? and ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckFundGroupID == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckFundGroupID == true))
                 {
                     this.sb1.Append(" FROM FundGroup WHERE emp_code=? and ");
                 }
@@ -234,7 +234,7 @@ namespace BridaFen
                 {
                     this.sb1.Append(" FROM empinfo Where emp_code=? ");
                 }
-                else if ((moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckBioMatricTemplate == true))
+                else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckBioMatricTemplate == true))
                 {
                     this.sb1.Append(" FROM employeebiomatrictemplate  ");
                     this.sb1.Append(" WHERE emp_code=? and docno = ? ");
@@ -252,7 +252,7 @@ namespace BridaFen
                     SqlDataSource1.SelectParameters.Add(paraMemid);
                 }
 
-                if (moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) && this.CheckBioMatricTemplate == true)
+                if (moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckBioMatricTemplate == true)
                 {
                     Parameter paraDocno = new Parameter("@docno", TypeCode.Int32,
                         System.Convert.ToString(this.Docno));

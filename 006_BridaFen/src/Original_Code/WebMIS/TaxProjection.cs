@@ -22,11 +22,11 @@ namespace BridaFen
             OleDbCommand cmd2 = null;
             try
             {
-                if (Convert.ToDateTime(GlobalFunctions.FormatDate(mdoResign, 133)) >= StartDate && Convert.ToDateTime(GlobalFunctions.FormatDate(mdoResign, 133)) <= EndDate)
+                if (Convert.ToDateTime(GlobalFunctions.FormatDate(mdoResign)) >= StartDate && Convert.ToDateTime(GlobalFunctions.FormatDate(mdoResign)) <= EndDate)
                 {
                     IsLeaving = true;
                 }
-                if (Convert.ToDateTime(GlobalFunctions.FormatDate(mdojoin, 133)) >= StartDate && Convert.ToDateTime(GlobalFunctions.FormatDate(mdojoin, 133)) <= EndDate)
+                if (Convert.ToDateTime(GlobalFunctions.FormatDate(mdojoin)) >= StartDate && Convert.ToDateTime(GlobalFunctions.FormatDate(mdojoin)) <= EndDate)
                 {
                     IsNewJoinee = true;
                 }

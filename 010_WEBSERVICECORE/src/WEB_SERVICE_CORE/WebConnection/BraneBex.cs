@@ -19,6 +19,18 @@ public static class BraneBex
         PostgreeDB = 5
     }
 
+    // GlobalFunctions.FormatDate's format numbers for a date shown: Medium dd-MMM-yy.
+    public static class DisplayFormat
+    {
+        public const int Medium = 6;
+    }
+
+    // WorkFlow_EmpInfo.Apr_level_id of the employee's default authority (the first level).
+    public enum WorkFlow
+    {
+        EmpDefAuthorized = 1
+    }
+
     public static int GDatabaseType = 0;
     public static string GProvider = "";
     public static byte GSpinePayColNo = 0;

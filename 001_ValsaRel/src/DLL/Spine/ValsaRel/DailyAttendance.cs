@@ -268,12 +268,12 @@ namespace ValsaRel
                                 {
                                     if ((objAttenCaptureBodyTemp.SendEmail == true))
                                     {
-                                        string Contents = Convert.ToString(objAttenCaptureBodyTemp.EmailTemplate ?? "").Replace("#EMPTCODE#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_T_Code).Replace("#EMPNAME#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_Name).Replace("#MAXTEMP#", Math.Round( BodyTemp,2).ToString()).Replace("#ATTENDATE#", TorriTix.GlobalFunctions.FormatDate(mAttenDate, 133));
+                                        string Contents = Convert.ToString(objAttenCaptureBodyTemp.EmailTemplate ?? "").Replace("#EMPTCODE#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_T_Code).Replace("#EMPNAME#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_Name).Replace("#MAXTEMP#", Math.Round( BodyTemp,2).ToString()).Replace("#ATTENDATE#", TorriTix.GlobalFunctions.FormatDate(mAttenDate, TorriTix.GlobalFunctions.DateFormat.ddMonthyyyy));
                                         TorriTix.GlobalFunctions.SendEMail(objAttenCaptureBodyTemp.AdminEmailAdd, row["Email"].ToString(), "Body Temprature Alert", Contents, true);
                                     }
                                     if ((objAttenCaptureBodyTemp.SendSMS == true))
                                     {
-                                        string Contents = Convert.ToString(row["com_name"]) + " - " +  Convert.ToString(objAttenCaptureBodyTemp.SMSTemplate ?? "").Replace("#EMPTCODE#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_T_Code).Replace("#EMPNAME#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_Name).Replace("#MAXTEMP#", Math.Round(BodyTemp, 2).ToString()).Replace("#ATTENDATE#", TorriTix.GlobalFunctions.FormatDate(mAttenDate, 133));
+                                        string Contents = Convert.ToString(row["com_name"]) + " - " +  Convert.ToString(objAttenCaptureBodyTemp.SMSTemplate ?? "").Replace("#EMPTCODE#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_T_Code).Replace("#EMPNAME#", objAttenCaptureBodyTemp.objEmpInfoBO.Emp_Name).Replace("#MAXTEMP#", Math.Round(BodyTemp, 2).ToString()).Replace("#ATTENDATE#", TorriTix.GlobalFunctions.FormatDate(mAttenDate, TorriTix.GlobalFunctions.DateFormat.ddMonthyyyy));
                                         TorriTix.GlobalFunctions.SendSMS(string.Empty, string.Empty, string.Empty, string.Empty, Convert.ToString(row["mob_tel"]), Contents);
                                     }
                                 }

@@ -487,23 +487,23 @@ namespace ValsaRel
                             approvedrejected = " has applied " + mswipetype;
                             if (InOutMode == "I")
                             {
-                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
-                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
+                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
+                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
                             }
                             else if (InOutMode == "O")
                             {
-                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
-                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
                             }
                             else if (InOutMode == "B")
                             {
-                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
-                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ") for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
                             }
                             else if (InOutMode == "X")
                             {
-                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ")";
-                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " (" + FromDate.ToString("ddd") + ")";
+                                mdearwith += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ")";
+                                approvedrejected += " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " (" + FromDate.ToString("ddd") + ")";
                             }
                             MailMsg2 = mdearwith;
 
@@ -569,7 +569,7 @@ namespace ValsaRel
                                     }
 
                                     msubject = string.Empty;
-                                    msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, mempinfo, SwipeDetailsMsg, mreginfo, mApproveLink, mStatus, mapplfr, "Approve_Reject");
+                                    msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, mempinfo, SwipeDetailsMsg, mreginfo, mApproveLink, mStatus, mapplfr, TorriTix.GlobalFunctions.EmailType.Approve_Reject);
 
                                     try
                                     {
@@ -626,7 +626,7 @@ namespace ValsaRel
                             }
 
 
-                            mdearwith = "Your " + mswipetype + " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " has been ";
+                            mdearwith = "Your " + mswipetype + " request for the date " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " has been ";
                             if (AppStatus == "A")
                             {
                                 mdearwith += "Approved. ";
@@ -654,9 +654,9 @@ namespace ValsaRel
 
 
                             approvedrejected = " " + mdearwithHtml;
-                            msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, "", approvedrejected, mreginfo, "", "", mapplfr, "FinalApp_Status");
+                            msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, "", approvedrejected, mreginfo, "", "", mapplfr, TorriTix.GlobalFunctions.EmailType.FinalApp_Status);
 
-                            SMSTransInfo = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, objempinfo.EmpName + " - " + objempinfo.EmpTCode, approvedrejected.Replace("Your", ""), mreginfo, "", "", mapplfr, "FinalApp_Status");
+                            SMSTransInfo = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, objempinfo.EmpName + " - " + objempinfo.EmpTCode, approvedrejected.Replace("Your", ""), mreginfo, "", "", mapplfr, TorriTix.GlobalFunctions.EmailType.FinalApp_Status);
                             FinalMailMsg2 = "Final Approval " + StrStatus + " " + objempinfo.EmpName + " - " + objempinfo.EmpTCode + (mRequestForShift ? " Shift change request" : " Attendance swipe request");
 
                             try
@@ -719,19 +719,19 @@ namespace ValsaRel
                             approvedrejected = "<b>" + mempinfo + "</b> " + mswipetype;
                             if (InOutMode == "I")
                             {
-                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
+                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106);
                             }
                             else if (InOutMode == "O")
                             {
-                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " for " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
                             }
                             else if (InOutMode == "B")
                             {
-                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133) + " for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
+                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy) + " for " + mShiftCatName + " In time " + TorriTix.GlobalFunctions.FormatTime(InTime.ToString(), 106) + " and " + mShiftCatName + " Out time " + TorriTix.GlobalFunctions.FormatTime(OutTime.ToString(), 106);
                             }
                             else if (InOutMode == "X")
                             {
-                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, 133);
+                                approvedrejected += " request for the period " + TorriTix.GlobalFunctions.FormatDate(FromDate, (int)TorriTix.GlobalFunctions.DateFormat.Format_dd_MMM_yyyy);
                             }
 
                             if (AppStatus == "A")
@@ -755,7 +755,7 @@ namespace ValsaRel
                             }
 
 
-                            msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, "", approvedrejected, mreginfo, "", "", mapplfr, "FinalApp_Status");
+                            msubject = TorriTix.GlobalFunctions.GetEmailTemplate(mswipewhat, "", approvedrejected, mreginfo, "", "", mapplfr, TorriTix.GlobalFunctions.EmailType.FinalApp_Status);
 
                             SubjectEmailSameStageTemplate = mRequestForShift ? "Shift Change Request : " : "Attendance Swipe Request : ";
                             SubjectEmailSameStage = SubjectEmailSameStageTemplate + " " + objempinfo.EmpName + " - " + objempinfo.EmpTCode + "  is  " + StrStatus;

@@ -518,6 +518,44 @@ namespace TorriTix
                 return "";
         }
 
+        // The format numbers of FormatDate and FormatTime by name: 133 dd-MMM-yyyy, 3 MM/dd/yyyy
+        // (en-US's day, month and year in digits), 131 MMMM yyyy, 107 hh:mm AM.
+        public enum DATETIME { Display = 133 }
+        public enum DateFormat { Format_dd_MMM_yyyy = 133, ddMonthyyyy = 133 }
+        public enum dateFormat { ddmmyyyy = 3 }
+        public enum gFormatDate { MonthCharYear = 131 }
+        public enum TIMEFORMAT { HH_MM_AM = 107 }
+
+        public static string FormatDate(DateTime mDate)
+        {
+            return FormatDate(mDate, (int)DATETIME.Display);
+        }
+
+        public static string FormatDate(DateTime mDate, DATETIME format)
+        {
+            return FormatDate(mDate, (int)format);
+        }
+
+        public static string FormatDate(DateTime mDate, DateFormat format)
+        {
+            return FormatDate(mDate, (int)format);
+        }
+
+        public static string FormatDate(DateTime mDate, gFormatDate format)
+        {
+            return FormatDate(mDate, (int)format);
+        }
+
+        public static string FormatDate(string mDate, DateFormatType format)
+        {
+            return FormatDate(mDate, (int)format);
+        }
+
+        public static string FormatTime(string mTime, TIMEFORMAT format)
+        {
+            return FormatTime(mTime, (int)format);
+        }
+
         public static int WeekNumber(int mDay)
         {
             double tempWeekNo = 0;
@@ -889,6 +927,18 @@ namespace TorriTix
             }
 
             return stBuilder.ToString();
+        }
+
+        // The templates GetEmailTemplate knows by its TemplateFor.
+        public static class EmailType
+        {
+            public const string Approve_Reject = "Approve_Reject";
+            public const string FinalApp_Status = "FinalApp_Status";
+        }
+
+        public static string GetEmailTemplate(string App_Title, string EmpName_TCode, string App_Msg, string Login_Url)
+        {
+            return GetEmailTemplate(App_Title, EmpName_TCode, App_Msg, Login_Url, "", "", "", "");
         }
 
         public static string GetEmailTemplate(string App_Title, string EmpName_TCode, string App_Msg, string Login_Url, string Approve_Url, string Reject_Url, string Company_Name, string TemplateFor)
@@ -2785,6 +2835,18 @@ namespace TorriTix
         {
             return Convert.ToString(HttpContext.Current.Session["MapDocPath"] ?? "").Trim();
 
+        }
+
+        // The employee status codes of EmpInfo.EmpStatus.
+        public static class EmployeeStatus
+        {
+            public const string Active = "A";
+        }
+
+        // The days before a coming leaving date within which it is shown: the portal's setting in the session.
+        public static string getAppearEmpLeftDays()
+        {
+            return Convert.ToString((int)Conversion.Val(Convert.ToString(HttpContext.Current.Session["AppearEmpLeftDays"] ?? "")));
         }
 
         public static string GetUserDataPath()

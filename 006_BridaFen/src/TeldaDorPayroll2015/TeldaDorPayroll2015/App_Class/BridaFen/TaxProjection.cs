@@ -267,14 +267,14 @@ namespace BridaFen
             {
                 if (DateTime.Today.Month < 4)    //JAN,FEB,MAR
                 {
-                    FirstDate     = TorriTix.GlobalFunctions.FormatDate("04/01/" + Convert.ToString(DateTime.Today.Year - 1),133);
-                    LastDate      = TorriTix.GlobalFunctions.FormatDate("03/31/" + Convert.ToString(DateTime.Today.Year),133);
+                    FirstDate     = TorriTix.GlobalFunctions.FormatDate("04/01/" + Convert.ToString(DateTime.Today.Year - 1),DateFormatType.InlineCode);
+                    LastDate      = TorriTix.GlobalFunctions.FormatDate("03/31/" + Convert.ToString(DateTime.Today.Year),DateFormatType.InlineCode);
 
                 }
                 else                 //APR TO DEC
                 {
-                    FirstDate     = TorriTix.GlobalFunctions.FormatDate("04/01/" + Convert.ToString(DateTime.Today.Year),133);
-                    LastDate      = TorriTix.GlobalFunctions.FormatDate("03/31/" + Convert.ToString(DateTime.Today.Year + 1),133);
+                    FirstDate     = TorriTix.GlobalFunctions.FormatDate("04/01/" + Convert.ToString(DateTime.Today.Year),DateFormatType.InlineCode);
+                    LastDate      = TorriTix.GlobalFunctions.FormatDate("03/31/" + Convert.ToString(DateTime.Today.Year + 1),DateFormatType.InlineCode);
                 }
 
                 if ((Convert.ToDateTime(FirstDate) != FinStartDate) && (Convert.ToDateTime(LastDate) != FinEndDate))

@@ -32,14 +32,14 @@ namespace BridaFen
 				if (objPers.LicexpDate.HasValue) {
 					mExpDate = Convert.ToDateTime(objPers.LicexpDate).AddDays(Rebefore);
 					if (DateAndTime.Today.Date >= mExpDate && DateAndTime.Today.Date <= Convert.ToDateTime(objPers.LicexpDate)) {
-						Hash1.Add("D", "Your Licence No. <b>" + objPers.DrvlicenseNo + "</b> expires on <b>" + GlobalFunctions.FormatDate(Convert.ToDateTime(objPers.LicexpDate), 133) + "</b>");
+						Hash1.Add("D", "Your Licence No. <b>" + objPers.DrvlicenseNo + "</b> expires on <b>" + GlobalFunctions.FormatDate(Convert.ToDateTime(objPers.LicexpDate), GlobalFunctions.gFormatDate.MonthCharYear) + "</b>");
 					}
 				}
 				
 				if (objPers.PPExpirydate.HasValue) {
 					mPPExpDate = Convert.ToDateTime(objPers.PPExpirydate).AddDays(Rebefore);
 					if (DateAndTime.Today.Date >= mPPExpDate && DateAndTime.Today.Date <= Convert.ToDateTime(objPers.PPExpirydate)) {
-						Hash1.Add("P", "Your Passport No. <b>" + objPers.Passportno + "</b> expires on <b>" + GlobalFunctions.FormatDate(Convert.ToDateTime(objPers.PPExpirydate), 133) + "</b>");
+						Hash1.Add("P", "Your Passport No. <b>" + objPers.Passportno + "</b> expires on <b>" + GlobalFunctions.FormatDate(Convert.ToDateTime(objPers.PPExpirydate), GlobalFunctions.gFormatDate.MonthCharYear) + "</b>");
 					}
 				}
 
