@@ -341,6 +341,9 @@ namespace Spine.Tests
             Assert.True(hod.SaveCompensatoryOff(), "" + hod.ex);
             Assert.Equal(("A", 0.5m), ((string)db.Scalar("select AppStatus from CompOffTrans_CU where TransNo = " + co.TransNo),
                 Convert.ToDecimal(db.Scalar("select COPlusHrs from CompOffTrans_CU where TransNo = " + co.TransNo))));
+            string details = (string)db.Scalar("select App_Details from WorkFlow_Log where App_ID = " + co.TransNo + " and w_Stage = 1 and WorkModule_ID = " + (int)SpineWorkFlow.WorkFlowRules.Modules.CompOff);
+            Assert.Contains("07-Jan-2024", details);   // the date as GlobalFunctions.DATETIME.Display shows it
+            Assert.Contains("09:00 AM", details);      // the time as TIMEFORMAT.HH_MM_AM shows it
         }
 
         // V10: short leaves under the group's rules: a late-coming short leave is applied for and
@@ -391,11 +394,14 @@ namespace Spine.Tests
                 EmpCode = 1, AppDt = Mon, ForDt = Mon, CatId = 1, ActualInTime = new DateTime(1900, 1, 1, 9, 0, 0), ActualOutTime = new DateTime(1900, 1, 1, 18, 0, 0),
                 TotWrkHrs = 9, Destination = "Pune plant", AmtLimit = 500, AmtCredited = 450, Remark = "site visit", AppStatus = "I", IsEditable = "Y"
             };
+            string action = "select Action_ID from WorkFlow_Log where WorkModule_ID = " + (int)SpineWorkFlow.WorkFlowRules.Modules.LumpsumConveyanceRequest + " and App_ID = ";
             Assert.True(cv.SaveConveyanceTrans(), TorriTix.GlobalFunctions.GErrorMsg);
+            Assert.Equal(0, Convert.ToInt32(db.Scalar(action + cv.TransNo)));   // the log's Enums.WorkFlow_Action.Intimate
             var hod = new ConveyanceTrans(db.Provider) { TransNo = cv.TransNo };
             Assert.True(hod.FillConveyanceTrans());
             hod.AppStatus = "A"; hod.ApprCode = 2; hod.ApprRemark = "ok";
             Assert.True(hod.SaveConveyanceTrans(), TorriTix.GlobalFunctions.GErrorMsg);
+            Assert.Equal(2, Convert.ToInt32(db.Scalar(action + cv.TransNo)));   // then Approve
             Assert.Equal(("A", 450m), ((string)db.Scalar("select AppStatus from ConveyanceTrans_CU where TransNo = " + cv.TransNo),
                 Convert.ToDecimal(db.Scalar("select AmtCredited from ConveyanceTrans_CU where TransNo = " + cv.TransNo))));
         }

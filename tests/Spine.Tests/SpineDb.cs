@@ -8,7 +8,7 @@ using Xunit;
 namespace Spine.Tests
 {
     // The shared setup of every test: a MariaDB database of its own made from db/spine.sql,
-    // database type 4 (MySQL) for the code, and the portal's HTTP session (BUILD.md).
+    // database type 4 (MySQL) for the code, and the portal's HTTP session (README, Running on MariaDB and Mono).
     public sealed class SpineDb : IDisposable
     {
         public static readonly string Server = Environment.GetEnvironmentVariable("SPINE_DB_SERVER") ?? "server=127.0.0.1;port=3306;uid=spine;pwd=spine";
