@@ -14,7 +14,12 @@ namespace ValsaRel
     {
         #region " Function "
 
-        private DateTime ReturnTime(ref OleDbCommand mCmd1, int mEmpCode, DateTime mDate, string in_out1, string in_out2, ref int CardPunch, bool IsSubQuery = false)
+        private DateTime ReturnTime(ref OleDbCommand mCmd1, int mEmpCode, DateTime mDate, string in_out1, string in_out2, ref int CardPunch)
+        {
+            return ReturnTime(ref mCmd1, mEmpCode, mDate, in_out1, in_out2, ref CardPunch, false);
+        }
+
+        private DateTime ReturnTime(ref OleDbCommand mCmd1, int mEmpCode, DateTime mDate, string in_out1, string in_out2, ref int CardPunch, bool IsSubQuery)
         {
 
             DbDataReader objDBDR = null;

@@ -141,7 +141,7 @@ namespace ValsaRel
                 sb.Append(sortby);
                 sb.Append("," + dailyAttenTableName + ".Dt ");
                 mCmd1.CommandText = sb.ToString();
-                dt = TorriTix.GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
+                dt = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters).getDataTable();
                 return dt.DefaultView;
             }
             catch (Exception ex)
@@ -328,7 +328,7 @@ namespace ValsaRel
                 GlobalFunctions.SetEmployeeStatus(ref mCmd1, ref sb, strEmpStatus, "empinfo");
                 sb.Append(" order by empinfo.emp_name,DailyAtten.Dt ");
                 mCmd1.CommandText = sb.ToString();
-                dt = TorriTix.GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
+                dt = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters).getDataTable();
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     if (Convert.ToInt32(dt.Rows[i]["Portion"]) == 1) dt.Rows[i]["AttenType"] = (Convert.ToString(dt.Rows[i]["AttenType1"] + "")); else dt.Rows[i]["AttenType"] = (Convert.ToString(dt.Rows[i]["AttenType1"] + "") + "/" + Convert.ToString(dt.Rows[i]["AttenType2"] + ""));
@@ -534,7 +534,7 @@ namespace ValsaRel
                 {
                     sb.Append(" order by DailyAtten.Dt ");
                     mCmd1.CommandText = sb.ToString();
-                    dtEmpDetails = TorriTix.GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
+                    dtEmpDetails = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters).getDataTable();
                     sb.Clear();
                     sb.Append(" Update DailyAtten Set ");
                     sb.Append(pFieldName);

@@ -20,7 +20,13 @@ namespace SylaTec
             ERROR = 7
         }
 
-        public static void ExceptionLog(string userMsg, Exception ex, Type myType, SpineException.SpineExceptionType expType = SpineExceptionType.DataAccess)
+        // The data access layer logs its failures without naming the type.
+        public static void ExceptionLog(string userMsg, Exception ex, Type myType)
+        {
+            ExceptionLog(userMsg, ex, myType, SpineExceptionType.DataAccess);
+        }
+
+        public static void ExceptionLog(string userMsg, Exception ex, Type myType, SpineException.SpineExceptionType expType)
         {
             try
             {

@@ -22,7 +22,7 @@ namespace HRUserSetup
             try
             {
                 sql = "Select SetupType,SetupValue,DisplayValue from UserSetup order by SetupType";
-                ds = objDB.ExecDataSet(sql, null);
+                ds = objDB.ExecDataSet(sql);
                 dv.Table = ds.Tables[0];
                 dv.RowFilter = "DisplayValue='PaySlip'";
                 dv.RowStateFilter = System.Data.DataViewRowState.CurrentRows;
@@ -588,7 +588,7 @@ namespace HRUserSetup
             try
             {
                 sql = "Select SetupType,SetupValue,DisplayValue from UserSetup where (DisplayValue='WebSetting' or DisplayValue ='AttenWebSetUp') order by SetupType";
-                ds = objDB.ExecDataSet(sql, null);
+                ds = objDB.ExecDataSet(sql);
                 dv.Table = ds.Tables[0];
                 dv.RowFilter = "";
                 dv.RowStateFilter = System.Data.DataViewRowState.CurrentRows;

@@ -155,7 +155,7 @@ namespace ValsaRel
 
                                     dblLateTotal = 0;
                                     dblEffectiveHrsTotal = 0;
-                                    DataSet DsResult1 = this.DailyInOutReport_13145("", Convert.ToInt32(DtEmp.Rows[j]["emp_code"]), Convert.ToDateTime(DtRecords.Rows[k]["dt"]), Convert.ToDateTime(DtRecords.Rows[k]["dt"]), "", "", "", 0, true, false, false, 0, "", "1", "N", "Y", false, false);
+                                    DataSet DsResult1 = this.DailyInOutReport("", Convert.ToInt32(DtEmp.Rows[j]["emp_code"]), Convert.ToDateTime(DtRecords.Rows[k]["dt"]), Convert.ToDateTime(DtRecords.Rows[k]["dt"]), "", "", "", 0, true, false, false, 0, "", "1", "N", "Y", false, false);
                                     DataTable dtEmpShift = new DataTable();
                                     dtEmpShift = DsResult1.Tables[0];
                                     if (dtEmpShift != null && dtEmpShift.Rows.Count > 0)

@@ -235,12 +235,12 @@ namespace ValsaRel
                 catch (Exception)
                 {
                 }
-                objDB.CommitTrans(true);
+                objDB.CommitTrans();
                 return true;
             }
             catch (Exception Exp)
             {
-                objDB.RollbackTrans(true);
+                objDB.RollbackTrans();
                 ex = Exp;
                 return false;
             }

@@ -383,6 +383,11 @@ namespace SpineWorkFlow
 
         }
 
+        public int GetEmployeeStage(int _WorkModule_ID, int _ApproverEmpCode, int _EmpCode)
+        {
+            return GetEmployeeStage(_WorkModule_ID, _ApproverEmpCode, _EmpCode, "");
+        }
+
         public int GetEmployeeStage(int _WorkModule_ID, int _ApproverEmpCode, int _EmpCode, string wFilterCond)
         {
             int mCount = 0;

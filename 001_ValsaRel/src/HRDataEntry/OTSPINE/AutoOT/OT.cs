@@ -559,7 +559,7 @@ namespace ValsaRel
 
 
                         }
-                        objDB.CommitTrans(true);
+                        objDB.CommitTrans();
                     }
 
                 }
@@ -568,7 +568,7 @@ namespace ValsaRel
             catch (Exception e)
             {
 
-                objDB.RollbackTrans(true);
+                objDB.RollbackTrans();
                 return false;
             }
             finally

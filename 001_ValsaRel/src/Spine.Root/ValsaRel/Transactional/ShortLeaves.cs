@@ -645,7 +645,7 @@ namespace ValsaRel
                     {
                         this.AppStatus = "A";
                         ActionID = 2;
-                        i = objWorkflow.GetEmployeeStage(objWorkflow.WorkModule_ID, this.HODEmpCode, this.EmpCode, "");
+                        i = objWorkflow.GetEmployeeStage(objWorkflow.WorkModule_ID, this.HODEmpCode, this.EmpCode);
 
                         FinalApproverEmpCode = this.HODEmpCode;
 

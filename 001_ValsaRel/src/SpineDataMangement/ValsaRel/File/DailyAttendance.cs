@@ -16,6 +16,15 @@ namespace ValsaRel
     {
         #region Daily Inout Report
 
+        public DataSet DailyInOutReport(string mFilterCond, int empCode, DateTime? fromDt, DateTime? toDate
+            , string IpAdd, string machineName, string InOutType, int mApproverEmpCode, bool pHRView, bool OrderbyEmpName = false
+            , bool fence = false, byte FenceVal = 0, string Userfilter = "", string strEmpStatus = "", string IsEffUsedHrsChecked = "", string IsEffLostHrsChecked = ""
+            , bool IsShowSwipeDatenotUpdated = false, bool IsCallForArchive = false)
+        {
+            return DailyInOutReport_13145(mFilterCond, empCode, fromDt, toDate, IpAdd, machineName, InOutType, mApproverEmpCode, pHRView, OrderbyEmpName,
+                fence, FenceVal, Userfilter, strEmpStatus, IsEffUsedHrsChecked, IsEffLostHrsChecked, IsShowSwipeDatenotUpdated, IsCallForArchive);
+        }
+
         public DataSet DailyInOutReport_13145(string mFilterCond, int empCode, DateTime? fromDt, DateTime? toDate
             , string IpAdd, string machineName, string InOutType, int mApproverEmpCode, bool pHRView, bool OrderbyEmpName = false
             , bool fence = false, byte FenceVal = 0, string Userfilter = "", string strEmpStatus = "",string IsEffUsedHrsChecked = "", string IsEffLostHrsChecked = ""

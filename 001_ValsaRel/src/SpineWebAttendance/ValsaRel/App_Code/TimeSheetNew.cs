@@ -368,7 +368,7 @@ namespace ValsaRel
         //To fill up the dropdownlist which contain list of TimeSheets Defintions which have their associated timesheet masters unlocked
         public static void TimeSheetUnlockDefList(SqlDataSource mSqlDataSource1, string mProvider1)
         {
-            PelriZa.Interface.IDatabase objDB = PelriZa.Factory.GalroNor.CreateFactory(mProvider1);
+            PelriZa.Interface.IDatabase objDB = new PelriZa.Factory.GalroNor(mProvider1).CreateDatabaseObject();
             try
             {
                 StringBuilder sb = new StringBuilder();

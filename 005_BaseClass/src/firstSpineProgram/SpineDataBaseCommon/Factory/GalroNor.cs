@@ -6,6 +6,20 @@ namespace PelriZa.Factory
     public class GalroNor
     {
         public static int dbType = 2;
+
+        // The factory for one provider, as some callers make it.
+        private string mProvider;
+
+        public GalroNor(string Provider)
+        {
+            mProvider = Provider;
+        }
+
+        public IDatabase CreateDatabaseObject()
+        {
+            return CreateFactory(mProvider);
+        }
+
         public static IDatabase CreateFactory(string Provider)
         {
 

@@ -1164,6 +1164,12 @@ namespace TorriTix
 
         }
 
+        // The DbType of a SqlDataSource parameter of the given type.
+        public static DbType SqlDbType(TypeCode typeCode)
+        {
+            return Parameter.ConvertTypeCodeToDbType(typeCode);
+        }
+
         public static DataTable getDataTable(DataSet dsSource)
         {
             try

@@ -27,7 +27,7 @@ namespace HRUserSetup
             try
             {
                 mQry = "Select SetupType, SetupValue, DisplayValue from UserSetup Where DisplayValue='SendEmailToHrSettings' order by SetupType";
-                mDS = objDB.ExecDataSet(mQry, null);
+                mDS = objDB.ExecDataSet(mQry);
                 mDV.Table = mDS.Tables[0];
 
                 for (i = 0; i < mDV.Count; i++)
@@ -314,7 +314,7 @@ namespace HRUserSetup
             try
             {
                 mQry = "Select SetupType, SetupValue, DisplayValue from UserSetup Where DisplayValue='WebPassSetting' order by SetupType";
-                mDS = objDB.ExecDataSet(mQry, null);
+                mDS = objDB.ExecDataSet(mQry);
                 mDV.Table = mDS.Tables[0];
 
                 for (i = 0; i < mDV.Count; i++)
@@ -356,7 +356,7 @@ namespace HRUserSetup
             try
             {
                 mQry = "Select SetupType,SetupValue,DisplayValue from UserSetup Where DisplayValue='OtherSett' order by SetupType";
-                mDS = objDB.ExecDataSet(mQry, null);
+                mDS = objDB.ExecDataSet(mQry);
                 mDV.Table = mDS.Tables[0];
 
                 for (i = 0; i < mDV.Count; i++)
@@ -699,7 +699,7 @@ namespace HRUserSetup
                 mSb.Append(" WHERE DisplayValue ='UserDefinedThemeWebSetup' ");
                 mSb.Append(" ORDER BY SetupType ");
 
-                mDS = objDB.ExecDataSet(mSb.ToString(), null);
+                mDS = objDB.ExecDataSet(mSb.ToString());
                 mDV.Table = mDS.Tables[0];
 
                 for (i = 0; i < mDV.Count; i++)

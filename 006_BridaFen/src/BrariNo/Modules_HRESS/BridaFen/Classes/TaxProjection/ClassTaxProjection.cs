@@ -323,7 +323,7 @@ namespace BridaFen
                     if (type == "D" && typeofpayment == "D")
                     {
                         sb.Append(" and IsHouseLetOut = ? ");
-                        mSqlDataSource1.SelectParameters.Add("@IsHouseLetOut", TypeCode.String, IsHouseLetOut);
+                        mSqlDataSource1.SelectParameters.Add("@IsHouseLetOut", GlobalFunctions.SqlDbType(TypeCode.String), IsHouseLetOut);
                     }
                 }
                 sb.Append(" ORDER BY Dt ");
