@@ -19,6 +19,15 @@ namespace Spine.Tests
 
         private static string[] Col(DataTable dt, string col) { return dt.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[col])).ToArray(); }
 
+        // The portal's login: the company's row in the admin database's ServerInfo gives the
+        // database and its type, and for MySQL the 60 pay columns a1..a60 (BraneBex.GSpinePayColNo).
+        private void Login()
+        {
+            db.Exec("delete from ServerInfo where CompanyCode = 'ESS'; insert into ServerInfo (CompanyCode, CompanyName, ProviderName, DataBaseId) values ('ESS', 'Acme', '" + db.ConnStr + "', 4)");
+            new WebConnection.SpineOLEDB("ESS", db.Provider);
+            Assert.Equal(60, WebConnection.BraneBex.GSpinePayColNo);
+        }
+
         // B7: the canteen's menu of a day is saved and listed per day, items joined in order.
         [Fact]
         public void MealsOfTheDayAreSavedAndListed()
@@ -134,7 +143,7 @@ namespace Spine.Tests
             db.Exec("insert into EmpBranch values ('B10', 27, 'Y')");
             db.Exec("insert into Col_Mast (col_code, col_name) values ('basic', 'Basic Salary')");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, br_code) values (9101, 'B10-1', 'Ira', 'B10'), (9102, 'B10-2', 'Jai', 'B10')");
-            db.Exec("insert into EmpPay values (9101, 25000), (9102, 30000)");
+            db.Exec("insert into EmpPay (emp_code, BASIC) values (9101, 25000), (9102, 30000)");
             DataTable report = new EmployeeReportWriter(db.Provider).ViewReport("EmpPay", "EmpPay", "empinfo.emp_t_code, empinfo.emp_name, EmpPay.basic,", " and empinfo.br_code = 'B10' order by empinfo.emp_code").Tables[0];
             Assert.Equal(new[] { "Employee Code", "Employee Name", "Basic Salary" }, report.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new[] { "B10-1|Ira|25000", "B10-2|Jai|30000" }, report.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
@@ -155,12 +164,27 @@ namespace Spine.Tests
             finally { db.Exec("delete from UserSetup where SetupType = 'ShowWorkAnniversaryAsPer'"); }
         }
 
+        // B1: the home page's birthdays and wedding anniversaries of the employees still serving, by month and day.
+        [Fact]
+        public void HomePageListsBirthdaysAndWeddingAnniversaries()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, do_birth, do_left) values (9015, 'B1-5', 'Yamini', '1990-03-07', '2099-12-31'), (9016, 'B1-6', 'Zubin', '1985-12-25', '2020-12-31')");
+            db.Exec("insert into PersonalDetail (Emp_code, AnvDt) values (9015, '2015-11-02'), (9016, '2012-02-03')");
+            DataTable days = new HomePageComp().BirthDayReminders().Tables[0];
+            Assert.Equal(new[] { "9015|B|307", "9015|A|1102" }, days.Rows.Cast<DataRow>().Where(r => new[] { 9015, 9016 }.Contains(Convert.ToInt32(r["emp_code"])))
+                .Select(r => r["emp_code"] + "|" + r["mType"] + "|" + r["mday"]));   // Zubin has left
+        }
+
         // B1: the approver's home page counts what waits for him: an employee's swipe request goes
         // to his HOD through the workflow and is on the HOD's pending approvals, not on the employee's.
+        // The employee's own list counts his pending request and the appraisals open to his PMS category.
         [Fact]
         public void ApproverPendingListCountsTheRequestWaitingForHim()
         {
-            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker) values (9013, 'B1-3', 'Wasim', 'Y'), (9014, 'B1-4', 'Xena', 'Y')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, PMSCategoryId) values (9013, 'B1-3', 'Wasim', 'Y', 2), (9014, 'B1-4', 'Xena', 'Y', 1)");
+            db.Exec("insert into AppraisalPeriod (PeriodId, IsActive, PMSCategoryIDs) values (9131, 1, '1,2'), (9132, 1, '3'), (9133, 1, null)");
+            db.Exec("insert into AppraisalMast (PeriodId, emp_code, IsActive) values (9131, 0, 1), (9132, 0, 1), (9133, 9013, 1)");
+            db.Exec("insert ignore into WorkModule_Mast (WorkModule_ID, WorkModule_Name) values (10, 'Swipe Request')");
             db.Exec("delete from Aprlevel_Mast; delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log");
             db.Exec("insert into Aprlevel_Mast (Apr_level_Id, Apr_level_Name) values (1, 'Self'), (2, 'HOD')");
             db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (9013, 1, 9013), (9013, 2, 9014)");
@@ -168,10 +192,11 @@ namespace Spine.Tests
             var req = new ValsaRel.SwipeRequest(db.Provider) { EmpCode = 9013, App_date = new DateTime(2026, 2, 4), FromDate = new DateTime(2026, 2, 4), InOutMode = "B", SwipeReqType = 0,
                 InTime = new DateTime(1900, 1, 1, 9, 0, 0), OutTime = new DateTime(1900, 1, 1, 18, 0, 0), Remark = "card left home", AppStatus = "I" };
             Assert.True(req.SaveSwipeRequest(), "" + req.ex);
-            Func<int, string[]> pending = emp => new HomePageComp().ApproverPendingList(emp, true, false).Tables[0].Rows.Cast<DataRow>()
+            Func<int, bool, string[]> pending = (emp, approver) => new HomePageComp().ApproverPendingList(emp, approver, false).Tables[0].Rows.Cast<DataRow>()
                 .Where(r => r["mCount"] != DBNull.Value).Select(r => r["WorkModule_Name"] + "|" + r["mCount"]).ToArray();
-            Assert.Equal(new[] { "Swipe Request|1" }, pending(9014));
-            Assert.Empty(pending(9013));
+            Assert.Equal(new[] { "Swipe Request|1" }, pending(9014, true));
+            Assert.Empty(pending(9013, true));
+            Assert.Equal(new[] { "Swipe Request|1", "PMS|2", "PMS1|0" }, pending(9013, false));
         }
 
         // B2: an employee opens a request to edit his family members: they are copied into the
@@ -204,29 +229,38 @@ namespace Spine.Tests
             Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from TempUpdateReq where RequestId = " + reqId)));
         }
 
-        // B3: the payslip's months are those published to the portal, and its allowances are the
-        // month's amounts of each pay column, supplementary pay on a line of its own (or left out
-        // when the portal setting says so), empty lines left out.
+        // B3, after the portal's login: the payslip's months are those published to the portal (its
+        // years those processed), and its allowances are the month's amounts of each pay column,
+        // supplementary pay on a line of its own (or left out when the portal setting says so),
+        // empty lines left out. Its days paid are the days present and on leave less the
+        // supplementary days and, his grade counting them so (W), the weekly offs; the
+        // supplementary days are shown added.
         [Fact]
         public void PayslipListsPublishedMonthsAndAllowances()
         {
-            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values (9031, 202602, 1), (9031, 202603, 1), (9031, 202604, 0)");
+            Login();
+            db.Exec("insert into Atten (emp_code, mnth_year, year, webflag) values (9031, 202602, 2026, 1), (9031, 202603, 2026, 1), (9031, 202604, 2026, 0)");
             db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, new_basic, a1, a2, a3) values " +
                     "(9031, 202603, 'a1', 'HRA', '', '', 'A', 1, 1, 0, 5000, 0, 0), (9031, 202603, 'a2', 'Conveyance', '', '', 'A', 2, 1, 0, 0, 1600, 0), " +
                     "(9031, 202603, 'a3', 'Bonus', '', '', 'A', 3, 1, 0, 0, 0, 0), (9031, 202603, 'a1', 'HRA', 'S', 'N', 'A', 1, 1, 0, 1000, 0, 0)");
-            byte cols = WebConnection.BraneBex.GSpinePayColNo;
-            WebConnection.BraneBex.GSpinePayColNo = 3;
+            db.Exec("insert into EmpGrade (GradeId, Grade, WklyOff) values (31, 'G31', 'W')");
+            db.Exec("insert into PayslipLeave (emp_code, SalYear, SupType, supSubtype, wkly_off, tot_day, day_present, paid_holiday, sk_leave, cas_leave) values " +
+                    "(9031, 202603, '', '', 5, 31, 22, 1, 1, 2), (9031, 202603, 'S', 'N', 0, 0, 1, 0, 0, 0)");
             try
             {
                 var slip = new Payslip(db.Provider);
                 Assert.Equal(new[] { "202603", "202602" }, Col(slip.FillPeriod(9031).Tables[0], "mnth_year"));
                 Assert.Equal(202604, slip.LastProcessMonth(9031, 202601, 202612));
+                Assert.Contains("2026", Col(slip.FillAllPeriod(), "year"));
+                slip.EmpCode = 9031; slip.Grade = "G31"; slip.MnthYear = 202603;
+                slip.LeaveBalanceDetails();
+                Assert.Equal(("19.00 + 1.00", "15.00 + 1.00"), (slip.DaysPaid, slip.DaysPresent));
                 Func<string[]> allowances = () => new Payslip(db.Provider).PayslipAllow(9031, 202603).Tables[0].Rows.Cast<DataRow>().Select(r => r["col_name"] + "|" + r["AllowVal"]).ToArray();
                 Assert.Equal(new[] { "HRA-Supplementary|1000", "HRA|4000", "Conveyance|1600" }, allowances());
                 db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('WebAddSupplimen', '0', 'WebSetting')");
                 Assert.Equal(new[] { "HRA|4000", "Conveyance|1600" }, allowances());
             }
-            finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'WebAddSupplimen'"); }
+            finally { db.Exec("delete from UserSetup where SetupType = 'WebAddSupplimen'"); }
         }
 
         private static readonly string NewRegimeSlabs2526 = "insert into TaxSlabNew values (2025, 2026, 0, 300000, 0, 0, 4, 0), (2025, 2026, 300001, 700000, 5, 0, 4, 0), " +
@@ -295,15 +329,56 @@ namespace Spine.Tests
             db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, stayingin, decamt) values (942, 9042, '2025-04-01', 'P', 'R', 'M', 250000), (943, 9042, '2025-06-01', 'M', 'I', '', 150000)");
             db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, providedfor, vehiexpby, hp, driver, decamt) values (944, 9042, '2025-04-01', '1', 'V', 'B', 'R', 'L', '0', 12)");
             db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'; insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('HRAExcempt', '0', 'Form16')");   // the exemption over the year
-            byte cols = WebConnection.BraneBex.GSpinePayColNo;
-            WebConnection.BraneBex.GSpinePayColNo = 3;
+            Login();
             try
             {
                 DataTable figures = new TaxProjection(db.Provider).ProjectedSalary0708(9042, 202504, 202603).Tables["ReimExemption"];
                 Func<string, double> fig = name => Convert.ToDouble(figures.Select("Col_Name = '" + name + "'")[0]["Col_Amt"]);
                 Assert.Equal((190000.0, 150000.0, 21600.0), (fig("HRA"), fig("Investment"), fig("Vehicle")));
             }
-            finally { WebConnection.BraneBex.GSpinePayColNo = cols; db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'"); }
+            finally { db.Exec("delete from UserSetup where SetupType = 'HRAExcempt'"); }
+        }
+
+        // B4, after the portal's login: with half the year processed, the projection carries the pay
+        // as it stands (EmpPay, the grade's taxable columns) over the six months to come, takes in
+        // the previous employer's salary, and lists each processed month's TDS (the grade's column
+        // a60): supplementary pay adjusted into May (300) comes out of May and goes to June, when paid.
+        [Fact]
+        public void ProjectionCarriesThePayOverTheMonthsToCome()
+        {
+            Login();
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9044, 'B4-4', 'Zoya', 'Y', 'G44', '2020-01-01', '2099-12-31', '1990-01-01')");
+            db.Exec("insert into Setup (gr_code, name, code) values ('G44', 'H.R.A', 'a1'), ('G44', 'TDS', 'a60'), ('G44', 'ExcludeAccomodation', '')");   // the payroll keeps a grade's empty settings too
+            string[] months = Enumerable.Range(0, 6).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag, gr_code, a60) values " + string.Join(",", months.Select((m, i) => "(9044, " + m + ", 1, 'G44', " + (i < 2 ? 2000 : 2500) + ")")));
+            db.Exec("insert into Suplimen (emp_code, gr_code, AdjustIn, PaidIn, SupType, a60) values (9044, 'G44', 202505, 202506, 'A', 300)");
+            db.Exec("insert into EmpPay (emp_code, gr_code, new_basic, a1) values (9044, 'G44', 50000, 20000)");
+            db.Exec("insert into Col_Mast (gr_code, col_code, col_name, taxable, month_daily) values ('G44', 'a1', 'HRA', 1, 'M')");
+            db.Exec("insert into PrevSal (emp_code, fromfy, tofy, totalbasic, TDS) values (9044, 2025, 2026, 80000, 6000)");
+            var tax = new TaxProjection(db.Provider);
+            DataSet figures = tax.ProjectedSalary0708(9044, 202504, 202603);
+            Assert.Equal(new[] { "a1|120000", "New_basic|300000" }, figures.Tables["ActualTotalAllowance"].Rows.Cast<DataRow>().Select(r => r["col_code"] + "|" + r["ProjAmt"]));
+            Assert.Equal((80000f, 6000f), (tax.PrevBasic, tax.PrevTDS));
+            Assert.Equal(new[] { 2000.0, 1700, 2800, 2500, 2500, 2500 }, figures.Tables["dtAllMonthTDS"].Rows[0].ItemArray.Select(Convert.ToDouble));
+        }
+
+        // B4: the declarations an employee may copy into proofs: those of the year with an amount
+        // declared and no proof amount yet, not themselves copies.
+        [Fact]
+        public void DeclarationsToCopyAreListed()
+        {
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, decamt, WebMadeAmt, RefSr_no) values (945, 9045, '2025-06-01', 'M', 'I', 150000, 0, null), " +
+                    "(946, 9045, '2025-06-02', 'M', 'I', 50000, 0, 945), (947, 9045, '2025-07-01', 'M', 'I', 20000, 20000, null), (948, 9045, '2025-08-01', 'M', 'I', 0, 0, null), (949, 9045, '2024-08-01', 'M', 'I', 1000, 0, null)");
+            var list = new System.Web.UI.WebControls.SqlDataSource();
+            new TaxProjection(db.Provider).FillCopyInvestmentEntries(9045, "2025-04-01", "2026-03-31", ref list);
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+            {
+                var cmd = new MySql.Data.MySqlClient.MySqlCommand(list.SelectCommand, c);
+                foreach (System.Web.UI.WebControls.Parameter p in list.SelectParameters) cmd.Parameters.AddWithValue(p.Name, p.DefaultValue);
+                var rows = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter(cmd).Fill(rows);
+                Assert.Equal(new[] { "945" }, Col(rows, "sr_no"));
+            }
         }
 
         // B4: a declaration HR rejects no longer counts, and its narration keeps the amount declared.

@@ -270,8 +270,17 @@ namespace BridaFen
                         strSQL.Append(" from empinfo, PersonalDetail ");
                         strSQL.Append(" where empinfo.emp_code = PersonalDetail.emp_code and AnvDt is not null and do_left>=?   ");
                         break;
-                    case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MySQL:
+                        strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
+                        strSQL.Append(" CAST(CONCAT(date_format(do_birth, '%m'), date_format(do_birth, '%d')) as UNSIGNED) as  mday ");
+                        strSQL.Append(" from empinfo Where do_left>=?  ");
+                        strSQL.Append(" Union All ");
+                        strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,AnvDt as RemDate,'A' as mType, ");
+                        strSQL.Append(" CAST(CONCAT(date_format(AnvDt, '%m'), date_format(AnvDt, '%d')) as UNSIGNED) as  mday ");
+                        strSQL.Append(" from empinfo , PersonalDetail ");
+                        strSQL.Append(" where empinfo.emp_code = PersonalDetail.emp_code and AnvDt is not null and do_left>=?   ");
+                        break;
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                         
                         strSQL.Append(" Select empinfo.emp_code,emp_t_code,emp_name,do_birth as RemDate,'B' as mType, ");
                         strSQL.Append(" case len(cast( datepart(day,convert(datetime,do_birth,103)) as nvarchar)) when ");
