@@ -1308,12 +1308,39 @@ CREATE TABLE IF NOT EXISTS TempUpdateReq (
 -- MySQL after the portal's login). Atten also holds the month's grade and pay (the tax
 -- projection's month-by-month TDS) and its year (the payslip report's periods).
 -- Atten.cas_leave: the casual leave the payroll counted, reconciled by 001 MonthlyAttenInfo.
+-- The month's leave taken, credited (_increm) and encashed (ench) give the payslip's leave
+-- balances, from the year's opening in leave_mast.
 CREATE TABLE IF NOT EXISTS Atten (
   emp_code INT NOT NULL,
   mnth_year INT NOT NULL,
   mnth INT,
   webflag INT,
   cas_leave DECIMAL(18,2),
+  priv_leave DOUBLE,
+  sk_leave DOUBLE,
+  OthLeave DOUBLE,
+  compen_leave_enjoy DOUBLE,
+  compen_leave_accrued DOUBLE,
+  L1 DOUBLE,
+  L2 DOUBLE,
+  L3 DOUBLE,
+  L4 DOUBLE,
+  L5 DOUBLE,
+  priv_increm DOUBLE,
+  sk_increm DOUBLE,
+  cas_increm DOUBLE,
+  compen_increm DOUBLE,
+  OthIncrement DOUBLE,
+  plench DOUBLE,
+  clench DOUBLE,
+  skench DOUBLE,
+  otench DOUBLE,
+  coench DOUBLE,
+  L1_ench DOUBLE,
+  L2_ench DOUBLE,
+  L3_ench DOUBLE,
+  L4_ench DOUBLE,
+  L5_ench DOUBLE,
   year INT,
   gr_code VARCHAR(20),
   a1 DOUBLE,
@@ -1376,6 +1403,34 @@ CREATE TABLE IF NOT EXISTS Atten (
   a58 DOUBLE,
   a59 DOUBLE,
   a60 DOUBLE
+);
+
+-- 006 Payslip: an employee's leave year (year1..year2, months yyyymm), its opening leave
+-- and the leave credited.
+CREATE TABLE IF NOT EXISTS leave_mast (
+  emp_code INT,
+  year1 INT,
+  year2 INT,
+  priv_leave DOUBLE,
+  cas_leave DOUBLE,
+  sk_leave DOUBLE,
+  OthLeave DOUBLE,
+  compen_leave DOUBLE,
+  L1_leave DOUBLE,
+  L2_leave DOUBLE,
+  L3_leave DOUBLE,
+  L4_leave DOUBLE,
+  L5_leave DOUBLE,
+  cr_priv_leave DOUBLE,
+  cr_cas_leave DOUBLE,
+  cr_sk_leave DOUBLE,
+  cr_Oth_leave DOUBLE,
+  cr_compen_leave DOUBLE,
+  cr_L1_leave DOUBLE,
+  cr_L2_leave DOUBLE,
+  cr_L3_leave DOUBLE,
+  cr_L4_leave DOUBLE,
+  cr_L5_leave DOUBLE
 );
 
 CREATE TABLE IF NOT EXISTS PayslipAllow (

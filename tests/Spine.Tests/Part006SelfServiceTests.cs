@@ -305,12 +305,15 @@ namespace Spine.Tests
         // supplementary pay on a line of its own (or left out when the portal setting says so),
         // empty lines left out. Its days paid are the days present and on leave less the
         // supplementary days and, his grade counting them so (W), the weekly offs; the
-        // supplementary days are shown added.
+        // supplementary days are shown added. Its leave balances are the leave year's opening plus
+        // the months' credits less the leave taken and encashed, up to the payslip's month.
         [Fact]
         public void PayslipListsPublishedMonthsAndAllowances()
         {
             Login();
-            db.Exec("insert into Atten (emp_code, mnth_year, year, webflag) values (9031, 202602, 2026, 1), (9031, 202603, 2026, 1), (9031, 202604, 2026, 0)");
+            db.Exec("insert into Atten (emp_code, mnth_year, year, webflag, priv_leave, priv_increm, plench, cas_leave) values " +
+                    "(9031, 202602, 2026, 1, 1, 1.5, 0, 1), (9031, 202603, 2026, 1, 2, 1.5, 3, 0), (9031, 202604, 2026, 0, 5, 1.5, 0, 0)");
+            db.Exec("insert into leave_mast (emp_code, year1, year2, priv_leave, cas_leave) values (9031, 202601, 202612, 10, 6)");
             db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, new_basic, a1, a2, a3) values " +
                     "(9031, 202603, 'a1', 'HRA', '', '', 'A', 1, 1, 0, 5000, 0, 0), (9031, 202603, 'a2', 'Conveyance', '', '', 'A', 2, 1, 0, 0, 1600, 0), " +
                     "(9031, 202603, 'a3', 'Bonus', '', '', 'A', 3, 1, 0, 0, 0, 0), (9031, 202603, 'a1', 'HRA', 'S', 'N', 'A', 1, 1, 0, 1000, 0, 0)");
@@ -326,6 +329,7 @@ namespace Spine.Tests
                 slip.EmpCode = 9031; slip.Grade = "G31"; slip.MnthYear = 202603;
                 slip.LeaveBalanceDetails();
                 Assert.Equal(("19.00 + 1.00", "15.00 + 1.00"), (slip.DaysPaid, slip.DaysPresent));
+                Assert.Equal((7f, 5f), (slip.BalPL, slip.BalCL));
                 Func<string[]> allowances = () => new Payslip(db.Provider).PayslipAllow(9031, 202603).Tables[0].Rows.Cast<DataRow>().Select(r => r["col_name"] + "|" + r["AllowVal"]).ToArray();
                 Assert.Equal(new[] { "HRA-Supplementary|1000", "HRA|4000", "Conveyance|1600" }, allowances());
                 db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('WebAddSupplimen', '0', 'WebSetting')");

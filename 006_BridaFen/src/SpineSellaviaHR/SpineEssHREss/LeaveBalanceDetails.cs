@@ -302,6 +302,7 @@ namespace BridaFen
                     case (int)BraneBex.GetDatabaseType.Oracle:
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         this.sb.Remove(0, sb.Length);
                         sb.Append(" SELECT leave_mast.emp_code, sum(atten.priv_increm) AS increm_pl,");
                         sb.Append(" sum(atten.sk_increm) AS increm_sk,  sum(atten.cas_increm) AS increm_cl,");
