@@ -132,7 +132,15 @@ CREATE TABLE IF NOT EXISTS UserRecWebLog (
   LogDesc VARCHAR(1000),
   LogDate DATETIME
 );
-CREATE OR REPLACE VIEW UserWebLogEmpList AS SELECT Emp_Code, Emp_T_Code FROM EmpInfo;
+-- The payroll (desktop) users who use the portal: their visits are stored under the user's code
+-- negated, and UserWebLogEmpList lists them so, beside the employees.
+CREATE TABLE IF NOT EXISTS Users (
+  User_Code INT NOT NULL,
+  User_Name VARCHAR(100),
+  PRIMARY KEY (User_Code)
+);
+CREATE OR REPLACE VIEW UserWebLogEmpList AS SELECT Emp_Code, Emp_T_Code FROM EmpInfo
+  UNION ALL SELECT User_Code * -1, User_Name FROM Users;
 
 -- 010 DbCommon.AddWebAlert: the alerts shown to an approver on the portal.
 CREATE TABLE IF NOT EXISTS NotificationMast (
@@ -158,6 +166,85 @@ CREATE TABLE IF NOT EXISTS UserSetup (
   SetupType VARCHAR(100),
   SetupValue VARCHAR(2000),
   DisplayValue VARCHAR(100)
+);
+
+-- 008 PayslipUserSetUp.SavePMSSetup: the appraisal (PMS) settings, one row of SetUpType 'PMS'.
+CREATE TABLE IF NOT EXISTS PMSWebSetUp (
+  SetUpType VARCHAR(10),
+  HederNote VARCHAR(2500),
+  HideGraceCol TINYINT,
+  HideSelfWtg TINYINT,
+  ScoreWithoutDesi TINYINT,
+  EmailToHOD VARCHAR(1),
+  EmailToNextHOD VARCHAR(1),
+  EmailToHR VARCHAR(1),
+  SMSToHOD VARCHAR(1),
+  SMSToNextHOD VARCHAR(1),
+  SMSToHR VARCHAR(1),
+  DefaultWtgValue DOUBLE,
+  IsEmpGoal100 TINYINT,
+  ShowHodComment TINYINT,
+  HideGraceScoreApr TINYINT,
+  HODCommToEmpRpt TINYINT,
+  HRCommToEmpRpt TINYINT,
+  AllowEmpAgreePMS TINYINT,
+  MaxEmpGoalDef INT,
+  HideEmpInfoForHOD TINYINT,
+  HideEmpInfoForHOD_Options VARCHAR(100),
+  NormForm VARCHAR(2500),
+  AllowEmpSelGoalFrmLib TINYINT,
+  DoNotAllowToActCal_GoalsInProc TINYINT,
+  GoalBasedTask TINYINT,
+  AllowAprSelGoalFrmLib TINYINT,
+  AllowHRSelGoalFrmLib TINYINT,
+  ShowHOD1 TINYINT,
+  ShowHOD2 TINYINT,
+  ShowHOD3 TINYINT,
+  ShowHOD4 TINYINT,
+  ShowHOD5 TINYINT,
+  ShowHRValue TINYINT,
+  ShowCorrectionFactor TINYINT,
+  AllowPastDaysEntry DATE,
+  ShowHODHRValueforHR TINYINT,
+  ShowHODKSAKRAGoals VARCHAR(100),
+  EmpDescMandotary VARCHAR(100),
+  CalcHRRating VARCHAR(100),
+  DecimalValue INT,
+  RestrictGoalWithTotWeightage INT,
+  ShowCorrFactorforKRA TINYINT,
+  ShowCorrFactorforGoal TINYINT,
+  CalCorrFactorforKRA VARCHAR(100),
+  CalCorrFactorforGoal VARCHAR(100),
+  AppraisalCommentIsMandatory TINYINT,
+  DocSelfAppr VARCHAR(100),
+  CalCorrFactorforKRAHOD1 VARCHAR(100),
+  CalCorrFactorforKRAHOD2 VARCHAR(100),
+  CalCorrFactorforKRAHOD3 VARCHAR(100),
+  CalCorrFactorforKRAHOD4 VARCHAR(100),
+  CalCorrFactorforKRAHOD5 VARCHAR(100),
+  CalCorrFactorforGoalHOD1 VARCHAR(100),
+  CalCorrFactorforGoalHOD2 VARCHAR(100),
+  CalCorrFactorforGoalHOD3 VARCHAR(100),
+  CalCorrFactorforGoalHOD4 VARCHAR(100),
+  CalCorrFactorforGoalHOD5 VARCHAR(100),
+  ShowProgressBar TINYINT,
+  ShowGoalHeadCategoryWtg TINYINT,
+  ShowSlabInfoWithRating TINYINT,
+  ShowKPISectionalScoreCal TINYINT,
+  ShowTrainingAndKnowledge TINYINT,
+  ShowPotentialAssessments TINYINT,
+  ShowPastAppraisalData TINYINT,
+  Show9boxData TINYINT,
+  ShowmanagerRemarks TINYINT,
+  ShowFinalassessmentRR TINYINT,
+  ShowApprWtgRating TINYINT,
+  ShowFeedback TINYINT,
+  ShowKPIHODLevel1Rating TINYINT,
+  ShowKPIHODLevel2Rating TINYINT,
+  ShowKPIHODLevel3Rating TINYINT,
+  ShowKPIHODLevel4Rating TINYINT,
+  ShowKPIHODLevel5Rating TINYINT,
+  ShowKPIAverageScore TINYINT
 );
 
 -- 008 PayslipUserSetUp.SaveLeaveUserSetup: the leave notes shown on the portal.
@@ -1279,6 +1366,13 @@ CREATE TABLE IF NOT EXISTS Aprlevel_Mast (
   PRIMARY KEY (Apr_level_Id)
 );
 
+-- ApproverDefList: the approval levels a module's approvers are defined at, which its rule must hold
+-- (WorkFlowRules.ValidateWorkflowRuleDef).
+CREATE TABLE IF NOT EXISTS ApproverDefList (
+  WorkModule_ID INT NOT NULL,
+  AprLevelId INT NOT NULL
+);
+
 CREATE TABLE IF NOT EXISTS WorkModule_Mast (
   WorkModule_ID INT NOT NULL,
   WorkModule_Name VARCHAR(100),
@@ -1492,17 +1586,25 @@ CREATE TABLE IF NOT EXISTS user_info (
   Setting INT
 );
 
--- 006 HomePageComp.GetMenuList: the portal's menus (menu_info is part 009's: the columns it lacks are
--- invisible, so that positional inserts into it keep working).
+-- 006 HomePageComp.GetMenuList: the portal's menus (menu_info is part 009's: WebUpgrade copies it
+-- whole with select *, so every column is visible).
 CREATE TABLE IF NOT EXISTS menu_info (
   SrId INT NOT NULL,
   MENU_ALLOW VARCHAR(1),
   admin_menu VARCHAR(1),
-  menu_id VARCHAR(20) INVISIBLE,
-  menu_title VARCHAR(200) INVISIBLE,
-  sub_menu_id VARCHAR(20) INVISIBLE,
-  menu_order INT INVISIBLE,
+  menu_id VARCHAR(20),
+  menu_title VARCHAR(200),
+  sub_menu_id VARCHAR(20),
+  menu_order INT,
   PRIMARY KEY (SrId)
+);
+
+-- 009 WebUpgrade: the visitors' register, which the 6.0.8 step gives a Remark column.
+CREATE TABLE IF NOT EXISTS VisitorReg (
+  VisitorId INT,
+  VisitorName VARCHAR(40),
+  VisitorMobileNo VARCHAR(20),
+  VisitorFlag TINYINT
 );
 
 -- 009 ChatAppQA: the chat's questions and answers, and the attendance types (part 001) whose

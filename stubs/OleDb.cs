@@ -47,8 +47,8 @@ namespace System.Data.OleDb
                     case OleDbType.Double: return DbType.Double;
                     case OleDbType.Single: return DbType.Single;
                     case OleDbType.Decimal: case OleDbType.Numeric: case OleDbType.Currency: return DbType.Decimal;
-                    case OleDbType.Date: case OleDbType.DBDate: return DbType.Date;
-                    case OleDbType.DBTime: case OleDbType.DBTimeStamp: case OleDbType.Filetime: return DbType.DateTime;
+                    case OleDbType.DBDate: return DbType.Date;
+                    case OleDbType.Date: case OleDbType.DBTime: case OleDbType.DBTimeStamp: case OleDbType.Filetime: return DbType.DateTime;
                     default: return DbType.String;
                 }
             }
@@ -64,11 +64,12 @@ namespace System.Data.OleDb
         public override object Value { get; set; }
         public override void ResetDbType() { OleDbType = OleDbType.VarWChar; }
 
-        // The value MariaDB is sent: a date-only type drops the time, as the OLE DB provider does.
+        // The value MariaDB is sent: the date-only type (DBDate) drops the time, as the OLE DB
+        // provider does; Date is OLE DB's date with its time of day.
         internal MySqlParameter ToMySql()
         {
             object v = Value ?? DBNull.Value;
-            if ((OleDbType == OleDbType.Date || OleDbType == OleDbType.DBDate) && v is DateTime d) v = d.Date;
+            if (OleDbType == OleDbType.DBDate && v is DateTime d) v = d.Date;
             return new MySqlParameter(ParameterName, v) { Direction = Direction, SourceColumn = SourceColumn, SourceVersion = SourceVersion };
         }
     }

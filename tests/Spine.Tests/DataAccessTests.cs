@@ -94,14 +94,16 @@ namespace Spine.Tests
             Assert.Equal(7, FAMSCommon.GetMaxID("Fams", "FamsId", db.ConnStr));
         }
 
-        // D3: a user's page visits are saved, then reported by menu, user and date.
+        // D3: a user's page visits are saved, then reported by menu, user and date (a visit of the
+        // day is in a report from that day to that day); a payroll user's visits are kept under his
+        // code negated and reported under his name.
         [Fact]
         public void UserWebLogSavesVisitsAndReportsThem()
         {
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name) values (31, 'E031', 'Ravi')");
             var log = new UserWebLog();
             log.Emp_code = 31; log.UserType = 1; log.TopMenuName = "Attendance"; log.ModuleName = "Swipe Request";
-            log.LogDesc = "Applied"; log.LogDate = DateTime.Today; log.ActionId = 1; log.UserIP = "127.0.0.1";
+            log.LogDesc = "Applied"; log.LogDate = DateTime.Today.AddHours(12); log.ActionId = 1; log.UserIP = "127.0.0.1";
             Assert.True(log.saveUserWebLog());
             Assert.True(log.saveUserRecWebLog(log.SrId, "request 12"));
             log.TopMenuName = "Leave";
@@ -113,6 +115,13 @@ namespace Spine.Tests
             Assert.Equal("E031", row["Emp_t_code"]);
             Assert.Equal(1L, Convert.ToInt64(row["RecWebLog"]));
             Assert.Equal(2, log.UserWebLogReport("", "", "", 31, "", "", "", "", "").Rows.Count);
+
+            db.Exec("insert into Users (User_Code, User_Name) values (5, 'payadmin')");
+            System.Web.HttpContext.Current.Session["PayrollUser"] = "1";
+            log.Emp_code = 5; log.TopMenuName = "Payroll";
+            Assert.True(log.saveUserWebLog());
+            row = Assert.Single(log.UserWebLogReport("Payroll", "", "", -5, day, day, "", "", "").Rows.Cast<DataRow>());
+            Assert.Equal("payadmin", row["Emp_t_code"]);
         }
 
         // D4: an alert for an approver is stored for the portal to show.

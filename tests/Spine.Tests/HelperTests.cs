@@ -18,7 +18,8 @@ namespace Spine.Tests
     [Collection("db")]
     public class HelperTests
     {
-        public HelperTests(SpineDb db) { db.NewSession(); }
+        private readonly SpineDb db;
+        public HelperTests(SpineDb db) { this.db = db; db.NewSession(); }
 
         // Y1: ages, retirement, service, financial years, month ids, rounding, number to words, lists.
         [Fact]
@@ -35,6 +36,11 @@ namespace Spine.Tests
             int toYear = 0;
             Assert.Equal(202404, QuameTia.ReturnPeriod(QuameTia.YearPatternType.Financial, 2024, ref toYear));
             Assert.Equal(202503, toYear);
+            DateTime mayTo = default(DateTime);
+            Assert.Equal(new DateTime(2024, 5, 1), QuameTia.ReturnPeriod(QuameTia.YearPatternType.May, 2024, ref mayTo));
+            Assert.Equal(new DateTime(2025, 4, 30), mayTo);
+            Assert.Equal(1240, QuameTia.roundRupee(1235.40));
+            Assert.Equal(1240, QuameTia.roundRupee(1231.40, 2));
             Assert.Equal(4, QuameTia.ReturnWklyOff(12, 2026));
             Assert.Equal(1235, QuameTia.RoundOffNetSalary(1234.4, QuameTia.RndOffNetSalary.NextToRupee));
             Assert.Equal(1230, QuameTia.RoundOffNetSalary(1234.4, QuameTia.RndOffNetSalary.NearTo10Rupee));
@@ -55,18 +61,24 @@ namespace Spine.Tests
             Assert.False(QuameTia.ValidateMonthYear("Mar2024", ref mnthYear));
         }
 
-        // Y2: an exception is written to the day's log file.
+        // Y2: an exception is written to the day's log file, and so is a query that fails in the
+        // MySQL layer; T1: GlobalFunctions' own exception log writes into the same folder.
         [Fact]
         public void ExceptionLogWritesTheDaysFile()
         {
             string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory + "ErrorInfo", DateTime.Now.ToString("ddMMyyyy") + ".xml");
             if (File.Exists(file)) File.Delete(file);
             SpineException.ExceptionLog("Payslip failed", new InvalidOperationException("no salary"), typeof(HelperTests), SpineException.SpineExceptionType.BusinessLogic);
-            SpineException.ExceptionLog("Second", null, typeof(HelperTests), SpineException.SpineExceptionType.Handled);
+            SpineException.ExceptionLog("Second", null, null, SpineException.SpineExceptionType.Handled);
+            Assert.ThrowsAny<Exception>(() => PelriZa.Factory.GalroNor.CreateFactory(db.Provider).ExecDataSet("select * from NoSuchTable", (System.Data.Common.DbParameterCollection)null));
+            GlobalFunctions.ClassExceptionLog("File not found", new IOException("no file"));
             string xml = File.ReadAllText(file);
             Assert.Contains("<UserMsg>Payslip failed</UserMsg>", xml);
             Assert.Contains("<exMsg>no salary</exMsg>", xml);
             Assert.Contains("<SpineExceptionType>Handled</SpineExceptionType>", xml);
+            Assert.Contains("<UserMsg>Query fail to execute [MySql DataAdapter].</UserMsg>", xml);
+            Assert.Contains("<Type>PelriZa.SpineMySql</Type>", xml);
+            Assert.Contains("<UserMsg>File not found</UserMsg>", xml);
         }
 
         // Y3: the cell types a payroll sheet uses, and locking and reading its cells.
@@ -102,6 +114,7 @@ namespace Spine.Tests
             Assert.NotEqual("Secret1", pwd);
             Assert.Equal("Secret1", GlobalFunctions.dCodePwd(pwd, 27));
             Assert.Equal("plain", GlobalFunctions.EnCodePwd("plain", 1));
+            Assert.Equal(1240, GlobalFunctions.roundRupee(1235.40));
 
             var ds = new DataSet();
             ds.Tables.Add(new DataTable("first"));
@@ -167,6 +180,49 @@ namespace Spine.Tests
             bool sent = GlobalFunctions.SendEMailAsyncro("hr@localhost", "asha@localhost", "Payslip ready", "Your payslip for March", false);
             bool badAddress = GlobalFunctions.SendEMailAsyncro("hr@localhost", "not an address", "x", "y", false);
             AppDomain.CurrentDomain.SetData("sent", sent + "|" + badAddress);
+        }
+
+        // T1: an SMS goes to the URL of the settings, a listener of the test's own on this machine,
+        // with the number and the text in its query. Outside a web server the web configuration is
+        // the program's own configuration file, which Mono looks for as System.Web.dll.config where
+        // no program is the entry (as in the tests): the test project's App.config, under that name,
+        // read afresh in an application domain of its own with the application's paths set.
+        [Fact]
+        public void SmsIsSentToTheUrlOfTheSettings()
+        {
+            string webConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "System.Web.dll.config");
+            File.Copy(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, webConfig, true);
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 2526);
+            listener.Start();
+            AppDomain domain = AppDomain.CreateDomain("sms", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                var received = System.Threading.Tasks.Task.Run(() =>
+                {
+                    using (var client = listener.AcceptTcpClient())
+                    using (var stream = client.GetStream())
+                    {
+                        var reader = new StreamReader(stream, Encoding.ASCII);
+                        string request = reader.ReadLine();
+                        while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                        byte[] ok = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        stream.Write(ok, 0, ok.Length);
+                        return request;
+                    }
+                });
+                domain.DoCallBack(SendSms);
+                Assert.True((bool)domain.GetData("sent"));
+                Assert.True(received.Wait(10000));
+                Assert.Equal("GET /sms?to=919876543210&text=Leave+approved&from=SPINE HTTP/1.1", received.Result);
+            }
+            finally { AppDomain.Unload(domain); listener.Stop(); File.Delete(webConfig); }
+        }
+
+        private static void SendSms()
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            AppDomain.CurrentDomain.SetData("sent", GlobalFunctions.SendSMS("", "", "", "", "9876543210", "Leave <b>approved</b>"));
         }
 
         // T1: e-mail and SMS texts built from their templates; the log writes where it is set.

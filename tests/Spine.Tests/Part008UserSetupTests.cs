@@ -51,6 +51,19 @@ namespace Spine.Tests
             Assert.Equal(("12 Mill Road", "Basic Pay"), (read.AddressPrint, read.BasicPrint));
         }
 
+        // U1: the appraisal (PMS) settings are saved in one row, added the first time and then updated.
+        [Fact]
+        public void PmsSettingsAreSavedInOneRow()
+        {
+            db.Exec("delete from PMSWebSetUp");
+            var setup = new PayslipUserSetUp { PMSNote = "Rate fairly", MaxEmpGoalDefPMS = 8, HideGraceCol = 1 };
+            Assert.True(setup.SavePMSSetup());
+            setup.MaxEmpGoalDefPMS = 6;
+            Assert.True(setup.SavePMSSetup());
+            Assert.Equal("1|PMS|Rate fairly|6|1", Convert.ToString(db.Scalar(
+                "select concat(count(*), '|', max(SetUpType), '|', max(HederNote), '|', max(MaxEmpGoalDef), '|', max(HideGraceCol)) from PMSWebSetUp")));
+        }
+
         // U1: the readers the other parts call take only their groups' rows (web set-up with the
         // attendance group); a list's date filter is the saved from-date, or "" when none is set.
         [Fact]

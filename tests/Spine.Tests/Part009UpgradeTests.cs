@@ -18,7 +18,7 @@ namespace Spine.Tests
             session["EmpName"] = "Admin";
             session["EmpTCode"] = "A1";
             db.Exec("delete from user_info; delete from menu_info; delete from UserWebLog;");
-            db.Exec("insert into menu_info values (1,'Y','N'), (2,'N','Y')");
+            db.Exec("insert into menu_info (SrId, MENU_ALLOW, admin_menu, menu_id, menu_title) values (1,'Y','N','M01','Payslip'), (2,'N','Y','M02','Leave')");
         }
 
         private DataRow Version()
@@ -33,12 +33,12 @@ namespace Spine.Tests
 
         // W3: a database at web version 6.0.7 is taken through the 6.0.7 and 6.0.8 steps; the new
         // version, minor number and the numbers the services check are recorded (service 002 then
-        // takes the database), the menu keeps its switches and the upgrade is logged.
+        // takes the database), the menu keeps its entries and switches and the upgrade is logged.
         [Fact]
         public void OlderDatabaseIsUpgradedAndItsVersionsRecorded()
         {
             db.Exec("insert into user_info (Compid, WebVersion, upgradeno) values (1, '6.0.7', 6722)");
-            db.Exec("drop table if exists VisitorReg; create table VisitorReg (SrNo int)");
+            db.Exec("alter table VisitorReg drop column if exists Remark");
             var service = new DailyAttenRecalc.DBSettings(db.Provider, 4);
             Assert.False(service.checkUpgradeNo(WebUpgrade.latestMinor_darversion));
             string err = "", ok = "";
@@ -51,7 +51,7 @@ namespace Spine.Tests
             Assert.Equal(WebUpgrade.latestMinor_darversion, Convert.ToInt32(v["dar_upgradeno"]));
             Assert.True(service.checkUpgradeNo(WebUpgrade.latestMinor_darversion));
             Assert.Equal(WebUpgrade.latestMinor_daversion, Convert.ToInt32(v["da_upgradeno"]));
-            Assert.Equal("Y", GalroNorTable("select MENU_ALLOW from menu_info where SrId = 1").Rows[0][0]);
+            Assert.Equal("Y|M01|Payslip", GalroNorTable("select concat(MENU_ALLOW, '|', menu_id, '|', menu_title) from menu_info where SrId = 1").Rows[0][0]);
             Assert.Equal(2, GalroNorTable("select * from menu_info").Rows.Count);
             Assert.Equal(1L, Convert.ToInt64(db.Scalar("select count(*) from UserWebLog")));
             Assert.Equal(1L, Convert.ToInt64(db.Scalar("select count(*) from information_schema.columns where table_schema = database() and table_name = 'visitorreg' and column_name = 'Remark'")));

@@ -192,6 +192,24 @@ namespace Spine.Tests
             Assert.StartsWith("* SELF definition is not allowed here.", wf.ValidateWorkflowRuleDef(Module));
         }
 
+        // The check of a rule whose stages may act twice (multi-flow): a proper rule that ends with
+        // the employee himself passes; a level the module's approvers are defined at but the rule
+        // lacks, and an action to a level no later stage has, are reported.
+        [Fact]
+        public void MultiFlowRuleDefinitionChecksItsStages()
+        {
+            foreach (int[] r in new[] { new[] { 2, 3, 3, 1 }, new[] { 3, 1, 1, 1 }, new[] { 1, 1, 1, 1 } })
+                new WorkFlowRules(db.Provider) { Apr_level_Id = r[0], TimeLimit = 3, OnPending = r[1], OnApproved = r[2], OnCancel = r[3],
+                    OnPending1 = 0, OnApproved1 = 0, OnCancel1 = 0, AppType = "" }.SaveWorkFlowRule(Module, 0);
+            var wf = new WorkFlowRules(db.Provider);
+            Assert.Equal("", wf.ValidateWorkflowRuleDef(Module, true));
+            db.Exec("insert into Aprlevel_Mast (Apr_level_Id, Apr_level_Name) values (4, 'Finance'); insert into ApproverDefList values (" + Module + ", 4);" +
+                    " update WorkFlow_Rule set OnApproved = 4 where w_Stage = 1");
+            string err = wf.ValidateWorkflowRuleDef(Module, true);
+            Assert.Contains("Following Approver Level are not defined.</br>Finance</br>", err);
+            Assert.Contains("Check On Approved action for the stage : 1</br>", err);
+        }
+
         // A stage expires after its time limit; when the web setup asks for it, the approver's
         // weekly offs and holidays within that time put the expiry off by as many days.
         [Fact]

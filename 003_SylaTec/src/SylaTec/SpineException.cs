@@ -54,7 +54,7 @@ namespace SylaTec
                     xmlelement.WriteElementString("UserMsg", Convert.ToString(userMsg ?? ""));
                     xmlelement.WriteElementString("UserCode", "");
                     xmlelement.WriteElementString("IP", strIP);
-                    xmlelement.WriteElementString("Type", Convert.ToString(myType.FullName ?? ""));
+                    xmlelement.WriteElementString("Type", Convert.ToString(myType?.FullName ?? ""));
                     xmlelement.WriteElementString("SpineExceptionType", Convert.ToString(expType.ToString() ?? ""));
                     if (ex != null)
                     {
@@ -82,7 +82,7 @@ namespace SylaTec
                     XmlElement newEntryIP = xmldoc.CreateElement("IP");
                     newEntryIP.InnerText = strIP;
                     XmlElement newEntryType = xmldoc.CreateElement("Type");
-                    newEntryType.InnerText = Convert.ToString(myType.FullName ?? "");
+                    newEntryType.InnerText = Convert.ToString(myType?.FullName ?? "");
                     XmlElement newEntryETy = xmldoc.CreateElement("SpineExceptionType");
                     newEntryETy.InnerText = Convert.ToString(expType.ToString() ?? "");
 

@@ -375,6 +375,7 @@ namespace SylaTec {
             long mAmt = 0;
             long mRem = 0;
 
+            amt = Math.Round(amt, MidpointRounding.AwayFromZero);
             mAmt = Convert.ToInt64(Math.Round(amt, MidpointRounding.AwayFromZero));
             mAmt = Math.DivRem(mAmt, 10, out mRem);
             if (mRem < 5)
@@ -925,6 +926,10 @@ namespace SylaTec {
                     calYrNo = GetStartDateOfMonth(MonthYear(yr, 3));
                     toYear = GetLastDateOfMonth(MonthYear(yr + 1, 2));
                     break;
+                case YearPatternType.May:
+                    calYrNo = new DateTime(yr, 5, 1);
+                    toYear = new DateTime(yr + 1, 4, 30);
+                    break;
             }
 
             return calYrNo;
@@ -1335,6 +1340,7 @@ namespace SylaTec {
             double mRet = 0;
             long mAmt = 0;
             long mRem = 0;
+            amt = Math.Round(amt, MidpointRounding.AwayFromZero);
             mAmt = Convert.ToInt64(Math.Round(amt, MidpointRounding.AwayFromZero));
             mAmt = Math.DivRem(mAmt, 10, out mRem);
             if (RndOff == 1)

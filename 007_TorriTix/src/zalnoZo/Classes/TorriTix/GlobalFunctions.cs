@@ -836,6 +836,7 @@ namespace TorriTix
             long tempAmt = 0;
             long remainder = 0;
 
+            amt = Math.Round(amt, MidpointRounding.AwayFromZero);
             tempAmt = Convert.ToInt64(Math.Round(amt, MidpointRounding.AwayFromZero));
             tempAmt = Math.DivRem(tempAmt, 10, out remainder);
             if (remainder < 5)
@@ -2375,7 +2376,7 @@ namespace TorriTix
                 {
                     Directory.CreateDirectory(Flpath);
                 }
-                string logPath = Flpath + "\\" + string.Format("{0:ddMMyyyy}", DateTime.Now) + ".xml";
+                string logPath = Path.Combine(Flpath, string.Format("{0:ddMMyyyy}", DateTime.Now) + ".xml");
                 if (!File.Exists(logPath))
                 {
                     XmlTextWriter xmw = new XmlTextWriter(logPath, null);

@@ -21,7 +21,7 @@ namespace PelriZa
 
         #region Properties
 
-        private const string MYNAMESPACE = "PelriZa.SpineMySQL";
+        private const string MYNAMESPACE = "PelriZa.SpineMySql";
         public int queryTimeOut { get; set; } = 300;
        
 
@@ -334,7 +334,7 @@ namespace PelriZa
                     mysqlConvert = MySqlDbType.Double;
                     break;
                 case OleDbType.Date:
-                    mysqlConvert = MySqlDbType.Date;
+                    mysqlConvert = MySqlDbType.DateTime;
                     break;
                 case OleDbType.DBDate:
                     mysqlConvert = MySqlDbType.Date;
