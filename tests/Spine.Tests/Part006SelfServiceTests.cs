@@ -667,7 +667,7 @@ namespace Spine.Tests
         [Fact]
         public void PolicyDocumentsAreSavedAndListedToTheirEmployees()
         {
-            db.Exec("insert into EmpGrade values (71, 'G71'), (72, 'G72')");
+            db.Exec("insert into EmpGrade (GradeId, Grade) values (71, 'G71'), (72, 'G72')");
             db.Exec("insert into EmpDept values (71, 'D71')");
             db.Exec("insert into EmpBranch (Branch, BranchId) values ('B71', 71)");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code, br_code, dept) values (9073, 'B7-6', 'Ila', 'G71', 'B71', 'D71'), (9074, 'B7-7', 'Jas', 'G72', 'B71', 'D71')");
@@ -682,7 +682,7 @@ namespace Spine.Tests
         [Fact]
         public void NewJoineesAndRewardsAreSavedAndListed()
         {
-            db.Exec("insert into EmpGrade values (73, 'G73')");
+            db.Exec("insert into EmpGrade (GradeId, Grade) values (73, 'G73')");
             db.Exec("insert into EmpDept values (73, 'D73')");
             db.Exec("insert into EmpBranch (Branch, BranchId) values ('B73', 73)");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code, br_code, dept) values " +
