@@ -84,6 +84,7 @@ namespace System.Data.OleDb
         public OleDbParameter Add(string name, OleDbType type) { return Add(new OleDbParameter(name, type)); }
         public OleDbParameter Add(string name, OleDbType type, int size) { return Add(new OleDbParameter(name, type, size)); }
         public OleDbParameter Add(string name, OleDbType type, int size, string sourceColumn) { return Add(new OleDbParameter(name, type, size, sourceColumn)); }
+        public OleDbParameter Add(string name, object value) { return Add(new OleDbParameter(name, value)); }
         public OleDbParameter AddWithValue(string name, object value) { return Add(new OleDbParameter(name, value)); }
 
         public override int Count { get { return items.Count; } }

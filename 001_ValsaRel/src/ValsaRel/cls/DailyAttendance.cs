@@ -489,7 +489,7 @@ namespace ValsaRel
                 mCmd1.Parameters.Add("@dt2", System.Data.OleDb.OleDbType.DBDate);
                 mCmd1.Parameters["@dt2"].Value = Convert.ToDateTime(DateTime.Today.AddDays(-1));
 
-                mCmd1.Parameters.Add("@empcode", OleDbType.Integer);
+                mCmd1.Parameters.Add("@empcode", (object)System.TypeCode.Int32);
                 mCmd1.Parameters["@empcode"].Value = mEmpCode.ToString();
 
                 TorriTix.GlobalFunctions.SetEmployeeStatus(ref mCmd1, ref sb, "1", "empinfo");
