@@ -33,7 +33,7 @@ namespace ValsaRel
                 WebConnection.BraneBex.GetCommand(ref mCmd1);
                 sb = new System.Text.StringBuilder();
 
-                sb.Append(" SELECT SUM(portion) ABS_Count FROM DailyAtten ");
+                sb.Append(" SELECT SUM(DailyAtten.portion) ABS_Count FROM DailyAtten ");
                 sb.Append(" WHERE emp_code = ? AND DailyAtten.dt >= ? AND DailyAtten.dt <= ? ");
                 sb.Append(" AND (DAType1 = 'ABS' or DAType2 = 'ABS') ");
 
@@ -144,7 +144,7 @@ namespace ValsaRel
 
                 sb = new System.Text.StringBuilder();
                 sb.Append(" SELECT emp_code,  dt, DAType1, DAType2, ");
-                sb.Append(" Portion, UDAType1, (CASE WHEN UDAType2 = '---' then '' ELSE UDAType2 END) AS UDAType2 ");
+                sb.Append(" DailyAtten.Portion, UDAType1, (CASE WHEN UDAType2 = '---' then '' ELSE UDAType2 END) AS UDAType2 ");
                 sb.Append(" FROM dailyatten  ");
                 sb.Append(" WHERE emp_Code = ? AND dt >= ? AND dt <= ? ");
 
@@ -421,7 +421,7 @@ namespace ValsaRel
             try
             {
                 sb.Append(" SELECT empinfo.emp_code, empinfo.emp_t_code, empinfo.emp_name, Sex, Dt, DAType1, ");
-                sb.Append(" DAType2 ,Portion, UDAType1, UDAType2, ShiftInTime, ShiftOutTime, DailyAtten_Memorandum.InTime, ");
+                sb.Append(" DAType2 ,DailyAtten_Memorandum.Portion, UDAType1, UDAType2, ShiftInTime, ShiftOutTime, DailyAtten_Memorandum.InTime, ");
                 sb.Append(" DailyAtten_Memorandum.OutTime, TotHrs, ExtraHrs, LateHrs, EarlyHrs, OtHrs ");
                 sb.Append(" FROM DailyAtten_Memorandum INNER JOIN empinfo ");
                 sb.Append(" ON DailyAtten_Memorandum.emp_code = empinfo.emp_code ");

@@ -1281,7 +1281,7 @@ namespace ValsaRel
                         sb.Append(" select totHrs,shifts.Totalhrs from DailyAtten, ");
                         sb.Append(" shifts  where dailyatten.shiftid=shifts.shiftid ");
                         sb.Append(" and totHrs > 0 and totHrs < shifts.TotalHrs ");
-                        sb.Append(" and Portion=1 and  emp_code=? and Dt < ?  and Dt >= ? ");
+                        sb.Append(" and DailyAtten.Portion=1 and  emp_code=? and Dt < ?  and Dt >= ? ");
                         if (objShifts.DayWorkCal == 0)
                         {
                             sb.Append(" and (DAType1='DP' or DAType1='WOP' or DAType1='PHP') ");

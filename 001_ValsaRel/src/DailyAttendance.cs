@@ -1251,7 +1251,7 @@ namespace ValsaRel
                     sb.Remove(0, sb.Length);
                     sb.Append(" Insert into DailyAtten ");
                     sb.Append(" (srno,ShiftId,ShiftInTime,ShiftOutTime,InTime,OutTime,TotHrs,");
-                    sb.Append(" LateHrs,EarlyHrs,ExtraHrs,OtHrs,DAType1,Portion,DAType2,Remarks,");
+                    sb.Append(" LateHrs,EarlyHrs,ExtraHrs,OtHrs,DAType1,DailyAtten.Portion,DAType2,Remarks,");
                     sb.Append(" LateMark,gr_code,br_code,dept,CardPunch,");
                     sb.Append(" InOTApprov,OutOTApprov,nOtHrs,UploadId,UDAType1,UDAType2,emp_code,Dt) Values  ");
                     sb.Append(" (?, ?, ?, ?, ?, ?, ?, ");
@@ -1267,7 +1267,7 @@ namespace ValsaRel
                     sb.Append(" srno=?, ShiftId=?, ShiftInTime=?, ShiftOutTime=?,");
                     sb.Append(" InTime=?, OutTime=?, TotHrs=?, LateHrs=?,");
                     sb.Append(" EarlyHrs=?, ExtraHrs=?, OtHrs=?, DAType1=?,");
-                    sb.Append(" Portion=?, DAType2=?, Remarks=?, ");
+                    sb.Append(" DailyAtten.Portion=?, DAType2=?, Remarks=?, ");
                     sb.Append(" LateMark=?, gr_code=?, br_code=?, dept=?,");
                     sb.Append(" CardPunch=?,  InOTApprov=?,");
                     sb.Append(" OutOTApprov=?, nOtHrs=?, UploadId=?, UDAType1=?, UDAType2=? Where emp_code=? And Dt=? and ( DayLock=0 or DayLock is null) ");

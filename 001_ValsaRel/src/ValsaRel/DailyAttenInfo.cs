@@ -31,7 +31,7 @@ namespace ValsaRel
                 sb = new StringBuilder();
                 sb.Clear();
                 sb.Append(" Select * from ( ");
-                sb.Append(" Select dt,UDATYPE1 as UdaType,'F' as dtype,empinfo.dept,empinfo.Emp_Name,DesigMaster.DesigName,portion,DailyAtten.Remarks,empinfo.emp_code ");
+                sb.Append(" Select dt,UDATYPE1 as UdaType,'F' as dtype,empinfo.dept,empinfo.Emp_Name,DesigMaster.DesigName,DailyAtten.portion,DailyAtten.Remarks,empinfo.emp_code ");
                 sb.Append(" from DailyAtten inner join empinfo ");
                 sb.Append(" ON empinfo.emp_code = DailyAtten.emp_code LEFT JOIN DesigMaster  ");
                 sb.Append(" ON empinfo.DesigId = DesigMaster.DesigId ");
@@ -39,7 +39,7 @@ namespace ValsaRel
                 sb.Append(" DaType1 in " + strLeaveTypes);
                 TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, "1", "empinfo");
                 sb.Append(" Union ");
-                sb.Append(" Select dt,UDATYPE2 as UdaType,'S' as dtype ,empinfo.dept,empinfo.Emp_Name,DesigMaster.DesigName,portion,DailyAtten.Remarks,empinfo.emp_code ");
+                sb.Append(" Select dt,UDATYPE2 as UdaType,'S' as dtype ,empinfo.dept,empinfo.Emp_Name,DesigMaster.DesigName,DailyAtten.portion,DailyAtten.Remarks,empinfo.emp_code ");
                 sb.Append(" from DailyAtten inner join empinfo ");
                 sb.Append(" ON empinfo.emp_code = DailyAtten.emp_code LEFT JOIN DesigMaster  ");
                 sb.Append(" ON empinfo.DesigId = DesigMaster.DesigId ");

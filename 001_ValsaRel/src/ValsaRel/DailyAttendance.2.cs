@@ -538,7 +538,7 @@ namespace ValsaRel
 
                 sb.Append(" SELECT DailyAtten.emp_code, emp_t_code, emp_name, Dt,");
                 sb.Append(" DailyAtten.InTime, DailyAtten.OutTime, ShiftInTime, ShiftOutTime, ");
-                sb.Append(" UDAType1, Portion, UDAType2, DailyAtten.LateMark, DAType1,DAType2,");
+                sb.Append(" UDAType1, DailyAtten.Portion, UDAType2, DailyAtten.LateMark, DAType1,DAType2,");
                 sb.Append(" TotHrs, LateHrs, OtHrs, Shifts.ShiftCode  ");
 
                 if(CallfromMobile==true)

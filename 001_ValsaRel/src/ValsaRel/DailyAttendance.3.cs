@@ -37,7 +37,7 @@ namespace ValsaRel
 
                         sb.Append("SELECT DailyAtten.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("empinfo.br_code,DesigMaster.designame,'' tempdatype, ");
-                        sb.Append("empinfo.gr_code,sum(portion) portion ");
+                        sb.Append("empinfo.gr_code,sum(DailyAtten.portion) \"portion\" ");
                         if (mType == "ST")
                         {
                             sb.Append(",datype1 ");
@@ -47,7 +47,7 @@ namespace ValsaRel
                             sb.Append(",udatype1 ");
                         }
                         sb.Append(sbFrom);
-                        sb.Append("WHERE portion=1 and 1=1 ");
+                        sb.Append("WHERE DailyAtten.portion=1 and 1=1 ");
 
                         mCmd1.Parameters.Clear();
                         if (FrmDt != "" && ToDt != "")
@@ -100,7 +100,7 @@ namespace ValsaRel
 
                         sb.Append("Select dailyatten.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("empinfo.br_code,DesigMaster.designame,'' tempdatype, ");
-                        sb.Append("empinfo.gr_code,sum(portion) portion ");
+                        sb.Append("empinfo.gr_code,sum(DailyAtten.portion) \"portion\" ");
                         if (mType == "ST")
                         {
                             sb.Append(",datype1 ");
@@ -110,7 +110,7 @@ namespace ValsaRel
                             sb.Append(",udatype1 ");
                         }
                         sb.Append(sbFrom);
-                        sb.Append("WHERE portion<>1 and datype1<>'---' and 1=1 ");
+                        sb.Append("WHERE DailyAtten.portion<>1 and datype1<>'---' and 1=1 ");
 
                         if (FrmDt != "" && ToDt != "")
                         {
@@ -162,7 +162,7 @@ namespace ValsaRel
 
                         sb.Append("Select dailyatten.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("empinfo.br_code,DesigMaster.designame,'' tempdatype, ");
-                        sb.Append("empinfo.gr_code,sum(portion) portion ");
+                        sb.Append("empinfo.gr_code,sum(DailyAtten.portion) \"portion\" ");
                         if (mType == "ST")
                         {
                             sb.Append(",datype2 ");
@@ -172,7 +172,7 @@ namespace ValsaRel
                             sb.Append(",udatype2 ");
                         }
                         sb.Append(sbFrom);
-                        sb.Append("WHERE portion<>1 and datype2<>'---' and 1=1 ");
+                        sb.Append("WHERE DailyAtten.portion<>1 and datype2<>'---' and 1=1 ");
                         if (FrmDt != "" && ToDt != "")
                         {
                             sb.Append("and dt>=? and dt<=? ");

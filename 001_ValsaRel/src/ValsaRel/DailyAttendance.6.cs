@@ -295,7 +295,7 @@ namespace ValsaRel
                 sb.Append(" Select empinfo.emp_code,empinfo.emp_name,empinfo.emp_t_code,Dt,");
                 if (pAttenType == "SpineType") sb.Append(" DAType1 as AttenType1,DAType2 as AttenType2,'' as AttenType "); else sb.Append(" UDAType1 as AttenType1,UDAType2  as AttenType2,'' as AttenType ");
                 sb.Append(" ,empdept.dept,DesigMaster.DesigName desig ");
-                sb.Append(" ,Portion FROM DailyAtten  ");
+                sb.Append(" ,DailyAtten.Portion FROM DailyAtten  ");
                 sb.Append(" INNER JOIN empinfo on empinfo.emp_code=DailyAtten.emp_code ");
                 sb.Append(" LEFT JOIN DesigMaster ON empinfo.DesigId = DesigMaster.DesigId ");
                 sb.Append(" LEFT JOIN empdept on empinfo.dept = empdept.dept ");

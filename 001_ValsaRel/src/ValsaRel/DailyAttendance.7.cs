@@ -341,7 +341,7 @@ namespace ValsaRel
                 sb.Append(" FROM DailyAtten  ");
                 sb.Append(" INNER JOIN empinfo on empinfo.emp_code = DailyAtten.emp_code ");
                 sb.Append(" where 1=1 ");
-                sb.Append(" and (datype1='WO' OR datype1='PH' OR datype2='WO' OR datype2='PH') AND portion >= 1 ");
+                sb.Append(" and (datype1='WO' OR datype1='PH' OR datype2='WO' OR datype2='PH') AND DailyAtten.portion >= 1 ");
                 sb.Append(" and DailyAtten.Dt >=? and DailyAtten.Dt <= ?  ");
                 sb.Append(" And ( empinfo.do_resign >= ? or empinfo.do_resign is null ) And empinfo.do_join <= ? ");
                 sb.Append(pFilter);

@@ -131,7 +131,7 @@ namespace ValsaRel
                 WebConnection.BraneBex.GetCommand(ref mCmd1);
                 sb = new StringBuilder();
                 sb.Append(" SELECT ").Append(BasedOn);
-                sb.Append(",dt, 'MDW' as Head, SUM(portion) as CNT ");
+                sb.Append(",dt, 'MDW' as Head, SUM(DailyAtten.portion) as CNT ");
                 sb.Append(" from dailyatten ");
                 sb.Append(" INNER JOIN empinfo on dailyatten.emp_code = empinfo.emp_code ");
                 sb.Append(" LEFT JOIN empgrade on empinfo.gr_code = empgrade.grade ");
@@ -272,7 +272,7 @@ namespace ValsaRel
                 {
                     sb.Clear();
                     sb.Append(" Insert Into tblDailyAttenExport (EmployeeCode, AttendanceDate, InTime, OutTime, ");
-                    sb.Append(" TotalWorkingHours, DAType1, DAType2, Portion ) ");
+                    sb.Append(" TotalWorkingHours, DAType1, DAType2, tblDailyAttenExport.Portion ) ");
                     sb.Append(" VALUES (?, ?, ?, ?, ?, ?, ?, ? ) ");
                     
                     mCmd1.CommandText = sb.ToString();

@@ -270,7 +270,7 @@ namespace ValsaRel
                 #region "Insert Query"
 
                 strSQL.Clear();
-                strSQL.Append(" Insert into DailyAtten ( DayLock, DaType1, UDAType1, Portion, ");
+                strSQL.Append(" Insert into DailyAtten ( DayLock, DaType1, UDAType1, DailyAtten.Portion, ");
                 strSQL.Append(" DaType2, UDAType2, OtHrs, nOtHrs, ");
                 strSQL.Append(" emp_code, Dt, shiftid, ");
                 if (objMusterSaveDetails.IsMusterImport)
@@ -321,7 +321,7 @@ namespace ValsaRel
 
                 if (objMusterSaveDetails.HasAltAttenType == 1)
                 {
-                    sb.Append(" ,Portion = ?, DaType2 = ?, UDAType2 = ? ");
+                    sb.Append(" ,DailyAtten.Portion = ?, DaType2 = ?, UDAType2 = ? ");
                     mCmd2.Parameters.Add("@Portion", OleDbType.Decimal);
                     mCmd2.Parameters.Add("@DaType2", OleDbType.VarChar);
                     mCmd2.Parameters.Add("@UDAType2", OleDbType.VarChar);

@@ -632,7 +632,7 @@ namespace SpineWorkFlow
                 sb.Append(" HOD_empinfo.emp_t_code, HOD_empinfo.emp_name, ");
                 sb.Append(" HOD_empinfo.Email, HOD_empinfo.mob_tel, DAType ");
 
-                sb.Append(" HAVING sum(portion) >=");
+                sb.Append(" HAVING sum(DailyAttenView.portion) >=");
                 sb.Append(NoOfdays);
 
                 sb.Append(" ORDER BY empinfo.emp_name ASC ");

@@ -329,14 +329,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mPlCount1 = mPlCount1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'PL'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mPlCount1++;
 											}
                                         }
@@ -402,7 +402,7 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mSlCount1 = mSlCount1 + 0.5;
 											} 
 											else
@@ -411,7 +411,7 @@ namespace ValsaRel
                                                 {
 													sb.Append(" set DAType1= 'SL'");
 													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-													sb.Append(",Portion = 0.5");
+													sb.Append(",DailyAtten.Portion = 0.5");
 													sb.Append(" ,DAType2= 'LWP'");
 													sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 												}
@@ -419,7 +419,7 @@ namespace ValsaRel
                                                 {
 													sb.Append(" set DAType1= 'SL'");
 													sb.Append(" ,uDAType1 ='"+ Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-													sb.Append(",Portion = 1");
+													sb.Append(",DailyAtten.Portion = 1");
 												}
 												mSlCount1++;
 											}
@@ -486,14 +486,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
 												}
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mClCount1 = mClCount1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'CL'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mClCount1++;
 											}
                                         }
@@ -559,14 +559,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mOlCount1 = mOlCount1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'OL'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mOlCount1++;
 											}
                                         }
@@ -633,14 +633,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mCoMinusCount1 = mCoMinusCount1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'CO-'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mCoMinusCount1++;
 											}
                                         }
@@ -707,14 +707,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mOdCount1 = mOdCount1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'OD'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mOdCount1++;
 											}
                                         }
@@ -778,14 +778,14 @@ namespace ValsaRel
 													sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 												}
                                             }
-											sb.Append(",Portion = 0.5 ");
+											sb.Append(",DailyAtten.Portion = 0.5 ");
 											mCoPlusCount1 = mCoPlusCount1 + 0.5;
 										}
 										else
 										{
 											sb.Append(" set DAType1= 'CO+'");
 											sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-											sb.Append(",Portion = 1");
+											sb.Append(",DailyAtten.Portion = 1");
 											mCoPlusCount1++;
 										}
 										if (Val(Convert.ToString(dt.Rows[OuterLoop]["AppDay"])) == mCoPlusCount1)
@@ -838,14 +838,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL1Count1 = mL1Count1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'L1'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mL1Count1++;
 											}
                                         }
@@ -910,14 +910,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL2Count1 = mL2Count1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'L2'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mL2Count1++;
 											}
                                         }
@@ -983,14 +983,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL3Count1 = mL3Count1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'L3'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mL3Count1++;
 											}
                                         }
@@ -1055,14 +1055,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL4Count1 = mL4Count1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'L4'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mL4Count1++;
 											}
                                         }
@@ -1127,14 +1127,14 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
-												sb.Append(",Portion = 0.5 ");
+												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL5Count1 = mL5Count1 + 0.5;
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'L5'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 												mL5Count1++;
 											}
                                         }
@@ -1177,13 +1177,13 @@ namespace ValsaRel
 													sb.Append(" set DAType2= 'LWP'");
 													sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 												}
-												sb.Append(",Portion = 0.5");
+												sb.Append(",DailyAtten.Portion = 0.5");
 											}
 											else
 											{
 												sb.Append(" set DAType1= 'LWP'");
 												sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
-												sb.Append(",Portion = 1");
+												sb.Append(",DailyAtten.Portion = 1");
 											}
                                         }
                                     }

@@ -244,7 +244,7 @@ namespace ValsaRel
                 case 3:
                 case 4:
                     sb.Append(" SELECT Dt, '' AS mDay, InTime, OutTime, ShiftInTime, ShiftOutTime, ");
-                    sb.Append(" UDAType1, Portion, UDAType2, LateMark,TotHrs, DailyAtten.EffectiveHrs, DailyAtten.OtHrs ");
+                    sb.Append(" UDAType1, DailyAtten.Portion, UDAType2, LateMark,TotHrs, DailyAtten.EffectiveHrs, DailyAtten.OtHrs ");
                     sb.Append(" FROM  DailyAtten ");
                     sb.Append(" Where DailyAtten.emp_code=? And DailyAtten.dt>=? and DailyAtten.dt<=? ");
                     sb.Append(" ORDER BY Dt ASC ");

@@ -71,12 +71,12 @@ namespace ValsaRel
                                 if (ReptType == "User Type")
                                 {
                                     sb.Append(" SUM(case when UDAType = '" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "' then ");
-                                    sb.Append("Portion else 0 end)  AS \"" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "\" ,");
+                                    sb.Append(strView + ".Portion else 0 end)  AS \"" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "\" ,");
                                 }
                                 else
                                 {
                                     sb.Append(" SUM(case when DAType = '" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "' then ");
-                                    sb.Append("Portion else 0 end)  AS \"" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "\" ,");
+                                    sb.Append(strView + ".Portion else 0 end)  AS \"" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "\" ,");
                                 }
 
                             }
@@ -85,12 +85,12 @@ namespace ValsaRel
                                 if (ReptType == "User Type")
                                 {
                                     sb.Append(" SUM(case when UDAType = '" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "' then ");
-                                    sb.Append(" Portion else 0 end)  AS \"" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "\" ");
+                                    sb.Append(" " + strView + ".Portion else 0 end)  AS \"" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "\" ");
                                 }
                                 else
                                 {
                                     sb.Append(" SUM(case when DAType = '" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "' then ");
-                                    sb.Append(" Portion else 0 end)  AS \"" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "\" ");
+                                    sb.Append(" " + strView + ".Portion else 0 end)  AS \"" + Convert.ToString(ds.Tables[0].Rows[i]["DAType"]) + "\" ");
                                 }
 
                             }
@@ -375,7 +375,7 @@ namespace ValsaRel
             try
             {
                 sb.Append(" SELECT Dt, '' AS mDay, DailyAtten.InTime, DailyAtten.OutTime, Shifts.ShiftCode,  ShiftInTime, ShiftOutTime, ");
-                sb.Append(" UDAType1, Portion, UDAType2");
+                sb.Append(" UDAType1, DailyAtten.Portion, UDAType2");
                 if (ColList != "")
                 {
                     if (ColList.Contains("Remarks"))
@@ -425,7 +425,7 @@ namespace ValsaRel
                 sb = new System.Text.StringBuilder();
 
                 sb.Append(" SELECT Dt, '' AS mDay, DailyAtten.InTime, DailyAtten.OutTime, Shifts.ShiftCode,  ShiftInTime, ShiftOutTime, ");
-                sb.Append(" UDAType1, Portion, UDAType2 ");
+                sb.Append(" UDAType1, DailyAtten.Portion, UDAType2 ");
                 if (DailyAttenColList.Trim() != string.Empty)
                 {
                     if (DailyAttenColList.Contains("Remarks") || DailyAttenColList.Contains("BodyTemp"))
@@ -464,7 +464,7 @@ namespace ValsaRel
                 sb.Append(" UNION ");
 
                 sb.Append(" SELECT Dt, '' AS mDay, null as InTime, null as OutTime, Shifts.ShiftCode, Shifts.InTime as ShiftInTime, Shifts.OutTime as ShiftOutTime, ");
-                sb.Append(" null as UDAType1, 0 as Portion, null as UDAType2 ");
+                sb.Append(" null as UDAType1, 0 as \"Portion\", null as UDAType2 ");
                 if (ShiftTransColList.Trim() != string.Empty)
                 {
                     if (ShiftTransColList.Contains("null as Remarks"))
@@ -515,7 +515,7 @@ namespace ValsaRel
                 if (IsCallForArchive == true)
                 { strView = "DailyAttenArchiveList"; }
                 sb.Append(" SELECT Dt, '' AS mDay, " + strView + ".InTime, " + strView + ".OutTime, Shifts.ShiftCode,  ShiftInTime, ShiftOutTime, ");
-                sb.Append(" UDAType1, Portion, UDAType2 ");
+                sb.Append(" UDAType1, " + strView + ".Portion, UDAType2 ");
                 DailyAttenColList = DailyAttenColList.Replace("DailyAtten", strView);
                 if (DailyAttenColList.Trim() != string.Empty)
                 {
@@ -557,7 +557,7 @@ namespace ValsaRel
                 sb.Append(" UNION ");
 
                 sb.Append(" SELECT Dt, '' AS mDay, null as InTime, null as OutTime, Shifts.ShiftCode, Shifts.InTime as ShiftInTime, Shifts.OutTime as ShiftOutTime, ");
-                sb.Append(" null as UDAType1, 0 as Portion, null as UDAType2 ");
+                sb.Append(" null as UDAType1, 0 as \"Portion\", null as UDAType2 ");
                 if (ShiftTransColList.Trim() != string.Empty)
                 {
                     if (ShiftTransColList.Contains("null as Remarks"))

@@ -378,7 +378,7 @@ namespace ValsaRel
                 if(pDontShowEmpOnPHWOLeave)
                 {
                     sb.Append(" AND ( DailyAtten.CardPunch > 0 OR (DAType1 in('WO','PH') OR ");
-                    sb.Append(" (DAType1 in('PL','SL','CL','LWP','OL','L1','L2','L3','L4','L5','CO-') AND Portion=1)))) ");
+                    sb.Append(" (DAType1 in('PL','SL','CL','LWP','OL','L1','L2','L3','L4','L5','CO-') AND DailyAtten.Portion=1)))) ");
                 }
                 else
                 {

@@ -595,7 +595,7 @@ namespace BridaFen
                 }
                 else if (Template == "Temp6")
                 {
-                    sb.Append(" SELECT sum(portion) as AbsDays,empinfo.emp_code,empinfo.emp_t_code,empinfo.emp_name, empinfo.gr_code, ");
+                    sb.Append(" SELECT sum(DailyAtten.portion) as AbsDays,empinfo.emp_code,empinfo.emp_t_code,empinfo.emp_name, empinfo.gr_code, ");
                     sb.Append(" empinfo.br_code,empinfo.dept,empinfo.Email,Empinfo.CompID, empinfo.do_join,empinfo.date_cm, ");
                     sb.Append(" empinfo.desigID, EmpUserLogin.pan_no_new ,divisionId,empinfo.do_resign, empinfo.empstatus,empinfo.reasonofleave, ");
                     sb.Append(" probdate,bank_acno,AltBankAccNo,AltBankAccNo1, AltBankAccNo2, user_info.email as CompEmail from ");

@@ -182,7 +182,7 @@ namespace ValsaRel
                             sb = new StringBuilder();
                             mCmd1.Parameters.Clear();
 
-                            sb.Append(" Update DailyAtten set DayLock=1, DAType1='DP', UDAType1='DP', Portion=1, DAType2='---', UDAType2='---', ");
+                            sb.Append(" Update DailyAtten set DayLock=1, DAType1='DP', UDAType1='DP', DailyAtten.Portion=1, DAType2='---', UDAType2='---', ");
                             sb.Append("  LateMark=0, LatemarkIn=0, LatemarkOut=0 ");
                             if (Convert.ToString(DsedR.Tables[0].Rows[K]["InOutMode"]) == "B")
                             {

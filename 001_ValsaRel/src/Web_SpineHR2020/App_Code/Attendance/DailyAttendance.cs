@@ -42,7 +42,7 @@ namespace ValsaRel
             try
                 {
                 sb.Append(" SELECT Dt, '' AS mDay,'' as InTime,'' as OutTime, Shifts.ShiftCode, Shifts.InTime as ShiftInTime, Shifts.OutTime as ShiftOutTime, ");
-                sb.Append(" '' as UDAType1, '' as Portion, '' as UDAType2");
+                sb.Append(" '' as UDAType1, '' as \"Portion\", '' as UDAType2");
 
                 if (ColList != "")
                     {

@@ -390,11 +390,11 @@ namespace ValsaRel
                                             }
                                             if (Convert.ToInt32(rdr["Portion"]) == 1)
                                             {
-                                                sbCancelledLeaves.Append(",Portion = 0.5 ");
+                                                sbCancelledLeaves.Append(",DailyAtten.Portion = 0.5 ");
                                             }
                                             else
                                             {
-                                                sbCancelledLeaves.Append(",Portion = 1 ");
+                                                sbCancelledLeaves.Append(",DailyAtten.Portion = 1 ");
                                             }
                                         }
                                         else
@@ -419,7 +419,7 @@ namespace ValsaRel
                                                 sbCancelledLeaves.Append(" set DAType1= '" + mDTAdmin + "'");
                                                 sbCancelledLeaves.Append(" ,uDAType1= '" + mDTAdmin + "'");
                                             }
-                                            sbCancelledLeaves.Append(",Portion = 1");
+                                            sbCancelledLeaves.Append(",DailyAtten.Portion = 1");
                                         }
                                     }
                                 }

@@ -627,13 +627,13 @@ namespace BridaFen
                     if (action == "Trns")
                     {
                         sb.Append(" Insert INTO DailyAttenHis ( srno, emp_code, Dt, ShiftId, ShiftInTime, ShiftOutTime, InTime, OutTime, TotHrs, LateHrs, EarlyHrs, ");
-                        sb.Append(" ExtraHrs, OtHrs, DAType1, Portion, DAType2, Remarks, VehicleID, LateMark, gr_code, br_code, dept, CardPunch, InTimeApprov, ");
+                        sb.Append(" ExtraHrs, OtHrs, DAType1, DailyAttenHis.Portion, DAType2, Remarks, VehicleID, LateMark, gr_code, br_code, dept, CardPunch, InTimeApprov, ");
                         sb.Append(" OutTimeApprov, InOTApprov, OutOTApprov, nOtHrs, UploadId, UDAType1, UDAType2, IsTransferred, Co_plus_credit, LM_ABS, ActOTHrs, ");
                         sb.Append(" EffectiveHrs, mnth_year, BusRouteId, EffectiveHrsOT, EffectiveHrsShift, CompMinHrs, LatemarkIn, LatemarkOut, DayLock, InLateMark, ");
                         sb.Append(" OutLateMark, AF1, AT1, AF2, AT2, AF3, AT3, AF4, AT4, AF5, AT5, AF6, AT6, AF7, AT7, AF8, AT8, AF9, AT9, AF10, AT10, emp_code_HR, ModDate");
                         sb.Append(" ,IsWO, IsPH, IsLeave, ISSwipe, IsFirstHalfDP, IsSecondHalfDP, CutOffRollOverTime, OldDaType1, OldDaType2, BodyTemp )");
                         sb.Append(" Select  srno, emp_code, Dt, ShiftId, ShiftInTime, ShiftOutTime, InTime, OutTime, TotHrs, LateHrs, EarlyHrs, ExtraHrs, OtHrs, DAType1, ");
-                        sb.Append(" Portion, DAType2, Remarks, VehicleID, LateMark, gr_code, br_code, dept, CardPunch, InTimeApprov, OutTimeApprov, InOTApprov, OutOTApprov, ");
+                        sb.Append(" DailyAtten.Portion, DAType2, Remarks, VehicleID, LateMark, gr_code, br_code, dept, CardPunch, InTimeApprov, OutTimeApprov, InOTApprov, OutOTApprov, ");
                         sb.Append(" nOtHrs, UploadId, UDAType1, UDAType2, IsTransferred, Co_plus_credit, LM_ABS, ActOTHrs, EffectiveHrs, mnth_year, BusRouteId, EffectiveHrsOT, ");
                         sb.Append(" EffectiveHrsShift, CompMinHrs, LatemarkIn, LatemarkOut, DayLock, InLateMark, OutLateMark, AF1, AT1, AF2, AT2, AF3, AT3, AF4, AT4, AF5, AT5, ");
                         sb.Append(" AF6, AT6, AF7, AT7, AF8, AT8, AF9, AT9, AF10, AT10, emp_code_HR, ModDate  ");
@@ -650,13 +650,13 @@ namespace BridaFen
                     else
                     {
                         sb.Append(" Insert INTO DailyAtten ( srno, emp_code, Dt, ShiftId, ShiftInTime, ShiftOutTime, InTime, OutTime, TotHrs, LateHrs, EarlyHrs, ");
-                        sb.Append(" ExtraHrs, OtHrs, DAType1, Portion, DAType2, Remarks, VehicleID, LateMark, gr_code, br_code, dept, CardPunch, InTimeApprov, ");
+                        sb.Append(" ExtraHrs, OtHrs, DAType1, DailyAtten.Portion, DAType2, Remarks, VehicleID, LateMark, gr_code, br_code, dept, CardPunch, InTimeApprov, ");
                         sb.Append(" OutTimeApprov, InOTApprov, OutOTApprov, nOtHrs, UploadId, UDAType1, UDAType2, IsTransferred, Co_plus_credit, LM_ABS, ActOTHrs, ");
                         sb.Append(" EffectiveHrs, mnth_year, BusRouteId, EffectiveHrsOT, EffectiveHrsShift, CompMinHrs, LatemarkIn, LatemarkOut, DayLock, InLateMark, ");
                         sb.Append(" OutLateMark, AF1, AT1, AF2, AT2, AF3, AT3, AF4, AT4, AF5, AT5, AF6, AT6, AF7, AT7, AF8, AT8, AF9, AT9, AF10, AT10, emp_code_HR, ModDate");
                         sb.Append(" ,IsWO, IsPH, IsLeave, ISSwipe, IsFirstHalfDP, IsSecondHalfDP, CutOffRollOverTime, OldDaType1, OldDaType2, BodyTemp )");
                         sb.Append(" Select  srno, emp_code, Dt, ShiftId, ShiftInTime, ShiftOutTime, InTime, OutTime, TotHrs, LateHrs, EarlyHrs, ExtraHrs, OtHrs, DAType1, ");
-                        sb.Append(" Portion, DAType2, Remarks, VehicleID, LateMark, gr_code, br_code, dept, CardPunch, InTimeApprov, OutTimeApprov, InOTApprov, OutOTApprov, ");
+                        sb.Append(" DailyAttenHis.Portion, DAType2, Remarks, VehicleID, LateMark, gr_code, br_code, dept, CardPunch, InTimeApprov, OutTimeApprov, InOTApprov, OutOTApprov, ");
                         sb.Append(" nOtHrs, UploadId, UDAType1, UDAType2, IsTransferred, Co_plus_credit, LM_ABS, ActOTHrs, EffectiveHrs, mnth_year, BusRouteId, EffectiveHrsOT, ");
                         sb.Append(" EffectiveHrsShift, CompMinHrs, LatemarkIn, LatemarkOut, DayLock, InLateMark, OutLateMark, AF1, AT1, AF2, AT2, AF3, AT3, AF4, AT4, AF5, AT5, ");
                         sb.Append(" AF6, AT6, AF7, AT7, AF8, AT8, AF9, AT9, AF10, AT10, emp_code_HR, ModDate  ");

@@ -60,7 +60,7 @@ namespace BridaFen
 				mCmd1.Parameters.Clear();
 				sb.Append(" SELECT DailyAtten.emp_code, emp_t_code, emp_name, ");
 				sb.Append(" Dt, InTime, OutTime, ShiftInTime, ShiftOutTime, UDAType1, ");
-				sb.Append(" Portion, UDAType2, LateMark, DAType1,DAType2, TotHrs, LateHrs, OtHrs, InLateMark, OutLateMark, LateMark, ");
+				sb.Append(" DailyAtten.Portion, UDAType2, LateMark, DAType1,DAType2, TotHrs, LateHrs, OtHrs, InLateMark, OutLateMark, LateMark, ");
 				sb.Append(" AttenTypeMaster1.TypeDesc \"TypeDesc1\", AttenTypeMaster1.ColourValue \"ColourValue1\", ");
 				sb.Append(" AttenTypeMaster1.UserAttenType \"UserAttenType1\", ");
 				sb.Append(" AttenTypeMaster2.TypeDesc \"TypeDesc2\", AttenTypeMaster2.ColourValue \"ColourValue2\", ");
