@@ -119,6 +119,28 @@ CREATE TABLE IF NOT EXISTS EmpInfo (
   AltBankAccNo2 VARCHAR(100),
   surchargeapp VARCHAR(100),
   PMSCategoryId INT,
+  AadharNoNew VARCHAR(100),
+  pan_no VARCHAR(100),
+  desig VARCHAR(100),
+  emp_fname VARCHAR(100),
+  Emp_lname VARCHAR(100),
+  empgreet VARCHAR(100),
+  nickname VARCHAR(100),
+  webpass VARCHAR(100),
+  markwebatten VARCHAR(10),
+  gender VARCHAR(20),
+  Husband_name VARCHAR(100),
+  p_Pin VARCHAR(100),
+  p_City VARCHAR(100),
+  p_dist VARCHAR(100),
+  p_state VARCHAR(100),
+  IsDirector VARCHAR(10),
+  IsLwfManager VARCHAR(10),
+  IsSupervisor VARCHAR(10),
+  Group1 INT,
+  Group2 INT,
+  Group3 INT,
+  Group4 INT,
   PRIMARY KEY (Emp_Code)
 );
 
@@ -458,7 +480,6 @@ CREATE TABLE IF NOT EXISTS Col_Mast (
   month_daily VARCHAR(1)
 );
 
--- (invisible: tests insert into EmpLoan without naming columns)
 CREATE TABLE IF NOT EXISTS EmpLoan (
   loan_no INT NOT NULL,
   emp_code INT,
@@ -469,8 +490,12 @@ CREATE TABLE IF NOT EXISTS EmpLoan (
   bal_loan DOUBLE,
   ins_loan DOUBLE,
   int_amount DOUBLE,
-  LoanTaxCategory INT INVISIBLE DEFAULT 0,
-  gr_code VARCHAR(20) INVISIBLE,
+  LoanTaxCategory INT DEFAULT 0,
+  gr_code VARCHAR(20),
+  CommIntDate DATETIME,
+  CommIntRate DECIMAL(18,2),
+  Emi_Loan VARCHAR(1),
+  int_amt DECIMAL(18,2),
   PRIMARY KEY (loan_no)
 );
 
@@ -780,6 +805,23 @@ CREATE TABLE IF NOT EXISTS LeaveTrans (
   Remarks VARCHAR(500),
   slmode VARCHAR(10),
   ApprovedDate DATETIME,
+  AppDate DATETIME,
+  AltEmp_code INT,
+  AdminFeedback VARCHAR(500),
+  IsEditable VARCHAR(1),
+  Qsheet_id INT,
+  SandGrace INT,
+  COPlus DECIMAL(18,2),
+  PL DECIMAL(18,2),
+  CL DECIMAL(18,2),
+  SL DECIMAL(18,2),
+  OTH DECIMAL(18,2),
+  CO DECIMAL(18,2),
+  L1 DECIMAL(18,2),
+  L2 DECIMAL(18,2),
+  L3 DECIMAL(18,2),
+  L4 DECIMAL(18,2),
+  L5 DECIMAL(18,2),
   PRIMARY KEY (TransNo)
 );
 
@@ -877,6 +919,25 @@ CREATE TABLE IF NOT EXISTS EmpUserLogin (
   ApproveDate DATETIME,
   ApproveStatus VARCHAR(1),
   Appr_Remark VARCHAR(500),
+  CityName VARCHAR(100),
+  DistrictName VARCHAR(100),
+  StateName VARCHAR(100),
+  PinCode VARCHAR(100),
+  uanno VARCHAR(100),
+  ExpenseGroupID INT,
+  FundGroupID INT,
+  QueryRequestGroupId INT,
+  TravelRequestGroupId INT,
+  TrGroupId INT,
+  IsMobileMarkInOut TINYINT,
+  LeaveSandGrace INT,
+  LocId INT,
+  MobiFlag TINYINT,
+  ServiceFlag TINYINT,
+  ShowFeatureList TINYINT,
+  StatusFlag VARCHAR(1),
+  TimeZoneId INT,
+  UserInst VARCHAR(100),
   PRIMARY KEY (Emp_Code)
 );
 
@@ -890,6 +951,7 @@ CREATE TABLE IF NOT EXISTS DivisionMaster (
 CREATE TABLE IF NOT EXISTS EmpCategory (
   CategoryID INT NOT NULL,
   CategoryName VARCHAR(100),
+  Checker CHAR(1),
   PRIMARY KEY (CategoryID)
 );
 
@@ -899,12 +961,20 @@ CREATE TABLE IF NOT EXISTS EmpGroup (
   GroupName VARCHAR(100),
   IsActive TINYINT,
   ProjectDeptID INT,
+  Checker CHAR(1),
+  GroupAlias VARCHAR(100),
+  GroupAccNo1 VARCHAR(100),
+  GroupAccNo2 VARCHAR(100),
+  GroupAccNo3 VARCHAR(100),
+  GroupAccNo4 VARCHAR(100),
+  GroupAccNo5 VARCHAR(100),
   PRIMARY KEY (GroupID)
 );
 
 CREATE TABLE IF NOT EXISTS EmpUnit (
   UnitID INT NOT NULL,
   UnitName VARCHAR(100),
+  Checker CHAR(1),
   PRIMARY KEY (UnitID)
 );
 
@@ -1069,27 +1139,36 @@ CREATE TABLE IF NOT EXISTS MonthlyAttenOT (
 );
 
 -- 001 the grade, branch and department masters the monthly summary joins by name.
--- (invisible: EmpGrade.WklyOff, how the payslip's days paid count weekly offs; tests insert into
--- EmpGrade without naming columns)
+-- (EmpGrade.WklyOff: how the payslip's days paid count weekly offs)
 CREATE TABLE IF NOT EXISTS EmpGrade (
   GradeId INT NOT NULL,
   Grade VARCHAR(20),
   WklyOff VARCHAR(1),
+  Checker CHAR(1),
   PRIMARY KEY (GradeId)
 );
 
--- (invisible: the other parts insert into EmpBranch without naming columns)
 CREATE TABLE IF NOT EXISTS EmpBranch (
   Branch VARCHAR(20) NOT NULL,
   State_ID INT,
   Checker CHAR(1),
-  BranchId INT INVISIBLE,
+  BranchId INT,
+  add1 VARCHAR(100),
+  add2 VARCHAR(100),
+  add3 VARCHAR(100),
+  pf_prefix VARCHAR(20),
+  pf_compcode VARCHAR(20),
+  esic_prefix VARCHAR(20),
+  esic_compcode VARCHAR(20),
+  esic_subcode VARCHAR(20),
+  Esic_genevacode VARCHAR(20),
   PRIMARY KEY (Branch)
 );
 
 CREATE TABLE IF NOT EXISTS EmpDept (
   DeptId INT NOT NULL,
   Dept VARCHAR(20),
+  Checker CHAR(1),
   PRIMARY KEY (DeptId)
 );
 
@@ -1157,6 +1236,8 @@ CREATE TABLE IF NOT EXISTS FenceMaster (
   emp_code INT,
   createdOn DATETIME,
   ReqStatus VARCHAR(5),
+  HR_emp_code INT,
+  ActionOn DATETIME,
   PRIMARY KEY (FenceID)
 );
 
@@ -1334,6 +1415,7 @@ CREATE TABLE IF NOT EXISTS EmpPay (
   V35 DOUBLE,
   V77 DOUBLE,
   V78 DOUBLE,
+  GradeId INT,
   PRIMARY KEY (emp_code)
 );
 
@@ -1354,6 +1436,11 @@ CREATE TABLE IF NOT EXISTS FamilyMem (
   f_Gender VARCHAR(1),
   ServiceFlag TINYINT,
   Aadarno VARCHAR(20),
+  Iqama_No VARCHAR(50),
+  Iqama_IssueDate DATETIME,
+  Iqama_IssuePlace VARCHAR(100),
+  Iqama_ExpDate DATETIME,
+  Iqama_Status VARCHAR(50),
   PRIMARY KEY (mem_id)
 );
 
@@ -1517,7 +1604,17 @@ CREATE TABLE IF NOT EXISTS leave_mast (
   cr_L2_leave DOUBLE,
   cr_L3_leave DOUBLE,
   cr_L4_leave DOUBLE,
-  cr_L5_leave DOUBLE
+  cr_L5_leave DOUBLE,
+  bal_priv_leave DECIMAL(18,2),
+  bal_cas_leave DECIMAL(18,2),
+  bal_sk_leave DECIMAL(18,2),
+  bal_oth_leave DECIMAL(18,2),
+  bal_compen_leave DECIMAL(18,2),
+  bal_L1_Leave DECIMAL(18,2),
+  bal_L2_Leave DECIMAL(18,2),
+  bal_L3_Leave DECIMAL(18,2),
+  bal_L4_Leave DECIMAL(18,2),
+  bal_L5_Leave DECIMAL(18,2)
 );
 
 CREATE TABLE IF NOT EXISTS PayslipAllow (
@@ -2194,6 +2291,590 @@ CREATE TABLE IF NOT EXISTS AppQueries (
   PRIMARY KEY (QID)
 );
 
+-- 001 DailyAttenInfo: the geo-fences given to employees (EmpFenceTrans) and to shifts (FenceTrans).
+CREATE TABLE IF NOT EXISTS EmpFenceTrans (
+  TransID INT NOT NULL,
+  FenceID INT,
+  Emp_code INT,
+  PRIMARY KEY (TransID)
+);
+
+CREATE TABLE IF NOT EXISTS FenceTrans (
+  TransID INT NOT NULL,
+  FenceID INT,
+  ShiftID INT,
+  PRIMARY KEY (TransID)
+);
+
+-- 001 OT.SaveEmpHrsData: a day's OT hours as the employee and the HOD entered them, and as approved.
+CREATE TABLE IF NOT EXISTS EmpHrsData (
+  SrNo INT NOT NULL,
+  ED_ReqId INT,
+  ED_Emp_code INT,
+  ED_dt DATETIME,
+  ED_OtHrsByHOD DECIMAL(18,2),
+  ED_AppStatus VARCHAR(2),
+  ED_IsEditable VARCHAR(2),
+  ED_Remark VARCHAR(500),
+  ED_AprFeedbck VARCHAR(500),
+  ED_ReqDt DATETIME,
+  ED_AprDt DATETIME,
+  ED_hod_empCode INT,
+  ED_AprOTHrs DECIMAL(18,2),
+  ED_InOTHrsActual DECIMAL(18,2),
+  ED_OutOTHrsActual DECIMAL(18,2),
+  ED_OTHrsActual DECIMAL(18,2),
+  ED_InOTHrsByEMP DECIMAL(18,2),
+  ED_OutOTHrsByEMP DECIMAL(18,2),
+  ED_OTHrsByEMP DECIMAL(18,2),
+  ED_InOTHrsByHOD DECIMAL(18,2),
+  ED_OutOTHrsByHOD DECIMAL(18,2),
+  ED_AprInOTHrs DECIMAL(18,2),
+  ED_AprOutOTHrs DECIMAL(18,2),
+  ED_OTCategoryId INT,
+  ED_COPlusHrsEmp DECIMAL(18,2),
+  ED_COPlusHrsHOD DECIMAL(18,2),
+  ED_Action VARCHAR(5),
+  ED_AccessPageName VARCHAR(500),
+  ED_ActionEmpCode INT,
+  ED_ActionEmpRole VARCHAR(50),
+  ED_ApproverAction INT,
+  ED_Actiondate DATETIME,
+  PRIMARY KEY (SrNo)
+);
+
+-- 001 OT / 006 SearchData: the reasons a module offers (OT categories, reasons for leaving).
+CREATE TABLE IF NOT EXISTS LeaveReasons (
+  ReasonId INT NOT NULL,
+  Remark VARCHAR(200),
+  WorkModule_ID INT,
+  PRIMARY KEY (ReasonId)
+);
+
+-- 001 Shifts: the shifts an employee may work, his attendance group's and his own (EmpShifts).
+CREATE OR REPLACE VIEW EmployeeShiftsView AS
+  SELECT EmpAttenGroup.emp_code, AttenGroupShifts.ShiftId FROM EmpAttenGroup
+  INNER JOIN AttenGroupShifts ON AttenGroupShifts.AttenGroupId = EmpAttenGroup.AttenGroupId
+  UNION SELECT emp_code, ShiftId FROM EmpShifts;
+
+-- 001 DailyAttendance / 006 SearchData: the values of an employee's multi groups (EmpInfo.Group1..4).
+CREATE TABLE IF NOT EXISTS GroupMultiMast (
+  GroupMultiId INT NOT NULL,
+  GroupMultiName VARCHAR(100),
+  GroupMultiType INT,
+  PRIMARY KEY (GroupMultiId)
+);
+
+-- 001 TimeSheet: the names of a project's group accounts (EmpGroup.GroupAccNo1..5, GroupId 1..5).
+CREATE TABLE IF NOT EXISTS EmpSubGroup (
+  GroupId INT,
+  SubGroupName VARCHAR(100),
+  Remark VARCHAR(500)
+);
+
+-- 001 MonthlyAttenInfo: the leave register (days used and credited in a period) and its opening balances.
+CREATE TABLE IF NOT EXISTS LeaveRegister (
+  Emp_code INT,
+  AttenType VARCHAR(10),
+  frmDt DATETIME,
+  toDt DATETIME,
+  consumedDays DECIMAL(18,2),
+  creditDays DECIMAL(18,2)
+);
+
+CREATE TABLE IF NOT EXISTS LeaveRegisterOpBal (
+  Emp_code INT,
+  AttenType VARCHAR(10),
+  year1 INT,
+  year2 INT,
+  OpeningBal DECIMAL(18,2),
+  DispOrder INT
+);
+
+-- 001 MonthlyAttenInfo.GetLeaveBalanceSummaryReport: the leave balances of a report run (U_ID).
+CREATE TABLE IF NOT EXISTS LeaveBalanceSummary (
+  U_ID VARCHAR(50),
+  emp_code INT,
+  year1 INT,
+  year2 INT,
+  LeaveOrder INT,
+  LeaveType VARCHAR(10),
+  Open_Leave DECIMAL(18,2),
+  Incr_Leave DECIMAL(18,2),
+  Credit_Leave DECIMAL(18,2),
+  Used_Leave DECIMAL(18,2),
+  Ench_Leave DECIMAL(18,2),
+  Bal_Leave DECIMAL(18,2)
+);
+
+-- 006 EmpInfoEdit: an employee's requests to change his contact details (EmpInfoReq) and flags.
+CREATE TABLE IF NOT EXISTS EmpInfoReq (
+  ReqId INT NOT NULL,
+  emp_code INT,
+  ReqDate DATETIME,
+  ReqTime DATETIME,
+  loc_add1 VARCHAR(100),
+  loc_add2 VARCHAR(100),
+  loc_add3 VARCHAR(100),
+  loc_add4 VARCHAR(100),
+  per_add1 VARCHAR(100),
+  per_add2 VARCHAR(100),
+  per_add3 VARCHAR(100),
+  per_add4 VARCHAR(100),
+  off_tel VARCHAR(100),
+  ext_no VARCHAR(100),
+  mob_tel VARCHAR(100),
+  tel_no VARCHAR(100),
+  per_tel VARCHAR(100),
+  marital_status VARCHAR(100),
+  CityName VARCHAR(100),
+  DistrictName VARCHAR(100),
+  StateName VARCHAR(100),
+  PinCode VARCHAR(100),
+  p_Pin VARCHAR(100),
+  p_City VARCHAR(100),
+  p_dist VARCHAR(100),
+  p_state VARCHAR(100),
+  Email VARCHAR(100),
+  AltEmailID VARCHAR(100),
+  Child VARCHAR(100),
+  father_name VARCHAR(100),
+  Husband_name VARCHAR(100),
+  bank_acno VARCHAR(100),
+  AadharNo_New VARCHAR(100),
+  pan_no_new VARCHAR(100),
+  UanNo VARCHAR(100),
+  ApproveFlag CHAR(1),
+  ApproverCode INT,
+  ApproveDate DATETIME,
+  ApproveTime DATETIME,
+  ApproverRemark VARCHAR(500),
+  PRIMARY KEY (ReqId)
+);
+
+CREATE TABLE IF NOT EXISTS EmpflagSett_req (
+  ReqId INT NOT NULL,
+  emp_code INT,
+  ReqDate DATETIME,
+  ApproveFlag CHAR(1),
+  ApproverCode INT,
+  ApproveDate DATETIME,
+  ApproverRemark VARCHAR(500),
+  PRIMARY KEY (ReqId)
+);
+
+-- 006 EmpInfoEdit: an employee's languages and skills (asked for in the Req tables), degrees, universities.
+CREATE TABLE IF NOT EXISTS EmpLangReq (
+  RequestId INT,
+  emp_code INT,
+  Lang_Id INT,
+  Fluency VARCHAR(50),
+  Competency VARCHAR(50),
+  UploadID INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpSkill (
+  emp_code INT,
+  SkillId INT,
+  ExpYear DECIMAL(18,2),
+  Competency VARCHAR(50),
+  UploadID INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpSkillReq (
+  RequestId INT,
+  emp_code INT,
+  SkillId INT,
+  ExpYear DECIMAL(18,2),
+  Competency VARCHAR(50),
+  UploadID INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpDegree (
+  DegreeName VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS EmpUniversity (
+  UniversityName VARCHAR(100)
+);
+
+-- 006 EmpInfoEdit.GetFieldList: the groups an employee is put in (attendance, expense, PMS, team, shift, ...).
+CREATE TABLE IF NOT EXISTS EmpAttenControl (
+  emp_code INT,
+  AttenGroup_code INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpExpControl (
+  emp_code INT,
+  expgroup_code INT
+);
+
+CREATE TABLE IF NOT EXISTS ExpenseGroup (
+  ExpGroup_code INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpPMSCategoryControl (
+  emp_code INT,
+  catcode INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpTrControl (
+  emp_code INT,
+  TrGroup_code INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpRequestControl (
+  emp_code INT,
+  RDGroupId INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpDisControl (
+  emp_code INT,
+  DisGroupId INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpTeams (
+  emp_code INT,
+  TMId INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpShift (
+  emp_code INT,
+  Shift_Name VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS EmpAuthority (
+  emp_code INT,
+  GroupID INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpMultiCardPunchControl (
+  emp_code INT
+);
+
+CREATE TABLE IF NOT EXISTS EmployeeBioMatricTemplate (
+  emp_code INT,
+  docno INT
+);
+
+-- 006 EmpInfoEdit / SearchData: expense groups and cities, a HOD's fund groups and the batches given them.
+CREATE TABLE IF NOT EXISTS ExpenseGroupMast (
+  ExpenseGroupId INT NOT NULL,
+  ExpenseGroupName VARCHAR(100),
+  PRIMARY KEY (ExpenseGroupId)
+);
+
+CREATE TABLE IF NOT EXISTS ExpenseCityMaster (
+  CityID INT NOT NULL,
+  CityName VARCHAR(100),
+  CityTypeID INT,
+  PRIMARY KEY (CityID)
+);
+
+CREATE TABLE IF NOT EXISTS FundGroup (
+  FundGroupId INT NOT NULL,
+  FundGroupName VARCHAR(100),
+  FundGroupRemark VARCHAR(500),
+  Emp_Code_HOD INT,
+  PRIMARY KEY (FundGroupId)
+);
+
+CREATE TABLE IF NOT EXISTS FundBatch (
+  FundBatchId INT NOT NULL,
+  FundBatchName VARCHAR(100),
+  FundTotalAmt DECIMAL(18,2),
+  Remark VARCHAR(500),
+  FundAllocationDt DATETIME,
+  IsClosed INT,
+  PRIMARY KEY (FundBatchId)
+);
+
+CREATE TABLE IF NOT EXISTS FundBatchTrans (
+  FundBatchId INT,
+  FundGroupId INT,
+  Emp_Code_HOD INT,
+  FundAmt DECIMAL(18,2),
+  IsSubmitted INT
+);
+
+CREATE TABLE IF NOT EXISTS FundAllocation (
+  FundGroupId INT,
+  FundBatchId INT
+);
+
+-- 006 EmpInfo: an employee's Gulf documents (iqama, Aramco id and car pass, UAE card and contract).
+CREATE TABLE IF NOT EXISTS EmpInfo_Int (
+  Emp_code INT NOT NULL,
+  Iqama_no VARCHAR(50),
+  Iqama_IssueDate DATETIME,
+  Iqama_ExpDate DATETIME,
+  Iqama_IssuePlace VARCHAR(100),
+  Iqama_Status VARCHAR(50),
+  AramcoId_No VARCHAR(50),
+  AramcoId_IssueDate DATETIME,
+  AramcoId_ExpDate DATETIME,
+  AramcoId_IssuePlace VARCHAR(100),
+  AramcoId_Status VARCHAR(50),
+  AramcoCar_No VARCHAR(50),
+  AramcoCar_IssueDate DATETIME,
+  AramcoCar_ExpDate DATETIME,
+  AramcoCar_IssuePlace VARCHAR(100),
+  AramcoCar_Status VARCHAR(50),
+  SponsorId_UAE INT,
+  EmiratesId_UAE VARCHAR(50),
+  CardNumber_UAE VARCHAR(50),
+  IssueDate_UAE DATETIME,
+  ExpiryDate_UAE DATETIME,
+  MotherName_UAE VARCHAR(100),
+  CountryId INT,
+  PayMode_UAE VARCHAR(20),
+  ExitType_UAE VARCHAR(20),
+  ContractType_UAE VARCHAR(20),
+  PRIMARY KEY (Emp_code)
+);
+
+-- 006 EmpInfoEdit: the HR person who takes a new joiner through his onboarding, and its status.
+CREATE TABLE IF NOT EXISTS EmpInfo_Onboard (
+  Onboard_EmpCode INT NOT NULL,
+  HR_Onboard_EmpCode INT,
+  Onboard_Status INT,
+  PRIMARY KEY (Onboard_EmpCode)
+);
+
+-- 006 SearchData / 009 QuestionModule: exit (resignation) requests and their question sheets.
+CREATE TABLE IF NOT EXISTS EmpExitReq (
+  SrNo INT NOT NULL,
+  emp_code INT,
+  HeadEmp_code INT,
+  ReasonId INT,
+  ResigPropDt DATETIME,
+  LastWorkingDt DATETIME,
+  Hrcomments VARCHAR(500),
+  ApproveFlag INT,
+  ApprovedDt DATETIME,
+  IsRevoke INT,
+  RevokeDt DATETIME,
+  Revoke_empcode INT,
+  Revoke_remark VARCHAR(500),
+  Qsheet_id INT,
+  PostQsheet_id INT,
+  PRIMARY KEY (SrNo)
+);
+
+-- 006 HomePageComp: the menus of an employee or a payroll user (Admin), and the areas he may see.
+CREATE TABLE IF NOT EXISTS EmpWebPersonalize (
+  Emp_code INT NOT NULL,
+  MenuIds TEXT,
+  EmpRemark VARCHAR(500),
+  AllowGR VARCHAR(500),
+  AllowBR VARCHAR(500),
+  AllowDEPT VARCHAR(500),
+  AllowDIV VARCHAR(500),
+  AllowGRP VARCHAR(500),
+  AllowUNIT VARCHAR(500),
+  AllowCAT VARCHAR(500),
+  RestrictGR VARCHAR(500),
+  RestrictBR VARCHAR(500),
+  RestrictDEPT VARCHAR(500),
+  RestrictDIV VARCHAR(500),
+  RestrictGRP VARCHAR(500),
+  RestrictUNIT VARCHAR(500),
+  RestrictCAT VARCHAR(500),
+  PRIMARY KEY (Emp_code)
+);
+
+CREATE TABLE IF NOT EXISTS EmpWebPersonalizeAdmin (
+  Emp_code INT NOT NULL,
+  MenuIds TEXT,
+  EmpRemark VARCHAR(500),
+  PRIMARY KEY (Emp_code)
+);
+
+-- 006 HomePageComp: the new features of a web version and where each is shown.
+CREATE TABLE IF NOT EXISTS FeatureListInfo (
+  FeatureId INT NOT NULL,
+  SrId_menu INT,
+  WebVersion VARCHAR(20),
+  FeatureTag VARCHAR(100),
+  FieldCaption VARCHAR(200),
+  FeatureDesc VARCHAR(500),
+  IsVisible TINYINT,
+  subLinkUrl VARCHAR(200),
+  PRIMARY KEY (FeatureId)
+);
+
+-- 006 TaxProjection / Payslip: LTA exemption by year, form 16 issued, the CTC note, past months' pay.
+CREATE TABLE IF NOT EXISTS EmpLTA (
+  Emp_Code INT,
+  Col_code VARCHAR(20),
+  ExmpYear INT,
+  Exempted VARCHAR(1)
+);
+
+CREATE TABLE IF NOT EXISTS Form16 (
+  emp_code INT,
+  ForYear INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpNoteMast (
+  emp_code INT NOT NULL,
+  CTCNote VARCHAR(500),
+  PRIMARY KEY (emp_code)
+);
+
+CREATE TABLE IF NOT EXISTS EmpPayHis (
+  emp_code INT,
+  mnth_year INT,
+  gr_code VARCHAR(20),
+  BASIC DECIMAL(18,2)
+);
+
+-- 006 HomePageComp / 009 WorkFlowRules: flexi basket requests and loan adjustments.
+CREATE TABLE IF NOT EXISTS FlexiBasketMast (
+  emp_code INT,
+  ReqDate DATETIME,
+  AllocatedAmt DECIMAL(18,2),
+  AppStatus VARCHAR(2),
+  SubmitToHOD INT
+);
+
+CREATE TABLE IF NOT EXISTS FlexiBasketTrans (
+  emp_code INT
+);
+
+CREATE TABLE IF NOT EXISTS LoanAdjTrans (
+  TransNo INT NOT NULL,
+  RequestDt DATETIME,
+  PRIMARY KEY (TransNo)
+);
+
+-- 006 HomePageComp: other modules' tables that HR clears (expense details and city types, leave planner).
+CREATE TABLE IF NOT EXISTS ExpenseDetail (
+  emp_code INT
+);
+
+CREATE TABLE IF NOT EXISTS ExpenseCityType (
+  CityTypeID INT
+);
+
+CREATE TABLE IF NOT EXISTS LeavePlannerMast (
+  emp_code INT
+);
+
+-- 006 SearchData / HomePageComp: appraisal goals, their categories and library, tasks and achievements.
+CREATE TABLE IF NOT EXISTS GoalMast (
+  GoalId INT NOT NULL,
+  GoalType INT,
+  GoalDef VARCHAR(300),
+  GoalDesc TEXT,
+  PMSCategoryId INT,
+  GoalCategoryId INT,
+  PRIMARY KEY (GoalId)
+);
+
+CREATE TABLE IF NOT EXISTS GoalCategory (
+  GoalCategoryId INT NOT NULL,
+  GoalCategoryName VARCHAR(100),
+  PRIMARY KEY (GoalCategoryId)
+);
+
+CREATE TABLE IF NOT EXISTS GoalMastLib (
+  GoalDef VARCHAR(300)
+);
+
+CREATE TABLE IF NOT EXISTS GoalTaskMast (
+  GoalTaskId INT NOT NULL,
+  AppId INT,
+  PRIMARY KEY (GoalTaskId)
+);
+
+CREATE TABLE IF NOT EXISTS GoalTaskAchiveMast (
+  GoalTaskId INT
+);
+
+CREATE TABLE IF NOT EXISTS GoalAchieveList (
+  AppraisalAppId INT
+);
+
+-- 006 SearchData / HomePageComp: recruitment (job descriptions, roles, skills, budget, interviews and rounds).
+CREATE TABLE IF NOT EXISTS JDMaster (
+  JDId INT NOT NULL,
+  JDName VARCHAR(100),
+  PRIMARY KEY (JDId)
+);
+
+CREATE TABLE IF NOT EXISTS JDRoles (
+  JDId INT,
+  JobRoleId INT
+);
+
+CREATE TABLE IF NOT EXISTS JobRoleMaster (
+  JobRoleId INT NOT NULL,
+  JobRoleName VARCHAR(100),
+  PRIMARY KEY (JobRoleId)
+);
+
+CREATE TABLE IF NOT EXISTS JobSkills (
+  JobRoleId INT,
+  SkillId INT
+);
+
+CREATE TABLE IF NOT EXISTS EmpRecrBudget (
+  BudgetId INT NOT NULL,
+  BudgetDate DATETIME,
+  EmpCount INT,
+  Remark VARCHAR(500),
+  PRIMARY KEY (BudgetId)
+);
+
+CREATE TABLE IF NOT EXISTS InterviewMaster (
+  InterviewID INT NOT NULL,
+  VacancyId INT,
+  PRIMARY KEY (InterviewID)
+);
+
+CREATE TABLE IF NOT EXISTS InterviewPanelCategory (
+  PanelCatID INT NOT NULL,
+  PRIMARY KEY (PanelCatID)
+);
+
+CREATE TABLE IF NOT EXISTS InterviewRoundTrans (
+  InterviewID INT,
+  PanelCatID INT,
+  Emp_Code INT,
+  RoundDt DATETIME,
+  Roundtime DATETIME,
+  Qsheet_Id INT
+);
+
+-- 006 EmpPersonalDetail / EmployeeReportWriter: letters published to an employee, liabilities, comments.
+CREATE TABLE IF NOT EXISTS LetterInfo (
+  emp_code INT,
+  Category VARCHAR(100),
+  GeneratedDT DATETIME,
+  Remark VARCHAR(500),
+  FileName VARCHAR(200),
+  LetterSourceType VARCHAR(20),
+  IsWebPublish INT
+);
+
+CREATE TABLE IF NOT EXISTS Liabilities (
+  InstName VARCHAR(100),
+  Amount DECIMAL(18,2),
+  Purpose VARCHAR(200),
+  ExpDate DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS EmpComments (
+  CommentName VARCHAR(100),
+  Action1 VARCHAR(100)
+);
+
+-- 009 WorkFlowRules.IsApproverInWorkflow: the interviewers (approvers in recruitment).
+CREATE TABLE IF NOT EXISTS InterviewPanel (
+  emp_code INT
+);
+
 -- 002 DBSettings / 004 ReadApiSettings: the admin database's recalculation schedule and client databases.
 CREATE TABLE IF NOT EXISTS SpineSch (
   SchId INT NOT NULL,
@@ -2379,7 +3060,8 @@ CREATE TABLE IF NOT EXISTS EmpLang (
   emp_code INT,
   lang_id INT,
   Competency VARCHAR(50),
-  Fluency VARCHAR(50)
+  Fluency VARCHAR(50),
+  UploadID INT
 );
 
 -- 006 ThoughtDef / HomePageComp.CompanyPolicyDocs: policy documents and events (the Ids
@@ -2592,6 +3274,11 @@ CREATE TABLE IF NOT EXISTS Expenses (
   Perkvalue DOUBLE,
   LeasedByEmployer VARCHAR(5),
   AddHsgExempt CHAR(1),
+  IsSubmit TINYINT,
+  RecrAmtFromEmp DECIMAL(18,2),
+  LeaseRentAmt DECIMAL(18,2),
+  rent_of_fur DECIMAL(18,2),
+  rent_of_fur_RecrEmp DECIMAL(18,2),
   PRIMARY KEY (sr_no)
 );
 

@@ -33,7 +33,7 @@ namespace Spine.Tests
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, do_left, EmpCalendar, wklyoff, CardPunch, gr_code, br_code, dept, EmpStatus) values " +
                     "(1, 'E001', 'Asha Rao', 'Y', '2020-01-01', '2099-12-31', '1', ',17,', 2, 'G1', 'B1', 'D1', 'A'), (2, 'E002', 'Ravi Kumar', 'Y', '2020-01-01', '2099-12-31', '1', ',17,', 2, 'G1', 'B1', 'D1', 'A')");
             db.Exec("delete from EmpGrade"); db.Exec("delete from EmpBranch"); db.Exec("delete from EmpDept");
-            db.Exec("insert into EmpGrade (GradeId, Grade) values (1, 'G1')"); db.Exec("insert into EmpBranch (BranchId, Branch) values (1, 'B1')"); db.Exec("insert into EmpDept values (1, 'D1')");
+            db.Exec("insert into EmpGrade (GradeId, Grade) values (1, 'G1')"); db.Exec("insert into EmpBranch (BranchId, Branch) values (1, 'B1')"); db.Exec("insert into EmpDept (DeptId, Dept) values (1, 'D1')");
             db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs, LateMark, LateAllowHrs) values " +
                     "(1, 'GEN', '1900-01-01 09:00', '1900-01-01 18:00', '1900-01-01 06:00', 9, 4.5, 1, 0.10)");
             db.Exec("insert into LateMark (SrNo, ShiftId, TimeType, TimeFrom, TimeTo, LateMark) values (1, 1, 'C', 1, 60, 1), (2, 1, 'G', 1, 60, 1)");

@@ -135,7 +135,7 @@ namespace Spine.Tests
             ESSDataFilter.GetDataFilter(db.Provider);
             db.Exec("insert into LoanType values (1, 'Housing')");
             db.Exec("insert into Col_Mast (col_code, col_name) values ('L1', 'House Loan')");
-            db.Exec("insert into EmpLoan values (61, 9061, 'L1', 1, '2025-04-10', 12000, 9000, 1000, 8.5)");
+            db.Exec("insert into EmpLoan (loan_no, emp_code, loan_code, LoanTypeId, date_taken, loan_amt, bal_loan, ins_loan, int_amount) values (61, 9061, 'L1', 1, '2025-04-10', 12000, 9000, 1000, 8.5)");
             db.Exec("insert into LoanTrans (loan_no, Dt, Amt, SalInt, EntryType) values (61, '2025-04-10', 12000, 0, 'G'), (61, '2025-05-31', 1000, 0, 'S'), (61, '2025-06-30', 1000, 0, 'S'), (61, '2025-07-15', 1000, 0, 'R')");
             var loans = new EmpLoan(db.Provider);
             DataTable summary = loans.LoanSummary(9061).Tables[0];
@@ -200,7 +200,7 @@ namespace Spine.Tests
         public void ReportWriterReportsChosenFields()
         {
             db.Exec("insert into StateMast values (27, 'Maharashtra')");
-            db.Exec("insert into EmpBranch values ('B10', 27, 'Y')");
+            db.Exec("insert into EmpBranch (Branch, State_ID, Checker) values ('B10', 27, 'Y')");
             db.Exec("insert into Col_Mast (col_code, col_name) values ('basic', 'Basic Salary')");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, br_code) values (9101, 'B10-1', 'Ira', 'B10'), (9102, 'B10-2', 'Jai', 'B10')");
             db.Exec("insert into EmpPay (emp_code, BASIC) values (9101, 25000), (9102, 30000)");
@@ -668,7 +668,7 @@ namespace Spine.Tests
         public void PolicyDocumentsAreSavedAndListedToTheirEmployees()
         {
             db.Exec("insert into EmpGrade (GradeId, Grade) values (71, 'G71'), (72, 'G72')");
-            db.Exec("insert into EmpDept values (71, 'D71')");
+            db.Exec("insert into EmpDept (DeptId, Dept) values (71, 'D71')");
             db.Exec("insert into EmpBranch (Branch, BranchId) values ('B71', 71)");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code, br_code, dept) values (9073, 'B7-6', 'Ila', 'G71', 'B71', 'D71'), (9074, 'B7-7', 'Jas', 'G72', 'B71', 'D71')");
             Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Leave policy", DocDesc = "Leaves of a year", DocUrl = "leave.pdf", OrderId = 1, DocType = "C", IsVisible = 1 }.SaveCompPolicyDocs());
@@ -683,7 +683,7 @@ namespace Spine.Tests
         public void NewJoineesAndRewardsAreSavedAndListed()
         {
             db.Exec("insert into EmpGrade (GradeId, Grade) values (73, 'G73')");
-            db.Exec("insert into EmpDept values (73, 'D73')");
+            db.Exec("insert into EmpDept (DeptId, Dept) values (73, 'D73')");
             db.Exec("insert into EmpBranch (Branch, BranchId) values ('B73', 73)");
             db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code, br_code, dept) values " +
                     "(9075, 'B7-8', 'Kavi', 'G73', 'B73', 'D73'), (9076, 'B7-9', 'Lina', 'G73', 'B73', 'D73'), (9077, 'B7-10', 'Mohan', 'G73', 'B73', 'D73')");
