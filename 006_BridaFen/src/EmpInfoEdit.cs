@@ -48,6 +48,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE VisaMaster_FamilyReq FROM VisaMaster_FamilyReq INNER JOIN empinfo ");
                                 sb.Append(" ON VisaMaster_FamilyReq.emp_code=empinfo.emp_code WHERE empstatus='A' ");
@@ -72,6 +73,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE VisaMaster_Family FROM VisaMaster_Family INNER JOIN empinfo ");
                                 sb.Append(" ON VisaMaster_Family.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -97,6 +99,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete PersonalDetailReq from PersonalDetailReq INNER JOIN empinfo ");
                                 sb.Append(" ON PersonalDetailReq.emp_code=empinfo.emp_code ");
@@ -124,6 +127,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE PassportDetail_Family FROM PassportDetail_Family INNER JOIN empinfo ");
                                 sb.Append(" ON PassportDetail_Family.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -149,6 +153,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq ");
                                 sb.Append(" INNER JOIN VisaMaster_FamilyReq on TempUpdateReq.RequestId = VisaMaster_FamilyReq.RequestId ");
@@ -180,6 +185,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE FamilyMemReq FROM FamilyMemReq INNER JOIN empinfo ");
                                 sb.Append(" ON FamilyMemReq.emp_code=empinfo.emp_code WHERE empstatus='A' ");
@@ -204,6 +210,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE FamilyMem FROM FamilyMem INNER JOIN empinfo ");
                                 sb.Append(" ON FamilyMem.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -229,6 +236,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq INNER JOIN empinfo ");
                                 sb.Append(" ON TempUpdateReq.emp_code=empinfo.emp_code where menuid=123 ");
@@ -258,6 +266,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2://sql Server
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE PFNomineeReq FROM PFNomineeReq INNER JOIN empinfo ");
                                 sb.Append(" ON PFNomineeReq.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -283,6 +292,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2://sql Server
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE PFNominee FROM PFNominee INNER JOIN empinfo ");
                                 sb.Append(" ON PFNominee.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -308,6 +318,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2://sql Server
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq INNER JOIN empinfo ");
                                 sb.Append(" ON TempUpdateReq.emp_code=empinfo.emp_code where menuid=246 ");
@@ -337,6 +348,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE EmpSkillReq FROM EmpSkillReq INNER JOIN empinfo ");
                                 sb.Append(" ON EmpSkillReq.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -362,6 +374,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE EmpSkill FROM EmpSkill INNER JOIN empinfo ");
                                 sb.Append(" ON EmpSkill.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -387,6 +400,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq INNER JOIN empinfo ");
                                 sb.Append(" ON TempUpdateReq.emp_code=empinfo.emp_code where menuid=247 ");
@@ -418,6 +432,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE EmpLangReq FROM EmpLangReq INNER JOIN empinfo ");
                                 sb.Append(" ON EmpLangReq.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -443,6 +458,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE EmpLang FROM EmpLang INNER JOIN empinfo ");
                                 sb.Append(" ON EmpLang.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -468,6 +484,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq INNER JOIN empinfo ");
                                 sb.Append(" ON TempUpdateReq.emp_code=empinfo.emp_code where menuid=185 ");
@@ -498,6 +515,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE Pre_ExpReq FROM Pre_ExpReq INNER JOIN empinfo ");
                                 sb.Append(" ON Pre_ExpReq.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -523,6 +541,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE Pre_Exp FROM Pre_Exp INNER JOIN empinfo ");
                                 sb.Append(" ON Pre_Exp.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -548,6 +567,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq INNER JOIN empinfo ");
                                 sb.Append(" ON TempUpdateReq.emp_code=empinfo.emp_code where menuid=550 ");
@@ -578,6 +598,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE QualificationReq FROM QualificationReq INNER JOIN empinfo ");
                                 sb.Append(" ON QualificationReq.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -603,6 +624,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" DELETE Qualification FROM Qualification INNER JOIN empinfo ");
                                 sb.Append(" ON Qualification.emp_code=empinfo.emp_code WHERE 1=1 ");
@@ -628,6 +650,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq INNER JOIN empinfo ");
                                 sb.Append(" ON TempUpdateReq.emp_code=empinfo.emp_code where menuid=549 ");
@@ -657,6 +680,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete PersonalDetailReq from PersonalDetailReq INNER JOIN empinfo ");
                                 sb.Append(" ON PersonalDetailReq.emp_code=empinfo.emp_code ");
@@ -689,6 +713,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete PersonalDetailReq from PersonalDetailReq INNER JOIN empinfo ");
                                 sb.Append(" ON PersonalDetailReq.emp_code=empinfo.emp_code ");
@@ -716,6 +741,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq INNER JOIN empinfo ");
                                 sb.Append(" ON TempUpdateReq.emp_code=empinfo.emp_code where menuid=184 ");
@@ -745,6 +771,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete PersonalDetailReq from PersonalDetailReq INNER JOIN empinfo ");
                                 sb.Append(" ON PersonalDetailReq.emp_code=empinfo.emp_code ");
@@ -772,6 +799,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete TempUpdateReq from TempUpdateReq INNER JOIN empinfo ");
                                 sb.Append(" ON TempUpdateReq.emp_code=empinfo.emp_code where menuid=244 ");
@@ -801,6 +829,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //Sql Server 
+                        case 4: //MySQL
                             {
                                 sb.Append(" delete EmpInfoReq from EmpInfoReq INNER JOIN empinfo ");
                                 sb.Append(" ON EmpInfoReq.emp_code=empinfo.emp_code where 1=1 ");
@@ -857,6 +886,18 @@ namespace BridaFen
                                 sb.Append(" t.ApproverRemark =null ");
                                 break;
                             }
+                        case 4: //MySQL
+                            {
+                                sb.Append(" UPDATE empmilestone inner join milestonemast ");
+                                sb.Append(" on empmilestone.MM_ID = milestonemast.MM_ID inner join empinfo ");
+                                sb.Append(" on empmilestone.emp_code=empinfo.emp_code ");
+                                sb.Append(" SET empmilestone.ME_DOCNAME = NULL, empmilestone.ME_COMPLETED = 'N', ");
+                                sb.Append(" empmilestone.SubDt = NULL, empmilestone.ApproverRemark= NULL ");
+                                sb.Append(" where ME_flag=1 AND MileStoneMast.MM_DOCFLAG='Y' ");
+                                GlobalFunctions.SetEmployeeStatus(ref objCommand, ref sb, strEmpStatus, "empinfo");
+                                sb.Append(mfilter);
+                                break;
+                            }
                     }
                     objCommand.CommandText = sb.ToString();
                     objTrans.ExecTrans(objCommand.CommandText, objCommand.Parameters);
@@ -898,6 +939,19 @@ namespace BridaFen
                             sb.Append(" SET t.CheckAgree=null ,t.AgreeDate=null ,t.SubmitDetails=null , ");
                             sb.Append(" t.SubmitDate =null,t.emp_code_Apr =null ");
                             sb.Append(" ,t.ApproveDate=null ,t.ApproveStatus =null,t.Appr_Remark=null ");
+                            break;
+                        }
+                    case 4: //MySQL
+                        {
+                            sb.Append(" Update Empuserlogin inner join empinfo ");
+                            sb.Append(" on Empuserlogin.emp_code=empinfo.emp_code ");
+                            sb.Append(" set Empuserlogin.CheckAgree=null,Empuserlogin.AgreeDate=null, ");
+                            sb.Append(" Empuserlogin.SubmitDetails=null,Empuserlogin.SubmitDate=null, ");
+                            sb.Append(" Empuserlogin.emp_code_Apr=null,Empuserlogin.ApproveDate=null, ");
+                            sb.Append(" Empuserlogin.ApproveStatus=null,Empuserlogin.Appr_Remark=null ");
+                            sb.Append(" where 1=1 ");
+                            GlobalFunctions.SetEmployeeStatus(ref objCommand, ref sb, strEmpStatus, "empinfo");
+                            sb.Append(mfilter);
                             break;
                         }
                 }
@@ -954,6 +1008,16 @@ namespace BridaFen
                                 sb.Append(mfilter);
                                 sb.Append(" ) t ");
                                 sb.Append(" SET t.Onboard_Status=1 ");
+                                break;
+                            }
+                        case 4: //MySQL
+                            {
+                                sb.Append(" Update EmpInfo_Onboard inner join empinfo ");
+                                sb.Append(" on EmpInfo_Onboard.Onboard_EmpCode = empinfo.emp_code ");
+                                sb.Append(" set EmpInfo_Onboard.Onboard_Status = 1 ");
+                                sb.Append(" where 1=1 ");
+                                GlobalFunctions.SetEmployeeStatus(ref objCommand, ref sb, strEmpStatus, "empinfo");
+                                sb.Append(mfilter);
                                 break;
                             }
                     }

@@ -193,6 +193,22 @@ namespace Spine.Tests
             Assert.Equal("MED", grade.ReturnGradeSetup("G1", "MEDICAL", "MED"));   // an empty setting gives the default code
         }
 
+        // B5: an HOD's fund reports: the closed batches whose funds went to his groups, and his groups.
+        [Fact]
+        public void FundBatchAndGroupReportsOfAnHod()
+        {
+            db.Exec("insert into FundBatch (FundBatchId, FundBatchName, FundTotalAmt, FundAllocationDt, Remark, IsClosed) values (51, 'Q1 welfare', 90000, '2026-01-05', 'first', 1), (52, 'Q2 welfare', 60000, '2026-04-05', 'second', 0)");
+            db.Exec("insert into FundGroup (FundGroupId, FundGroupName, FundGroupRemark, Emp_Code_HOD) values (51, 'Sports club', 'games', 9054), (52, 'Library', 'books', 9055)");
+            db.Exec("insert into FundBatchTrans (FundBatchId, FundGroupId) values (51, 51), (52, 51), (51, 52)");
+            int col = 0;
+            var page = new SqlDataSource();
+            SearchData.GetFundBatchDetailsReport(ref col, ref page, db.Provider, true, "9054");
+            Assert.Equal(new[] { "Q1 welfare|first" }, Select(page).Rows.Cast<DataRow>().Select(r => r["Batch Name"] + "|" + r["Remark"]));
+            page = new SqlDataSource();
+            SearchData.GetFundGroupDetailsReport(ref col, ref page, db.Provider, "9054");
+            Assert.Equal(new[] { "Sports club|games" }, Select(page).Rows.Cast<DataRow>().Select(r => r["Group Name"] + "|" + r["Remark"]));
+        }
+
         // B10: the report writer offers the employee master's fields (each with its table), lists the
         // employee report designs saved and reads one's fields; it reports the chosen fields of
         // employees, pay columns under their names.
@@ -244,6 +260,26 @@ namespace Spine.Tests
             DataTable days = new HomePageComp().BirthDayReminders().Tables[0];
             Assert.Equal(new[] { "9015|B|307", "9015|A|1102" }, days.Rows.Cast<DataRow>().Where(r => new[] { 9015, 9016 }.Contains(Convert.ToInt32(r["emp_code"])))
                 .Select(r => r["emp_code"] + "|" + r["mType"] + "|" + r["mday"]));   // Zubin has left
+        }
+
+        // B1: the home page's day: today's birthdays, wedding and work anniversaries of the employees
+        // of the company still serving; withdrawing the leave requests takes their workflow log with them.
+        [Fact]
+        public void HomePageListsTodaysAnniversariesAndWithdrawsLeaveRequests()
+        {
+            string md = DateTime.Today.ToString("-MM-dd");
+            db.Exec("insert into user_info (Compid) values (17)");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, CompId, do_birth, do_join, do_resign) values " +
+                    "(9017, 'B1-7', 'Anil', 17, '1992" + md + "', '2020" + md + "', '2099-12-31'), (9018, 'B1-8', 'Bela', 17, '1988" + md + "', '2020-01-01', '2020-12-31')");
+            db.Exec("insert into PersonalDetail (Emp_code, AnvDt) values (9017, '2016" + md + "')");
+            try { Assert.Equal(new[] { "Anil|A", "Anil|B", "Anil|W" }, new HomePageComp().GetBirthDayAndWorkAnniversary().Rows.Cast<DataRow>().Select(r => r["emp_name"] + "|" + r["Type"]).OrderBy(v => v)); }
+            finally { db.Exec("delete from user_info where Compid = 17"); }
+
+            db.Exec("insert into leavetrans (TransNo, emp_code, LeaveType, UserAppType) values (9017, 9017, '---', 'PL'), (9018, 9017, 'O', 'OD')");
+            db.Exec("insert into workflow_log (App_ID, WorkModule_ID, w_Stage) values (9017, 1, 1), (9018, 1, 1)");
+            Assert.True(new HomePageComp().DeleteforLeave());
+            Assert.Equal(("9018", "9018"), (db.Scalar("select group_concat(TransNo) from leavetrans where TransNo in (9017, 9018)"), db.Scalar("select group_concat(App_ID) from workflow_log where App_ID in (9017, 9018)")));
+            db.Exec("delete from leavetrans where TransNo = 9018; delete from workflow_log where App_ID = 9018");
         }
 
         // B1: the approver's home page counts what waits for him: an employee's swipe request goes
@@ -336,6 +372,15 @@ namespace Spine.Tests
                 Assert.Equal(new[] { "HRA|4000", "Conveyance|1600" }, allowances());
             }
             finally { db.Exec("delete from UserSetup where SetupType = 'WebAddSupplimen'"); }
+        }
+
+        // B3: the years in which leave adjustments and encashments were asked for (the payslip's year list).
+        [Fact]
+        public void LeaveAdjustmentYearsAreListed()
+        {
+            db.Exec("insert into LeaveAdjTrans (TransNo, RequestDt, AdjType) values (9032, '1998-05-01', 1), (9033, '1999-05-01', 2), (9034, '1999-06-01', 1)");
+            Assert.Equal(new[] { "1998", "1999" }, Col(new Payslip(db.Provider).DistinctYearForLeaveAdj().Tables[0], "DistinctYear").Where(y => y.StartsWith("199")));
+            db.Exec("delete from LeaveAdjTrans where TransNo between 9032 and 9034");
         }
 
         private static readonly string NewRegimeSlabs2526 = "insert into TaxSlabNew values (2025, 2026, 0, 300000, 0, 0, 4, 0), (2025, 2026, 300001, 700000, 5, 0, 4, 0), " +
@@ -616,6 +661,25 @@ namespace Spine.Tests
             read.FillEmpUserLogin();
             Assert.Equal(("A", 9025, "ok"), (read.ApproveStatus, read.emp_code_Apr, read.Appr_Remark));
             Assert.Equal(1, Convert.ToInt32(db.Scalar("select WebFlag from EmpInfo where Emp_Code = 9024")));
+        }
+
+        // B2: HR re-initiates an employee's onboarding: his identity requests are thrown away, his
+        // milestone documents are to be handed in again, his login agreement is reset and his portal access switched off.
+        [Fact]
+        public void OnboardingIsReinitiated()
+        {
+            Login();
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, do_join, do_resign, WebFlag) values (9029, 'B2-9', 'Vani', 'Y', '2020-01-01', '2099-12-31', 1), (9030, 'B2-10', 'Wali', 'Y', '2020-01-01', '2099-12-31', 1)");
+            db.Exec("insert into PersonalDetailReq (ReqId, Emp_code, ReqType) values (9029, 9029, 'P'), (9030, 9030, 'P')");
+            db.Exec("insert into TempUpdateReq (RequestId, menuId, emp_code) values (9029, 184, 9029), (9030, 184, 9030)");
+            db.Exec("insert into MileStoneMast (MM_ID, MM_NAME, MM_DOCFLAG) values (92, 'Offer letter', 'Y')");
+            db.Exec("insert into EmpMileStone (MM_ID, EMP_CODE, ME_FLAG, ME_DOCNAME, ME_COMPLETED) values (92, 9029, 1, 'offer.pdf', 'Y'), (92, 9030, 1, 'offer.pdf', 'Y')");
+            db.Exec("insert into Empuserlogin (Emp_Code, CheckAgree, ApproveStatus) values (9029, 1, 'A'), (9030, 1, 'A')");
+            string count = "";
+            Assert.True(EmpInfoEdit.Re_InitiateOnBoardActivitiesforAllEmp(db.Provider, " and empinfo.emp_code = 9029", ",I,MD,", ref count, "1"));
+            Func<string, string, object> of = (cols, table) => db.Scalar("select group_concat(" + cols + " order by emp_code) from " + table + " where emp_code in (9029, 9030)");
+            Assert.Equal(("1", "9030", "9030"), (count, of("emp_code", "PersonalDetailReq"), of("emp_code", "TempUpdateReq")));
+            Assert.Equal(("-N,offer.pdfY", "-,A", "0,1"), (of("ifnull(ME_DOCNAME, '-'), ME_COMPLETED", "EmpMileStone"), of("ifnull(ApproveStatus, '-')", "Empuserlogin"), of("WebFlag", "EmpInfo")));
         }
 
         // B2: a refused login request goes back to the employee (not submitted) and gives no portal access.

@@ -327,6 +327,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT '' AS empcalendar ");
                         sb.Append(" UNION ALL ");
                         sb.Append(" SELECT DISTINCT empcalendar FROM holidays ORDER BY empcalendar ");

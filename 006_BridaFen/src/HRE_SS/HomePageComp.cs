@@ -132,6 +132,29 @@ namespace BridaFen
 
 
                         break;
+
+                    case 4: //MySQL
+                        sb.Append(" SELECT emp_name, do_birth as RemDate, mob_tel, 'B' as Type, com_name FROM empinfo ");
+                        sb.Append(" INNER JOIN User_info ON User_info.CompId = empinfo.CompId ");
+                        sb.Append(" WHERE MONTH(NOW()) = MONTH(do_birth) ");
+                        sb.Append(" And DAY(NOW()) = DAY(do_birth) And Year(NOW()) > Year(do_birth) ");
+                        sb.Append(" And do_resign>=? ");
+
+                        sb.Append(" union ");
+                        sb.Append(" SELECT emp_name, AnvDt as RemDate, mob_tel, 'A' as Type, com_name FROM empinfo ");
+                        sb.Append(" INNER JOIN PersonalDetail ON empinfo.emp_code = PersonalDetail.emp_code ");
+                        sb.Append(" INNER JOIN User_info ON User_info.CompId = empinfo.CompId ");
+                        sb.Append(" WHERE MONTH(NOW()) = MONTH(AnvDt) ");
+                        sb.Append(" And DAY(NOW()) = DAY(AnvDt) And Year(NOW()) > Year(AnvDt) ");
+                        sb.Append(" And do_resign>=? ");
+
+                        sb.Append(" union ");
+                        sb.Append(" SELECT emp_name, " + fieldName + " AS RemDate, mob_tel, 'W' as Type, com_name FROM empinfo ");
+                        sb.Append(" INNER JOIN User_info ON User_info.CompId = empinfo.CompId ");
+                        sb.Append(" WHERE MONTH(NOW()) = MONTH(" + fieldName + ") ");
+                        sb.Append(" And DAY(NOW()) = DAY(" + fieldName + ") And Year(NOW()) > Year(" + fieldName + ") ");
+                        sb.Append(" And do_resign>=? ");
+                        break;
                 }
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@do_resign", OleDbType.DBDate);

@@ -447,6 +447,12 @@ namespace BridaFen
                             sb.Append(" (',' || WebUserGroupIds || ',') like '%,19,%' ");
                             break;
                         }
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                        {
+                            sb.Append(" select emp_code,Emp_name from empinfo where 1=1 AND ");
+                            sb.Append(" CONCAT(',', WebUserGroupIds, ',') like '%,19,%' ");
+                            break;
+                        }
                 }
 
                 sb.Append(" order by emp_t_code ");

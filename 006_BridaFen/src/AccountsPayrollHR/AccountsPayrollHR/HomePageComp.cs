@@ -658,6 +658,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
 
                         sb.Append(" Delete EmpAnswer from EmpAnswer  ");
                         sb.Append(" INNER JOIN QuestionSheet ON QuestionSheet.Qsheet_id =EmpAnswer.Qsheet_id  ");

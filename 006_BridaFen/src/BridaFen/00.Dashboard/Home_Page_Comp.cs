@@ -178,6 +178,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" delete EmpInfoReq FROM (empinfo INNER JOIN EmpInfoReq ON empinfo.emp_code = EmpInfoReq.emp_code)  ");
                         sb.Append(" LEFT JOIN empinfo ApproverInfo ON EmpInfoReq.ApproverCode = ApproverInfo.emp_code Where 1=1 ");
                         break;
@@ -192,6 +193,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" delete PersonalDetailReq FROM (empinfo INNER JOIN PersonalDetailReq ON empinfo.emp_code = PersonalDetailReq.emp_code) ");
                         sb.Append(" LEFT JOIN empinfo ApproverInfo ON PersonalDetailReq.ApproverCode = ApproverInfo.emp_code Where 1=1 ");
                         break;
@@ -206,6 +208,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" delete EmpflagSett_req FROM (empinfo INNER JOIN EmpflagSett_req ON empinfo.emp_code = EmpflagSett_req.emp_code) LEFT JOIN empinfo ApproverInfo ");
                         sb.Append(" ON EmpflagSett_req.ApproverCode = ApproverInfo.emp_code Where 1=1 ");
                         break;
@@ -220,6 +223,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" delete TempUpdateReq FROM TempUpdateReq, EmpInfo, menu_info   WHERE TempUpdateReq.Emp_Code=EmpInfo.Emp_Code ");
                         sb.Append(" and TempUpdateReq.menuId=menu_info.SrId  AND ( TempUpdateReq.RecordStatus IS NULL OR TempUpdateReq.RecordStatus = 'SV' ) ");
                         break;
@@ -234,6 +238,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" delete EMPMILESTONE FROM EMPMILESTONE INNER JOIN MILESTONEMAST  ON EMPMILESTONE.MM_ID = MILESTONEMAST.MM_ID INNER JOIN empinfo ");
                         sb.Append(" ON EMPMILESTONE.EMP_CODE = empinfo.emp_code  WHERE EMPMILESTONE.ME_FLAG = 1 ");
                         break;

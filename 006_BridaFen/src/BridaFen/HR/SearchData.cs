@@ -529,6 +529,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case 2:
+                    case 4:
                         mSqlStr.Append(" SELECT DISTINCT FundBatchName 'Batch Name',FundBatchTrans.FundBatchId ");
                         if (mAprEmpCode.Trim() == "")
                         {
@@ -582,6 +583,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case 2:
+                    case 4:
                         mSqlStr.Append(" SELECT FundGroupName 'Group Name',FundGroupId,FundGroupRemark 'Remark' ");
                         break;
                     case 3:
@@ -618,6 +620,7 @@ namespace BridaFen
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case 2:
+                    case 4:
                         mSqlStr.Append(" SELECT FundGroupName as 'Group Name',FundGroupId as FundGroup_id, FundGroupRemark as 'Remark' ");
                         break;
                     case 3:

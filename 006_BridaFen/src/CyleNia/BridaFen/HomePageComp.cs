@@ -72,6 +72,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" DELETE workflow_log from workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = '---'  AND workflow_log.WorkModule_ID=1 ");
@@ -111,6 +112,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = 'O' AND leavetrans.UserAppType ='OD' AND workflow_log.WorkModule_ID=1 ");
@@ -150,6 +152,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN leavetrans ");
                         sb.Append(" ON leavetrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE leavetrans.leavetype = 'O' AND leavetrans.UserAppType ='CO+' AND workflow_log.WorkModule_ID=1 ");
@@ -186,6 +189,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN LeaveAdjTrans ");
                         sb.Append(" ON LeaveAdjTrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE LeaveAdjTrans.AdjType=1 AND workflow_log.WorkModule_ID=21 ");
@@ -225,6 +229,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN LeaveAdjTrans ");
                         sb.Append(" ON LeaveAdjTrans.Transno=workflow_log.App_ID ");
                         sb.Append(" WHERE LeaveAdjTrans.AdjType=2 AND workflow_log.WorkModule_ID=21 ");
@@ -264,6 +269,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN AttenSwipeTrans ");
                         sb.Append(" ON workflow_log.App_ID=AttenSwipeTrans.TransNo ");
                         sb.Append(" WHERE workflow_log.WorkModule_ID=10 AND AttenSwipeTrans.ReqType in(0,1,3) ");
@@ -489,6 +495,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" delete JDMaster from JDMaster left join vacancymaster ");
                             sb.Append(" on vacancymaster.JD_Id=JDMaster.JDId ");
                             sb.Append(" where vacancymaster.JD_Id is null ");
@@ -505,6 +512,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" delete JDRoles from JDRoles left join vacancymaster ");
                             sb.Append(" on vacancymaster.JD_Id=JDRoles.JDId ");
                             sb.Append(" where vacancymaster.JD_Id is null ");
@@ -522,6 +530,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" delete JobSkills from JobSkills left join JDRoles ");
                             sb.Append(" on JobSkills.JobRoleId=JDRoles.JobRoleId left join vacancymaster ");
                             sb.Append(" on JDRoles.JDId=vacancymaster.JD_Id ");
@@ -541,6 +550,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" delete JobRoleMaster from JobRoleMaster left join JobSkills ");
                             sb.Append(" on JobSkills.JobRoleId=JobRoleMaster.JobRoleId left join JDRoles ");
                             sb.Append(" on JDRoles.JobRoleId=JobSkills.JobRoleId left join vacancymaster ");

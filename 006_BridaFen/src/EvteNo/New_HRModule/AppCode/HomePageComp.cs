@@ -297,6 +297,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2: //SQL
+                        case 4: //MySQL
                             sb.Append(" DELETE workflow_log FROM workflow_log INNER JOIN AttenSwipeTrans ");
                             sb.Append(" ON workflow_log.App_ID=AttenSwipeTrans.TransNO ");
                             sb.Append(" WHERE WorkModule_ID=10 AND ReqType=2 AND InOutMode='X' ");

@@ -616,6 +616,7 @@ namespace BridaFen
                 BraneBex.GetCommand(ref cmd1);
                 switch (BraneBex.GDatabaseType)
                 {
+                    case 4: //MySQL
                     case 2: sb.Append(" SELECT DISTINCT YEAR(RequestDt) AS DistinctYear FROM LeaveAdjTrans  ");
                         sb.Append(" ORDER BY DistinctYear ASC  ");
                         break;
@@ -648,6 +649,7 @@ namespace BridaFen
                 BraneBex.GetCommand(ref cmd1);
                 switch (BraneBex.GDatabaseType)
                 {
+                    case 4: //MySQL
                     case 2: sb.Append(" SELECT DISTINCT YEAR(AssetPurchaseDt) AS DistinctYear FROM Articles  ");
                         sb.Append(" ORDER BY DistinctYear ASC  ");
                         break;
@@ -680,6 +682,7 @@ namespace BridaFen
                 BraneBex.GetCommand(ref cmd1);
                 switch (BraneBex.GDatabaseType)
                 {
+                    case 4: //MySQL
                     case 2: sb.Append(" SELECT DISTINCT YEAR(ExpectedDt) AS DistinctYear FROM visiterlog  ");
                         sb.Append(" ORDER BY DistinctYear ASC  ");
                         break;
