@@ -3347,28 +3347,3 @@ CREATE TABLE IF NOT EXISTS HRQueryMast (
   IsClosed TINYINT,
   PRIMARY KEY (HRQueryId)
 );
-
--- 006 SearchData: fund batches, the funds of a batch allocated to groups, and the groups (each under its HOD).
-CREATE TABLE IF NOT EXISTS FundBatch (
-  FundBatchId INT NOT NULL,
-  FundBatchName VARCHAR(100),
-  FundTotalAmt DECIMAL(18,2),
-  FundAllocationDt DATETIME,
-  Remark VARCHAR(500),
-  IsClosed INT,
-  PRIMARY KEY (FundBatchId)
-);
-
-CREATE TABLE IF NOT EXISTS FundBatchTrans (
-  FundBatchId INT,
-  FundGroupId INT,
-  Emp_Code_HOD INT
-);
-
-CREATE TABLE IF NOT EXISTS FundGroup (
-  FundGroupId INT NOT NULL,
-  FundGroupName VARCHAR(100),
-  FundGroupRemark VARCHAR(500),
-  Emp_Code_HOD INT,
-  PRIMARY KEY (FundGroupId)
-);
