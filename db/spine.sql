@@ -157,9 +157,12 @@ CREATE TABLE IF NOT EXISTS UserRecWebLog (
 );
 -- The payroll (desktop) users who use the portal: their visits are stored under the user's code
 -- negated, and UserWebLogEmpList lists them so, beside the employees.
+-- 006 SearchData / HomePageComp: which payroll users use the portal (IswebUser), and a user's session key.
 CREATE TABLE IF NOT EXISTS Users (
   User_Code INT NOT NULL,
   User_Name VARCHAR(100),
+  IswebUser INT,
+  userkey VARCHAR(100),
   PRIMARY KEY (User_Code)
 );
 CREATE OR REPLACE VIEW UserWebLogEmpList AS SELECT Emp_Code, Emp_T_Code FROM EmpInfo
@@ -1812,6 +1815,8 @@ CREATE TABLE IF NOT EXISTS TimeSheetMastList (
   TSRemark VARCHAR(500),
   Invoiceable TINYINT,
   ItemVal DECIMAL(18,2),
+  HrEmp_code INT,
+  HrRemark VARCHAR(500),
   PRIMARY KEY (SrNo)
 );
 
@@ -2145,6 +2150,7 @@ CREATE TABLE IF NOT EXISTS EmailApproveLog (
 -- the numbers the services check), and the portal's menu rebuilt after an upgrade.
 -- checkUpgradeNo: the upgrade numbers a client database has reached.
 -- Setting: the company's attendance upload format (001 UploadAttenData.GetAttendanceFormat).
+-- 006 Payslip / EmpInfo / LangMast / HomePageComp: the company's name, address, signatory, mail, PAN, PF and ESIC codes and logos.
 CREATE TABLE IF NOT EXISTS user_info (
   Compid INT,
   WebVersion VARCHAR(20),
@@ -2153,7 +2159,22 @@ CREATE TABLE IF NOT EXISTS user_info (
   da_upgradeno INT,
   dar_upgradeno INT,
   eds_upgradeno INT,
-  Setting INT
+  Setting INT,
+  com_name VARCHAR(100),
+  add1 VARCHAR(200),
+  add2 VARCHAR(200),
+  add3 VARCHAR(200),
+  email VARCHAR(100),
+  Authorised VARCHAR(100),
+  pan_no VARCHAR(20),
+  pf_prefix VARCHAR(20),
+  pf_compcode VARCHAR(20),
+  esic_prefix VARCHAR(20),
+  esic_compcode VARCHAR(20),
+  esic_subcode VARCHAR(20),
+  Esic_genevacode VARCHAR(20),
+  Logo1 VARCHAR(500),
+  Logo2 VARCHAR(500)
 );
 
 -- 006 HomePageComp.GetMenuList: the portal's menus (menu_info is part 009's: WebUpgrade copies it
@@ -2607,6 +2628,9 @@ CREATE TABLE IF NOT EXISTS TrainingRequest (
 CREATE TABLE IF NOT EXISTS TravelExpenseMast (
   VouchNo INT NOT NULL,
   ExpFromDate DATETIME,
+  emp_code INT,
+  ApproveFlag VARCHAR(1),
+  TravelReqId INT,
   PRIMARY KEY (VouchNo)
 );
 
@@ -2660,3 +2684,420 @@ CREATE TABLE IF NOT EXISTS HRQueryMast (
   IsClosed TINYINT,
   PRIMARY KEY (HRQueryId)
 );
+
+-- 001 DailyAttendance.ReCalculateAttendance_NEW / UpdateDailyAttendance2015_NEW: the shift and alternate shift of an employee's day.
+CREATE TABLE IF NOT EXISTS tempAttenEmpShift (
+  dt DATETIME,
+  Emp_code INT,
+  ShiftId INT,
+  AltShiftId INT
+);
+
+-- 001 DailyAttenRegister: the daily register saved aside (tempSave) before it goes to DailyAtten.
+CREATE TABLE IF NOT EXISTS TempDailyAtten (
+  srno INT NOT NULL,
+  emp_code INT,
+  Dt DATETIME,
+  ShiftId INT,
+  ShiftInTime DATETIME,
+  ShiftOutTime DATETIME,
+  InTime DATETIME,
+  OutTime DATETIME,
+  TotHrs DECIMAL(18,2),
+  LateHrs DECIMAL(18,2),
+  EarlyHrs DECIMAL(18,2),
+  ExtraHrs DECIMAL(18,2),
+  OtHrs DECIMAL(18,2),
+  DAType1 VARCHAR(10),
+  `Portion` DECIMAL(18,2),
+  DAType2 VARCHAR(10),
+  Remarks VARCHAR(500),
+  VehicleID INT,
+  LateMark DECIMAL(18,2),
+  gr_code VARCHAR(20),
+  br_code VARCHAR(20),
+  dept VARCHAR(20),
+  CardPunch DECIMAL(18,2),
+  InTimeApprov VARCHAR(5),
+  OutTimeApprov VARCHAR(5),
+  InOTApprov VARCHAR(5),
+  OutOTApprov VARCHAR(5),
+  nOtHrs DECIMAL(18,2),
+  UploadId INT,
+  UDAType1 VARCHAR(10),
+  UDAType2 VARCHAR(10),
+  IsTransferred INT,
+  PRIMARY KEY (srno)
+);
+
+-- 001 MonthlyAttenInfo: the user's leave-year range the leave balance summary is read for.
+CREATE TABLE IF NOT EXISTS temptblLeaveBalanceSummary (
+  UserID INT,
+  FromMnthYear INT,
+  ToMnthYear INT,
+  U_ID VARCHAR(100)
+);
+
+-- 001 TimeSheet / Tms: an employee's timesheet projects (TimeSheetProjList.ProjectIds), one row a project.
+CREATE OR REPLACE VIEW TimeSheetProjListView AS
+  SELECT TimeSheetProjList.emp_code AS Emp_Code, EmpGroup.GroupID AS ProjectId
+  FROM TimeSheetProjList INNER JOIN EmpGroup ON FIND_IN_SET(EmpGroup.GroupID, TimeSheetProjList.ProjectIds) > 0;
+
+-- 001 DailyAttenInfo.GetTimeZoneFormatDetails: the time zones offered.
+CREATE TABLE IF NOT EXISTS TimeZoneMast (
+  Id INT NOT NULL,
+  TimeZoneDisplay VARCHAR(100),
+  TimeZoneUserDisplay VARCHAR(100),
+  isActive INT,
+  PRIMARY KEY (Id)
+);
+
+-- 006 TaxProjection.EmpLoanPerkValue: the perquisite value of an employee's loans in a year.
+CREATE TABLE IF NOT EXISTS TaxProj (
+  emp_code INT,
+  yrcode VARCHAR(20),
+  perkvalue DECIMAL(18,2)
+);
+
+-- 006 TaxProjection.ReturnPFTotal: an employee's PF total of a financial year.
+CREATE TABLE IF NOT EXISTS TaxProjection (
+  emp_code INT,
+  year1 INT,
+  year2 INT,
+  PFTotal DECIMAL(18,2)
+);
+
+-- 006 TaxProjection.ReturnTaxInterestRate: the interest rates of a loan category by period and amount (RateInt_W for women).
+CREATE TABLE IF NOT EXISTS TaxRates (
+  ForYear INT,
+  LoanCategory VARCHAR(100),
+  FromPeriod INT,
+  ToPeriod INT,
+  FromAmt DECIMAL(18,2),
+  ToAmt DECIMAL(18,2),
+  RateInt DECIMAL(18,2),
+  RateInt_W DECIMAL(18,2)
+);
+
+-- 006 EmpInfoEdit.GetOtherSetupEmpList / SaveOtherWebSetup, HomePageComp.DeleteforTeamMastMembers: teams and their members.
+CREATE TABLE IF NOT EXISTS TeamMast (
+  TeamId INT NOT NULL,
+  TeamName VARCHAR(100),
+  PRIMARY KEY (TeamId)
+);
+
+CREATE TABLE IF NOT EXISTS TeamTrans (
+  TeamTransId INT NOT NULL,
+  TeamId INT,
+  Emp_code INT,
+  IsPublic INT,
+  PRIMARY KEY (TeamTransId)
+);
+
+-- 006 EmpInfoEdit.GetFieldList: the teams an employee's fields are read through (with EmpTeams).
+CREATE TABLE IF NOT EXISTS Teams (
+  TMId INT NOT NULL,
+  PRIMARY KEY (TMId)
+);
+
+-- 006 Payslip_ReportClass.GetDefaultPayslipTemplate: the report template of a module.
+CREATE TABLE IF NOT EXISTS TemplateMaster (
+  ModuleName VARCHAR(100),
+  DataTemplateName VARCHAR(100)
+);
+
+-- 006 SearchData.ShowTourMode: an employee's tours.
+CREATE TABLE IF NOT EXISTS TourMaster (
+  TourId INT NOT NULL,
+  TourCode VARCHAR(50),
+  emp_code INT,
+  FromDt DATETIME,
+  ToDt DATETIME,
+  Remark VARCHAR(500),
+  IsCompleted INT,
+  PRIMARY KEY (TourId)
+);
+
+-- 006 SearchData / HomePageComp, 009 QuestionSheet / QuestionModule: trainings, their topics, groups and invitees.
+CREATE TABLE IF NOT EXISTS TrainingGroupMast (
+  TrGroupId INT NOT NULL,
+  TrGroupName VARCHAR(100),
+  TrGroupDesc VARCHAR(500),
+  PRIMARY KEY (TrGroupId)
+);
+
+CREATE TABLE IF NOT EXISTS TrainingTopics (
+  TopicId INT NOT NULL,
+  TopicName VARCHAR(100),
+  TopicRemark VARCHAR(500),
+  PRIMARY KEY (TopicId)
+);
+
+CREATE TABLE IF NOT EXISTS TrainingSubTopic (
+  SubTopicId INT NOT NULL,
+  TopicId INT,
+  SubTopicName VARCHAR(100),
+  SubTopicDesc VARCHAR(500),
+  PRIMARY KEY (SubTopicId)
+);
+
+CREATE TABLE IF NOT EXISTS TrainingMast (
+  TR_ID INT NOT NULL,
+  TR_NAME VARCHAR(200),
+  TR_ALIAS VARCHAR(100),
+  TrainingCode VARCHAR(50),
+  TopicId INT,
+  SubTopicId INT,
+  TrainingType INT,
+  TR_Mode INT,
+  TR_TYPE VARCHAR(50),
+  TR_STATUS VARCHAR(1),
+  IsVisible INT,
+  TR_STARTDATE DATETIME,
+  TR_ENDDATE DATETIME,
+  TR_REGDATE DATETIME,
+  TR_DAYS DECIMAL(18,2),
+  TR_TIMING VARCHAR(100),
+  TR_STRENGTH INT,
+  TR_CONDUCTEDBY VARCHAR(100),
+  TR_FACULTY VARCHAR(100),
+  Qsheet_Id INT,
+  PRIMARY KEY (TR_ID)
+);
+
+CREATE TABLE IF NOT EXISTS TrainingTrans (
+  TT_ID INT NOT NULL,
+  TT_TR_ID INT,
+  emp_code INT,
+  TT_INVDATE DATETIME,
+  TT_WILLING INT,
+  TT_WILLING_EMP INT,
+  TT_ATTENDED INT,
+  TT_STATUS VARCHAR(1),
+  TT_REMARKDT DATETIME,
+  QSheet_id INT,
+  PreQsheet_id INT,
+  PRIMARY KEY (TT_ID)
+);
+
+CREATE TABLE IF NOT EXISTS TrainingReset (
+  TR_ID INT,
+  AppStatus VARCHAR(1)
+);
+
+-- 006 SearchData / HomePageComp / EmpInfoEdit: travel requests, their modes, types, categories and request groups.
+CREATE TABLE IF NOT EXISTS TravelReq (
+  TravelReqId INT NOT NULL,
+  emp_code INT,
+  TravelPurpose VARCHAR(500),
+  FromDate DATETIME,
+  ToDate DATETIME,
+  FromCityID INT,
+  CityID INT,
+  TravelModeId INT,
+  AppStatus VARCHAR(1),
+  IsCancel INT,
+  PRIMARY KEY (TravelReqId)
+);
+
+CREATE TABLE IF NOT EXISTS TravelReqTrans (
+  TravelReqId INT
+);
+
+CREATE TABLE IF NOT EXISTS TravelAccoMast (
+  TravelAccoId INT
+);
+
+CREATE TABLE IF NOT EXISTS TravelModeMast (
+  TravelModeId INT NOT NULL,
+  TravelModeName VARCHAR(100),
+  PRIMARY KEY (TravelModeId)
+);
+
+CREATE TABLE IF NOT EXISTS TravelTypeMaster (
+  TravelTypeID INT NOT NULL,
+  TravelType VARCHAR(100),
+  PRIMARY KEY (TravelTypeID)
+);
+
+CREATE TABLE IF NOT EXISTS TravelCategory (
+  TravelCategoryId INT NOT NULL,
+  TravelCategoryName VARCHAR(100),
+  PRIMARY KEY (TravelCategoryId)
+);
+
+CREATE TABLE IF NOT EXISTS TravelCategoryGroupMastList (
+  TravelCategoryId INT,
+  TravelRequestGroupId INT
+);
+
+CREATE TABLE IF NOT EXISTS TravelRequestGroupMast (
+  TravelRequestGroupId INT NOT NULL,
+  TravelRequestGroupName VARCHAR(100),
+  isAccReq INT,
+  PRIMARY KEY (TravelRequestGroupId)
+);
+
+CREATE TABLE IF NOT EXISTS TravelRequestGroup (
+  trgroupcode INT
+);
+
+-- 006 SearchData.GetProjectListReport: the project (employee group) of a travel expense voucher's line.
+CREATE TABLE IF NOT EXISTS TravelExpenseTrans (
+  VouchNo INT,
+  GroupId INT
+);
+
+-- 006 EmpInfo.GetFiledCaptionName: the portal's field captions and settings by table, and the field types.
+CREATE TABLE IF NOT EXISTS UA_PageFieldMaster (
+  FieldId INT NOT NULL,
+  PageId INT,
+  TabName VARCHAR(100),
+  VTabName VARCHAR(100),
+  FieldName VARCHAR(100),
+  FieldCaption VARCHAR(200),
+  DefaultCaption VARCHAR(200),
+  FieldTypeId INT,
+  ControlName VARCHAR(100),
+  IsMendatory INT,
+  IsActive INT,
+  FieldSize INT,
+  KeyInfo VARCHAR(1),
+  RefFieldID INT,
+  DbId INT,
+  GridDisp INT,
+  GridOrder INT,
+  ImportOrder INT,
+  IsInsert INT,
+  IsUpdate INT,
+  PRIMARY KEY (FieldId)
+);
+
+CREATE TABLE IF NOT EXISTS UA_FieldTypeMaster (
+  FieldTypeId INT NOT NULL,
+  FieldTypeName VARCHAR(100),
+  PRIMARY KEY (FieldTypeId)
+);
+
+-- 006 HomePageComp.UpdateEmailPassword: an employee's count of wrong passwords.
+CREATE TABLE IF NOT EXISTS UserPassCnt (
+  emp_code INT NOT NULL,
+  userCount INT,
+  PRIMARY KEY (emp_code)
+);
+
+-- 006 SearchData / HomePageComp: recruitment vacancies (budget, employee replaced, job head).
+CREATE TABLE IF NOT EXISTS VacancyMaster (
+  VacancyId INT NOT NULL,
+  jobhead VARCHAR(200),
+  BudgetId INT,
+  replaceEmp_code INT,
+  IsApproved INT,
+  PRIMARY KEY (VacancyId)
+);
+
+-- 006 EmpPersonalDetail / EmpInfoEdit: an employee's and his family members' visas, and his requests to change them.
+CREATE TABLE IF NOT EXISTS VisaMaster (
+  emp_code INT,
+  VisaName VARCHAR(100),
+  citizenship VARCHAR(100),
+  VisaNo VARCHAR(50),
+  IssueDate DATETIME,
+  ExpDate DATETIME,
+  WorkPermit VARCHAR(100),
+  Remark VARCHAR(500),
+  UploadID INT,
+  VisaDoc VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS VisaMaster_Family (
+  SrNo INT NOT NULL,
+  emp_code INT,
+  Mem_Id INT,
+  VisaName VARCHAR(100),
+  citizenship VARCHAR(100),
+  VisaNo VARCHAR(50),
+  IssueDate DATETIME,
+  ExpDate DATETIME,
+  WorkPermit VARCHAR(100),
+  Remark VARCHAR(500),
+  UploadID INT,
+  VisaDoc VARCHAR(200),
+  PRIMARY KEY (SrNo)
+);
+
+CREATE TABLE IF NOT EXISTS VisaMasterReq (
+  SrNo INT NOT NULL,
+  RequestId INT,
+  emp_code INT,
+  VisaName VARCHAR(100),
+  citizenship VARCHAR(100),
+  VisaNo VARCHAR(50),
+  IssueDate DATETIME,
+  ExpDate DATETIME,
+  WorkPermit VARCHAR(100),
+  Remark VARCHAR(500),
+  UploadID INT,
+  VisaDoc VARCHAR(200),
+  RecordStatus VARCHAR(2),
+  PRIMARY KEY (SrNo)
+);
+
+CREATE TABLE IF NOT EXISTS VisaMaster_FamilyReq (
+  SrNo INT NOT NULL,
+  RequestId INT,
+  emp_code INT,
+  Mem_Id INT,
+  VisaName VARCHAR(100),
+  citizenship VARCHAR(100),
+  VisaNo VARCHAR(50),
+  IssueDate DATETIME,
+  ExpDate DATETIME,
+  WorkPermit VARCHAR(100),
+  Remark VARCHAR(500),
+  UploadID INT,
+  VisaDoc VARCHAR(200),
+  RecordStatus VARCHAR(2),
+  PRIMARY KEY (SrNo)
+);
+
+-- 006 EmpPersonalDetail.CallFill_VisaDetailsWithEmpCode: the employee's own visas (Self) and then his family members'.
+CREATE OR REPLACE VIEW VisaMaster_Self_FamDetails AS
+  SELECT emp_code, 'Self' AS MemName, 0 AS SortOrder, VisaName, VisaNo, citizenship, IssueDate, ExpDate, Remark, VisaDoc
+  FROM VisaMaster
+  UNION ALL SELECT VisaMaster_Family.emp_code, FamilyMem.MemName, 1, VisaMaster_Family.VisaName, VisaMaster_Family.VisaNo,
+    VisaMaster_Family.citizenship, VisaMaster_Family.IssueDate, VisaMaster_Family.ExpDate, VisaMaster_Family.Remark, VisaMaster_Family.VisaDoc
+  FROM VisaMaster_Family INNER JOIN FamilyMem ON FamilyMem.mem_id = VisaMaster_Family.Mem_Id;
+
+-- 006 HomePageComp / Payslip_ReportClass: the visitors expected by an employee, and the visitor request types (the upgrade's columns).
+CREATE TABLE IF NOT EXISTS VisiterLog (
+  emp_code INT,
+  VisiterName VARCHAR(100),
+  VisitPurpose VARCHAR(500),
+  ExpectedDt DATETIME,
+  ExpectedTime DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS VisitorReqMast (
+  VisitorReqId INT,
+  VisitorReqType VARCHAR(20)
+);
+
+-- 006 HomePageComp.GetAssignedRoleCount: an employee's portal roles (EmpInfo.WebUserGroupIds), one row a role.
+CREATE OR REPLACE VIEW WebUserGroupIdList AS
+  WITH RECURSIVE GroupIds (emp_code, WebUserGroupId, Rest) AS (
+    SELECT emp_code, SUBSTRING_INDEX(WebUserGroupIds, ',', 1), SUBSTRING(WebUserGroupIds, LENGTH(SUBSTRING_INDEX(WebUserGroupIds, ',', 1)) + 2)
+    FROM EmpInfo WHERE WebUserGroupIds <> ''
+    UNION ALL SELECT emp_code, SUBSTRING_INDEX(Rest, ',', 1), SUBSTRING(Rest, LENGTH(SUBSTRING_INDEX(Rest, ',', 1)) + 2)
+    FROM GroupIds WHERE Rest <> '')
+  SELECT emp_code, WebUserGroupId FROM GroupIds WHERE WebUserGroupId <> '';
+
+-- 009 WorkFlowRules (and 001 TimeSheet's reports): each request's last stage and the date it was first made, from the workflow log.
+CREATE OR REPLACE VIEW WorkflowMaxStageList AS
+  SELECT App_ID AS app_id, WorkModule_ID AS workmodule_id, MAX(w_Stage) AS MaxStage FROM WorkFlow_Log GROUP BY App_ID, WorkModule_ID;
+CREATE OR REPLACE VIEW WorkflowFirstStageList AS
+  SELECT App_ID AS app_id, WorkModule_ID AS workmodule_id, MIN(App_Date) AS FirstApp_date FROM WorkFlow_Log GROUP BY App_ID, WorkModule_ID;
+
+-- 009 WorkFlowRules.getAppRequestCount / getAppRequestDetails: the stages of the workflow log with who acted and when.
+CREATE OR REPLACE VIEW WorkflowSummary AS
+  SELECT App_ID, Action_ID, WorkModule_ID, Emp_Code, Apr_Emp_Code_Actual, App_Date, WorkLogDate, WorkLogTime, Feedback_Apr FROM WorkFlow_Log;
