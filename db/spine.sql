@@ -173,6 +173,7 @@ CREATE TABLE IF NOT EXISTS NotificationMast (
   AlertNote VARCHAR(255),
   IsViewed TINYINT,
   AddedDate DATETIME,
+  ViewedDate DATETIME,
   smsflag TINYINT,
   EntryFrom VARCHAR(5),
   Ipadd VARCHAR(50),
@@ -626,6 +627,7 @@ CREATE TABLE IF NOT EXISTS Shifts (
   IsAvlShiftChange TINYINT NOT NULL DEFAULT 0,
   DoNotRmvSwipeForLeaveTypes VARCHAR(200) DEFAULT '',
   IsPunchesThoughUtiliy TINYINT NOT NULL DEFAULT 0,
+  AutoShift INT,
   PRIMARY KEY (ShiftId)
 );
 
@@ -639,6 +641,8 @@ CREATE TABLE IF NOT EXISTS ShiftTrans (
   UploadId INT,
   AltShiftDays VARCHAR(50),
   emp_code_alt INT,
+  shift_start_cutoff DATETIME,
+  shift_end_cutoff DATETIME,
   PRIMARY KEY (TransId)
 );
 
@@ -1063,6 +1067,7 @@ CREATE TABLE IF NOT EXISTS MonthlyAttenOT (
   ot_hours DECIMAL(18,2),
   ActOTHrs DECIMAL(18,2),
   EffectiveHrsOT DECIMAL(18,2),
+  EffectiveOTHrs DECIMAL(18,2),
   AT9 DECIMAL(18,2),
   AT10 DECIMAL(18,2),
   nOTHrs DECIMAL(18,2)
@@ -1131,6 +1136,7 @@ CREATE TABLE IF NOT EXISTS ShiftRosterDef (
   ShiftId INT,
   RosterStDate DATETIME,
   RWeekId INT,
+  IsGenerated INT,
   PRIMARY KEY (ShiftRosterDefId)
 );
 
@@ -1139,6 +1145,8 @@ CREATE TABLE IF NOT EXISTS ShiftRosterAssign (
   Emp_Code INT,
   RosterId INT,
   ShiftAllotDate DATETIME,
+  ShiftRosterDefId INT,
+  IsGenerated INT,
   PRIMARY KEY (ShiftRosterAssignId)
 );
 
@@ -1767,6 +1775,7 @@ CREATE TABLE IF NOT EXISTS OTApprovalExtn (
   OTCategoryId INT,
   COPlusHrsEmp DECIMAL(18,2),
   COPlusHrsHOD DECIMAL(18,2),
+  IsCOPlus INT,
   DocName VARCHAR(200),
   Appr_empcode INT,
   PRIMARY KEY (ReqId)
@@ -2105,6 +2114,7 @@ CREATE TABLE IF NOT EXISTS QuestionSheet (
   Qdesc VARCHAR(1000),
   Remark VARCHAR(1000),
   QueCategoryID INT,
+  QueModuleId INT,
   PRIMARY KEY (Qsheet_id)
 );
 
@@ -2169,6 +2179,9 @@ CREATE TABLE IF NOT EXISTS menu_info (
   menu_asp VARCHAR(200),
   ModuleID VARCHAR(20),
   TopMenuId VARCHAR(20),
+  Role1 VARCHAR(1),
+  Role2 VARCHAR(1),
+  AdminMenu_Allow VARCHAR(1),
   PRIMARY KEY (SrId)
 );
 
@@ -2222,6 +2235,556 @@ CREATE TABLE IF NOT EXISTS ApiConfig (
   AttenMode TINYINT,
   ConnActive TINYINT,
   UserErrField VARCHAR(100)
+);
+
+-- 001 Shifts.GetShiftAdditionalRules: a shift's extra rules, run in order on each recalculated day (UpdateValues where CondValues).
+CREATE TABLE IF NOT EXISTS ShiftAdditionalRules (
+  RuleId INT NOT NULL,
+  ShiftId INT,
+  OrderNo INT,
+  UpdateValues VARCHAR(500),
+  CondValues VARCHAR(500),
+  IsActive INT,
+  RuleRemark VARCHAR(500),
+  ExecDayLock INT,
+  PRIMARY KEY (RuleId)
+);
+
+-- 001 DailyAttendance.GetEmergencyTeamEmpCount / 006 SearchData.MultiGroupMaster: the kinds of multi-groups.
+CREATE TABLE IF NOT EXISTS MultiGroupTypeMaster (
+  ID INT NOT NULL,
+  GroupName VARCHAR(100),
+  PRIMARY KEY (ID)
+);
+
+-- 001 TimeSheet.SaveProjectDept: the project departments timesheets are kept for.
+CREATE TABLE IF NOT EXISTS ProjectDept (
+  ProjectDeptID INT NOT NULL,
+  ProjectDeptName VARCHAR(100),
+  ProjectDeptDesc VARCHAR(500),
+  PRIMARY KEY (ProjectDeptID)
+);
+
+-- 006 HomePageComp.SaveSMTPConfig / SaveSMSConfig / SaveMobileStdSetting: mail server, SMS gateway and mobile location settings (admin database).
+CREATE TABLE IF NOT EXISTS SMTPConfig (
+  Host VARCHAR(100),
+  Port INT,
+  UserName VARCHAR(100),
+  Password VARCHAR(150),
+  EnableSSL INT,
+  LastModifiedDate DATETIME,
+  EnableTLS12 VARCHAR(10)
+);
+
+CREATE TABLE IF NOT EXISTS SMSConfig (
+  SMSUrl VARCHAR(200),
+  SenderIdPar VARCHAR(100),
+  SenderIdVal VARCHAR(100),
+  UserIdPar VARCHAR(100),
+  UserIdVal VARCHAR(100),
+  PassPar VARCHAR(100),
+  PassVal VARCHAR(100),
+  MobPar VARCHAR(100),
+  MsgPar VARCHAR(100),
+  MobNoPrePar VARCHAR(100),
+  LastModifiedDate DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS MobileStdSetting (
+  LocationKeyVendor VARCHAR(200),
+  GeoAPI VARCHAR(255),
+  LastModifiedDate DATETIME
+);
+
+-- 006 HomePageComp.DeleteforPMSeRecordss: offences and medical records of employees, cleared from the PMS.
+CREATE TABLE IF NOT EXISTS Offence (
+  OffenceName VARCHAR(100),
+  Action1 VARCHAR(255)
+);
+
+CREATE TABLE IF NOT EXISTS Medical (
+  Emp_Code INT
+);
+
+-- 006 SearchData.GetExpenseHead / HomePageComp.DeleteforExpense: expense heads and the expense groups, travel and city types they are assigned to.
+CREATE TABLE IF NOT EXISTS OtherExpense (
+  ExpenseID INT NOT NULL,
+  ExpenseName VARCHAR(100),
+  PRIMARY KEY (ExpenseID)
+);
+
+CREATE TABLE IF NOT EXISTS OthExpenseAssign (
+  ExpenseID INT,
+  ExpenseGroupID INT,
+  TravelTypeID INT,
+  CityTypeID INT
+);
+
+-- 006 SearchData / EmpInfoEdit / HomePageComp: look-up masters (modules, PMS categories, request groups, skills, sponsors, coded values, appraisal years).
+CREATE TABLE IF NOT EXISTS ModuleMast (
+  ModuleID INT NOT NULL,
+  ModuleName VARCHAR(100),
+  IsGrid VARCHAR(5),
+  PRIMARY KEY (ModuleID)
+);
+
+CREATE TABLE IF NOT EXISTS PMSCategory (
+  PMSCategoryId INT NOT NULL,
+  PMSCategoryName VARCHAR(100),
+  CatCode INT,
+  PRIMARY KEY (PMSCategoryId)
+);
+
+CREATE TABLE IF NOT EXISTS RequestDeskGroup (
+  RDGroupId INT NOT NULL,
+  PRIMARY KEY (RDGroupId)
+);
+
+CREATE TABLE IF NOT EXISTS QueryHRCategory (
+  QueHRCategoryId INT NOT NULL,
+  QueHRCategoryName VARCHAR(100),
+  IsMultiFlow INT,
+  WorkModule_id INT,
+  PRIMARY KEY (QueHRCategoryId)
+);
+
+CREATE TABLE IF NOT EXISTS QueryHRSubCategory (
+  QueryHRCategoryId INT
+);
+
+CREATE TABLE IF NOT EXISTS QueryRequestGroupMast (
+  QueryRequestGroupId INT NOT NULL,
+  QueryRequestGroupName VARCHAR(100),
+  PRIMARY KEY (QueryRequestGroupId)
+);
+
+CREATE TABLE IF NOT EXISTS SkillMast (
+  SkillId INT NOT NULL,
+  SkillName VARCHAR(100),
+  PRIMARY KEY (SkillId)
+);
+
+CREATE TABLE IF NOT EXISTS SponsorMaster (
+  SponsorId_UAE INT NOT NULL,
+  SponsorName VARCHAR(100),
+  PRIMARY KEY (SponsorId_UAE)
+);
+
+CREATE TABLE IF NOT EXISTS Shift (
+  Shift_Name VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS SpineVariableMaster (
+  VariableName VARCHAR(100),
+  Value VARCHAR(50),
+  ValueData VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS PastAppraisalInfo (
+  Year INT
+);
+
+-- 006 EmpPersonalDetail / EmpInfoEdit: an employee's nominees, qualifications, previous jobs, family passports, social work, and his requests.
+CREATE TABLE IF NOT EXISTS PFNominee (
+  SrNo INT NOT NULL,
+  emp_code INT,
+  NomineeName VARCHAR(100),
+  NomineeRel VARCHAR(50),
+  NomineeDate DATETIME,
+  NomineePer DECIMAL(18,2),
+  NomineeBirthDate DATETIME,
+  NomineeAddress VARCHAR(500),
+  NomineeGuardian VARCHAR(100),
+  NomineeGuardianAddress VARCHAR(500),
+  NomineeStayingWith VARCHAR(1),
+  NomineeType VARCHAR(1),
+  NomSubType VARCHAR(1),
+  IsMinor VARCHAR(1),
+  UploadID INT,
+  NomineeAadhaarNo VARCHAR(20),
+  PRIMARY KEY (SrNo)
+);
+
+CREATE TABLE IF NOT EXISTS PFNomineeReq (
+  SrNo INT NOT NULL,
+  RequestId INT,
+  emp_code INT,
+  NomineeName VARCHAR(100),
+  NomineeRel VARCHAR(50),
+  NomineeDate DATETIME,
+  NomineePer DECIMAL(18,2),
+  NomineeBirthDate DATETIME,
+  NomineeAddress VARCHAR(500),
+  NomineeGuardian VARCHAR(100),
+  NomineeGuardianAddress VARCHAR(500),
+  NomineeStayingWith VARCHAR(1),
+  NomineeType VARCHAR(1),
+  NomSubType VARCHAR(1),
+  IsMinor VARCHAR(1),
+  UploadID INT,
+  NomineeAadhaarNo VARCHAR(20),
+  PRIMARY KEY (SrNo)
+);
+
+CREATE TABLE IF NOT EXISTS Qualification (
+  Srno INT NOT NULL,
+  Emp_code INT,
+  Degree VARCHAR(100),
+  University VARCHAR(100),
+  Institute VARCHAR(100),
+  Year VARCHAR(10),
+  Specification VARCHAR(100),
+  Grade VARCHAR(20),
+  UploadId INT,
+  Location VARCHAR(100),
+  Duration VARCHAR(50),
+  UniType INT,
+  CourseType INT,
+  PRIMARY KEY (Srno)
+);
+
+CREATE TABLE IF NOT EXISTS QualificationReq (
+  Srno INT NOT NULL,
+  RequestId INT,
+  Emp_code INT,
+  Degree VARCHAR(100),
+  University VARCHAR(100),
+  Institute VARCHAR(100),
+  Year VARCHAR(10),
+  Specification VARCHAR(100),
+  Grade VARCHAR(20),
+  UploadId INT,
+  Location VARCHAR(100),
+  Duration VARCHAR(50),
+  UniType INT,
+  CourseType INT,
+  PRIMARY KEY (Srno)
+);
+
+CREATE TABLE IF NOT EXISTS pre_exp (
+  trans_no INT NOT NULL,
+  emp_code INT,
+  co_name VARCHAR(100),
+  co_add1 VARCHAR(100),
+  co_add2 VARCHAR(100),
+  co_add3 VARCHAR(100),
+  join_dt DATETIME,
+  left_dt DATETIME,
+  sal_annual DECIMAL(18,2),
+  desig VARCHAR(100),
+  UploadID INT,
+  PRIMARY KEY (trans_no)
+);
+
+CREATE TABLE IF NOT EXISTS Pre_ExpReq (
+  trans_no INT NOT NULL,
+  RequestId INT,
+  emp_code INT,
+  co_name VARCHAR(100),
+  co_add1 VARCHAR(100),
+  co_add2 VARCHAR(100),
+  co_add3 VARCHAR(100),
+  join_dt DATETIME,
+  left_dt DATETIME,
+  sal_annual DECIMAL(18,2),
+  desig VARCHAR(100),
+  UploadID INT,
+  AttachDoc VARCHAR(200),
+  PRIMARY KEY (trans_no)
+);
+
+CREATE TABLE IF NOT EXISTS PassportDetail_Family (
+  SrNo INT NOT NULL,
+  emp_code INT,
+  Mem_Id INT,
+  PassportNo VARCHAR(50),
+  IssuedDate DATETIME,
+  IssuePlace VARCHAR(100),
+  Emigration VARCHAR(50),
+  ExpiryDate DATETIME,
+  Passport_Nationality VARCHAR(50),
+  PRIMARY KEY (SrNo)
+);
+
+CREATE TABLE IF NOT EXISTS Passport_Self_FamDetails (
+  SrNo INT,
+  emp_code INT,
+  MemName VARCHAR(100),
+  PassportNo VARCHAR(50),
+  IssuedDate DATETIME,
+  IssuePlace VARCHAR(100),
+  Emigration VARCHAR(50),
+  ExpiryDate DATETIME,
+  Passport_Nationality VARCHAR(50),
+  SortOrder INT,
+  PassportDoc VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS SocialResp (
+  emp_code INT,
+  InstName VARCHAR(100),
+  Post VARCHAR(100),
+  Duration VARCHAR(50)
+);
+
+-- 006 EmployeeReportWriter.OtherFieldList: an employee's insurance policies, the loans he stands surety for, his relatives in the organisation.
+CREATE TABLE IF NOT EXISTS Policies (
+  emp_code INT,
+  CoName VARCHAR(100),
+  PolicyNo VARCHAR(50),
+  PolicyName VARCHAR(100),
+  PlanName VARCHAR(100),
+  PlanNo VARCHAR(50),
+  Amount DECIMAL(18,2),
+  PremiumAmt DECIMAL(18,2),
+  StDate DATETIME,
+  LastDate DATETIME,
+  PolicyType VARCHAR(50),
+  PrMnth1 DECIMAL(18,2),
+  PrMnth2 DECIMAL(18,2),
+  PrMnth3 DECIMAL(18,2),
+  PrMnth4 DECIMAL(18,2),
+  PrMnth5 DECIMAL(18,2),
+  PrMnth6 DECIMAL(18,2),
+  PrMnth7 DECIMAL(18,2),
+  PrMnth8 DECIMAL(18,2),
+  PrMnth9 DECIMAL(18,2),
+  PrMnth10 DECIMAL(18,2),
+  PrMnth11 DECIMAL(18,2),
+  PrMnth12 DECIMAL(18,2)
+);
+
+CREATE TABLE IF NOT EXISTS Sureties (
+  emp_code INT,
+  BorrowerName VARCHAR(100),
+  BankName VARCHAR(100),
+  Amount DECIMAL(18,2),
+  StandsOn VARCHAR(100),
+  DischargePeriod VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS RelInOrg (
+  emp_code INT,
+  RelName VARCHAR(100),
+  Relation VARCHAR(50)
+);
+
+-- 006 Payslip.PayslipDed / PayslipVariables: the payslip's deduction and variable lines (d1..d60, v1..v60: the pay columns).
+CREATE TABLE IF NOT EXISTS PayslipDed (
+  emp_code INT,
+  salYear INT,
+  col_code VARCHAR(20),
+  col_name VARCHAR(100),
+  suptype VARCHAR(1),
+  supsubtype VARCHAR(1),
+  intype VARCHAR(1),
+  ColOrder INT,
+  slip INT,
+  Webflag INT,
+  d1 DECIMAL(18,2),
+  d2 DECIMAL(18,2),
+  d3 DECIMAL(18,2),
+  d4 DECIMAL(18,2),
+  d5 DECIMAL(18,2),
+  d6 DECIMAL(18,2),
+  d7 DECIMAL(18,2),
+  d8 DECIMAL(18,2),
+  d9 DECIMAL(18,2),
+  d10 DECIMAL(18,2),
+  d11 DECIMAL(18,2),
+  d12 DECIMAL(18,2),
+  d13 DECIMAL(18,2),
+  d14 DECIMAL(18,2),
+  d15 DECIMAL(18,2),
+  d16 DECIMAL(18,2),
+  d17 DECIMAL(18,2),
+  d18 DECIMAL(18,2),
+  d19 DECIMAL(18,2),
+  d20 DECIMAL(18,2),
+  d21 DECIMAL(18,2),
+  d22 DECIMAL(18,2),
+  d23 DECIMAL(18,2),
+  d24 DECIMAL(18,2),
+  d25 DECIMAL(18,2),
+  d26 DECIMAL(18,2),
+  d27 DECIMAL(18,2),
+  d28 DECIMAL(18,2),
+  d29 DECIMAL(18,2),
+  d30 DECIMAL(18,2),
+  d31 DECIMAL(18,2),
+  d32 DECIMAL(18,2),
+  d33 DECIMAL(18,2),
+  d34 DECIMAL(18,2),
+  d35 DECIMAL(18,2),
+  d36 DECIMAL(18,2),
+  d37 DECIMAL(18,2),
+  d38 DECIMAL(18,2),
+  d39 DECIMAL(18,2),
+  d40 DECIMAL(18,2),
+  d41 DECIMAL(18,2),
+  d42 DECIMAL(18,2),
+  d43 DECIMAL(18,2),
+  d44 DECIMAL(18,2),
+  d45 DECIMAL(18,2),
+  d46 DECIMAL(18,2),
+  d47 DECIMAL(18,2),
+  d48 DECIMAL(18,2),
+  d49 DECIMAL(18,2),
+  d50 DECIMAL(18,2),
+  d51 DECIMAL(18,2),
+  d52 DECIMAL(18,2),
+  d53 DECIMAL(18,2),
+  d54 DECIMAL(18,2),
+  d55 DECIMAL(18,2),
+  d56 DECIMAL(18,2),
+  d57 DECIMAL(18,2),
+  d58 DECIMAL(18,2),
+  d59 DECIMAL(18,2),
+  d60 DECIMAL(18,2)
+);
+
+CREATE TABLE IF NOT EXISTS PayslipVar (
+  emp_code INT,
+  salYear INT,
+  col_code VARCHAR(20),
+  col_name VARCHAR(100),
+  suptype VARCHAR(1),
+  supsubtype VARCHAR(1),
+  intype VARCHAR(1),
+  ColOrder INT,
+  slip INT,
+  v1 DECIMAL(18,2),
+  v2 DECIMAL(18,2),
+  v3 DECIMAL(18,2),
+  v4 DECIMAL(18,2),
+  v5 DECIMAL(18,2),
+  v6 DECIMAL(18,2),
+  v7 DECIMAL(18,2),
+  v8 DECIMAL(18,2),
+  v9 DECIMAL(18,2),
+  v10 DECIMAL(18,2),
+  v11 DECIMAL(18,2),
+  v12 DECIMAL(18,2),
+  v13 DECIMAL(18,2),
+  v14 DECIMAL(18,2),
+  v15 DECIMAL(18,2),
+  v16 DECIMAL(18,2),
+  v17 DECIMAL(18,2),
+  v18 DECIMAL(18,2),
+  v19 DECIMAL(18,2),
+  v20 DECIMAL(18,2),
+  v21 DECIMAL(18,2),
+  v22 DECIMAL(18,2),
+  v23 DECIMAL(18,2),
+  v24 DECIMAL(18,2),
+  v25 DECIMAL(18,2),
+  v26 DECIMAL(18,2),
+  v27 DECIMAL(18,2),
+  v28 DECIMAL(18,2),
+  v29 DECIMAL(18,2),
+  v30 DECIMAL(18,2),
+  v31 DECIMAL(18,2),
+  v32 DECIMAL(18,2),
+  v33 DECIMAL(18,2),
+  v34 DECIMAL(18,2),
+  v35 DECIMAL(18,2),
+  v36 DECIMAL(18,2),
+  v37 DECIMAL(18,2),
+  v38 DECIMAL(18,2),
+  v39 DECIMAL(18,2),
+  v40 DECIMAL(18,2),
+  v41 DECIMAL(18,2),
+  v42 DECIMAL(18,2),
+  v43 DECIMAL(18,2),
+  v44 DECIMAL(18,2),
+  v45 DECIMAL(18,2),
+  v46 DECIMAL(18,2),
+  v47 DECIMAL(18,2),
+  v48 DECIMAL(18,2),
+  v49 DECIMAL(18,2),
+  v50 DECIMAL(18,2),
+  v51 DECIMAL(18,2),
+  v52 DECIMAL(18,2),
+  v53 DECIMAL(18,2),
+  v54 DECIMAL(18,2),
+  v55 DECIMAL(18,2),
+  v56 DECIMAL(18,2),
+  v57 DECIMAL(18,2),
+  v58 DECIMAL(18,2),
+  v59 DECIMAL(18,2),
+  v60 DECIMAL(18,2)
+);
+
+-- 006 TaxProjection.CalcPTax / PFCalculationReport / GetSuperAnnuation: professional tax slabs, the PF ledger and its openings, superannuation.
+CREATE TABLE IF NOT EXISTS slab_mast (
+  State_ID INT,
+  gr_code VARCHAR(20),
+  mnth_yr INT,
+  calc_on VARCHAR(500),
+  sal_from DECIMAL(18,2),
+  sal_to DECIMAL(18,2),
+  frmla DECIMAL(18,2),
+  frmla_W DECIMAL(18,2),
+  frmla_01 DECIMAL(18,2),
+  frmla_02 DECIMAL(18,2),
+  frmla_03 DECIMAL(18,2),
+  frmla_04 DECIMAL(18,2),
+  frmla_05 DECIMAL(18,2),
+  frmla_06 DECIMAL(18,2),
+  frmla_07 DECIMAL(18,2),
+  frmla_08 DECIMAL(18,2),
+  frmla_09 DECIMAL(18,2),
+  frmla_10 DECIMAL(18,2),
+  frmla_11 DECIMAL(18,2),
+  frmla_12 DECIMAL(18,2),
+  frmla_W_01 DECIMAL(18,2),
+  frmla_W_02 DECIMAL(18,2),
+  frmla_W_03 DECIMAL(18,2),
+  frmla_W_04 DECIMAL(18,2),
+  frmla_W_05 DECIMAL(18,2),
+  frmla_W_06 DECIMAL(18,2),
+  frmla_W_07 DECIMAL(18,2),
+  frmla_W_08 DECIMAL(18,2),
+  frmla_W_09 DECIMAL(18,2),
+  frmla_W_10 DECIMAL(18,2),
+  frmla_W_11 DECIMAL(18,2),
+  frmla_W_12 DECIMAL(18,2)
+);
+
+CREATE TABLE IF NOT EXISTS PFTrans (
+  emp_code INT,
+  Dt DATETIME,
+  Amt DECIMAL(18,2),
+  PFType VARCHAR(1),
+  EntryType VARCHAR(1),
+  Narration VARCHAR(200),
+  ContType VARCHAR(1)
+);
+
+CREATE TABLE IF NOT EXISTS PFTransOPN (
+  emp_code INT,
+  Dt DATETIME,
+  Amt DECIMAL(18,2),
+  PFType VARCHAR(1),
+  EntryType VARCHAR(1),
+  Narration VARCHAR(200),
+  ContType VARCHAR(1)
+);
+
+CREATE TABLE IF NOT EXISTS SuperAnnuation (
+  TransNo INT NOT NULL,
+  emp_code INT,
+  FromYear VARCHAR(10),
+  ToYear VARCHAR(10),
+  FundName VARCHAR(100),
+  StartDate DATETIME,
+  EndDate DATETIME,
+  dt DATETIME,
+  Amt DECIMAL(18,2),
+  AvgRate DECIMAL(18,2),
+  TdsDeduct DECIMAL(18,2),
+  IncludeTds INT,
+  PRIMARY KEY (TransNo)
 );
 
 -- 006 TaxProjection: income tax slabs of a financial year (f_year-t_year), old and new regime.
@@ -2296,6 +2859,7 @@ CREATE TABLE IF NOT EXISTS Reim_Mas (
   AvailableAmt DOUBLE,
   SupportingAmt DOUBLE,
   TaxDecAmt DOUBLE,
+  CTCAmt DECIMAL(18,2),
   Increment_col_code VARCHAR(20)
 );
 
@@ -2425,6 +2989,7 @@ CREATE TABLE IF NOT EXISTS PolicyDocAcceptance (
   DocId INT,
   Emp_code INT,
   AccDateTime DATETIME,
+  IPAddress VARCHAR(50),
   PRIMARY KEY (SrNo)
 );
 
@@ -2503,6 +3068,14 @@ CREATE TABLE IF NOT EXISTS PersonalDetail (
   AreaofInterest VARCHAR(200),
   SubCaste VARCHAR(50),
   ServiceFlag TINYINT,
+  EmpName_Bank VARCHAR(100),
+  EmpName_Pan VARCHAR(100),
+  EmpName_Aadhaar VARCHAR(100),
+  DisabilityType VARCHAR(1),
+  Passport_Nationality VARCHAR(50),
+  ForMem INT,
+  Mem_Id INT,
+  PassportDoc VARCHAR(200),
   PRIMARY KEY (Emp_code)
 );
 
@@ -2530,6 +3103,28 @@ CREATE TABLE IF NOT EXISTS PersonalDetailReq (
   ApproverCode INT,
   ApproveDate DATETIME,
   ApproveTime DATETIME,
+  ApproverRemark VARCHAR(500),
+  PlaceOfBirth VARCHAR(100),
+  Nationality VARCHAR(50),
+  Religion VARCHAR(50),
+  Caste VARCHAR(50),
+  SubCaste VARCHAR(50),
+  Languages VARCHAR(200),
+  KneeName VARCHAR(100),
+  AnvDt DATETIME,
+  Height VARCHAR(20),
+  Weight VARCHAR(20),
+  BloodGroup VARCHAR(10),
+  IdentificationMark VARCHAR(200),
+  Handicappe VARCHAR(5),
+  HcNature VARCHAR(100),
+  HcPercentage DOUBLE,
+  EmpName_Bank VARCHAR(100),
+  EmpName_Pan VARCHAR(100),
+  EmpName_Aadhaar VARCHAR(100),
+  DisabilityType VARCHAR(1),
+  Passport_Nationality VARCHAR(50),
+  PassportDoc VARCHAR(200),
   PRIMARY KEY (ReqId)
 );
 
