@@ -292,6 +292,7 @@ CREATE TABLE IF NOT EXISTS TaxSectionMaster (
 CREATE TABLE IF NOT EXISTS DesigMaster (
   DesigId INT NOT NULL,
   DesigName VARCHAR(100),
+  Checker CHAR(1),
   PRIMARY KEY (DesigId)
 );
 
@@ -455,7 +456,14 @@ CREATE TABLE IF NOT EXISTS Col_Mast (
   AccountCode VARCHAR(20),
   OppAccountCode VARCHAR(20),
   P_day INT,
-  month_daily VARCHAR(1)
+  month_daily VARCHAR(1),
+  GradeId INT,
+  ColNarr VARCHAR(100),
+  PrintOrder INT,
+  IsExclCTC INT,
+  frmla VARCHAR(500),
+  w_day INT,
+  hugloan INT
 );
 
 -- (invisible: tests insert into EmpLoan without naming columns)
@@ -673,6 +681,10 @@ CREATE TABLE IF NOT EXISTS Attendence (
   ReqFrom VARCHAR(20),
   BodyTemp DECIMAL(18,2),
   AprDateTime DATETIME,
+  ShiftId INT,
+  SwipeUsed INT,
+  Timezoneid INT,
+  AprCode INT,
   PRIMARY KEY (SrNo)
 );
 
@@ -884,6 +896,7 @@ CREATE TABLE IF NOT EXISTS EmpUserLogin (
 CREATE TABLE IF NOT EXISTS DivisionMaster (
   DivisionId INT NOT NULL,
   DivisionName VARCHAR(100),
+  Checker CHAR(1),
   PRIMARY KEY (DivisionId)
 );
 
@@ -911,6 +924,12 @@ CREATE TABLE IF NOT EXISTS EmpUnit (
 CREATE TABLE IF NOT EXISTS BankMaster (
   BankId INT NOT NULL,
   BankName VARCHAR(100),
+  Branch VARCHAR(100),
+  Add1 VARCHAR(100),
+  Add2 VARCHAR(100),
+  Add3 VARCHAR(100),
+  IFSCCode VARCHAR(20),
+  Checker CHAR(1),
   PRIMARY KEY (BankId)
 );
 
@@ -1430,6 +1449,25 @@ CREATE TABLE IF NOT EXISTS Atten (
   L5_ench DOUBLE,
   year INT,
   gr_code VARCHAR(20),
+  br_code VARCHAR(20),
+  dept VARCHAR(50),
+  DesigId INT,
+  DivisionId INT,
+  CategoryId INT,
+  GroupId INT,
+  UnitId INT,
+  BatchId INT,
+  Freeze VARCHAR(100),
+  dd_no VARCHAR(50),
+  DDDate DATETIME,
+  new_basic DOUBLE,
+  Ot_hours DOUBLE,
+  not_hours DOUBLE,
+  shift_1 DOUBLE,
+  shift_2 DOUBLE,
+  day_present DOUBLE,
+  day_absent DOUBLE,
+  tot_day DOUBLE,
   a1 DOUBLE,
   a2 DOUBLE,
   a3 DOUBLE,
@@ -1924,6 +1962,495 @@ CREATE TABLE IF NOT EXISTS ShortLeaveSettings (
   MinLimit_MnthPattern TINYINT,
   MinLimit_YrPattern TINYINT,
   PRIMARY KEY (SrNo)
+);
+
+-- 001 DailyAttendance.saveLocationStatusList: where and when a mobile swipe was made, and its fence.
+CREATE TABLE IF NOT EXISTS LocationStatusList (
+  TransId INT,
+  emp_code INT,
+  LatiCoords DOUBLE,
+  LangCoords DOUBLE,
+  locationInfo VARCHAR(300),
+  EntryDt DATETIME,
+  EntryTime DATETIME,
+  InOutFlag INT,
+  SrNo INT,
+  FenceFlag INT,
+  FenceId INT,
+  Timezoneid INT,
+  ContainmentZone INT,
+  BodyTemp DECIMAL(18,2),
+  AppliedBy INT,
+  AppliedByEmpCode INT
+);
+
+-- 001 DailyAttendance.MobileIORequest: the photo taken with a swipe (SrNo of Attendence).
+CREATE TABLE IF NOT EXISTS Attendence_img (
+  SrNo INT,
+  emp_code INT,
+  Dt DATETIME,
+  EmpImage TEXT
+);
+
+-- 001 DailyAttenInfo.SaveAttenNotification: the late, early-going and no-punch mails sent for a day.
+CREATE TABLE IF NOT EXISTS AttenNotification (
+  emp_code INT,
+  dt DATETIME,
+  mail_sent_latetime INT,
+  mail_sent_lategoing_today INT,
+  mail_sent_lategoing_yest INT,
+  mail_sent_earlygoing_today INT,
+  mail_sent_earlygoing_yday INT,
+  mail_sent_nopunch_yday INT,
+  mail_sent_nopunch_xday INT
+);
+
+-- 001 SwipeRequest.SwipeApplicationworkFlow: the swipe requests with each stage of their workflow.
+CREATE TABLE IF NOT EXISTS AttenSwipeTrans_WorkFlow (
+  Transno INT,
+  emp_Code INT,
+  App_date DATETIME,
+  FromDate DATETIME,
+  InOutMode VARCHAR(2),
+  InTime DATETIME,
+  OutTime DATETIME,
+  Remark VARCHAR(500),
+  ReqType INT,
+  Appstatus VARCHAR(2),
+  Stage INT,
+  Apr_Emp_T_Code VARCHAR(50),
+  Apr_Emp_Name VARCHAR(100),
+  Action_ID INT,
+  Feedback_apr VARCHAR(255),
+  WorkLogDate DATETIME,
+  WorkLogTime DATETIME
+);
+
+-- 001 DailyAttendance.AssignAutoShift2019: the shifts a swipe's time picks from.
+CREATE TABLE IF NOT EXISTS AutoShifts (
+  ShiftId INT,
+  ShiftCode VARCHAR(200),
+  InTime DATETIME
+);
+
+-- 001 MonthlyAttenInfo.FillExpenseSalaryPeriod: the months the payroll has processed.
+CREATE TABLE IF NOT EXISTS atten_basket (
+  mnth_year INT
+);
+
+-- 001 DailyAttendance.GetDailyAttenExportView: the day's attendance for export.
+CREATE TABLE IF NOT EXISTS DailyAttenExportView (
+  AttendanceDate DATETIME
+);
+
+-- 001 DailyAttendance.SaveDailyAttenRptSetupData: the fields of each daily attendance report.
+CREATE TABLE IF NOT EXISTS DailyAttenRptSetup (
+  SrNo INT,
+  TabName VARCHAR(100),
+  FieldName VARCHAR(100),
+  FieldCaption VARCHAR(100),
+  FieldTitle VARCHAR(200),
+  IsVisible INT,
+  OrderNo INT,
+  ShowTotal INT,
+  RptType INT
+);
+
+-- 006 ESSDataFilter.TransferData: the page visits, swipes (photos, places) and daily attendance archived.
+CREATE TABLE IF NOT EXISTS WebStatsHis (
+  emp_Code INT,
+  dt DATE,
+  UrlName VARCHAR(500),
+  VisitTime DATETIME,
+  PageDesc VARCHAR(200),
+  HODEmpCode INT,
+  UserIP VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS AttendenceHis (
+  SrNo INT,
+  emp_code INT,
+  Dt DATETIME,
+  ShiftId INT,
+  In_Out VARCHAR(2),
+  Entry_Time DATETIME,
+  OfficeWork VARCHAR(5),
+  OriIn_Out VARCHAR(2),
+  SwipeUsed INT,
+  SwipeDt DATETIME,
+  UserIPAdd VARCHAR(50),
+  UserMacName VARCHAR(100),
+  LoginSysUser VARCHAR(100),
+  EntryDateTime DATETIME,
+  AprCode INT,
+  AprDateTime DATETIME,
+  MobEmpRemark VARCHAR(500),
+  MobApprRemark VARCHAR(500),
+  Timezoneid INT,
+  BodyTemp DECIMAL(18,2),
+  ReqFrom VARCHAR(20),
+  AltSwipeDt DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS Attendence_imgHis (
+  SrNo INT,
+  emp_code INT,
+  Dt DATETIME,
+  EmpImage TEXT
+);
+
+CREATE TABLE IF NOT EXISTS LocationStatusListHis (
+  TransId INT,
+  emp_code INT,
+  LatiCoords DOUBLE,
+  LangCoords DOUBLE,
+  locationInfo VARCHAR(300),
+  EntryDt DATETIME,
+  EntryTime DATETIME,
+  InOutFlag INT,
+  SrNo INT,
+  FenceFlag INT,
+  FenceId INT,
+  Timezoneid INT,
+  ContainmentZone INT,
+  BodyTemp DECIMAL(18,2),
+  AppliedBy INT,
+  AppliedByEmpCode INT
+);
+
+CREATE TABLE IF NOT EXISTS DailyAttenHis (
+  ShiftId INT,
+  ShiftInTime DATETIME,
+  ShiftOutTime DATETIME,
+  InTime DATETIME,
+  OutTime DATETIME,
+  TotHrs DECIMAL(18,2),
+  LateHrs DECIMAL(18,2),
+  EarlyHrs DECIMAL(18,2),
+  ExtraHrs DECIMAL(18,2),
+  OtHrs DECIMAL(18,2),
+  DAType1 VARCHAR(10),
+  `Portion` DECIMAL(18,2),
+  DAType2 VARCHAR(10),
+  Remarks VARCHAR(500),
+  LateMark DECIMAL(18,2),
+  gr_code VARCHAR(20),
+  br_code VARCHAR(20),
+  dept VARCHAR(20),
+  CardPunch DECIMAL(18,2),
+  InTimeApprov VARCHAR(5),
+  OutTimeApprov VARCHAR(5),
+  InOTApprov VARCHAR(5),
+  OutOTApprov VARCHAR(5),
+  nOtHrs DECIMAL(18,2),
+  UploadId INT,
+  UDAType1 VARCHAR(10),
+  UDAType2 VARCHAR(10),
+  IsTransferred TINYINT,
+  Co_plus_credit DECIMAL(18,2),
+  LM_ABS DECIMAL(18,2),
+  ActOTHrs DECIMAL(18,2),
+  EffectiveHrs DECIMAL(18,2),
+  mnth_year INT,
+  BusRouteId INT,
+  EffectiveHrsOT DECIMAL(18,2),
+  EffectiveHrsShift DECIMAL(18,2),
+  CompMinHrs DECIMAL(18,2),
+  LatemarkIn DECIMAL(18,2),
+  LatemarkOut DECIMAL(18,2),
+  DayLock TINYINT,
+  InLateMark DECIMAL(18,2),
+  OutLateMark DECIMAL(18,2),
+  emp_code_HR INT,
+  ModDate DATETIME,
+  srno INT,
+  IsWO TINYINT,
+  IsPH TINYINT,
+  IsLeave TINYINT,
+  ISSwipe TINYINT,
+  IsFirstHalfDP TINYINT,
+  IsSecondHalfDP TINYINT,
+  CutOffRollOverTime DECIMAL(18,2),
+  OldDaType1 VARCHAR(10),
+  OldDaType2 VARCHAR(10),
+  AT1 VARCHAR(100),
+  AT2 VARCHAR(100),
+  AT3 VARCHAR(100),
+  AT4 VARCHAR(100),
+  AT5 VARCHAR(100),
+  AT6 VARCHAR(100),
+  AT7 VARCHAR(100),
+  AT8 VARCHAR(100),
+  AT9 VARCHAR(100),
+  AT10 VARCHAR(100),
+  AF1 VARCHAR(100),
+  AF2 VARCHAR(100),
+  AF3 VARCHAR(100),
+  AF4 VARCHAR(100),
+  AF5 VARCHAR(100),
+  AF6 VARCHAR(100),
+  AF7 VARCHAR(100),
+  AF8 VARCHAR(100),
+  AF9 VARCHAR(100),
+  AF10 VARCHAR(100),
+  BodyTemp DECIMAL(18,2),
+  VehicleID INT,
+  emp_code INT,
+  Dt DATETIME
+);
+
+-- 006 HomePageComp.DeleteforPMSeRecordss / DeleteforPMS / DeleteforRecuritment: records it clears.
+CREATE TABLE IF NOT EXISTS Achievements (
+  emp_code INT
+);
+
+CREATE TABLE IF NOT EXISTS AppraisalValues (
+  AppId INT
+);
+
+CREATE TABLE IF NOT EXISTS CandidateMaster (
+  CandidateID INT,
+  CanName VARCHAR(100),
+  CanMiddleName VARCHAR(100),
+  CanLastName VARCHAR(100),
+  Status VARCHAR(2),
+  JobCode INT
+);
+
+CREATE TABLE IF NOT EXISTS CanEmpInfo (
+  CandidateID INT
+);
+
+CREATE TABLE IF NOT EXISTS CandidateExpMaster (
+  CandidateID INT
+);
+
+CREATE TABLE IF NOT EXISTS CandidateQualiMaster (
+  CandidateID INT
+);
+
+CREATE TABLE IF NOT EXISTS CandidateLang (
+  CandidateID INT
+);
+
+CREATE TABLE IF NOT EXISTS candidateskills (
+  CandidateID INT
+);
+
+CREATE TABLE IF NOT EXISTS CanEmpPay (
+  CandidateID INT
+);
+
+-- 006 EmpPersonalDetail: the company's assets (articles) and their issue to employees.
+CREATE TABLE IF NOT EXISTS Articles (
+  ArticleId INT,
+  ArticleName VARCHAR(100),
+  AssetCode VARCHAR(50),
+  AssetSrNo VARCHAR(100),
+  AssetDesc VARCHAR(500),
+  AssetPurchaseDt DATETIME,
+  AssetCost DECIMAL(18,2),
+  AssetMktVal DECIMAL(18,2)
+);
+
+CREATE TABLE IF NOT EXISTS ArticlesTrans (
+  Transno INT,
+  emp_code INT,
+  ArticleId INT,
+  IssueDt DATETIME,
+  DueDt DATETIME,
+  RecdDT DATETIME,
+  Remarks VARCHAR(500)
+);
+
+-- 006 EmpPersonalDetail: an employee's bank accounts and cards (Type S saving, C credit card).
+CREATE TABLE IF NOT EXISTS BankDetail (
+  emp_code INT,
+  BankId INT,
+  Type VARCHAR(2),
+  CardNo VARCHAR(50),
+  BranchName VARCHAR(100),
+  IFSCCode VARCHAR(20)
+);
+
+-- 006 EmpPersonalDetail / EmpInfoEdit: the driving licences of an employee and his family members.
+CREATE TABLE IF NOT EXISTS DrivingLic_Self_FamDetails (
+  SrNo INT,
+  emp_code INT,
+  MemName VARCHAR(100),
+  DrvLicenseNo VARCHAR(50),
+  LicIssueDate DATETIME,
+  LicExpDate DATETIME,
+  TwoWheeler VARCHAR(5),
+  ThreeWheeler VARCHAR(5),
+  FourWheeler VARCHAR(5),
+  VehicleDet VARCHAR(200),
+  SortOrder INT
+);
+
+CREATE TABLE IF NOT EXISTS DrivingLicDetail_Family (
+  SrNo INT,
+  emp_code INT,
+  Mem_Id INT,
+  DrvLicenseNo VARCHAR(50),
+  LicIssueDate DATETIME,
+  LicExpDate DATETIME,
+  TwoWheeler VARCHAR(5),
+  ThreeWheeler VARCHAR(5),
+  FourWheeler VARCHAR(5),
+  VehicleDet VARCHAR(200)
+);
+
+-- 006 EmpInfoEdit: the fields of each employee master page, and the groups of an employee's settings.
+CREATE TABLE IF NOT EXISTS ControlMast (
+  ControlID INT,
+  ModuleID INT,
+  ControlName VARCHAR(100),
+  DisplayName VARCHAR(100),
+  DataTypeID INT,
+  WebFlag INT,
+  OrderNo INT,
+  AtRow INT,
+  AtCol INT
+);
+
+CREATE TABLE IF NOT EXISTS attendancegroup (
+  AttenGroup_code INT
+);
+
+CREATE TABLE IF NOT EXISTS AuthGroup (
+  GroupID INT
+);
+
+CREATE TABLE IF NOT EXISTS discussiongroup (
+  DisGroupId INT
+);
+
+CREATE TABLE IF NOT EXISTS DiscussGroupMast (
+  DGId INT,
+  DGName VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS DiscussGroupTrans (
+  DGId INT,
+  Emp_code INT
+);
+
+-- 006 EmpInfo: the options of the master fields (an item's value and text), and the countries.
+CREATE TABLE IF NOT EXISTS ConstMast (
+  TabName VARCHAR(100),
+  FieldName VARCHAR(100),
+  ItemVal INT,
+  ItemText VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS ConstMasterColumnToCommaSeparated (
+  TabName VARCHAR(100),
+  FieldName VARCHAR(100),
+  ItemText VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS CountryMaster (
+  CountryId INT,
+  CountryName VARCHAR(100)
+);
+
+-- 006 Payslip.ReturnStdNotes: a month's notes on an employee's payslip, by note type.
+CREATE TABLE IF NOT EXISTS atten1 (
+  emp_code INT,
+  mnth_year INT,
+  NoteType VARCHAR(10),
+  notes VARCHAR(500)
+);
+
+-- 006 GradeSetUp.ReturnGradeSetup_PayNxNO / TaxProjection: the pay column of each setting.
+CREATE TABLE IF NOT EXISTS ColumnSetup (
+  SetupName VARCHAR(50),
+  col_code VARCHAR(20)
+);
+
+-- 006 HomePageComp.SaveAuthenticationConfig: the Google and Azure AD sign-in settings.
+CREATE TABLE IF NOT EXISTS AuthenticationConfig (
+  GoogleClientId VARCHAR(500),
+  GoogleClientSecret VARCHAR(500),
+  GoogleRedirectUrl VARCHAR(500),
+  GoogleRedirectUrlForMobile VARCHAR(500),
+  AzureADTenantId VARCHAR(500),
+  AzureADClientId VARCHAR(500),
+  AzureADClientSecret VARCHAR(500),
+  AzureADRedirectUrl VARCHAR(500),
+  AzureADRedirectLogoutUrl VARCHAR(500),
+  AzureADRedirectUrlForMobile VARCHAR(500),
+  AzureADRedirectLogoutUrlForMobile VARCHAR(500),
+  LastModifiedDate DATETIME
+);
+
+-- 006 HomePageComp.getAssetSchedule: the bookable assets, their slots and the slots employees booked.
+CREATE TABLE IF NOT EXISTS BK_AssetsCategoryHead (
+  AssetsCategoryHeadId INT
+);
+
+CREATE TABLE IF NOT EXISTS BK_AssetsCategory (
+  AssetsCategoryId INT,
+  AssetsCategoryHeadId INT
+);
+
+CREATE TABLE IF NOT EXISTS BK_AssetsMaster (
+  BK_AssetsId INT,
+  BK_AssetsName VARCHAR(100),
+  AssetsCategoryId INT
+);
+
+CREATE TABLE IF NOT EXISTS BK_AssetsSlots (
+  BK_AssetsSlotId INT,
+  BK_AssetsId INT,
+  BK_PeriodTypeMode INT,
+  BK_FromTime DATETIME,
+  BK_ToTime DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS BK_AssetsAvailability (
+  BK_AssetsSlotId INT,
+  BK_emp_code INT,
+  bk_date DATETIME,
+  Bk_ApproveStatus VARCHAR(2)
+);
+
+-- 006 SearchData.getBIK_ItemMaster: the benefit-in-kind items.
+CREATE TABLE IF NOT EXISTS BIK_ItemMaster (
+  ItemId INT,
+  ItemName VARCHAR(100)
+);
+
+-- 006 / 009 QuestionModule: the confirmation requests, answered by a questionnaire (QSheet_Id).
+CREATE TABLE IF NOT EXISTS ConfRequestTrans (
+  TransNo INT,
+  emp_code INT,
+  QSheet_Id INT,
+  AppDate DATETIME,
+  ConfReqDate DATETIME,
+  ExtConfDate DATETIME,
+  ref_emp_code INT,
+  Remark VARCHAR(500),
+  AppStatus VARCHAR(2),
+  IsEditable VARCHAR(2),
+  Appr_emp_code INT,
+  Appr_Remark VARCHAR(500),
+  Appr_Date DATETIME
+);
+
+-- 008 PayslipUserSetUp.getEmpDefaultSetting: the web payroll's settings.
+CREATE TABLE IF NOT EXISTS AppSetup (
+  SetupType VARCHAR(100),
+  SetupValue VARCHAR(2000),
+  DisplayValue VARCHAR(100),
+  DefaultValue VARCHAR(2000)
+);
+
+-- 009 ApproverWorkFlow: each employee with each approval level, joined to his approvers.
+CREATE TABLE IF NOT EXISTS ApproverLevelList (
+  emp_code INT,
+  Apr_level_Id INT
 );
 
 -- 009 WorkFlowRules: the approval levels (level 1 is the employee himself), the modules and
@@ -2620,19 +3147,31 @@ CREATE TABLE IF NOT EXISTS AppraisalPeriod (
   PeriodId INT NOT NULL,
   IsActive TINYINT,
   PMSCategoryIDs VARCHAR(200),
+  FromDt DATETIME,
+  ToDt DATETIME,
+  PeriodAlias VARCHAR(100),
+  Remarks VARCHAR(500),
+  ActivationDt DATETIME,
+  CloseDt DATETIME,
+  AllowAppraisal INT,
+  OpenComp INT,
+  IsAutoAppraisal INT,
   PRIMARY KEY (PeriodId)
 );
 
 CREATE TABLE IF NOT EXISTS AppraisalMast (
   PeriodId INT,
   emp_code INT,
-  IsActive TINYINT
+  IsActive TINYINT,
+  AppId INT,
+  GoalId INT
 );
 
 CREATE TABLE IF NOT EXISTS AppraisalTargetMast (
   TargetTransNo INT NOT NULL,
   PeriodId INT,
   AppStatus CHAR(1),
+  Emp_Code INT,
   PRIMARY KEY (TargetTransNo)
 );
 
@@ -2648,7 +3187,9 @@ CREATE TABLE IF NOT EXISTS AppraisalSubmit (
   HeadEmp_Code2 INT,
   HeadEmp_Code3 INT,
   HeadEmp_Code4 INT,
-  HeadEmp_Code5 INT
+  HeadEmp_Code5 INT,
+  SubmitHRFlag INT,
+  CompletedByHRFlag INT
 );
 
 CREATE TABLE IF NOT EXISTS HRQueryMast (
