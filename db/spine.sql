@@ -61,6 +61,7 @@ CREATE TABLE IF NOT EXISTS EmpInfo (
   AltEmailID VARCHAR(100),
   Child VARCHAR(100),
   CompId INT,
+  com_name VARCHAR(100),
   date_cm DATETIME,
   Emp_Type VARCHAR(100),
   EsicRemarks VARCHAR(100),
