@@ -174,20 +174,21 @@ namespace Spine.Tests
             Assert.Equal(new[] { "B11-1|Kiran|Payslip|B11-2|Lata" }, stats.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["emp_name"] + "|" + r["PageDesc"] + "|" + r["HODCode"] + "|" + r["HODName"]));
         }
 
-        // B11: the page visits (module 1) and the swipes with their photo and place (module 2) up to
-        // a date are moved to the history tables, and from a date back; the counts are read on both sides.
+        // B11: the page visits (module 1), the swipes with their photo and place (module 2) and the
+        // daily attendance (module 3) up to a date are moved to the history tables, and from a date back; the counts are read on both sides.
         [Fact]
-        public void VisitsAndSwipesAreArchivedUpToADateAndBroughtBack()
+        public void VisitsSwipesAndDailyAttendanceAreArchivedUpToADateAndBroughtBack()
         {
             db.Exec("insert into WebStats (emp_Code, dt, PageDesc) values (9131, '2001-01-08', 'Payslip'), (9131, '2001-01-08', 'Leave'), (9131, '2001-01-10', 'Leave')");
             db.Exec("insert into Attendence (SrNo, emp_code, Dt, In_Out) values (990131, 9131, '2001-01-08', 'I'), (990132, 9131, '2001-01-08', 'O'), (990133, 9131, '2001-01-10', 'I')");
             db.Exec("insert into Attendence_img (SrNo, emp_code, Dt, EmpImage) values (990131, 9131, '2001-01-08', 'photo')");
             db.Exec("insert into LocationStatusList (TransId, emp_code, EntryDt, SrNo) values (990131, 9131, '2001-01-08', 990131)");
+            db.Exec("insert into DailyAtten (emp_code, Dt, DAType1, `Portion`) values (9131, '2001-01-07', 'WO', 1), (9131, '2001-01-08', 'DP', 1), (9131, '2001-01-10', 'DP', 1)");
             var filter = new ESSDataFilter(db.Provider);
             Func<string, (string, string)> counts = module => (filter.GetRecordCountForDataTransfer(module, "2001-01-01", "2001-01-31", "0"), filter.GetRecordCountForDataTransfer(module, "2001-01-01", "2001-01-31", "1"));
             try
             {
-                foreach (string module in new[] { "1", "2" })
+                foreach (string module in new[] { "1", "2", "3" })
                 {
                     Assert.True(filter.TransferData("2001-01-08", module, "Trns"));
                     Assert.Equal(("2", "1"), counts(module));
@@ -198,7 +199,7 @@ namespace Spine.Tests
             }
             finally
             {
-                foreach (string table in new[] { "WebStats", "WebStatsHis", "Attendence", "AttendenceHis", "Attendence_img", "Attendence_imgHis", "LocationStatusList", "LocationStatusListHis" })
+                foreach (string table in new[] { "WebStats", "WebStatsHis", "Attendence", "AttendenceHis", "Attendence_img", "Attendence_imgHis", "LocationStatusList", "LocationStatusListHis", "DailyAtten", "DailyAttenHis" })
                     db.Exec("delete from " + table + " where emp_code = 9131");
             }
         }

@@ -134,14 +134,14 @@ namespace BridaFen
                         break;
 
                     case 4: //MySQL
-                        sb.Append(" SELECT emp_name, do_birth as RemDate, mob_tel, 'B' as Type, com_name FROM empinfo ");
+                        sb.Append(" SELECT emp_name, do_birth as RemDate, mob_tel, 'B' as Type, User_info.com_name FROM empinfo ");
                         sb.Append(" INNER JOIN User_info ON User_info.CompId = empinfo.CompId ");
                         sb.Append(" WHERE MONTH(NOW()) = MONTH(do_birth) ");
                         sb.Append(" And DAY(NOW()) = DAY(do_birth) And Year(NOW()) > Year(do_birth) ");
                         sb.Append(" And do_resign>=? ");
 
                         sb.Append(" union ");
-                        sb.Append(" SELECT emp_name, AnvDt as RemDate, mob_tel, 'A' as Type, com_name FROM empinfo ");
+                        sb.Append(" SELECT emp_name, AnvDt as RemDate, mob_tel, 'A' as Type, User_info.com_name FROM empinfo ");
                         sb.Append(" INNER JOIN PersonalDetail ON empinfo.emp_code = PersonalDetail.emp_code ");
                         sb.Append(" INNER JOIN User_info ON User_info.CompId = empinfo.CompId ");
                         sb.Append(" WHERE MONTH(NOW()) = MONTH(AnvDt) ");
@@ -149,7 +149,7 @@ namespace BridaFen
                         sb.Append(" And do_resign>=? ");
 
                         sb.Append(" union ");
-                        sb.Append(" SELECT emp_name, " + fieldName + " AS RemDate, mob_tel, 'W' as Type, com_name FROM empinfo ");
+                        sb.Append(" SELECT emp_name, " + fieldName + " AS RemDate, mob_tel, 'W' as Type, User_info.com_name FROM empinfo ");
                         sb.Append(" INNER JOIN User_info ON User_info.CompId = empinfo.CompId ");
                         sb.Append(" WHERE MONTH(NOW()) = MONTH(" + fieldName + ") ");
                         sb.Append(" And DAY(NOW()) = DAY(" + fieldName + ") And Year(NOW()) > Year(" + fieldName + ") ");
