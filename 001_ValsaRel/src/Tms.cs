@@ -291,6 +291,7 @@ namespace ValsaRel
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT SheetID from TimesheetDef where ? between FromDt AND ToDt ");
                         sb.Append(" AND IsActive=1 ");
                         break;
@@ -372,6 +373,14 @@ namespace ValsaRel
                         sb.Append(" WHERE fromdt >= ? AND IsActive=1 ");
                         sb.Append(" UNION ");
                         sb.Append(" SELECT Max(EOMONTH(ToDt)) TSDate FROM timesheetdef ");
+                        sb.Append(" WHERE todt <= ? AND IsActive=1 ");
+                        break;
+
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                        sb.Append(" SELECT Min(DATE_ADD(LAST_DAY(DATE_SUB(Fromdt, INTERVAL 1 MONTH)), INTERVAL 1 DAY)) TSDate FROM timesheetdef ");
+                        sb.Append(" WHERE fromdt >= ? AND IsActive=1 ");
+                        sb.Append(" UNION ");
+                        sb.Append(" SELECT Max(LAST_DAY(ToDt)) TSDate FROM timesheetdef ");
                         sb.Append(" WHERE todt <= ? AND IsActive=1 ");
                         break;
 

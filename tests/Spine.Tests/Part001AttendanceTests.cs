@@ -106,6 +106,24 @@ namespace Spine.Tests
             Assert.Equal("1", (string)db.Scalar("select AT3 from DailyAtten where emp_code = 1"));
         }
 
+        // V1: with effective hours set, the day's hours leave out the time between an out and the next in
+        // swipe; the shift's automatic CO+ credits half a day for each full hour of the month's overtime.
+        [Fact]
+        public void RecalculationCountsEffectiveHoursAndAutoCompOff()
+        {
+            Staff();
+            db.Exec("update Shifts set OverTime = 1, OTType = 'H', CalcAutoCO_plus = 1, OTminutesForCo = 60, DayCoCredit = 0.5");
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('CalcEffectiveTotHrs', '1', 'CalcEffectiveTotHrs')");
+            try
+            {
+                Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(13), "O"); Swipe(1, Mon.AddHours(14), "I"); Swipe(1, Mon.AddHours(20).AddMinutes(10), "O");
+                Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(Mon, Mon, " and empinfo.emp_code = 1 "));
+                var day = Day(1, Mon);
+                Assert.Equal((10.10m, 1.10m, 0.50m), ((decimal)day["TotHrs"], (decimal)day["OtHrs"], (decimal)day["Co_plus_credit"]));   // 4:00 + 6:10 worked
+            }
+            finally { db.Exec("delete from UserSetup where DisplayValue = 'CalcEffectiveTotHrs'"); }
+        }
+
         // V2: the day's attendance as the reports show it: the muster's month summary, the list
         // of late comers, a geo-fence, and the lock that keeps a day when the attendance data is deleted.
         [Fact]
@@ -128,6 +146,20 @@ namespace Spine.Tests
             Assert.Equal(7, info.LockDailyAttenData(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "));
             info.DeleteAttendanceData(Mon, Mon.AddDays(6), "", "1", true);
             Assert.Equal(7, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
+        }
+
+        // V2: the muster's details list each day's type, and the man-days analysis counts the days
+        // (all but the weekly off), the days worked, the days absent and the employees.
+        [Fact]
+        public void MusterDetailsAndManDaysAnalysis()
+        {
+            RecalculatedWeek();
+            var da = new DailyAttendance(db.Provider);
+            var days = da.DailyAttenMusterDet(" and empinfo.emp_code = 1 ", "2024-01-08", "2024-01-14", "", "").Tables[0];
+            Assert.Equal(new[] { "DP", "DP", "ABS", "ABS", "PH", "ABS", "WO" }, days.Rows.Cast<DataRow>().Select(r => (string)r["datype1"]));
+            var analysis = da.ManDaysAnalysis(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 ", "").Tables[0].Rows.Cast<DataRow>()
+                .Where(r => r["CNT"] != DBNull.Value).ToDictionary(r => (string)r["Analysis"], r => Convert.ToDecimal(r["CNT"]));
+            Assert.Equal((6m, 2m, 3m, 1m), (analysis["MDA"], analysis["MDW"], analysis["UNPDLEAVE"], analysis["EMP"]));
         }
 
         // V2: the daily register lists the day's attendance of the employees who have a shift
@@ -247,6 +279,20 @@ namespace Spine.Tests
                 .Select(r => ((string)r["ShiftCode"], r["emp_code"] != DBNull.Value)));
         }
 
+        // V5: an attendance group is found by its name in any case; a shift change reaches back to the
+        // end of the employee's last month the payroll processed.
+        [Fact]
+        public void AttenGroupByNameAndLastProcessedMonth()
+        {
+            db.Exec("delete from AttenGroupMaster; insert into AttenGroupMaster values (5, 'Office', 9, 4.5, 'CO')");
+            Assert.Equal(5, new AttenGroupMaster(db.Provider).GetEmpAttenGroupID("OFFICE"));
+            db.Exec("delete from Atten where emp_code = 1; delete from Month where mnth_year = 202312");
+            db.Exec("insert into Atten (emp_code, mnth_year) values (1, 202312); insert into Month (mnth_year, year, mnth, DTto) values (202312, 2023, 12, '2023-12-31')");
+            var shifts = new Shifts(db.Provider);
+            shifts.GetLastProcessDateForPrvMntShiftChangeRequest("1");
+            Assert.Equal(new DateTime(2023, 12, 31), shifts.MonthlyToDate);
+        }
+
         // A request module's workflow: one stage, the employee's HOD (employee 2) approves.
         private void Workflow(SpineWorkFlow.WorkFlowRules.Modules module)
         {
@@ -283,6 +329,29 @@ namespace Spine.Tests
             Assert.Equal(("DP", 8.55m), ((string)day["DAType1"], (decimal)day["TotHrs"]));
         }
 
+        // V6: a shift change request approved by the HOD gives the employee the new shift from the date
+        // asked, and recalculates his days up to his next shift change.
+        [Fact]
+        public void ShiftChangeRequestRecalculatesUpToNextChange()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.SwipeRequest);
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs) values (2, 'LATE', '1900-01-01 10:00', '1900-01-01 19:00', '1900-01-01 06:00', 9, 4.5)");
+            db.Exec("insert into ShiftTrans (TransId, ShiftId, emp_code, Dt) values (3, 1, 1, '2024-01-11')");
+            var req = new SwipeRequest(db.Provider)
+            {
+                EmpCode = 1, App_date = Mon, FromDate = Mon, ToDate = Mon, RequestForShift = true, SwipeReqType = 2, ShiftId_curr = 1, ShiftId_new = 2,
+                InOutMode = "I", Remark = "late shift", AppStatus = "I"
+            };
+            Assert.True(req.SaveSwipeRequest(), "" + req.ex);
+            var hod = new SwipeRequest(db.Provider) { Transno = req.Transno };
+            hod.FillSwipeRequest();
+            hod.AppStatus = "A"; hod.FinalApproverEmpCode = 2; hod.Appr_Remark = "ok";
+            Assert.True(hod.SaveSwipeRequest(), "" + hod.ex);
+            Assert.Equal(new[] { (8, 2), (9, 2), (10, 2) }, Query("select Dt, ShiftId from DailyAtten where emp_code = 1 order by Dt").Rows.Cast<DataRow>()
+                .Select(r => (((DateTime)r["Dt"]).Day, Convert.ToInt32(r["ShiftId"]))));
+        }
+
         // V4: an overtime request by the employee goes to the HOD, who approves it.
         [Fact]
         public void OvertimeRequestApprovedByHod()
@@ -313,6 +382,18 @@ namespace Spine.Tests
             ot.MnthlySummGennProggChanged += (sender, progress) => { };
             Assert.True(ot.MonthlyOTSummaryGeneration(202401, Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "), "" + ot.ex);
             Assert.Equal(2.10m, Convert.ToDecimal(db.Scalar("select ot_hours from MonthlyAttenOT where emp_code = 1 and mnth_year = 202401")));   // 1:40 + 0:30
+        }
+
+        // V4: the overtime report lists the period's approved requests and totals their hours (h.mm).
+        [Fact]
+        public void OvertimeReportTotalsHours()
+        {
+            Staff();
+            db.Exec("delete from OTApprovalExtn; insert into OTApprovalExtn (ReqId, Emp_code, ReqDt, OtHrsByHOD, AprOTHrs, AppStatus) values (1, 1, '2024-01-08', 1.40, 1.40, 'A'), (2, 1, '2024-01-09', 0.30, 0.20, 'A')");
+            var report = new OT(db.Provider).OTReport("", "", "", "", "2024-01-01", "2024-01-31", "A", "", "", "", "");
+            Assert.Equal(2, report.Tables[0].Rows.Count);
+            var total = report.Tables["TotOtHrs"].Rows[0];
+            Assert.Equal((2.10m, 2.00m), (Convert.ToDecimal(total["OtHrsByHOD"]), Convert.ToDecimal(total["aprOtHrs"])));   // 1:40 + 0:30, 1:40 + 0:20
         }
 
         // V4: with OT converted to comp-off for the employee's attendance group, the OT hours go to
@@ -374,6 +455,22 @@ namespace Spine.Tests
             hod.AppStatus = "A"; hod.Remark = "ok";
             Assert.True(hod.SaveTimeSheeetMast(sheet.SheetMastId), "" + hod.ex);
             Assert.Equal("A", (string)db.Scalar("select AppStatus from TimeSheetMast where SheetMastId = " + sheet.SheetMastId));
+        }
+
+        // V7: the timesheet dashboard: the years of the timesheet days, and a month's figures for the
+        // average revenue: the pay column asked, the hours of the approved sheets and their employees.
+        [Fact]
+        public void TimesheetYearsAndAverageRevenue()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetMast; delete from DayWisePropSum; delete from EmpPay where emp_code = 1");
+            db.Exec("insert into TimeSheetMast (SheetMastId, SheetId, emp_code, AppStatus) values (1, 1, 1, 'A')");
+            db.Exec("insert into DayWisePropSum (SheetMastId, EmpCode, TransDate, MasterVal, DayFactor) values (1, 1, '2024-01-08', 3, 8), (1, 1, '2024-01-09', 3, 7)");
+            db.Exec("insert into EmpPay (emp_code, BASIC) values (1, 30000)");
+            var ts = new TimeSheet(db.Provider);
+            Assert.Equal(new[] { "2024" }, ts.FillYearforTimeSheet().Rows.Cast<DataRow>().Select(r => (string)r["TSYear"]));
+            var jan = ts.GetTimeSheetAverageRevenue("BASIC", new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)).Rows.Cast<DataRow>().Single();
+            Assert.Equal(("Jan", 30000m, 15m, 1), ((string)jan["label"], Convert.ToDecimal(jan["setupval"]), Convert.ToDecimal(jan["dayfactor"]), Convert.ToInt32(jan["empcount"])));
         }
 
         // V9: compensatory off for work on the weekly off is asked for and approved by the HOD.

@@ -24,6 +24,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                     case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append("SELECT empinfo.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("dt,dailyatten.shiftid,shiftintime, ");
@@ -113,6 +114,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                     case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT empinfo.*, DesigMaster.DesigName, DivisionMaster.DivisionName,");
                         sb.Append(" EmpCategory.CategoryName, EmpGroup.GroupName, EmpUnit.UnitName,PersonalDetail.*");
@@ -182,10 +184,11 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                     case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append("SELECT empinfo.emp_code,empinfo.emp_name,empinfo.emp_t_code, ");
                         sb.Append("empinfo.br_code,DesigMaster.DesigName,dt,datype1,datype2, ");
-                        sb.Append("portion,empinfo.gr_code ");
+                        sb.Append("DailyAtten.portion,empinfo.gr_code ");
                         sb.Append("FROM (((((( empinfo LEFT JOIN DivisionMaster ");
                         sb.Append("ON empinfo.DivisionId = DivisionMaster.DivisionId) LEFT JOIN EmpCategory ");
                         sb.Append("ON empinfo.CategoryID = EmpCategory.CategoryID) LEFT JOIN EmpGroup ");

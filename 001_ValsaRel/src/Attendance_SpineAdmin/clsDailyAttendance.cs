@@ -30,6 +30,7 @@ namespace ValsaRel
                     // ************************************ Oracle 
                     case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Remove(0, sb.Length);
 
 
@@ -44,7 +45,7 @@ namespace ValsaRel
                         TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo");
 
                         sb.Append("union ");
-                        sb.Append("select 'MDW' as Analysis, SUM(portion) as CNT ");
+                        sb.Append("select 'MDW' as Analysis, SUM(dailyatten.portion) as CNT ");
                         sb.Append("from dailyatten inner join empinfo ");
                         sb.Append("on dailyatten.emp_code=empinfo.emp_code ");
                         sb.Append("where dt >= ? and dt <= ? ");
@@ -53,7 +54,7 @@ namespace ValsaRel
                         if (mFilter != "") sb.Append(mFilter);
                         TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo");
                         sb.Append("union ");
-                        sb.Append("select 'PDLEAVE' as Analysis, SUM(portion) as CNT ");
+                        sb.Append("select 'PDLEAVE' as Analysis, SUM(dailyatten.portion) as CNT ");
                         sb.Append("from dailyatten inner join empinfo ");
                         sb.Append("on dailyatten.emp_code=empinfo.emp_code ");
                         sb.Append("where dt >= ? and dt <= ? ");
@@ -63,7 +64,7 @@ namespace ValsaRel
                         TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo");
 
                         sb.Append("union ");
-                        sb.Append("select 'UNPDLEAVE' as Analysis, SUM(portion) as CNT ");
+                        sb.Append("select 'UNPDLEAVE' as Analysis, SUM(dailyatten.portion) as CNT ");
                         sb.Append("from dailyatten inner join empinfo ");
                         sb.Append("on dailyatten.emp_code=empinfo.emp_code ");
                         sb.Append("where dt >= ? and dt <= ? ");
@@ -177,6 +178,7 @@ namespace ValsaRel
                     // ************************************ Oracle 
                     case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Remove(0, sb.Length);
 
                         sb.Append("select 'MDA' as Analysis, count(*) as CNT ");
@@ -189,7 +191,7 @@ namespace ValsaRel
                         TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo");
 
                         sb.Append("union ");
-                        sb.Append("select 'MDW' as Analysis, SUM(portion) as CNT ");
+                        sb.Append("select 'MDW' as Analysis, SUM(" + strDAitemName + ".portion) as CNT ");
                         sb.Append("from " + strDAitemName + " inner join empinfo ");
                         sb.Append("on " + strDAitemName + ".emp_code=empinfo.emp_code ");
                         sb.Append("where dt >= ? and dt <= ? ");
@@ -198,7 +200,7 @@ namespace ValsaRel
                         if (mFilter != "") sb.Append(mFilter);
                         TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo");
                         sb.Append("union ");
-                        sb.Append("select 'PDLEAVE' as Analysis, SUM(portion) as CNT ");
+                        sb.Append("select 'PDLEAVE' as Analysis, SUM(" + strDAitemName + ".portion) as CNT ");
                         sb.Append("from " + strDAitemName + " inner join empinfo ");
                         sb.Append("on " + strDAitemName + ".emp_code=empinfo.emp_code ");
                         sb.Append("where dt >= ? and dt <= ? ");
@@ -208,7 +210,7 @@ namespace ValsaRel
                         TorriTix.GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo");
 
                         sb.Append("union ");
-                        sb.Append("select 'UNPDLEAVE' as Analysis, SUM(portion) as CNT ");
+                        sb.Append("select 'UNPDLEAVE' as Analysis, SUM(" + strDAitemName + ".portion) as CNT ");
                         sb.Append("from " + strDAitemName + " inner join empinfo ");
                         sb.Append("on " + strDAitemName + ".emp_code=empinfo.emp_code ");
                         sb.Append("where dt >= ? and dt <= ? ");

@@ -495,6 +495,9 @@ namespace ValsaRel
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" SELECT Top 10000 TransID,Emp_code,EntryDt,SrNO,LatiCoords,LangCoords FROM LocationStatusList WHERE SrNo IS NOT NULL AND FenceFlag IS NULL ");
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                        sb.Append(" SELECT TransID,Emp_code,EntryDt,SrNO,LatiCoords,LangCoords FROM LocationStatusList WHERE SrNo IS NOT NULL AND FenceFlag IS NULL LIMIT 10000 ");
+                        break;
                 }
                 mCmd1.CommandText = sb.ToString();
                 mCmd1.Parameters.Clear();

@@ -384,6 +384,7 @@ namespace ValsaRel
                             sb.Append(" [dbo].[InHours](Sum([dbo].[InMinutes](aprOtHrs))) aprOtHrs ");
                             break;
                         case (int)BraneBex.GetDatabaseType.Oracle: 
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" SELECT InHours(Sum(InMinutes(OtHrsByHOD))) OtHrsByHOD, ");
                             sb.Append(" InHours(Sum(InMinutes(aprOtHrs))) aprOtHrs ");
                             break;
@@ -412,6 +413,7 @@ namespace ValsaRel
                             sb.Append(" [dbo].[InHours](Sum([dbo].[InMinutes](aprOtHrs))) aprOtHrs ");
                             break;
                         case (int)BraneBex.GetDatabaseType.Oracle:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" SELECT InHours(Sum(InMinutes(OtHrsByHOD))) OtHrsByHOD,  ");
                             sb.Append(" InHours(Sum(InMinutes(aprOtHrs))) aprOtHrs ");
                             break;

@@ -400,6 +400,33 @@ namespace ValsaRel
                         sb.Append(" , EXTRACT(month FROM AppDate) ");
                         sb.Append(" Order By EXTRACT(month FROM AppDate) ");
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                        sb.Append(" SELECT LEFT(MONTHNAME(DayWisePropSum.transdate), 3) label, ");
+                        sb.Append(" sum(distinct emppay." + pVariable + ") setupval , sum(DayWisePropSum.dayfactor) dayfactor, count( distinct TimeSheetMast.emp_code) empcount ");
+                        sb.Append(" , month(DayWisePropSum.transdate) monthNo ");
+                        sb.Append(" FROM DayWisePropSum inner join TimeSheetMast ");
+                        sb.Append(" ON DayWisePropSum.sheetmastid=TimeSheetMast.sheetmastid ");
+                        sb.Append(" INNER JOIN empinfo on empinfo.emp_code=DayWisePropSum.empcode ");
+                        sb.Append(" INNER JOIN emppay on TimeSheetMast.emp_code=emppay.emp_code ");
+                        sb.Append(" WHERE transdate >= ? AND transdate <= ? ");
+                        sb.Append(" AND TimeSheetMast.appstatus='A' ");
+                        sb.Append(" AND empinfo.do_join <= ? AND empinfo.do_left >= ? and empinfo.empstatus='A' ");
+
+                        if (pCallFrom == "HOD")
+                        {
+                            sb.Append(" AND empinfo.emp_code in ( ");
+                            sb.Append(" SELECT WorkFlowEmpInfo.emp_code  FROM WorkFlowEmpInfo ,WorkFlow_Rule ");
+                            sb.Append(" WHERE WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id ");
+                            sb.Append(" AND WorkFlowEmpInfo.Apr_Level_Id > 1 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
+                            sb.Append(pApr_emp_code);
+                            sb.Append(" And WorkFlow_Rule.WorkModule_ID = ");
+                            sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
+                            sb.Append(" ) ");
+                        }
+                        sb.Append(" GROUP BY MONTHNAME(DayWisePropSum.transdate),DATE_FORMAT(DayWisePropSum.transdate,'%m') ");
+                        sb.Append(" , month(DayWisePropSum.transdate) ");
+                        sb.Append(" Order By month(DayWisePropSum.transdate) ");
+                        break;
                 }
 
 
@@ -437,6 +464,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         #region SQL SERVER statement
                         sb.Append(" SELECT 'above180' label, count(distinct DayWisePropSum.EmpCode) value  ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo   ");

@@ -122,6 +122,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" Select	Shifts.ShiftId,Shifts.ShiftCode, Shifts.intime, Shifts.outtime, Shifts.nshiftcutoff, EmpShifts.emp_code ");
                         sb.Append(" From	Shifts ");
                         sb.Append(" Left Join (Select * From	EmpShifts Where emp_code = ?) EmpShifts On EmpShifts.ShiftId = Shifts.ShiftId ");

@@ -593,6 +593,37 @@ namespace ValsaRel
                         }
                         break;
                     #endregion
+                    #region MySQL
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+
+                        if (SelectedHours == "1")
+                        {
+                            sb.Append(" UPDATE otapprovalextn INNER JOIN dailyatten ON otapprovalextn.emp_code=dailyatten.emp_code ");
+                            sb.Append(" INNER JOIN empinfo ON otapprovalextn.emp_code=empinfo.emp_code ");
+                            sb.Append(" AND otapprovalextn.ReqDt=dailyatten.dt SET dailyatten.");
+                            sb.Append(OTHrs);
+                            sb.Append(" = OtHrsByHOD WHERE appstatus='A' AND OtHrsByHOD > 0 ");
+                            sb.Append(" AND dailyatten.dt>=? and dailyatten.dt<=? ");
+                            if (mfilters != "")
+                            {
+                                sb.Append(mfilters);
+                            }
+                        }
+                        else if (SelectedHours == "2")
+                        {
+                            sb.Append(" UPDATE otapprovalextn INNER JOIN dailyatten ON otapprovalextn.emp_code=dailyatten.emp_code ");
+                            sb.Append(" INNER JOIN empinfo ON otapprovalextn.emp_code=empinfo.emp_code ");
+                            sb.Append(" AND otapprovalextn.ReqDt=dailyatten.dt SET dailyatten.");
+                            sb.Append(COPlusHrs);
+                            sb.Append(" = COPlusHrsHOD WHERE appstatus='A' AND COPlusHrsHOD > 0 ");
+                            sb.Append(" AND dailyatten.dt>=? and dailyatten.dt<=? ");
+                            if (mfilters != "")
+                            {
+                                sb.Append(mfilters);
+                            }
+                        }
+                        break;
+                    #endregion
                 }
 
                 

@@ -522,6 +522,12 @@ namespace ValsaRel
                         sb.Append(" FROM DayWisePropSum ");
                         sb.Append(" ORDER BY to_char(DayWisePropSum.transdate,'yyyy') DESC ");
                         break;
+
+                    case 4:
+                        sb.Append(" SELECT DISTINCT DATE_FORMAT(DayWisePropSum.transdate,'%Y') TSYear ");
+                        sb.Append(" FROM DayWisePropSum ");
+                        sb.Append(" ORDER BY DATE_FORMAT(DayWisePropSum.transdate,'%Y') DESC ");
+                        break;
                 }
                 mCmd1.Parameters.Clear();
                 mCmd1.CommandText = sb.ToString();

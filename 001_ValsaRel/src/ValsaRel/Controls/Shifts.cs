@@ -453,6 +453,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     case 2:
+                    case 4:
                         sb.Append(" SELECT DtTo FROM month where mnth = ");
                         sb.Append(" (Select Right(max(mnth_year),2) From Atten where Emp_code = ?) ");
                         sb.Append(" AND year = (Select Left(max(mnth_year),4) From Atten where Emp_code = ?) ");

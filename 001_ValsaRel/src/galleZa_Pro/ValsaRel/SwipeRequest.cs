@@ -547,6 +547,14 @@ namespace ValsaRel
                             sb.Append(" AND rownum = 1 ");
                             sb.Append(" ORDER BY dt  ");
                             break;
+
+                        case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                            sb.Append(" SELECT dt LastShiftChangeDate ");
+                            sb.Append(" FROM ShiftTrans ");
+                            sb.Append(" WHERE Emp_code = ? AND Dt > ? ");
+                            sb.Append(" ORDER BY dt  ");
+                            sb.Append(" LIMIT 1 ");
+                            break;
                     }
 					
 					mCmd1.CommandText = sb.ToString();

@@ -446,6 +446,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT AttenGroupId FROM AttenGroupMaster ");
                         sb.Append(" WHERE AttenGroupName=? ");
                         break;

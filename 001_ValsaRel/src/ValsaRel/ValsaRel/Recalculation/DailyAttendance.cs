@@ -2867,6 +2867,7 @@ namespace ValsaRel
                                     break;
                                 }
                             case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
+                            case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                                 {
                                     sb.Append(" select sum(InMinutes(OTHrs)) from DailyAtten ");
                                     break;
