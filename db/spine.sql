@@ -1919,14 +1919,6 @@ CREATE TABLE IF NOT EXISTS OTApprovalExtn (
   PRIMARY KEY (ReqId)
 );
 
--- 001 OT.OTReport: the overtime categories a request names (OTApprovalExtn.OTCategoryId).
-CREATE TABLE IF NOT EXISTS LeaveReasons (
-  ReasonId INT NOT NULL,
-  Remark VARCHAR(200),
-  WorkModule_ID INT,
-  PRIMARY KEY (ReasonId)
-);
-
 -- 001 timesheets: the periods (TimeSheetDef) and an employee's sheet for a period (TimeSheetMast).
 CREATE TABLE IF NOT EXISTS TimeSheetDef (
   SheetId INT NOT NULL,
