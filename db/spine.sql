@@ -561,7 +561,10 @@ CREATE TABLE IF NOT EXISTS Month (
   tot_day INT,
   DTFrom DATETIME,
   DTto DATETIME,
-  ProcessDT DATETIME
+  ProcessDT DATETIME,
+  DTFrom1 DATETIME,
+  DTTO1 DATETIME,
+  lock_st VARCHAR(1)
 );
 
 -- 001 Shifts: a shift's times and rules (Shifts.CallFillShifts reads every column).
@@ -1202,9 +1205,9 @@ CREATE TABLE IF NOT EXISTS EmpDept (
 -- 001 DailyAttenView: the day's attendance one row a day type, the second half of a split day
 -- on a row of its own (the monthly summary and the statistics add up Portion by DAType).
 CREATE OR REPLACE VIEW DailyAttenView AS
-  SELECT emp_code, Dt, DAType1 AS DAType, UDAType1 AS UDAType, DailyAtten.`Portion`, AF1, AF2 FROM DailyAtten
+  SELECT emp_code, Dt, DAType1 AS DAType, UDAType1 AS UDAType, DailyAtten.`Portion`, AF1, AF2, ShiftId FROM DailyAtten
   UNION ALL
-  SELECT emp_code, Dt, DAType2, UDAType2, DailyAtten.`Portion`, AF1, AF2 FROM DailyAtten WHERE DAType2 IS NOT NULL AND DAType2 <> '---';
+  SELECT emp_code, Dt, DAType2, UDAType2, DailyAtten.`Portion`, AF1, AF2, ShiftId FROM DailyAtten WHERE DAType2 IS NOT NULL AND DAType2 <> '---';
 
 -- 001 InMinutes and InHours: hours written h.mm (8.20 is 8 hours 20 minutes) to minutes and back;
 -- the summaries add hours up through them, as on the other databases.
@@ -2310,6 +2313,17 @@ CREATE TABLE IF NOT EXISTS DailyAttenHis (
   Dt DATETIME
 );
 
+-- 001 / 006 the reports over archived data (IsCallForArchive): the current rows and the archived ones.
+CREATE OR REPLACE VIEW DailyAttenArchiveList AS SELECT * FROM DailyAtten UNION ALL SELECT * FROM DailyAttenHis;
+CREATE OR REPLACE VIEW DailyAttenArchiveListView AS
+  SELECT emp_code, Dt, DAType1 AS DAType, UDAType1 AS UDAType, DailyAttenArchiveList.`Portion`, AF1, AF2, ShiftId FROM DailyAttenArchiveList
+  UNION ALL
+  SELECT emp_code, Dt, DAType2, UDAType2, DailyAttenArchiveList.`Portion`, AF1, AF2, ShiftId FROM DailyAttenArchiveList WHERE DAType2 IS NOT NULL AND DAType2 <> '---';
+CREATE OR REPLACE VIEW AttendenceArchiveList AS SELECT SrNo, emp_code, Dt, In_Out, Entry_Time, EntryDateTime, OfficeWork, OriIn_Out, UserMacName, UserIPAdd, SwipeDt, AltSwipeDt, MobEmpRemark, MobApprRemark, LoginSysUser, ReqFrom, BodyTemp, AprDateTime, ShiftId, SwipeUsed, Timezoneid, AprCode FROM Attendence UNION ALL SELECT SrNo, emp_code, Dt, In_Out, Entry_Time, EntryDateTime, OfficeWork, OriIn_Out, UserMacName, UserIPAdd, SwipeDt, AltSwipeDt, MobEmpRemark, MobApprRemark, LoginSysUser, ReqFrom, BodyTemp, AprDateTime, ShiftId, SwipeUsed, Timezoneid, AprCode FROM AttendenceHis;
+CREATE OR REPLACE VIEW LocationStatusArchiveList AS SELECT * FROM LocationStatusList UNION ALL SELECT * FROM LocationStatusListHis;
+CREATE OR REPLACE VIEW WebStatsArchiveList AS SELECT * FROM WebStats UNION ALL SELECT * FROM WebStatsHis;
+CREATE OR REPLACE VIEW WebStatsEmpArchiveList AS SELECT Emp_Code, Emp_T_Code, Emp_Name FROM EmpInfo;
+
 -- 006 HomePageComp.DeleteforPMSeRecordss / DeleteforPMS / DeleteforRecuritment: records it clears.
 CREATE TABLE IF NOT EXISTS Achievements (
   emp_code INT
@@ -2531,6 +2545,17 @@ CREATE TABLE IF NOT EXISTS BK_AssetsAvailability (
 CREATE TABLE IF NOT EXISTS BIK_ItemMaster (
   ItemId INT,
   ItemName VARCHAR(100)
+);
+
+-- 006 SearchData.BatchMaster: the payroll's batches (batchfor 0: salary), which Atten.BatchId names.
+CREATE TABLE IF NOT EXISTS BatchMast (
+  BatchId INT NOT NULL,
+  BatchCode VARCHAR(50),
+  Remark VARCHAR(500),
+  mnth_year INT,
+  Date_of_process DATETIME,
+  batchfor INT,
+  PRIMARY KEY (BatchId)
 );
 
 -- 006 / 009 QuestionModule: the confirmation requests, answered by a questionnaire (QSheet_Id).
@@ -3483,6 +3508,7 @@ CREATE TABLE IF NOT EXISTS ShiftAdditionalRules (
 CREATE TABLE IF NOT EXISTS MultiGroupTypeMaster (
   ID INT NOT NULL,
   GroupName VARCHAR(100),
+  GroupCaption VARCHAR(100),
   PRIMARY KEY (ID)
 );
 

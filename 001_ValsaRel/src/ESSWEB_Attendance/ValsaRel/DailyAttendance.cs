@@ -418,7 +418,6 @@ namespace ValsaRel
                         break;
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
-                    case (int)BraneBex.GetDatabaseType.MySQL:
                         //SQL & Access
                         sb.Append(" truncate table DataNo_WebNew ");
                         this.mCmd1.CommandText = sb.ToString();
