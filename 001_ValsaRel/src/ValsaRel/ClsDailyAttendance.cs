@@ -197,68 +197,6 @@ namespace ValsaRel
                             dr.Close();
                         }
                         break;
-                    case 4: // MySQL
-                        sb.Clear();
-
-                                sb.Append(" select replace(InHours(Sum(m_EffHrsUsed)), '.',':') as Effectivehrs  ");
-                        sb.Append(" from (SELECT if(In_Out='O' and LAG(In_Out, 1) over(order by emp_code, attendence.entrydatetime,attendence.srno ) = 'I' ");
-                        if (SwipeDt != null)
-                        {
-                            sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by emp_code, attendence.entrydatetime, attendence.srno ) ");
-                        }
-                        sb.Append(" and emp_code= LAG(emp_code,1) over(order by emp_code, attendence.entrydatetime, attendence.srno ) ");
-                        sb.Append(" ,  TIMESTAMPDIFF(MINUTE, LAG(entrydatetime, 1) over(order by emp_code, attendence.entrydatetime ), entrydatetime),null) As m_EffHrsUsed ");
-                        sb.Append(" FROM Attendence where Attendence.In_Out <> 'X' ");
-                        if (mEmp_code != 0)
-                        {
-                            sb.Append(" and emp_code = ?");
-                            mCmd1.Parameters.Add("@emp_code", OleDbType.Integer).Value = mEmp_code;
-                        }
-                        if (SwipeDt != null)
-                        {
-                            sb.Append(" and Swipedt = ?");
-                            mCmd1.Parameters.Add("@Swipedt", OleDbType.DBDate).Value = Convert.ToDateTime(SwipeDt);
-                        }
-                        if (fromDateTime != null && toDateTime != null)
-                        {
-                            sb.Append(" and EntryDateTime >= ? and EntryDateTime <= ? ");
-                            mCmd1.Parameters.Add("@fromDateTime", OleDbType.DBTimeStamp).Value = Convert.ToDateTime(fromDateTime);
-                            mCmd1.Parameters.Add("@toDateTime", OleDbType.DBTimeStamp).Value = Convert.ToDateTime(toDateTime);
-                        }
-                        sb.Append(" )t ");
-
-                                mCmd1.CommandText = sb.ToString();
-                        dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
-                        if (dr != null)
-                        {
-                            if (dr.HasRows)
-                            {
-                                dr.Read();
-                                if (Convert.ToString(dr["Effectivehrs"]) != "")
-                                {
-                                    string[] dt;
-                                    string mhours = Convert.ToString(dr["Effectivehrs"]);
-                                    int mHours;
-                                    int mMinutes;
-                                    dt = mhours.Split(new char[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
-                                    if (dt.Length > 0)
-                                    {
-                                        mHours = Convert.ToInt32(dt[0]);
-                                        mMinutes = Convert.ToInt32(dt[1]);
-                                        if (mHours >= 24)
-                                        {
-                                            aggTs = TimeSpan.Parse(Convert.ToString(mHours / 24) + "." + Convert.ToString(mHours % 24) + ":" + Convert.ToString(mMinutes) + ":00");
-                                        }
-                                        else
-                                        {
-                                            aggTs = TimeSpan.Parse(Convert.ToString(dr["Effectivehrs"]));
-                                        }
-                                    }
-                                }
-                            }
-                            dr.Close();
-                        }
-                        break;
                     case 3: // Access
                         aggTs = CalculateEffectiveHours_Old(mEmpCode, null, fromDateTime, toDateTime);
                         break;
@@ -299,68 +237,6 @@ namespace ValsaRel
                         }
                         sb.Append(" and emp_code= LAG(emp_code,1) over(order by emp_code, attendence.entrydatetime ) ");
                         sb.Append(" ,  entrydatetime  - LAG(entrydatetime, 1) over(order by emp_code, attendence.entrydatetime ),null) As m_EffHrsUsed ");
-                        sb.Append(" FROM Attendence where Attendence.In_Out <> 'X' ");
-                        if (mEmp_code != 0)
-                        {
-                            sb.Append(" and emp_code = ?");
-                            mCmd1.Parameters.Add("@emp_code", OleDbType.Integer).Value = mEmp_code;
-                        }
-                        if (SwipeDt != null)
-                        {
-                            sb.Append(" and Swipedt = ?");
-                            mCmd1.Parameters.Add("@Swipedt", OleDbType.DBDate).Value = Convert.ToDateTime(SwipeDt);
-                        }
-                        if (fromDateTime != null && toDateTime != null)
-                        {
-                            sb.Append(" and EntryDateTime >= ? and EntryDateTime <= ? ");
-                            mCmd1.Parameters.Add("@fromDateTime", OleDbType.DBTimeStamp).Value = Convert.ToDateTime(fromDateTime);
-                            mCmd1.Parameters.Add("@toDateTime", OleDbType.DBTimeStamp).Value = Convert.ToDateTime(toDateTime);
-                        }
-                        sb.Append(" )t ");
-
-                        mCmd1.CommandText = sb.ToString();
-                        dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
-                        if (dr != null)
-                        {
-                            if (dr.HasRows)
-                            {
-                                dr.Read();
-                                if (Convert.ToString(dr["Effectivehrs"]) != "")
-                                {
-                                    string[] dt;
-                                    string mhours = Convert.ToString(dr["Effectivehrs"]);
-                                    int mHours;
-                                    int mMinutes;
-                                    dt = mhours.Split(new char[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
-                                    if (dt.Length > 0)
-                                    {
-                                        mHours = Convert.ToInt32(dt[0]);
-                                        mMinutes = Convert.ToInt32(dt[1]);
-                                        if (mHours >= 24)
-                                        {
-                                            aggTs = TimeSpan.Parse(Convert.ToString(mHours / 24) + "." + Convert.ToString(mHours % 24) + ":" + Convert.ToString(mMinutes) + ":00");
-                                        }
-                                        else
-                                        {
-                                            aggTs = TimeSpan.Parse(Convert.ToString(dr["Effectivehrs"]));
-                                        }
-                                    }
-                                }
-                            }
-                            dr.Close();
-                        }
-                        break;
-                    case 4: // MySQL
-                        sb.Clear();
-
-                        sb.Append(" select replace(InHours(Sum(m_EffHrsUsed)), '.',':') as Effectivehrs  ");
-                        sb.Append(" from (SELECT if(In_Out='O' and LAG(In_Out, 1) over(order by emp_code, attendence.entrydatetime ) = 'I' ");
-                        if (SwipeDt != null)
-                        {
-                            sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by emp_code, attendence.entrydatetime ) ");
-                        }
-                        sb.Append(" and emp_code= LAG(emp_code,1) over(order by emp_code, attendence.entrydatetime ) ");
-                        sb.Append(" ,  TIMESTAMPDIFF(MINUTE, LAG(entrydatetime, 1) over(order by emp_code, attendence.entrydatetime ), entrydatetime),null) As m_EffHrsUsed ");
                         sb.Append(" FROM Attendence where Attendence.In_Out <> 'X' ");
                         if (mEmp_code != 0)
                         {
