@@ -182,7 +182,13 @@ namespace System.Data.OleDb
             var cmd = new MySqlCommand(CommandText, Connection == null ? null : Connection.Inner, Transaction == null ? null : Transaction.Inner);
             cmd.CommandType = CommandType;
             cmd.CommandTimeout = CommandTimeout;
-            foreach (OleDbParameter p in parameters) cmd.Parameters.Add(p.ToMySql());
+            foreach (OleDbParameter p in parameters)
+            {
+                // OLE DB takes a name twice (the ? markers bind by position); MySql.Data does not.
+                var m = p.ToMySql();
+                if (cmd.Parameters.Contains(m.ParameterName)) m.ParameterName += "_" + cmd.Parameters.Count;
+                cmd.Parameters.Add(m);
+            }
             return cmd;
         }
 

@@ -148,16 +148,18 @@ namespace Spine.Tests
             Assert.Equal(7, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
         }
 
-        // V2: the muster's details list each day's type, and the man-days analysis counts the days
+        // V2: the muster's details list each day's type, and the man-days analysis of current employees
+        // (each part of its UNION names the joining and leaving dates' parameters again) counts the days
         // (all but the weekly off), the days worked, the days absent and the employees.
         [Fact]
         public void MusterDetailsAndManDaysAnalysis()
         {
             RecalculatedWeek();
+            db.Exec("update EmpInfo set Do_resign = '2099-12-31' where Emp_Code = 1");
             var da = new DailyAttendance(db.Provider);
             var days = da.DailyAttenMusterDet(" and empinfo.emp_code = 1 ", "2024-01-08", "2024-01-14", "", "").Tables[0];
             Assert.Equal(new[] { "DP", "DP", "ABS", "ABS", "PH", "ABS", "WO" }, days.Rows.Cast<DataRow>().Select(r => (string)r["datype1"]));
-            var analysis = da.ManDaysAnalysis(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 ", "").Tables[0].Rows.Cast<DataRow>()
+            var analysis = da.ManDaysAnalysis(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 ", "1").Tables[0].Rows.Cast<DataRow>()
                 .Where(r => r["CNT"] != DBNull.Value).ToDictionary(r => (string)r["Analysis"], r => Convert.ToDecimal(r["CNT"]));
             Assert.Equal((6m, 2m, 3m, 1m), (analysis["MDA"], analysis["MDW"], analysis["UNPDLEAVE"], analysis["EMP"]));
         }

@@ -77,7 +77,7 @@ namespace PelriZa
                         MySql.Data.MySqlClient.MySqlParameter dummy = new MySql.Data.MySqlClient.MySqlParameter();
                         for (int i = 0; i < paraList.Count; i++)
                         {
-                            mySqlCommand.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(paraList[i].ParameterName, GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
+                            mySqlCommand.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(OwnName(mySqlCommand.Parameters, paraList[i].ParameterName), GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
                                                             paraList[i].Direction, paraList[i].IsNullable, dummy.Precision, dummy.Scale, paraList[i].SourceColumn, paraList[i].SourceVersion, paraList[i].Value));
                         }
                     }
@@ -121,7 +121,7 @@ namespace PelriZa
                     MySql.Data.MySqlClient.MySqlParameter dummy = new MySql.Data.MySqlClient.MySqlParameter();
                     for (int i = 0; i < paraList.Count; i++)
                     {
-                        myCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(paraList[i].ParameterName, GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
+                        myCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(OwnName(myCmd.Parameters, paraList[i].ParameterName), GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
                             paraList[i].Direction, paraList[i].IsNullable, dummy.Precision, dummy.Scale, paraList[i].SourceColumn, paraList[i].SourceVersion, paraList[i].Value));
                         parms.Append(oleDBlist[i].Value);
                         parms.Append(",");
@@ -165,7 +165,7 @@ namespace PelriZa
                         MySql.Data.MySqlClient.MySqlParameter dummy = new MySql.Data.MySqlClient.MySqlParameter();
                         for (int i = 0; i < paraList.Count; i++)
                         {
-                            myCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(paraList[i].ParameterName, GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
+                            myCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(OwnName(myCmd.Parameters, paraList[i].ParameterName), GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
                                                             paraList[i].Direction, paraList[i].IsNullable, dummy.Precision, dummy.Scale, paraList[i].SourceColumn, paraList[i].SourceVersion, paraList[i].Value));
                             parms.Append(oleDBlist[i].Value);
                             parms.Append(",");
@@ -270,7 +270,7 @@ namespace PelriZa
                     MySql.Data.MySqlClient.MySqlParameter dummy = new MySql.Data.MySqlClient.MySqlParameter();
                     for (int i = 0; i < paraList.Count; i++)
                     {
-                        transCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(paraList[i].ParameterName, GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
+                        transCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(OwnName(transCmd.Parameters, paraList[i].ParameterName), GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
                                                         paraList[i].Direction, paraList[i].IsNullable, dummy.Precision, dummy.Scale, paraList[i].SourceColumn, paraList[i].SourceVersion, paraList[i].Value));
                     }
                 }
@@ -303,7 +303,7 @@ namespace PelriZa
                     MySql.Data.MySqlClient.MySqlParameter dummy = new MySql.Data.MySqlClient.MySqlParameter();
                     for (int i = 0; i < paraList.Count; i++)
                     {
-                        transCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(paraList[i].ParameterName, GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
+                        transCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(OwnName(transCmd.Parameters, paraList[i].ParameterName), GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
                                                         paraList[i].Direction, paraList[i].IsNullable, dummy.Precision, dummy.Scale, paraList[i].SourceColumn, paraList[i].SourceVersion, paraList[i].Value));
                     }
                 }
@@ -317,6 +317,12 @@ namespace PelriZa
                 SylaTec.SpineException.ExceptionLog("Query fail to execute [MySql Execute-Reader - Transaction].", ex, type);
                 return null;
             }
+        }
+        // OLE DB binds the ? markers by position and takes a name twice; MySql.Data refuses a name
+        // the command already holds, so a repeated one is sent under a name of its own.
+        private static string OwnName(MySqlParameterCollection added, string name)
+        {
+            return added.Contains(name) ? name + "_" + added.Count : name;
         }
         private MySql.Data.MySqlClient.MySqlDbType GetMySqlDbType(OleDbType myType)
         {
@@ -434,7 +440,7 @@ namespace PelriZa
                     MySql.Data.MySqlClient.MySqlParameter dummy = new MySql.Data.MySqlClient.MySqlParameter();
                     for (int i = 0; i < paraList.Count; i++)
                     {
-                        transCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(paraList[i].ParameterName, GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
+                        transCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(OwnName(transCmd.Parameters, paraList[i].ParameterName), GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
                                                         paraList[i].Direction, paraList[i].IsNullable, dummy.Precision, dummy.Scale, paraList[i].SourceColumn, paraList[i].SourceVersion, paraList[i].Value));
                     }
                 }
@@ -477,7 +483,7 @@ namespace PelriZa
                         MySql.Data.MySqlClient.MySqlParameter dummy = new MySql.Data.MySqlClient.MySqlParameter();
                         for (int i = 0; i < paraList.Count; i++)
                         {
-                            mySqlCommand.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(paraList[i].ParameterName, GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
+                            mySqlCommand.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(OwnName(mySqlCommand.Parameters, paraList[i].ParameterName), GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
                                                             paraList[i].Direction, paraList[i].IsNullable, dummy.Precision, dummy.Scale, paraList[i].SourceColumn, paraList[i].SourceVersion, paraList[i].Value));
                         }
                     }
@@ -576,7 +582,7 @@ namespace PelriZa
                     MySql.Data.MySqlClient.MySqlParameter dummy = new MySql.Data.MySqlClient.MySqlParameter();
                     for (int i = 0; i < paraList.Count; i++)
                     {
-                        myCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(paraList[i].ParameterName, GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
+                        myCmd.Parameters.Add(new MySql.Data.MySqlClient.MySqlParameter(OwnName(myCmd.Parameters, paraList[i].ParameterName), GetMySqlDbType(oleDBlist[i].OleDbType), paraList[i].Size,
                                                         paraList[i].Direction, paraList[i].IsNullable, dummy.Precision, dummy.Scale, paraList[i].SourceColumn, paraList[i].SourceVersion, paraList[i].Value));
 
                     }
