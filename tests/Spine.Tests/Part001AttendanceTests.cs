@@ -434,8 +434,12 @@ namespace Spine.Tests
 
             // the sheet of the period, submitted from the mobile app, goes to the HOD
             db.Exec("delete from EmpGroup; delete from EmpUserLogin; delete from TimeSheetMast; delete from DayWisePropSum");
-            db.Exec("insert into EmpGroup (GroupID, GroupName, IsActive, ProjectDeptID) values (3, 'Audit', 1, 1), (7, 'Payroll', 1, 1)");
+            db.Exec("insert into EmpGroup (GroupID, GroupName, IsActive, ProjectDeptID, GroupAccNo1) values (3, 'Audit', 1, 1, 'CC10'), (7, 'Payroll', 1, 1, '')");
             db.Exec("insert into EmpUserLogin (Emp_Code, ProjectDeptID) values (1, 1)");
+            // the project pages' lists: who is given project 7 (nobody project 5), the projects' accounting numbers (a blank one is none)
+            Assert.Equal(("1", ""), (read.GetProjectAssignedEmps(7, ""), read.GetProjectAssignedEmps(5, "")));
+            Assert.Equal(new[] { "CC10" }, read.GetGroupAccNo("GroupAccNo1", "").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+            Assert.Equal(new[] { "CC10" }, read.GetGroupAccNoList("").Tables["GroupAccNo1"].Rows.Cast<DataRow>().Select(r => (string)r[0]));
             Workflow(SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
             var sheet = new TimeSheet(db.Provider) { SheetId = def.SheetId, emp_code = 1, AppStatus = "I", Remark = "January", AppDate = Mon, AppTime = Mon, SubmitToHOD1 = 1, RequestFrom = "mobileapp" };
             Assert.True(sheet.SaveTimeSheeetMast(0), "" + sheet.ex);

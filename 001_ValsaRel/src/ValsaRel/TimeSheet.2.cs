@@ -347,6 +347,7 @@ namespace ValsaRel
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" AND ','" + " + ProjectIds + " + "',' like '%," + pProjectId + ",%' ");
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                     case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" AND Concat(',' , ProjectIds , ',') like '%," + pProjectId + ",%' ");
                         break;
@@ -692,6 +693,7 @@ namespace ValsaRel
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND ");
                         sb.Append(pForField);
                         sb.Append(" <> '' ");

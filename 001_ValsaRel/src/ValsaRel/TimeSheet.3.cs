@@ -279,6 +279,7 @@ namespace ValsaRel
                 {
 
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND GroupAccNo1 <> '' ");
                         break;
 
@@ -312,6 +313,7 @@ namespace ValsaRel
                 {
 
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND GroupAccNo2 <> '' ");
                         break;
 
@@ -345,6 +347,7 @@ namespace ValsaRel
                 {
 
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND GroupAccNo3 <> '' ");
                         break;
 
@@ -378,6 +381,7 @@ namespace ValsaRel
                 {
 
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND GroupAccNo4 <> '' ");
                         break;
 
@@ -411,6 +415,7 @@ namespace ValsaRel
                 {
 
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:  //SQL Server
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND GroupAccNo5 <> '' ");
                         break;
 
