@@ -143,6 +143,10 @@ namespace Spine.Tests
             Assert.True(fence.SaveFenceMaster(), "" + fence.ex);
             Assert.Equal(("Plant gate", 73.86), ((string)info.getFenceDetails(fence.fenceID.ToString()).Rows[0]["FenceName"], (double)info.getFenceDetails(fence.fenceID.ToString()).Rows[0]["NEY"]));
 
+            // the leave register's requests in process include an outdoor duty (leave type O, no leave type applied for)
+            db.Exec("update EmpInfo set Do_resign = '2099-12-31' where Emp_Code = 1; insert into LeaveTrans (TransNo, emp_code, FromDate, ToDate, UserAppType, AppType, LeaveType, AppStatus) values (1, 1, '2024-01-10', '2024-01-10', 'OD', '', 'O', 'I')");
+            Assert.Equal("OD", (string)info.getR12Data(Mon, Mon.AddDays(6)).Tables["InProcessApp"].Rows.Cast<DataRow>().Single()["UdaType"]);
+
             Assert.Equal(7, info.LockDailyAttenData(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "));
             info.DeleteAttendanceData(Mon, Mon.AddDays(6), "", "1", true);
             Assert.Equal(7, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
@@ -360,6 +364,18 @@ namespace Spine.Tests
         {
             Staff();
             Workflow(SpineWorkFlow.WorkFlowRules.Modules.Overtime_Approve);
+            // the HOD's entry list holds the day with overtime and no request yet, with a blank request
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, ShiftId, OtHrs) values (1, '2024-01-08', 1, 1, 2)");
+            var entry = new System.Web.UI.WebControls.SqlDataSource();
+            new OT(db.Provider).FillOTEntryNew(ref entry, "", "", "2", "2024-01-08", "2024-01-08", "");
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+            {
+                var cmd = new MySql.Data.MySqlClient.MySqlCommand(entry.SelectCommand, c);
+                foreach (System.Web.UI.WebControls.Parameter p in entry.SelectParameters) cmd.Parameters.AddWithValue(p.Name, p.DefaultValue);
+                var rows = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter(cmd).Fill(rows);
+                Assert.Equal((1, "", 2m), rows.Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["emp_code"]), (string)r["ReqId"], (decimal)r["OtHrs"])).Single());
+            }
             var ot = new OT(db.Provider)
             {
                 EmpCode = 1, App_date = Mon, ReqDt = Mon, hod_empCode = 2, OTHrsActual = 2, OTHrsByEMP = 2, OutOTHrsByEMP = 2,
@@ -384,6 +400,10 @@ namespace Spine.Tests
             ot.MnthlySummGennProggChanged += (sender, progress) => { };
             Assert.True(ot.MonthlyOTSummaryGeneration(202401, Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "), "" + ot.ex);
             Assert.Equal(2.10m, Convert.ToDecimal(db.Scalar("select ot_hours from MonthlyAttenOT where emp_code = 1 and mnth_year = 202401")));   // 1:40 + 0:30
+            // the pending list: the days with overtime that no request is made for, with the day's name
+            db.Exec("delete from OTApprovalExtn; update EmpInfo set Do_resign = '2099-12-31' where Emp_Code = 1");
+            var pending = ot.OTPendingListReport("2024-01-01", "2024-01-31", " and empinfo.emp_code = 1 ", 0, "1").Tables[0].Rows.Cast<DataRow>();
+            Assert.Equal(new[] { ("Monday", 1.40m), ("Tuesday", 0.30m) }, pending.Select(r => ((string)r["Day"], (decimal)r["OtHrs"])));
         }
 
         // V4: the overtime report lists the period's approved requests and totals their hours (h.mm).
@@ -410,6 +430,14 @@ namespace Spine.Tests
             db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('OTtoCOPlusApproval', '1', 'OTSettings'), ('OTtoCO_OTHours', 'AF3', 'OTSettings')");
             Assert.True(new OT(db.Provider).ConvertOTtoCO(2.30, 1, Mon));
             Assert.Equal("2.3", Convert.ToString(db.Scalar("select AF3 from DailyAtten where emp_code = 1 and Dt = '2024-01-08'")));
+            // the conversion utility: the HOD's CO+ hours of the approved requests go to the day, and a full day
+            // of them in the month (9 hours) is posted as a day of comp-off leave
+            db.Exec("update EmpAttenGroup set COPlusAllow = 'Y'; delete from LeaveAdjTrans; delete from OTApprovalExtn");
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('OTtoCO_COPlusHours', 'AF4', 'OTSettings'), ('OTtoCO_LeaveType', 'CO', 'OTSettings')");
+            db.Exec("insert into OTApprovalExtn (ReqId, Emp_code, ReqDt, OtHrsByHOD, COPlusHrsEmp, COPlusHrsHOD, hod_empCode, AppStatus) values (1, 1, '2024-01-08', 2.30, 9, 9, 2, 'A')");
+            Assert.True(new OT(db.Provider).ConvertOTtoCOUtility(Mon, Mon, " and empinfo.emp_code = 1 "));
+            var adj = Query("select * from LeaveAdjTrans").Rows.Cast<DataRow>().Single();
+            Assert.Equal((-1.0, "CO", new DateTime(2024, 1, 1)), ((double)adj["EnchDays"], (string)adj["AppType"], (DateTime)adj["RequestDt"]));
         }
 
         // V7: a timesheet period is defined, the employee is given the projects (employee groups

@@ -72,6 +72,7 @@ namespace ValsaRel
                 switch (WebConnection.BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" OR (Leavetype = 'O' and AppType = '' ) ) ");
                         break;
                     case (int)BraneBex.GetDatabaseType.Oracle:

@@ -160,6 +160,7 @@ namespace ValsaRel
                                             break;
                                         case (int)BraneBex.GetDatabaseType.Oracle:
                                         case (int)BraneBex.GetDatabaseType.MsAccess:
+                                        case (int)BraneBex.GetDatabaseType.MySQL:
                                             tempSqlFormula = "Sum(InMinutes($field$))";
                                             break;
                                     }
@@ -280,6 +281,9 @@ namespace ValsaRel
                         case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" to_char(to_date(dailyatten.dt,'dd/mm/yyyy'),'Day') Day, ");
                             break;
+                        case (int)BraneBex.GetDatabaseType.MySQL:
+                            sb.Append(" DAYNAME(dailyatten.dt) Day, ");
+                            break;
 
 
                     }
@@ -312,6 +316,9 @@ namespace ValsaRel
                             break;
                         case (int)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" to_char(to_date(dailyatten.dt,'dd/mm/yyyy'),'Day') Day, ");
+                            break;
+                        case (int)BraneBex.GetDatabaseType.MySQL:
+                            sb.Append(" DAYNAME(dailyatten.dt) Day, ");
                             break;
 
                     }

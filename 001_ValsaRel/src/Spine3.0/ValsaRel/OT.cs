@@ -192,6 +192,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
                     case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
+                    case (int)BraneBex.GetDatabaseType.MySQL: //MySQL db
                         sb.Append(" '' as ReqId, ");
                         break;
                     case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
@@ -206,6 +207,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
                     case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
+                    case (int)BraneBex.GetDatabaseType.MySQL: //MySQL db
                         sb.Append(" '' as OtHrsByHOD, '' as Remark, '' as Apr_Rmrk,  '' as hod_empCode,  '' as IsEditable,  ");
                         break;
                     case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
@@ -281,6 +283,7 @@ namespace ValsaRel
                     {
                         case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
                         case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
+                        case (int)BraneBex.GetDatabaseType.MySQL: //MySQL db
                             sb.Append(" '' as ReqId, ");
                             break;
                         case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
@@ -295,6 +298,7 @@ namespace ValsaRel
                     {
                         case (int)BraneBex.GetDatabaseType.SqlServer: //SQL db
                         case (int)BraneBex.GetDatabaseType.PostgreeDB: //PSQL db
+                        case (int)BraneBex.GetDatabaseType.MySQL: //MySQL db
                             sb.Append(" '' as OtHrsByHOD, '' as Remark, '' as Apr_Rmrk,  '' as hod_empCode,  '' as IsEditable,  ");
                             break;
                         case (int)BraneBex.GetDatabaseType.Oracle: //Oracle db
