@@ -107,21 +107,80 @@ namespace Spine.Tests
         }
 
         // V1: with effective hours set, the day's hours leave out the time between an out and the next in
-        // swipe; the shift's automatic CO+ credits half a day for each full hour of the month's overtime.
+        // swipe; the shift's automatic CO+ credits half a day for each full hour of the month's overtime;
+        // the shift's additional rule runs on the day (@@tdate: the day recalculated).
         [Fact]
         public void RecalculationCountsEffectiveHoursAndAutoCompOff()
         {
             Staff();
             db.Exec("update Shifts set OverTime = 1, OTType = 'H', CalcAutoCO_plus = 1, OTminutesForCo = 60, DayCoCredit = 0.5");
             db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('CalcEffectiveTotHrs', '1', 'CalcEffectiveTotHrs')");
+            db.Exec("delete from ShiftAdditionalRules; insert into ShiftAdditionalRules values (1, 1, 1, \"Remarks = 'Long day'\", 'Dt = @@tdate AND OtHrs > 1', 1, '', 0)");
             try
             {
                 Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(13), "O"); Swipe(1, Mon.AddHours(14), "I"); Swipe(1, Mon.AddHours(20).AddMinutes(10), "O");
                 Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(Mon, Mon, " and empinfo.emp_code = 1 "));
                 var day = Day(1, Mon);
                 Assert.Equal((10.10m, 1.10m, 0.50m), ((decimal)day["TotHrs"], (decimal)day["OtHrs"], (decimal)day["Co_plus_credit"]));   // 4:00 + 6:10 worked
+                Assert.Equal("Long day", day["Remarks"]);
             }
-            finally { db.Exec("delete from UserSetup where DisplayValue = 'CalcEffectiveTotHrs'"); }
+            finally { db.Exec("delete from UserSetup where DisplayValue = 'CalcEffectiveTotHrs'; delete from ShiftAdditionalRules"); }
+        }
+
+        // V1: a shift that compensates the previous day's extra hours: coming 20 minutes late after 30
+        // minutes' extra work the day before adds an in swipe at the shift's start.
+        [Fact]
+        public void RecalculationAddsCompensationSwipeForLateIn()
+        {
+            Staff();
+            db.Exec("update Shifts set CalcCompensation = 1");
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, CompMinHrs) values (1, '2024-01-07', 1, 30)");
+            Swipe(1, Mon.AddHours(9).AddMinutes(20), "I"); Swipe(1, Mon.AddHours(18), "O");
+            Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(Mon, Mon, " and empinfo.emp_code = 1 "));
+            var added = Query("select * from Attendence where UserMacName = 'Auto added for compensation hrs.'").Rows.Cast<DataRow>().Single();
+            Assert.Equal(("I", new DateTime(1900, 1, 1, 9, 0, 0), new DateTime(2024, 1, 8, 9, 0, 0)), ((string)added["In_Out"], (DateTime)added["Entry_Time"], (DateTime)added["EntryDateTime"]));
+        }
+
+        // V1/V2 utilities: swipes between 08:00 and 18:30 are set aside (X, the swipe's number noted in
+        // UserIPAdd), the first in and last out kept as the day's AT1 and AT2; a swipe repeated is deleted,
+        // and one whose time carries a date is brought to the time alone unless the employee's attendance is locked.
+        [Fact]
+        public void SwipeUtilitiesSetAsideAndDeduplicate()
+        {
+            Staff();
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno) values (1, '2024-01-08', 1)");
+            Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddHours(18), "O");
+            db.Exec("update Attendence set SwipeDt = Dt");
+            var da = new DailyAttendance(db.Provider);
+            Assert.True(da.UpdateAt1At2("", "2024-01-08", "2024-01-08", "08:00", "18:30", 0, " and empinfo.emp_code = 1 "));
+            Assert.Equal(("X", "I", " - 101"), Query("select In_Out, OriIn_Out, UserIPAdd from Attendence where SrNo = 101").Rows.Cast<DataRow>()
+                .Select(r => ((string)r["In_Out"], (string)r["OriIn_Out"], (string)r["UserIPAdd"])).Single());
+            Assert.Equal((9.00, 18.00), Query("select AT1, AT2 from DailyAtten where emp_code = 1").Rows.Cast<DataRow>().Select(r => (Convert.ToDouble(r["AT1"]), Convert.ToDouble(r["AT2"]))).Single());
+
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, DayLock) values (2, '2024-01-08', 2, 1)");
+            db.Exec("insert into Attendence (SrNo, emp_code, Dt, In_Out, Entry_Time) values (103, 1, '2024-01-08', 'O', '1900-01-01 13:00'), (104, 1, '2024-01-08', 'O', '1900-01-01 13:00'), " +
+                    "(105, 1, '2024-01-08', 'I', '2024-01-08 13:30'), (106, 2, '2024-01-08', 'I', '2024-01-08 13:30'), (107, 2, '2024-01-08', 'I', '2024-01-08 13:30')");
+            Assert.True(da.DelMultipleSwipe("2024-01-08", "2024-01-08", " and empinfo.emp_code in (1, 2) "));
+            Assert.Equal(new[] { (103, new DateTime(1900, 1, 1, 13, 0, 0)), (105, new DateTime(1900, 1, 1, 13, 30, 0)), (106, new DateTime(2024, 1, 8, 13, 30, 0)) },
+                Query("select SrNo, Entry_Time from Attendence where SrNo > 102 order by SrNo").Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["SrNo"]), (DateTime)r["Entry_Time"])));
+        }
+
+        // V2 utilities: the leave that will lapse (opening balance and credits less leave taken), and the
+        // leave encashed, with both remarks.
+        [Fact]
+        public void LeaveUtilitiesListLapsingAndEncashedLeave()
+        {
+            Staff();
+            db.Exec("delete from LeaveRegisterOpBal; delete from LeaveRegister; delete from LeaveAdjTrans");
+            db.Exec("insert into LeaveRegisterOpBal values (1, 'L1', 202401, 202412, 2, 1)");
+            db.Exec("insert into LeaveRegister values (1, 'L1', '2024-01-10', '2024-01-10', 1, 0), (1, 'L1', '2024-01-05', '2024-01-05', 0, 1.5)");
+            var da = new DailyAttendance(db.Provider);
+            var lapsing = da.GetLeaveLapsedUtilityData(" and empinfo.emp_code = 1 ", 0, "", "", "", "G1", 202401, 202412).Tables[0].Rows.Cast<DataRow>().Single();
+            Assert.Equal(("L1", 1m, 1.5m, 2.5m), ((string)lapsing["AttenType"], Convert.ToDecimal(lapsing["ConsumedDays"]), Convert.ToDecimal(lapsing["CreditDays"]), Convert.ToDecimal(lapsing["AvailableDays"])));
+
+            db.Exec("insert into LeaveAdjTrans (TransNo, RequestDt, emp_code, EnchDays, UserAppType, AdjType, AppStatus, Remark, Appr_Remark) values (1, '2024-01-09 11:00', 1, -3, 'PL', 2, 'A', 'Encash', 'ok')");
+            var encashed = da.GetLeaveInprocessData(" and empinfo.emp_code = 1 ", Mon, Mon.AddDays(1), "3").Rows.Cast<DataRow>().Single();
+            Assert.Equal(("Encash ok", 3.0), ((string)encashed["Remark"], Convert.ToDouble(encashed["Enchdays"])));
         }
 
         // V2: the day's attendance as the reports show it: the muster's month summary, the list
@@ -254,6 +313,8 @@ namespace Spine.Tests
             read.CallFillShifts(night.ShiftId, null);
             Assert.Equal(("NGT", 8d, "Y"), (read.ShiftCode, read.TotalHrs, read.nightshift));
             Assert.Equal(new TimeSpan(22, 0, 0), read.InTime.TimeOfDay);
+            // an additional rule of the shift is tried before it is saved (@@tdate: today)
+            Assert.True(new Shifts(db.Provider) { UpdateValues = "Remarks = 'Long day'", CondValues = "Dt = @@tdate" }.VerifyShiftRule(ref err), err);
 
             var tx = PelriZa.Factory.GalroNor.CreateFactory(db.Provider);   // the roster saves its days in one transaction
             tx.BeginTrans();

@@ -206,6 +206,7 @@ namespace ValsaRel
                         break;
 
                     case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
 
                         mQry.Append(" IFNUll(ConD.consumedDays,0) ConsumedDays ,IFNUll(CD.creditDays,0) CreditDays,IFNUll(PD.PreDays,0) PreDays");
                         mQry.Append(" ,  ( ");
@@ -361,6 +362,7 @@ namespace ValsaRel
                         switch (BraneBex.GDatabaseType)
                         {
                             case (int)BraneBex.GetDatabaseType.SqlServer:
+                            case (int)BraneBex.GetDatabaseType.MySQL:
                                 sb.Append(" AND YEAR(entry_time)<>1900 AND DayLock = 0 ");
                                 break;
                             case (int)BraneBex.GetDatabaseType.Oracle:
@@ -392,6 +394,7 @@ namespace ValsaRel
                                 switch (BraneBex.GDatabaseType)
                                 {
                                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                         mVal = "01/01/1900 " + Strings.Mid(Convert.ToString(mDs2.Tables[0].Rows[j]["Entry_Time"] + ""), 12, Convert.ToInt32(Strings.Len(mDs2.Tables[0].Rows[j]["Entry_Time"] + "")));
                                         break;
                                     case (int)BraneBex.GetDatabaseType.Oracle:

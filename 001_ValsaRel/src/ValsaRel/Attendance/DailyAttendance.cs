@@ -51,6 +51,9 @@ namespace ValsaRel
                     case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" ,UserIPAdd = UserIPAdd || ' - ' || TO_CHAR(srno) ");
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                        sb.Append(" , UserIPAdd = CONCAT(REPLACE(IFNULL(UserIPAdd,''), CONCAT(' - ', srno), ''), ' - ', srno) ");
+                        break;
                 }
                 sb.Append(" WHERE In_Out<>'X' ");
                 sb.Append(" AND Swipedt>= ? AND Swipedt<= ? ");
@@ -90,6 +93,7 @@ namespace ValsaRel
                     switch (BraneBex.GDatabaseType)
                     {
                         case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtimeNULL);
                             mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotimeNULL);
                             break;
@@ -197,6 +201,7 @@ namespace ValsaRel
                             switch (BraneBex.GDatabaseType)
                             {
                                 case (int)BraneBex.GetDatabaseType.SqlServer:
+                                case (int)BraneBex.GetDatabaseType.MySQL:
                                     mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtimeNULL);
                                     mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotimeNULL);
                                     break;
@@ -304,6 +309,7 @@ namespace ValsaRel
                             switch (BraneBex.GDatabaseType)
                             {
                                 case (int)BraneBex.GetDatabaseType.SqlServer:
+                                case (int)BraneBex.GetDatabaseType.MySQL:
                                     mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtimeNULL);
                                     mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotimeNULL);
                                     break;

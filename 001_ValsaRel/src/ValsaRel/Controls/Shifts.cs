@@ -99,6 +99,10 @@ namespace ValsaRel
                         mUpdateValues = mUpdateValues.Replace("@@tdate", "to_date('" + TorriTix.GlobalFunctions.getDateTimeNow() + "', 'dd.MM.YYYY')");
                         CondValues = CondValues.Replace("@@tdate", "to_date('" + TorriTix.GlobalFunctions.getDateTimeNow() + "', 'dd.MM.YYYY')");
                         break;
+                    case 4:
+                        mUpdateValues = mUpdateValues.Replace("@@tdate", "CAST('" + TorriTix.GlobalFunctions.getDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss") + "' AS DATETIME)");
+                        CondValues = CondValues.Replace("@@tdate", "CAST('" + TorriTix.GlobalFunctions.getDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss") + "' AS DATETIME)");
+                        break;
                 }
                 sb = new StringBuilder();
                 sb.Append(" Update DailyAtten SET ");

@@ -484,6 +484,7 @@ namespace ValsaRel
                     sb.Append(" RequestDt, ");
                     sb.Append(" UserAppType, ");
                     sb.Append(" CONCAT(ISNULL(Remark,''), ' ', ISNULL(Appr_Remark,'')) AS Remark, ");
+                    if (BraneBex.GDatabaseType == 4) sb.Replace("ISNULL(", "IFNULL(");
                     sb.Append(" ABS(enchdays) as Enchdays ");
                     sb.Append(" from LeaveAdjTrans ");
                     sb.Append(" inner join empinfo ");
@@ -504,6 +505,7 @@ namespace ValsaRel
                     {
                         sb.Append(" AND CONVERT(date,RequestDt) >= ? ");
                         sb.Append(" AND CONVERT(date,RequestDt) <= ? ");
+                        if (BraneBex.GDatabaseType == 4) sb.Replace("CONVERT(date,RequestDt)", "DATE(RequestDt)");
                     }
                     else if (UtilityType == "2")
                     {

@@ -3428,6 +3428,9 @@ namespace ValsaRel
                                                 case (Int16)BraneBex.GetDatabaseType.Oracle:
                                                     mDicvalues.Add("@@tdate", "to_date('" + Convert.ToString(attenDate) + "', 'dd.MM.YYYY')");
                                                     break;
+                                                case (Int16)BraneBex.GetDatabaseType.MySQL:
+                                                    mDicvalues.Add("@@tdate", "CAST('" + attenDate.ToString("yyyy-MM-dd HH:mm:ss") + "' AS DATETIME)");
+                                                    break;
                                             }
 
                                             StringBuilder sbMuster = new StringBuilder();

@@ -1366,6 +1366,7 @@ namespace ValsaRel
                                     {
                                         case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
                                         case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                                        case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
                                             mCmd1.Parameters.Add("@entry_time", OleDbType.Date).Value = new DateTime(1900, 1, 1, compHour, compMinute, 0);
                                             break;
                                         case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
@@ -3531,6 +3532,12 @@ namespace ValsaRel
                                                 case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                                     {
                                                         keyValues.Add("@@tdate", "to_date('" + Convert.ToString(mdate) + "', 'dd.MM.YYYY')");
+                                                        break;
+                                                    }
+
+                                                case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                                                    {
+                                                        keyValues.Add("@@tdate", "CAST('" + mdate.ToString("yyyy-MM-dd HH:mm:ss") + "' AS DATETIME)");
                                                         break;
                                                     }
                                             }
