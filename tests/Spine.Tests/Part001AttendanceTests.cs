@@ -139,6 +139,17 @@ namespace Spine.Tests
             var late = info.EmpListWithLateMark(Mon.AddDays(1), 1, "").Tables[0];
             Assert.Equal("Asha Rao", (string)late.Rows.Cast<DataRow>().Single()["Emp_Name"]);
 
+            // the in/out report: a lunch break (out 13:00, in 14:00) is time lost, the time from an in to the next out used;
+            // the lists of the swipes' IP addresses and machines leave out the empty ones
+            db.Exec("update Attendence set SwipeDt = Dt; insert into Attendence (SrNo, emp_code, Dt, In_Out, Entry_Time, EntryDateTime, SwipeDt, UserIPAdd, UserMacName) values " +
+                    "(901, 1, '2024-01-08', 'O', '1900-01-01 13:00', '2024-01-08 13:00', '2024-01-08', '10.0.0.5', ''), (902, 1, '2024-01-08', 'I', '1900-01-01 14:00', '2024-01-08 14:00', '2024-01-08', '', 'GATE-1')");
+            var da = new DailyAttendance(db.Provider);
+            var inOut = da.DailyInOutReport("", 1, Mon, Mon, "", "", "", 0, true, IsEffUsedHrsChecked: "Y", IsEffLostHrsChecked: "Y");
+            Assert.True(inOut != null, "" + da.ex);
+            Assert.Equal(new[] { ("I", "", ""), ("O", "", "4.00"), ("I", "1.00", ""), ("O", "", "4.00") }, inOut.Tables[0].Rows.Cast<DataRow>()
+                .Select(r => ((string)r["In_Out"], Convert.ToString(r["m_EffHrsLost"]), Convert.ToString(r["m_EffHrsUsed"]))));
+            Assert.Equal(("10.0.0.5", "GATE-1"), ((string)da.FillUserIPAddress().Tables[0].Rows.Cast<DataRow>().Single()[0], (string)da.FillUserMachineName().Tables[0].Rows.Cast<DataRow>().Single()[0]));
+
             var fence = new DailyAttenInfo(db.Provider) { fenceName = "Plant gate", NEX = 18.52, NEY = 73.86, NWX = 18.52, NWY = 73.85, SEX = 18.51, SEY = 73.86, SWX = 18.51, SWY = 73.85, emp_code = 2 };
             Assert.True(fence.SaveFenceMaster(), "" + fence.ex);
             Assert.Equal(("Plant gate", 73.86), ((string)info.getFenceDetails(fence.fenceID.ToString()).Rows[0]["FenceName"], (double)info.getFenceDetails(fence.fenceID.ToString()).Rows[0]["NEY"]));
@@ -162,6 +173,19 @@ namespace Spine.Tests
             var analysis = da.ManDaysAnalysis(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 ", "1").Tables[0].Rows.Cast<DataRow>()
                 .Where(r => r["CNT"] != DBNull.Value).ToDictionary(r => (string)r["Analysis"], r => Convert.ToDecimal(r["CNT"]));
             Assert.Equal((6m, 2m, 3m, 1m), (analysis["MDA"], analysis["MDW"], analysis["UNPDLEAVE"], analysis["EMP"]));
+            // the muster details report: the employee's gender, and a day's two halves' types
+            db.Exec("update EmpInfo set sex = 'F' where Emp_Code = 1; update DailyAtten set DAType2 = 'ABS', DailyAtten.Portion = 0.5 where emp_code = 1 and Dt = '2024-01-09'");
+            var report = da.GetAttendanceWithMusterDetailsReport(" and empinfo.emp_code = 1 ", Mon, Mon.AddDays(1), "", 0, "", "emp_code");
+            Assert.True(report != null, "" + da.ex);
+            Assert.Equal(new[] { ("Female", "DP"), ("Female", "DP/ABS") }, report.Cast<DataRowView>().Select(r => ((string)r["Gender"], (string)r["DAType"])));
+            // the muster pushed for export is in the export table the push makes
+            var export = new DataTable();
+            foreach (var c in new[] { "EmployeeCode", "AttendanceDate", "InTime", "OutTime", "TotalWorkingHours", "DAType1", "DAType2", "Portion" }) export.Columns.Add(c);
+            export.Rows.Add("E001", "2024-01-08", "2024-01-08 09:00", "", "9", "DP", "DP", "1");
+            string msg = "";
+            Assert.True(da.PushMusterData(export, ref msg), msg);
+            var pushed = Query("select * from tblDailyAttenExport").Rows.Cast<DataRow>().Single();
+            Assert.Equal(("E001", 9m, DBNull.Value, 1m), ((string)pushed["EmployeeCode"], (decimal)pushed["TotalWorkingHours"], pushed["OutTime"], (decimal)pushed["Portion"]));
         }
 
         // V2: the daily register lists the day's attendance of the employees who have a shift
@@ -329,6 +353,11 @@ namespace Spine.Tests
             Assert.Equal(2, Convert.ToInt32(db.Scalar("select count(*) from Attendence where emp_code = 1 and Dt = '2024-01-11'")));
             var day = Day(1, Mon.AddDays(3));
             Assert.Equal(("DP", 8.55m), ((string)day["DAType1"], (decimal)day["TotHrs"]));
+            // marked in and out today: of today's approved requests the one whose time is the latest gives the mode
+            db.Exec("insert into AttenSwipeTrans (TransNo, Emp_code, FromDate, InOutMode, InTime, OutTime, AppStatus, ReqType) values " +
+                    "(901, 1, CURDATE(), 'B', '1900-01-01 09:05', '1900-01-01 18:00', 'A', 0), (902, 1, CURDATE(), 'I', '1900-01-01 08:00', NULL, 'A', 0)");
+            Assert.Equal("B", new SwipeRequest(db.Provider).CheckMarkIn_OutStatusWithFlag(1));
+            db.Exec("delete from AttenSwipeTrans where TransNo in (901, 902)");
         }
 
         // V6: a shift change request approved by the HOD gives the employee the new shift from the date

@@ -55,6 +55,11 @@ namespace ValsaRel
                         sb.Append(" case " + dailyAttenTableName + ".Portion when 1 then DAType1 else DAType1 ||'/'||DAType2 end as DAType,");
                         sb.Append(" case " + dailyAttenTableName + ".Portion when 1 then UDAType1 else UDAType1 ||'/'||UDAType2 end as UDAType,");
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                        sb.Append(" case empinfo.sex when 'M' then 'Male' when 'F' then 'Female' else 'Other' end  as Gender, ");
+                        sb.Append(" case " + dailyAttenTableName + ".Portion when 1 then DAType1 else CONCAT(DAType1,'/',DAType2) end as DAType,");
+                        sb.Append(" case " + dailyAttenTableName + ".Portion when 1 then UDAType1 else CONCAT(UDAType1,'/',UDAType2) end as UDAType,");
+                        break;
                 }
                 sb.Append(" empinfo.gr_code as Grade,empinfo.br_code as Branch, ");
                 sb.Append(" empinfo.dept as Department,DesigMaster.DesigName as Designation,EmpDivision.DivisionName as Emp_Division, ");

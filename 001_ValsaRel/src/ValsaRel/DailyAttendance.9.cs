@@ -78,6 +78,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND UserIPAdd <> '' ");                      
                         break;                    
                 }
@@ -107,6 +108,7 @@ namespace ValsaRel
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MsAccess:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" AND UserMacName <> '' ");                      
                         break;                    
                 }
@@ -255,6 +257,12 @@ namespace ValsaRel
                             sb.Append(" EmployeeCode Varchar2(10), AttendanceDate date, InTime date, OutTime date, ");
                             sb.Append(" TotalWorkingHours Number(15,4), DAType1 Varchar2(3), DAType2 Varchar2(3), Portion Number(15,4) ) ");
                             break;                       
+                        case (int)BraneBex.GetDatabaseType.MySQL:
+                            strDBServerType = "MySql";
+                            sb.Append(" CREATE TABLE tblDailyAttenExport ( ");
+                            sb.Append(" EmployeeCode varchar(10), AttendanceDate datetime, InTime datetime, OutTime datetime, ");
+                            sb.Append(" TotalWorkingHours decimal(19,4), DAType1 varchar(3), DAType2 varchar(3), `Portion` decimal(19,4) ) ");
+                            break;
                     }
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();

@@ -346,6 +346,14 @@ namespace ValsaRel
             {
                 WebConnection.BraneBex.GetCommand(ref mCmd1);
                 sb = new StringBuilder();
+                switch ((int)WebConnection.BraneBex.GDatabaseType)
+                {
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+                        sb.Append("Select Transno from AttenswipeTrans where Emp_Code=" + Emp_Code + " And AppStatus='A' And ReqType <> 2 ");
+                        sb.Append(" And DATE(fromdate) = CURDATE() order by Case When InOutMode in ('O','B') Then ADDTIME(fromdate, TIME(OutTime)) ");
+                        sb.Append(" Else ADDTIME(fromdate, TIME(inTime)) End DESC, TransNo Desc LIMIT 1 ");
+                        break;
+                    default:
                 sb.Append("Select Top 1 Transno from AttenswipeTrans ");
                 sb.Append(" where Emp_Code=");
                 sb.Append(Emp_Code);
@@ -353,6 +361,8 @@ namespace ValsaRel
                 sb.Append(" And CAST(fromdate AS DATE) = CAST(GETDATE() AS DATE) order by Case When InOutMode in ('O','B') Then CAST(fromdate AS DATETIME) + CAST(OutTime AS DATETIME) ");
                 sb.Append(" Else CAST(fromdate AS DATETIME) + CAST(inTime AS DATETIME) End DESC ");
                 sb.Append(" , TransNo Desc ");
+                        break;
+                }
 
                 mCmd1.CommandText = sb.ToString();
                 mCmd1.Parameters.Clear();

@@ -64,9 +64,11 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     case 2: // MS ACCESS
-                    case 4:// MSSQL
                         sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsLost))), ':','.') as m_EffHrsLost ");
                         sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsUsed))), ':','.') as m_EffHrsUsed ");
+                        break;
+                    case (int)BraneBex.GetDatabaseType.MySQL: // the minutes below written h.mm
+                        sb.Append(" , InHours(m_EffHrsLost) as m_EffHrsLost, InHours(m_EffHrsUsed) as m_EffHrsUsed ");
                         break;
                     case 3://MYSQL
                         sb.Append(" , case when m_EffHrsLost IS NULL then NULL else SUBSTR(m_EffHrsLost, 1, 2) ||'.'|| SUBSTR(m_EffHrsLost, 4, 5) end m_EffHrsLost ");
@@ -158,6 +160,14 @@ namespace ValsaRel
                             {
                                 sb.Append(" , NULL as m_EffHrsLost, NULL as m_EffHrsUsed ");
                             }
+                            break;
+                        case (int)BraneBex.GetDatabaseType.MySQL: // the minutes from an out swipe to the next in (lost) and from an in to the next out (used) of the same day
+                            string mOver = " over(order by empinfo.emp_code, " + attendence + ".entrydatetime, OrderBy ) ";
+                            bool mYN = (IsEffLostHrsChecked == "Y" || IsEffLostHrsChecked == "N") && (IsEffUsedHrsChecked == "Y" || IsEffUsedHrsChecked == "N");
+                            sb.Append(mYN && IsEffLostHrsChecked == "Y" ? " , IF(In_Out='I' and LAG(In_Out,1)" + mOver + "= 'O' and " + attendence + ".Swipedt = LAG(" + attendence + ".Swipedt,1)" + mOver
+                                + "and empinfo.emp_code = LAG(empinfo.emp_code,1)" + mOver + ", TIMESTAMPDIFF(MINUTE, LAG(entrydatetime,1)" + mOver + ", entrydatetime), NULL) as m_EffHrsLost " : " , NULL as m_EffHrsLost ");
+                            sb.Append(mYN && IsEffUsedHrsChecked == "Y" ? " , IF(In_Out='O' and LAG(In_Out,1)" + mOver + "= 'I' and " + attendence + ".Swipedt = LAG(" + attendence + ".Swipedt,1)" + mOver
+                                + "and empinfo.emp_code = LAG(empinfo.emp_code,1)" + mOver + ", TIMESTAMPDIFF(MINUTE, LAG(entrydatetime,1)" + mOver + ", entrydatetime), NULL) as m_EffHrsUsed " : " , NULL as m_EffHrsUsed ");
                             break;
                          
                     }                    
