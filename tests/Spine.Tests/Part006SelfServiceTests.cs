@@ -221,6 +221,15 @@ namespace Spine.Tests
             grade.ReturnGradeSetup("G1");
             Assert.Equal(("HRA", "DA"), (grade.Hra, grade.DA));
             Assert.Equal("MED", grade.ReturnGradeSetup("G1", "MEDICAL", "MED"));   // an empty setting gives the default code
+
+            db.Exec("insert into Attendence (SrNo, emp_code, UserMacName) values (990151, 9051, 'PUNE-PC'), (990152, 9052, '')");
+            int col = 0;
+            var page = new SqlDataSource();
+            SearchData.MacName(ref col, ref page, db.Provider, "");
+            string[] machines = Col(Select(page), "UserMacName");
+            db.Exec("delete from Attendence where SrNo in (990151, 990152)");
+            Assert.Contains("PUNE-PC", machines);
+            Assert.DoesNotContain("", machines);   // a swipe with no machine's name names no machine
         }
 
         // B5: an HOD's fund reports: the closed batches whose funds went to his groups, and his groups.
@@ -646,15 +655,22 @@ namespace Spine.Tests
         public void ApprovedPassportRequestBecomesPersonalDetail()
         {
             db.Exec("insert into PersonalDetail (Emp_code, Nationality, PassportNo) values (9027, 'Indian', 'K0000001')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, CompId) values (9027, 'B2-7', 'Umar', 'Y', 27); insert into EmpUserLogin (emp_code) values (9027); insert into user_info (Compid, com_name) values (27, 'Acme')");
             string reqId = "";
             var req = new EmpInfoEdit(db.Provider) { emp_code = 9027, PassportNo = "Z1234567", PassIssuedDate = new DateTime(2024, 1, 10), PassIssuePlace = "Pune", PassImmigration = "ECNR", PassExpiryDate = new DateTime(2034, 1, 9) };
             Assert.True(req.savePassportDetailReq(ref reqId));
             Func<EmpPersonalDetail> read = () => { var p = new EmpPersonalDetail(db.Provider); p.CallFill_PersonalDetail(9027); return p; };
             Assert.Equal("K0000001", read().Passportno);   // not his until approved
+            var hrList = new SqlDataSource();
+            req.EmpinfoEditListHR(ref hrList, 0, 9027);   // HR's list of the edit requests of every kind
+            Assert.Equal(new[] { reqId + "|B2-7" }, Select(hrList).Rows.Cast<DataRow>().Select(r => r["ReqId"] + "|" + r["emp_t_code"]));
             req.menuId = 184;
             Assert.True(req.updatePersonalDetailReq("A", Convert.ToInt32(reqId), 9025));
             var pers = read();
             Assert.Equal(("Z1234567", "Pune", "ECNR", new DateTime(2034, 1, 9), "Indian"), (pers.Passportno, pers.PPIssuePlace, pers.Emigration, pers.PPExpirydate.Value, pers.Nationality));
+            DataRow letter = new EmpPersonalDetail(db.Provider).GetEmployementReportData(9027).Tables["Personaldetails"].Rows[0];   // the employment letter's data
+            db.Exec("delete from EmpUserLogin where emp_code = 9027; delete from user_info where Compid = 27");
+            Assert.Equal("Umar|Z1234567|Acme", letter["Emp_name"] + "|" + letter["PassportNo"] + "|" + letter["com_name"]);
         }
 
         // B2: an employee hands in the document of a milestone (his other details); HR's document
@@ -679,7 +695,7 @@ namespace Spine.Tests
         [Fact]
         public void LoginRequestIsSavedAndApproved()
         {
-            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, WebFlag) values (9024, 'B2-4', 'Ria', 0), (9025, 'B2-5', 'Sam', 1)");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, WebFlag, checker, do_left) values (9024, 'B2-4', 'Ria', 0, 'Y', '2099-12-31'), (9025, 'B2-5', 'Sam', 1, 'Y', null)");
             var login = new EmpUserLogin { emp_code = 9024, userkey = "ria", CheckAgree = 1, AgreeDate = DateTime.Today, SubmitDetails = 1, SubmitDate = DateTime.Today, ApproveStatus = "P" };
             login.SaveEmpUserLogin();
             var approve = new EmpUserLogin { emp_code = 9024 };
@@ -691,6 +707,24 @@ namespace Spine.Tests
             read.FillEmpUserLogin();
             Assert.Equal(("A", 9025, "ok"), (read.ApproveStatus, read.emp_code_Apr, read.Appr_Remark));
             Assert.Equal(1, Convert.ToInt32(db.Scalar("select WebFlag from EmpInfo where Emp_Code = 9024")));
+
+            // HR's e-mail and password list shows a leaving date only within the days the portal shows ahead.
+            Func<object> doLeft = () => { var hr = new SqlDataSource(); new EmpInfoEdit(db.Provider).ManageEmailPasswordList(ref hr, db.Provider, " and empinfo.emp_code = 9024", "", "", ""); return Select(hr).Rows[0]["do_left"]; };
+            Assert.Equal(DBNull.Value, doLeft());
+            HttpContext.Current.Session["AppearEmpLeftDays"] = 30000;
+            Assert.Equal(new DateTime(2099, 12, 31), doLeft());
+        }
+
+        // B2: HR lists the employees who have no weekly off yet and gives one; he leaves the list.
+        [Fact]
+        public void EmployeesWithoutWeeklyOffAreListedAndGivenOne()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, WklyOff) values (9231, 'B2-31', 'Xena', 'Y', ''), (9232, 'B2-32', 'Yash', 'Y', null), (9233, 'B2-33', 'Zoe', 'Y', 'SUN')");
+            var edit = new EmpInfoEdit(db.Provider);
+            Func<string[]> noWeeklyOff = () => { var page = new SqlDataSource(); edit.GetWeeklyOffEmpList(ref page, " and empinfo.emp_code between 9231 and 9233", "", true); return Col(Select(page), "emp_t_code"); };
+            Assert.Equal(new[] { "B2-31", "B2-32" }, noWeeklyOff());
+            edit.UpdateWklyOff("SAT", 9231);
+            Assert.Equal(new[] { "B2-32" }, noWeeklyOff());
         }
 
         // B2: HR re-initiates an employee's onboarding: his identity requests are thrown away, his

@@ -210,6 +210,24 @@ namespace Spine.Tests
             Assert.Contains("Check On Approved action for the stage : 1</br>", err);
         }
 
+        // The HOD reminder list of pending approvals: a request waiting at its stage, and an
+        // employee's swipe awaiting his HOD's approval, by approver and module.
+        [Fact]
+        public void HodReminderListsPendingApprovals()
+        {
+            Rule(2, 1, 1);
+            db.Exec("update EmpInfo set do_join = '2020-01-01', do_resign = '2099-12-31', checker = 'Y' where Emp_Code in (10,20,30,40)");
+            db.Exec("delete from WorkModule_Mast where WorkModule_ID in (4," + Module + "); insert into WorkModule_Mast (WorkModule_ID, WorkModule_Name) values (4,'Swipe'), (" + Module + ",'Comp off')");
+            db.Exec("insert into WorkFlow_Rule (WorkModule_ID, w_Stage, Apr_level_Id) values (4, 1, 2)");
+            db.Exec("delete from Attendence where emp_code = 10; insert into Attendence (SrNo, emp_code, In_Out, EntryDateTime, UserIPAdd) values (9101, 10, 'Y', '2026-12-02 09:05', '')");
+            Assert.True(Act(507, 0, null, out bool completed));
+            DataTable list = new WorkFlowRules(db.Provider).GetPendingAppsForHODEmail("");
+            db.Exec("delete from Attendence where emp_code = 10");
+            Assert.Equal(new[] { "9101|20|Swipe|2026-12-02 09:05", "507|20|Comp off|2026-12-01 00:00" }, list.Rows.Cast<DataRow>()
+                .Select(r => r["app_id"] + "|" + r["Approver_Code"] + "|" + r["WorkModule_Name"] + "|" + Convert.ToDateTime(r["RequestMadeDate"]).ToString("yyyy-MM-dd HH:mm")));
+            Assert.Equal(new DateTime(2026, 12, 2), list.Rows[0]["RequestPassOnDate"]);   // the swipe's day
+        }
+
         // A stage expires after its time limit; when the web setup asks for it, the approver's
         // weekly offs and holidays within that time put the expiry off by as many days.
         [Fact]

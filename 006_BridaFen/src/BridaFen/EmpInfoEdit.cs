@@ -265,6 +265,9 @@ namespace BridaFen
                     case (int)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" case when do_left > (sysdate + " + GlobalFunctions.getAppearEmpLeftDays() + ") then null else  do_left end do_left, ");
                         break;
+                    case (int)BraneBex.GetDatabaseType.MySQL:
+                        sb.Append(" case when do_left > (NOW() + INTERVAL " + GlobalFunctions.getAppearEmpLeftDays() + " DAY) then null else do_left end do_left, ");
+                        break;
                 }
                 sb.Append(" empgreet,nickname,empcalendar, ");
                 sb.Append(" markwebatten,sysusername,empinfo.emp_code ");
@@ -384,6 +387,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" (WklyOff = '' or WklyOff is null) ");
                             break;
                         case (int)BraneBex.GetDatabaseType.Oracle:

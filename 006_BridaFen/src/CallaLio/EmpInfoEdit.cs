@@ -587,6 +587,7 @@ namespace BridaFen
                     switch (BraneBex.GDatabaseType)
                     {
                         case 2:
+                        case 4:
                             sb1.Append(" ,PersonalDetailReq.ForMem,PersonalDetailReq.Mem_Id ");
                             break;
                         case 3:

@@ -271,6 +271,9 @@ namespace SpineWorkFlow
                     case 3: //Oracle
                         sb.Append(" EntryDateTime AS RequestMadeDate,  EntryDateTime AS RequestPassOnDate, NULL AS CurrentApproverViewed, ");
                         break;
+                    case 4: //MySQL
+                        sb.Append(" EntryDateTime AS RequestMadeDate, DATE(EntryDateTime) AS RequestPassOnDate, NULL AS CurrentApproverViewed, ");
+                        break;
                 }
                 sb.Append(" NULL as MaxStage, WorkFlow_Rule.WorkModule_ID , WorkModule_Mast.WorkModule_Name ");
                 sb.Append(" FROM empinfo INNER JOIN WorkFlow_EmpInfo  ON empinfo.emp_code = WorkFlow_EmpInfo.Emp_Code ");
@@ -290,6 +293,9 @@ namespace SpineWorkFlow
                         break;
                     case 3: //Oracle
                         sb.Append(" ORDER BY emp_code, workmodule_id ");
+                        break;
+                    case 4: //MySQL
+                        sb.Append(" ORDER BY Approver_Code, workmodule_id ");
                         break;
                 }
 

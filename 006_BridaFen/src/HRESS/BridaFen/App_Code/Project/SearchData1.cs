@@ -199,6 +199,7 @@ namespace BridaFen
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" and UserMacName <> '' ");
                         break;
                 }
