@@ -2312,7 +2312,7 @@ namespace BridaFen
                         StrBuilder.Append(" Inner JOIN EmpUserLogin ON EmpUserLogin.emp_code = empinfo.emp_code ");
                         break;
                     default:
-                        StrBuilder.Append(" Inner JOIN EmpUserLogin WITH (NOLOCK)  ON EmpUserLogin.emp_code = empinfo.emp_code ");
+                StrBuilder.Append(" Inner JOIN EmpUserLogin WITH (NOLOCK)  ON EmpUserLogin.emp_code = empinfo.emp_code ");
                         break;
                 }
                 StrBuilder.Append(" Inner join user_info  ON  empinfo.compid = user_info.compid ");
