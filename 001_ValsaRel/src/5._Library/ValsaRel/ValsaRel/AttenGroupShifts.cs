@@ -181,7 +181,7 @@ namespace ValsaRel
             }
             catch (Exception)
             {
-                return ds.Tables[0];
+                return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
             }
         }
 
@@ -209,7 +209,7 @@ namespace ValsaRel
             }
             catch (Exception)
             {
-                return ds.Tables[0];
+                return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
             }
         }
 
