@@ -76,10 +76,10 @@ namespace ValsaRel
                 sb.Append(" GroupAccNo4 , GroupAccNo5 ,EmpSubGroup.Remark G1Remark,  e2.Remark G2Remark, e3.Remark G3Remark, ");
                 sb.Append(" e4.Remark G4Remark, e5.Remark G5Remark ");
                 sb.Append(" FROM EmpGroup LEFT JOIN EmpSubGroup ON EmpGroup.GroupAccNo1 = EmpSubGroup.subgroupname And EmpSubGroup.GroupID = 1 ");
-                sb.Append(" LEFT JOIN EmpSubGroup e2 ON EmpGroup.GroupAccNo2 = e2.subgroupname   And EmpSubGroup.GroupID = 2 ");
-                sb.Append(" LEFT JOIN EmpSubGroup e3 ON EmpGroup.GroupAccNo3 = e3.subgroupname  And EmpSubGroup.GroupID = 3 ");
-                sb.Append(" LEFT JOIN EmpSubGroup e4 ON EmpGroup.GroupAccNo4 = e4.subgroupname  And EmpSubGroup.GroupID = 4 ");
-                sb.Append(" LEFT JOIN EmpSubGroup e5 ON EmpGroup.GroupAccNo5 = e5.subgroupname   And EmpSubGroup.GroupID = 5 WHERE EmpGroup.Checker = 'Y' ");
+                sb.Append(" LEFT JOIN EmpSubGroup e2 ON EmpGroup.GroupAccNo2 = e2.subgroupname   And e2.GroupID = 2 ");
+                sb.Append(" LEFT JOIN EmpSubGroup e3 ON EmpGroup.GroupAccNo3 = e3.subgroupname  And e3.GroupID = 3 ");
+                sb.Append(" LEFT JOIN EmpSubGroup e4 ON EmpGroup.GroupAccNo4 = e4.subgroupname  And e4.GroupID = 4 ");
+                sb.Append(" LEFT JOIN EmpSubGroup e5 ON EmpGroup.GroupAccNo5 = e5.subgroupname   And e5.GroupID = 5 WHERE EmpGroup.Checker = 'Y' ");
                 sb.Append(mFilterCond);
                 sb.Append(" and EmpGroup.ProjectDeptID=");
                 sb.Append(mProjectDeptID);
