@@ -278,9 +278,10 @@ namespace ValsaRel
                 mQry.Append(" ON LeaveRegisterOpBal.emp_code = empinfo.emp_code  ");
                 mQry.Append(" WHERE LeaveRegisterOpBal.year1 >= ? And LeaveRegisterOpBal.Year2 <= ? ");
                 mQry.Append(" And empinfo.gr_code = ? ");
+                string[] mLeaveTypes = string.IsNullOrEmpty(mLeaveType) ? new string[0] : mLeaveType.Split(',');
                 if (!string.IsNullOrEmpty(mLeaveType))
                 {
-                    mQry.Append(" AND LeaveRegisterOpBal.AttenType In ('"+mLeaveType+"') ");
+                    mQry.Append(" AND LeaveRegisterOpBal.AttenType In (" + string.Join(",", mLeaveTypes.Select(t => "?")) + ") ");
                 }
                 else
                 {
@@ -310,6 +311,10 @@ namespace ValsaRel
                 mCmd1.Parameters.Add("@year1", OleDbType.Integer).Value = mFromPeriod;
                 mCmd1.Parameters.Add("@year2", OleDbType.Integer).Value = mToPeriod;
                 mCmd1.Parameters.Add("@grcode", OleDbType.VarChar).Value = strgrcode ?? "";
+                for (int i = 0; i < mLeaveTypes.Length; i++)
+                {
+                    mCmd1.Parameters.Add("@lt" + i, OleDbType.VarChar).Value = mLeaveTypes[i].Trim().Trim('\'');
+                }
                 TorriTix.GlobalFunctions.SetEmployeeStatus(ref mCmd1, ref mQry, strEmpStatus, "empinfo");
                 mDs = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters);
                 return mDs;
