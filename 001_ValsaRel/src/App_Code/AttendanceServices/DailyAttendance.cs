@@ -57,7 +57,7 @@ namespace ValsaRel
                     {
                         if (ds.Tables[0].Rows.Count > 0)
                         {
-                            if (!string.IsNullOrEmpty(strAFColumn) && !Regex.IsMatch(strAFColumn, @"^[\w\.\[\]]+$"))
+                            if (string.IsNullOrEmpty(strAFColumn) || !Regex.IsMatch(strAFColumn, @"^[\w\.\[\]]+$"))
                             {
                                 objDB.RollbackTrans(true);
                                 return false;
