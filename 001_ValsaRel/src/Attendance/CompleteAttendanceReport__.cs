@@ -42,10 +42,14 @@ namespace ValsaRel
                     sb.Append(", UDAType1, UDAType2 ");
                 }
                 sb.Append(" ,case when BodyTemp is null then 0.00 else BodyTemp end BodyTemp ");
-                if (BraneBex.GDatabaseType == 2 || BraneBex.GDatabaseType == 4)
+                if (BraneBex.GDatabaseType == 1 || BraneBex.GDatabaseType == 2)
                 {
                     sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsLost))), ':','.') as m_EffHrsLost ");
                     sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsUsed))), ':','.') as m_EffHrsUsed ");
+                }
+                else if (BraneBex.GDatabaseType == 4)
+                {
+                    sb.Append(" , InHours(m_EffHrsLost) as m_EffHrsLost, InHours(m_EffHrsUsed) as m_EffHrsUsed ");
                 }
                 else if (BraneBex.GDatabaseType == 3)
                 {
@@ -116,12 +120,12 @@ namespace ValsaRel
                             sb.Append(" , case when In_Out='I' and LAG(In_Out,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) = 'O' ");
                             sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) ");
                             sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) then ");
-                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy )),'hh24:mi')  else null end  m_EffHrsLost ");
+                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy )),'hh24:mi')  else null end  m_EffHrsLost ");
 
                             sb.Append(" , case when In_Out='O' and LAG(In_Out, 1) over(order by empinfo.emp_code, attendence.entrydatetime,attendence.OrderBy ) = 'I' ");
                             sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) ");
                             sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) then ");
-                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy )),'hh24:mi') else null end m_EffHrsUsed ");
+                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy )),'hh24:mi') else null end m_EffHrsUsed ");
 
                         }
                         else if (IsEffLostHrsChecked == "Y" && IsEffUsedHrsChecked == "N")
@@ -129,7 +133,7 @@ namespace ValsaRel
                             sb.Append(" , case when In_Out='I' and LAG(In_Out,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) = 'O' ");
                             sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) ");
                             sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) then ");
-                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy )),'hh24:mi') else null end m_EffHrsLost ");
+                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy )),'hh24:mi') else null end m_EffHrsLost ");
                             sb.Append(", NULL as m_EffHrsUsed ");
 
                         }
@@ -139,7 +143,7 @@ namespace ValsaRel
                             sb.Append(" , case when In_Out='O' and LAG(In_Out, 1) over(order by empinfo.emp_code, attendence.entrydatetime,attendence.OrderBy ) = 'I' ");
                             sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) ");
                             sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy ) then ");
-                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy )),'hh24:mi') else null end m_EffHrsUsed ");
+                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.OrderBy )),'hh24:mi') else null end m_EffHrsUsed ");
 
                         }
                         else
@@ -149,6 +153,14 @@ namespace ValsaRel
                         }
                         break;
 
+                    case 4:
+                        string mOver = " over(order by empinfo.emp_code, attendence.entrydatetime, OrderBy ) ";
+                        bool mYN = (IsEffLostHrsChecked == "Y" || IsEffLostHrsChecked == "N") && (IsEffUsedHrsChecked == "Y" || IsEffUsedHrsChecked == "N");
+                        sb.Append(mYN && IsEffLostHrsChecked == "Y" ? " , IF(In_Out='I' and LAG(In_Out,1)" + mOver + "= 'O' and attendence.Swipedt = LAG(attendence.Swipedt,1)" + mOver
+                            + "and empinfo.emp_code = LAG(empinfo.emp_code,1)" + mOver + ", TIMESTAMPDIFF(MINUTE, LAG(entrydatetime,1)" + mOver + ", entrydatetime), NULL) as m_EffHrsLost " : " , NULL as m_EffHrsLost ");
+                        sb.Append(mYN && IsEffUsedHrsChecked == "Y" ? " , IF(In_Out='O' and LAG(In_Out,1)" + mOver + "= 'I' and attendence.Swipedt = LAG(attendence.Swipedt,1)" + mOver
+                            + "and empinfo.emp_code = LAG(empinfo.emp_code,1)" + mOver + ", TIMESTAMPDIFF(MINUTE, LAG(entrydatetime,1)" + mOver + ", entrydatetime), NULL) as m_EffHrsUsed " : " , NULL as m_EffHrsUsed ");
+                        break;
                 }
 
 
