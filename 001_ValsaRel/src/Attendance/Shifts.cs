@@ -416,6 +416,7 @@ namespace ValsaRel
                         sb.Append(" select distinct empinfo.emp_t_code,empinfo.emp_t_code || ' - '|| empinfo.emp_name as emp_name,empinfo.emp_code ");
                         break;
                     case 1:
+                    case 2:
                         sb.Append(" select distinct empinfo.emp_t_code,empinfo.emp_t_code +' - '+ empinfo.emp_name as emp_name,empinfo.emp_code ");
                         break;
                     case 4:
@@ -503,7 +504,7 @@ namespace ValsaRel
                         if (mResult <= 0)
                         { return false; }
 
-                        if (pFromDate == pToDate)
+                        if (pFromDate.Date >= pToDate.Date)
                         {
                             IsEmpAssigned = false;
                             break;
@@ -581,7 +582,7 @@ namespace ValsaRel
 
                     resultTable.Rows.Add(GlobalFunctions.FormatDate(currentDate, 6), dayNumber, weekNumber, shiftIdVar);
 
-                    if (currentDate == pToDate)
+                    if (currentDate.Date >= pToDate.Date)
                     {
                         IsEmpAssigned = false;
                         break;
