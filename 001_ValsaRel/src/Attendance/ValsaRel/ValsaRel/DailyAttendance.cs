@@ -3,6 +3,7 @@ using TorriTix;
 using BridaFen;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
@@ -1874,7 +1875,7 @@ namespace ValsaRel
                             }
                             else
                             {
-                                if (workedHrs == 0 && inTime == Convert.ToDateTime("00:00") && outTime == Convert.ToDateTime("00:00"))
+                                if (workedHrs == 0 && inTime == attenDate.Date && outTime == attenDate.Date)
                                 {
                                     typeView.RowFilter = "SpineType='ABS'";
                                     typeView.RowStateFilter = DataViewRowState.CurrentRows;
@@ -2074,7 +2075,7 @@ namespace ValsaRel
                                         daType2 = "WO";
                                         typeView.RowFilter = "SpineType='" + daType2 + "'";
                                         typeView.RowStateFilter = DataViewRowState.CurrentRows;
-                                        userDaType1 = typeView[0]["UserAttenType"].ToString();
+                                        userDaType2 = typeView[0]["UserAttenType"].ToString();
                                     }
                                     else
                                     {
@@ -2398,7 +2399,7 @@ namespace ValsaRel
                                     {
                                         if (daType1 == "DP" || daType1 == "WOP" || daType1 == "PHP")
                                         {
-                                            if (shifts.ConvertWOPtoCo == 1)
+                                            if (shifts.ConvertPHPtoCo == 1)
                                             {
                                                 daType1 = "CO+";
                                             }
@@ -2412,7 +2413,7 @@ namespace ValsaRel
                                         }
                                         if (daType2 == "DP" || daType2 == "WOP" || daType2 == "PHP")
                                         {
-                                            if (shifts.ConvertWOPtoCo == 1)
+                                            if (shifts.ConvertPHPtoCo == 1)
                                             {
                                                 daType2 = "CO+";
                                             }
@@ -2723,7 +2724,7 @@ namespace ValsaRel
                             }
                         }
 
-                        if (shifts.LateOT == 1 && (shifts.DayLate == 0 || (shifts.DayLate == 1 && !isWeeklyOffDay && !isHolidayDay) || (shifts.DayLate == 2 && (isWeeklyOffDay && isHolidayDay))) && daType1 != "ABS" && daType2 != "ABS" && daType1 != "WOP" && daType1 != "PHP")
+                        if (shifts.LateOT == 1 && (shifts.DayLate == 0 || (shifts.DayLate == 1 && !isWeeklyOffDay && !isHolidayDay) || (shifts.DayLate == 2 && (isWeeklyOffDay || isHolidayDay))) && daType1 != "ABS" && daType2 != "ABS" && daType1 != "WOP" && daType1 != "PHP")
                         {
                             if (workedHrs != 0)
                             {
@@ -3426,7 +3427,7 @@ namespace ValsaRel
                                                     mDicvalues.Add("@@tdate", "convert(datetime ,'" + Convert.ToString(attenDate) + "')");
                                                     break;
                                                 case (Int16)BraneBex.GetDatabaseType.Oracle:
-                                                    mDicvalues.Add("@@tdate", "to_date('" + Convert.ToString(attenDate) + "', 'dd.MM.YYYY')");
+                                                    mDicvalues.Add("@@tdate", "to_date('" + attenDate.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) + "', 'dd.MM.YYYY')");
                                                     break;
                                                 case (Int16)BraneBex.GetDatabaseType.MySQL:
                                                     mDicvalues.Add("@@tdate", "CAST('" + attenDate.ToString("yyyy-MM-dd HH:mm:ss") + "' AS DATETIME)");
@@ -3509,15 +3510,17 @@ namespace ValsaRel
             }
             catch (OleDbException mex)
             {
-                mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? ";
+                mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? and ( DayLock=0 or DayLock is null) ";
 
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@emp_code", OleDbType.Integer);
                 mCmd1.Parameters.Add("@Dt", OleDbType.DBDate);
                 mCmd1.Parameters["@emp_code"].Value = mEmpCode;
                 mCmd1.Parameters["@Dt"].Value = attenDate;
-                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                if (!hasAttenRecord)
+                    objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
 
+                ex = mex;
                 errorMsg = "Error can not add record to destination.[Daily Summary]" + Environment.NewLine + "Emp Code : " + empInfo.EmpTCode + " For Date :" + attenDate.ToString() + Environment.NewLine;
                 errorMsg = errorMsg + "Message : " + mex.Message;
             }
