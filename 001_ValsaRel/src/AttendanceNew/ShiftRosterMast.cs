@@ -902,6 +902,10 @@ namespace ValsaRel {
 
             } catch (System.Exception ex) {
                 this.ex = ex;
+                try {
+                    objDB.RollbackTrans(true);
+                } catch (System.Exception) {
+                }
                 return ResultStatus.Error;
             } finally {
             }
@@ -1045,7 +1049,7 @@ namespace ValsaRel {
                 if (pRosterId != 0)
                     mSqlDataSource.SelectParameters.Add("@RosterId", System.TypeCode.Int32, pRosterId.ToString());
                 TorriTix.GlobalFunctions.SetEmployeeStatus(ref mSqlDataSource, ref sb, strEmpStatus, "empinfo");
-                sb.Append(" group by ShiftTrans.emp_code ");
+                sb.Append(" group by empinfo.emp_code ");
                 mSqlDataSource.SelectCommand = sb.ToString();
                 mSqlDataSource.ProviderName = objDB.ProviderName;
                 mSqlDataSource.ConnectionString = mProvider;
