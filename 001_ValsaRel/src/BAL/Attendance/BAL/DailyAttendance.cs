@@ -66,6 +66,8 @@ namespace ValsaRel
                         if (Conversion.Val(LateHrs) < 0)
                         {
                             InBool = false;
+                            mDt = Dt;
+                            mInOut = "";
                             sb.Append(" SELECT entry_time,dt FROM attendence ");
                             sb.Append(" WHERE in_out = 'I' AND emp_code = ? ");
                             sb.Append(" AND swipedt = ? ");
@@ -186,6 +188,8 @@ namespace ValsaRel
                         if (Conversion.Val(EarlyHrs) < 0)
                         {
                             OutBool = false;
+                            mDt = Dt;
+                            mInOut = "";
                             sb.Append(" SELECT entry_time,dt FROM attendence ");
                             sb.Append(" WHERE in_out = 'O' AND emp_code = ? ");
                             sb.Append(" AND swipedt = ? ");
