@@ -100,6 +100,7 @@ namespace ValsaRel
         public bool SaveCompensatoryOff(bool IsLapsed = false, bool HRFinalAction = false)
         {
             int Stage = 0, workflowAction = 0;
+            bool committed = false;
             sb = new StringBuilder();
             BraneBex.GetCommand(ref mCmd1);
             try
@@ -246,6 +247,7 @@ namespace ValsaRel
                     }
 
                     objDB.CommitTrans(true);
+                    committed = true;
                         #region Send Mail/SMS
                         bool MailRecd = true;
                         bool MailRecdEmp = true;
@@ -429,8 +431,9 @@ namespace ValsaRel
             {
                 
                 this.ex = ex;
-                objDB.RollbackTrans(true);
-                return false;
+                if (!committed)
+                    objDB.RollbackTrans(true);
+                return committed;
             }
         }
 
@@ -549,6 +552,7 @@ namespace ValsaRel
             catch (Exception ex)
             {
                 this.ex = ex;
+                objDB.RollbackTrans(true);
                 return false;
             }
         }
