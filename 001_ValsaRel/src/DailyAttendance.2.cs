@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Text;
 using TorriTix;
 using WebConnection;
@@ -212,16 +213,16 @@ namespace ValsaRel
                     DataRow[] objRows = null;
                     DataRow[] objRows1 = null;
                     DataRow[] objRows2 = null;
-                    objTemp = ds.Tables[0].Compute("max(dt)", "dt <=#" + mDate + "#");
+                    objTemp = ds.Tables[0].Compute("max(dt)", "dt <=#" + mDate.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     if (!(objTemp == System.DBNull.Value))
                     {
-                        objRows = ds.Tables[0].Select("dt=#" + objTemp + "#");
+                        objRows = ds.Tables[0].Select("dt=#" + Convert.ToDateTime(objTemp).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     }
 
-                    objTemp = ds.Tables[0].Compute("max(dt)", "dt <=#" + mDate.AddDays(-1) + "#");
+                    objTemp = ds.Tables[0].Compute("max(dt)", "dt <=#" + mDate.AddDays(-1).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     if (!(objTemp == System.DBNull.Value))
                     {
-                        objRows1 = ds.Tables[0].Select("dt=#" + objTemp + "#");
+                        objRows1 = ds.Tables[0].Select("dt=#" + Convert.ToDateTime(objTemp).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     }
 
                     if (ds.Tables[0].Rows.Count >= 1)
@@ -238,10 +239,10 @@ namespace ValsaRel
                         }
                     }
 
-                    objTemp = ds.Tables[0].Compute("max(dt)", "dt <=#" + mDate.AddDays(1) + "#");
+                    objTemp = ds.Tables[0].Compute("max(dt)", "dt <=#" + mDate.AddDays(1).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     if (!(objTemp == System.DBNull.Value))
                     {
-                        objRows2 = ds.Tables[0].Select("dt=#" + objTemp + "#");
+                        objRows2 = ds.Tables[0].Select("dt=#" + Convert.ToDateTime(objTemp).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     }
 
                     if (objRows != null && objRows1 != null && objRows2 != null)
@@ -1718,7 +1719,7 @@ namespace ValsaRel
                     }
                     else
                     {
-                        if (MTotHrs == 0 && InTime == Convert.ToDateTime("00:00") && OutTime == Convert.ToDateTime("00:00"))
+                        if (MTotHrs == 0 && InTime == mDate.Date && OutTime == mDate.Date)
                         {
                             mView.RowFilter = "SpineType='ABS'";
                             mView.RowStateFilter = DataViewRowState.CurrentRows;
@@ -2110,7 +2111,7 @@ namespace ValsaRel
                             {
                                 if (mType1 == "DP" || mType1 == "WOP")
                                 {
-                                    if (objShifts.ConvertWOPtoCo == 1)
+                                    if (objShifts.ConvertPHPtoCo == 1)
                                     {
                                         mType1 = "CO+";
                                     }
@@ -2124,7 +2125,7 @@ namespace ValsaRel
                                 }
                                 if (mType2 == "DP" || mType2 == "WOP")
                                 {
-                                    if (objShifts.ConvertWOPtoCo == 1)
+                                    if (objShifts.ConvertPHPtoCo == 1)
                                     {
                                         mType2 = "CO+";
                                     }
@@ -3042,7 +3043,8 @@ namespace ValsaRel
             }
             catch (OleDbException Err)
             {
-                mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? ";
+                ex = Err;
+                mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? and ( DayLock=0 or DayLock is null) ";
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add(new OleDbParameter("@emp_code", OleDbType.Integer));
                 mCmd1.Parameters.Add(new OleDbParameter("@Dt", OleDbType.DBDate));
