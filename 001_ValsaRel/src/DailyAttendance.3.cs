@@ -353,6 +353,7 @@ namespace ValsaRel
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -462,6 +463,7 @@ namespace ValsaRel
             }
             catch(Exception)
             {
+                throw;
             }
         }
     }
