@@ -211,7 +211,7 @@ namespace ValsaRel
                             mShiftOutTime = Convert.ToDateTime(mDataView[0]["NOutTime"]);
                             nShiftFlg = Convert.ToString(mDataView[0]["Nnightshift"]);
                         }
-                        if (Convert.ToDateTime(mDataView[0]["NInTime"]) < Convert.ToDateTime(mDataView[0]["NOutTime"]) & Convert.ToDateTime(mDataView[0]["NShiftCutOff"]) != Convert.ToDateTime("12:00:00"))
+                        if (Convert.ToDateTime(mDataView[0]["NInTime"]) < Convert.ToDateTime(mDataView[0]["NOutTime"]) & Convert.ToDateTime(mDataView[0]["NShiftCutOff"]).TimeOfDay != Convert.ToDateTime("12:00:00").TimeOfDay)
                         {
                             MainFRecord = true;
                         }
@@ -665,7 +665,7 @@ namespace ValsaRel
                         }
                         else
                         {
-                            if (GetNightShiftTimeDiff(Convert.ToDateTime(mShiftInTime).TimeOfDay,mOutTime.TimeOfDay,false) > GetNightShiftTimeDiff(Convert.ToDateTime(mShiftOutTime).TimeOfDay,mOutTime.TimeOfDay,false))
+                            if (GetNightShiftTimeDiff(mInTime.TimeOfDay,Convert.ToDateTime(mShiftInTime).TimeOfDay,false) > GetNightShiftTimeDiff(Convert.ToDateTime(mShiftOutTime).TimeOfDay,mOutTime.TimeOfDay,false))
                             {
                                     mDataView.RowFilter = "SpineType='ABS'";
                                     mDataView.RowStateFilter = DataViewRowState.CurrentRows;
@@ -1171,12 +1171,13 @@ namespace ValsaRel
                                 {
                                     if (OTApp == "Y")
                                     {
-                                        mOTHrs = AddTime(ConvertToTime(mEarlyHrs), ConvertToTime(mOTHrs));
+                                        mOTHrs = AddTime(ConvertToTime(Math.Abs(mEarlyHrs)), ConvertToTime(mOTHrs));
                                     }
                                     else
                                     {
                                         //if cumulative ot then first add for abs early time then minus 
                                         mOTHrs = AddTime(ConvertToTime(mOTHrs), ConvertToTime(Math.Abs(mEarlyHrs)));
+                                        mOTHrs = GetTimeDiff(ConvertToTime(mOTHrs), ConvertToTime(mMinOutOTHrs));
                                     }
                                     OutOTApprov = "Y";
                                 }
@@ -1205,7 +1206,7 @@ namespace ValsaRel
                 }
                 else if (obj.DayLate == "2")
                 {
-                    CalcLateOT = IsWeeklyOff == true && IsHoliday == true;
+                    CalcLateOT = IsWeeklyOff == true || IsHoliday == true;
                 }
                 else
                 {
@@ -1332,10 +1333,11 @@ namespace ValsaRel
                 mCmd1.Parameters["@Dt"].Value = mDate;
                 objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
             }
-            catch (OleDbException)
+            catch (OleDbException dbException)
             {
+                ex = dbException;
                 //To Suppress Terminate transaction error for Insert Operation
-                mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? ";
+                mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? and ( DayLock=0 or DayLock is null) ";
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@emp_code", OleDbType.Integer);
                 mCmd1.Parameters.Add("@Dt", OleDbType.DBDate);
