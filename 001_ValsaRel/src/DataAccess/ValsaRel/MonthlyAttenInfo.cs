@@ -240,13 +240,14 @@ namespace ValsaRel
                         objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                     }
                 }
-                objDB.CommitTrans(true);    
                 
                 if (recordStatus < 1)
                 {
                     objDB.RollbackTrans(true);
                     errorMsg = "Error can not add record to destination.";
                 }
+                else
+                    objDB.CommitTrans(true);
             }
             catch (Exception e)
             {
