@@ -64,6 +64,7 @@ namespace ValsaRel
                     TimeSpan tsShiftTotalHrs;
                     for (int j = 0; j < DtEmp.Rows.Count; j++)
                     {
+                        intTotalAvail = 0;
                         sb.Clear();
                         sb.Append(" SELECT DailyAtten.emp_code,DailyAtten.ShiftIntime,DailyAtten.ShiftOutTime,DailyAtten.Dt,DailyAtten.shiftid ");
                         sb.Append(" ,DailyAtten.OutTime,DailyAtten.InTime,shifts.nShiftcutoff,Dailyatten.Srno,Shifts.Shiftid ");
@@ -268,6 +269,7 @@ namespace ValsaRel
                     TimeSpan tsShiftTotalHrs;
                     for (int j = 0; j < DtEmp.Rows.Count; j++)
                     {
+                        intTotalAvail = 0;
                         sb.Clear();
                         sb.Append(" SELECT DailyAtten.emp_code,DailyAtten.ShiftIntime,DailyAtten.ShiftOutTime,DailyAtten.Dt,DailyAtten.shiftid ");
                         sb.Append(" ,DailyAtten.OutTime,DailyAtten.InTime,shifts.nShiftcutoff,Dailyatten.Srno,Shifts.Shiftid ");
@@ -309,6 +311,7 @@ namespace ValsaRel
                                             dblLateMarkValue = Val(DtRecords.Rows[k]["LateMark"]) - dblLateMarkValue > 0 ? Val(DtRecords.Rows[k]["LateMark"]) - dblLateMarkValue : 0;
                                             sb.Clear();
                                             sb.Append(" Update DailyAtten set LateMark = ?  , AF7 = 1 ");
+                                            DtRecords.Rows[k]["LateMark"] = dblLateMarkValue;
                                             sb.Append(" WHERE srno = ? ");
                                             mCmd1.Parameters.Clear();
                                             mCmd1.Parameters.Add("@LateMark", OleDbType.Double);
@@ -322,7 +325,7 @@ namespace ValsaRel
                                     }
 
                                     dblvalEarlyHrs = Val(DtRecords.Rows[k]["EarlyHrs"]);
-                                    if (dblvalEarlyHrs > 0 && dblvalEarlyHrs <= 0.10)
+                                    if (intTotalAvail < intNoOfGraceLateMark && dblvalEarlyHrs > 0 && dblvalEarlyHrs <= 0.10)
                                     {
                                         dblLateMarkValue = CalculateLateMarkOld(intvalshiftid, 0, dblvalEarlyHrs);
                                         if (dblLateMarkValue > 0)
@@ -330,6 +333,7 @@ namespace ValsaRel
                                             dblLateMarkValue = Val(DtRecords.Rows[k]["LateMark"]) - dblLateMarkValue > 0 ? Val(DtRecords.Rows[k]["LateMark"]) - dblLateMarkValue : 0;
                                             sb.Clear();
                                             sb.Append(" Update DailyAtten set LateMark = ? , AF8 = 1 ");
+                                            DtRecords.Rows[k]["LateMark"] = dblLateMarkValue;
                                             sb.Append(" WHERE srno = ? ");
                                             mCmd1.Parameters.Clear();
                                             mCmd1.Parameters.Add("@LateMark", OleDbType.Double);
@@ -346,13 +350,13 @@ namespace ValsaRel
                                     dblEffectiveHrsTotal = 0;
                                     if (Convert.ToString(DtRecords.Rows[k]["Nightshift"]) == "Y")
                                     {
-                                        tsTotalHrs = CalculateEffectiveHours(mEmpCode, Convert.ToDateTime(DtRecords.Rows[k]["dt"]), null, null);
+                                        tsTotalHrs = CalculateEffectiveHours(Convert.ToInt32(DtEmp.Rows[j]["emp_code"]), Convert.ToDateTime(DtRecords.Rows[k]["dt"]), null, null);
                                         dblvalTotalHrs = TimeSpanToDouble(tsTotalHrs, false);
                                         dblEffectiveHrsTotal = GetTimeDiff(ConvertToTime(dblShiftTotalHrs), ConvertToTime(dblvalTotalHrs));
                                     }
                                     if (Convert.ToString(DtRecords.Rows[k]["Nightshift"]) == "N")
                                     {
-                                        tsTotalHrs = CalculateEffectiveHours(mEmpCode, Convert.ToDateTime(DtRecords.Rows[k]["dt"]), Convert.ToDateTime(DtRecords.Rows[k]["ShiftIntime"]), Convert.ToDateTime(DtRecords.Rows[k]["ShiftOutTime"]));
+                                        tsTotalHrs = CalculateEffectiveHours(Convert.ToInt32(DtEmp.Rows[j]["emp_code"]), Convert.ToDateTime(DtRecords.Rows[k]["dt"]), Convert.ToDateTime(DtRecords.Rows[k]["ShiftIntime"]), Convert.ToDateTime(DtRecords.Rows[k]["ShiftOutTime"]));
                                         dblvalTotalHrs = TimeSpanToDouble(tsTotalHrs, false);
                                         dblEffectiveHrsTotal = GetTimeDiff(ConvertToTime(dblShiftTotalHrs), ConvertToTime(dblvalTotalHrs));
                                     }
@@ -406,7 +410,8 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     case (int)BraneBex.GetDatabaseType.PostgreeDB:
-                        //PostgreSQL & PostgreSQLAzure
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
+                        //PostgreSQL, PostgreSQLAzure & Access
                         sb.Append(" delete from DataNo_WebNew ");
                         this.mCmd1.CommandText = sb.ToString();
                         this.objDB.ExecNonQuery(this.mCmd1.CommandText, this.mCmd1.Parameters);
@@ -416,9 +421,8 @@ namespace ValsaRel
                         this.mCmd1.CommandText = sb.ToString();
                         this.objDB.ExecNonQuery(this.mCmd1.CommandText, this.mCmd1.Parameters);
                         break;
-                    case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
-                        //SQL & Access
+                        //SQL
                         sb.Append(" truncate table DataNo_WebNew ");
                         this.mCmd1.CommandText = sb.ToString();
                         this.objDB.ExecNonQuery(this.mCmd1.CommandText, this.mCmd1.Parameters);
