@@ -95,7 +95,7 @@ namespace ValsaRel
 
                             if (AT1 != "" && AT1 != "0")
                             {
-                                AT1 = AT1.Substring(9, 4).Replace(":", ".");
+                                AT1 = Convert.ToDateTime(AT1).ToString("HH'.'mm");
                             }
                             else
                             {
@@ -149,7 +149,7 @@ namespace ValsaRel
 
                             if (AT2 != "" && AT2 != "0")
                             {
-                                AT2 = AT2.Substring(9, 4).Replace(":", ".");
+                                AT2 = Convert.ToDateTime(AT2).ToString("HH'.'mm");
                             }
                             else
                             {
