@@ -21,6 +21,7 @@ namespace ValsaRel
             bool mSaveAttenAppSwip = true;
             bool mSaveShiftTrans = true;
             bool mSaveShiftTransNew = true;
+            bool mCommitted = false;
             sb = new StringBuilder();
 
             DateTime mInTime = new DateTime(1900, 1, 1, InTime.Hour, InTime.Minute, InTime.Second);
@@ -391,6 +392,7 @@ namespace ValsaRel
                     {
 
                         objDB.CommitTrans(true);
+                        mCommitted = true;
 
                         if (AppStatus == "A" && mRequestForShift && objWorkflow.WorkflowCompleted)
                         {
@@ -782,6 +784,10 @@ namespace ValsaRel
             catch (Exception expcn)
             {
                 ex = expcn;
+                if (mCommitted)
+                {
+                    return true;
+                }
                 objDB.RollbackTrans(true);
                 return false;
             }
