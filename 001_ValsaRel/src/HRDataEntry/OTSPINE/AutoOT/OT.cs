@@ -120,7 +120,7 @@ namespace ValsaRel
 
 
 
-                dtl.Add("Remark", Convert.ToString(Remark ?? ""));
+                dtl.Add("Remark", HttpUtility.HtmlEncode(Convert.ToString(Remark ?? "")));
 
                 dFilter = new Dictionary<string, string>();
                 dFilter.Add("OT Date", "Frdt");
