@@ -329,6 +329,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'PL'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mPlCount1 = mPlCount1 + 0.5;
 											}
@@ -402,6 +407,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'SL'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mSlCount1 = mSlCount1 + 0.5;
 											} 
@@ -486,6 +496,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
 												}
+												else
+												{
+													sb.Append(" set DAType1= 'CL'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mClCount1 = mClCount1 + 0.5;
 											}
@@ -559,6 +574,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'OL'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mOlCount1 = mOlCount1 + 0.5;
 											}
@@ -633,6 +653,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'CO-'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mCoMinusCount1 = mCoMinusCount1 + 0.5;
 											}
@@ -838,6 +863,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'L1'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL1Count1 = mL1Count1 + 0.5;
 											}
@@ -910,6 +940,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'L2'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL2Count1 = mL2Count1 + 0.5;
 											}
@@ -983,6 +1018,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'L3'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL3Count1 = mL3Count1 + 0.5;
 											}
@@ -1055,6 +1095,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'L4'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL4Count1 = mL4Count1 + 0.5;
 											}
@@ -1127,6 +1172,11 @@ namespace ValsaRel
 														sb.Append(" ,uDAType2= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
 													}
                                                 }
+												else
+												{
+													sb.Append(" set DAType1= 'L5'");
+													sb.Append(" ,uDAType1= '" + Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]).Replace("'", "''") + "'");
+												}
 												sb.Append(",DailyAtten.Portion = 0.5 ");
 												mL5Count1 = mL5Count1 + 0.5;
 											}
@@ -1252,6 +1302,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "PL";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mPlCount1 = mPlCount1 + 0.5;
                                         }
@@ -1310,6 +1367,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "SL";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mSlCount1 = mSlCount1 + 0.5;
 										}
@@ -1378,6 +1442,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "CL";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mClCount1 = mClCount1 + 0.5;
                                         }
@@ -1434,6 +1505,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "OL";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mOlCount1 = mOlCount1 + 0.5;
                                         }
@@ -1489,6 +1567,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "CO-";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mCoMinusCount1 = mCoMinusCount1 + 0.5;
                                         }
@@ -1660,6 +1745,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "L1";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mL1Count1 = mL1Count1 + 0.5;
                                         }
@@ -1715,6 +1807,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "L2";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mL2Count1 = mL2Count1 + 0.5;
                                         }
@@ -1771,6 +1870,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "L3";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mL3Count1 = mL3Count1 + 0.5;
                                         }
@@ -1826,6 +1932,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "L4";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mL4Count1 = mL4Count1 + 0.5;
                                         }
@@ -1881,6 +1994,13 @@ namespace ValsaRel
 													UDAType2 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
 												}
                                             }
+											else
+											{
+												DAType1 = "L5";
+												DAType2 = "---";
+												UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+												UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
+											}
 											Portion = 0.5M;
 											mL5Count1 = mL5Count1 + 0.5;
                                         }
@@ -1921,7 +2041,9 @@ namespace ValsaRel
 										else
 										{
 											DAType1 = "LWP";
+											DAType2 = "---";
 											UDAType1 = Convert.ToString(dt.Rows[OuterLoop]["UserAppType"]);
+											UDAType2 = ReturnUserAttentype(dtUserAtten, "---");
 											Portion = 1;
                                         }
                                     }
