@@ -373,7 +373,7 @@ namespace ValsaRel
                             sb.Append(" ) ");
                         }
 
-                        sb.Append(" AND EmpGroup.GroupID not in (");
+                        sb.Append(" AND " + MasterId + " not in (");
                         sb.Append(
                             "SELECT MasterVal FROM DayWisePropSum WHERE EmpCode = ? AND SheetMastId = ?)");
 
@@ -433,9 +433,12 @@ namespace ValsaRel
                         sb.Append(strProjectID);
                         sb.Append(" ) ");
                     }
-                    sb.Append(" and EmpUserLogin.Emp_code=? ");
-                    mCmd1.Parameters.Add("@empcode5", OleDbType.Integer);
-                    mCmd1.Parameters["@empcode5"].Value = mEmpCode;
+                    if (MasterTable.ToLower() == "empgroup")
+                    {
+                        sb.Append(" and EmpUserLogin.Emp_code=? ");
+                        mCmd1.Parameters.Add("@empcode5", OleDbType.Integer);
+                        mCmd1.Parameters["@empcode5"].Value = mEmpCode;
+                    }
 
                 }
                 sb.Append(" ORDER BY MasterName");
