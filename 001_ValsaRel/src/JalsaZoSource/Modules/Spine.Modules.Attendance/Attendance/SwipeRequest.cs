@@ -435,6 +435,7 @@ namespace ValsaRel
         {
             int empcode = 0; int appr_user_id = 0; string fromDate = ""; string SwpReason = "";
             DataSet ds = null;
+            bool mCommitted = false;
             ds = GetEmp_ApprDetails(Transno, ref empcode, ref  appr_user_id, ref  fromDate, ref SwpReason, isCallFromShiftChange);
 
             BraneBex.GetCommand(ref mCmd1);
@@ -452,6 +453,7 @@ namespace ValsaRel
                 if (objWorkflow.DeleteWorkFlowLog((int)WorkFlowRules.Modules.Swipe, Transno) == true)
                 {
                     objDB.CommitTrans(true);
+                    mCommitted = true;
                     PayslipUserSetUp objsetup = new PayslipUserSetUp(mProvider);
                     objsetup.GetOtherWebUserSetup();
                     objsetup.GetAttenSett();
@@ -481,6 +483,7 @@ namespace ValsaRel
                 else
                 {
                     objDB.RollbackTrans(true);
+                    return false;
                 }
 
                 return true;
@@ -488,6 +491,10 @@ namespace ValsaRel
             catch (Exception ex)
             {
                 this.ex = ex;
+                if (mCommitted)
+                {
+                    return true;
+                }
                 objDB.RollbackTrans(true);
                 return false;
             }
