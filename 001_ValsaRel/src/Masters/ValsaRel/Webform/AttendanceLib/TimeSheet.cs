@@ -330,7 +330,7 @@ namespace ValsaRel
                     if (p.SendSMSToEmpAssignRemoveProj == "Y")
                     {
                         PlainMessage = GlobalFunctions.GetSMSTemplate(Convert.ToString(p.MailUrl ?? "").Trim(), PlainMessage);
-                        GlobalFunctions.SendSMS(p.SMSUrl, p.SMSSender, p.SMSUserId, p.SMSPassword, ApproverMobile, PlainMessage);
+                        GlobalFunctions.SendSMS(p.SMSUrl, p.SMSSender, p.SMSUserId, p.SMSPassword, EmpMobile, PlainMessage);
 
                         try
                         {
