@@ -434,17 +434,21 @@ namespace ValsaRel
                 sb.Append("SELECT Holidays.Dt, empinfo.emp_code, Holidays.Remarks, HolidayImage FROM empinfo, Holidays ");
                 sb.Append(" WHERE empinfo.EmpCalendar = Holidays.EmpCalendar ");
                 sb.Append(" AND Holidays.Dt >= ? AND Holidays.Dt <= ? ");
-                sb.Append(" AND empinfo.emp_code = ? ");
+                if (empCode != 0)
+                    sb.Append(" AND empinfo.emp_code = ? ");
                 sb.Append(mCond);
                 sb.Append(" ORDER BY 1 ");
 
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@mFromDate", OleDbType.DBDate);
                 mCmd1.Parameters.Add("@mToDate", OleDbType.DBDate);
-                mCmd1.Parameters.Add("@emp_code", OleDbType.Integer);
                 mCmd1.Parameters["@mFromDate"].Value = mFromDate;
                 mCmd1.Parameters["@mToDate"].Value = mToDate;
-                mCmd1.Parameters["@emp_code"].Value = empCode;
+                if (empCode != 0)
+                {
+                    mCmd1.Parameters.Add("@emp_code", OleDbType.Integer);
+                    mCmd1.Parameters["@emp_code"].Value = empCode;
+                }
 
                 mCmd1.CommandText = sb.ToString();
 
