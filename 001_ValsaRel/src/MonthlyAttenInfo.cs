@@ -41,8 +41,7 @@ namespace ValsaRel
 
                 dtFrom = Convert.ToDateTime(FromDate);
 
-                dtto = Convert.ToDateTime(GlobalFunctions.GetLastDateOfMonth
-                    (Convert.ToInt32(Todate.ToString().Substring(4, 2)), Convert.ToInt32(Todate.ToString().Substring(5, 4))));
+                dtto = Convert.ToDateTime(Todate);
 
 
                 dtto = Convert.ToDateTime(Todate).AddDays(1);
@@ -68,9 +67,9 @@ namespace ValsaRel
                 mCmd1.CommandText = msb.ToString();
                 mCmd1.Parameters.Clear();
 
-                mCmd1.Parameters.Add("@FromDate", OleDbType.Integer).Value = dtFrom;
+                mCmd1.Parameters.Add("@FromDate", OleDbType.Date).Value = dtFrom;
 
-                mCmd1.Parameters.Add("@ToDate", OleDbType.VarChar).Value = dtto;
+                mCmd1.Parameters.Add("@ToDate", OleDbType.Date).Value = dtto;
 
                 objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
 
@@ -95,8 +94,8 @@ namespace ValsaRel
                 mCmd1.CommandText = msb.ToString();
                 mCmd1.Parameters.Clear();
 
-                mCmd1.Parameters.Add("@FromDate", OleDbType.Integer).Value = dtFrom;
-                mCmd1.Parameters.Add("@ToDate", OleDbType.VarChar).Value = dtto;
+                mCmd1.Parameters.Add("@FromDate", OleDbType.Date).Value = dtFrom;
+                mCmd1.Parameters.Add("@ToDate", OleDbType.Date).Value = dtto;
                 objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
                 msb.Clear();
                 // For Attendance
@@ -119,8 +118,8 @@ namespace ValsaRel
                 mCmd1.CommandText = msb.ToString();
                 mCmd1.Parameters.Clear();
 
-                mCmd1.Parameters.Add("@FromDate", OleDbType.Integer).Value = dtFrom;
-                mCmd1.Parameters.Add("@ToDate", OleDbType.VarChar).Value = dtto;
+                mCmd1.Parameters.Add("@FromDate", OleDbType.Date).Value = dtFrom;
+                mCmd1.Parameters.Add("@ToDate", OleDbType.Date).Value = dtto;
                 objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
             }
         }
@@ -174,7 +173,7 @@ namespace ValsaRel
                     sb.Append(" ) ");
 
                     sb.Append(" AND mnth_year = ? ");
-                    sb.Append(" AND Appr_Remark NOT IN ('Montly Incr Added', 'Monthly Adjustments posted','Leave Adjusted while process') ");
+                    sb.Append(" AND Appr_Remark NOT IN ('Monthly Incr Added', 'Monthly Adjustments posted','Leave Adjusted while process') ");
                     mCmd1.CommandText = sb.ToString();
                     mCmd1.Parameters.Clear();
 
