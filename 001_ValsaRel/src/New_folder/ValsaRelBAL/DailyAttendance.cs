@@ -96,12 +96,12 @@ namespace ValsaRel
                                 sb.Append(" ) ");
                                 break;
                             case 3:
-                                sb.Append(" AND ( to_char(" + mTableName + ".InTime,'hh24') >= ? AND  to_char(" + mTableName + ".InTime,'mi') >= ?) ");
-                                sb.Append(" AND ( to_char(" + mTableName + ".InTime,'hh24') <= ? AND  to_char(" + mTableName + ".InTime,'mi') <= ?) ");
+                                sb.Append(" AND ( CAST(to_char(" + mTableName + ".InTime,'hh24') AS INTEGER) * 60 + CAST(to_char(" + mTableName + ".InTime,'mi') AS INTEGER) >= (? * 60 + ?)) ");
+                                sb.Append(" AND ( CAST(to_char(" + mTableName + ".InTime,'hh24') AS INTEGER) * 60 + CAST(to_char(" + mTableName + ".InTime,'mi') AS INTEGER) <= (? * 60 + ?)) ");
                                 break;
                             case 4:
-                                sb.Append(" AND ( HOUR(" + mTableName + ".InTime) >= ? AND  MINUTE(" + mTableName + ".InTime) >= ?) ");
-                                sb.Append(" AND ( HOUR(" + mTableName + ".InTime) <= ? AND  MINUTE(" + mTableName + ".InTime) <= ?) ");
+                                sb.Append(" AND ( HOUR(" + mTableName + ".InTime) * 60 + MINUTE(" + mTableName + ".InTime) >= (? * 60 + ?)) ");
+                                sb.Append(" AND ( HOUR(" + mTableName + ".InTime) * 60 + MINUTE(" + mTableName + ".InTime) <= (? * 60 + ?)) ");
                                 break;
                         }
 
@@ -152,12 +152,12 @@ namespace ValsaRel
                                 sb.Append(" ) ");
                                 break;
                             case 3:
-                                sb.Append(" AND ( to_char(" + mTableName + ".OutTime,'hh24') >= ? AND  to_char(" + mTableName + ".OutTime,'mi') >= ?) ");
-                                sb.Append(" AND ( to_char(" + mTableName + ".OutTime,'hh24') <= ? AND  to_char(" + mTableName + ".OutTime,'mi') <= ?) ");
+                                sb.Append(" AND ( CAST(to_char(" + mTableName + ".OutTime,'hh24') AS INTEGER) * 60 + CAST(to_char(" + mTableName + ".OutTime,'mi') AS INTEGER) >= (? * 60 + ?)) ");
+                                sb.Append(" AND ( CAST(to_char(" + mTableName + ".OutTime,'hh24') AS INTEGER) * 60 + CAST(to_char(" + mTableName + ".OutTime,'mi') AS INTEGER) <= (? * 60 + ?)) ");
                                 break;
                             case 4:
-                                sb.Append(" AND ( HOUR(" + mTableName + ".OutTime) >= ? AND  MINUTE(" + mTableName + ".OutTime) >= ?) ");
-                                sb.Append(" AND ( HOUR(" + mTableName + ".OutTime) <= ? AND  MINUTE(" + mTableName + ".OutTime) <= ?) ");
+                                sb.Append(" AND ( HOUR(" + mTableName + ".OutTime) * 60 + MINUTE(" + mTableName + ".OutTime) >= (? * 60 + ?)) ");
+                                sb.Append(" AND ( HOUR(" + mTableName + ".OutTime) * 60 + MINUTE(" + mTableName + ".OutTime) <= (? * 60 + ?)) ");
                                 break;
                         }
 
