@@ -204,7 +204,7 @@ namespace ValsaRel
 
                             sb.Append("group by " + mTable + "." + mId + " ");
 
-                            sb.Append("union ");
+                            sb.Append("union all ");
 
                             sb.Append("select " + mTable + "." + mId + ",'MDL' as Analysis, ");
                             sb.Append("sum(dailyatten.portion) as CNT ");
@@ -437,12 +437,15 @@ namespace ValsaRel
                 sb.Append(BasedOnFieldId);
                 sb.Append( " LEFT JOIN DailyAtten " );
                 sb.Append( " ON empinfo.emp_code = DailyAtten.emp_code " );                
+                if (ForDate.Trim() != "")
+                {
+                    sb.Append(" AND DailyAtten.Dt = ? ");
+                }
                 sb.Append( " WHERE 1 = 1 " );
                 if (ForDate.Trim() != "")
                 {
                     
-                    sb.Append(" AND (Dt = ? OR Dt is null) ");
-                    sb.Append("And empinfo.do_resign >= ? And empinfo.do_join <= ?");
+                    sb.Append(" And empinfo.do_resign >= ? And empinfo.do_join <= ?");
                     mCmd1.Parameters.Add("@Dt", OleDbType.Date);
                     mCmd1.Parameters["@Dt"].Value = Convert.ToDateTime(ForDate);
                     mCmd1.Parameters.Add("@do_resign", OleDbType.Date);
