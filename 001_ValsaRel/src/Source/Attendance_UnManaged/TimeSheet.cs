@@ -17,6 +17,7 @@ namespace ValsaRel
             DateTime mFrmDate = new DateTime();
             DateTime mToDate = new DateTime();
             bool mRetFlag = false;
+            bool mCommitted = false;
             int sWorkflow_Stage = 0;
             int sStatusDef_ID = 0;
             int xFinalMaxStage = 0;
@@ -168,6 +169,11 @@ namespace ValsaRel
                     {
                         mRetFlag = SaveTimeSheetTrans(SheetMastId, mTransGrid, ref mCmd1);
                     }
+                    if (!mRetFlag)
+                    {
+                        objDB.RollbackTrans(true);
+                        return false;
+                    }
                     //Submit to Supervisor
                     if (SubmitToHOD1 == 0 || TimesheetAutoApproveOnSubmit)
                     {
@@ -241,6 +247,7 @@ namespace ValsaRel
                                 objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                             }
                             objDB.CommitTrans(true);
+                            mCommitted = true;
                         }
                         else
                         {
@@ -280,6 +287,7 @@ namespace ValsaRel
                         objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                         objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                         objDB.CommitTrans(true);
+                        mCommitted = true;
                     }
                     catch (Exception exp)
                     {
@@ -460,6 +468,11 @@ namespace ValsaRel
             }
             catch (Exception exp)
             {
+                if (mCommitted)
+                {
+                    ex = exp;
+                    return true;
+                }
                 objDB.RollbackTrans(true);
                 ex = exp;
                 return false;
