@@ -97,6 +97,7 @@ namespace ValsaRel
                 else
                 {
                     objDB.RollbackTrans(true);
+                    return false;
                 }
 
                 return true;
