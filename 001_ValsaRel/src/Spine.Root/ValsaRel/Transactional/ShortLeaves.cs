@@ -420,6 +420,7 @@ namespace ValsaRel
         public bool SaveShortLeaveTrans(bool IsLapsed = false, bool HRFinalAction = false)
         {
             string strLoginLink = "";
+            bool committed = false;
 
             sb = new StringBuilder();
             
@@ -527,7 +528,7 @@ namespace ValsaRel
                         }
 
                         mCmd1.Parameters["@Shift_ID"].Value = ShiftID;
-                        if (Convert.ToString(Remark.Trim() ?? "") == "")
+                        if (Convert.ToString(Remark ?? "").Trim() == "")
                         {
                             mCmd1.Parameters["@Remark"].Value = DBNull.Value;
                         }
@@ -685,6 +686,7 @@ namespace ValsaRel
                     }
 
                     objDB.CommitTrans(true);
+                    committed = true;
 
                     EmpInfo objEmpInfo = new EmpInfo(mProvider);
                     objEmpInfo.CallFill_EmpInfo(this.EmpCode);
@@ -1047,8 +1049,9 @@ namespace ValsaRel
             {
                 this.ex = ex;
 
-                objDB.RollbackTrans(true);
-                return false;
+                if (!committed)
+                    objDB.RollbackTrans(true);
+                return committed;
             }
         }
 
@@ -1447,6 +1450,7 @@ namespace ValsaRel
             // Logging 
             int DelEmp_Code = 0, DelAppr_Emp_Code = 0;
             string DelAppMsg = "";
+            bool committed = false;
 
             DataSet ds = null;
             ds = GetEmp_ApprDetails(TransNo, ref DelEmp_Code, ref DelAppr_Emp_Code, ref DelAppMsg);
@@ -1474,6 +1478,7 @@ namespace ValsaRel
                 if (objWorkflow.DeleteWorkFlowLog(Convert.ToInt32(WorkFlowRules.Modules.ShortLeaves), TransNo))
                 {
                     objDB.CommitTrans(true);
+                    committed = true;
 
                     PayslipUserSetUp objUserSetUp = new PayslipUserSetUp(mProvider);
                     objUserSetUp.GetOtherWebUserSetup();
@@ -1518,6 +1523,7 @@ namespace ValsaRel
                 {
 
                     objDB.RollbackTrans(true);
+                    return false;
 
                 }
 
@@ -1526,8 +1532,9 @@ namespace ValsaRel
             }
             catch (Exception ex)
             {
-                objDB.RollbackTrans(true);
-                return false;
+                if (!committed)
+                    objDB.RollbackTrans(true);
+                return committed;
             }
         }
 
@@ -1890,7 +1897,7 @@ namespace ValsaRel
                 year = this.ReqDate.Year - 1;
             }
 
-            return GlobalFunctions.FormatDate(new DateTime(year, month, Day), 6);
+            return GlobalFunctions.FormatDate(new DateTime(year, month, Math.Min(Day, DateTime.DaysInMonth(year, month))), 6);
         }
 
         /// <summary>
@@ -2126,6 +2133,7 @@ namespace ValsaRel
                 if (!objWorkflow.DeleteWorkFlowLog(Convert.ToInt32(WorkFlowRules.Modules.ShortLeaves), TransNo))
                 {
                     objDB.RollbackTrans(true);
+                    return false;
                 }
                 objDB.CommitTrans(true);
 
