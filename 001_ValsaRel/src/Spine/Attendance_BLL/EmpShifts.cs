@@ -123,6 +123,8 @@ namespace ValsaRel
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MySQL:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+                    case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         sb.Append(" Select	Shifts.ShiftId,Shifts.ShiftCode, Shifts.intime, Shifts.outtime, Shifts.nshiftcutoff, EmpShifts.emp_code ");
                         sb.Append(" From	Shifts ");
                         sb.Append(" Left Join (Select * From	EmpShifts Where emp_code = ?) EmpShifts On EmpShifts.ShiftId = Shifts.ShiftId ");
@@ -178,7 +180,7 @@ namespace ValsaRel
             }
             catch (Exception ex)
             {
-                return ds.Tables[0];
+                return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
             }
         }
     }
