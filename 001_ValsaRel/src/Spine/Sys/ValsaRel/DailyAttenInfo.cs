@@ -266,7 +266,7 @@ namespace ValsaRel
                     GalroNor.dbType = pdbType;
                 }
 
-                IDatabase objDB = GalroNor.CreateFactory(pUserConnStr);
+                IDatabase objDB = GalroNor.CreateFactory(GlobalFunctions.ServerEncodeData(pUserConnStr));
 
                 recUpdated = 0;
 
