@@ -189,7 +189,7 @@ namespace ValsaRel
                 for (int i = 0; i < dv1.Count; i++)
                 {
                     DataView dv2 = new DataView();
-                    dv2 = dt1.DefaultView;
+                    dv2 = new DataView(dt1);
                     dv2.RowFilter = " ShiftCode='" + dv1[i]["ShiftCode"].ToString() + "'";
                     if (dv2.Count > 0)
                     {
@@ -242,7 +242,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
                     case (byte)(int)BraneBex.GetDatabaseType.Oracle:
-                        sb.Append(" select " + TopSelector + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
+                        sb.Append(" select " + (Empcount > 0 ? "* from ( select " : "") + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
                         sb.Append(" sum(LateMark) as CntLateMark, Max(EmpInfo.photo) as photo,AprEmpinfo.emp_t_code as Apremptcode,AprEmpinfo.emp_name as AprName from DailyAtten,EmpInfo ");
                         sb.Append(" INNER JOIN WorkFlow_EmpInfo  ON WorkFlow_EmpInfo.emp_code = empinfo.Emp_Code  ");
                         sb.Append(" INNER JOIN  WorkFlow_Rule  ON WorkFlow_Rule.w_Stage = 1    AND  WorkFlow_Rule.WorkModule_ID =" + (byte)SpineWorkFlow.WorkFlowRules.Modules.Attendance);
@@ -256,10 +256,11 @@ namespace ValsaRel
                         sb.Append(" ,WorkFlow_EmpInfo.apr_emp_code,AprEmpinfo.emp_t_code,AprEmpinfo.emp_name ");
                         sb.Append(" Having Sum(LateMark)<>0 ");
                         sb.Append(" Order by Sum(LateMark) desc,Max(EmpInfo.emp_name) ");
+                        if (Empcount > 0) sb.Append(" ) where rownum <= " + Empcount);
                         break;
                     case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
                     case (byte)(int)BraneBex.GetDatabaseType.MySQL:
-                        sb.Append(" select " + TopSelector + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
+                        sb.Append(" select " + (BraneBex.GDatabaseType == (byte)(int)BraneBex.GetDatabaseType.MySQL ? "" : TopSelector) + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
                         sb.Append(" sum(LateMark) as CntLateMark, Max(EmpInfo.photo) as photo,AprEmpinfo.emp_t_code as Apremptcode,AprEmpinfo.emp_name as AprName from DailyAtten,EmpInfo ");
                         sb.Append(" INNER JOIN WorkFlow_EmpInfo  ON WorkFlow_EmpInfo.emp_code = empinfo.Emp_Code  ");
                         sb.Append(" INNER JOIN  WorkFlow_Rule  ON WorkFlow_Rule.w_Stage = 1    AND  WorkFlow_Rule.WorkModule_ID = " + (byte)SpineWorkFlow.WorkFlowRules.Modules.Attendance);
@@ -273,6 +274,7 @@ namespace ValsaRel
                         sb.Append(" ,WorkFlow_EmpInfo.apr_emp_code,AprEmpinfo.emp_t_code,AprEmpinfo.emp_name ");
                         sb.Append(" Having Sum(LateMark)<>0 ");
                         sb.Append(" Order by Sum(LateMark) desc,Max(EmpInfo.emp_name) ");
+                        if (Empcount > 0 && BraneBex.GDatabaseType == (byte)(int)BraneBex.GetDatabaseType.MySQL) sb.Append(" limit " + Empcount);
                         break;
                 }
 
