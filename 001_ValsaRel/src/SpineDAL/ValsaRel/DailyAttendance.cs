@@ -164,7 +164,7 @@ namespace ValsaRel
 
             sb.Append(" LEFT JOIN empinfo Apr ON Attendence.AprCode=Apr.Emp_Code ");
             sb.Append(" LEFT JOIN Attendence_img  ON Attendence.SrNo=Attendence_img.SrNo ");
-            if (CallFor == "1")
+            if (CallFor == "1" || CallForRpt)
             {
                 sb.Append(" LEFT JOIN LocationStatusList on LocationStatusList.Srno = Attendence.srno ");
                 sb.Append(" and LocationStatusList.emp_code = Attendence.emp_code ");
