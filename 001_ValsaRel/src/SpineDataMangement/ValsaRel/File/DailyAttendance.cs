@@ -63,6 +63,7 @@ namespace ValsaRel
                 sb.Append(" ,case when BodyTemp is null then 0.00 else BodyTemp end BodyTemp ");                 
                 switch (BraneBex.GDatabaseType)
                 {
+                    case 1:
                     case 2: // MS ACCESS
                         sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsLost))), ':','.') as m_EffHrsLost ");
                         sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsUsed))), ':','.') as m_EffHrsUsed ");
@@ -133,19 +134,19 @@ namespace ValsaRel
                                 sb.Append(" , case when In_Out='I' and LAG(In_Out,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) = 'O' ");
                                 sb.Append(" and " + attendence + ".Swipedt= LAG(" + attendence + ".Swipedt,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) ");
                                 sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) then ");
-                                sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy )),'hh24:mi')  else null end  m_EffHrsLost ");
+                                sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy )),'hh24:mi')  else null end  m_EffHrsLost ");
 
                                 sb.Append(" , case when In_Out='O' and LAG(In_Out, 1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime," + attendence + ".OrderBy ) = 'I' ");
                                 sb.Append(" and " + attendence + ".Swipedt= LAG(" + attendence + ".Swipedt,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) ");
                                 sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) then ");
-                                sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy )),'hh24:mi') else null end m_EffHrsUsed ");
+                                sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy )),'hh24:mi') else null end m_EffHrsUsed ");
                             }
                             else if (IsEffLostHrsChecked == "Y" && IsEffUsedHrsChecked == "N")
                             {
                                 sb.Append(" , case when In_Out='I' and LAG(In_Out,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) = 'O' ");
                                 sb.Append(" and " + attendence + ".Swipedt= LAG(" + attendence + ".Swipedt,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) ");
                                 sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) then ");
-                                sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy )),'hh24:mi') else null end m_EffHrsLost ");
+                                sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy )),'hh24:mi') else null end m_EffHrsLost ");
                                 sb.Append(", NULL as m_EffHrsUsed ");
                             }
                             else if (IsEffLostHrsChecked == "N" && IsEffUsedHrsChecked == "Y")
@@ -154,7 +155,7 @@ namespace ValsaRel
                                 sb.Append(" , case when In_Out='O' and LAG(In_Out, 1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime," + attendence + ".OrderBy ) = 'I' ");
                                 sb.Append(" and " + attendence + ".Swipedt= LAG(" + attendence + ".Swipedt,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) ");
                                 sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy ) then ");
-                                sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy )),'hh24:mi') else null end m_EffHrsUsed ");
+                                sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, " + attendence + ".entrydatetime, " + attendence + ".OrderBy )),'hh24:mi') else null end m_EffHrsUsed ");
                             }
                             else
                             {
