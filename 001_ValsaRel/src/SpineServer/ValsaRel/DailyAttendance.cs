@@ -114,6 +114,10 @@ namespace ValsaRel
                             {
                                 mSwipeDt1 = Convert.ToString(objDsInEntry.Tables[0].Rows[0]["dt"]);
                             }
+                            else
+                            {
+                                mSwipeDt1 = mDt;
+                            }
 
                             sb = new StringBuilder();
                             sb.Append(" SELECT EntryDateTime maxTime ");
@@ -205,7 +209,7 @@ namespace ValsaRel
                                 switch (BraneBex.GDatabaseType)
                                 {
                                     case (int)BraneBex.GetDatabaseType.PostgreeDB:
-                                        mCmd1.Parameters["@EntryTime"].Value = new DateTime(mShiftInTime.Hour, mShiftInTime.Minute, mShiftInTime.Second);
+                                        mCmd1.Parameters["@EntryTime"].Value = new TimeSpan(mShiftInTime.Hour, mShiftInTime.Minute, mShiftInTime.Second);
                                         break;
                                     case (int)BraneBex.GetDatabaseType.SqlServer:
                                     case (int)BraneBex.GetDatabaseType.Oracle:
@@ -275,6 +279,10 @@ namespace ValsaRel
                             if (objDsInEntry.Tables[0].Rows.Count > 0)
                             {
                                 mSwipeDt1 = Convert.ToString(objDsInEntry.Tables[0].Rows[0]["dt"]);
+                            }
+                            else
+                            {
+                                mSwipeDt1 = mDt;
                             }
 
                             sb = new StringBuilder();
@@ -371,7 +379,7 @@ namespace ValsaRel
                                 switch (BraneBex.GDatabaseType)
                                 {
                                     case (int)BraneBex.GetDatabaseType.PostgreeDB:
-                                        mCmd1.Parameters["@EntryTime"].Value = new DateTime(mShiftOutTime.Hour, mShiftOutTime.Minute, mShiftOutTime.Second);
+                                        mCmd1.Parameters["@EntryTime"].Value = new TimeSpan(mShiftOutTime.Hour, mShiftOutTime.Minute, mShiftOutTime.Second);
                                         break;
                                     case (int)BraneBex.GetDatabaseType.SqlServer:
                                     case (int)BraneBex.GetDatabaseType.Oracle:
@@ -568,7 +576,7 @@ namespace ValsaRel
                             sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
                             sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
                             sb.Append(" and otapprovalextn.appstatus = 'A' ");
-                            sb.Append(" and otapprovalextn.othrsbyhod > 0 ");
+                            sb.Append(" and otapprovalextn.COPlusHrsHOD > 0 ");
                             sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?) ");
                             if (mfilters != "")
                             {
@@ -634,6 +642,11 @@ namespace ValsaRel
                 mCmd1.Parameters.Add("@dtTo", OleDbType.Date);
                 mCmd1.Parameters["@dtfrom"].Value = Convert.ToDateTime(FromDate);
                 mCmd1.Parameters["@dtTo"].Value = Convert.ToDateTime(ToDate);
+                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MsAccess)
+                {
+                    mCmd1.Parameters.Add("@dtfrom2", OleDbType.Date).Value = Convert.ToDateTime(FromDate);
+                    mCmd1.Parameters.Add("@dtTo2", OleDbType.Date).Value = Convert.ToDateTime(ToDate);
+                }
 
                 objDB.ExecNonQuery(mCmd1.CommandText, (System.Data.Common.DbParameterCollection)mCmd1.Parameters);
 
