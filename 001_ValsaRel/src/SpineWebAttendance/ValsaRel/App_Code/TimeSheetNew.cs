@@ -394,6 +394,7 @@ namespace ValsaRel
         #region "UnLockTimeSheet"
         public bool UnLockTimeSheet(int pSheetMastId, int pEmp_code, string pTimesheetPeriod)
         {
+            bool committed = false;
             try
             {
                 BraneBex.GetCommand(ref mCmd1);
@@ -432,6 +433,7 @@ namespace ValsaRel
                 if (objWorkflow.DeleteWorkFlowLog(Convert.ToInt32(SpineWorkFlow.WorkFlowRules.Modules.Time_Sheet), pSheetMastId))
                 {
                     objDB.CommitTrans(true);
+                    committed = true;
                     string emailNotification;
                     string strMessage = "";
                     string subject = "";
@@ -510,8 +512,11 @@ namespace ValsaRel
             }
             catch (Exception ex)
             {
-                objDB.RollbackTrans(true);
-                return false;
+                if (!committed)
+                {
+                    objDB.RollbackTrans(true);
+                }
+                return committed;
             }
             finally
             {
