@@ -625,9 +625,8 @@ namespace ValsaRel
                         mCmd1.Parameters.Add("@Dt", OleDbType.Date).Value = mDt;
                         objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
 
-                        if (Information.IsDate(empArr[2].ToString()))
                         {
-                            if ((DateTime)(mDt.Date) == Convert.ToDateTime(empArr[2].ToString()))
+                            if (Information.IsDate(empArr[2].ToString()) && (DateTime)(mDt.Date) == Convert.ToDateTime(empArr[2].ToString()))
                             {
                                 mCmd1.Parameters.Clear();
                                 sb.Remove(0, sb.Length);
