@@ -32,7 +32,7 @@ namespace ValsaRel
                 {
                     case 2:
                     case 4:
-                        sb.Append(" SELECT CONVERT(varchar(3),DATENAME(MONTH,DayWisePropSum.transdate)) label, sum(dayfactor) value ");
+                        sb.Append(BraneBex.GDatabaseType == 4 ? " SELECT DATE_FORMAT(DayWisePropSum.transdate,'%b') label, sum(dayfactor) value " : " SELECT CONVERT(varchar(3),DATENAME(MONTH,DayWisePropSum.transdate)) label, sum(dayfactor) value ");
                         sb.Append(" FROM TimeSheetMast INNER JOIN empinfo ");
                         sb.Append(" ON TimeSheetMast.emp_code=empinfo.emp_code ");
                         sb.Append(" INNER JOIN TimeSheetMastList ");
@@ -77,7 +77,7 @@ namespace ValsaRel
                             sb.Append(TimeSheetModuleId);
                             sb.Append(" ) ");
                         }
-                        sb.Append(" GROUP BY DATENAME(MONTH,DayWisePropSum.transdate), FORMAT(DayWisePropSum.transdate ,'MM') ");
+                        sb.Append(BraneBex.GDatabaseType == 4 ? " GROUP BY DATE_FORMAT(DayWisePropSum.transdate,'%b'), DATE_FORMAT(DayWisePropSum.transdate,'%m') " : " GROUP BY DATENAME(MONTH,DayWisePropSum.transdate), FORMAT(DayWisePropSum.transdate ,'MM') ");
                         break;
 
                     case 3:
@@ -85,7 +85,7 @@ namespace ValsaRel
                         sb.Append(" FROM TimeSheetMast INNER JOIN empinfo ");
                         sb.Append(" ON TimeSheetMast.emp_code=empinfo.emp_code INNER JOIN TimeSheetMastList ");
                         sb.Append(" ON TimeSheetMast.sheetmastid=TimeSheetMastList.sheetmastid INNER JOIN DayWisePropSum ");
-                        sb.Append(" ON TimeSheetMast.sheetmastid=DayWisePropSum.sheetmastid INNER JOIN EmpGroup ");
+                        sb.Append(" ON TimeSheetMastList.projid=DayWisePropSum.masterval AND TimeSheetMast.sheetmastid=DayWisePropSum.sheetmastid INNER JOIN EmpGroup ");
                         sb.Append(" ON EmpGroup.GroupID= DayWisePropSum.MasterVal ");
                         sb.Append(" WHERE DayWisePropSum.transdate >= ? AND DayWisePropSum.transdate <= ? ");
                         sb.Append(" AND TimeSheetMast.AppStatus='A' AND TimeSheetMastList.Invoiceable= 1 ");
@@ -186,7 +186,7 @@ namespace ValsaRel
                 {
                     case 2:
                     case 4:
-                        sb.Append(" SELECT convert(varchar(3),DATENAME(MONTH,dt)) label, COUNT( DISTINCT tt.emp_code) value from ( ");
+                        sb.Append(BraneBex.GDatabaseType == 4 ? " SELECT DATE_FORMAT(dt,'%b') label, COUNT( DISTINCT tt.emp_code) value from ( " : " SELECT convert(varchar(3),DATENAME(MONTH,dt)) label, COUNT( DISTINCT tt.emp_code) value from ( ");
                         sb.Append(" SELECT DailyAtten.dt, DailyAtten.emp_code FROM DailyAtten INNER JOIN empinfo ");
                         sb.Append(" ON DailyAtten.emp_code=empinfo.emp_code LEFT JOIN ( SELECT DISTINCT TimesheetMast.emp_code ");
                         sb.Append(" FROM ( TimesheetMast INNER JOIN TimesheetMastList ");
@@ -235,8 +235,11 @@ namespace ValsaRel
                         {
                             sb.Append(" AND EmpGroup.GroupAccNo5 = ? ");
                         }
-                        sb.Append(" GROUP BY DATENAME(MONTH,dt), FORMAT(dt,'MM') ");
-                        sb.Append(" option (maxrecursion 0) ");
+                        sb.Append(BraneBex.GDatabaseType == 4 ? " GROUP BY DATE_FORMAT(dt,'%b'), DATE_FORMAT(dt,'%m') " : " GROUP BY DATENAME(MONTH,dt), FORMAT(dt,'MM') ");
+                        if (BraneBex.GDatabaseType != 4)
+                        {
+                            sb.Append(" option (maxrecursion 0) ");
+                        }
                         break;
 
                     case 3:
@@ -345,7 +348,7 @@ namespace ValsaRel
                 {
                     case 2:
                     case 4:
-                        sb.Append(" SELECT CONVERT(varchar(3), DATENAME(MONTH,DayWisePropSum.TransDate)) label , ");
+                        sb.Append(BraneBex.GDatabaseType == 4 ? " SELECT DATE_FORMAT(DayWisePropSum.TransDate,'%b') label , " : " SELECT CONVERT(varchar(3), DATENAME(MONTH,DayWisePropSum.TransDate)) label , ");
                         sb.Append(" COUNT(DISTINCT workflow_log.apr_emp_code) value ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo ");
                         sb.Append(" ON DayWisePropSum.EmpCode = empinfo.emp_code INNER JOIN TimeSheetMast ");
@@ -396,7 +399,7 @@ namespace ValsaRel
                             sb.Append(TimeSheetModuleId);
                             sb.Append(" ) ");
                         }
-                        sb.Append(" GROUP BY DATENAME(MONTH,DayWisePropSum.TransDate), FORMAT(DayWisePropSum.TransDate,'MM') ");
+                        sb.Append(BraneBex.GDatabaseType == 4 ? " GROUP BY DATE_FORMAT(DayWisePropSum.TransDate,'%b'), DATE_FORMAT(DayWisePropSum.TransDate,'%m') " : " GROUP BY DATENAME(MONTH,DayWisePropSum.TransDate), FORMAT(DayWisePropSum.TransDate,'MM') ");
                         break;
 
                     case 3:
