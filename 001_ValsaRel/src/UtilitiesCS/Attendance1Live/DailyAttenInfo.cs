@@ -329,7 +329,8 @@ namespace ValsaRel
                     this.CompMinHrs = Convert.ToDecimal(Conversion.Val(rd["CompMinHrs"] + ""));
                     this.LatemarkIn = Convert.ToDecimal(Conversion.Val(rd["LatemarkIn"] + ""));
                     this.LatemarkOut = Convert.ToDecimal(Conversion.Val(rd["LatemarkOut"] + ""));
-                    this.DayLock = Convert.ToInt32(rd["DayLock"]);
+                    if (rd["DayLock"] != System.DBNull.Value)
+                        this.DayLock = Convert.ToInt32(rd["DayLock"]);
                     if (rd["InLateMark"] != System.DBNull.Value)
                         this.InLateMark = Convert.ToDecimal(Conversion.Val(rd["InLateMark"] + ""));
                     if (rd["OutLateMark"] != System.DBNull.Value)
