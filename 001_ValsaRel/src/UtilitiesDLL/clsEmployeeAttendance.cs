@@ -209,7 +209,7 @@ namespace ValsaRel
                         sb.Append(" 'O','On Hold',");
                         sb.Append(" 'R','Rejected',");
                         sb.Append(" 'A','Approved',");
-                        sb.Append(" 'L','Lapsed') AS AppFlag, ");
+                        sb.Append(" 'L','Lapsed') AS appstatus, ");
                         break;
                     default:
                         break;
