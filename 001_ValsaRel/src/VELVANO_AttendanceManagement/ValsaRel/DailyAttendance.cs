@@ -292,7 +292,7 @@ namespace ValsaRel
                 sb.Append(" \"LT Hrs.\", ");
                 sb.Append(sbCast.ToString().Replace("ColumnName", "ActOTHrs"));
                 sb.Append(" as ");
-                sb.Append(" \"Tot. Hrs.\", ");
+                sb.Append(" \"Act. OT Hrs.\", ");
                 sb.Append(sbCast.ToString().Replace("ColumnName", "EffectiveHrs"));
                 sb.Append(" as ");
                 sb.Append(" \"Eff. Hrs.\", ");
