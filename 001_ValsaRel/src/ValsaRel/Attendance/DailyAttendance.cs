@@ -444,8 +444,8 @@ namespace ValsaRel
                 {
                     mCmd1.Parameters.Add("@FromTime", OleDbType.DBTimeStamp);
                     mCmd1.Parameters.Add("@ToTime", OleDbType.DBTimeStamp);
-                    mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(mfromtimeNULL);
-                    mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(mtotimeNULL);
+                    mCmd1.Parameters["@FromTime"].Value = Convert.ToDateTime(BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle ? mfromtime : mfromtimeNULL);
+                    mCmd1.Parameters["@ToTime"].Value = Convert.ToDateTime(BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle ? mtotime : mtotimeNULL);
                 }
                 mDs = new DataSet();
                 mDs = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters);
