@@ -62,11 +62,11 @@ namespace ValsaRel
                     {
                         case 2:    //SqlProvider
                         case 4:    // Access  
-                            sb.Append(" SELECT 0 shiftid, '' shiftcode, NULL intime, NULL outtime, NULL nshiftcutoff, '' Remark ");
+                            sb.Append(" SELECT 0 shiftid, '' shiftcode, NULL intime, NULL outtime, NULL nshiftcutoff, '' Remark " + (includeTotalHrs ? ", NULL TotalHrs " : ""));
                             sb.Append(" UNION ALL ");
                             break;
                         case 3:     //MySQL  
-                            sb.Append(" SELECT 0 shiftid, '' shiftcode, NULL intime, NULL outtime, NULL nshiftcutoff, '' Remark FROM DUAL ");
+                            sb.Append(" SELECT 0 shiftid, '' shiftcode, NULL intime, NULL outtime, NULL nshiftcutoff, '' Remark " + (includeTotalHrs ? ", NULL TotalHrs " : "") + "FROM DUAL ");
                             sb.Append(" UNION ALL ");
                             break;
                   }
