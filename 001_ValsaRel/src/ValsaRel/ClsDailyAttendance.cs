@@ -9,6 +9,7 @@ using System.Data.OleDb;
 using System.Web;
 using System.Data.SqlClient;
 using System.Net.Mail;
+using System.Globalization;
 
 
 namespace ValsaRel
@@ -72,7 +73,7 @@ namespace ValsaRel
                         if (i == 0)
                         {
                             iTime = Convert.ToDateTime(dv1[i]["EntryDateTime"]);
-                            dv2.RowFilter = "EntryDateTime <#" + iTime + "# and In_Out = 'I' AND MyFlag = 'N'";
+                            dv2.RowFilter = "EntryDateTime <#" + iTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "# and In_Out = 'I' AND MyFlag = 'N'";
                             dt1 = dv2.ToTable();
                             if (dt1.Rows.Count > 0)
                             {
@@ -95,7 +96,7 @@ namespace ValsaRel
                         else
                         {
                             iTime = Convert.ToDateTime(dv1[i]["EntryDateTime"]);
-                            dv2.RowFilter = "EntryDateTime <#" + iTime + "# and EntryDateTime >=#" + oDateTime + "# and In_Out = 'I' AND MyFlag = 'N'";
+                            dv2.RowFilter = "EntryDateTime <#" + iTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "# and EntryDateTime >=#" + oDateTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "# and In_Out = 'I' AND MyFlag = 'N'";
                             dt1 = dv2.ToTable();
                             if (dt1.Rows.Count > 0)
                             {
@@ -198,7 +199,7 @@ namespace ValsaRel
                         }
                         break;
                     case 3: // Access
-                        aggTs = CalculateEffectiveHours_Old(mEmpCode, null, fromDateTime, toDateTime);
+                        aggTs = CalculateEffectiveHours_Old(mEmp_code, SwipeDt, fromDateTime, toDateTime);
                         break;
                 }
                 return aggTs;
@@ -289,7 +290,7 @@ namespace ValsaRel
                         }
                         break;
                     case 3: // Access
-                        aggTs = CalculateEffectiveHours_Old(mEmpCode, null, fromDateTime, toDateTime);
+                        aggTs = CalculateEffectiveHours_Old(mEmp_code, SwipeDt, fromDateTime, toDateTime);
                         break;
                 }
                 return aggTs;
@@ -531,7 +532,7 @@ namespace ValsaRel
                         }
                         break;
                     case 3: // Access
-                        aggTs = CalculateEffectiveHours_Old(mEmpCode, null, fromDateTime, toDateTime);
+                        aggTs = CalculateEffectiveHours_Old(mEmp_code, SwipeDt, fromDateTime, toDateTime);
                         break;
                 }
                 return aggTs;
@@ -585,7 +586,7 @@ namespace ValsaRel
                     mCmd1.Parameters.Add("@fromDateTime", OleDbType.DBTimeStamp).Value = Convert.ToDateTime(fromDateTime);
                     mCmd1.Parameters.Add("@toDateTime", OleDbType.DBTimeStamp).Value = Convert.ToDateTime(toDateTime);
                 }
-                sb.Append(" order by Attendence.EntryDateTime ");
+                sb.Append(" order by Attendence.emp_code, Attendence.EntryDateTime ");
 
                 mCmd1.CommandText = sb.ToString();
                 ds = new DataSet();
@@ -598,6 +599,13 @@ namespace ValsaRel
                 {
                     for (; j < dv.Count; j++)
                     {
+                        if (j > 0 && Convert.ToString(dv[j]["emp_code"]) != Convert.ToString(dv[j - 1]["emp_code"]))
+                        {
+                            inIndex = 0;
+                            outIndex = 0;
+                            InRow = "";
+                            OutRow = "";
+                        }
                         if (Convert.ToString(dv[j]["In_Out"]).ToUpper() == "I")
                         {
                             if (inIndex > 0)
