@@ -88,27 +88,28 @@ namespace ValsaRel
                 mUpdateValues = mUpdateValues.Replace("SHIFT_DINNER", "0");
                 mUpdateValues = mUpdateValues.Replace("SHIFT_TEA", "0");
                 mUpdateValues = mUpdateValues.Replace("@@empcode", "1");
-                CondValues = CondValues.Replace("@@empcode", "0");
+                string mCondValues = CondValues;
+                mCondValues = mCondValues.Replace("@@empcode", "0");
                 switch (BraneBex.GDatabaseType)
                 {
                     case 2:
                         mUpdateValues = mUpdateValues.Replace("@@tdate", "convert(datetime ,'" + TorriTix.GlobalFunctions.getDateTimeNow() + "')");
-                        CondValues = CondValues.Replace("@@tdate", "convert(datetime ,'" + TorriTix.GlobalFunctions.getDateTimeNow() + "')");
+                        mCondValues = mCondValues.Replace("@@tdate", "convert(datetime ,'" + TorriTix.GlobalFunctions.getDateTimeNow() + "')");
                         break;
                     case 3:
-                        mUpdateValues = mUpdateValues.Replace("@@tdate", "to_date('" + TorriTix.GlobalFunctions.getDateTimeNow() + "', 'dd.MM.YYYY')");
-                        CondValues = CondValues.Replace("@@tdate", "to_date('" + TorriTix.GlobalFunctions.getDateTimeNow() + "', 'dd.MM.YYYY')");
+                        mUpdateValues = mUpdateValues.Replace("@@tdate", "to_date('" + TorriTix.GlobalFunctions.getDateTimeNow().ToString("dd.MM.yyyy") + "', 'dd.MM.YYYY')");
+                        mCondValues = mCondValues.Replace("@@tdate", "to_date('" + TorriTix.GlobalFunctions.getDateTimeNow().ToString("dd.MM.yyyy") + "', 'dd.MM.YYYY')");
                         break;
                     case 4:
                         mUpdateValues = mUpdateValues.Replace("@@tdate", "CAST('" + TorriTix.GlobalFunctions.getDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss") + "' AS DATETIME)");
-                        CondValues = CondValues.Replace("@@tdate", "CAST('" + TorriTix.GlobalFunctions.getDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss") + "' AS DATETIME)");
+                        mCondValues = mCondValues.Replace("@@tdate", "CAST('" + TorriTix.GlobalFunctions.getDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss") + "' AS DATETIME)");
                         break;
                 }
                 sb = new StringBuilder();
                 sb.Append(" Update DailyAtten SET ");
                 sb.Append(mUpdateValues);
                 sb.Append(" Where emp_code=0 AND ("); 
-                sb.Append(CondValues);
+                sb.Append(mCondValues);
                 sb.Append(")");
 
                 BraneBex.GetCommand(ref mCmd1);
