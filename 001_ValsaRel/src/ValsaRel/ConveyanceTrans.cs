@@ -62,6 +62,7 @@ namespace ValsaRel
         public bool SaveConveyanceTrans(bool IsLapsed = false, bool HRFinalAction = false)
         {
             int mAction = 0, mStage = 0;
+            bool mCommitted = false;
             try
             {
                 sb = new StringBuilder();
@@ -215,6 +216,7 @@ namespace ValsaRel
                     #endregion
 
                     objDB.CommitTrans(true);
+                    mCommitted = true;
 
                     #region Send Mail
                     string mPreference = string.Empty;
@@ -409,6 +411,8 @@ namespace ValsaRel
             catch (Exception)
             {
                 //rollback when error occured
+                if (mCommitted)
+                    return true;
                 objDB.RollbackTrans(true);
                 return false;
             }
@@ -471,6 +475,7 @@ namespace ValsaRel
             }
             catch (Exception)
             {
+                objDB.RollbackTrans(true);
                 return false;
             }
         }
