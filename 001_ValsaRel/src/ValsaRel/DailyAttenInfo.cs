@@ -464,14 +464,14 @@ namespace ValsaRel
         {
             try
             {
-                sb = new StringBuilder();
-                BraneBex.GetCommand(ref mCmd1);
-                sb.Append(" Update LocationStatusList Set FenceFlag = ? Where TransId = ? ");
-                mCmd1.CommandText = sb.ToString();
-                mCmd1.Parameters.Clear();
-                mCmd1.Parameters.Add("@FenceFlag", OleDbType.TinyInt).Value = FenceFlag;
-                mCmd1.Parameters.Add("@TransId", OleDbType.Integer).Value = TransID;
-                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                StringBuilder sbFence = new StringBuilder();
+                OleDbCommand cmdFence = new OleDbCommand();
+                sbFence.Append(" Update LocationStatusList Set FenceFlag = ? Where TransId = ? ");
+                cmdFence.CommandText = sbFence.ToString();
+                cmdFence.Parameters.Clear();
+                cmdFence.Parameters.Add("@FenceFlag", OleDbType.TinyInt).Value = FenceFlag;
+                cmdFence.Parameters.Add("@TransId", OleDbType.Integer).Value = TransID;
+                objDB.ExecNonQuery(cmdFence.CommandText, cmdFence.Parameters);
                 return true;
             }
             catch (Exception exc)
