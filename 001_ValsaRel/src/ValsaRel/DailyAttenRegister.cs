@@ -569,7 +569,7 @@ namespace ValsaRel
                                     }
                                 }
                             }
-                            else
+                            if (Convert.ToString(dr["UDAType1"]) != "WO")
                             {
                                 if (templateDS.Tables["PaidHoliday"].DefaultView.Count > 0)
                                 {
@@ -820,16 +820,16 @@ namespace ValsaRel
 
 
                                 sb.Remove(0, sb.Length);
-                                sb.Append(" Insert into DailyAtten ");
+                                sb.Append(" Insert into " + mDAType + " ");
                                 sb.Append(" (srno,ShiftId,ShiftInTime,ShiftOutTime,InTime,OutTime,TotHrs,");
-                                sb.Append(" LateHrs,EarlyHrs,ExtraHrs,OtHrs,DAType1,UDAType1,DailyAtten.Portion,DAType2,Remarks,");
+                                sb.Append(" LateHrs,EarlyHrs,ExtraHrs,OtHrs,DAType1,UDAType1," + mDAType + ".Portion,DAType2,Remarks,");
                                 sb.Append(" VehicleID,LateMark,gr_code,br_code,dept,CardPunch,");
                                 sb.Append(" InOTApprov,OutOTApprov,nOtHrs,UploadId,UDAType2,emp_code,Dt) Values  ");
                                 sb.Append(" (?, ?, ?, ?, ?, ?, ?, ");
                                 sb.Append(" ?, ?, ?, ?, ?, ?, ?, ?,");
                                 sb.Append(" ?, ?, ?, ?, ?, ?,");
                                 sb.Append(" ?, ?, ?, ?, ?, ?, ?, ? ) ");
-                                nextsrno = DbCommon.GetMaxID("DailyAtten", "srno", mProvider);
+                                nextsrno = DbCommon.GetMaxID(mDAType, "srno", mProvider);
                                 mCmd1.CommandText = sb.ToString();
                                 mCmd1.Parameters.Clear();
                                 mCmd1.Parameters.Add("@srno", OleDbType.Integer);
@@ -881,6 +881,7 @@ namespace ValsaRel
                                                 mCmd1.Parameters["@ShiftInTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["NInTime"]);
                                                 mCmd1.Parameters["@ShiftOutTime"].Value = Convert.ToDateTime(templateDS.Tables["ShiftTrans"].DefaultView[j]["NOutTime"]);
                                             }
+                                            break;
                                         }
                                     }
                                 }
@@ -914,7 +915,7 @@ namespace ValsaRel
                                     }
                                    
                                 }
-                                else
+                                if (!"WO".Equals(mCmd1.Parameters["@UDAType1"].Value))
                                 {
                                     if (templateDS.Tables["PaidHoliday"].DefaultView.Count > 0)
                                     {
@@ -1002,7 +1003,7 @@ namespace ValsaRel
 
                 mCmd1.Parameters.Add(par1);
                 mCmd1.Parameters.Add(par2);
-                if (BraneBex.GDatabaseType == 2) //SQL Server Database
+                if (BraneBex.GDatabaseType == 2 || BraneBex.GDatabaseType == 1) //SQL Server and Access Databases
                 {
                     DateTime mInTime1 = new DateTime(1900, 1, 1, mInTime.Hour, mInTime.Minute, 0);
                     DateTime mInTime2 = new DateTime(1900, 1, 1, mInTime.Hour, mInTime.Minute, 0);
