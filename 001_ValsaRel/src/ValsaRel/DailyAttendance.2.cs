@@ -151,7 +151,8 @@ namespace ValsaRel
         private double GetTimeDiff(TimeSpan t1, TimeSpan t2)
         {
             TimeSpan tempTime = t1.Subtract(t2);
-            double a = Convert.ToDouble(tempTime.Hours + "." + Strings.Right("0" + Math.Abs(tempTime.Minutes), 2));
+            double a = Convert.ToDouble(Math.Abs(tempTime.Hours) + "." + Strings.Right("0" + Math.Abs(tempTime.Minutes), 2));
+            if (tempTime.Hours < 0 || tempTime.Minutes < 0) a = a * -1;
             return a;
         }
 
@@ -232,6 +233,10 @@ namespace ValsaRel
 
             TimeSpan tempTime = t1.Subtract(t2);
             double a = Convert.ToDouble(Math.Abs(tempTime.Hours) + "." + Strings.Right("0" + Math.Abs(tempTime.Minutes), 2));
+            if (AllowNegetiveVal == true && (tempTime.Days < 0 || tempTime.Hours < 0 || tempTime.Minutes < 0))
+            {
+                a = a * -1;
+            }
             if (AllowNegetiveVal == false)
             {
                 if (tempTime.Days >= 0 && tempTime.Hours >= 0 && tempTime.Minutes >= 0)
@@ -331,6 +336,10 @@ namespace ValsaRel
 
             double valdiff = Convert.ToDouble(Math.Abs(diff.Hours) + "." + Strings.Right("0" + Math.Abs(diff.Minutes), 2));
 
+            if (AllowNegetiveVal == true && (diff.Days < 0 || diff.Hours < 0 || diff.Minutes < 0))
+            {
+                valdiff = valdiff * -1;
+            }
             if (AllowNegetiveVal == false)
             {
                 if (diff.Days >= 0 && diff.Hours >= 0 && diff.Minutes >= 0)
@@ -689,14 +698,14 @@ namespace ValsaRel
 
                                 break;
                             case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
-                                sb.Append(" AND ( to_char(DailyAtten.InTime,'hh24') >= ? AND  to_char(DailyAtten.InTime,'mi') >= ?) ");
-                                sb.Append(" AND ( to_char(DailyAtten.InTime,'hh24') <= ? AND  to_char(DailyAtten.InTime,'mi') <= ?) ");
+                                sb.Append(" AND ( to_number(to_char(DailyAtten.InTime,'hh24')) * 60 + to_number(to_char(DailyAtten.InTime,'mi')) >= ? * 60 + ?) ");
+                                sb.Append(" AND ( to_number(to_char(DailyAtten.InTime,'hh24')) * 60 + to_number(to_char(DailyAtten.InTime,'mi')) <= ? * 60 + ?) ");
 
                                 break;
                             case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
 
-                                sb.Append(" AND ( HOUR(DailyAtten.InTime) >= ? AND  MINUTE(DailyAtten.InTime) >= ?) ");
-                                sb.Append(" AND ( HOUR(DailyAtten.InTime) <= ? AND  MINUTE(DailyAtten.InTime) <= ?) ");
+                                sb.Append(" AND ( HOUR(DailyAtten.InTime) * 60 + MINUTE(DailyAtten.InTime) >= ? * 60 + ?) ");
+                                sb.Append(" AND ( HOUR(DailyAtten.InTime) * 60 + MINUTE(DailyAtten.InTime) <= ? * 60 + ?) ");
 
                                 break;
 
@@ -764,14 +773,14 @@ namespace ValsaRel
 
                                 break;
                             case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
-                                sb.Append(" AND ( to_char(DailyAtten.OutTime,'hh24') >= ? AND  to_char(DailyAtten.OutTime,'mi') >= ?) ");
-                                sb.Append(" AND ( to_char(DailyAtten.OutTime,'hh24') <= ? AND  to_char(DailyAtten.OutTime,'mi') <= ?) ");
+                                sb.Append(" AND ( to_number(to_char(DailyAtten.OutTime,'hh24')) * 60 + to_number(to_char(DailyAtten.OutTime,'mi')) >= ? * 60 + ?) ");
+                                sb.Append(" AND ( to_number(to_char(DailyAtten.OutTime,'hh24')) * 60 + to_number(to_char(DailyAtten.OutTime,'mi')) <= ? * 60 + ?) ");
 
                                 break;
                             case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
 
-                                sb.Append(" AND ( HOUR(DailyAtten.OutTime) >= ? AND  MINUTE(DailyAtten.OutTime) >= ?) ");
-                                sb.Append(" AND ( HOUR(DailyAtten.OutTime) <= ? AND  MINUTE(DailyAtten.OutTime) <= ?) ");
+                                sb.Append(" AND ( HOUR(DailyAtten.OutTime) * 60 + MINUTE(DailyAtten.OutTime) >= ? * 60 + ?) ");
+                                sb.Append(" AND ( HOUR(DailyAtten.OutTime) * 60 + MINUTE(DailyAtten.OutTime) <= ? * 60 + ?) ");
 
 
                                 break;
