@@ -222,7 +222,7 @@ namespace ValsaRel
                         }
                         break;
                     case 3:
-                        sbFrom.Append("FROM empinfo,DivisionMaster,EmpCategory,EmpGroup,EmpUnit ");
+                        sbFrom.Append("FROM empinfo,DivisionMaster,EmpCategory,EmpGroup,EmpUnit, ");
                         sbFrom.Append("DesigMaster,BankMaster,DailyAtten ");
                         sbFrom.Append("Where 1=1 And empinfo.DivisionId = DivisionMaster.DivisionId(+) ");
                         sbFrom.Append("And empinfo.CategoryID = EmpCategory.CategoryID(+) ");
@@ -244,7 +244,7 @@ namespace ValsaRel
                             sb.Append(",udatype1 ");
                         }
                         sb.Append(sbFrom);
-                        sb.Append("WHERE portion=1 and 1=1 ");
+                        sb.Append("AND portion=1 and 1=1 ");
                         mCmd1.Parameters.Clear();
                         if (FrmDt != "" && ToDt != "")
                         {
@@ -307,7 +307,7 @@ namespace ValsaRel
                         }
                         sb.Append(sbFrom);
 
-                        sb.Append("WHERE portion<>1 and datype1<>'---' and 1=1 ");
+                        sb.Append("AND portion<>1 and datype1<>'---' and 1=1 ");
 
                         if (FrmDt != "" && ToDt != "")
                         {
@@ -370,7 +370,7 @@ namespace ValsaRel
                         }
                         sb.Append(sbFrom);
 
-                        sb.Append("WHERE portion<>1 and datype2<>'---' and 1=1 ");
+                        sb.Append("AND portion<>1 and datype2<>'---' and 1=1 ");
 
                         if (FrmDt != "" && ToDt != "")
                         {
