@@ -171,7 +171,7 @@ namespace ValsaRel
 
                         GlobalFunctions.SetEmployeeStatus(ref mCmd1, ref sb, strEmpStatus, "empinfo");
                         sb.Append("group by empinfo." + mId + " ");
-                        sb.Append("union ");
+                        sb.Append("union all ");
                         sb.Append("select empinfo." + mId + ",'MDL' as Analysis, ");
                         sb.Append("sum(dailyatten.portion) as CNT ");
                         sb.Append("from dailyatten inner join empinfo ");
@@ -229,6 +229,8 @@ namespace ValsaRel
                         }
                         mCmd1.Parameters.Add("@FrDt1", OleDbType.DBDate);
                         mCmd1.Parameters.Add("@ToDt1", OleDbType.DBDate);
+                        mCmd1.Parameters["@FrDt1"].Value = mFrDt;
+                        mCmd1.Parameters["@ToDt1"].Value = mToDt;
                         GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo", "");
                         sb.Append(" group by empinfo." + mId + " ");
                         sb.Append("union ");
@@ -245,6 +247,8 @@ namespace ValsaRel
                         }
                         mCmd1.Parameters.Add("@FrDt2", OleDbType.DBDate);
                         mCmd1.Parameters.Add("@ToDt2", OleDbType.DBDate);
+                        mCmd1.Parameters["@FrDt2"].Value = mFrDt;
+                        mCmd1.Parameters["@ToDt2"].Value = mToDt;
                         GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo", "");
                         sb.Append(" group by empinfo." + mId + " ");
                         sb.Append("union ");
@@ -261,6 +265,8 @@ namespace ValsaRel
                         }
                         mCmd1.Parameters.Add("@FrDt3", OleDbType.DBDate);
                         mCmd1.Parameters.Add("@ToDt3", OleDbType.DBDate);
+                        mCmd1.Parameters["@FrDt3"].Value = mFrDt;
+                        mCmd1.Parameters["@ToDt3"].Value = mToDt;
                         GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo", "");
                         sb.Append(" group by empinfo." + mId + " ");
                         sb.Append("union ");
@@ -277,6 +283,8 @@ namespace ValsaRel
                         }
                         mCmd1.Parameters.Add("@FrDt4", OleDbType.DBDate);
                         mCmd1.Parameters.Add("@ToDt4", OleDbType.DBDate);
+                        mCmd1.Parameters["@FrDt4"].Value = mFrDt;
+                        mCmd1.Parameters["@ToDt4"].Value = mToDt;
                         GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo", "");
                         sb.Append(" group by empinfo." + mId + " ");
                         sb.Append("union ");
@@ -293,6 +301,8 @@ namespace ValsaRel
                         }
                         mCmd1.Parameters.Add("@FrDt5", OleDbType.DBDate);
                         mCmd1.Parameters.Add("@ToDt5", OleDbType.DBDate);
+                        mCmd1.Parameters["@FrDt5"].Value = mFrDt;
+                        mCmd1.Parameters["@ToDt5"].Value = mToDt;
                         GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo", "");
                         sb.Append(" group by empinfo." + mId + " ");
                         sb.Append("union ");
@@ -309,6 +319,8 @@ namespace ValsaRel
                         }
                         mCmd1.Parameters.Add("@FrDt6", OleDbType.DBDate);
                         mCmd1.Parameters.Add("@ToDt6", OleDbType.DBDate);
+                        mCmd1.Parameters["@FrDt6"].Value = mFrDt;
+                        mCmd1.Parameters["@ToDt6"].Value = mToDt;
                         GlobalFunctions.SetEmployeeStatus_Paramwise(ref mCmd1, ref sb, strEmpStatus, "empinfo", "");
                         sb.Append(" group by empinfo." + mId + " ");
 
@@ -336,7 +348,7 @@ namespace ValsaRel
 
                         GlobalFunctions.SetEmployeeStatus(ref mCmd1, ref sb, strEmpStatus, "empinfo");
                         sb.Append("group by empinfo." + mId + " ");
-                        sb.Append("union ");
+                        sb.Append("union all ");
                         sb.Append("select empinfo." + mId + ",'MDL' as Analysis, ");
                         sb.Append("sum(dailyatten.portion) as CNT ");
                         sb.Append("from dailyatten inner join empinfo ");
