@@ -12,6 +12,8 @@ namespace ValsaRel
 {
     public partial class DailyAttendance
     {
+        private static readonly object mLocationStatusSaveLock = new object();
+
         /// <summary>
         /// Save Employee location status
         /// </summary>
@@ -62,6 +64,8 @@ namespace ValsaRel
                 sb = new StringBuilder();
 
 
+                lock (mLocationStatusSaveLock)
+                {
                 if (Location_TransId == 0)
                 {
                     sb.Append(" INSERT INTO LocationStatusList(LatiCoords, LangCoords, locationInfo, ");
@@ -75,7 +79,7 @@ namespace ValsaRel
                 else
                 {
                     sb.Append(" UPDATE LocationStatusList SET LatiCoords=?, LangCoords=?, locationInfo=?, ");
-                    sb.Append(" EntryDt=?, EntryTime=?, InOutFlag=?, emp_code=?, SrNo = ?,FenceFlag = ?, FenceId = ?,  ");
+                    sb.Append(" EntryDt=?, EntryTime=?, InOutFlag=?, emp_code=?, SrNo = ?,FenceFlag = ?, FenceId = ?, TimeZoneId = ?, ");
                     sb.Append(" ContainmentZone = ?,BodyTemp = ?,AppliedBy = ?,AppliedByEmpCode = ? ");
                     sb.Append(" WHERE TransId=? ");
                 }
@@ -165,6 +169,7 @@ namespace ValsaRel
                 mCmd1.CommandText = sb.ToString();
 
                 objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                }
 
                 return true;
             }
@@ -618,6 +623,7 @@ namespace ValsaRel
                     }
                 }
 
+                if (!System.Text.RegularExpressions.Regex.IsMatch(sortby, @"^\s*\w+(\s+(asc|desc))?\s*$", System.Text.RegularExpressions.RegexOptions.IgnoreCase)) throw new ArgumentException("Invalid sort column.", "sortby");
                 sb.Append(" empinfo.");
                 sb.Append(sortby);
                 sb.Append(",DailyAtten.Dt ");
