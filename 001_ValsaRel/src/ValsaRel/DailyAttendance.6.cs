@@ -4,6 +4,8 @@ using System.Data.OleDb;
 using System.Data.Common;
 using WebConnection;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Globalization;
 using PelriZa;
 using System.Linq;
 using System.Collections.Generic;
@@ -142,6 +144,7 @@ namespace ValsaRel
                         sb.Append(" , ");
                     }
                 }
+                if (!Regex.IsMatch(sortby, @"^\s*\w+(\s+(asc|desc))?\s*$", RegexOptions.IgnoreCase)) throw new ArgumentException("Invalid sort column.", "sortby");
                 sb.Append(" empinfo.");
                 sb.Append(sortby);
                 sb.Append("," + dailyAttenTableName + ".Dt ");
@@ -187,18 +190,18 @@ namespace ValsaRel
                 mCmd1.CommandText = sb.ToString();
 
                 object obj = null;
-                obj = dsAll.Tables[0].Compute("max(dt)", "dt <=#" + dt + "#");
-                DataRow[] TodayRow = dsAll.Tables[0].Select("dt=#" + obj + "#");
+                obj = dsAll.Tables[0].Compute("max(dt)", "dt <=#" + ToFilterDate(dt) + "#");
+                DataRow[] TodayRow = dsAll.Tables[0].Select("dt=#" + ToFilterDate(obj) + "#");
 
-                obj = dsAll.Tables[0].Compute("max(dt)", "dt <=#" + dt.AddDays(-1) + "#");
-                DataRow[] PrevRow = dsAll.Tables[0].Select("dt=#" + obj + "#");
+                obj = dsAll.Tables[0].Compute("max(dt)", "dt <=#" + ToFilterDate(dt.AddDays(-1)) + "#");
+                DataRow[] PrevRow = dsAll.Tables[0].Select("dt=#" + ToFilterDate(obj) + "#");
 
-                obj = dsAll.Tables[0].Compute("max(dt)", "dt <=#" + dt.AddDays(1) + "#");
-                DataRow[] NextRow = dsAll.Tables[0].Select("dt=#" + obj + "#");
+                obj = dsAll.Tables[0].Compute("max(dt)", "dt <=#" + ToFilterDate(dt.AddDays(1)) + "#");
+                DataRow[] NextRow = dsAll.Tables[0].Select("dt=#" + ToFilterDate(obj) + "#");
 
                 if (TodayRow != null && PrevRow != null && NextRow != null)
                 {
-                    if (Strings.InStr(1, Convert.ToString(TodayRow[ShiftId]["SaturdayShiftId"]), Conversions.ToString(DateAndTime.Weekday(dt, FirstDayOfWeek.Sunday))) > 0)
+                    if (Strings.InStr(1, Convert.ToString(TodayRow[ShiftId]["AltShiftDays"]), Conversions.ToString(DateAndTime.Weekday(dt, FirstDayOfWeek.Sunday))) > 0)
                     {
                         TodayShift = Convert.ToInt32(TodayRow[ShiftId]["SaturdayShiftId"]);
                     }
@@ -207,7 +210,7 @@ namespace ValsaRel
                         TodayShift = Convert.ToInt32(TodayRow[ShiftId]["ShiftId"]);
                     }
 
-                    if (Strings.InStr(1, Convert.ToString(NextRow[ShiftId]["SaturdayShiftId"]), Conversions.ToString(DateAndTime.Weekday(dt.AddDays(1), FirstDayOfWeek.Sunday))) > 0)
+                    if (Strings.InStr(1, Convert.ToString(NextRow[ShiftId]["AltShiftDays"]), Conversions.ToString(DateAndTime.Weekday(dt.AddDays(1), FirstDayOfWeek.Sunday))) > 0)
                     {
                         NextDayShift = Convert.ToInt32(NextRow[ShiftId]["SaturdayShiftId"]);
                     }
@@ -216,7 +219,7 @@ namespace ValsaRel
                         NextDayShift = Convert.ToInt32(NextRow[ShiftId]["ShiftId"]);
                     }
 
-                    if (Strings.InStr(1, Convert.ToString(PrevRow[ShiftId]["SaturdayShiftId"]), Conversions.ToString(DateAndTime.Weekday(dt.AddDays(-1), FirstDayOfWeek.Sunday))) > 0)
+                    if (Strings.InStr(1, Convert.ToString(PrevRow[ShiftId]["AltShiftDays"]), Conversions.ToString(DateAndTime.Weekday(dt.AddDays(-1), FirstDayOfWeek.Sunday))) > 0)
                     {
                         PreviousDayShift = Convert.ToInt32(PrevRow[ShiftId]["SaturdayShiftId"]);
                     }
@@ -290,6 +293,11 @@ namespace ValsaRel
             }
         }
 
+        private static string ToFilterDate(object value)
+        {
+            return Convert.ToDateTime(value).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
         public DataView GetAttenContAbsentListReport(string pFilter, DateTime pFromDate, DateTime pToDate, string pAttenType, string strAttenType, string strEmpStatus)
         {
             DataTable dt = new DataTable();
@@ -305,6 +313,7 @@ namespace ValsaRel
                 sb.Append(" LEFT JOIN DesigMaster ON empinfo.DesigId = DesigMaster.DesigId ");
                 sb.Append(" LEFT JOIN empdept on empinfo.dept = empdept.dept ");
                 sb.Append(" where empinfo.checker='Y' ");
+                if (!Regex.IsMatch(strAttenType, @"^\s*'(?:[^']|'')*'\s*(?:,\s*'(?:[^']|'')*'\s*)*$")) throw new ArgumentException("Invalid attendance type list.", "strAttenType");
 
                 if (pAttenType == "SpineType")
                 {
