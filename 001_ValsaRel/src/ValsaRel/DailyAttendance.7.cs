@@ -202,6 +202,7 @@ namespace ValsaRel
                         cmdEmployeeShift.Parameters["@Emp_code"].Value = Convert.ToInt32(dtEmpList.Rows[i]["emp_code"]);
                         cmdEmployeeShift.Parameters["@dt"].Value = dt;
 
+                        ShiftID = 0;
                         objReader = objDB.ExecReader(cmdEmployeeShift.CommandText, cmdEmployeeShift.Parameters);
                         if (objReader != null)
                         {
@@ -222,7 +223,8 @@ namespace ValsaRel
                         //Get Swipes for an emp for each day
                         if (ShiftID == 0)
                         {
-                            break;
+                            dt = dt.AddDays(1);
+                            continue;
                         }
                         {
                             shifts.CallFillShifts(ShiftID, dt);
