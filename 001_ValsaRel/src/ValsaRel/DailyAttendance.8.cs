@@ -232,9 +232,10 @@ namespace ValsaRel
                     {
                         sb.Clear();
                         sb.Append(" select Max(entryDatetime) YsMaxOutTime from Attendence ");
-                        sb.Append(" where Swipedt = ? and (in_out='O' or in_out='Z') and AltSwipeDt is null  ");
+                        sb.Append(" where emp_code = ? and Swipedt = ? and (in_out='O' or in_out='Z') and AltSwipeDt is null  ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
+                        mCmd1.Parameters.Add("@emp_code", OleDbType.Integer).Value = pEmpCode;
                         mCmd1.Parameters.Add("@Swipedt", OleDbType.Date).Value = mAltSwipeDate.AddDays(-1);
                         objRdr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
                         if (objRdr != null)
