@@ -383,6 +383,13 @@ namespace ValsaRel {
                             mInTime = ReturnTime(ref mCommandMin, mEmpCode, mDate, "I", "Z", ref mCardPunch);
                             mOutTime = ReturnTime(ref mCommandOut, mEmpCode, mDate, "O", "Z", ref mCardPunch, true);
                         }
+                    } else {
+                        mShiftId = 0;
+                        mShInTime = Convert.ToDateTime("00:00");
+                        mShOutTime = Convert.ToDateTime("00:00");
+
+                        mInTime = ReturnTime(ref mCommandMin, mEmpCode, mDate, "I", "Z", ref mCardPunch);
+                        mOutTime = ReturnTime(ref mCommandOut, mEmpCode, mDate, "O", "Z", ref mCardPunch, true);
                     }
                 } else {
                     mShiftId = 0;
@@ -594,7 +601,7 @@ namespace ValsaRel {
                             }
                         } else {
 
-                            if (GetNightShiftTimeDiff(Convert.ToDateTime(mShInTime).TimeOfDay, mOutTime.TimeOfDay, false) > GetNightShiftTimeDiff(Convert.ToDateTime(mShOutTime).TimeOfDay, mOutTime.TimeOfDay, false)) {
+                            if (GetNightShiftTimeDiff(mInTime.TimeOfDay, Convert.ToDateTime(mShInTime).TimeOfDay, false) > GetNightShiftTimeDiff(Convert.ToDateTime(mShOutTime).TimeOfDay, mOutTime.TimeOfDay, false)) {
                                 mDV.RowFilter = "SpineType='ABS'";
                                 mDV.RowStateFilter = DataViewRowState.CurrentRows;
                                 mAType1 = "ABS";
@@ -898,9 +905,10 @@ namespace ValsaRel {
 
                                 if (mErHrs < 0 && Math.Abs(mErHrs) > mMOutOTHrs) {
                                     if (mExInc == "Y") {
-                                        mSfHrs = AddTime(ConvertToTime(mErHrs), ConvertToTime(mSfHrs));
+                                        mSfHrs = AddTime(ConvertToTime(Math.Abs(mErHrs)), ConvertToTime(mSfHrs));
                                     } else {
                                         mSfHrs = AddTime(ConvertToTime(mSfHrs), ConvertToTime(Math.Abs(mErHrs)));
+                                        mSfHrs = GetTimeDiff(ConvertToTime(mSfHrs), ConvertToTime(mMOutOTHrs));
                                     }
                                     mOutOT = "Y"; // for editing..
                                 }
@@ -1041,8 +1049,9 @@ namespace ValsaRel {
 
                 objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
             }
-            catch (OleDbException) {
-                mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? ";
+            catch (OleDbException dbException) {
+                ex = dbException;
+                mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? and ( DayLock=0 or DayLock is null) ";
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@emp_code", OleDbType.Integer);
                 mCmd1.Parameters.Add("@Dt", OleDbType.DBDate);
