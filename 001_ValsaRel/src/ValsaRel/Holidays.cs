@@ -64,10 +64,10 @@ namespace ValsaRel
 
             switch (WebConnection.BraneBex.GDatabaseType)
             {
-                case (Int16)BraneBex.GetDatabaseType.SqlServer:
-                    sb.Append(" ,iif(HolidayType=0,'Mandatory',iif(HolidayType=1,'Optional')) AS HolidayType ");
-                    break;
                 case (Int16)BraneBex.GetDatabaseType.MsAccess:
+                    sb.Append(" ,iif(HolidayType=0,'Mandatory',iif(HolidayType=1,'Optional',NULL)) AS HolidayType ");
+                    break;
+                case (Int16)BraneBex.GetDatabaseType.SqlServer:
                 case (Int16)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" ,CASE HolidayType ");
                     sb.Append(" WHEN 0 THEN 'Mandatory' ");
@@ -352,7 +352,7 @@ namespace ValsaRel
                     mCmd1.Parameters.Add("@HolidayType", OleDbType.Integer).Value = Convert.ToInt32(Conversion.Val(Convert.ToString(dt.Rows[i]["HolidayType"])));
                     mCmd1.Parameters.Add("@AttenType", OleDbType.VarChar).Value = Convert.ToString(dt.Rows[i]["AttenType"]);
                     mCmd1.Parameters.Add("@CalType", OleDbType.Integer).Value = Convert.ToInt32(Conversion.Val(Convert.ToString(dt.Rows[i]["CalType"])));
-                    SerialNo = WebConnection.DbCommon.GetMaxID("Holidays", "SerialNo", mProvider);
+                    SerialNo = WebConnection.DbCommon.GetMaxID("Holidays", "SerialNo", objDB);
                     mCmd1.Parameters.Add("@SerialNo", OleDbType.Integer).Value = SerialNo;
                     objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                 }
@@ -375,10 +375,10 @@ namespace ValsaRel
 
             switch (WebConnection.BraneBex.GDatabaseType)
             {
-                case (Int16)BraneBex.GetDatabaseType.SqlServer:
-                    sb.Append(" ,iif(HolidayType=0,'Mandatory',iif(HolidayType=1,'Optional')) AS HolidayType ");
-                    break;
                 case (Int16)BraneBex.GetDatabaseType.MsAccess:
+                    sb.Append(" ,iif(HolidayType=0,'Mandatory',iif(HolidayType=1,'Optional',NULL)) AS HolidayType ");
+                    break;
+                case (Int16)BraneBex.GetDatabaseType.SqlServer:
                 case (Int16)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" ,CASE HolidayType ");
                     sb.Append(" WHEN 0 THEN 'Mandatory' ");
