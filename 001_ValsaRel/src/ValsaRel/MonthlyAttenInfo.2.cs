@@ -160,7 +160,7 @@ namespace ValsaRel
                         {
                             sb.Append(" SELECT DISTINCT t.Year, t.Mnth  Month ,t.DTFrom1 FromDate ,t.DTTO1 ToDate ");
                             sb.Append(" FROM ( SELECT Year, Mnth ,DTFrom1 , DTTO1, ");
-                            sb.Append(" CONCAT(year,'',CASE WHEN mnth BETWEEN 0 AND 9 THEN RIGHT('0' + CAST(mnth AS VARCHAR(2)), 2) ");
+                            sb.Append(" CONCAT(year,'',CASE WHEN mnth BETWEEN 0 AND 9 THEN RIGHT(CONCAT('0', mnth), 2) ");
                             sb.Append(" ELSE CAST(mnth AS VARCHAR(10)) END) mnth_year ");
                             sb.Append(" FROM Month Where lock_st= 'N' )t INNER JOIN atten_basket ");
                             sb.Append(" ON atten_basket.mnth_year=t.mnth_year ");
