@@ -88,9 +88,9 @@ namespace ValsaRel
                 sb.Append(" where DefaultFlag='Y' and SpineType=? ");
                 mCmd1.CommandText = sb.ToString();
                 mCmd1.Parameters.Clear();
-                if (pLeaveTypeCollection == "CO" && ReconType == "Used")
+                if (pLeaveTypeCollection == "CO" && ReconType == "UsedLeaves")
                     mCmd1.Parameters.Add("@SpineType", OleDbType.VarChar).Value = "CO-";
-                else if (pLeaveTypeCollection == "CO" && ReconType != "Used")
+                else if (pLeaveTypeCollection == "CO" && ReconType != "UsedLeaves")
                     mCmd1.Parameters.Add("@SpineType", OleDbType.VarChar).Value = "CO+";
                 else
                     mCmd1.Parameters.Add("@SpineType", OleDbType.VarChar).Value = pLeaveTypeCollection;
@@ -369,7 +369,7 @@ namespace ValsaRel
                                         mCmd1.Parameters["@TransNo"].Value = mMaxID;
                                         mCmd1.Parameters["@RequestDt"].Value = new DateTime(dtofcr.Year, dtofcr.Month, dtofcr.Day, _time_comp.Hours, _time_comp.Minutes, _time_comp.Seconds);
                                         mCmd1.Parameters["@emp_code"].Value = mDvEmp[i]["emp_code"].ToString();
-                                        if (Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(mDvEmp[i]["EnchDays"].ToString())) >= 0)
+                                        if (Convert.ToDouble(Microsoft.VisualBasic.Conversion.Val(mDvEmp[i]["EnchDays"].ToString())) >= 0)
                                         {
                                             mCmd1.Parameters["@EnchDays"].Value = Convert.ToDouble(Microsoft.VisualBasic.Conversion.Val(mDvEmp[i]["EnchDays"].ToString()));
                                             mCmd1.Parameters["@AdjType"].Value = 1;
