@@ -178,6 +178,7 @@ namespace ValsaRel
                         mSqlQuery.Append(" where atten.mnth_year=? and atten.");
                         mSqlQuery.Append(pLeaveType);
                         mSqlQuery.Append(" <> 0");
+                        mSqlQuery.Append(mFilterCond);
                         #endregion
                     }
 
@@ -290,7 +291,7 @@ namespace ValsaRel
                                 mCmd1.Parameters["@TransNo"].Value = NoOfRecord;
                                 mCmd1.Parameters["@RequestDt"].Value = (new DateTime(dtofcr.Year, dtofcr.Month, dtofcr.Day, currDate.Hour, currDate.Minute, currDate.Second));
                                 mCmd1.Parameters["@emp_code"].Value = mDV[j]["emp_code"].ToString();
-                                mCmd1.Parameters["@EnchDays"].Value = "-" + Convert.ToDouble(mDV[j]["EnchDays"].ToString());
+                                mCmd1.Parameters["@EnchDays"].Value = -Convert.ToDouble(mDV[j]["EnchDays"].ToString());
                                 mCmd1.Parameters["@UserAppType"].Value = UserAppType;
                                 mCmd1.Parameters["@AppType"].Value = mDV[j]["AppType"].ToString();
                                 mCmd1.Parameters["@mnth_year"].Value = mDV[j]["mnth_year"].ToString();
@@ -471,13 +472,13 @@ namespace ValsaRel
                                 mCmd1.Parameters["@TransNo"].Value = NoOfRecord;
                                 mCmd1.Parameters["@RequestDt"].Value = (new DateTime(dtofcr.Year, dtofcr.Month, dtofcr.Day, currDate.Hour, currDate.Minute, currDate.Second));
                                 mCmd1.Parameters["@emp_code"].Value = mDV[j]["emp_code"].ToString();
-                                if (Convert.ToInt32(mDV[j]["EnchDays"].ToString()) > 0)
+                                if (Convert.ToDouble(mDV[j]["EnchDays"].ToString()) > 0)
                                 {
                                     mCmd1.Parameters["@EnchDays"].Value = Convert.ToDouble(mDV[j]["EnchDays"].ToString());
                                 }
                                 else
                                 {
-                                    mCmd1.Parameters["@EnchDays"].Value = "-" + Convert.ToDouble(mDV[j]["EnchDays"].ToString());
+                                    mCmd1.Parameters["@EnchDays"].Value = Convert.ToDouble(mDV[j]["EnchDays"].ToString());
                                 }                                
                                 mCmd1.Parameters["@UserAppType"].Value = UserAppType;
                                 mCmd1.Parameters["@AppType"].Value = mDV[j]["AppType"].ToString();
