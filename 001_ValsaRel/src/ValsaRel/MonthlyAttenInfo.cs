@@ -1051,13 +1051,13 @@ namespace ValsaRel
                                         if (lateMarkDay > 1)
                                         {
                                             leave_wo_pay += 1;
-                                            LM_LWP = leave_wo_pay + 1;
+                                            LM_LWP += 1;
                                             lateMarkDay -= 1;
                                         }
                                         else
                                         {
                                             leave_wo_pay += lateMarkDay;
-                                            LM_LWP = leave_wo_pay + lateMarkDay;
+                                            LM_LWP += lateMarkDay;
                                             lateMarkDay -= lateMarkDay;
                                         }
                                     }
@@ -1205,7 +1205,7 @@ namespace ValsaRel
                                     paid_holiday -= System.Convert.ToDecimal(Conversion.Val(System.Convert.ToString(aReader["Portion"])));
                                     break;
                                 case "OD":
-                                    cl -= System.Convert.ToDecimal(Conversion.Val(System.Convert.ToString(aReader["Portion"])));
+                                    day_present -= System.Convert.ToDecimal(Conversion.Val(System.Convert.ToString(aReader["Portion"])));
                                     break;
 
                             }
