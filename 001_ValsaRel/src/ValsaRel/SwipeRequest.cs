@@ -102,7 +102,7 @@ namespace ValsaRel
                         {
                             sb.Append(" left join empinfo SwipeApprover  on AttenSwipeTrans.Appr_Id = SwipeApprover.emp_code ");
                         }
-                        sb.Append(" left join empinfo as AppliedBy on AttenSwipeTrans.HODEmpCode = AppliedBy.emp_code ");
+                        sb.Append(" left join empinfo AppliedBy on AttenSwipeTrans.HODEmpCode = AppliedBy.emp_code ");
                         sb.Append(" LEFT JOIN SwipeReqCategory ");
                         sb.Append(" on AttenSwipeTrans.SwipeReqCategoryId = SwipeReqCategory.SwipeReqCategoryId");
                         sb.Append(" LEFT JOIN Shifts CurrentShift ON ");
@@ -278,9 +278,9 @@ namespace ValsaRel
                             sb.Append(", AppliedBy.emp_name as Appliedby ");
                             sb.Append(" From (AttenSwipeTrans inner join empinfo ");
                             sb.Append(" on AttenSwipeTrans.emp_code = empinfo.emp_code) ");
-                            sb.Append(" LEFT JOIN empinfo SwipeApprover  ON AttenSwipeTrans.Emp_Code = SwipeApprover.emp_code ");
-                            sb.Append(" LEFT JOIN empinfo workflow_emp on  AttenSwipeTrans.Emp_code=workflow_emp.emp_code ");
-                            sb.Append(" left join empinfo as AppliedBy on AttenSwipeTrans.HODEmpCode = AppliedBy.emp_code ");
+                            sb.Append(" LEFT JOIN empinfo SwipeApprover  ON AttenSwipeTrans.Appr_Id = SwipeApprover.emp_code ");
+                            sb.Append(" LEFT JOIN empinfo workflow_emp on  AttenSwipeTrans.Appr_Id=workflow_emp.emp_code ");
+                            sb.Append(" left join empinfo AppliedBy on AttenSwipeTrans.HODEmpCode = AppliedBy.emp_code ");
                             sb.Append(" LEFT JOIN SwipeReqCategory ");
                             sb.Append(" on AttenSwipeTrans.SwipeReqCategoryId = SwipeReqCategory.SwipeReqCategoryId");
                             sb.Append(" LEFT JOIN Shifts CurrentShift ON ");
@@ -412,27 +412,28 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MySQL:
                     case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         if (mOrderby == "")
                         {
-                            sb.Append(" Order by AttenSwipeTrans.App_date desc, AttenSwipeTrans.TransNo desc");
+                            sb.Append(" Order by App_date desc, TransNo desc");
                         }
                         if (mOrderby == "Employee Code")
                         {
-                            sb.Append(" Order by AttenSwipeTrans.Emp_Code,AttenSwipeTrans.App_date ");
+                            sb.Append(" Order by Emp_Code,App_date ");
                         }
                         else if (mOrderby == "Employee Name")
                         {
-                            sb.Append(" Order by empinfo.emp_name,AttenSwipeTrans.App_date ");
+                            sb.Append(" Order by emp_name,App_date ");
                         }
                         else if (mOrderby == "Approved Date")
                         {
-                            sb.Append(" Order by AttenSwipeTrans.Appr_Date desc,AttenSwipeTrans.App_date ");
+                            sb.Append(" Order by Appr_Date desc,App_date ");
                         }
                         if (showFeedback == true)
                         {
-                            sb.Append(",workflow_log.w_Stage");
+                            sb.Append(",w_Stage");
                         }
                         break;
                     case (int)BraneBex.GetDatabaseType.Oracle:
@@ -446,7 +447,7 @@ namespace ValsaRel
                         }
                         else if (mOrderby == "Employee Name")
                         {
-                            sb.Append(" Order by empinfo.emp_name,AttenSwipeTrans.App_date ");
+                            sb.Append(" Order by emp_name,App_date ");
                         }
                         else if (mOrderby == "Approved Date")
                         {
