@@ -289,7 +289,8 @@ namespace ValsaRel
                     sb.Append(" AND empgroup.IsActive = 1 ");
                 }
 
-                sb.Append(" OPTION (MAXRECURSION 0) ");
+                if (WebConnection.BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
+                    sb.Append(" OPTION (MAXRECURSION 0) ");
 
                 mCmd1.CommandText = sb.ToString();
                 objRdr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
@@ -482,7 +483,8 @@ namespace ValsaRel
                         sb.Append("Group5");
                     sb.Append("\"");
                 }
-                sb.Append(" ,G1Remark, G2Remark, G3Remark, G4Remark, G5Remark ");
+                if (MasterName.ToLower() == "empgroup.groupname")
+                    sb.Append(" ,G1Remark, G2Remark, G3Remark, G4Remark, G5Remark ");
                 sb.Append(" FROM (");
                 sb.Append(" SELECT distinct GroupName, EmpGroup.GroupID ");
                 //for group accounting field
@@ -528,12 +530,12 @@ namespace ValsaRel
             {
                 sb = new StringBuilder();
                 WebConnection.BraneBex.GetCommand(ref mCmd1);
-                sb.Append(" Select  Count (groupname) TotalRecords FROM EmpGroup ");
+                sb.Append(" Select  Count(groupname) TotalRecords FROM EmpGroup ");
                 sb.Append(" LEFT JOIN EmpSubGroup ON EmpGroup.GroupAccNo1 = EmpSubGroup.subgroupname And EmpSubGroup.GroupID = 1 ");
-                sb.Append(" LEFT JOIN EmpSubGroup e2 ON EmpGroup.GroupAccNo2 = e2.subgroupname   And EmpSubGroup.GroupID = 2 ");
-                sb.Append(" LEFT JOIN EmpSubGroup e3 ON EmpGroup.GroupAccNo3 = e3.subgroupname  And EmpSubGroup.GroupID = 3 ");
-                sb.Append(" LEFT JOIN EmpSubGroup e4 ON EmpGroup.GroupAccNo4 = e4.subgroupname  And EmpSubGroup.GroupID = 4 ");
-                sb.Append(" LEFT JOIN EmpSubGroup e5 ON EmpGroup.GroupAccNo5 = e5.subgroupname   And EmpSubGroup.GroupID = 5 ");
+                sb.Append(" LEFT JOIN EmpSubGroup e2 ON EmpGroup.GroupAccNo2 = e2.subgroupname   And e2.GroupID = 2 ");
+                sb.Append(" LEFT JOIN EmpSubGroup e3 ON EmpGroup.GroupAccNo3 = e3.subgroupname  And e3.GroupID = 3 ");
+                sb.Append(" LEFT JOIN EmpSubGroup e4 ON EmpGroup.GroupAccNo4 = e4.subgroupname  And e4.GroupID = 4 ");
+                sb.Append(" LEFT JOIN EmpSubGroup e5 ON EmpGroup.GroupAccNo5 = e5.subgroupname   And e5.GroupID = 5 ");
                 sb.Append(" where  EmpGroup.Checker = 'Y'  ");
                 sb.Append(strSearch);
 
