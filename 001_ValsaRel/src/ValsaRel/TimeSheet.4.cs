@@ -189,7 +189,7 @@ namespace ValsaRel
                 {
                     for (int iProj = 0; iProj <= distinctValues.Rows.Count - 1; iProj++)
                     {
-                        mTotalHours = Val(tempdt.Compute("SUM(TotalworkHrs)","Project=" + Convert.ToInt32(Conversion.Val(distinctValues.Rows[iProj][0])) + " AND Effectivedate =#" + date + "#") + "");
+                        mTotalHours = Val(tempdt.Compute("SUM(TotalworkHrs)","Project=" + Convert.ToInt32(Conversion.Val(distinctValues.Rows[iProj][0])) + " AND Effectivedate =#" + date.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "#") + "");
 
                         if (mTotalHours != 0)
                         {
@@ -377,7 +377,7 @@ namespace ValsaRel
 
                         sb.Append(" SELECT (to_char(DayWisePropSum.transdate, 'Mon')) label, ");
                         sb.Append(" sum(distinct emppay." + pVariable + ") setupval , sum(DayWisePropSum.dayfactor) dayfactor, count( distinct TimeSheetMast.emp_code) empcount ");
-                        sb.Append(" , EXTRACT(month FROM AppDate) monthNo ");
+                        sb.Append(" , EXTRACT(month FROM DayWisePropSum.transdate) monthNo ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN TimeSheetMast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid = TimeSheetMast.sheetmastid ");
                         sb.Append(" INNER JOIN empinfo ON empinfo.emp_code = DayWisePropSum.empcode ");
@@ -397,8 +397,8 @@ namespace ValsaRel
                             sb.Append(" ) ");
                         }
                         sb.Append(" GROUP BY (to_char(DayWisePropSum.transdate,'Mon')) , to_number(to_char(DayWisePropSum.transdate,'mm')) ");
-                        sb.Append(" , EXTRACT(month FROM AppDate) ");
-                        sb.Append(" Order By EXTRACT(month FROM AppDate) ");
+                        sb.Append(" , EXTRACT(month FROM DayWisePropSum.transdate) ");
+                        sb.Append(" Order By EXTRACT(month FROM DayWisePropSum.transdate) ");
                         break;
                     case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT LEFT(MONTHNAME(DayWisePropSum.transdate), 3) label, ");
@@ -466,7 +466,7 @@ namespace ValsaRel
                     case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MySQL:
                         #region SQL SERVER statement
-                        sb.Append(" SELECT 'above180' label, count(distinct DayWisePropSum.EmpCode) value  ");
+                        sb.Append(" SELECT 'above180' label, count(*) value FROM ( SELECT DayWisePropSum.EmpCode ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo   ");
                         sb.Append(" ON DayWisePropSum.EmpCode = empinfo.emp_code INNER JOIN timesheetmast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid=timesheetmast.sheetmastid ");
@@ -484,10 +484,11 @@ namespace ValsaRel
                             sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
-                        sb.Append(" HAVING sum(DayWisePropSum.dayfactor) > ");
+                        sb.Append(" GROUP BY DayWisePropSum.EmpCode HAVING sum(DayWisePropSum.dayfactor) > ");
                         sb.Append(pVariable);
+                        sb.Append(" ) above_t ");
                         sb.Append(" UNION ALL ");
-                        sb.Append(" SELECT 'equal180' label, count(distinct DayWisePropSum.EmpCode) value  ");
+                        sb.Append(" SELECT 'equal180' label, count(*) value FROM ( SELECT DayWisePropSum.EmpCode ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo   ");
                         sb.Append(" ON DayWisePropSum.EmpCode = empinfo.emp_code INNER JOIN timesheetmast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid=timesheetmast.sheetmastid ");
@@ -505,10 +506,11 @@ namespace ValsaRel
                             sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
-                        sb.Append(" HAVING sum(DayWisePropSum.dayfactor) = ");
+                        sb.Append(" GROUP BY DayWisePropSum.EmpCode HAVING sum(DayWisePropSum.dayfactor) = ");
                         sb.Append(pVariable);
+                        sb.Append(" ) equal_t ");
                         sb.Append(" UNION ALL ");
-                        sb.Append(" SELECT 'below180' label, count(distinct DayWisePropSum.EmpCode) value  ");
+                        sb.Append(" SELECT 'below180' label, count(*) value FROM ( SELECT DayWisePropSum.EmpCode ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo ");
                         sb.Append(" ON DayWisePropSum.EmpCode = empinfo.emp_code INNER JOIN timesheetmast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid=timesheetmast.sheetmastid ");
@@ -526,14 +528,15 @@ namespace ValsaRel
                             sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
-                        sb.Append(" HAVING sum(DayWisePropSum.dayfactor) < ");
+                        sb.Append(" GROUP BY DayWisePropSum.EmpCode HAVING sum(DayWisePropSum.dayfactor) < ");
                         sb.Append(pVariable);
+                        sb.Append(" ) below_t ");
                         #endregion
                         break;
                     case (int)BraneBex.GetDatabaseType.Oracle:
 
                         #region ORACLE statement
-                        sb.Append(" SELECT 'above180' label, count(distinct DayWisePropSum.EmpCode) value  ");
+                        sb.Append(" SELECT 'above180' label, count(*) value FROM ( SELECT DayWisePropSum.EmpCode ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo   ");
                         sb.Append(" ON DayWisePropSum.EmpCode = empinfo.emp_code INNER JOIN timesheetmast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid=timesheetmast.sheetmastid ");
@@ -551,10 +554,11 @@ namespace ValsaRel
                             sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
-                        sb.Append(" HAVING sum(DayWisePropSum.dayfactor) > ");
+                        sb.Append(" GROUP BY DayWisePropSum.EmpCode HAVING sum(DayWisePropSum.dayfactor) > ");
                         sb.Append(pVariable);
+                        sb.Append(" ) above_t ");
                         sb.Append(" UNION ALL ");
-                        sb.Append(" SELECT 'equal180' label, count(distinct DayWisePropSum.EmpCode) value  ");
+                        sb.Append(" SELECT 'equal180' label, count(*) value FROM ( SELECT DayWisePropSum.EmpCode ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo   ");
                         sb.Append(" ON DayWisePropSum.EmpCode = empinfo.emp_code INNER JOIN timesheetmast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid=timesheetmast.sheetmastid ");
@@ -572,10 +576,11 @@ namespace ValsaRel
                             sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
-                        sb.Append(" HAVING sum(DayWisePropSum.dayfactor) = ");
+                        sb.Append(" GROUP BY DayWisePropSum.EmpCode HAVING sum(DayWisePropSum.dayfactor) = ");
                         sb.Append(pVariable);
+                        sb.Append(" ) equal_t ");
                         sb.Append(" UNION ALL ");
-                        sb.Append(" SELECT 'below180' label, count(distinct DayWisePropSum.EmpCode) value  ");
+                        sb.Append(" SELECT 'below180' label, count(*) value FROM ( SELECT DayWisePropSum.EmpCode ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN empinfo ");
                         sb.Append(" ON DayWisePropSum.EmpCode = empinfo.emp_code INNER JOIN timesheetmast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid=timesheetmast.sheetmastid ");
@@ -593,8 +598,9 @@ namespace ValsaRel
                             sb.Append((int)SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
                             sb.Append(" ) ");
                         }
-                        sb.Append(" HAVING sum(DayWisePropSum.dayfactor) < ");
+                        sb.Append(" GROUP BY DayWisePropSum.EmpCode HAVING sum(DayWisePropSum.dayfactor) < ");
                         sb.Append(pVariable);
+                        sb.Append(" ) below_t ");
                         #endregion
                         break;
                 }
