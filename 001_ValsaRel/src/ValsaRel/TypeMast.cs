@@ -304,7 +304,9 @@ namespace ValsaRel
             }
             catch (Exception ex)
             {
-                return Msg;
+                this.ex = ex;
+                Err = ex.Message;
+                return Err;
             }
             finally
             {
