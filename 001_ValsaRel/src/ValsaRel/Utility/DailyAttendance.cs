@@ -309,7 +309,14 @@ namespace ValsaRel
 
                 if (!string.IsNullOrEmpty(mLeaveType))
                 {
-                    sb.Append(" AND LeaveRegisterOpBal.AttenType In ('" + mLeaveType + "') ");
+                    string[] mLeaveTypes = mLeaveType.Split(',');
+                    sb.Append(" AND LeaveRegisterOpBal.AttenType In (");
+                    for (int i = 0; i < mLeaveTypes.Length; i++)
+                    {
+                        sb.Append(i == 0 ? "?" : ",?");
+                        mCmd1.Parameters.Add("@LeaveType" + i, OleDbType.VarChar).Value = mLeaveTypes[i].Trim().Trim('\'');
+                    }
+                    sb.Append(") ");
                 }
                 else
                 {
