@@ -648,6 +648,7 @@ namespace ValsaRel
                     mReader.Read();
                     RecExists = true;
                 }
+                mReader.Close();
 
                 sb = new System.Text.StringBuilder();
 
