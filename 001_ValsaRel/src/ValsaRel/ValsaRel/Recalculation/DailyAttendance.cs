@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Linq;
 using WebConnection;
 using TorriTix;
@@ -159,15 +160,15 @@ namespace ValsaRel
                     DateTime CrOutTime = new DateTime();
                     DateTime PrevOutTime = new DateTime();
                     DataRow[] drShiftTrans1 = null, drShiftTrans0 = null, drShiftTrans2 = null;
-                    obj = mDataSet.Tables[0].Compute("max(dt)", "dt <=#" + mDate + "#");
+                    obj = mDataSet.Tables[0].Compute("max(dt)", "dt <=#" + mDate.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     if (obj != DBNull.Value)
                     {
-                        drShiftTrans1 = mDataSet.Tables[0].Select("dt=#" + obj + "#");
+                        drShiftTrans1 = mDataSet.Tables[0].Select("dt=#" + Convert.ToDateTime(obj).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     }
-                    obj = mDataSet.Tables[0].Compute("max(dt)", "dt <=#" + mDate.AddDays(-1) + "#");
+                    obj = mDataSet.Tables[0].Compute("max(dt)", "dt <=#" + mDate.AddDays(-1).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     if (obj != DBNull.Value)
                     {
-                        drShiftTrans0 = mDataSet.Tables[0].Select("dt=#" + obj + "#");
+                        drShiftTrans0 = mDataSet.Tables[0].Select("dt=#" + Convert.ToDateTime(obj).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     }
                     if (mDataSet.Tables[0].Rows.Count >= 1 && drShiftTrans0 == null)
                     {
@@ -185,10 +186,10 @@ namespace ValsaRel
                             }
                         }
                     }
-                    obj = mDataSet.Tables[0].Compute("max(dt)", "dt <=#" + mDate.AddDays(1) + "#");
+                    obj = mDataSet.Tables[0].Compute("max(dt)", "dt <=#" + mDate.AddDays(1).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     if (obj != DBNull.Value)
                     {
-                        drShiftTrans2 = mDataSet.Tables[0].Select("dt=#" + obj + "#");
+                        drShiftTrans2 = mDataSet.Tables[0].Select("dt=#" + Convert.ToDateTime(obj).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
                     }
                     if (drShiftTrans1 != null && drShiftTrans0 != null && drShiftTrans2 != null)
                     {
@@ -1872,7 +1873,7 @@ namespace ValsaRel
                         }
                         else
                         {
-                            if (TotHrs == 0 && InTime == Convert.ToDateTime("00:00") && OutTime == Convert.ToDateTime("00:00"))
+                            if (TotHrs == 0 && InTime == new DateTime(mdate.Year, mdate.Month, mdate.Day, 0, 0, 0) && OutTime == new DateTime(mdate.Year, mdate.Month, mdate.Day, 0, 0, 0))
                             {
                                 dv.RowFilter = "SpineType='ABS'";
                                 dv.RowStateFilter = DataViewRowState.CurrentRows;
@@ -2088,7 +2089,7 @@ namespace ValsaRel
                                     AutoInAppType2 = "WO";
                                     dv.RowFilter = "SpineType='" + AutoInAppType2 + "'";
                                     dv.RowStateFilter = DataViewRowState.CurrentRows;
-                                    AutoAtteType1 = dv[0]["UserAttenType"].ToString();
+                                    AutoAtteType2 = dv[0]["UserAttenType"].ToString();
                                 }
                                 else
                                 {
@@ -2402,7 +2403,7 @@ namespace ValsaRel
                                     AutoInAppType2 = "PH";
                                     dv.RowFilter = "SpineType='" + AutoInAppType2 + "'";
                                     dv.RowStateFilter = DataViewRowState.CurrentRows;
-                                    AutoAtteType1 = dv[0]["UserAttenType"].ToString();
+                                    AutoAtteType2 = dv[0]["UserAttenType"].ToString();
                                 }
                                 else
                                 {
@@ -2430,7 +2431,7 @@ namespace ValsaRel
                                 {
                                     if (AutoInAppType1 == "DP" || AutoInAppType1 == "WOP")
                                     {
-                                        if (objShift.ConvertWOPtoCo == 1)
+                                        if (objShift.ConvertPHPtoCo == 1)
                                         {
                                             AutoInAppType1 = "CO+";
                                         }
@@ -2444,7 +2445,7 @@ namespace ValsaRel
                                     }
                                     if (AutoInAppType2 == "DP" || AutoInAppType2 == "WOP")
                                     {
-                                        if (objShift.ConvertWOPtoCo == 1)
+                                        if (objShift.ConvertPHPtoCo == 1)
                                         {
                                             AutoInAppType2 = "CO+";
                                         }
@@ -3531,7 +3532,7 @@ namespace ValsaRel
 
                                                 case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
                                                     {
-                                                        keyValues.Add("@@tdate", "to_date('" + Convert.ToString(mdate) + "', 'dd.MM.YYYY')");
+                                                        keyValues.Add("@@tdate", "to_date('" + mdate.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) + "', 'dd.MM.YYYY')");
                                                         break;
                                                     }
 
@@ -3603,7 +3604,8 @@ namespace ValsaRel
                 }
                 catch (OleDbException oleEx)
                 {
-                    mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? ";
+                    ex = oleEx;
+                    mCmd1.CommandText = "Delete from DailyAtten Where emp_code=? And Dt=? and ( DayLock=0 or DayLock is null) ";
                     mCmd1.Parameters.Clear();
                     mCmd1.Parameters.Add("@emp_code", OleDbType.Integer);
                     mCmd1.Parameters.Add("@Dt", OleDbType.DBDate);
