@@ -546,6 +546,7 @@ namespace ValsaRel
             }
             catch (Exception) 
             { 
+                objDB.RollbackTrans(true);
                 return false;
             }
         }
