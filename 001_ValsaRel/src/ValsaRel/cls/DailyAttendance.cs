@@ -118,6 +118,12 @@ namespace ValsaRel
 
                 for (int i = 1; i <= 31; i++)
                 {
+                    if (i < dtDate.Day)
+                    {
+                        sbAtten.Append("<td class='cRow cColorRow' ></td>");
+                        continue;
+                    }
+
                     sbAtten.Append("<td class='cRow cColorRow' >");
 
                     dv.RowFilter = "dt='" + dtDate + "'";
