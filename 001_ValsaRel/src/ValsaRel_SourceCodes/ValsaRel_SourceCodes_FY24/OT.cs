@@ -375,6 +375,8 @@ namespace ValsaRel
                 sb.Append(" Select dbo.InHours(dbo.InMinutes(Sum (Case When AppStatus = 'A' Then AprOTHrs Else Case When hod_empCode Is Null Then OTHrsByEMP Else OTHrsByHOD End End))) TotalOTHrs ");
                 sb.Append(" FROM OTApprovalExtn ");
                 sb.Append(" WHERE\tReqDt >= ?  And ReqDt <= ? AND Emp_code = ? AND AppStatus In ('I','A') ");
+                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MySQL)
+                    sb.Replace("dbo.", "").Replace("Sum (", "Sum(");
 
                 mCmd1.CommandText = sb.ToString();
                 mCmd1.Parameters.Clear();
@@ -452,6 +454,7 @@ namespace ValsaRel
             }
             catch (Exception)
             {
+                strMsg = "* Unable to validate OT Hrs. against Quarterly Hrs. Limit";
             }
         }
         public double ConvertToHrs(double dOTHrs)
