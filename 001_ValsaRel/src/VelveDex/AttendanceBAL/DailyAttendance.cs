@@ -20,6 +20,8 @@ namespace ValsaRel
 {
     public partial class DailyAttendance
     {
+        private static readonly object mMobileAttenSaveLock = new object();
+
         public bool chkIsDayLock(int AppID, int mEmpCode, string TableName, string Transcolumnname, string dt1columnname, string dt2columnname)
         {
             DbDataReader mDataReader = null;
@@ -614,6 +616,8 @@ namespace ValsaRel
                 //Body Temp on 24th Aug 2021
                 mCmd1.Parameters.Add("@BodyTemp", OleDbType.Decimal);
 
+                lock (mMobileAttenSaveLock)
+                {
                 msrno = DbCommon.GetMaxID("Attendence", "SrNo", mProvider);
 
                 mCmd1.Parameters["@SrNo"].Value = msrno;                           //SrNo
@@ -662,6 +666,7 @@ namespace ValsaRel
                 }
 
                 recordStatus = objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                }
                 if (recordStatus < 1)
                 {
                     errorMsg = "Error can not add Attendance Details.";
