@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
+using System.Globalization;
 using System.Data.SqlClient;
 using WebConnection;
 using TorriTix;
@@ -214,7 +215,7 @@ namespace ValsaRel
                     dr["emp_t_code"] = Convert.ToString(dtEmp.Rows[i]["emp_t_code"]);
                     for (int j = 0; j < (DateAndTime.DateDiff(DateInterval.Day, pFromDate, pToDate, FirstDayOfWeek.Sunday, FirstWeekOfYear.Jan1) + 1); j++)
                     {
-                        vw.RowFilter = " emp_code = " + dtEmp.Rows[i]["emp_code"].ToString() + " AND Dt = #" + pFromDate.AddDays(j) + "#";
+                        vw.RowFilter = " emp_code = " + dtEmp.Rows[i]["emp_code"].ToString() + " AND Dt = #" + pFromDate.AddDays(j).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "#";
                         blnPrsnt = vw.Count > 0 ? true : false;
                         string dtFormat = GlobalFunctions.FormatDate(pFromDate.AddDays(j), 6);
                         dr[dtFormat] = dtFormat;
