@@ -123,6 +123,7 @@ namespace ValsaRel
 
         public void FillShortLeavesSettings(int attenGroupID)
         {
+            ex = null;
             try
             {
                 WebConnection.BraneBex.GetCommand(ref mCmd1);
@@ -176,8 +177,9 @@ namespace ValsaRel
                     dr.Close();
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                ex = e;
             }
             finally
             {
