@@ -551,11 +551,11 @@ namespace ValsaRel
                             break;
 
                         case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
-                            sb.Append(" SELECT dt LastShiftChangeDate ");
+                            sb.Append(" SELECT LastShiftChangeDate FROM ( SELECT dt LastShiftChangeDate ");
                             sb.Append(" FROM ShiftTrans ");
                             sb.Append(" WHERE Emp_code = ? AND Dt > ? ");
-                            sb.Append(" AND rownum = 1 ");
-                            sb.Append(" ORDER BY dt  ");
+                            sb.Append(" ORDER BY dt ) ");
+                            sb.Append(" WHERE rownum = 1 ");
                             break;
 
                         case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
