@@ -478,58 +478,58 @@ namespace ValsaRel
 
                                                 if (Convert.ToString(dt.Rows[i]["AppType"]) == "PL")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'PL'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "PL") + "'");
+                                                    DAType2 = "PL";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "PL");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "SL")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'SL'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "SL") + "'");
+                                                    DAType2 = "SL";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "SL");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "CL")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'CL'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "CL") + "'");
+                                                    DAType2 = "CL";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "CL");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "OL")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'OL'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "OL") + "'");
+                                                    DAType2 = "OL";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "OL");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "CO")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'CO-'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "CO-") + "'");
+                                                    DAType2 = "CO-";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "CO-");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L1")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L1'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L1") + "'");
+                                                    DAType2 = "L1";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L1");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L2")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L2'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L2") + "'");
+                                                    DAType2 = "L2";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L2");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L3")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L3'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L3") + "'");
+                                                    DAType2 = "L3";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L3");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L4")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L4'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L4") + "'");
+                                                    DAType2 = "L4";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L4");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L5")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L5'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L5") + "'");
+                                                    DAType2 = "L5";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L5");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "CO+")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'CO+'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "CO+") + "'");
+                                                    DAType2 = "CO+";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "CO+");
                                                 }
                                             }
                                             else
@@ -573,58 +573,58 @@ namespace ValsaRel
 
                                                 if (Convert.ToString(dt.Rows[i]["AppType"]) == "PL")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'PL'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "PL") + "'");
+                                                    DAType2 = "PL";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "PL");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "SL")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'SL'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "SL") + "'");
+                                                    DAType2 = "SL";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "SL");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "CL")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'CL'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "CL") + "'");
+                                                    DAType2 = "CL";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "CL");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "OL")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'OL'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "OL") + "'");
+                                                    DAType2 = "OL";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "OL");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "CO")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'CO-'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "CO-") + "'");
+                                                    DAType2 = "CO-";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "CO-");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L1")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L1'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L1") + "'");
+                                                    DAType2 = "L1";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L1");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L2")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L2'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L2") + "'");
+                                                    DAType2 = "L2";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L2");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L3")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L3'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L3") + "'");
+                                                    DAType2 = "L3";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L3");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L4")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L4'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L4") + "'");
+                                                    DAType2 = "L4";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L4");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "L5")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'L5'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "L5") + "'");
+                                                    DAType2 = "L5";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "L5");
                                                 }
                                                 else if (Convert.ToString(dt.Rows[i]["AppType"]) == "CO+")
                                                 {
-                                                    sbCancelledLeaves.Append(" ,DAType2= 'CO+'");
-                                                    sbCancelledLeaves.Append(" ,uDAType2= '" + ReturnUserAttentype(dtDayType, "CO+") + "'");
+                                                    DAType2 = "CO+";
+                                                    UDAType2 = ReturnUserAttentype(dtDayType, "CO+");
                                                 }
                                             }
                                             else
@@ -662,8 +662,8 @@ namespace ValsaRel
                                         }
                                         else
                                         {
-                                            DAType2 = mDTAdmin;
-                                            UDAType2 = mDTAdmin;
+                                            DAType1 = mDTAdmin;
+                                            UDAType1 = mDTAdmin;
                                         }
                                         Portion = 1;
                                     }
