@@ -212,15 +212,15 @@ namespace DailyAttenRecalc
                 if (lstSchedulerSettings != null)
                 {
                     DateTime dt = DateTime.Now;
-                    DateTime dt1 = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute - 1, 0);
-                    DateTime dt2 = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute + 1, 0);
+                    DateTime dt1 = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, 0).AddMinutes(-1);
+                    DateTime dt2 = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, 0).AddMinutes(1);
 
 
                     for (int i = 0; i < lstSchedulerSettings.Count; i++)
                     {
                         DateTime dt3 = lstSchedulerSettings[i].ExecutionTime;
 
-                        if (dt3.TimeOfDay >= dt1.TimeOfDay && dt3.TimeOfDay <= dt2.TimeOfDay) 
+                        if (dt.Date + dt3.TimeOfDay >= dt1 && dt.Date + dt3.TimeOfDay <= dt2) 
                         {
                             if (lstSchedulerSettings[i].AccessedDate != null && Convert.ToDateTime(lstSchedulerSettings[i].AccessedDate).Date == DateTime.Now.Date)
                             {
