@@ -163,7 +163,10 @@ namespace SylaTec
             string s1Num = Regex.Match(s1, regEx).Groups[2].Value;
             string s2Num = Regex.Match(s2, regEx).Groups[2].Value;
 
-            return int.Parse(s1Num).CompareTo(int.Parse(s2Num));
+            int n1, n2;
+            int.TryParse(s1Num, out n1);
+            int.TryParse(s2Num, out n2);
+            return n1.CompareTo(n2);
         }
         public static string SpineEncryptURL(string keyString)
         {
