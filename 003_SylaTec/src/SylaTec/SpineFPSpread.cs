@@ -44,6 +44,10 @@ namespace SylaTec
                 {
                     objTag = Convert.ToDateTime(objTag);
                 }
+                else
+                {
+                    objTag = default(DateTime);
+                }
             }
             if (typeof(T) == typeof(byte))
             {
@@ -52,7 +56,7 @@ namespace SylaTec
             if (typeof(T) == typeof(bool))
             {
                 if (objTag != null && objTag.ToString() != "") {
-                    if (objTag.ToString() == "1")
+                    if (objTag.ToString() == "1" || (objTag is bool && (bool)objTag))
                     {
                         objTag = true;
                     }
