@@ -851,6 +851,8 @@ namespace SylaTec {
             long ageMonths = 0;
 
             ageMonths = DateAndTime.DateDiff(DateInterval.Month, birthDate, DateTime.Now.Date, FirstDayOfWeek.Sunday);
+            if (DateTime.Now.Date.Day < birthDate.Day)
+                ageMonths -= 1;
             age = IntValue(ageMonths / 12, true);
             return age;
 
@@ -1214,7 +1216,7 @@ namespace SylaTec {
                     returnValue = Math.Round(value, 0);
                     break;
                 case RndOffNetSalary.NextToRupee:
-                    returnValue = Math.Round(value + 0.49, 0);
+                    returnValue = Math.Round(value + 0.49, 0, MidpointRounding.AwayFromZero);
                     break;
                 case RndOffNetSalary.PriorToRupee:
                     returnValue = Math.Round(value - 0.49, 0);
@@ -1223,7 +1225,7 @@ namespace SylaTec {
                     returnValue = Math.Round(Math.Round(value - 0.5, 0) / 10, 0) * 10;
                     break;
                 case RndOffNetSalary.NextTo10Rupee:
-                    returnValue = Math.Round(Math.Round(value + 0.49, 0) / 10, 0) * 10;
+                    returnValue = Math.Round(Math.Round(value + 0.49, 0, MidpointRounding.AwayFromZero) / 10, 0) * 10;
                     break;
                 default:
                     returnValue = value;
@@ -1362,6 +1364,10 @@ namespace SylaTec {
             else if (month == 3)
             {
                 yrID = (int)YearPatternType.February;
+            }
+            else if (month == 5)
+            {
+                yrID = (int)YearPatternType.May;
             }
             else if (month == 6)
             {
