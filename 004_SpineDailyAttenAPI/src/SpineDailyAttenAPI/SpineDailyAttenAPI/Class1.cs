@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 using System.Configuration;
 using System.Data.OleDb;
 using System.Data;
@@ -90,7 +91,7 @@ namespace SpineDailyAttenAPI
                                 string[] strDatetime = res1.PunchDate.Split('/');
                                 string strDate = "";
                                 strDate = strDatetime[1] + "/" + strDatetime[0] + "/" + strDatetime[2];
-                                var entryDateTime = Convert.ToDateTime(strDate);
+                                var entryDateTime = Convert.ToDateTime(strDate, CultureInfo.InvariantCulture);
                                 lstFinalData.Add(new APIFinalData()
                                 {
                                     EmpCode = res1.Empcode,
