@@ -24,7 +24,7 @@ namespace PelriZa
 
         private OracleCommand transCmd = new OracleCommand();
         private OracleConnection transConn = null;
-        private string mProviderName = "System.Data.OleDb";
+        private string mProviderName = "System.Data.OracleClient";
         private string mConnectionString = "";
 
 
@@ -110,6 +110,10 @@ namespace PelriZa
             }
             catch (Exception ben)
             {
+                if (cmd != null && cmd.Connection.State == System.Data.ConnectionState.Open)
+                {
+                    cmd.Connection.Close();
+                }
                 Type thisType = Type.GetType(MYNAMESPACE);
                 SpineException.ExceptionLog("Query fail to execute [Oracle Execute-Reader].", ben, thisType, SpineException.SpineExceptionType.Handled);
                 throw ben;
@@ -125,8 +129,8 @@ namespace PelriZa
                 using (OracleConnection cn = new OracleConnection(mConnectionString))
                 {
                     cmd = new OracleCommand(cmdText, cn);
-                    cmd.CommandType = CommandType.Text;
-                    cmd.CommandTimeout = 300;
+                    cmd.CommandType = commandType;
+                    cmd.CommandTimeout = queryTimeOut;
                     cmd.Parameters.Clear();
 
                     if (paraList != null)
@@ -434,12 +438,16 @@ namespace PelriZa
                 }
 
                 cmd.Connection.Open();
-                dr = cmd.ExecuteReader(behavior);
+                dr = cmd.ExecuteReader(behavior | System.Data.CommandBehavior.CloseConnection);
 
                 return dr;
             }
             catch (Exception ben)
             {
+                if (cmd != null && cmd.Connection.State == System.Data.ConnectionState.Open)
+                {
+                    cmd.Connection.Close();
+                }
                 Type thisType = Type.GetType(MYNAMESPACE);
                 SpineException.ExceptionLog("Query fail to execute [Oracle Execute-Reader].", ben, thisType, SpineException.SpineExceptionType.Handled);
                 throw ben;
