@@ -173,13 +173,13 @@ namespace PelriZa {
                     }
                 }
 
-                return (T)Convert.ChangeType(rtnValue, typeof(T));
+                return rtnValue == null ? default(T) : (T)Convert.ChangeType(rtnValue, typeof(T));
             }
             catch (Exception ex) {
                 Type mType = Type.GetType("PelriZa.DBCommon");
 
                 SpineException.ExceptionLog("Can not fatch record.", ex, mType, SpineException.SpineExceptionType.All_exceptions);
-                return (T)Convert.ChangeType(rtnValue, typeof(T));
+                return rtnValue == null ? default(T) : (T)Convert.ChangeType(rtnValue, typeof(T));
             }
         }
         public static void GetCommand(ref OleDbCommand mCmd1) {
