@@ -147,6 +147,10 @@ namespace PelriZa
             }
             catch (Exception ex)
             {
+                if (cmd != null && cmd.Connection.State == ConnectionState.Open)
+                {
+                    cmd.Connection.Close();
+                }
                 Type aType = Type.GetType(MYNAMESPACE);
                 ExceptionLog("Query fail to execute [Sql Execute-Reader].", ex, aType, SpineExceptionType.ERROR);
                 throw ex;
@@ -164,8 +168,8 @@ namespace PelriZa
                 using (SqlConnection conn = new SqlConnection(mConnectionString))
                 {
                     cmd = new SqlCommand(cmdText, conn);
-                    cmd.CommandType = CommandType.Text;
-                    cmd.CommandTimeout = 300;
+                    cmd.CommandType = commandType;
+                    cmd.CommandTimeout = queryTimeOut;
                     cmd.Parameters.Clear();
 
                     if (paraList != null)
@@ -417,12 +421,16 @@ namespace PelriZa
                     sqlType = SqlDbType.DateTime2;
                     break;
 
+                case OleDbType.Char:
+                    sqlType = SqlDbType.Char;
+                    break;
+
                 case OleDbType.Decimal:
-                    sqlType = SqlDbType.SmallMoney;
+                    sqlType = SqlDbType.Decimal;
                     break;
 
                 case OleDbType.Double:
-                    sqlType = SqlDbType.Money;
+                    sqlType = SqlDbType.Float;
                     break;
 
                 case OleDbType.Filetime:
@@ -492,6 +500,7 @@ namespace PelriZa
         public DataSet TransDataSet(string cmdText, DbParameterCollection paraList)
         {
             DataSet ret = new DataSet();
+            int index = 0;
             try
             {
                 transCmd.CommandText = cmdText;
@@ -504,6 +513,13 @@ namespace PelriZa
 
                     for (int i = 0; i < paraList.Count; ++i)
                     {
+                        index = 0;
+                        index = cmdText.IndexOf("?");
+                        if (index != -1)
+                        {
+                            cmdText = cmdText.Remove(index, 1);
+                            cmdText = cmdText.Insert(index, paraList[i].ParameterName);
+                        }
                         transCmd.Parameters.Add(new SqlParameter(paraList[i].ParameterName,
                                                                  GetMsSqlDbType(aParaList[i].OleDbType),
                                                                  paraList[i].Size,
@@ -516,6 +532,7 @@ namespace PelriZa
                                                                  paraList[i].Value));
                     }
                 }
+                transCmd.CommandText = cmdText;
                 SqlDataAdapter da = new SqlDataAdapter(transCmd);
                 da.Fill(ret);
                 return ret;
@@ -691,12 +708,16 @@ namespace PelriZa
 
                 cmd.CommandText = cmdText;
                 cmd.Connection.Open();
-                ret = cmd.ExecuteReader(behavior);
+                ret = cmd.ExecuteReader(behavior | CommandBehavior.CloseConnection);
 
                 return ret;
             }
             catch (Exception ex)
             {
+                if (cmd != null && cmd.Connection.State == ConnectionState.Open)
+                {
+                    cmd.Connection.Close();
+                }
                 Type aType = Type.GetType(MYNAMESPACE);
                 ExceptionLog("Query fail to execute [Sql Execute-Reader].", ex, aType, SpineExceptionType.ERROR);
                 throw ex;
