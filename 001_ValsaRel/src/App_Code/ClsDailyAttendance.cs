@@ -213,19 +213,19 @@ namespace ValsaRel
                             sb.Append(" , case when In_Out='I' and LAG(In_Out,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) = 'O' ");
                             sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) ");
                             sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) then ");
-                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno )),'hh24:mi')  else null end  m_EffHrsLost ");
+                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno )),'hh24:mi')  else null end  m_EffHrsLost ");
 
                             sb.Append(" , case when In_Out='O' and LAG(In_Out, 1) over(order by empinfo.emp_code, attendence.entrydatetime,attendence.srno ) = 'I' ");
                             sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) ");
                             sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) then ");
-                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno )),'hh24:mi') else null end m_EffHrsUsed ");
+                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno )),'hh24:mi') else null end m_EffHrsUsed ");
                         }
                         else if ((IsEffLostHrsChecked == "Y") && (IsEffUsedHrsChecked == "N"))
                         {
                             sb.Append(" , case when In_Out='I' and LAG(In_Out,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) = 'O' ");
                             sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) ");
                             sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) then ");
-                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno )),'hh24:mi') else null end m_EffHrsLost ");
+                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi') + (entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno )),'hh24:mi') else null end m_EffHrsLost ");
 
                             sb.Append(", NULL as m_EffHrsUsed ");
                         }
@@ -235,7 +235,7 @@ namespace ValsaRel
                             sb.Append(" , case when In_Out='O' and LAG(In_Out, 1) over(order by empinfo.emp_code, attendence.entrydatetime,attendence.srno ) = 'I' ");
                             sb.Append(" and attendence.Swipedt= LAG(attendence.Swipedt,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) ");
                             sb.Append(" and empinfo.emp_code= LAG(empinfo.emp_code,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) then ");
-                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(Entry_Time - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno )),'hh24:mi') else null end m_EffHrsUsed ");
+                            sb.Append(" to_char(to_date('1970-01-01 00:00', 'yyyy-mm-dd hh24:mi')+(entrydatetime - LAG(entrydatetime,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno )),'hh24:mi') else null end m_EffHrsUsed ");
                         }
                         else
                         {
