@@ -150,6 +150,7 @@ namespace ValsaRel
                 sb.Append(" ,case when BodyTemp is null then 0.00 else BodyTemp end BodyTemp ");
                 switch (BraneBex.GDatabaseType)
                 {
+                    case (byte)(int)BraneBex.GetDatabaseType.MsAccess:
                     case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsLost))), ':','.') as m_EffHrsLost ");
                         sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsUsed))), ':','.') as m_EffHrsUsed ");
