@@ -22,6 +22,7 @@ namespace ValsaRel
             string OTFieldName = string.Empty, COPlusFieldName = string.Empty;
             string LeaveType = string.Empty;
             decimal FullDayHrs = decimal.Zero, HalfDayHrs = decimal.Zero;
+            bool committed = false;
 
             HRUserSetup.PayslipUserSetUp objSetup = new HRUserSetup.PayslipUserSetUp(mProvider);
             AttenGroupMaster objAttGrp = null;
@@ -487,6 +488,7 @@ namespace ValsaRel
                     }
 
                     objDB.CommitTrans(true);
+                    committed = true;
                     SaveEmpHrsData();
                     //Send Email
                     string Status = string.Empty;
@@ -797,8 +799,9 @@ namespace ValsaRel
             catch (Exception ex)
             {
                 this.ex = ex;
-                objDB.RollbackTrans(true);
-                return false; // if any exception is there
+                if (!committed)
+                    objDB.RollbackTrans(true);
+                return committed; // if any exception is there
             }
         }
 
