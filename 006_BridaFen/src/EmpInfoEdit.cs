@@ -24,6 +24,7 @@ namespace BridaFen
         {
             IDatabase objTrans;
             objTrans = GalroNor.CreateFactory(mProvider);
+            bool committed = false;
             try
             {
 
@@ -1026,6 +1027,7 @@ namespace BridaFen
                     objTrans.ExecTrans(objCommand.CommandText, objCommand.Parameters);
                 }
                 objTrans.CommitTrans(true);
+                committed = true;
                 string strEMail = "";
                 string strMessage = "";
                 if (objMailDs != null)
@@ -1072,8 +1074,9 @@ namespace BridaFen
             }
             catch (Exception)
             {
-                objTrans.RollbackTrans(true);
-                return false;
+                if (!committed)
+                    objTrans.RollbackTrans(true);
+                return committed;
 
             }
         }
