@@ -574,6 +574,7 @@ namespace BridaFen
         /// </summary>
         public bool ApproveEmpLogin()
         {
+            bool committed = false;
             try
             {
                 sb = new StringBuilder();
@@ -623,6 +624,7 @@ namespace BridaFen
                 objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
 
                 objDB.CommitTrans(true);
+                committed = true;
 
                 string sHTMLString = "";
                 string sSubject = "";
@@ -701,8 +703,9 @@ namespace BridaFen
             }
             catch (Exception ex)
             {
-                objDB.RollbackTrans(true);
-                return false;
+                if (!committed)
+                    objDB.RollbackTrans(true);
+                return committed;
             }
             finally
             {
