@@ -351,8 +351,11 @@ namespace PelriZa
                 case OleDbType.DBTimeStamp:
                     mysqlConvert = MySqlDbType.Timestamp;
                     break;
+                case OleDbType.Char:
+                    mysqlConvert = MySqlDbType.String;
+                    break;
                 case OleDbType.Decimal:
-                    mysqlConvert = MySqlDbType.Float;
+                    mysqlConvert = MySqlDbType.Decimal;
                     break;
                 case OleDbType.Double:
                     mysqlConvert = MySqlDbType.Double; ;
