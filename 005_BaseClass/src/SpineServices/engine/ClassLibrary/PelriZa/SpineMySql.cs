@@ -133,6 +133,10 @@ namespace PelriZa
             }
             catch (Exception ex)
             {
+                if (myCmd != null && myCmd.Connection.State == ConnectionState.Open)
+                {
+                    myCmd.Connection.Close();
+                }
                 System.Type type = System.Type.GetType(MYNAMESPACE);
                 SylaTec.SpineException.ExceptionLog("Query fail to execute [MySql Execute-Reader].\n" + cmdText + "\n" + parms.ToString(), ex, type);
                 throw ex;
@@ -156,8 +160,8 @@ namespace PelriZa
                 using (MySql.Data.MySqlClient.MySqlConnection mySqlConn = new MySql.Data.MySqlClient.MySqlConnection(mConnectionString))
                 {
                     myCmd = new MySql.Data.MySqlClient.MySqlCommand(cmdText, mySqlConn);
-                    myCmd.CommandType = CommandType.Text;
-                    myCmd.CommandTimeout = 300;
+                    myCmd.CommandType = commandType;
+                    myCmd.CommandTimeout = queryTimeOut;
                     myCmd.Parameters.Clear();
                     if (paraList != null)
                     {
@@ -591,11 +595,15 @@ namespace PelriZa
                     }
                 }
                 myCmd.Connection.Open();
-                dr = myCmd.ExecuteReader(behavior);
+                dr = myCmd.ExecuteReader(behavior | CommandBehavior.CloseConnection);
                 return dr;
             }
             catch (Exception ex)
             {
+                if (myCmd != null && myCmd.Connection.State == ConnectionState.Open)
+                {
+                    myCmd.Connection.Close();
+                }
                 System.Type type = System.Type.GetType(MYNAMESPACE);
                 SylaTec.SpineException.ExceptionLog("Query fail to execute [MySql Execute-Reader].", ex, type);
                 throw ex;
