@@ -118,6 +118,10 @@ namespace PelriZa
             }
             catch (Exception ben)
             {
+                if (cmd != null && cmd.Connection.State == System.Data.ConnectionState.Open)
+                {
+                    cmd.Connection.Close();
+                }
                 Type thisType = Type.GetType(MYNAMESPACE);
                 SpineException.ExceptionLog("Query fail to execute [OleDb Execute-Reader].\n" + cmdText + "\n" + theParamListValues.ToString(), ben, thisType, SpineException.SpineExceptionType.Handled);
                 throw ben;
@@ -134,8 +138,8 @@ namespace PelriZa
                 using (OleDbConnection cn = new OleDbConnection(mConnectionString))
                 {
                     cmd = new OleDbCommand(cmdText, cn);
-                    cmd.CommandType = CommandType.Text;
-                    cmd.CommandTimeout = 300;
+                    cmd.CommandType = commandType;
+                    cmd.CommandTimeout = queryTimeOut;
                     cmd.Parameters.Clear();
 
                     if (paraList != null)
@@ -453,12 +457,16 @@ namespace PelriZa
                 }
 
                 cmd.Connection.Open();
-                dr = cmd.ExecuteReader(behavior);
+                dr = cmd.ExecuteReader(behavior | System.Data.CommandBehavior.CloseConnection);
 
                 return dr;
             }
             catch (Exception ben)
             {
+                if (cmd != null && cmd.Connection.State == System.Data.ConnectionState.Open)
+                {
+                    cmd.Connection.Close();
+                }
                 Type thisType = Type.GetType(MYNAMESPACE);
                 SpineException.ExceptionLog("Query fail to execute [OleDb Execute-Reader].", ben, thisType, SpineException.SpineExceptionType.Handled);
                 throw ben;
