@@ -133,5 +133,29 @@ namespace Spine.Tests
                 "select concat(Apr_Emp_code, '|', OnAction, '|', length(AlertNote), '|', IsViewed) from NotificationMast where emp_code = 31")));
             Assert.False(DbCommon.AddWebAlert(31, "not a number", "Leave Applied", "n", "", 0));
         }
+
+        // D1: an amount sent as a Decimal parameter is stored as it was given.
+        [Fact]
+        public void MySqlStoresADecimalParameterAsGiven()
+        {
+            IDatabase dal = GalroNor.CreateFactory(db.Provider);
+            var cmd = new OleDbCommand();
+            cmd.Parameters.Add("@loan_no", OleDbType.Integer).Value = 81;
+            cmd.Parameters.Add("@int_amt", OleDbType.Decimal).Value = 1234567.89m;
+            Assert.Equal(1, dal.ExecNonQuery("insert into EmpLoan (loan_no, int_amt) values (?, ?)", cmd.Parameters));
+            Assert.Equal(1234567.89m, Convert.ToDecimal(db.Scalar("select int_amt from EmpLoan where loan_no = 81")));
+        }
+
+        // D1: a reader asked with a behavior of the caller's own gives its connection back when it is closed.
+        [Fact]
+        public void ReaderWithACallersBehaviorGivesItsConnectionBack()
+        {
+            IDatabase dal = GalroNor.CreateFactory(db.Provider);
+            Func<long> connections = () => Convert.ToInt64(db.Scalar("select count(*) from information_schema.processlist where db = '" + db.Name + "'"));
+            long before = connections();
+            for (int i = 0; i < 10; i++)
+                using (var r = dal.ExecReader("select Emp_Code from EmpInfo", new OleDbCommand().Parameters, CommandBehavior.KeyInfo)) { r.Read(); }
+            Assert.InRange(connections() - before, 0, 1);
+        }
     }
 }

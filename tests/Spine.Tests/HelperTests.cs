@@ -26,6 +26,7 @@ namespace Spine.Tests
         public void PayrollArithmeticAndDates()
         {
             Assert.Equal(30, QuameTia.CalculateAge(DateTime.Today.AddYears(-30).AddMonths(-2)));
+            Assert.Equal(29, QuameTia.CalculateAge(DateTime.Today.AddYears(-30).AddDays(1)));
             Assert.Equal(new DateTime(2025, 6, 15), QuameTia.CalculateRetireDate(new DateTime(1965, 6, 15), 60));
             Assert.Equal(12, QuameTia.CalculateServiceMonth(new DateTime(2024, 3, 31), new DateTime(2023, 4, 1)));
             Assert.Equal("2024-2025", QuameTia.GetFinancialYear(new DateTime(2025, 3, 31)));
@@ -43,6 +44,7 @@ namespace Spine.Tests
             Assert.Equal(1240, QuameTia.roundRupee(1231.40, 2));
             Assert.Equal(4, QuameTia.ReturnWklyOff(12, 2026));
             Assert.Equal(1235, QuameTia.RoundOffNetSalary(1234.4, QuameTia.RndOffNetSalary.NextToRupee));
+            Assert.Equal(1235, QuameTia.RoundOffNetSalary(1234.01, QuameTia.RndOffNetSalary.NextToRupee));
             Assert.Equal(1230, QuameTia.RoundOffNetSalary(1234.4, QuameTia.RndOffNetSalary.NearTo10Rupee));
             Assert.StartsWith("Twelve Lacs Thirty Four Thousand Five Hundred Sixty Seven Rupees and Fifty",
                 QuameTia.ConvertNumberToWord(1, 1234567.5));

@@ -1,3 +1,4 @@
+extern alias spine;
 using System;
 using System.Data;
 using System.Linq;
@@ -845,6 +846,408 @@ namespace Spine.Tests
         {
             db.Exec("delete from user_info; insert into user_info (Compid, Setting) values (1, 3), (2, 1)");
             Assert.Equal((3, 1), (new UploadAttenData(db.Provider).GetAttendanceFormat(1), new UploadAttenData(db.Provider).GetAttendanceFormat(2)));
+        }
+
+        // V1: a day whose only swipe belongs to the day before (the out swipe at 02:00 after Monday's
+        // work, before the shift's 06:00 cut-off) has no swipe of its own: Tuesday is absent, not present.
+        [Fact]
+        public void RecalculationMarksDayWithoutItsOwnSwipesAbsent()
+        {
+            Staff();
+            Swipe(1, Mon.AddHours(9), "I"); Swipe(1, Mon.AddDays(1).AddHours(2), "O");
+            Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(Mon, Mon.AddDays(1), " and empinfo.emp_code = 1 "));
+            var tue = Day(1, Mon.AddDays(1));
+            Assert.Equal(("ABS", 0m), ((string)tue["DAType1"], (decimal)tue["TotHrs"]));
+        }
+
+        // V1: with swipes checked in pairs, half a day worked on a holiday is present on the holiday (PHP), not
+        // comp-off, when the shift turns only work on a weekly off into comp-off.
+        [Fact]
+        public void RecalculationKeepsHolidayHalfDayOutOfWeeklyOffCompOff()
+        {
+            Staff();
+            db.Exec("update Shifts set DayWork = 1, DayWorkCal = 1, ConvertWOPtoCo = 1, ConvertPHPtoCo = 0");
+            db.Exec("insert into Holidays (SerialNo, EmpCalendar, Dt, Remarks) values (1, '1', '2024-01-12', 'Harvest')");
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('Swapping', '1', 'Swapping')");
+            try
+            {
+                var fri = Mon.AddDays(4);
+                Swipe(1, fri.AddHours(9), "I"); Swipe(1, fri.AddHours(14), "O");
+                Assert.True(new DailyAttendance(db.Provider).ReCalculateAttendance(fri, fri, " and empinfo.emp_code = 1 "));
+                var day = Day(1, fri);
+                Assert.Equal(("PHP", "PH"), ((string)day["DAType1"], (string)day["DAType2"]));
+            }
+            finally { db.Exec("delete from UserSetup where DisplayValue = 'Swapping'"); }
+        }
+
+        // V1: the effective-hours utility puts the shift's start and end swipes on the day's swipe date also where
+        // the day's own in or out swipe carries no swipe date yet (swiped on the portal).
+        [Fact]
+        public void EffectiveHoursUtilityDatesSwipesOfUnstampedDay()
+        {
+            Staff();
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, ShiftId, ShiftInTime, ShiftOutTime, InTime, OutTime, LateHrs, EarlyHrs, AT3) values " +
+                    "(1, '2024-01-08', 1, 1, '1900-01-01 09:00', '1900-01-01 18:00', '2024-01-08 08:30', '2024-01-08 18:00', -0.30, 0, '0'), " +
+                    "(1, '2024-01-09', 2, 1, '1900-01-01 09:00', '1900-01-01 18:00', '2024-01-09 09:00', '2024-01-09 18:20', 0, -0.20, '0')");
+            Swipe(1, Mon.AddHours(8).AddMinutes(30), "I"); Swipe(1, Mon.AddDays(1).AddHours(18).AddMinutes(20), "O");
+            foreach (var day in new[] { "2024-01-08", "2024-01-09" })   // the late in swipe's day, then the late out swipe's
+            {
+                var da = new DailyAttendance(db.Provider);
+                da.UtilityProgressChanged += (sender, progress) => { };
+                Assert.True(da.EffectiveHoursUtility(day, day, " and empinfo.emp_code = 1 ", ""), da.errorMsg);
+            }
+            Assert.Equal(new[] { ("I", Mon.AddHours(9), Mon), ("O", Mon.AddDays(1).AddHours(18), Mon.AddDays(1)) },
+                Query("select In_Out, EntryDateTime, SwipeDt from Attendence where UserMacName = 'EffUtility' order by EntryDateTime").Rows.Cast<DataRow>()
+                    .Select(r => ((string)r["In_Out"], (DateTime)r["EntryDateTime"], (DateTime)r["SwipeDt"])));
+        }
+
+        // V1: the grace late marks are counted for each employee: two employees 5 minutes late
+        // with one grace late mark each both have it waived.
+        [Fact]
+        public void GraceLateMarkWaivedForEachEmployee()
+        {
+            Staff();
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, ShiftId, ShiftInTime, ShiftOutTime, LateHrs, EarlyHrs, LateMark) values " +
+                    "(1, '2024-01-09', 1, 1, '1900-01-01 09:00', '1900-01-01 18:00', 0.05, 0, 1), (2, '2024-01-09', 2, 1, '1900-01-01 09:00', '1900-01-01 18:00', 0.05, 0, 1)");
+            Assert.True(new DailyAttendance(db.Provider).GraceLateMarkWaiveOff("2024-01-01", "2024-01-31", " and empinfo.emp_code in (1, 2) ", "", 1));
+            Assert.Equal(new[] { (1, 0m, "1"), (2, 0m, "1") }, Query("select emp_code, LateMark, AF7 from DailyAtten order by emp_code").Rows.Cast<DataRow>()
+                .Select(r => (Convert.ToInt32(r["emp_code"]), (decimal)r["LateMark"], Convert.ToString(r["AF7"]))));
+        }
+
+        // V2: the daily attendance report's in-time and out-time ranges keep the days whose time lies
+        // inside them (09:45 in 09:30-10:15, 17:10 in 16:50-18:05).
+        [Fact]
+        public void DailyAttendanceReportFiltersByTimeRange()
+        {
+            Staff();
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, ShiftId, InTime, OutTime) values " +
+                    "(1, '2024-01-08', 1, 1, '2024-01-08 09:45', '2024-01-08 17:10'), (2, '2024-01-08', 2, 1, '2024-01-08 10:20', '2024-01-08 18:10')");
+            var da = new DailyAttendance(db.Provider);
+            Assert.Equal(new[] { 1 }, da.DailyAttendenceReport(0, "2024-01-08", "2024-01-08", "09:30", "10:15", "", "", false, 0, 0, "", "", 0, true)
+                .Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["emp_code"])));
+            Assert.Equal(new[] { 1 }, da.DailyAttendenceReport(0, "2024-01-08", "2024-01-08", "", "", "16:50", "18:05", false, 0, 0, "", "", 0, true)
+                .Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["emp_code"])));
+        }
+
+        // V2: the employees with the most late marks in the month, as many as asked for, with their approver.
+        [Fact]
+        public void MostLateMarksListedUpToCount()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.Attendance);
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (2, 2, 1)");
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, LateMark) values (1, '2024-01-08', 1, 1), (1, '2024-01-09', 2, 1), (2, '2024-01-08', 3, 1)");
+            var da = new DailyAttendance(db.Provider);
+            var most = da.GetEmpWithMostLateRemarks("", Mon, 1);
+            Assert.True(most != null, "" + da.ex);
+            Assert.Equal(("Asha Rao", 2m, "Ravi Kumar"), most.Rows.Cast<DataRow>().Select(r => ((string)r["emp_name"], Convert.ToDecimal(r["CntLateMark"]), (string)r["AprName"])).Single());
+        }
+
+        // V2: the report of the swipes waiting for approval lists each swipe with the employee who applied for it.
+        [Fact]
+        public void SwipeApprovalReportNamesApplicant()
+        {
+            Staff();
+            db.Exec("delete from LocationStatusList where emp_code in (1, 2); insert into LocationStatusList (TransId, emp_code, SrNo, AppliedByEmpCode) values (1, 1, 1, 2)");
+            db.Exec("insert into Attendence (SrNo, emp_code, Dt, In_Out, OriIn_Out, Entry_Time, EntryDateTime, UserIPAdd, ReqFrom) values " +
+                    "(1, 1, '2024-01-08', 'Y', 'I', '1900-01-01 09:00', '2024-01-08 09:00', 'API Data [For approval]', '3')");
+            var report = new System.Web.UI.WebControls.SqlDataSource();
+            new DailyAttendance(db.Provider).MobileIORequest(ref report, 0, "2024-01-01", "2024-01-31", "", "", "", 0, true, "", "", true);
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+            {
+                var cmd = new MySql.Data.MySqlClient.MySqlCommand(report.SelectCommand, c);
+                foreach (System.Web.UI.WebControls.Parameter p in report.SelectParameters) cmd.Parameters.AddWithValue(p.Name, p.DefaultValue);
+                var rows = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter(cmd).Fill(rows);
+                Assert.Equal((1, "Ravi Kumar"), rows.Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["emp_code"]), (string)r["Appby_EmpName"])).Single());
+            }
+        }
+
+        // V1: a mobile punch's location saved again under its id replaces the first one.
+        [Fact]
+        public void MobileLocationSavedAgainUnderItsId()
+        {
+            Staff();
+            db.Exec("delete from LocationStatusList");
+            var da = new DailyAttendance(db.Provider) { Location_emp_code = 1, Location_EntryDate = Mon, Location_EntryDateTime = Mon.AddHours(9), Location_InOutFlag = 1, Location_locationInfo = "Plant gate", Location_LatiCoords = 18.52, Location_LangCoords = 73.85, TimeZoneId = 1 };
+            Assert.True(da.saveLocationStatusList());
+            da.Location_locationInfo = "Main office";
+            Assert.True(da.saveLocationStatusList());
+            var saved = Query("select * from LocationStatusList").Rows.Cast<DataRow>().Single();
+            Assert.Equal(("Main office", 1), ((string)saved["locationInfo"], Convert.ToInt32(saved["Timezoneid"])));
+        }
+
+        // V1: a swipe's shift: the alternate shift on the days it is set for (Saturday), the
+        // regular shift on the others.
+        [Fact]
+        public void SwipeDayTakesAlternateShiftOnlyOnItsDays()
+        {
+            Staff();
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, NShiftCutOff, TotalHrs, HalfHrs) values (2, 'SAT', '1900-01-01 09:00', '1900-01-01 13:00', '1900-01-01 06:00', 4, 2)");
+            db.Exec("update ShiftTrans set SaturdayShiftId = 2, AltShiftDays = '7' where emp_code = 1");
+            var da = new DailyAttendance(db.Provider);
+            Assert.Equal((1, 2), (da.GetMyShiftforSwipeDay(Mon, 1, new TimeSpan(9, 0, 0)), da.GetMyShiftforSwipeDay(Mon.AddDays(5), 1, new TimeSpan(9, 0, 0))));
+        }
+
+        // V2: the daily attendance report's out-time range 17:50-18:10 holds an 18:00 out swipe.
+        [Fact]
+        public void DailyAttendanceReportFiltersByOutTimeRange()
+        {
+            RecalculatedWeek();
+            var report = new DailyAttendance(db.Provider).DailyAttendenceReport_old(0, "2024-01-08", "2024-01-08", "", "", "17:50", "18:10", false, 0, 0, "", "", 1, true);
+            Assert.Equal(new DateTime(2024, 1, 8, 18, 0, 0), (DateTime)report.Tables[0].Rows.Cast<DataRow>().Single()["OutTime"]);
+        }
+
+        // V2: the web leave upload: a split leave (PL 1.5, SL 1.5 over three days) whose PL left is half a
+        // day on the middle day marks that day's first half PL (the update had no SET and stopped the upload).
+        [Fact]
+        public void LeaveUploadMarksHalfDayLeftOnMiddleDay()
+        {
+            Staff();
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, DAType1, DAType2, UDAType1, UDAType2, DailyAtten.Portion, LateMark) values " +
+                    "(1, '2024-01-08', 1, 'ABS', '---', 'ABS', '---', 1, 0), (1, '2024-01-09', 2, 'ABS', '---', 'ABS', '---', 1, 0), (1, '2024-01-10', 3, 'ABS', '---', 'ABS', '---', 1, 0)");
+            db.Exec("insert into LeaveTrans (TransNo, emp_code, FromDate, ToDate, AppDay, Type1, HalfType1, Type2, HalfType2, AppType, UserAppType, LeaveType, AppStatus, PL, SL) values " +
+                    "(1, 1, '2024-01-08', '2024-01-10', 3, 'F', 'F', 'F', 'F', '', '', '---', 'A', 1.5, 1.5)");
+            var info = new DailyAttenInfo(db.Provider);
+            info.UploadWebLeaveNew(Mon, Mon.AddDays(2), " and leavetrans.emp_code = 1 ");
+            Assert.Null(info.ex);
+            Assert.Equal(new[] { ("PL", 1m), ("PL", 0.5m) }, Query("select DAType1, DailyAtten.Portion from DailyAtten where emp_code = 1 and Dt < '2024-01-10' order by Dt").Rows.Cast<DataRow>()
+                .Select(r => ((string)r["DAType1"], (decimal)r["Portion"])));
+        }
+
+        // V2: the register in advance, kept aside (tempSave), goes to TempDailyAtten only; it takes the
+        // employee's latest shift on or before the day and marks the paid holiday of his calendar.
+        [Fact]
+        public void DailyRegisterInAdvanceKeptAsideWithLatestShiftAndHoliday()
+        {
+            Staff();
+            db.Exec("delete from TempDailyAtten; insert into Holidays (SerialNo, EmpCalendar, Dt, Remarks) values (1, '1', '2024-01-08', 'Harvest')");
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime, TotalHrs, HalfHrs) values (2, 'EARLY', '1900-01-01 07:00', '1900-01-01 16:00', 9, 4.5)");
+            db.Exec("insert into ShiftTrans (TransId, ShiftId, emp_code, Dt) values (3, 2, 1, '2024-01-05'); update ShiftTrans set SaturdayShiftId = 1");
+            var reg = new DailyAttenRegister(db.Provider);
+            Assert.True(reg.fillDailyRegisterInAdvance(Mon, Mon, " and empinfo.emp_code in (1, 2) ", true), "" + reg.ex);
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
+            Assert.Equal(new[] { (1, 2, "PH"), (2, 1, "PH") }, Query("select emp_code, ShiftId, UDAType1 from TempDailyAtten order by emp_code").Rows.Cast<DataRow>()
+                .Select(r => (Convert.ToInt32(r["emp_code"]), Convert.ToInt32(r["ShiftId"]), (string)r["UDAType1"])));
+        }
+
+        // V2: the muster of several days on a server whose dates read day/month/year shows each day's type.
+        [Fact]
+        public void MusterOfSeveralDaysUnderDayMonthCulture()
+        {
+            RecalculatedWeek();
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+                var info = new DailyAttenInfo(db.Provider);
+                var muster = info.GetAttendanceMusterDataForMultiDates(Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 ", "1", false, false, 0, 0, 10);
+                Assert.True(muster != null, "" + info.ex);
+                var row = muster.Rows.Cast<DataRow>().Single();
+                Assert.Equal(new[] { "DP", "DP", "ABS", "ABS", "PH", "ABS", "WO" }, Enumerable.Range(0, 7)
+                    .Select(d => (string)row[TorriTix.GlobalFunctions.FormatDate(Mon.AddDays(d), 6) + "_datype1"]));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
+
+        // V2: a cancelled half-day leave (first half kept as leave) on a day with no attendance row
+        // writes the day with the first half absent and the second half the leave.
+        [Fact]
+        public void CancelledHalfDayLeaveWrittenForDayWithoutAttendance()
+        {
+            Staff();
+            db.Exec("insert into LeaveTrans (TransNo, emp_code, FromDate, ToDate, AppDay, Type1, HalfType1, AppType, UserAppType, LeaveType, AppStatus, RefTransNo) values " +
+                    "(2, 1, '2024-01-08', '2024-01-08', 0.5, 'H', 'F', 'PL', 'PL', '---', 'A', 1)");
+            var info = new DailyAttenInfo(db.Provider);
+            var cmd = new spine::System.Data.OleDb.OleDbCommand();
+            info.UpdateCancelledLeaves(1, new DailyAttendance(db.Provider).FillAttenType(false).Tables[0], ref cmd);
+            Assert.Null(info.ex);
+            var day = Day(1, Mon);
+            Assert.Equal(("ABS", "PL", 0.5m), ((string)day["DAType1"], (string)day["DAType2"], (decimal)day["Portion"]));
+        }
+
+        // V3: the monthly summary takes an on-duty day approved after the month was processed off the
+        // present days, and counts the late marks beyond the leave as that many days of unpaid leave.
+        [Fact]
+        public void MonthlySummaryDeductsLateOnDutyAndCountsLateMarkUnpaidLeave()
+        {
+            RecalculatedWeek();
+            db.Exec("delete from MonthlyAtten; delete from Month; delete from LeaveTrans");
+            db.Exec("update DailyAtten set DAType1 = 'OD' where emp_code = 1 and Dt = '2024-01-10'");
+            db.Exec("insert into Month (mnth_year, year, mnth, ProcessDT) values (202401, 2024, 1, '2024-01-05')");
+            db.Exec("insert into LeaveTrans (TransNo, emp_code, FromDate, ToDate, AppDay, AppType, AppStatus, ApprovedDate) values (1, 1, '2024-01-10', '2024-01-10', 1, 'OD', 'A', '2024-01-20')");
+            db.Exec("update Shifts set LateMarkNo = 1, DayAbsentNo = 1");   // each late mark costs a day
+            db.Exec("insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('LatemarkCL', '1', 'OtherSett'), ('LatemarkLWP', '1', 'DefaultSett')");
+            try
+            {
+                var m = new MonthlyAttenInfo(db.Provider);
+                m.MnthlySummGennProggChanged += (sender, progress) => { };
+                Assert.True(m.MonthlySummaryGeneration(202401, Mon, Mon.AddDays(6), " and empinfo.emp_code = 1 "), m.errorMsg + " " + m.ex);
+                var month = Query("select * from MonthlyAtten where emp_code = 1 and mnth_year = 202401").Rows[0];
+                // Mon, Tue and the on-duty Wed, less the late mark's unpaid day and the on-duty day approved late
+                Assert.Equal((1m, 1m, 1m), ((decimal)month["day_present"], (decimal)month["leave_wo_pay"], (decimal)month["LM_LWP"]));
+            }
+            finally { db.Exec("delete from UserSetup where SetupType in ('LatemarkCL', 'LatemarkLWP'); delete from Month; delete from LeaveTrans"); }
+        }
+
+        // V3: the reconciliation posts an encashment the payroll counted half a day below the portal's
+        // month as half a day given back.
+        [Fact]
+        public void ReconciliationPostsEncashedHalfDayBack()
+        {
+            Staff();
+            db.Exec("delete from MonthlyAtten; delete from Atten; delete from LeaveAdjTrans");
+            db.Exec("insert into MonthlyAtten (emp_code, mnth_year, Ench_CL) values (1, 202401, 1)");
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag, clench) values (1, 202401, 1, 0.5)");
+            var m = new MonthlyAttenInfo(db.Provider) { ApprEmpCode = 2 };
+            m.UploadReconciliation(" and empinfo.emp_code = 1 ", 1, 202401, "EncashLeaves", "clench", "CL");
+            Assert.Null(m.errorMsg);
+            var adj = Query("select * from LeaveAdjTrans").Rows.Cast<DataRow>().Single();
+            Assert.Equal((0.5, 2, "Monthly Increment added"), ((double)adj["EnchDays"], Convert.ToInt32(adj["AdjType"]), (string)adj["Appr_Remark"]));
+        }
+
+        // V4: overtime within the quarter's limit of hours passes; beyond it, it is refused.
+        [Fact]
+        public void OvertimeBeyondQuarterlyLimitRefused()
+        {
+            Staff();
+            db.Exec("delete from OTApprovalExtn; insert into OTApprovalExtn (ReqId, Emp_code, ReqDt, AprOTHrs, AppStatus) values (1, 1, '2024-01-08', 4.30, 'A')");
+            string within = "", beyond = "";
+            new OT(db.Provider).ValidateOTQuaterlyBases(1, Mon.AddDays(1), 1.00, 6, 0, 0, 0, ref within);    // 4:30 + 1:00
+            new OT(db.Provider).ValidateOTQuaterlyBases(1, Mon.AddDays(1), 2.00, 6, 0, 0, 0, ref beyond);    // 4:30 + 2:00
+            Assert.Equal("TRUE", within);
+            Assert.StartsWith("* OT Hrs. should not be grater then Quarterly Hrs. Limit (6)", beyond);
+        }
+
+        // V5: a shift's additional rule, tried and then saved, keeps its placeholders for the recalculation.
+        [Fact]
+        public void ShiftRuleTriedThenSavedKeepsPlaceholders()
+        {
+            db.Exec("delete from ShiftAdditionalRules");
+            string err = "";
+            var rule = new Shifts(db.Provider) { ShiftId = 1, OrderNo = 1, UpdateValues = "Remarks = 'Long day'", CondValues = "emp_code = @@empcode AND Dt = @@tdate", IsActive = 1, ShiftAddRuleRemark = "" };
+            Assert.True(rule.VerifyShiftRule(ref err), err);
+            Assert.True(rule.SaveAdditionalShiftRules());
+            Assert.Equal("emp_code = @@empcode AND Dt = @@tdate", (string)db.Scalar("select CondValues from ShiftAdditionalRules where RuleId = " + rule.RuleId));
+        }
+
+        // V5: the employees whose roster may be extended are listed one a row, also before a shift is generated for them.
+        [Fact]
+        public void RosterExtensionListsEachEmployee()
+        {
+            Staff();
+            db.Exec("delete from ShiftTrans; delete from ShiftRosterMaster; delete from ShiftRosterAssign");
+            db.Exec("insert into ShiftRosterMaster (RosterId, RosterName, RosterDesc) values (1, 'Plant week', '')");
+            db.Exec("insert into ShiftRosterAssign (ShiftRosterAssignId, Emp_Code, RosterId, ShiftAllotDate) values (1, 1, 1, '2024-01-08'), (2, 2, 1, '2024-01-08')");
+            var list = new System.Web.UI.WebControls.SqlDataSource();
+            new ShiftRosterMast(db.Provider).GetEmpsForShiftRosterExtension(ref list, "", 0, "");
+            Assert.Equal(new[] { "E001", "E002" }, Query(list.SelectCommand).Rows.Cast<DataRow>().Select(r => (string)r["emp_t_code"]).OrderBy(c => c));
+        }
+
+        // V10: a short leave without a remark, on a day outside the group's blocked days from the 31st
+        // (in a month of 30 days, the 30th) to the 5th, is saved.
+        [Fact]
+        public void ShortLeaveWithoutRemarkOutsideMonthEndBlockedDays()
+        {
+            Staff();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.ShortLeaves);
+            db.Exec("delete from ShortLeaveSettings; delete from ShortLeaveTrans; delete from EmpAttenGroup");
+            db.Exec("insert into EmpAttenGroup (emp_code, AttenGroupId) values (1, 4)");
+            Assert.True(new ShortLeavesSettings(db.Provider) { AttenGroupID = 4, AllowLateComing = 1, AllowPastDt = 1, AllowPastDtDays = 36500, NotAllowedDays = "",
+                NotAllowedBtwnDays = 1, NotAllowedBtwnDaysFrmDay = 31, NotAllowedBtwnDaysToDay = 5 }.SaveShortLeavesSettings(), "settings");
+            ShortLeaves Apply(DateTime day, string remark) => new ShortLeaves(db.Provider)
+            {
+                EmpCode = 1, AppDate = DateTime.Today, ReqDate = day, LeaveReqType = 1, LeaveMinutes = 30, ShiftID = 1,
+                Remark = remark, AppliedBY = 1, AppliedByEmp_Code = 1, AppStatus = "I", IsEditable = "Y"
+            };
+            var april = Apply(new DateTime(2024, 4, 10), "bus late");
+            Assert.True(april.SaveShortLeaveTrans(), "apply " + april.ErrorMsg + april.ex);
+            var noRemark = Apply(new DateTime(2024, 4, 11), null);
+            Assert.True(noRemark.SaveShortLeaveTrans(), "no remark " + noRemark.ErrorMsg + noRemark.ex);
+            Assert.Equal(2, Convert.ToInt32(db.Scalar("select count(*) from ShortLeaveTrans")));
+        }
+
+        // V6: the swipe request report with the approvers' feedback (requests with a workflow log and
+        // those approved without one, as one list) sorted by the employee's name.
+        [Fact]
+        public void SwipeRequestReportWithFeedbackSortedByName()
+        {
+            Staff();
+            db.Exec("delete from AttenSwipeTrans; delete from WorkFlow_Log");
+            db.Exec("insert into AttenSwipeTrans (TransNo, Emp_code, App_date, FromDate, InOutMode, InTime, OutTime, AppStatus, Appr_Id, ReqType) values " +
+                    "(1, 2, '2024-01-08', '2024-01-08', 'B', '1900-01-01 09:00', '1900-01-01 18:00', 'A', 1, 0), (2, 1, '2024-01-09', '2024-01-09', 'B', '1900-01-01 09:00', '1900-01-01 18:00', 'A', 2, 0)");
+            db.Exec("insert into WorkFlow_Log (App_ID, WorkModule_ID, w_Stage, Apr_Emp_Code, Action_ID, Emp_Code) values (1, 10, 2, 1, 2, 2)");
+            var ds = new SwipeRequest(db.Provider).SwipeRequestReport(0, "", "", "", "", "", "", "Employee Name", "", "", "", "N", "", "", "", true, "");
+            Assert.NotNull(ds);
+            Assert.Equal(new[] { ("Asha Rao", "Ravi Kumar"), ("Ravi Kumar", "Asha Rao") },
+                ds.Tables[0].Rows.Cast<DataRow>().Select(r => ((string)r["emp_name"], (string)r["ApproverName"])));
+        }
+
+        // V7: the timesheet dashboard's performance count: each employee's hours of the period against
+        // the hours asked, above, equal or below.
+        [Fact]
+        public void TimesheetPerformanceCountClassifiesEachEmployee()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetMast; delete from DayWisePropSum");
+            db.Exec("insert into TimeSheetMast (SheetMastId, SheetId, emp_code, AppStatus) values (1, 1, 1, 'A'), (2, 1, 2, 'A')");
+            db.Exec("insert into DayWisePropSum (SheetMastId, EmpCode, TransDate, MasterVal, DayFactor) values (1, 1, '2024-01-08', 3, 120), (1, 1, '2024-01-09', 3, 80), (2, 2, '2024-01-08', 3, 100)");
+            var counts = new TimeSheet(db.Provider).GetTimeSheetPerformanceCount(180, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Assert.Equal(new[] { ("above180", 1), ("equal180", 0), ("below180", 1) },
+                counts.Rows.Cast<DataRow>().Select(r => ((string)r["label"], Convert.ToInt32(r["value"]))));
+        }
+
+        // V7: the timesheet dashboard's invoicable hours of the approved sheets, by month.
+        [Fact]
+        public void TimesheetInvoicableHoursByMonth()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetMast; delete from TimeSheetMastList; delete from DayWisePropSum; delete from EmpGroup");
+            db.Exec("insert into EmpGroup (GroupID, GroupName, IsActive, ProjectDeptID) values (3, 'Audit', 1, 1)");
+            db.Exec("insert into TimeSheetMast (SheetMastId, SheetId, emp_code, AppStatus) values (1, 1, 1, 'A')");
+            db.Exec("insert into TimeSheetMastList (SrNo, SheetMastId, ProjId, EffectiveDt, workHrs, Invoiceable) values (1, 1, 3, '2024-01-08', 8, 1)");
+            db.Exec("insert into DayWisePropSum (SheetMastId, EmpCode, TransDate, MasterVal, DayFactor) values (1, 1, '2024-01-08', 3, 8), (1, 1, '2024-01-09', 3, 7)");
+            var ts = new TimeSheet(db.Provider);
+            var hours = ts.GetTimeSheetInvoicablehours(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), "", "", "", "", "", "");
+            Assert.True(hours != null, "" + ts.ex);
+            Assert.Equal(new[] { ("Jan", 15m) }, hours.Rows.Cast<DataRow>().Select(r => ((string)r["label"], Convert.ToDecimal(r["value"]))));
+        }
+
+        // V7: a timesheet imported from a file on a machine whose dates are written day first: each
+        // day's hours of each project go to the sheet's days.
+        [Fact]
+        public void TimesheetImportedWithDayFirstDates()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetMast; delete from TimeSheetMastList; delete from DayWisePropSum");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+            try
+            {
+                var file = new DataTable();
+                foreach (string c in new[] { "EmpCode", "Project", "Remark", "Invoiceable", "ItemVal" }) file.Columns.Add(c);
+                file.Columns.Add("Effectivedate", typeof(DateTime)); file.Columns.Add("Actualdate", typeof(DateTime)); file.Columns.Add("TotalworkHrs", typeof(double));
+                file.Rows.Add("1", "3", "audit", "1", "0", Mon.AddDays(1), Mon.AddDays(1), 5.0);
+                var ts = new TimeSheet(db.Provider) { SheetId = 1, AppStatus = "I", Remark = "" };
+                Assert.True(ts.SaveTimeSheeetMastImportFile(file, Mon, Mon.AddDays(6)), "" + ts.ex);
+                Assert.Equal(new[] { (9, 5m) }, Query("select TransDate, DayFactor from DayWisePropSum where MasterVal = 3").Rows.Cast<DataRow>()
+                    .Select(r => (((DateTime)r["TransDate"]).Day, (decimal)r["DayFactor"])));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
+
+        // V7: a sheet submitted from the mobile app by an employee given no projects: its days can't
+        // be written, so the sheet is not saved and the submission says so.
+        [Fact]
+        public void TimesheetSubmittedWithoutProjectsIsNotSaved()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetDef; delete from TimeSheetProjList; delete from TimeSheetMast; delete from DayWisePropSum");
+            db.Exec("insert into TimeSheetDef (SheetId, FromDt, ToDt, SheetDesc, IsActive) values (1, '2024-01-01', '2024-01-31', 'January', 1)");
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.TimeSheet);
+            var sheet = new TimeSheet(db.Provider) { SheetId = 1, emp_code = 1, AppStatus = "I", Remark = "January", AppDate = Mon, AppTime = Mon, SubmitToHOD1 = 1, RequestFrom = "mobileapp" };
+            Assert.False(sheet.SaveTimeSheeetMast(0));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("select count(*) from TimeSheetMast")));
         }
     }
 }
