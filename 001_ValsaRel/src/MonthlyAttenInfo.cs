@@ -41,8 +41,6 @@ namespace ValsaRel
 
                 dtFrom = Convert.ToDateTime(FromDate);
 
-                dtto = Convert.ToDateTime(Todate);
-
 
                 dtto = Convert.ToDateTime(Todate).AddDays(1);
                 msb.Clear();

@@ -172,7 +172,7 @@ namespace ValsaRel {
                 mDV = new DataView();
 
                 mDS = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters);
-                if (mDS != null) {
+                if (mDS != null && mDS.Tables[0].Rows.Count > 0) {
                     mDV.Table = mDS.Tables[0];
 
                     if (mDV.Count > 0) {
@@ -383,13 +383,6 @@ namespace ValsaRel {
                             mInTime = ReturnTime(ref mCommandMin, mEmpCode, mDate, "I", "Z", ref mCardPunch);
                             mOutTime = ReturnTime(ref mCommandOut, mEmpCode, mDate, "O", "Z", ref mCardPunch, true);
                         }
-                    } else {
-                        mShiftId = 0;
-                        mShInTime = Convert.ToDateTime("00:00");
-                        mShOutTime = Convert.ToDateTime("00:00");
-
-                        mInTime = ReturnTime(ref mCommandMin, mEmpCode, mDate, "I", "Z", ref mCardPunch);
-                        mOutTime = ReturnTime(ref mCommandOut, mEmpCode, mDate, "O", "Z", ref mCardPunch, true);
                     }
                 } else {
                     mShiftId = 0;

@@ -490,7 +490,7 @@ namespace ValsaRel
                     mCmd1.Parameters[0].Value = InTime11;
                     mCmd1.Parameters[1].Value = InTime21;
                 }
-                else
+                else if (BraneBex.GDatabaseType == (byte)(int)BraneBex.GetDatabaseType.Oracle)
                 {
                     DateTime InTime11 = new DateTime(1899, 12, 30, mInTime.Hour, mInTime.Minute, 0);
                     DateTime InTime21 = new DateTime(1899, 12, 30, mInTime.Hour, mInTime.Minute, 0);
