@@ -360,9 +360,17 @@ namespace BridaFen
                 sb.Append(" nar, WebDecAmt, decamt, WebMadeAmt, amt, IsHouseLetOut, DocName,IsHouseLetOut ");
                 sb.Append(" FROM Expenses WHERE emp_code=? and dt>=? and dt<=? ");
 
+                string mFirstFilter = " AND (IsProjOnly=0 or IsProjOnly IS NULL) ";
+                if (mFilterInvtype != "All")
+                {
+                    GetInvestmentTags(mFilterInvtype, ref type, ref typeofpayment, ref IsHouseLetOut);
+                    mFirstFilter += " and type = ? and type_of_payment = ? ";
+                    if (type == "D" && typeofpayment == "D") mFirstFilter += " and IsHouseLetOut = ? ";
+                }
                 if (mCallFor == "dec")
                 {
                     sb.Append(" and WebDecAmt <> 0 AND (WebMadeAmt=0 OR WebMadeAmt IS NULL) ");
+                    sb.Append(mFirstFilter);
                     sb.Append(" UNION ");
 
 
@@ -375,6 +383,7 @@ namespace BridaFen
                 else if (mCallFor == "mde")
                 {
                     sb.Append(" AND WebMadeAmt <> 0 AND (WebDecAmt=0 OR WebDecAmt IS NULL) ");
+                    sb.Append(mFirstFilter);
                     sb.Append(" UNION ");
 
 
@@ -398,6 +407,13 @@ namespace BridaFen
 
                 if (mCallFor == "dec" || mCallFor == "mde")
                 {
+                    if (mFilterInvtype != "All")
+                    {
+                        mCmd1.Parameters.Add("@typeF", OleDbType.VarChar).Value = type;
+                        mCmd1.Parameters.Add("@typeofpaymentF", OleDbType.VarChar).Value = typeofpayment;
+                        if (type == "D" && typeofpayment == "D")
+                            mCmd1.Parameters.Add("@IsHouseLetOutF", OleDbType.VarChar).Value = IsHouseLetOut;
+                    }
                     //Add New Parameter
                     mCmd1.Parameters.Add("@EmpCodeU", OleDbType.Integer);
                     mCmd1.Parameters.Add("@FromDateU", OleDbType.Date);
