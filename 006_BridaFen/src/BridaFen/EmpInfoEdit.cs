@@ -422,8 +422,9 @@ namespace BridaFen
                 mCmd1.Parameters["@Emp_code"].Value = mEmpCode;
                 objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                GlobalFunctions.gException = ex;
             }
             finally
             {
