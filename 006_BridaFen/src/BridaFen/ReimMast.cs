@@ -79,7 +79,7 @@ namespace BridaFen
                             sb.Append(" 'November', iif(atten.mnth=12,'December')))))))))))) AS PaidMonth,atten." + ColCode + " + IIF(Suplimen." + ColCode + " Is Null,0) as  UsedAmt ");
                             sb.Append(IncColCode != "" ? ", atten." + IncColCode + "+ IIF(Suplimen." + IncColCode + " Is Null, 0) as MnthlyInc" : "");
                             sb.Append(" FROM atten " );
-                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + ", Sum(" + IncColCode + ") As " + IncColCode + " From Suplimen ");
+                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + (IncColCode != "" ? ", Sum(" + IncColCode + ") As " + IncColCode : "") + " From Suplimen ");
                             sb.Append(" Where Suplimen.emp_code=? and Suplimen.mnth_year>=? and Suplimen.mnth_year<=?  Group By emp_code, PaidIn");
                             sb.Append(" ) Suplimen On Suplimen.emp_code = atten.emp_code And Suplimen.PaidIn = atten.mnth_year ");
                             sb.Append(" Where atten.emp_code=? and atten.mnth_year>=? and atten.mnth_year<=? order by atten.mnth_year ");
@@ -103,7 +103,7 @@ namespace BridaFen
                             sb.Append(" WHEN 12 THEN 'December' END AS PaidMonth,atten." + ColCode + " + Isnull(Suplimen." + ColCode + ",0) as  UsedAmt ");
                             sb.Append(IncColCode != "" ? ", atten." + IncColCode + "+ Isnull(Suplimen." + IncColCode + ", 0) as MnthlyInc" : "");
                             sb.Append(" FROM atten " );
-                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + ", Sum(" + IncColCode + ") As " + IncColCode + " From Suplimen ");
+                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + (IncColCode != "" ? ", Sum(" + IncColCode + ") As " + IncColCode : "") + " From Suplimen ");
                             sb.Append(" Where Suplimen.emp_code=? and Suplimen.mnth_year>=? and Suplimen.mnth_year<=?  Group By emp_code, PaidIn");
                             sb.Append(" ) Suplimen On Suplimen.emp_code = atten.emp_code And Suplimen.PaidIn = atten.mnth_year ");
                             sb.Append(" Where atten.emp_code=? and atten.mnth_year>=? and atten.mnth_year<=? order by atten.mnth_year ");
@@ -127,7 +127,7 @@ namespace BridaFen
                             sb.Append(" 12,'December') AS PaidMonth,atten." + ColCode + " + Nvl(Suplimen." + ColCode + ",0) as  UsedAmt ");
                             sb.Append(IncColCode != "" ? ", atten." + IncColCode + "+ Nvl(Suplimen." + IncColCode + ", 0) as MnthlyInc" : "");
                             sb.Append(" FROM atten " );
-                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + ", Sum(" + IncColCode + ") As " + IncColCode + " From Suplimen " );
+                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + (IncColCode != "" ? ", Sum(" + IncColCode + ") As " + IncColCode : "") + " From Suplimen " );
                             sb.Append(" Where Suplimen.emp_code=? and Suplimen.mnth_year>=? and Suplimen.mnth_year<=?  Group By emp_code, PaidIn");
                             sb.Append(" ) Suplimen On Suplimen.emp_code = atten.emp_code And Suplimen.PaidIn = atten.mnth_year ");
                             sb.Append(" Where atten.emp_code=? and atten.mnth_year>=? and atten.mnth_year<=? order by atten.mnth_year ");
@@ -140,7 +140,7 @@ namespace BridaFen
                             sb.Append(" AS PaidMonth,atten." + ColCode + " + Ifnull(Suplimen." + ColCode + ",0) as  UsedAmt ");
                             sb.Append(IncColCode != "" ? ", atten." + IncColCode + "+ Ifnull(Suplimen." + IncColCode + ", 0) as MnthlyInc" : "");
                             sb.Append(" FROM atten " );
-                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + ", Sum(" + IncColCode + ") As " + IncColCode + " From Suplimen ");
+                            sb.Append(" Left Join  (Select emp_code, PaidIn, Sum(" + ColCode + ") As " + ColCode + (IncColCode != "" ? ", Sum(" + IncColCode + ") As " + IncColCode : "") + " From Suplimen ");
                             sb.Append(" Where Suplimen.emp_code=? and Suplimen.mnth_year>=? and Suplimen.mnth_year<=?  Group By emp_code, PaidIn");
                             sb.Append(" ) Suplimen On Suplimen.emp_code = atten.emp_code And Suplimen.PaidIn = atten.mnth_year ");
                             sb.Append(" Where atten.emp_code=? and atten.mnth_year>=? and atten.mnth_year<=? order by atten.mnth_year ");
