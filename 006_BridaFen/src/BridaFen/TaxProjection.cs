@@ -300,7 +300,9 @@ namespace BridaFen {
                 reader.Close();
                 return perkValue;
             }
-            catch (Exception) {
+            catch (Exception ex) {
+                GlobalFunctions.gException = ex;
+                GlobalFunctions.GErrorMsg = ex.Message;
                 return 0d;
             }
             finally {
