@@ -1229,7 +1229,7 @@ namespace BridaFen
                 sb.Append(" CompPolicyDocs.DocCategoryId, CompPolicyDocs.DocDesc as DDesc, ");
                 sb.Append(" IsVisible ");
                
-                sb.Append(" FROM CompPolicyDocs, empinfo left join DocCategoryMast ");
+                sb.Append(" FROM empinfo, CompPolicyDocs left join DocCategoryMast ");
                 sb.Append(" on CompPolicyDocs.DocCategoryId=DocCategoryMast.DocCategoryId where 1=1 ");
 
                 sb.Append(" And empinfo.gr_code not in (CompPolicyDocs.gr_code) ");
@@ -1640,7 +1640,7 @@ namespace BridaFen
             try
             {
                 Boolean Rec_Exist = false;
-                DbDataReader dr = null;
+                dr = null;
                 BraneBex.GetCommand(ref mCmd1);
 
                 sb = new StringBuilder();
@@ -1925,7 +1925,7 @@ namespace BridaFen
                 sb = new StringBuilder();
 
                 // If Save new then Delete old 
-                if (Type == 1)
+                if (Type == 1 && Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ID)) == 0)
                 {
                     sb.Append(" Delete From NewJoinee_RewardsDetails where DetailType= ? ");
                     mCmd1.Parameters.Clear();
@@ -2317,7 +2317,7 @@ namespace BridaFen
         {
             try
             {
-                DbDataReader dr = null;
+                dr = null;
                 BraneBex.GetCommand(ref mCmd1);
 
                 sb = new StringBuilder();
