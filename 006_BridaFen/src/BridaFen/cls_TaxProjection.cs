@@ -227,9 +227,9 @@ namespace BridaFen
                     {
                         if (k > 0)
                         {
-                            dvActualAtten[j]["ActualAmt"] = Conversion.Val(dvActualAtten[j]["ActualAmt"] + "") + Conversion.Val(dvActualAtten.Table.Rows[i]["ActualAmt"] + "");
-                            dvActualAtten.Table.Rows.RemoveAt(i);
-                            k = 0;
+                            dvActualAtten[j]["ActualAmt"] = Conversion.Val(dvActualAtten[j]["ActualAmt"] + "") + Conversion.Val(dvActualAtten[i]["ActualAmt"] + "");
+                            dvActualAtten.Table.Rows.Remove(dvActualAtten[i].Row);
+                            k = 1;
                         }
                     }
                     else
@@ -1099,7 +1099,7 @@ namespace BridaFen
 
                     }
 
-                    if (dvHouseRent[0]["driver"].ToString() == "1" && (dvHouseRent[0]["providedfor"].ToString() != "O" || dvHouseRent[0]["providedfor"].ToString() != "B"))
+                    if (dvHouseRent[0]["driver"].ToString() == "1" && (dvHouseRent[0]["providedfor"].ToString() != "O" || dvHouseRent[0]["providedfor"].ToString() == "B"))
                     {
                         if (Conversion.Val(dvHouseRent[0]["mAmt"] + "") > 0)
                         {
@@ -1387,7 +1387,7 @@ namespace BridaFen
                     if ((IsSeniorCitizen(mToPeriod) || Add80d == "1") && !(IsSuperSeniorCitizen(mToPeriod)))
                         dvReim.Table.Rows.Add(new object[] { "80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB) + 60000, Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks" });
 
-                    if (IsSuperSeniorCitizen(mToPeriod)  || Add80DSSR == "1")
+                    else if (IsSuperSeniorCitizen(mToPeriod)  || Add80DSSR == "1")
                         dvReim.Table.Rows.Add(new object[] { "80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB) + 60000, Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks" });
                     else
                         dvReim.Table.Rows.Add(new object[] { "80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB), Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks" });
@@ -1397,7 +1397,7 @@ namespace BridaFen
                     if ((IsSeniorCitizen(mToPeriod) || Add80d == "1") && !(IsSuperSeniorCitizen(mToPeriod)))
                         dvReim.Table.Rows.Add(new object[] { "80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB) + 20000, Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks" });
 
-                    if (IsSuperSeniorCitizen(mToPeriod) || Add80d == "1")
+                    else if (IsSuperSeniorCitizen(mToPeriod) || Add80DSSR == "1")
                         dvReim.Table.Rows.Add(new object[] { "80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB) + 40000, Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks" });
                     else
                         dvReim.Table.Rows.Add(new object[] { "80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB), Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks" });
