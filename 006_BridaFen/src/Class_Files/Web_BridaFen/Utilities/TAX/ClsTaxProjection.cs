@@ -193,8 +193,8 @@ namespace BridaFen
                 }
                 sb.Append(" FROM empinfo LEFT JOIN EmpLTA ");
                 sb.Append(" ON empinfo.emp_code = EmpLTA.Emp_Code ");
-                sb.Append(" WHERE (EmpLTA.ExmpYear >= ? AND EmpLTA.ExmpYear <= ? AND EmpLTA.Col_code = ?) ");
-                sb.Append(" OR EmpLTA.ExmpYear IS NULL OR EmpLTA.ExmpYear IS NOT NULL ");
+                sb.Append(" AND (EmpLTA.ExmpYear >= ? AND EmpLTA.ExmpYear <= ? AND EmpLTA.Col_code = ?) ");
+                sb.Append(" WHERE 1=1 ");
                 sb.Append(mFilterCond);
                 sb.Append(" GROUP BY empinfo.emp_code, empinfo.emp_t_code, empinfo.emp_name ");
                 sb.Append(" ORDER BY empinfo.emp_t_code, empinfo.emp_name ");
