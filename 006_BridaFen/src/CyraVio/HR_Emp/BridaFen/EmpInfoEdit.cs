@@ -271,7 +271,7 @@ namespace BridaFen
                             String s = sb1.ToString();
                             if (s.Contains("Handicappe"))
                             {
-                                if (Convert.ToString(dv1[0]["fldValue"]) == "N")
+                                if (Convert.ToString(dv1.Cast<DataRowView>().Where(x => Convert.ToString(x["ControlName"]).ToLower() == "handicappe").Select(x => x["fldValue"]).FirstOrDefault()) == "N")
                                 {
                                     sb1 = sb1.Replace("Handicappe=?", "Handicappe=?,disabilitytype=Null");
                                 }
