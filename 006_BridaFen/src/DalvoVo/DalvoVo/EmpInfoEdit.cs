@@ -468,7 +468,8 @@ namespace BridaFen
                     mCmd1.Parameters["@UploadID"].Value = SKLUploadID;
                     mCmd1.Parameters["@SkillId"].Value = SkillId;
                 }
-                objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
+                if (AppStatus == "P" || AppStatus == "A")
+                    objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                 return true;
             }
             catch (Exception ex)
