@@ -102,16 +102,24 @@ namespace BridaFen
                         {
                             if (oDV.Count > 0)
                             {
-                                if (i < oDV.Count)
+                                for (int ivcnt = 0; ivcnt < oDV.Count; ivcnt++)
                                 {
-                                    tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) - Conversion.Val(string.Concat(oDV[i][j]));
+                                    if (tDV[i]["col_code"].ToString() == oDV[ivcnt]["col_code"].ToString())
+                                    {
+                                        tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) - Conversion.Val(string.Concat(oDV[ivcnt][j]));
+                                        break;
+                                    }
                                 }
                             }
                             if (arDV.Count > 0)
                             {
-                                if (i < arDV.Count)
+                                for (int ivcnt = 0; ivcnt < arDV.Count; ivcnt++)
                                 {
-                                    tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) + Conversion.Val(string.Concat(arDV[i][j]));
+                                    if (tDV[i]["col_code"].ToString() == arDV[ivcnt]["col_code"].ToString())
+                                    {
+                                        tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) + Conversion.Val(string.Concat(arDV[ivcnt][j]));
+                                        break;
+                                    }
                                 }
                             }
                         }
@@ -119,26 +127,35 @@ namespace BridaFen
                         {
                             if (sDV.Count > 0)
                             {
-                                if (i < sDV.Count)
+                                for (int ivcnt = 0; ivcnt < sDV.Count; ivcnt++)
                                 {
-                                    tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) - Conversion.Val(string.Concat(sDV[i][j]));
-
+                                    if (tDV[i]["col_code"].ToString() == sDV[ivcnt]["col_code"].ToString())
+                                    {
+                                        tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) - Conversion.Val(string.Concat(sDV[ivcnt][j]));
+                                        break;
+                                    }
                                 }
                             }
                             if (mDV.Count > 0)
                             {
-                                if (i < mDV.Count)
+                                for (int ivcnt = 0; ivcnt < mDV.Count; ivcnt++)
                                 {
-                                    tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) - Conversion.Val(string.Concat(mDV[i][j]));
-
+                                    if (tDV[i]["col_code"].ToString() == mDV[ivcnt]["col_code"].ToString())
+                                    {
+                                        tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) - Conversion.Val(string.Concat(mDV[ivcnt][j]));
+                                        break;
+                                    }
                                 }
                             }
                             if (oDV.Count > 0)
                             {
-                                if (i < oDV.Count)
+                                for (int ivcnt = 0; ivcnt < oDV.Count; ivcnt++)
                                 {
-                                    tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) - Conversion.Val(string.Concat(oDV[i][j]));
-
+                                    if (tDV[i]["col_code"].ToString() == oDV[ivcnt]["col_code"].ToString())
+                                    {
+                                        tDV[i][j] = Conversion.Val(string.Concat(tDV[i][j])) - Conversion.Val(string.Concat(oDV[ivcnt][j]));
+                                        break;
+                                    }
                                 }
                             }
                         }
