@@ -105,6 +105,13 @@ public class EmployeeReportWriter
                     case "state_name":
                         dRow["TableName"] = ("StateMast");
                         break;
+                    case "per_add1":
+                    case "per_add2":
+                    case "per_add3":
+                    case "per_add4":
+                    case "pan_no_new":
+                        dRow["TableName"] = ("EmpUserLogin");
+                        break;
                     default:
                         dRow["TableName"] = ("empinfo");
                         break;
@@ -519,15 +526,15 @@ public class EmployeeReportWriter
             sb.Remove(0, sb.Length);
             sb.Append(" SELECT  ");
             sb.Append(mSelectedFields);
-            sb.Append(" FROM ");
+            sb.Append(" FROM (");
             if (mModule== "BankDetail")
             {
-                sb.Append(" ((((((( EmpInfo LEFT JOIN ");
+                sb.Append(" (((((((( EmpInfo LEFT JOIN BankDetail ON EmpInfo.emp_code = BankDetail.emp_code) ");
                 sb.Append(" LEFT JOIN BankMaster AS EmpBank ON BankDetail.BankId = EmpBank.Bankid)");
             }
             else if(mModule=="MilestoneMast")
             {
-                sb.Append(" (((((((( EmpInfo LEFT JOIN ");
+                sb.Append(" (((((((( EmpInfo ");
                 sb.Append(" LEFT JOIN EmpMilestone ON empinfo.emp_code = EmpMilestone.emp_code) ");
                 sb.Append(" LEFT JOIN Milestonemast ON EmpMilestone.mm_id = Milestonemast.mm_id) ");
                 
@@ -546,6 +553,7 @@ public class EmployeeReportWriter
             sb.Append(" LEFT JOIN EmpGroup ON empinfo.GroupId = EmpGroup.GroupId) ");
             sb.Append(" LEFT JOIN EmpCategory ON empinfo.CategoryId = EmpCategory.CategoryId) ");
             sb.Append(" LEFT JOIN EmpUnit ON empinfo.unitId = EmpUnit.unitId )");
+            sb.Append(" LEFT JOIN EmpUserLogin ON empinfo.EMP_CODE = EmpUserLogin.EMP_CODE) ");
             sb.Append(" INNER JOIN (StateMast INNER JOIN empbranch ON StateMast.State_ID = empbranch.State_ID) ON empinfo.br_code = empbranch.branch ");
             sb.Append(" where 1=1");
 
@@ -838,7 +846,7 @@ public class EmployeeReportWriter
                         break;
                     case 3:
                         mModule = ("Bank");
-                        mTabName = ("BankMaster");
+                        mTabName = ("BankDetail");
                         break;
                     case 4:
                         mModule = ("Policies");
