@@ -195,21 +195,21 @@ namespace BridaFen
                 else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckTeam == true))
                 {
                     this.sb1.Append(" FROM Teams INNER JOIN EmpTeams ");
-                    this.sb1.Append(" ON Teams.TMId = EmpTeams.TMId WHERE emp_code=? and ");
+                    this.sb1.Append(" ON Teams.TMId = EmpTeams.TMId WHERE emp_code=? ");
                 }
                 else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckShift == true))
                 {
                     this.sb1.Append(" FROM Shift INNER JOIN EmpShift ");
-                    this.sb1.Append(" ON Shift.Shift_Name = EmpShift.Shift_Name WHERE emp_code=? and ");
+                    this.sb1.Append(" ON Shift.Shift_Name = EmpShift.Shift_Name WHERE emp_code=? ");
                 }
                 else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckTrnGrpId == true))
                 {
                     this.sb1.Append(" FROM AuthGroup INNER JOIN EmpAuthority ");
-                    this.sb1.Append(" ON AuthGroup.GroupID = EmpAuthority.GroupID WHERE emp_code=? and ");
+                    this.sb1.Append(" ON AuthGroup.GroupID = EmpAuthority.GroupID WHERE emp_code=? ");
                 }
                 else if ((moduleID == Convert.ToInt32(EmpMasterType.Employee_Address) && this.CheckFundGroupID == true))
                 {
-                    this.sb1.Append(" FROM FundGroup WHERE emp_code=? and ");
+                    this.sb1.Append(" FROM FundGroup WHERE emp_code=? ");
                 }
                 else if (moduleID == Convert.ToInt32(EmpMasterType.EmployeeMaster) || moduleID == Convert.ToInt32(EmpMasterType.EmployeeFlagSett))
                 {
