@@ -343,7 +343,7 @@ namespace BridaFen
                         case 4:
                             sb.Append(" select empgrade.grade, empgrade_Lang.lgrade ");
                             sb.Append(" from empgrade left join empgrade_Lang ");
-                            sb.Append(" on empgrade.GradeId=empgrade_Lang.Lang_id ");
+                            sb.Append(" on empgrade.grade=empgrade_Lang.grade ");
                             sb.Append(" left join Lang_Mast ");
                             sb.Append(" on empgrade_Lang.Lang_id=Lang_Mast.Lang_ID ");
                             sb.Append(" where 1=1 and empgrade_Lang.Lang_id=? ");
@@ -352,7 +352,7 @@ namespace BridaFen
                         case 3:
                             sb.Append(" select empgrade.grade, empgrade_Lang.lgrade ");
                             sb.Append(" from empgrade, empgrade_Lang, Lang_Mast ");
-                            sb.Append(" where empgrade.GradeId=empgrade_Lang.Lang_id(+) ");
+                            sb.Append(" where empgrade.grade=empgrade_Lang.grade(+) ");
                             sb.Append(" and empgrade_Lang.Lang_id=Lang_Mast.Lang_ID(+) ");
                             sb.Append(" and empgrade_Lang.Lang_id=? and 1=1 ");
                             break;
@@ -456,7 +456,7 @@ namespace BridaFen
                     sb.Append(" select DesigName, '' as ldesig ");
                     sb.Append(" from DesigMaster ");
                     sb.Append(" where 1=1 and DesigId not in ");
-                    sb.Append(" (select DesigMaster.DesigId ");
+                    sb.Append(" (select DesigMaster_Lang.DesigId ");
                     sb.Append(" from DesigMaster_Lang where DesigMaster_Lang.Lang_id=?) ");
                 }
                 sb.Append(" order by 1 ");
@@ -515,7 +515,7 @@ namespace BridaFen
                     sb.Append(" select DivisionName, '' as lDivisionName ");
                     sb.Append(" from DivisionMaster ");
                     sb.Append(" where 1=1 and DivisionId not in ");
-                    sb.Append(" (select DivisionMaster.DivisionId ");
+                    sb.Append(" (select DivisionMaster_Lang.DivisionId ");
                     sb.Append(" from DivisionMaster_Lang where DivisionMaster_Lang.Lang_id=?) ");
                 }
                 sb.Append(" order by 1 ");
@@ -573,8 +573,8 @@ namespace BridaFen
                 {
                     sb.Append(" select branch, '' as lbranch ");
                     sb.Append(" from empbranch ");
-                    sb.Append(" where 1=1 and BranchId not in ");
-                    sb.Append(" (select empbranch.BranchId ");
+                    sb.Append(" where 1=1 and branch not in ");
+                    sb.Append(" (select empbranch_Lang.branch ");
                     sb.Append(" from empbranch_Lang where empbranch_Lang.Lang_id=?) ");
                 }
                 sb.Append(" order by 1 ");
@@ -691,7 +691,7 @@ namespace BridaFen
                 {
                     sb.Append(" select dept, '' as ldept ");
                     sb.Append(" from empdept ");
-                    sb.Append(" where 1=1 and DeptId not in ");
+                    sb.Append(" where 1=1 and dept not in ");
                     sb.Append(" (select empdept_Lang.dept ");
                     sb.Append(" from empdept_Lang where empdept_Lang.Lang_id=?) ");
                 }
@@ -792,7 +792,7 @@ namespace BridaFen
                             sb.Append(" from EmpUnit left join EmpUnit_Lang ");
                             sb.Append(" on EmpUnit.UnitID=EmpUnit_Lang.UnitId ");
                             sb.Append(" left join Lang_Mast ");
-                            sb.Append(" on EmpUnit_Lang.Lang_id=EmpUnit_Lang.Lang_ID ");
+                            sb.Append(" on EmpUnit_Lang.Lang_id=Lang_Mast.Lang_ID ");
                             sb.Append(" where 1=1 and EmpUnit_Lang.Lang_id=? ");
                             break;
 
@@ -800,7 +800,7 @@ namespace BridaFen
                             sb.Append(" select EmpUnit.UnitName, EmpUnit_Lang.lUnitName ");
                             sb.Append(" from EmpUnit, EmpUnit_Lang, Lang_Mast ");
                             sb.Append(" where EmpUnit.UnitID=EmpUnit_Lang.UnitId(+) ");
-                            sb.Append(" and EmpUnit_Lang.Lang_id=EmpUnit_Lang.Lang_ID(+) ");
+                            sb.Append(" and EmpUnit_Lang.Lang_id=Lang_Mast.Lang_ID(+) ");
                             sb.Append(" and 1=1 and EmpUnit_Lang.Lang_id=? ");
                             break;
                     }
@@ -851,7 +851,7 @@ namespace BridaFen
                             sb.Append(" from user_info left join Userinfo_Lang ");
                             sb.Append(" on user_info.com_name=Userinfo_Lang.com_name ");
                             sb.Append(" left join Lang_Mast ");
-                            sb.Append(" on Userinfo_Lang.Lang_id=Userinfo_Lang.Lang_ID ");
+                            sb.Append(" on Userinfo_Lang.Lang_id=Lang_Mast.Lang_ID ");
                             sb.Append(" where 1=1 and Userinfo_Lang.Lang_id=? ");
                             break;
 
@@ -859,7 +859,7 @@ namespace BridaFen
                             sb.Append(" select user_info.com_name, Userinfo_Lang.com_name as lcom_name ");
                             sb.Append(" from user_info, Userinfo_Lang, Lang_Mast ");
                             sb.Append(" where user_info.com_name=Userinfo_Lang.com_name(+) ");
-                            sb.Append(" and Userinfo_Lang.Lang_id=Userinfo_Lang.Lang_ID(+) ");
+                            sb.Append(" and Userinfo_Lang.Lang_id=Lang_Mast.Lang_ID(+) ");
                             sb.Append(" and 1=1 and Userinfo_Lang.Lang_id=? ");
                             break;
                     }
@@ -911,6 +911,7 @@ namespace BridaFen
                             sb.Append(" on col_mast.gr_code=empgrade.grade ");
                             sb.Append(" left join col_mast_lang ");
                             sb.Append(" on col_mast.gr_code=col_mast_lang.gr_code ");
+                            sb.Append(" and col_mast.col_code=col_mast_lang.col_code ");
                             sb.Append(" left join Lang_Mast ");
                             sb.Append(" on col_mast_lang.Lang_id=Lang_Mast.Lang_ID ");
                             sb.Append(" where col_mast_lang.Lang_id=? ");
@@ -922,6 +923,7 @@ namespace BridaFen
                             sb.Append(" from col_mast, empgrade, col_mast_lang, Lang_Mast ");
                             sb.Append(" where col_mast.gr_code=empgrade.grade(+) ");
                             sb.Append(" and col_mast.gr_code=col_mast_lang.gr_code(+) ");
+                            sb.Append(" and col_mast.col_code=col_mast_lang.col_code(+) ");
                             sb.Append(" and col_mast_lang.Lang_id=Lang_Mast.Lang_ID(+) ");
                             sb.Append(" and 1=1 and col_mast_lang.Lang_id=? ");
                             break;
@@ -1198,7 +1200,7 @@ namespace BridaFen
                 {
                     mrdr.Read();
 
-                    LabelInfoId = Convert.ToInt32(mrdr["LabelInfoId"]);
+                    this.LabelInfoId = Convert.ToInt32(mrdr["LabelInfoId"]);
                     MenuSrNo = Convert.ToInt32(mrdr["MenuSrNo"]);
                     LabelName = Convert.ToString(mrdr["LabelName"]);
                     UserLabelName = Convert.ToString(mrdr["UserLabelName"]);
