@@ -18,20 +18,67 @@ namespace BridaFen
     public partial class SearchData
     {
         #region Prop
-        public static byte isEmployee { get; set; }
-        public static string GradeMasterFilterCond { get; set; }
+        public static byte isEmployee
+        {
+            get { object v = GetRequestValue("SearchData.isEmployee"); return v == null ? (byte)0 : (byte)v; }
+            set { SetRequestValue("SearchData.isEmployee", value); }
+        }
+        public static string GradeMasterFilterCond
+        {
+            get { return (string)GetRequestValue("SearchData.GradeMasterFilterCond"); }
+            set { SetRequestValue("SearchData.GradeMasterFilterCond", value); }
+        }
 
-        public static string BranchMasterFilterCond { get; set; }
+        public static string BranchMasterFilterCond
+        {
+            get { return (string)GetRequestValue("SearchData.BranchMasterFilterCond"); }
+            set { SetRequestValue("SearchData.BranchMasterFilterCond", value); }
+        }
 
-        public static string DepartmentMasterFilterCond { get; set; }
+        public static string DepartmentMasterFilterCond
+        {
+            get { return (string)GetRequestValue("SearchData.DepartmentMasterFilterCond"); }
+            set { SetRequestValue("SearchData.DepartmentMasterFilterCond", value); }
+        }
 
-        public static string DivisionMasterFilterCond { get; set; }
+        public static string DivisionMasterFilterCond
+        {
+            get { return (string)GetRequestValue("SearchData.DivisionMasterFilterCond"); }
+            set { SetRequestValue("SearchData.DivisionMasterFilterCond", value); }
+        }
 
-        public static string UnitMasterFilterCond { get; set; }
+        public static string UnitMasterFilterCond
+        {
+            get { return (string)GetRequestValue("SearchData.UnitMasterFilterCond"); }
+            set { SetRequestValue("SearchData.UnitMasterFilterCond", value); }
+        }
 
-        public static string CategoryMasterFilterCond { get; set; }
+        public static string CategoryMasterFilterCond
+        {
+            get { return (string)GetRequestValue("SearchData.CategoryMasterFilterCond"); }
+            set { SetRequestValue("SearchData.CategoryMasterFilterCond", value); }
+        }
 
-        public static string GroupMasterFilterCond { get; set; }
+        public static string GroupMasterFilterCond
+        {
+            get { return (string)GetRequestValue("SearchData.GroupMasterFilterCond"); }
+            set { SetRequestValue("SearchData.GroupMasterFilterCond", value); }
+        }
+
+        private static object GetRequestValue(string key)
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null ? ctx.Items[key] : null;
+        }
+
+        private static void SetRequestValue(string key, object value)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx != null)
+            {
+                ctx.Items[key] = value;
+            }
+        }
         #endregion
         StringBuilder sb;
         private const int WorkModule_ID_Leave = 1;
