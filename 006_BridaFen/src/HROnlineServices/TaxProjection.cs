@@ -525,15 +525,16 @@ namespace BridaFen
                 sb.Append(" SELECT ");
                 switch (BraneBex.GDatabaseType)
                 {
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MySQL:
                     case (int)BraneBex.GetDatabaseType.PostgreeDB:
                         if (mProposedType == "mde")
                         {
-                            sb.Append(" SUM( case when amt=0 then WebMadeAmt else amt  End) as 'TotalSum' ");
+                            sb.Append(" SUM( case when amt=0 then WebMadeAmt else amt  End) as TotalSum ");
                         }
                         else
                         {
-                            sb.Append(" SUM( case when decamt=0 then WebDecAmt else decamt  End) as 'TotalSum' ");
+                            sb.Append(" SUM( case when decamt=0 then WebDecAmt else decamt  End) as TotalSum ");
                         }
 
                         break;
