@@ -375,7 +375,7 @@ namespace BridaFen
 				if (ds != null)
 				{
 					dw.Table = ds.Tables[0];
-					dw.RowFilter="ContType='O' and dt=#"+Convert.ToDateTime(mFromPeriod).AddDays(-1)+"#";
+					dw.RowFilter="ContType='O' and dt=#"+Convert.ToDateTime(mFromPeriod).AddDays(-1).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)+"#";
 					dw.Sort = "dt asc";
 					dw.AllowEdit = true;
 					dw.AllowNew = true;
@@ -546,7 +546,7 @@ namespace BridaFen
                                 }
                                 else
                                 {
-                                    dr["EmployerIntAmt"] = Conversion.Val(Convert.ToString(dw[monthCounter]["Amt"])) + Conversion.Val(Convert.ToString(dw[monthCounter]["pfcont"])) * -1;
+                                    dr["EmployerIntAmt"] = (Conversion.Val(Convert.ToString(dw[monthCounter]["Amt"])) + Conversion.Val(Convert.ToString(dw[monthCounter]["pfcont"]))) * -1;
                                 }
                             }
                             dr["EmpTotalCont"] = Conversion.Val(Convert.ToString(dr["EmpAmt"])) + Conversion.Val(Convert.ToString(dr["EmpIntAmt"]));
