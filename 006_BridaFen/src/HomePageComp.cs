@@ -52,7 +52,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateApr", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateApr", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND WorkflowEmpinfo.Apr_Emp_Code = ? ");
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is Null ");
@@ -77,7 +77,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateEmp", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateEmp", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND WorkFlow_Log.emp_code = ? ");
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is Null ");
@@ -112,7 +112,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateOD", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateOD", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is Null ");
                     mQryStr.Append(" AND WorkflowEmpinfo.Apr_Emp_Code = ? ");
@@ -145,7 +145,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateOD", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateOD", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is Null ");
                     mQryStr.Append(" AND WorkFlow_Log.emp_code = ? ");
@@ -173,7 +173,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateCOPlus", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateCOPlus", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is Null ");
                     mQryStr.Append(" AND WorkflowEmpinfo.Apr_Emp_Code = ? ");
@@ -198,7 +198,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateCOPlus", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateCOPlus", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is Null ");
                     mQryStr.Append(" AND WorkFlow_Log.emp_code = ? ");
@@ -226,7 +226,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateLeaveCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateLeaveCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND WorkflowEmpinfo.Apr_Emp_Code = ? ");
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is Not Null ");
@@ -251,7 +251,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateLeaveCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateLeaveCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND WorkFlow_Log.emp_code = ? ");
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is Not Null ");
@@ -286,7 +286,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateODCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateODCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is NOT Null ");
                     mQryStr.Append(" AND WorkflowEmpinfo.Apr_Emp_Code = ? ");
@@ -319,7 +319,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateODCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateODCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is NOT Null ");
                     mQryStr.Append(" AND WorkFlow_Log.emp_code = ? ");
@@ -347,7 +347,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateCOCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateCOCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is NOT Null ");
                     mQryStr.Append(" AND WorkflowEmpinfo.Apr_Emp_Code = ? ");
@@ -372,7 +372,7 @@ namespace BridaFen
                     {
                         mQryStr.Append(" And LeaveTrans.FromDate >= ? ");
                         mMnthYear = Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.LeaveMnthYear).Substring(0, 4);
-                        objcom.Parameters.Add("@leaveFrDateCOCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear);
+                        objcom.Parameters.Add("@leaveFrDateCOCan", OleDbType.DBDate).Value = Convert.ToDateTime(mMnthYear, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND LeaveTrans.RefTransNo Is NOT Null ");
                     mQryStr.Append(" AND WorkFlow_Log.emp_code = ? ");
@@ -476,7 +476,7 @@ namespace BridaFen
                     {
                         vouchdt = Convert.ToString(ESSDataFilter.ReimMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.ReimMnthYear).Substring(0, 4);
                         mQryStr.Append(" And WebReimMast.VouchDate >= ? ");
-                        objcom.Parameters.Add("@VouchDate", OleDbType.DBDate).Value = Convert.ToDateTime(vouchdt);
+                        objcom.Parameters.Add("@VouchDate", OleDbType.DBDate).Value = Convert.ToDateTime(vouchdt, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND WorkflowEmpinfo.Apr_Emp_Code = ? ");
                     mQryStr.Append(" AND WorkFlow_Log.AvlbApproverList ");
@@ -499,7 +499,7 @@ namespace BridaFen
                     {
                         vouchdt = Convert.ToString(ESSDataFilter.ReimMnthYear).Substring(4, 2) + "/01/" + Convert.ToString(ESSDataFilter.ReimMnthYear).Substring(0, 4);
                         mQryStr.Append(" And WebReimMast.VouchDate >= ? ");
-                        objcom.Parameters.Add("@VouchDate", OleDbType.DBDate).Value = Convert.ToDateTime(vouchdt);
+                        objcom.Parameters.Add("@VouchDate", OleDbType.DBDate).Value = Convert.ToDateTime(vouchdt, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     mQryStr.Append(" AND WorkFlow_Log.emp_code = ? ");
                     mQryStr.Append(" GROUP BY WorkFlow_Log.emp_code, WorkModule_Mast.WorkModule_Name ");
@@ -593,7 +593,7 @@ namespace BridaFen
                     mQryStr.Append(" SELECT Count(DISTINCT WorkFlow_Log.app_id) AS mCount, ");
                     mQryStr.Append(" WorkModule_Mast.WorkModule_Name FROM WorkFlow_Log, WorkModule_Mast ");
                     mQryStr.Append(with_nolock);
-                    mQryStr.Append(" WHERE WorkFlow_Log.WorkModule_ID NOT IN (1, 2, 3, 5, 10 , 12, 15, 21) ");
+                    mQryStr.Append(" WHERE WorkFlow_Log.WorkModule_ID NOT IN (1, 2, 3, 5, 10 , 12, 14, 15, 21) ");
                     mQryStr.Append(" And WorkModule_Mast.WorkModule_id=WorkFlow_Log.WorkModule_ID ");
                     mQryStr.Append(" And WorkFlow_Log.Action_ID=0  ");
                     mQryStr.Append(" AND WorkFlow_Log.emp_code = ? ");
