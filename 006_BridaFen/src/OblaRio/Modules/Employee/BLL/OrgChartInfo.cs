@@ -202,7 +202,7 @@ namespace BridaFen
                 mCmd1.Parameters.Add("@Emp_Code", OleDbType.Integer);
                 mCmd1.Parameters["@Emp_Code"].Value = empCode;
 
-                mCmd1.CommandText = " Select LevelId from OrgChart Where Emp_Code=? and  HeadEmpCode<>Emp_Code";
+                mCmd1.CommandText = " Select LevelId from OrgChart Where Emp_Code=? ";
                 mDr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
                 if (mDr.HasRows)
                 {
@@ -718,20 +718,20 @@ namespace BridaFen
                 for (int dsCnt = 0; dsCnt < ds.Tables[0].Rows.Count; dsCnt++)
                 {
                     sb.Remove(0, sb.Length);
-                    sb.Append(" Update OrgChart Set LevelId = ? where HeadEmpcode =? ");
+                    sb.Append(" Update OrgChart Set LevelId = ? where Emp_Code =? ");
 
                     cmd.Parameters.Clear();
                     cmd.Parameters.Add("@LevelId", OleDbType.Integer);
                     cmd.Parameters.Add("@NewEmpCode", OleDbType.Integer);
 
-                    levelId++;
-                    cmd.Parameters["@LevelId"].Value = levelId;
+                    LevId = levelId + 1;
+                    cmd.Parameters["@LevelId"].Value = LevId;
                     cmd.Parameters["@NewEmpCode"].Value = Convert.ToInt32(ds.Tables[0].Rows[dsCnt]["emp_code"]);
 
                     cmd.CommandText = sb.ToString();
                     Result = objDB.ExecNonQuery(cmd.CommandText, cmd.Parameters);
 
-                    UpgradeChart(levelId, Convert.ToInt32(ds.Tables[0].Rows[dsCnt]["emp_code"]));
+                    UpgradeChart(LevId, Convert.ToInt32(ds.Tables[0].Rows[dsCnt]["emp_code"]));
                 }
             }
             catch (Exception ex)
