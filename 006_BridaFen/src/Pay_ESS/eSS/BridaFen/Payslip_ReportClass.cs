@@ -79,7 +79,7 @@ namespace BridaFen
 
                 dtColM = GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters));
 
-                if (dtFill != null && dtColM != null)
+                if (dtFill != null && dtColM != null && dtFill.Rows.Count > 0)
                 {
                     
                     for (int fillcols = 0; fillcols < dtFill.Columns.Count; fillcols++)
@@ -126,7 +126,7 @@ namespace BridaFen
                             }
                             else
                             {
-                                dr["allowval"] = Convert.ToString(dtFill.Rows[0][mCol]);
+                                dr["allowval"] = Convert.IsDBNull(dtFill.Rows[0][mCol]) ? "0" : Convert.ToString(dtFill.Rows[0][mCol]);
                             }
                         }
                         else
@@ -149,12 +149,12 @@ namespace BridaFen
                                     dr["col_name"] = "Basic";
                                 }
 
-                                dr["allowval"] = Convert.ToString(dtFill.Rows[0][mCol]);
+                                dr["allowval"] = Convert.IsDBNull(dtFill.Rows[0][mCol]) ? "0" : Convert.ToString(dtFill.Rows[0][mCol]);
                             }
                             else
                             {
                                 dr["col_name"] = mCol;
-                                dr["allowval"] = Convert.ToString(dtFill.Rows[0][mCol]);
+                                dr["allowval"] = Convert.IsDBNull(dtFill.Rows[0][mCol]) ? "0" : Convert.ToString(dtFill.Rows[0][mCol]);
                             }
                         }
                         dtPrnt.Rows.Add(dr);
