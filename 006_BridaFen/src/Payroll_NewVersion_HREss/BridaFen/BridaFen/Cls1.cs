@@ -368,7 +368,7 @@ namespace BridaFen
 
                         if (mModuleName == "Bank")
                         {
-                            if (rw["FieldName"].ToString().ToLower() == "bankname")
+                            if (Ds.Tables[0].Columns[i].ColumnName.ToLower() == "bankname")
                             {
                                 rw["TableName"] = "BankMaster";
                             }
