@@ -380,51 +380,55 @@ namespace BridaFen
                 while (row <= dView.Count - 1)
                 {
                     c = 0;
+                    int iAdj = dViewArrersAdj.Find(dView[row]["col_code"]);
+                    int iArrSupp = mAdjArr ? dViewArrersSupp.Find(dView[row]["col_code"]) : -1;
+                    int iSup = dViewSup.Find(dView[row]["col_code"]);
+                    int iSupNFF = dViewSupNFF.Find(dView[row]["col_code"]);
                     do
                     {
                         if (mAdjArr)
                         {
                             //then payslip allowance will be calculated by adding adjustment amount
-                            if (dViewArrersAdj.Count == 0 || row >= dViewArrersAdj.Count)
+                            if (iAdj < 0)
                             {
                             }
                             else
                             {
-                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) - Conversion.Val(Convert.ToString(dViewArrersAdj[row][c]));
+                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) - Conversion.Val(Convert.ToString(dViewArrersAdj[iAdj][c]));
                             }
 
-                            if (dViewArrersSupp.Count == 0 || row >= dViewArrersSupp.Count)
+                            if (iArrSupp < 0)
                             {
                             }
                             else
                             {
-                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) + Conversion.Val(Convert.ToString(dViewArrersSupp[row][c]));
+                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) + Conversion.Val(Convert.ToString(dViewArrersSupp[iArrSupp][c]));
                             }
                         }
                         else
                         {
-                            if (dViewSup.Count == 0 || row >= dViewSup.Count)
+                            if (iSup < 0)
                             {
                             }
                             else
                             {
-                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) - Conversion.Val(Convert.ToString(dViewSup[row][c]));
+                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) - Conversion.Val(Convert.ToString(dViewSup[iSup][c]));
                             }
 
-                            if (dViewSupNFF.Count == 0 || row >= dViewSupNFF.Count)
+                            if (iSupNFF < 0)
                             {
                             }
                             else
                             {
-                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) - Conversion.Val(Convert.ToString(dViewSupNFF[row][c]));
+                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) - Conversion.Val(Convert.ToString(dViewSupNFF[iSupNFF][c]));
                             }
 
-                            if (dViewArrersAdj.Count == 0 || row >= dViewArrersAdj.Count)
+                            if (iAdj < 0)
                             {
                             }
                             else
                             {
-                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) - Conversion.Val(Convert.ToString(dViewArrersAdj[row][c]));
+                                dView[row][c] = Conversion.Val(Convert.ToString(dView[row][c])) - Conversion.Val(Convert.ToString(dViewArrersAdj[iAdj][c]));
                             }
                         }
 
