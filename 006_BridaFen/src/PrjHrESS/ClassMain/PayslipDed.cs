@@ -108,32 +108,36 @@ namespace BridaFen
 
                 for (i = 0; i < dvDed.Count; i++)
                 {
+                    int kSupDed = dvSupDed.Find(dvDed[i]["col_code"]);
+                    int kSupDedFNF = dvSupDedFNF.Find(dvDed[i]["col_code"]);
+                    int kSuppAmt = dvSuppAmt.Find(dvDed[i]["col_code"]);
+                    int kSuppParentAmt = blnCombineAmt ? dvSuppParentAmt.Find(dvDed[i]["col_code"]) : -1;
                     for (j = 0; j < BraneBex.GSpinePayColNo + 1; j++)
                     {
                         if (blnCombineAmt)
                         {
-                            if (dvSuppAmt.Count > 0 && i < dvSuppAmt.Count)
+                            if (kSuppAmt >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSuppAmt[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSuppAmt[kSuppAmt][j]));
                             }
-                            if (dvSuppParentAmt.Count > 0 && i < dvSuppParentAmt.Count)
+                            if (kSuppParentAmt >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) + Conversion.Val(Convert.ToString(dvSuppParentAmt[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) + Conversion.Val(Convert.ToString(dvSuppParentAmt[kSuppParentAmt][j]));
                             }
                         }
                         else
                         {
-                            if (dvSupDed.Count > 0 && i < dvSupDed.Count)
+                            if (kSupDed >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSupDed[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSupDed[kSupDed][j]));
                             }
-                            if (dvSupDedFNF.Count > 0 && i < dvSupDedFNF.Count)
+                            if (kSupDedFNF >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSupDedFNF[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSupDedFNF[kSupDedFNF][j]));
                             }
-                            if (dvSuppAmt.Count > 0 && i < dvSuppAmt.Count)
+                            if (kSuppAmt >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSuppAmt[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSuppAmt[kSuppAmt][j]));
                             }
                         }
 
@@ -409,33 +413,36 @@ namespace BridaFen
 
                 for (i = 0; i < dvDed.Count; i++)
                 {
-                    
+                    int kSupDed = dvSupDed.Find(dvDed[i]["col_code"]);
+                    int kSupDedFNF = dvSupDedFNF.Find(dvDed[i]["col_code"]);
+                    int kSuppAmt = dvSuppAmt.Find(dvDed[i]["col_code"]);
+                    int kSuppParentAmt = blnCombineAmt ? dvSuppParentAmt.Find(dvDed[i]["col_code"]) : -1;
                     for (j = 0; j < BraneBex.GSpinePayColNo + 1; j++)
                     {
                         if (blnCombineAmt)
                         {
-                            if (dvSuppAmt.Count > 0 && i < dvSuppAmt.Count)
+                            if (kSuppAmt >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSuppAmt[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSuppAmt[kSuppAmt][j]));
                             }
-                            if (dvSuppParentAmt.Count > 0 && i < dvSuppParentAmt.Count)
+                            if (kSuppParentAmt >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) + Conversion.Val(Convert.ToString(dvSuppParentAmt[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) + Conversion.Val(Convert.ToString(dvSuppParentAmt[kSuppParentAmt][j]));
                             }
                         }
                         else
                         {
-                            if (dvSupDed.Count > 0 && i < dvSupDed.Count)
+                            if (kSupDed >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSupDed[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSupDed[kSupDed][j]));
                             }
-                            if (dvSupDedFNF.Count > 0 && i < dvSupDedFNF.Count)
+                            if (kSupDedFNF >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSupDedFNF[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSupDedFNF[kSupDedFNF][j]));
                             }
-                            if (dvSuppAmt.Count > 0 && i < dvSuppAmt.Count)
+                            if (kSuppAmt >= 0)
                             {
-                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSuppAmt[i][j]));
+                                dvDed[i][j] = Conversion.Val(Convert.ToString(dvDed[i][j])) - Conversion.Val(Convert.ToString(dvSuppAmt[kSuppAmt][j]));
                             }
                         }
 
