@@ -658,28 +658,28 @@ namespace BridaFen
                     {
                         if (combine)
                         {
-                            if (dvarrear.Count > 0 && i < dvarrear.Count)
+                            if (dvarrear.Find(dvallow[i]["col_code"]) >= 0)
                             {
-                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") - Conversion.Val(dvarrear[i][j] + "");
+                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") - Conversion.Val(dvarrear[dvarrear.Find(dvallow[i]["col_code"])][j] + "");
                             }
-                            if (dvarreartax.Count > 0 && i < dvarreartax.Count)
+                            if (dvarreartax.Find(dvallow[i]["col_code"]) >= 0)
                             {
-                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") + Conversion.Val(dvarreartax[i][j] + "");
+                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") + Conversion.Val(dvarreartax[dvarreartax.Find(dvallow[i]["col_code"])][j] + "");
                             }
                         }
                         else
                         {
-                            if (dvsupp.Count > 0 && i < dvsupp.Count)
+                            if (dvsupp.Find(dvallow[i]["col_code"]) >= 0)
                             {
-                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") - Conversion.Val(dvsupp[i][j] + "");
+                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") - Conversion.Val(dvsupp[dvsupp.Find(dvallow[i]["col_code"])][j] + "");
                             }
-                            if (dvsupnf.Count > 0 && i < dvsupnf.Count)
+                            if (dvsupnf.Find(dvallow[i]["col_code"]) >= 0)
                             {
-                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") - Conversion.Val(dvsupnf[i][j] + "");
+                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") - Conversion.Val(dvsupnf[dvsupnf.Find(dvallow[i]["col_code"])][j] + "");
                             }
-                            if (dvarrear.Count > 0 && i < dvarrear.Count)
+                            if (dvarrear.Find(dvallow[i]["col_code"]) >= 0)
                             {
-                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") - Conversion.Val(dvarrear[i][j] + "");
+                                dvallow[i][j] = Conversion.Val(dvallow[i][j] + "") - Conversion.Val(dvarrear[dvarrear.Find(dvallow[i]["col_code"])][j] + "");
                             }
                         }
                     }
