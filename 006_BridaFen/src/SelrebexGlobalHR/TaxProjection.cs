@@ -246,9 +246,9 @@ namespace BridaFen
                     {
                         if (l > 0)
                         {
-                            dvActualAtten[k]["ActualAmt"] = Conversion.Val(dvActualAtten[k]["ActualAmt"] + "") + Conversion.Val(dvActualAtten.Table.Rows[j]["ActualAmt"] + "");
-                            dvActualAtten.Table.Rows.RemoveAt(j);
-                            l = 0;
+                            dvActualAtten[k]["ActualAmt"] = Conversion.Val(dvActualAtten[k]["ActualAmt"] + "") + Conversion.Val(dvActualAtten[j]["ActualAmt"] + "");
+                            dvActualAtten.Table.Rows.Remove(dvActualAtten[j].Row);
+                            l = 1;
                         }
                     }
                     else
@@ -1052,7 +1052,7 @@ namespace BridaFen
 
                     if (dvHouseRent[0]["driver"].ToString() == "1" &&
                         (dvHouseRent[0]["providedfor"].ToString() != "O"
-                        || dvHouseRent[0]["providedfor"].ToString() != "B"))
+                        || dvHouseRent[0]["providedfor"].ToString() == "B"))
                     {
                         if (Conversion.Val(dvHouseRent[0]["mAmt"] + "") > 0)
                         {
@@ -1368,7 +1368,7 @@ namespace BridaFen
                     {
                         dvReim.Table.Rows.Add("80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB + "") + 60000, Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks");
                     }
-                    if (IsSuperSeniorCitizen(mToPeriod) || Add80DSSR == "1")
+                    else if (IsSuperSeniorCitizen(mToPeriod) || Add80DSSR == "1")
                     {
                         dvReim.Table.Rows.Add("80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB + "") + 60000, Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks");
                     }
@@ -1383,7 +1383,7 @@ namespace BridaFen
                     {
                         dvReim.Table.Rows.Add("80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB + "") + 20000, Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks");
                     }
-                    if (IsSuperSeniorCitizen(mToPeriod) || Add80d == "1")
+                    else if (IsSuperSeniorCitizen(mToPeriod) || Add80DSSR == "1")
                     {
                         dvReim.Table.Rows.Add("80DDB", Math.Min(Conversion.Val(objUserSetup.E80DDB + "") + 40000, Conversion.Val(dvPerks[dvPerks.Find("DM")]["RentAmt"] + "")), "Perks");
                     }
