@@ -352,8 +352,10 @@ namespace BridaFen
             switch (BraneBex.GDatabaseType)
             {
                 case ((int)BraneBex.GetDatabaseType.SqlServer):
-                case ((int)BraneBex.GetDatabaseType.MySQL):
                     sb.Append("select (CandidateMaster.CanName +' '+CandidateMaster.CanMiddleName +' '+CandidateMaster.CanLastName) Candidate_Name, canempinfo.candidateid ");
+                    break;
+                case ((int)BraneBex.GetDatabaseType.MySQL):
+                    sb.Append("select CONCAT(CandidateMaster.CanName ,' ', CandidateMaster.CanMiddleName ,' ', CandidateMaster.CanLastName) Candidate_Name, canempinfo.candidateid ");
                     break;
                 case ((int)BraneBex.GetDatabaseType.Oracle):
                     sb.Append("select (CandidateMaster.CanName||' '||CandidateMaster.CanMiddleName ||' '||CandidateMaster.CanLastName) Candidate_Name, canempinfo.candidateid ");
