@@ -589,7 +589,7 @@ namespace BridaFen
 								mTInterest=mTInterest + (mBal*IntRate/100/365*iso);
 								mBal=mBal - Conversion.Val(dv[0]["Ins_Loan"]);
 								//'1213
-                                if ((dv[0]["Emi_Loan"].ToString() != "N") && (dv[0]["Emi_Loan"] != null)) mBal = mBal * Conversion.Val(dv[0]["int_amount"]) / 100 / 365 * iso;
+                                if ((dv[0]["Emi_Loan"].ToString() != "N") && (dv[0]["Emi_Loan"] != null)) mBal = mBal + mBal * Conversion.Val(dv[0]["int_amount"]) / 100 / 365 * iso;
 								
 								mDate=mDate.AddDays(iso);
 
@@ -643,7 +643,7 @@ namespace BridaFen
 									mInterestPaid = mInterestPaid + (mTBal*mStrIntrest/100/365*iso);
 									mTBal=mTBal-Conversion.Val(dv[0]["Ins_Loan"]);
 									//'1213
-									if ((dv[0]["Emi_Loan"].ToString() != "N") && (dv[0]["Emi_Loan"] != null)) mTBal = mTBal * Conversion.Val(dv[0]["int_amount"]) / 100 / 365 * iso;
+									if ((dv[0]["Emi_Loan"].ToString() != "N") && (dv[0]["Emi_Loan"] != null)) mTBal = mTBal + mTBal * Conversion.Val(dv[0]["int_amount"]) / 100 / 365 * iso;
 								}
 								else
 								{
