@@ -279,7 +279,7 @@ namespace BridaFen
                 case (int)BraneBex.GetDatabaseType.MySQL:
                     sb.Append(" WHERE (Top_menu_info.TopMenuId IS NOT NULL AND Top_menu_info.TopMenuId <> '') ");
                     sb.Append(mFilter);
-                    sb.Append(" ORDER BY WebVersion, sub_menu_info.menu_order ");
+                    sb.Append(" ORDER BY WebVersion, menu_order ");
                     break;
 
                 case (int)BraneBex.GetDatabaseType.Oracle:
