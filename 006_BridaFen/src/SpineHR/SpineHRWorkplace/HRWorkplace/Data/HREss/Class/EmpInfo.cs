@@ -119,6 +119,7 @@ namespace BridaFen
                                 for (int i = 0; i < objDs.Tables[0].Rows.Count; i++)
                                 {
                                     isEligible = false;
+                                    bool isRestricted = false;
                                     allowGrade = "";
                                     allowBranch = "";
                                     allowDept = "";
@@ -218,6 +219,10 @@ namespace BridaFen
                                             {
                                                 isEligible = true;
                                             }
+                                            else
+                                            {
+                                                isRestricted = true;
+                                            }
                                         }
 
                                         if (Convert.ToString(Branch ?? "").Trim() != "" && restBranch != "")
@@ -225,6 +230,10 @@ namespace BridaFen
                                             if (!restBranch.Contains("," + Convert.ToString(Branch ?? "").Trim() + ","))
                                             {
                                                 isEligible = true;
+                                            }
+                                            else
+                                            {
+                                                isRestricted = true;
                                             }
                                         }
 
@@ -234,6 +243,10 @@ namespace BridaFen
                                             {
                                                 isEligible = true;
                                             }
+                                            else
+                                            {
+                                                isRestricted = true;
+                                            }
                                         }
 
                                         if (Convert.ToString(DivisionId).Trim() != "" && restDivision != "")
@@ -241,6 +254,10 @@ namespace BridaFen
                                             if (!restDivision.Contains("," + Convert.ToString(DivisionId).Trim() + ","))
                                             {
                                                 isEligible = true;
+                                            }
+                                            else
+                                            {
+                                                isRestricted = true;
                                             }
                                         }
 
@@ -250,6 +267,10 @@ namespace BridaFen
                                             {
                                                 isEligible = true;
                                             }
+                                            else
+                                            {
+                                                isRestricted = true;
+                                            }
                                         }
 
                                         if (Convert.ToString(UnitId).Trim() != "" && restUnit != "")
@@ -257,6 +278,10 @@ namespace BridaFen
                                             if (!restUnit.Contains("," + Convert.ToString(UnitId).Trim() + ","))
                                             {
                                                 isEligible = true;
+                                            }
+                                            else
+                                            {
+                                                isRestricted = true;
                                             }
                                         }
 
@@ -266,6 +291,15 @@ namespace BridaFen
                                             {
                                                 isEligible = true;
                                             }
+                                            else
+                                            {
+                                                isRestricted = true;
+                                            }
+                                        }
+
+                                        if (isRestricted)
+                                        {
+                                            isEligible = false;
                                         }
                                     }
 
@@ -587,7 +621,7 @@ namespace BridaFen
                 }
                 if (!mUtility)
                 {
-                    if (Convert.ToInt32(mRole) > 2)
+                    if (Array.Exists(strRoleEmpCode, r => Convert.ToInt32(r.Trim()) > 2))
                     {
                         Page page = new Page();
                         if (page.Session["AllowALL"] != null && page.Session["RestrictALL"] != null)
