@@ -428,7 +428,7 @@ namespace BridaFen
                 lzCmdBuilder.Append(" IN (SELECT DISTINCT PeriodID FROM AppraisalMast INNER JOIN GoalMast ");
                 lzCmdBuilder.Append(" ON AppraisalMast.GoalId = GoalMast.GoalId INNER JOIN Empinfo ");
                 lzCmdBuilder.Append(" ON Empinfo.Pmscategoryid = GoalMast.pmscategoryid ");
-                lzCmdBuilder.Append(" WHERE AppraisalMast.IsActive = 1 OR (AppraisalPeriod.IsActive = " + 3 + " AND AppraisalPeriod.AllowAppraisal = 1) AND empinfo.emp_code = ? ");
+                lzCmdBuilder.Append(" WHERE (AppraisalMast.IsActive = 1 OR (AppraisalPeriod.IsActive = " + 3 + " AND AppraisalPeriod.AllowAppraisal = 1)) AND empinfo.emp_code = ? ");
                 lzCmdBuilder.Append(" AND (AppraisalMast.Emp_Code = ? OR AppraisalMast.Emp_Code = 0)) ");
                 mSqlDataSource.SelectParameters.Add("@emp_code1", Convert.ToString(mEmp_Code));
                 mSqlDataSource.SelectParameters.Add("@emp_code2", Convert.ToString(mEmp_Code));
