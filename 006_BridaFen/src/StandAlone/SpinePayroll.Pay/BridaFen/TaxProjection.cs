@@ -70,6 +70,7 @@ namespace BridaFen
 
                         dvActualAtten.RowFilter = "col_code='" + pDataView[i]["col_code"].ToString() + "'";
                         dvActualAtten.RowStateFilter = DataViewRowState.CurrentRows;
+                        mamt = 0;
                         if (dvActualAtten.Count > 0)
                         {
                             mamt = Conversion.Val(dvActualAtten[0]["ActualAmt"].ToString());
