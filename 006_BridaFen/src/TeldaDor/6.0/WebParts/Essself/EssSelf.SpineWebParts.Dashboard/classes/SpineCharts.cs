@@ -39,7 +39,7 @@ namespace BridaFen
                 sb.Append(FieldName);
                 sb.Append(".emp_code ");
                 sb.Append(Filtersql);
-                sb.Append(" Group By FieldName,FieldAlias,RangeFrom,RangeTo");
+                sb.Append(" Group By Entity,FieldName,FieldAlias,RangeFrom,RangeTo");
                 sb.Append(" order By RangeFrom,RangeTo");
                 mCmd1.CommandText = sb.ToString();
                 DataSet d = new DataSet();
