@@ -130,7 +130,7 @@ namespace BridaFen
                             {
                                 PaymentLimit = string.Format("{0:0.00}", Microsoft.VisualBasic.Conversion.Val(objTax.E80DDB) + 20000);
                             }
-                            if (objEmp.IsSuperSeniorCitizen(Convert.ToInt32(Convert.ToString(DateTime.Now.Date.Year) + string.Format("{0:00}", DateTime.Now.Date.Month))) || objEmp.Add80d == "1")
+                            else if (objEmp.IsSuperSeniorCitizen(Convert.ToInt32(Convert.ToString(DateTime.Now.Date.Year) + string.Format("{0:00}", DateTime.Now.Date.Month))) || objEmp.Add80DSSR == "1")
                             {
                                 PaymentLimit = string.Format("{0:0.00}", Microsoft.VisualBasic.Conversion.Val(objTax.E80DDB) + 40000);
                             }
