@@ -148,6 +148,7 @@ namespace BridaFen
                         }
                         else
                         {
+                            sb.Remove(0, sb.Length);
                             sb.Append(" Select DocTitle,DocDesc,DocUrl from CompPolicyDocs Where WebFlag=1  ");
                             if (mDocType != "")
                             {
@@ -157,6 +158,7 @@ namespace BridaFen
                             {
                                 sb.Append(" and DocSubType = ? ");
                             }
+                            sb.Append(" And DocId=? ");
                         }
                         sb.Append(" order by OrderId DESC ");
 
