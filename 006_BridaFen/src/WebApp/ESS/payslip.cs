@@ -23,6 +23,7 @@ namespace BridaFen
         {
             BraneBex.GetCommand(ref mCmd1);
             sb = new StringBuilder();
+            System.Data.Common.DbDataReader dr = null;
             try
             {
                 sb.Append(" SELECT Max(mnth_year) as MaxMonthYear from Atten ");
@@ -35,7 +36,7 @@ namespace BridaFen
                 mCmd1.Parameters["@emp_code"].Value = mEmpCode;
                 mCmd1.Parameters["@mFromYr"].Value = mFromPeriod;
                 mCmd1.Parameters["@mToYr"].Value = mToPeriod;
-                System.Data.Common.DbDataReader dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
+                dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
                 if (dr.HasRows == true)
                 {
                     dr.Read();
@@ -54,6 +55,8 @@ namespace BridaFen
             }
             finally
             {
+                if (dr != null && !dr.IsClosed)
+                    dr.Close();
             }
         }
 
@@ -232,7 +235,7 @@ namespace BridaFen
                     mesicno = Convert.ToString(dr["esic_empcode_t"]);
                     mFPFno = Convert.ToString(dr["fpf_no"]);
 
-                    mticketno = Convert.ToInt32(dr["ticket_no"] + "");
+                    mticketno = Convert.ToInt32(Conversion.Val(dr["ticket_no"] + ""));
                     mBankAccNo = Convert.ToString(dr["bank_acno"] + "");
                     mtelno = Convert.ToString(dr["tel_no"]);
                     mpertel = Convert.ToString(dr["per_tel"]);
