@@ -13,8 +13,8 @@ namespace BridaFen
     {
         public void FillFamilyMemReq(int mSrNo)
         {
+            DbDataReader mOledbReader = null;
             try {
-                DbDataReader mOledbReader = null;
 
                 BraneBex.GetCommand(ref mCmd1);
                 sb = new StringBuilder();
@@ -58,13 +58,23 @@ namespace BridaFen
             catch (Exception ex) {
                 GlobalFunctions.gException = ex;
             }
+            finally
+            {
+                if (mOledbReader != null)
+                {
+                    if (!mOledbReader.IsClosed)
+                    {
+                        mOledbReader.Close();
+                    }
+                }
+            }
         }
 
         public void FillVisaMasterReq(int mSrNo)
         {
+            DbDataReader mOledbReader = null;
             try
             {
-                DbDataReader mOledbReader = null;
 
                 BraneBex.GetCommand(ref mCmd1);
                 sb = new StringBuilder();
@@ -106,6 +116,16 @@ namespace BridaFen
             catch (Exception ex)
             {
                 GlobalFunctions.gException = ex;
+            }
+            finally
+            {
+                if (mOledbReader != null)
+                {
+                    if (!mOledbReader.IsClosed)
+                    {
+                        mOledbReader.Close();
+                    }
+                }
             }
         }
 
