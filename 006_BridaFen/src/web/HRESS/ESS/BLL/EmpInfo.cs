@@ -62,7 +62,8 @@ namespace BridaFen
                         sb.Append(" ,EmpUserLogin.SpouseSrCitizen,EmpUserLogin.Taxregime_2324 "); // TT-17023
                         sb.Append(" ,EmpUserLogin.Taxregime_2425 "); // TT-38126
                         sb.Append(" ,EmpUserLogin.Taxregime_2526 "); // TT-50879
-                        sb.Append(" FROM ((((((empinfo LEFT JOIN DivisionMaster");
+                        sb.Append(" ,user_info.add1,user_info.add2,user_info.add3,user_info.pin_code ");
+                        sb.Append(" FROM (((((((empinfo LEFT JOIN DivisionMaster");
                         sb.Append(" ON empinfo.DivisionId = DivisionMaster.DivisionId) LEFT JOIN EmpCategory");
                         sb.Append(" ON empinfo.CategoryID = EmpCategory.CategoryID) LEFT JOIN EmpGroup");
                         sb.Append(" ON empinfo.GroupId = EmpGroup.GroupID) LEFT JOIN EmpUnit");
@@ -70,6 +71,7 @@ namespace BridaFen
                         sb.Append(" ON empinfo.DesigId = DesigMaster.DesigId) LEFT JOIN BankMaster");
                         sb.Append(" ON empinfo.BankId = BankMaster.BankId) LEFT JOIN EmpUserLogin ");
                         sb.Append(" ON empinfo.EMP_CODE = EmpUserLogin.EMP_CODE ");
+                        sb.Append(" ) LEFT JOIN user_info ON empinfo.Compid = user_info.Compid ");
                         sb.Append(" Where empinfo.Emp_code =?");
                         break;
                     case (byte)BraneBex.GetDatabaseType.Oracle:
@@ -408,6 +410,32 @@ namespace BridaFen
                 TaxRegime_2021 = 0; // ITTAX-T3297
                 TaxRegime_2122 = 0;
                 TaxRegime_2223 = 0;//IR-61833
+                mEmpCode = 0;
+                NoOfChildInHostel = 0;
+                mAdd80DSSR = "";
+                mCompId = 0;
+                PfRemarks = "";
+                EsicRemarks = "";
+                mAdharNo = "";
+                mGradeId = 0;
+                mBranchId = 0;
+                mDeptId = 0;
+                isprofessional = "";
+                TaxRegime_2324 = 0;
+                SpouseSrCitizen = 0;
+                TaxRegime_2425 = 0;
+                TaxRegime_2526 = 0;
+                WebUserGroupIds = "";
+                mCompName = "";
+                fb_link = "";
+                li_link = "";
+                tw_link = "";
+                ko_link = "";
+                Old_Emp_Code = 0;
+                Company_Add1 = "";
+                Company_add2 = "";
+                Company_add3 = "";
+                Company_PinCode = "";
             }
             catch (Exception)
             {
@@ -433,7 +461,7 @@ namespace BridaFen
                 temp = 65;
             }
 
-            if (Convert.ToDateTime(af).AddYears(temp) < Convert.ToDateTime(mFromPeriod.ToString().Substring(4, 2) + "/01/" + mFromPeriod.ToString().Substring(0, 4)))
+            if (Convert.ToDateTime(af).AddYears(temp) < new DateTime(Convert.ToInt32(mFromPeriod.ToString().Substring(0, 4)), Convert.ToInt32(mFromPeriod.ToString().Substring(4, 2)), 1))
             {
                 return true;
             }
@@ -443,7 +471,7 @@ namespace BridaFen
 
         public bool IsSuperSeniorCitizen(int mFromPeriod)
         {
-            if (Convert.ToDateTime(af).AddYears(80) < Convert.ToDateTime(mFromPeriod.ToString().Substring(4, 2) + "/01/" + mFromPeriod.ToString().Substring(0, 4)))
+            if (Convert.ToDateTime(af).AddYears(80) < new DateTime(Convert.ToInt32(mFromPeriod.ToString().Substring(0, 4)), Convert.ToInt32(mFromPeriod.ToString().Substring(4, 2)), 1))
             {
                 return true;
             }
