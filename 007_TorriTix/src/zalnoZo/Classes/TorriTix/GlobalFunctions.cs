@@ -333,16 +333,16 @@ namespace TorriTix
                 switch (DecimalCount)
                 {
                     case 1:
-                        Strvalue = string.Format("{0:0.0}", txt);
+                        Strvalue = string.Format("{0:0.0}", Conversion.Val(txt));
                         break;
                     case 2:
-                        Strvalue = string.Format("{0:0.00}", txt);
+                        Strvalue = string.Format("{0:0.00}", Conversion.Val(txt));
                         break;
                     case 3:
-                        Strvalue = string.Format("{0:0.000}", txt);
+                        Strvalue = string.Format("{0:0.000}", Conversion.Val(txt));
                         break;
                     case 4:
-                        Strvalue = string.Format("{0:0.0000}", txt);
+                        Strvalue = string.Format("{0:0.0000}", Conversion.Val(txt));
                         break;
                 }
             }
@@ -440,6 +440,7 @@ namespace TorriTix
         {
             string[] delim = { ":", " " };
             string[] strlist = mTime.Split(delim, StringSplitOptions.None);
+            int n;
 
             if (AMPMFromat == true)       //hh:mm:ss //(1-12):(00-59):(am/pm)
             {
@@ -447,6 +448,9 @@ namespace TorriTix
                     return false;
 
                 if (strlist.Length != 3)
+                    return false;
+
+                if (!int.TryParse(strlist[0], out n) || !int.TryParse(strlist[1], out n))
                     return false;
 
                 if (Convert.ToInt32(strlist[0]) < 1 || Convert.ToInt32(strlist[0]) > 12)
@@ -464,6 +468,9 @@ namespace TorriTix
                     return false;
 
                 if (strlist.Length != 2)
+                    return false;
+
+                if (!int.TryParse(strlist[0], out n) || !int.TryParse(strlist[1], out n))
                     return false;
 
                 if (Convert.ToInt32(strlist[0]) < 0 || Convert.ToInt32(strlist[0]) > 23)
@@ -1686,6 +1693,10 @@ namespace TorriTix
                     currentPage.Server.Transfer("~/SessionExp.aspx", false);
 
                 return IsTorravanWebPayrollDB;
+            }
+            catch (System.Threading.ThreadAbortException)
+            {
+                throw;
             }
             catch (Exception ex)
             {
