@@ -550,10 +550,18 @@ namespace HRUserSetup
                             AadharMaster = Convert.ToString(drv["SetupValue"] + "");
                             break;
                         case "printaadhar":
-                            PrintAadhar = Convert.ToByte(drv["SetupValue"] + "");
+                            byte mPrintAadharVal;
+                            if (byte.TryParse(drv["SetupValue"] + "", out mPrintAadharVal))
+                            {
+                                PrintAadhar = mPrintAadharVal;
+                            }
                             break;
                         case "printaadharno":
-                            PrintAadharNo = Convert.ToByte(drv["SetupValue"] + "");
+                            byte mPrintAadharNoVal;
+                            if (byte.TryParse(drv["SetupValue"] + "", out mPrintAadharNoVal))
+                            {
+                                PrintAadharNo = mPrintAadharNoVal;
+                            }
                             break;
 
                     }
