@@ -386,6 +386,7 @@ namespace SpineWorkFlow
             }
             catch (System.Exception ex)
             {
+                sbError.Append("* Workflow definition could not be validated. </br>");
                 return sbError.ToString();
             }
         }
@@ -426,6 +427,7 @@ namespace SpineWorkFlow
             }
             catch (System.Exception ex)
             {
+                sbError.Append("* Workflow definition could not be validated. </br>");
                 return sbError.ToString();
             }
         }
