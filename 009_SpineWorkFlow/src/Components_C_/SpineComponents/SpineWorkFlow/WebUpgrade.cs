@@ -424,6 +424,7 @@ namespace SpineWorkFlow
                 if (dt.Rows.Count > 0)
                 {
                     // MAKE CHANGE IN EmpUserLogin TABLE
+                    bool mCopied = false;
                     sb.Clear();
                     sb.Append(" alter table dbo.EmpUserLogin add Taxregime_2122 tinyint ");
                     mCmd1.CommandText = sb.ToString();
@@ -439,6 +440,7 @@ namespace SpineWorkFlow
                         try
                         {
                             objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                            mCopied = true;
                         }
                         catch (Exception ex)
                         {
@@ -456,7 +458,8 @@ namespace SpineWorkFlow
                     mCmd1.Parameters.Clear();
                     try
                     {
-                        objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                        if (mCopied)
+                            objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
                     }
                     catch (Exception ex)
                     {
@@ -465,6 +468,7 @@ namespace SpineWorkFlow
 
 
                     // MAKE CHANGE IN EmpFlagSett_req TABLE
+                    mCopied = false;
                     sb.Clear();
                     sb.Append(" alter table dbo.EmpFlagSett_req add Taxregime_2122 tinyint ");
                     mCmd1.CommandText = sb.ToString();
@@ -480,6 +484,7 @@ namespace SpineWorkFlow
                         try
                         {
                             objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                            mCopied = true;
                         }
                         catch (Exception ex)
                         {
@@ -492,7 +497,8 @@ namespace SpineWorkFlow
                         mCmd1.Parameters.Clear();
                         try
                         {
-                            objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                            if (mCopied)
+                                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
                         }
                         catch (Exception ex)
                         {
@@ -577,6 +583,7 @@ namespace SpineWorkFlow
                 if (dt.Rows.Count > 0)
                 {
                     // MAKE CHANGE IN EmpUserLogin TABLE
+                    bool mCopied = false;
                     sb.Clear();
                     sb.Append(" alter table EmpUserLogin add Taxregime_2122 Number(3) ");
                     mCmd1.CommandText = sb.ToString();
@@ -592,6 +599,7 @@ namespace SpineWorkFlow
                         try
                         {
                             objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                            mCopied = true;
                         }
                         catch (Exception ex)
                         {
@@ -609,7 +617,8 @@ namespace SpineWorkFlow
                     mCmd1.Parameters.Clear();
                     try
                     {
-                        objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                        if (mCopied)
+                            objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
                     }
                     catch (Exception ex)
                     {
@@ -618,6 +627,7 @@ namespace SpineWorkFlow
 
 
                     // MAKE CHANGE IN EmpFlagSett_req TABLE
+                    mCopied = false;
                     sb.Clear();
                     sb.Append(" alter table EmpFlagSett_req add Taxregime_2122 Number(3) ");
                     mCmd1.CommandText = sb.ToString();
@@ -633,6 +643,7 @@ namespace SpineWorkFlow
                         try
                         {
                             objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                            mCopied = true;
                         }
                         catch (Exception ex)
                         {
@@ -645,7 +656,8 @@ namespace SpineWorkFlow
                         mCmd1.Parameters.Clear();
                         try
                         {
-                            objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                            if (mCopied)
+                                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
                         }
                         catch (Exception ex)
                         {
