@@ -221,7 +221,7 @@ namespace SpineWorkFlow
                         }
                         sb.Append(" , suplimen.PaidIN as SalYear, Suplimen.suptype,Suplimen.supsubtype, 'P' as InType ,PrintOrder as ColOrder, ");
                         sb.Append(" atten.gr_code,atten.br_code,atten.dept,atten.divisionId,  atten.desigid,atten.UnitID,atten.CategoryID,atten.GroupID   ");
-                        sb.Append(" ,atten.WebFlag   from  (atten INNER JOIN suplimen ON (atten.mnth_year = suplimen.AdjustIn)    ");
+                        sb.Append(" ,atten.WebFlag   from  (atten INNER JOIN suplimen ON (atten.mnth_year = suplimen.PaidIn)    ");
                         sb.Append(" AND (atten.emp_code = suplimen.emp_code))  INNER JOIN col_mast ON Atten.gr_code = col_mast.gr_code ");
                         sb.Append(" where Suplimen.suptype='A' and left(col_code ,1)='v' ");
                         sb.Append(" ) ");
@@ -437,7 +437,7 @@ namespace SpineWorkFlow
                         }
                         sb.Append(" , suplimen.PaidIN as SalYear, Suplimen.suptype,Suplimen.supsubtype, 'P' as InType ,PrintOrder as ColOrder, ");
                         sb.Append(" atten.gr_code,atten.br_code,atten.dept,atten.divisionId,  atten.desigid,atten.UnitID,atten.CategoryID,atten.GroupID   ");
-                        sb.Append(" ,atten.WebFlag   from  (atten INNER JOIN suplimen ON (atten.mnth_year = suplimen.AdjustIn)    ");
+                        sb.Append(" ,atten.WebFlag   from  (atten INNER JOIN suplimen ON (atten.mnth_year = suplimen.PaidIn)    ");
                         sb.Append(" AND (atten.emp_code = suplimen.emp_code))  INNER JOIN col_mast ON Atten.gr_code = col_mast.gr_code ");
                         sb.Append(" where Suplimen.suptype='A' and substr(col_code ,1,1)='v' ");
                         sb.Append(" ) ");
