@@ -601,7 +601,7 @@ namespace SpineWorkFlow
                     objDB.RollbackTrans(true);
                 }
 
-                return true;
+                return blnTransfer;
             }
             catch (Exception ex)
             {
