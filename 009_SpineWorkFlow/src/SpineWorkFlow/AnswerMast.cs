@@ -105,6 +105,7 @@ namespace SpineWorkFlow
 
                 foreach (string mAnsID in mSplitIDs)
                 {
+                    mCmd1.CommandText = " Select Ans_id from EmpAnswer Where Ans_id=? ";
                     mCmd1.Parameters["@Ans_id"].Value = Convert.ToInt32(mAnsID);
                     dr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
 
