@@ -1975,6 +1975,10 @@ namespace SpineWorkFlow
                             sb.Remove(0, sb.Length);
                             sb.Append(" Update WorkFlow_EmpInfo_Extn Set Apr_Emp_Code=? ");
                             sb.Append(" Where Emp_Code=? And Apr_level_Id=?  ");
+                            if (!IsReplExistingSecApr)
+                            {
+                                sb.Append(" And Apr_Emp_Code=" + currentAprCode + " ");
+                            }
                         }
 
                         dr.Close();
@@ -2478,6 +2482,7 @@ namespace SpineWorkFlow
                         this.EmpCode = Convert.ToInt32(dr1["emp_code"]);
                     }
                 }
+                dr1.Close();
                 sb.Clear();
                 sb.Append("SELECT emp_code FROM empinfo WHERE emp_t_code=? ");
                 mCmd1.CommandText = sb.ToString();
@@ -2493,6 +2498,7 @@ namespace SpineWorkFlow
                         this.ApproverEmpCode = Convert.ToInt32(dr1["emp_code"]);
                     }
                 }
+                dr1.Close();
                 sb.Clear();
                 sb.Append(" SELECT * FROM Aprlevel_Mast WHERE Apr_level_Name=? ");
                 mCmd1.CommandText = sb.ToString();
@@ -2508,6 +2514,7 @@ namespace SpineWorkFlow
                         this.ApproverLevelId = Convert.ToInt32(dr1["Apr_level_id"]);
                     }
                 }
+                dr1.Close();
                 sb.Clear();
                 sb.Append(" SELECT * FROM WorkFlow_EmpInfo WHERE Emp_Code=? AND  Apr_Level_Id=? ");
                 sb.Append(" AND Apr_Emp_Code= ? ");
