@@ -370,7 +370,7 @@ namespace SpineWorkFlow
                         if (pEmp_code != 0)
                             sb.Append(" AND LeaveTrans.emp_code = ? ");
                     }
-                    else if (pWorkModule_ID == (int)QuestionModules.Survey || pWorkModule_ID == 5)
+                    else if (pWorkModule_ID == (int)QuestionModules.Survey || pWorkModule_ID == 5 || pWorkModule_ID == 11)
                     {
                         sb.Append(" WHERE  1=1 ");
 
@@ -395,7 +395,10 @@ namespace SpineWorkFlow
                         mCmd1.Parameters.Add("@Apr_Emp_Code", OleDbType.Integer);
                         mCmd1.Parameters["@Apr_Emp_Code"].Value = pApr_Emp_code;
                     }
-                    sb.Append(" WorkFlow_Log.emp_code = ? ");
+                    if (pEmp_code != 0)
+                        sb.Append(" WorkFlow_Log.emp_code = ? ");
+                    else
+                        sb.Append(" 1=1 ");
                 }
                 sb.Append(" AND QuestionSheet.WorkModule_ID = ? ");
 
