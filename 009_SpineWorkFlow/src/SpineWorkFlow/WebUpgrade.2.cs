@@ -561,7 +561,7 @@ namespace SpineWorkFlow
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
 
-                        sb.Clear(); sb.Append(" alter table TravelExpenseTrans add constraint DF_TravelExpenseTrans_GSTRegVendor  default ((0)) for GSTRegVendor ");
+                        sb.Clear(); sb.Append(" alter table TravelExpenseTrans modify GSTRegVendor default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
@@ -571,7 +571,7 @@ namespace SpineWorkFlow
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
 
-                        sb.Clear(); sb.Append(" alter table TravelExpenseTrans add constraint DF_TravelExpenseTrans_UnRegVendor  default 0 for UnRegVendor ");
+                        sb.Clear(); sb.Append(" alter table TravelExpenseTrans modify UnRegVendor default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
@@ -581,7 +581,7 @@ namespace SpineWorkFlow
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" alter table TravelExpenseTrans add constraint DF_TravelExpenseTrans_CompRegVendor  default 0 for CompRegVendor ");
+                        sb.Append(" alter table TravelExpenseTrans modify CompRegVendor default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
@@ -633,7 +633,7 @@ namespace SpineWorkFlow
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
 
-                        sb.Clear(); sb.Append(" alter table MobTravelExpenseTrans add constraint DF_MobTravelExpenseTrans_GSTRegVendor  default ((0)) for GSTRegVendor ");
+                        sb.Clear(); sb.Append(" alter table MobTravelExpenseTrans modify GSTRegVendor default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
@@ -642,7 +642,7 @@ namespace SpineWorkFlow
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
-                        sb.Clear(); sb.Append(" alter table MobTravelExpenseTrans add constraint DF_MobTravelExpenseTrans_UnRegVendor  default 0 for UnRegVendor ");
+                        sb.Clear(); sb.Append(" alter table MobTravelExpenseTrans modify UnRegVendor default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
@@ -652,7 +652,7 @@ namespace SpineWorkFlow
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" alter table MobTravelExpenseTrans add constraint DF_MobTravelExpenseTrans_CompRegVendor  default 0 for CompRegVendor ");
+                        sb.Append(" alter table MobTravelExpenseTrans modify CompRegVendor default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
                         #endregion ------------------------------------
@@ -774,7 +774,7 @@ namespace SpineWorkFlow
 
                         #region Task#7479(v28.0)[11-Dec-2017]_All Joinees ---------------------
                         sb.Clear();
-                        sb.Append(" Alter table NewJoinee_RewardsList Alter Column Cust_Descp varchar2(255) ");
+                        sb.Append(" Alter table NewJoinee_RewardsList Modify Cust_Descp varchar2(255) ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
@@ -803,17 +803,17 @@ namespace SpineWorkFlow
 
 
                         sb.Clear();
-                        sb.Append(" alter table CanEmpInfo add constraint DF_CanEmpInfo_pf_flag  default ((0)) for pf_flag ");
+                        sb.Append(" alter table CanEmpInfo modify pf_flag default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" alter table CanEmpInfo add constraint DF_CanEmpInfo_esic_flag  default ((0)) for esic_flag ");
+                        sb.Append(" alter table CanEmpInfo modify esic_flag default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" alter table CanEmpInfo add constraint DF_CanEmpInfo_lab_flag  default ((0)) for lab_flag ");
+                        sb.Append(" alter table CanEmpInfo modify lab_flag default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
                         #endregion Task#8081 ---------------------
@@ -825,7 +825,7 @@ namespace SpineWorkFlow
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
-                        sb.Clear(); sb.Append(" Alter Table TRAININGMAST add constraint DF_TRAININGMAST_IsLocked  default ((0)) for IsLocked ");
+                        sb.Clear(); sb.Append(" Alter Table TRAININGMAST modify IsLocked default 0 ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
@@ -958,7 +958,7 @@ namespace SpineWorkFlow
 
                         #region GEOLOCATION ---------
                         sb.Clear();
-                        sb.Append(" alter table  VisiterLog Alter Column OrgLocation varchar2(255) ");
+                        sb.Append(" alter table  VisiterLog Modify OrgLocation varchar2(255) ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
                         #endregion ------------
