@@ -53,7 +53,7 @@ namespace SpineWorkFlow
                     availableApproverList = sb.ToString();
                 }
 
-                if (ActualApproverCode != null && ActualApproverCode != 0 && Strings.InStr(availableApproverList, "," + ActualApproverCode.ToString() + ",", CompareMethod.Binary) < 0)
+                if (ActualApproverCode != null && ActualApproverCode != 0 && Strings.InStr(availableApproverList, "," + ActualApproverCode.ToString() + ",", CompareMethod.Binary) < 1)
                 {
                     return false;
                 }
