@@ -1092,8 +1092,8 @@ namespace SpineWorkFlow
                         sb.Append(" CREATE TABLE LocationStatusListHis( ");
                         sb.Append(" TransId Number(10) NOT NULL, ");
                         sb.Append(" emp_code Number(10) NULL, ");
-                        sb.Append(" LatiCoords Number(15) NULL, ");
-                        sb.Append(" LangCoords Number(15) NULL, ");
+                        sb.Append(" LatiCoords Float NULL, ");
+                        sb.Append(" LangCoords Float NULL, ");
                         sb.Append(" locationInfo Varchar2(200) NULL, ");
                         sb.Append(" EntryDt Date NULL, ");
                         sb.Append(" EntryTime Date NULL, ");
@@ -1103,7 +1103,7 @@ namespace SpineWorkFlow
                         sb.Append(" FenceId Number(10) NULL, ");
                         sb.Append(" Timezoneid Number(10) NULL, ");
                         sb.Append(" ContainmentZone Number(10) NULL, ");
-                        sb.Append(" BodyTemp Number(15) NULL, ");
+                        sb.Append(" BodyTemp Number(15,4) NULL, ");
                         sb.Append(" AppliedBy Number(10) NULL, ");
                         sb.Append(" AppliedByEmpCode Number(10) NULL ");
                         sb.Append(" ) ");
@@ -1226,7 +1226,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE letters ADD CONSTRAINT DF_letters_IsOfferAccepted DEFAULT ((0)) FOR IsOfferAccepted ");
+                        sb.Append(" ALTER TABLE letters MODIFY IsOfferAccepted DEFAULT 0 ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1250,7 +1250,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE CandidateMaster ADD CONSTRAINT DF_CandidateMaster_IsWeblock DEFAULT ((0)) FOR IsWeblock ");
+                        sb.Append(" ALTER TABLE CandidateMaster MODIFY IsWeblock DEFAULT 0 ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1286,7 +1286,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE CandidateMaster ADD CONSTRAINT DF_CandidateMaster_IsProfilelock DEFAULT ((0)) FOR IsProfilelock ");
+                        sb.Append(" ALTER TABLE CandidateMaster MODIFY IsProfilelock DEFAULT 0 ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1418,7 +1418,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" alter table GoalMast alter column GoalDef varchar2(300) null ");
+                        sb.Append(" alter table GoalMast MODIFY GoalDef varchar2(300) ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1430,7 +1430,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" alter table GoalMast alter column GoalDesc varchar2(2500) null ");
+                        sb.Append(" alter table GoalMast MODIFY GoalDesc varchar2(2500) ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1442,7 +1442,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" alter table GoalMast alter column MeasureVal varchar2(60) null ");
+                        sb.Append(" alter table GoalMast MODIFY MeasureVal varchar2(60) ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1454,7 +1454,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" alter table GoalMastLib alter column GoalDef varchar2(300) null ");
+                        sb.Append(" alter table GoalMastLib MODIFY GoalDef varchar2(300) ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1466,7 +1466,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" alter table GoalMastLib alter column GoalDesc varchar2(2500) null ");
+                        sb.Append(" alter table GoalMastLib MODIFY GoalDesc varchar2(2500) ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1478,7 +1478,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" alter table GoalMastLib alter column MeasureVal varchar2(60) null ");
+                        sb.Append(" alter table GoalMastLib MODIFY MeasureVal varchar2(60) ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1514,7 +1514,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE TravelExpenseTrans ADD CONSTRAINT DF_TravelExpenseTrans_AllowAddAmt DEFAULT ((0)) FOR AllowAddAmt ");
+                        sb.Append(" ALTER TABLE TravelExpenseTrans MODIFY AllowAddAmt DEFAULT 0 ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1550,7 +1550,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE OthExpenseAssign ADD CONSTRAINT DF_OthExpenseAssign_AllowAddAmt DEFAULT ((0)) FOR AllowAddAmt ");
+                        sb.Append(" ALTER TABLE OthExpenseAssign MODIFY AllowAddAmt DEFAULT 0 ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
@@ -1586,7 +1586,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD CONSTRAINT DF_MobTravelExpenseTrans_AllowAddAmt DEFAULT ((0)) FOR AllowAddAmt ");
+                        sb.Append(" ALTER TABLE MobTravelExpenseTrans MODIFY AllowAddAmt DEFAULT 0 ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
