@@ -88,10 +88,10 @@ namespace SpineWorkFlow
                                 mstr.Append("</td>");
 
                                 mstr.Append("<td style='border: 1px solid #dfdfdf'>");
-                                mstr.Append(Convert.ToString(drw["Apr_T_Code"]));
+                                mstr.Append(System.Net.WebUtility.HtmlEncode(Convert.ToString(drw["Apr_T_Code"])));
                                 mstr.Append("</td>");
                                 mstr.Append("<td style='border: 1px solid #dfdfdf'>");
-                                mstr.Append(Convert.ToString(drw["Apr_name"]));
+                                mstr.Append(System.Net.WebUtility.HtmlEncode(Convert.ToString(drw["Apr_name"])));
                                 mstr.Append("</td>");
 
                                 mstr.Append("<td style='border: 1px solid #dfdfdf'>");
@@ -471,10 +471,10 @@ namespace SpineWorkFlow
                                 mstr.Append("</td>");
 
                                 mstr.Append("<td style='border: 1px solid #dfdfdf'>");
-                                mstr.Append(Convert.ToString(drw["Apr_T_Code"]));
+                                mstr.Append(System.Net.WebUtility.HtmlEncode(Convert.ToString(drw["Apr_T_Code"])));
                                 mstr.Append("</td>");
                                 mstr.Append("<td style='border: 1px solid #dfdfdf'>");
-                                mstr.Append(Convert.ToString(drw["Apr_name"]));
+                                mstr.Append(System.Net.WebUtility.HtmlEncode(Convert.ToString(drw["Apr_name"])));
                                 mstr.Append("</td>");
 
                                 mstr.Append("<td style='border: 1px solid #dfdfdf'>");
