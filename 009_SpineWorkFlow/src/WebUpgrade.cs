@@ -174,8 +174,7 @@ namespace SpineWorkFlow
                 mCmd1.Parameters.Clear(); ;
                 objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                 objDB.CommitTrans(true);
-                CreateMenu();
-                return true;
+                return CreateMenu();
             }
             catch (Exception e)
             {
