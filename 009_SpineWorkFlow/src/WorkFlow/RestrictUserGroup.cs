@@ -246,8 +246,8 @@ namespace SpineWorkFlow
                 {
                            while (d.Read())
                             {
-                                _WorkModule_ID = Convert.ToInt32(d["WorkModule_ID"]);
-                                _ResGroupId = Convert.ToInt32(d["ResGroupId"]);
+                                this._WorkModule_ID = Convert.ToInt32(d["WorkModule_ID"]);
+                                this._ResGroupId = Convert.ToInt32(d["ResGroupId"]);
                                 _ResDesc = Convert.ToString("" + d["ResDesc"] + "") ;
                                 _GradeAllowList = Convert.ToString("" + d["GradeAllowList"] + "");
                                 _BranchAllowList = Convert.ToString("" + d["BranchAllowList"] + "");
