@@ -230,7 +230,7 @@ namespace SpineWorkFlow
                                 sb.Append(" Where WorkFlow_Log.workmodule_id = ? And action_id=0 And Apr_Emp_Code = ? AND APP_ID IN ( ");
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.GetDatabaseType.MySQL: { break; }
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                     case (int)BraneBex.GetDatabaseType.SqlServer: sb.Append(" SELECT * FROM ("); break;
                                 }
                                 sb.Append(" SELECT DISTINCT app_id ");
@@ -242,7 +242,7 @@ namespace SpineWorkFlow
                                 sb.Append(" AND action_id = 0 AND WorkFlow_Log.emp_code <> ? AND WorkFlow_Log.workmodule_id = ? ) ");
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.GetDatabaseType.MySQL: { break; }
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                     case (int)BraneBex.GetDatabaseType.SqlServer: sb.Append("  AS app_id) "); break;
                                 }
                                 sb.Append(" AND Apr_level_id = ? ");
@@ -373,7 +373,7 @@ namespace SpineWorkFlow
                                 sb.Append(" Where WorkFlow_Log.workmodule_id = ? and action_id=0 And Apr_Emp_Code=? And APP_ID IN ( ");
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                    case (int)BraneBex.GetDatabaseType.MySQL: { break; }
+                                    case (int)BraneBex.GetDatabaseType.MySQL:
                                     case (int)BraneBex.GetDatabaseType.SqlServer: sb.Append(" SELECT * FROM ("); break;
                                 }
                                 sb.Append(" SELECT DISTINCT app_id ");
@@ -385,7 +385,7 @@ namespace SpineWorkFlow
                                 sb.Append(" AND action_id = 0 AND WorkFlow_Log.emp_code = ? AND WorkFlow_Log.workmodule_id = ? ) ");
                                 switch (BraneBex.GDatabaseType)
                                 {
-                                        case (int)BraneBex.GetDatabaseType.MySQL: { break; }
+                                        case (int)BraneBex.GetDatabaseType.MySQL:
                                         case (int)BraneBex.GetDatabaseType.SqlServer: sb.Append("  AS app_id) "); break;
                                 }
                                 mCmd1.CommandText = sb.ToString();
