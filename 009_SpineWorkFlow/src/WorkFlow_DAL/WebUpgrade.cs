@@ -388,7 +388,7 @@ namespace SpineWorkFlow
                         }
 
                         sb.Clear();
-                        sb.Append(" Alter table PastAppraisalInfo Alter Column IsPromot varchar2(50) ");
+                        sb.Append(" Alter table PastAppraisalInfo Modify IsPromot varchar2(50) ");
                         mCmd1.CommandText = sb.ToString();
                         mCmd1.Parameters.Clear();
                         try
