@@ -791,7 +791,7 @@ namespace SpineWorkFlow
             try
             {
                 sb.Append(" Select Qsheet_id from QuestionSheet ");
-                sb.Append(" Where IsActive=1 and WorkModule_ID=? order by QSheetDate,QSheetTime desc" );
+                sb.Append(" Where IsActive=1 and WorkModule_ID=? order by QSheetDate desc,QSheetTime desc" );
                 mCmd1.CommandText = sb.ToString();
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@WorkModule_ID", OleDbType.Integer);
@@ -1031,7 +1031,7 @@ namespace SpineWorkFlow
                                 IsAns = true;
                                 break;
                             }
-                            
+                            Rdr.Close();
                         }
                         Rdr.Close();
                     }
