@@ -19,6 +19,7 @@ namespace WebConnection
         public Exception ex = null;
         private StringBuilder sb = null;
         private IDatabase objDB = null;
+        private static readonly object SrIdLock = new object();
         public UserWebLog()
         {
             System.Web.UI.Page aPage = new System.Web.UI.Page();
@@ -89,11 +90,14 @@ namespace WebConnection
                 mCmd1.Parameters["@LogDate"].Value = LogDate;
                 mCmd1.Parameters["@ActionId"].Value = ActionId;
                 mCmd1.Parameters["@UserIP"].Value = UserIP;
-                SrId = DbCommon.GetMaxID("UserWebLog", "SrId", mProvider);
-                mCmd1.Parameters["@SrId"].Value = SrId ;
+                lock (SrIdLock)
+                {
+                    SrId = DbCommon.GetMaxID("UserWebLog", "SrId", mProvider);
+                    mCmd1.Parameters["@SrId"].Value = SrId ;
               
-                System.Data.Common.DbParameterCollection ParameterCollection = mCmd1.Parameters;
-                objDB.ExecNonQuery(mCmd1.CommandText, ParameterCollection);
+                    System.Data.Common.DbParameterCollection ParameterCollection = mCmd1.Parameters;
+                    objDB.ExecNonQuery(mCmd1.CommandText, ParameterCollection);
+                }
 
                 return true;
             }
