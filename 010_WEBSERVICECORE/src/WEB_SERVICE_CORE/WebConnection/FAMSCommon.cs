@@ -102,6 +102,7 @@ public class FAMSCommon
 
             catch(Exception)
             {
+                throw;
             }
         finally
             {
@@ -158,6 +159,7 @@ public class FAMSCommon
 
             catch(Exception)
             {
+                throw;
             }
         finally
             {
@@ -299,6 +301,7 @@ public class FAMSCommon
 
             catch(Exception)
             {
+                throw;
             }
         finally
             {
@@ -387,6 +390,7 @@ public class FAMSCommon
 
             catch(Exception)
             {
+                throw;
             }
         
         }
@@ -475,6 +479,7 @@ public class FAMSCommon
 
             catch(Exception)
             {
+                throw;
             }
         
         }
