@@ -319,7 +319,7 @@ namespace PelriZa
                 dr = null;
                 System.Type type = System.Type.GetType(MYNAMESPACE);
                 SylaTec.SpineException.ExceptionLog("Query fail to execute [MySql Execute-Reader - Transaction].", ex, type);
-                return null;
+                throw ex;
             }
         }
         // OLE DB binds the ? markers by position and takes a name twice; MySql.Data refuses a name
@@ -383,7 +383,7 @@ namespace PelriZa
                     mysqlConvert = MySqlDbType.String;
                     break;
                 case OleDbType.Numeric:
-                    mysqlConvert = MySqlDbType.Float;
+                    mysqlConvert = MySqlDbType.Decimal;
                     break;
                 case OleDbType.Single:
                     mysqlConvert = MySqlDbType.Float;
