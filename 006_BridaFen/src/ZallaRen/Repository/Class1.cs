@@ -268,7 +268,7 @@ namespace BridaFen
 
                 mCmd1.Parameters["@userkey"].Value = muserkey;
                 mCmd1.Parameters["@CheckAgree"].Value = mCheckAgree;
-                mCmd1.Parameters["@AgreeDate"].Value = mAgreeDate;
+                mCmd1.Parameters["@AgreeDate"].Value = mAgreeDate.HasValue ? (object)mAgreeDate.Value : DBNull.Value;
                 mCmd1.Parameters["@SubmitDetails"].Value = mSubmitDetails;
                 if (mSubmitDate != null)
                 {
@@ -441,7 +441,7 @@ namespace BridaFen
                 sb.Append(" LEFT JOIN empinfo ");
                 sb.Append(" ON EmpUserLogin.emp_code = empinfo.emp_code LEFT JOIN empinfo Appr_empinfo ");
                 sb.Append(" ON EmpUserLogin.emp_code_Apr = Appr_empinfo.emp_code ");
-                if (isOnboardHrRole)
+                if (isOnboardHrRole || Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(emp_code_Apr)) > 0)
                 {
                     sb.Append(" Inner Join EmpInfo_Onboard on  EmpInfo_Onboard.Onboard_EmpCode =  empinfo.emp_code   ");
                 }
