@@ -1011,7 +1011,7 @@ namespace SpineWorkFlow
                         sb.Append(WebConnection.DbCommon.GetColForSql("v", ",", false, "suplimen", "", true, 1));
                         sb.Append(@" , suplimen.PaidIN as SalYear, Suplimen.suptype,Suplimen.supsubtype, 'P' as InType ,PrintOrder as ColOrder, 
                         atten.gr_code,atten.br_code,atten.dept,atten.divisionId,  atten.desigid,atten.UnitID,atten.CategoryID,atten.GroupID   
-                        ,atten.WebFlag   from  (atten INNER JOIN suplimen ON (atten.mnth_year = suplimen.AdjustIn)    
+                        ,atten.WebFlag   from  (atten INNER JOIN suplimen ON (atten.mnth_year = suplimen.PaidIn)    
                         AND (atten.emp_code = suplimen.emp_code))  INNER JOIN col_mast ON Atten.gr_code = col_mast.gr_code 
                         where Suplimen.suptype='A' and left(col_code ,1)='v' 
                         ) ");
@@ -2104,7 +2104,7 @@ namespace SpineWorkFlow
                         sb.Append(WebConnection.DbCommon.GetColForSql("v", ",", false, "suplimen", "", true, 1));
                         sb.Append(@" , suplimen.PaidIN as SalYear, Suplimen.suptype,Suplimen.supsubtype, 'P' as InType ,PrintOrder as ColOrder, 
                         atten.gr_code,atten.br_code,atten.dept,atten.divisionId,  atten.desigid,atten.UnitID,atten.CategoryID,atten.GroupID   
-                        ,atten.WebFlag   from  (atten INNER JOIN suplimen ON (atten.mnth_year = suplimen.AdjustIn)    
+                        ,atten.WebFlag   from  (atten INNER JOIN suplimen ON (atten.mnth_year = suplimen.PaidIn)    
                         AND (atten.emp_code = suplimen.emp_code))  INNER JOIN col_mast ON Atten.gr_code = col_mast.gr_code 
                         where Suplimen.suptype='A' and substr(col_code ,1,1)='v' 
                         ) ");
