@@ -596,7 +596,7 @@ namespace SpineWorkFlow
                         sb.Append(" FenceId Number(10) NULL, ");
                         sb.Append(" Timezoneid Number(10) NULL, ");
                         sb.Append(" ContainmentZone Number(10) NULL, ");
-                        sb.Append(" BodyTemp Number(15) NULL, ");
+                        sb.Append(" BodyTemp Number(15,4) NULL, ");
                         sb.Append(" AppliedBy Number(10) NULL, ");
                         sb.Append(" AppliedByEmpCode Number(10) NULL ");
                         sb.Append(" ) ");
