@@ -667,7 +667,7 @@ namespace BridaFen
                         break;
                     case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select emp_code,emp_T_code,Emp_name from empinfo where 1=1 AND ");
-                        sb.Append(" (',' || WebUserGroupIds || ',') like '%,19,%' ");
+                        sb.Append(" CONCAT(',', WebUserGroupIds, ',') like '%,19,%' ");
                         break;
                 }
                 TorriTix.GlobalFunctions.SetEmployeeStatus(ref mSqlDataSource, ref sb, "1", "empinfo");
