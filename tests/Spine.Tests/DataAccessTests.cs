@@ -157,5 +157,13 @@ namespace Spine.Tests
                 using (var r = dal.ExecReader("select Emp_Code from EmpInfo", new OleDbCommand().Parameters, CommandBehavior.KeyInfo)) { r.Read(); }
             Assert.InRange(connections() - before, 0, 1);
         }
+
+        // Mend FAMSCommon.cs: numbering a table whose Data_ counter table is missing fails at once instead of retrying forever.
+        [Fact]
+        public void FamsNumberingWithoutItsCounterTableFails()
+        {
+            var call = System.Threading.Tasks.Task.Run(() => FAMSCommon.GetMaxID("NoSuchFams", "FamsId", db.ConnStr));
+            Assert.Throws<AggregateException>(() => call.Wait(10000));
+        }
     }
 }

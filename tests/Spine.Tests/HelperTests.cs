@@ -250,5 +250,14 @@ namespace Spine.Tests
             Assert.Contains("<Msg>Recalculated 2 employees</Msg>", log);
             Assert.Contains("<exMsg>boom</exMsg>", log);
         }
+
+        // Mend GlobalFunctions.cs: a time with a letter in it is refused, not thrown on; a numeric text is rounded to the decimals asked.
+        [Fact]
+        public void TimeWithALetterIsRefusedAndNumericTextIsRounded()
+        {
+            Assert.False(GlobalFunctions.ValidateTime("9a:30", false));
+            Assert.True(GlobalFunctions.ValidateTime("09:30", false));
+            Assert.Equal(1234.57.ToString("0.00"), GlobalFunctions.Numeric_Lostfocus("1234.5678", 2));
+        }
     }
 }

@@ -173,5 +173,16 @@ namespace Spine.Tests
             Assert.Equal(0d, PortalTaxSetUp().ReturnTaxRebateNX("2025 or 1=1"));
             Assert.Equal(0d, PortalTaxSetUp().ReturnTaxRebateNX("1999"));
         }
+
+        // Mend PayslipUserSetup.cs: an empty Aadhar print setting leaves the payslip settings after it and the branch PF number read.
+        [Fact]
+        public void EmptyAadharPrintSettingLeavesTheOtherSettingsRead()
+        {
+            db.Exec("delete from UserSetup");
+            db.Exec("insert into UserSetup values ('PrintAadhar', '', 'PaySlip'), ('YTDTax', 'Y', 'PaySlip'), ('BranchwisePFNo', 'Y', 'BranchwisePFNo')");
+            var setup = new PayslipUserSetUp();
+            setup.ReturnPayslipSetup();
+            Assert.Equal(("Y", "Y"), (setup.YTDTax, setup.BranchwisePFNo));
+        }
     }
 }
