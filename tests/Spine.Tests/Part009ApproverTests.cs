@@ -160,5 +160,30 @@ namespace Spine.Tests
             read.DeleteRestrictUserGroup();
             Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from RestrictRoleMast")));
         }
+
+        // Mend ApproverWorkFlow.cs: saving again one of an employee's secondary approvers keeps the others.
+        [Fact]
+        public void SecondaryApproverSavedAgainKeepsTheOthers()
+        {
+            int hod = HodRule();
+            db.Exec("insert into WorkFlow_EmpInfo_Extn (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (10," + hod + ",20), (10," + hod + ",30)");
+            var apr = new ApproverWorkFlow(db.Provider) { ApproverLevelId = hod, ApproverEmpCode = 20 };
+            Assert.True(apr.SaveApproverInfoExtn("10,"), Convert.ToString(apr.ex));
+            Assert.Equal("20,30", Convert.ToString(db.Scalar("select group_concat(Apr_Emp_Code order by Apr_Emp_Code) from WorkFlow_EmpInfo_Extn where Emp_Code = 10")));
+        }
+
+        // Mend RestrictUserGroup.cs: a group read by its module and id is saved in place, not as a new group.
+        [Fact]
+        public void RestrictedUserGroupReadByItsIdsIsSavedInPlace()
+        {
+            var grp = new RestrictUserGroup(db.Provider) { WorkModule_ID = Module, ResDesc = "Plant staff", GradeAllowList = "G1" };
+            grp.SaveRestrictUserGroup();
+            var read = new RestrictUserGroup(db.Provider);
+            read.Callfill_RestrictUserGroup(Module, grp.ResGroupId);
+            read.GradeAllowList = "G1,G2";
+            read.SaveRestrictUserGroup();
+            Assert.Equal(1L, Convert.ToInt64(db.Scalar("select count(*) from RestrictRoleMast")));
+            Assert.Equal("G1,G2", db.Scalar("select GradeAllowList from RestrictRoleMast"));
+        }
     }
 }

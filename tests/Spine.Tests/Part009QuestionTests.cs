@@ -120,5 +120,25 @@ namespace Spine.Tests
             Assert.Equal("* Can not delete data, as it is reference to another entry.", msg);
             Assert.Equal(Convert.ToString(used), Convert.ToString(db.Scalar("select group_concat(Que_id) from QuestionBank")));
         }
+
+        // Mend AnswerMast.cs: of two answers deleted at once, the one an employee gave is kept.
+        [Fact]
+        public void AnswerGivenIsKeptWhenDeletedAfterAnother()
+        {
+            int sheet = Sheet(out int question, out int good, out int poor);
+            Answer(sheet, question, 11, poor);
+            string msg = "";
+            Assert.False(new AnswerMast(db.Provider).DeleteAnswerMast(good + "," + poor + ",", ref msg));
+            Assert.Equal(Convert.ToString(poor), Convert.ToString(db.Scalar("select group_concat(Ans_id) from AnswerMast")));
+        }
+
+        // Mend QuestionSheet.cs: the module's active sheet is the one of the latest date.
+        [Fact]
+        public void ActiveSheetIsTheLatestOne()
+        {
+            db.Exec("insert into QuestionSheet (Qsheet_id, WorkModule_ID, Qtitle, QSheetDate, QSheetTime, IsActive) values" +
+                    " (1," + Training + ",'January','2024-01-10','2024-01-10 18:00',1), (2," + Training + ",'February','2024-02-10','2024-02-10 09:00',1)");
+            Assert.Equal(2, new QuestionSheet(db.Provider).GetActiveQuestionSheet(Training));
+        }
 }
 }
