@@ -852,5 +852,61 @@ namespace Spine.Tests
             Assert.Equal(new[] { "B7-3|Marathi|Native|Speak", "B7-4|Marathi|Good|Read", "B7-4|Tamil|Fair|Speak" },
                 report.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["FieldName"] + "|" + r["FieldCompetency"] + "|" + r["FieldFluency_Exp"]).OrderBy(v => v));
         }
+
+        // Mend ReimMast.cs: with no increment column the month-by-month use of a head is still listed.
+        [Fact]
+        public void ReimUseIsListedWithoutAnIncrementColumn()
+        {
+            db.Exec("insert into Atten (emp_code, mnth_year, mnth, a1) values (9631, 202504, 4, 1250), (9631, 202505, 5, 1250)");
+            db.Exec("insert into Suplimen (emp_code, mnth_year, PaidIn, a1) values (9631, 202504, 202505, 300)");
+            HttpContext.Current.Session["EmpCode"] = 9631;
+            var page = new SqlDataSource();
+            new ReimMast(db.Provider) { FromYear = 202504, ToYear = 202603 }.ReimUsed("a1", "", ref page);
+            Assert.Equal(new[] { "April|1250", "May|1550" }, Select(page).Rows.Cast<DataRow>().Select(r => r["PaidMonth"] + "|" + r["UsedAmt"]));
+        }
+
+        // Mend cls_TaxProjection.cs: a pay column paid under three names over the year is one column
+        // of the projection, with the year's pay (before the mend the projection never ended).
+        [Fact]
+        public void ColumnPaidUnderThreeNamesIsOneColumnOfTheProjection()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9632, 'C-2', 'Ira', 'Y', 'G63', '2020-01-01', '2099-12-31', '1990-01-01')");
+            db.Exec("insert into Setup (gr_code, name, code) values ('G63', 'H.R.A', 'a1'), ('G63', 'ExcludeAccomodation', '')");
+            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9632, " + m + ", 1)")));
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, a2, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " + string.Join(",", months.Select((m, i) =>
+                "(9632, " + m + ", 'new_basic', 'Basic', '', '', 50000, 0, 1, 1, 0, 0, 0, ''), (9632, " + m + ", 'a2', '" + new[] { "Special", "Special pay", "Special allowance" }[i / 4] + "', '', '', 0, 20000, 1, 1, 0, 0, 0, '')")));
+            Login();
+            var ctx = HttpContext.Current;
+            DataSet figures = null;
+            var run = new System.Threading.Thread(() => { HttpContext.Current = ctx; figures = new TaxProjection(db.Provider).ProjectedSalary0708(9632, 202504, 202603); }) { IsBackground = true };
+            run.Start();
+            Assert.True(run.Join(60000));
+            Assert.Equal(new[] { "a2|240000" }, figures.Tables["ActualTotalAllowance"].Rows.Cast<DataRow>().Where(r => r["col_code"] + "" == "a2").Select(r => r["col_code"] + "|" + r["ActualAmt"]));
+        }
+
+        // Mend cls_TaxProjection.cs: a senior citizen's 80DDB deduction is counted once, at the
+        // senior's limit; a car used only officially gives no perk for its driver.
+        [Fact]
+        public void SeniorsMedicalDeductionIsCountedOnceAndOfficialCarsDriverIsNoPerk()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9633, 'C-3', 'Om', 'Y', 'G64', '2020-01-01', '2099-12-31', '1955-01-01')");
+            db.Exec("insert into Setup (gr_code, name, code) values ('G64', 'H.R.A', 'a1'), ('G64', 'ExcludeAccomodation', '')");
+            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9633, " + m + ", 1)")));
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " +
+                string.Join(",", months.Select(m => "(9633, " + m + ", 'new_basic', 'Basic', '', '', 50000, 1, 1, 0, 0, 0, '')")));
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, decamt) values (9633, 9633, '2025-06-01', 'M', 'D', 100000)");
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, providedfor, vehiexpby, hp, driver, decamt) values (9634, 9633, '2025-04-01', '1', 'V', 'O', 'R', 'L', '1', 12)");
+            db.Exec("delete from UserSetup where SetupType = '252680DDB'; insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('252680DDB', '40000', '')");
+            Login();
+            try
+            {
+                DataTable figures = new TaxProjection(db.Provider).ProjectedSalary0708(9633, 202504, 202603).Tables["ReimExemption"];
+                Assert.Equal(new[] { 100000.0 }, figures.Select("Col_Name = '80DDB'").Select(r => Convert.ToDouble(r["Col_Amt"])));
+                Assert.Equal(0.0, Convert.ToDouble(figures.Select("Col_Name = 'Vehicle'")[0]["Col_Amt"]));
+            }
+            finally { db.Exec("delete from UserSetup where SetupType = '252680DDB'"); }
+        }
     }
 }
