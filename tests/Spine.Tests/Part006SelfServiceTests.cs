@@ -908,5 +908,60 @@ namespace Spine.Tests
             }
             finally { db.Exec("delete from UserSetup where SetupType = '252680DDB'"); }
         }
+
+        // Mend EmpInfo.cs (web/HRESS): on MySQL the employee's fill reads the company's name and address
+        // from user_info, and a fill for a code with no row leaves nothing of the employee before.
+        [Fact]
+        public void EmployeeFillReadsTheCompanyAndForgetsThePreviousEmployee()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, CompId) values (9091, 'D-1', 'Gita', 91); insert into user_info (Compid, com_name, add1, pin_code) values (91, 'Acme', '1 Park St', '411001')");
+            try
+            {
+                var emp = new EmpInfo(db.Provider);
+                emp.CallFill_EmpInfo(9091);
+                Assert.Equal("Gita|Acme|1 Park St|411001", emp.EmpName + "|" + emp.CompName + "|" + emp.Company_Add1 + "|" + emp.Company_PinCode);
+                emp.CallFill_EmpInfo(9099);
+                Assert.Equal("0||", emp.EmpCode + "|" + emp.CompName + "|" + emp.Company_Add1);
+            }
+            finally { db.Exec("delete from user_info where Compid = 91"); }
+        }
+
+        // Mend EmpInfo.cs (web/HRESS): the senior citizen check takes the period's month under a day-first culture.
+        [Fact]
+        public void SeniorCitizenFromThePeriodsMonthUnderDayFirstCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+                Assert.True(new EmpInfo(db.Provider) { DoBirth = new DateTime(1965, 2, 15) }.IsSeniorCitizen(202504));   // 60 on 15 February 2025
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
+
+        // Mend ThoughtDef.cs: the new joinees' detail, edited, is kept with its new title.
+        [Fact]
+        public void EditedNewJoineeDetailIsKept()
+        {
+            var detail = new ThoughtDef(db.Provider) { Type = 1, Title = "Welcome aboard", isActive = 1 };
+            Assert.True(detail.SaveNewJoinee_Reward());
+            Assert.True(new ThoughtDef(db.Provider) { Type = 1, ID = detail.ID, Title = "Welcome to the team", isActive = 1 }.SaveNewJoinee_Reward());
+            Assert.Equal(new[] { "Welcome to the team" }, Col(new ThoughtDef(db.Provider).GetNewJoinee_RewardDetailsNew(1).Tables[0], "Title"));
+        }
+
+        // Mend OrgChartInfo.cs: after a transfer each tier below the new employee is one level down.
+        [Fact]
+        public void TransferLevelsEachTierBelowTheNewEmployee()
+        {
+            var chart = new OrgChartInfo(db.Provider);
+            foreach (var (emp, head, level) in new[] { (9092, 9092, 1), (9093, 9092, 2), (9094, 9093, 3), (9095, 9093, 3), (9096, 9094, 4) })
+            {
+                chart.EmpCode = emp; chart.HeadEmpCode = head; chart.EmpLevelId = level;
+                chart.SaveChartData();
+            }
+            chart.EmpTransfer(9093, 9097);
+            Assert.Equal(new[] { 2, 3, 3, 4 }, new[] { 9097, 9094, 9095, 9096 }.Select(e => chart.GetEmpLevelId(e) - 1));
+            db.Exec("delete from OrgChart where Emp_Code between 9092 and 9097");
+        }
     }
 }
