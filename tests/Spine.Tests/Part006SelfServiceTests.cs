@@ -963,5 +963,82 @@ namespace Spine.Tests
             Assert.Equal(new[] { 2, 3, 3, 4 }, new[] { 9097, 9094, 9095, 9096 }.Select(e => chart.GetEmpLevelId(e) - 1));
             db.Exec("delete from OrgChart where Emp_Code between 9092 and 9097");
         }
+
+        // Tests for the mends of issue 29 (group E): the payslip and the employee report writer.
+        private static string[] Slip(DataSet ds) { return ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["col_name"] + "|" + r["AllowVal"]).ToArray(); }
+
+        // Mends of Projects/HRXML/BridaFen/Payslip.cs and Reports4.cs: a supplementary amount comes off its own allowance, not the one at its list position.
+        [Fact]
+        public void SupplementaryOfOneAllowanceComesOffThatAllowance()
+        {
+            Login();
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, Webflag, new_basic, a1, a2) values " +
+                    "(9751, 202603, 'a1', 'HRA', '', '', 'A', 1, 1, 1, 0, 5000, 0), (9751, 202603, 'a2', 'Conveyance', '', '', 'A', 2, 1, 1, 0, 0, 1600), " +
+                    "(9751, 202603, 'a2', 'Conveyance', 'S', 'N', 'A', 2, 1, 1, 0, 0, 600)");
+            var expected = new[] { "HRA|5000", "Conveyance-Supplementary|600", "Conveyance|1000" };
+            Assert.Equal(expected, Slip(new Payslip(db.Provider).PayslipAllow(9751, 202603)));
+            Assert.Equal(expected, Slip(new Payslip(db.Provider).PayslipAllow(9751, 202603, 202603)));
+        }
+
+        // Mends of PrjHrESS/ClassMain/PayslipDed.cs and src/Payslip.cs: the same for deductions and variables.
+        [Fact]
+        public void SupplementaryOfOneDeductionOrVariableComesOffThatOne()
+        {
+            Login();
+            db.Exec("insert into PayslipDed (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, Webflag, d1, d2) values " +
+                    "(9752, 202603, 'd1', 'PF', '', '', 'A', 1, 1, 1, 1800, 0), (9752, 202603, 'd2', 'PT', '', '', 'A', 2, 1, 1, 0, 200), (9752, 202603, 'd2', 'PT', 'S', 'N', 'A', 2, 1, 1, 0, 50)");
+            db.Exec("insert into PayslipVar (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, v1, v2) values " +
+                    "(9752, 202603, 'v1', 'Meals', '', '', 'A', 1, 1, 900, 0), (9752, 202603, 'v2', 'Bonus', '', '', 'A', 2, 1, 0, 3000), (9752, 202603, 'v2', 'Bonus', 'S', 'N', 'A', 2, 1, 0, 1000)");
+            var slip = new Payslip(db.Provider);
+            Assert.Equal(new[] { "PF|1800", "PT-Supplementary|50", "PT|150" }, Slip(slip.PayslipDed(9752, 202603)));
+            Assert.Equal(new[] { "PF|1800", "PT-Supplementary|50", "PT|150" }, Slip(slip.PayslipDed(9752, 202603, 202603)));
+            Assert.Equal(new[] { "Meals|900", "Bonus-Supplementary|1000", "Bonus|2000" }, Slip(slip.PayslipVariables(9752, 202603)));
+        }
+
+        // Mend of WebApp/ESS/payslip.cs: an employee without a ticket number still gets his bank account and phone on the payslip.
+        [Fact]
+        public void PayslipHeadIsReadForAnEmployeeWithoutTicketNumber()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, bank_acno, mob_tel, CompId) values (9753, 'E29-3', 'Vera', 'SB-753', '98200', 1)");
+            db.Exec("insert into Atten (emp_code, mnth_year, Ot_hours, not_hours, shift_1, shift_2) values (9753, 202603, 0, 0, 0, 0)");
+            var slip = new Payslip(db.Provider);
+            slip.MnthYear = 202603;
+            slip.CallFill_EmpInfo(9753);
+            Assert.Equal(("SB-753", "98200"), (slip.BankAccNo, slip.Mobile));
+        }
+
+        // Mend of Pay_ESS/eSS/BridaFen/Payslip_ReportClass.cs: an empty pay column reads 0 and an employee without pay gets no lines, not no payslip.
+        [Fact]
+        public void PaymentDetailShowsAnEmptyPayColumnAsZero()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code) values (9754, 'E29-4', 'Wasim', 'G29'), (9755, 'E29-5', 'Yash', 'G29')");
+            db.Exec("insert into col_mast (gr_code, col_code, col_name, f_slab) values ('G29', 'a1', 'HRA', 'F')");
+            db.Exec("insert into EmpPay (emp_code, BASIC, a1) values (9754, 25000, null)");
+            var slip = new Payslip(db.Provider);
+            Assert.Equal(new[] { "Basic|25000", "HRA|0" }, Slip(slip.PayslipAllow_DedGross(9754, 202603, "EmpPay", "basic,a1")));
+            Assert.Empty(slip.PayslipAllow_DedGross(9755, 202603, "EmpPay", "basic,a1").Tables[0].Rows);
+        }
+
+        // Mend of ElneNex/BridaFen/Report/EmployeeReportWriter.cs: the permanent address, the bank details and a saved bank report are reported.
+        [Fact]
+        public void ReportWriterReportsAddressAndBankDetails()
+        {
+            db.Exec("insert into StateMast values (29, 'Goa'); insert into EmpBranch (Branch, State_ID, Checker) values ('E29', 29, 'Y'); insert into BankMaster (BankId, BankName) values (29, 'Union Bank')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, br_code) values (9756, 'E29-6', 'Zoya', 'E29'); insert into EmpUserLogin (Emp_Code, per_add1) values (9756, 'Panaji')");
+            db.Exec("insert into BankDetail (emp_code, BankId, Type, CardNo) values (9756, 29, 'S', 'C-29')");
+            db.Exec("insert into set_mas (Srno, SettingName, Title1, Title2, Title3, EntryType) values (29, 'Banks', 'Acme', '', '', 'E'); insert into set_det (Srno, FieldName, ColumnName, OrderID, SortID, HideCol, BreakCol) values (29, 'CardNo', 'BankDetail.CardNo', 1, 0, 0, 3)");
+            try
+            {
+                var writer = new EmployeeReportWriter(db.Provider);
+                Func<string, string, string, string[]> report = (module, tab, fields) => writer.ViewReport(module, tab, fields, " and empinfo.br_code = 'E29'").Tables[0].Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray();
+                Assert.Contains("Permanent Address 1|per_add1|EmpUserLogin", writer.MasterFieldList().Rows.Cast<DataRow>().Select(r => r["FieldLabel"] + "|" + r["FieldName"] + "|" + r["TableName"]));
+                Assert.Equal(new[] { "E29-6|Panaji" }, report("Personal", "PersonalDetail", "empinfo.emp_t_code, EmpUserLogin.per_add1,"));
+                Assert.Equal(new[] { "E29-6|Union Bank|C-29" }, report("BankDetail", "BankDetail", "empinfo.emp_t_code, EmpBank.BankName, BankDetail.CardNo,"));
+                string selected = "", tab = "", module = "";
+                writer.RetriveReportSett(29, ref selected, ref tab, ref module);
+                Assert.Equal(new[] { "C-29" }, report(module, tab, selected));
+            }
+            finally { db.Exec("delete from EmpUserLogin where Emp_Code = 9756; delete from BankDetail where emp_code = 9756; delete from BankMaster where BankId = 29; delete from set_det where Srno = 29; delete from set_mas where Srno = 29"); }
+        }
     }
 }
