@@ -1040,5 +1040,100 @@ namespace Spine.Tests
             }
             finally { db.Exec("delete from EmpUserLogin where Emp_Code = 9756; delete from BankDetail where emp_code = 9756; delete from BankMaster where BankId = 29; delete from set_det where Srno = 29; delete from set_mas where Srno = 29"); }
         }
+
+        // Checks Mend HomePageComp.cs (006_BridaFen/src): leave month filter under a day-first culture, help desk counted once.
+        [Fact]
+        public void PendingListReadsTheLeaveMonthUnderDayMonthCultureAndCountsHelpDeskOnce()
+        {
+            db.Exec("insert ignore into WorkModule_Mast (WorkModule_ID, WorkModule_Name) values (1, 'Leave'), (14, 'Help Desk')");
+            db.Exec("delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log");
+            db.Exec("insert into UserRights (role_function, functionVal) values ('-LeaveMnthYear-', 202602)");
+            db.Exec("insert into LeaveTrans (TransNo, emp_code, FromDate, LeaveType) values (99201, 9201, '2026-01-15', '---'), (99202, 9201, '2026-02-10', '---')");
+            db.Exec("insert into HelpDeskQuery (TransNo, ReqDate) values (99203, '2026-02-11')");
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (9201, 2, 9202)");
+            db.Exec("insert into WorkFlow_Rule (WorkModule_ID, w_Stage, Apr_level_Id) values (14, 1, 2)");
+            db.Exec("insert into WorkFlow_Log (App_ID, WorkModule_ID, w_Stage, Action_ID, Emp_Code) values (99201, 1, 1, 0, 9201), (99202, 1, 1, 0, 9201), (99203, 14, 1, 0, 9201)");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            string[] pending;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+                pending = new HomePageComp().ApproverPendingList(9201, false, false).Tables[0].Rows.Cast<DataRow>()
+                    .Select(r => r["WorkModule_Name"] + "|" + r["mCount"]).Where(v => !v.StartsWith("PMS")).ToArray();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                db.Exec("delete from UserRights where role_function = '-LeaveMnthYear-'; delete from LeaveTrans where TransNo in (99201, 99202); delete from HelpDeskQuery where TransNo = 99203");
+                db.Exec("delete from WorkFlow_Log where App_ID in (99201, 99202, 99203); delete from WorkFlow_EmpInfo where Emp_Code = 9201; delete from WorkFlow_Rule where WorkModule_ID = 14");
+            }
+            Assert.Equal(new[] { "Leave Application|1", "Help Desk|1" }, pending);
+        }
+
+        // Checks Mend HomePageComp.cs (SpineHR-Lanvetix): the feature list's UNION is ordered by its own column on MySQL.
+        [Fact]
+        public void FeatureListIsReadOrderedByVersion()
+        {
+            db.Exec("insert into menu_info (SrId, menu_id, menu_title, menu_order, TopMenuId) values (99801, 'Q9', 'Claims', 1, 'Q9')");
+            db.Exec("insert into FeatureListInfo (FeatureId, SrId_menu, WebVersion, FeatureTag) values (99801, 99801, '6.0', 'Claim upload')");
+            var list = new SqlDataSource();
+            new HomePageComp().getFeatureListInfoList(ref list, " AND FeatureListInfo.FeatureId = 99801");
+            try { Assert.Contains("Claim upload", Col(Select(list), "FeatureTag")); }
+            finally { db.Exec("delete from FeatureListInfo where FeatureId = 99801; delete from menu_info where SrId = 99801"); }
+        }
+
+        // Checks Mend HomePageComp.cs (ValdaNix): the policy documents of all, asked with employee code 0, are listed.
+        [Fact]
+        public void PolicyDocumentsAreListedForEmployeeCodeZero()
+        {
+            db.Exec("delete from CompPolicyDocs");
+            Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Leave policy", DocDesc = "Leaves of a year", DocUrl = "leave.pdf", OrderId = 1, DocType = "C", IsVisible = 1 }.SaveCompPolicyDocs());
+            Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Travel policy", DocDesc = "Fares", OrderId = 2, DocType = "C", IsVisible = 1 }.SaveCompPolicyDocs());
+            try { Assert.Equal(new[] { "Travel policy", "Leave policy" }, Col(new HomePageComp().CompanyPolicyDocs("C", "", 0).Tables[0], "DocTitle")); }
+            finally { db.Exec("delete from CompPolicyDocs"); }
+        }
+
+        // Checks Mend SearchData.cs (SpineESS): on MySQL a candidate's name is his names joined, not 0.
+        [Fact]
+        public void CandidateEmployeeListShowsTheCandidatesName()
+        {
+            db.Exec("insert into CandidateMaster (CandidateID, CanName, CanMiddleName, CanLastName) values (99301, 'Asha', 'K', 'Rao'); insert into CanEmpInfo (CandidateID) values (99301)");
+            int col = 0;
+            var page = new SqlDataSource();
+            SearchData.CanEmpInfoList(ref col, ref page, db.Provider);
+            try { Assert.Contains("Asha K Rao", Col(Select(page), "Candidate_Name")); }
+            finally { db.Exec("delete from CanEmpInfo where CandidateID = 99301; delete from CandidateMaster where CandidateID = 99301"); }
+        }
+
+        // Checks Mend SearchData.cs (quavaria): an employee's appraisal periods are those of his own appraisals only.
+        [Fact]
+        public void AppraisalPeriodsOfAnEmployeeAreHisOwn()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, PMSCategoryId) values (9211, 'F-1', 'Ravi', 'Y', 1), (9212, 'F-2', 'Sara', 'Y', 2)");
+            db.Exec("insert into GoalMast (GoalId, PMSCategoryId) values (99211, 1), (99212, 2)");
+            db.Exec("insert into AppraisalPeriod (PeriodId, IsActive) values (99211, 1), (99212, 1)");
+            db.Exec("insert into AppraisalMast (PeriodId, emp_code, IsActive, GoalId) values (99211, 9211, 1, 99211), (99212, 9212, 1, 99212)");
+            int col = 0;
+            var page = new SqlDataSource();
+            SearchData.AppraisalPeriod(ref col, ref page, "1", "empappr", db.Provider, 9211);
+            try { Assert.Equal(new[] { "99211" }, Col(Select(page), "Period_Id").Where(p => p.StartsWith("992")).ToArray()); }
+            finally { db.Exec("delete from AppraisalMast where PeriodId in (99211, 99212); delete from AppraisalPeriod where PeriodId in (99211, 99212); delete from GoalMast where GoalId in (99211, 99212)"); }
+        }
+
+        // Checks Mend SearchData1.cs: the module flag set in one request does not lift the grade restriction in another.
+        [Fact]
+        public void GradeRestrictionHoldsInAnotherRequest()
+        {
+            db.Exec("insert into EmpGrade (GradeId, Grade, Checker) values (99221, 'F21', 'Y'), (99222, 'F22', 'Y')");
+            SearchData.isEmployee = 1;                  // one user's request, in the employee module
+            var session = db.NewSession();              // another user's request
+            session["RestrictGR"] = "empinfo.gr_code <> 'F22'";
+            session["AllowGR"] = "1=1";
+            int col = 0;
+            var page = new SqlDataSource();
+            SearchData.GradeMaster(ref col, ref page, db.Provider, "");
+            try { Assert.Equal(new[] { "F21" }, Col(Select(page), "Grade").Where(g => g.StartsWith("F2")).ToArray()); }
+            finally { db.Exec("delete from EmpGrade where GradeId in (99221, 99222)"); }
+        }
     }
 }
