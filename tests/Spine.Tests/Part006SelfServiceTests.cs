@@ -852,5 +852,288 @@ namespace Spine.Tests
             Assert.Equal(new[] { "B7-3|Marathi|Native|Speak", "B7-4|Marathi|Good|Read", "B7-4|Tamil|Fair|Speak" },
                 report.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["FieldName"] + "|" + r["FieldCompetency"] + "|" + r["FieldFluency_Exp"]).OrderBy(v => v));
         }
+
+        // Mend ReimMast.cs: with no increment column the month-by-month use of a head is still listed.
+        [Fact]
+        public void ReimUseIsListedWithoutAnIncrementColumn()
+        {
+            db.Exec("insert into Atten (emp_code, mnth_year, mnth, a1) values (9631, 202504, 4, 1250), (9631, 202505, 5, 1250)");
+            db.Exec("insert into Suplimen (emp_code, mnth_year, PaidIn, a1) values (9631, 202504, 202505, 300)");
+            HttpContext.Current.Session["EmpCode"] = 9631;
+            var page = new SqlDataSource();
+            new ReimMast(db.Provider) { FromYear = 202504, ToYear = 202603 }.ReimUsed("a1", "", ref page);
+            Assert.Equal(new[] { "April|1250", "May|1550" }, Select(page).Rows.Cast<DataRow>().Select(r => r["PaidMonth"] + "|" + r["UsedAmt"]));
+        }
+
+        // Mend cls_TaxProjection.cs: a pay column paid under three names over the year is one column
+        // of the projection, with the year's pay (before the mend the projection never ended).
+        [Fact]
+        public void ColumnPaidUnderThreeNamesIsOneColumnOfTheProjection()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9632, 'C-2', 'Ira', 'Y', 'G63', '2020-01-01', '2099-12-31', '1990-01-01')");
+            db.Exec("insert into Setup (gr_code, name, code) values ('G63', 'H.R.A', 'a1'), ('G63', 'ExcludeAccomodation', '')");
+            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9632, " + m + ", 1)")));
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, a2, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " + string.Join(",", months.Select((m, i) =>
+                "(9632, " + m + ", 'new_basic', 'Basic', '', '', 50000, 0, 1, 1, 0, 0, 0, ''), (9632, " + m + ", 'a2', '" + new[] { "Special", "Special pay", "Special allowance" }[i / 4] + "', '', '', 0, 20000, 1, 1, 0, 0, 0, '')")));
+            Login();
+            var ctx = HttpContext.Current;
+            DataSet figures = null;
+            var run = new System.Threading.Thread(() => { HttpContext.Current = ctx; figures = new TaxProjection(db.Provider).ProjectedSalary0708(9632, 202504, 202603); }) { IsBackground = true };
+            run.Start();
+            Assert.True(run.Join(60000));
+            Assert.Equal(new[] { "a2|240000" }, figures.Tables["ActualTotalAllowance"].Rows.Cast<DataRow>().Where(r => r["col_code"] + "" == "a2").Select(r => r["col_code"] + "|" + r["ActualAmt"]));
+        }
+
+        // Mend cls_TaxProjection.cs: a senior citizen's 80DDB deduction is counted once, at the
+        // senior's limit; a car used only officially gives no perk for its driver.
+        [Fact]
+        public void SeniorsMedicalDeductionIsCountedOnceAndOfficialCarsDriverIsNoPerk()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9633, 'C-3', 'Om', 'Y', 'G64', '2020-01-01', '2099-12-31', '1955-01-01')");
+            db.Exec("insert into Setup (gr_code, name, code) values ('G64', 'H.R.A', 'a1'), ('G64', 'ExcludeAccomodation', '')");
+            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9633, " + m + ", 1)")));
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " +
+                string.Join(",", months.Select(m => "(9633, " + m + ", 'new_basic', 'Basic', '', '', 50000, 1, 1, 0, 0, 0, '')")));
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, decamt) values (9633, 9633, '2025-06-01', 'M', 'D', 100000)");
+            db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, providedfor, vehiexpby, hp, driver, decamt) values (9634, 9633, '2025-04-01', '1', 'V', 'O', 'R', 'L', '1', 12)");
+            db.Exec("delete from UserSetup where SetupType = '252680DDB'; insert into UserSetup (SetupType, SetupValue, DisplayValue) values ('252680DDB', '40000', '')");
+            Login();
+            try
+            {
+                DataTable figures = new TaxProjection(db.Provider).ProjectedSalary0708(9633, 202504, 202603).Tables["ReimExemption"];
+                Assert.Equal(new[] { 100000.0 }, figures.Select("Col_Name = '80DDB'").Select(r => Convert.ToDouble(r["Col_Amt"])));
+                Assert.Equal(0.0, Convert.ToDouble(figures.Select("Col_Name = 'Vehicle'")[0]["Col_Amt"]));
+            }
+            finally { db.Exec("delete from UserSetup where SetupType = '252680DDB'"); }
+        }
+
+        // Mend EmpInfo.cs (web/HRESS): on MySQL the employee's fill reads the company's name and address
+        // from user_info, and a fill for a code with no row leaves nothing of the employee before.
+        [Fact]
+        public void EmployeeFillReadsTheCompanyAndForgetsThePreviousEmployee()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, CompId) values (9091, 'D-1', 'Gita', 91); insert into user_info (Compid, com_name, add1, pin_code) values (91, 'Acme', '1 Park St', '411001')");
+            try
+            {
+                var emp = new EmpInfo(db.Provider);
+                emp.CallFill_EmpInfo(9091);
+                Assert.Equal("Gita|Acme|1 Park St|411001", emp.EmpName + "|" + emp.CompName + "|" + emp.Company_Add1 + "|" + emp.Company_PinCode);
+                emp.CallFill_EmpInfo(9099);
+                Assert.Equal("0||", emp.EmpCode + "|" + emp.CompName + "|" + emp.Company_Add1);
+            }
+            finally { db.Exec("delete from user_info where Compid = 91"); }
+        }
+
+        // Mend EmpInfo.cs (web/HRESS): the senior citizen check takes the period's month under a day-first culture.
+        [Fact]
+        public void SeniorCitizenFromThePeriodsMonthUnderDayFirstCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+                Assert.True(new EmpInfo(db.Provider) { DoBirth = new DateTime(1965, 2, 15) }.IsSeniorCitizen(202504));   // 60 on 15 February 2025
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
+
+        // Mend ThoughtDef.cs: the new joinees' detail, edited, is kept with its new title.
+        [Fact]
+        public void EditedNewJoineeDetailIsKept()
+        {
+            var detail = new ThoughtDef(db.Provider) { Type = 1, Title = "Welcome aboard", isActive = 1 };
+            Assert.True(detail.SaveNewJoinee_Reward());
+            Assert.True(new ThoughtDef(db.Provider) { Type = 1, ID = detail.ID, Title = "Welcome to the team", isActive = 1 }.SaveNewJoinee_Reward());
+            Assert.Equal(new[] { "Welcome to the team" }, Col(new ThoughtDef(db.Provider).GetNewJoinee_RewardDetailsNew(1).Tables[0], "Title"));
+        }
+
+        // Mend OrgChartInfo.cs: after a transfer each tier below the new employee is one level down.
+        [Fact]
+        public void TransferLevelsEachTierBelowTheNewEmployee()
+        {
+            var chart = new OrgChartInfo(db.Provider);
+            foreach (var (emp, head, level) in new[] { (9092, 9092, 1), (9093, 9092, 2), (9094, 9093, 3), (9095, 9093, 3), (9096, 9094, 4) })
+            {
+                chart.EmpCode = emp; chart.HeadEmpCode = head; chart.EmpLevelId = level;
+                chart.SaveChartData();
+            }
+            chart.EmpTransfer(9093, 9097);
+            Assert.Equal(new[] { 2, 3, 3, 4 }, new[] { 9097, 9094, 9095, 9096 }.Select(e => chart.GetEmpLevelId(e) - 1));
+            db.Exec("delete from OrgChart where Emp_Code between 9092 and 9097");
+        }
+
+        // Tests for the mends of issue 29 (group E): the payslip and the employee report writer.
+        private static string[] Slip(DataSet ds) { return ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["col_name"] + "|" + r["AllowVal"]).ToArray(); }
+
+        // Mends of Projects/HRXML/BridaFen/Payslip.cs and Reports4.cs: a supplementary amount comes off its own allowance, not the one at its list position.
+        [Fact]
+        public void SupplementaryOfOneAllowanceComesOffThatAllowance()
+        {
+            Login();
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, Webflag, new_basic, a1, a2) values " +
+                    "(9751, 202603, 'a1', 'HRA', '', '', 'A', 1, 1, 1, 0, 5000, 0), (9751, 202603, 'a2', 'Conveyance', '', '', 'A', 2, 1, 1, 0, 0, 1600), " +
+                    "(9751, 202603, 'a2', 'Conveyance', 'S', 'N', 'A', 2, 1, 1, 0, 0, 600)");
+            var expected = new[] { "HRA|5000", "Conveyance-Supplementary|600", "Conveyance|1000" };
+            Assert.Equal(expected, Slip(new Payslip(db.Provider).PayslipAllow(9751, 202603)));
+            Assert.Equal(expected, Slip(new Payslip(db.Provider).PayslipAllow(9751, 202603, 202603)));
+        }
+
+        // Mends of PrjHrESS/ClassMain/PayslipDed.cs and src/Payslip.cs: the same for deductions and variables.
+        [Fact]
+        public void SupplementaryOfOneDeductionOrVariableComesOffThatOne()
+        {
+            Login();
+            db.Exec("insert into PayslipDed (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, Webflag, d1, d2) values " +
+                    "(9752, 202603, 'd1', 'PF', '', '', 'A', 1, 1, 1, 1800, 0), (9752, 202603, 'd2', 'PT', '', '', 'A', 2, 1, 1, 0, 200), (9752, 202603, 'd2', 'PT', 'S', 'N', 'A', 2, 1, 1, 0, 50)");
+            db.Exec("insert into PayslipVar (emp_code, salYear, col_code, col_name, suptype, supsubtype, intype, ColOrder, slip, v1, v2) values " +
+                    "(9752, 202603, 'v1', 'Meals', '', '', 'A', 1, 1, 900, 0), (9752, 202603, 'v2', 'Bonus', '', '', 'A', 2, 1, 0, 3000), (9752, 202603, 'v2', 'Bonus', 'S', 'N', 'A', 2, 1, 0, 1000)");
+            var slip = new Payslip(db.Provider);
+            Assert.Equal(new[] { "PF|1800", "PT-Supplementary|50", "PT|150" }, Slip(slip.PayslipDed(9752, 202603)));
+            Assert.Equal(new[] { "PF|1800", "PT-Supplementary|50", "PT|150" }, Slip(slip.PayslipDed(9752, 202603, 202603)));
+            Assert.Equal(new[] { "Meals|900", "Bonus-Supplementary|1000", "Bonus|2000" }, Slip(slip.PayslipVariables(9752, 202603)));
+        }
+
+        // Mend of WebApp/ESS/payslip.cs: an employee without a ticket number still gets his bank account and phone on the payslip.
+        [Fact]
+        public void PayslipHeadIsReadForAnEmployeeWithoutTicketNumber()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, bank_acno, mob_tel, CompId) values (9753, 'E29-3', 'Vera', 'SB-753', '98200', 1)");
+            db.Exec("insert into Atten (emp_code, mnth_year, Ot_hours, not_hours, shift_1, shift_2) values (9753, 202603, 0, 0, 0, 0)");
+            var slip = new Payslip(db.Provider);
+            slip.MnthYear = 202603;
+            slip.CallFill_EmpInfo(9753);
+            Assert.Equal(("SB-753", "98200"), (slip.BankAccNo, slip.Mobile));
+        }
+
+        // Mend of Pay_ESS/eSS/BridaFen/Payslip_ReportClass.cs: an empty pay column reads 0 and an employee without pay gets no lines, not no payslip.
+        [Fact]
+        public void PaymentDetailShowsAnEmptyPayColumnAsZero()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, gr_code) values (9754, 'E29-4', 'Wasim', 'G29'), (9755, 'E29-5', 'Yash', 'G29')");
+            db.Exec("insert into col_mast (gr_code, col_code, col_name, f_slab) values ('G29', 'a1', 'HRA', 'F')");
+            db.Exec("insert into EmpPay (emp_code, BASIC, a1) values (9754, 25000, null)");
+            var slip = new Payslip(db.Provider);
+            Assert.Equal(new[] { "Basic|25000", "HRA|0" }, Slip(slip.PayslipAllow_DedGross(9754, 202603, "EmpPay", "basic,a1")));
+            Assert.Empty(slip.PayslipAllow_DedGross(9755, 202603, "EmpPay", "basic,a1").Tables[0].Rows);
+        }
+
+        // Mend of ElneNex/BridaFen/Report/EmployeeReportWriter.cs: the permanent address, the bank details and a saved bank report are reported.
+        [Fact]
+        public void ReportWriterReportsAddressAndBankDetails()
+        {
+            db.Exec("insert into StateMast values (29, 'Goa'); insert into EmpBranch (Branch, State_ID, Checker) values ('E29', 29, 'Y'); insert into BankMaster (BankId, BankName) values (29, 'Union Bank')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, br_code) values (9756, 'E29-6', 'Zoya', 'E29'); insert into EmpUserLogin (Emp_Code, per_add1) values (9756, 'Panaji')");
+            db.Exec("insert into BankDetail (emp_code, BankId, Type, CardNo) values (9756, 29, 'S', 'C-29')");
+            db.Exec("insert into set_mas (Srno, SettingName, Title1, Title2, Title3, EntryType) values (29, 'Banks', 'Acme', '', '', 'E'); insert into set_det (Srno, FieldName, ColumnName, OrderID, SortID, HideCol, BreakCol) values (29, 'CardNo', 'BankDetail.CardNo', 1, 0, 0, 3)");
+            try
+            {
+                var writer = new EmployeeReportWriter(db.Provider);
+                Func<string, string, string, string[]> report = (module, tab, fields) => writer.ViewReport(module, tab, fields, " and empinfo.br_code = 'E29'").Tables[0].Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray();
+                Assert.Contains("Permanent Address 1|per_add1|EmpUserLogin", writer.MasterFieldList().Rows.Cast<DataRow>().Select(r => r["FieldLabel"] + "|" + r["FieldName"] + "|" + r["TableName"]));
+                Assert.Equal(new[] { "E29-6|Panaji" }, report("Personal", "PersonalDetail", "empinfo.emp_t_code, EmpUserLogin.per_add1,"));
+                Assert.Equal(new[] { "E29-6|Union Bank|C-29" }, report("BankDetail", "BankDetail", "empinfo.emp_t_code, EmpBank.BankName, BankDetail.CardNo,"));
+                string selected = "", tab = "", module = "";
+                writer.RetriveReportSett(29, ref selected, ref tab, ref module);
+                Assert.Equal(new[] { "C-29" }, report(module, tab, selected));
+            }
+            finally { db.Exec("delete from EmpUserLogin where Emp_Code = 9756; delete from BankDetail where emp_code = 9756; delete from BankMaster where BankId = 29; delete from set_det where Srno = 29; delete from set_mas where Srno = 29"); }
+        }
+
+        // Checks Mend HomePageComp.cs (006_BridaFen/src): leave month filter under a day-first culture, help desk counted once.
+        [Fact]
+        public void PendingListReadsTheLeaveMonthUnderDayMonthCultureAndCountsHelpDeskOnce()
+        {
+            db.Exec("insert ignore into WorkModule_Mast (WorkModule_ID, WorkModule_Name) values (1, 'Leave'), (14, 'Help Desk')");
+            db.Exec("delete from WorkFlow_Rule; delete from WorkFlow_EmpInfo; delete from WorkFlow_EmpInfo_Extn; delete from WorkFlow_Log");
+            db.Exec("insert into UserRights (role_function, functionVal) values ('-LeaveMnthYear-', 202602)");
+            db.Exec("insert into LeaveTrans (TransNo, emp_code, FromDate, LeaveType) values (99201, 9201, '2026-01-15', '---'), (99202, 9201, '2026-02-10', '---')");
+            db.Exec("insert into HelpDeskQuery (TransNo, ReqDate) values (99203, '2026-02-11')");
+            db.Exec("insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (9201, 2, 9202)");
+            db.Exec("insert into WorkFlow_Rule (WorkModule_ID, w_Stage, Apr_level_Id) values (14, 1, 2)");
+            db.Exec("insert into WorkFlow_Log (App_ID, WorkModule_ID, w_Stage, Action_ID, Emp_Code) values (99201, 1, 1, 0, 9201), (99202, 1, 1, 0, 9201), (99203, 14, 1, 0, 9201)");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            string[] pending;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+                pending = new HomePageComp().ApproverPendingList(9201, false, false).Tables[0].Rows.Cast<DataRow>()
+                    .Select(r => r["WorkModule_Name"] + "|" + r["mCount"]).Where(v => !v.StartsWith("PMS")).ToArray();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                db.Exec("delete from UserRights where role_function = '-LeaveMnthYear-'; delete from LeaveTrans where TransNo in (99201, 99202); delete from HelpDeskQuery where TransNo = 99203");
+                db.Exec("delete from WorkFlow_Log where App_ID in (99201, 99202, 99203); delete from WorkFlow_EmpInfo where Emp_Code = 9201; delete from WorkFlow_Rule where WorkModule_ID = 14");
+            }
+            Assert.Equal(new[] { "Leave Application|1", "Help Desk|1" }, pending);
+        }
+
+        // Checks Mend HomePageComp.cs (SpineHR-Lanvetix): the feature list's UNION is ordered by its own column on MySQL.
+        [Fact]
+        public void FeatureListIsReadOrderedByVersion()
+        {
+            db.Exec("insert into menu_info (SrId, menu_id, menu_title, menu_order, TopMenuId) values (99801, 'Q9', 'Claims', 1, 'Q9')");
+            db.Exec("insert into FeatureListInfo (FeatureId, SrId_menu, WebVersion, FeatureTag) values (99801, 99801, '6.0', 'Claim upload')");
+            var list = new SqlDataSource();
+            new HomePageComp().getFeatureListInfoList(ref list, " AND FeatureListInfo.FeatureId = 99801");
+            try { Assert.Contains("Claim upload", Col(Select(list), "FeatureTag")); }
+            finally { db.Exec("delete from FeatureListInfo where FeatureId = 99801; delete from menu_info where SrId = 99801"); }
+        }
+
+        // Checks Mend HomePageComp.cs (ValdaNix): the policy documents of all, asked with employee code 0, are listed.
+        [Fact]
+        public void PolicyDocumentsAreListedForEmployeeCodeZero()
+        {
+            db.Exec("delete from CompPolicyDocs");
+            Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Leave policy", DocDesc = "Leaves of a year", DocUrl = "leave.pdf", OrderId = 1, DocType = "C", IsVisible = 1 }.SaveCompPolicyDocs());
+            Assert.True(new ThoughtDef(db.Provider) { DocTitle = "Travel policy", DocDesc = "Fares", OrderId = 2, DocType = "C", IsVisible = 1 }.SaveCompPolicyDocs());
+            try { Assert.Equal(new[] { "Travel policy", "Leave policy" }, Col(new HomePageComp().CompanyPolicyDocs("C", "", 0).Tables[0], "DocTitle")); }
+            finally { db.Exec("delete from CompPolicyDocs"); }
+        }
+
+        // Checks Mend SearchData.cs (SpineESS): on MySQL a candidate's name is his names joined, not 0.
+        [Fact]
+        public void CandidateEmployeeListShowsTheCandidatesName()
+        {
+            db.Exec("insert into CandidateMaster (CandidateID, CanName, CanMiddleName, CanLastName) values (99301, 'Asha', 'K', 'Rao'); insert into CanEmpInfo (CandidateID) values (99301)");
+            int col = 0;
+            var page = new SqlDataSource();
+            SearchData.CanEmpInfoList(ref col, ref page, db.Provider);
+            try { Assert.Contains("Asha K Rao", Col(Select(page), "Candidate_Name")); }
+            finally { db.Exec("delete from CanEmpInfo where CandidateID = 99301; delete from CandidateMaster where CandidateID = 99301"); }
+        }
+
+        // Checks Mend SearchData.cs (quavaria): an employee's appraisal periods are those of his own appraisals only.
+        [Fact]
+        public void AppraisalPeriodsOfAnEmployeeAreHisOwn()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, PMSCategoryId) values (9211, 'F-1', 'Ravi', 'Y', 1), (9212, 'F-2', 'Sara', 'Y', 2)");
+            db.Exec("insert into GoalMast (GoalId, PMSCategoryId) values (99211, 1), (99212, 2)");
+            db.Exec("insert into AppraisalPeriod (PeriodId, IsActive) values (99211, 1), (99212, 1)");
+            db.Exec("insert into AppraisalMast (PeriodId, emp_code, IsActive, GoalId) values (99211, 9211, 1, 99211), (99212, 9212, 1, 99212)");
+            int col = 0;
+            var page = new SqlDataSource();
+            SearchData.AppraisalPeriod(ref col, ref page, "1", "empappr", db.Provider, 9211);
+            try { Assert.Equal(new[] { "99211" }, Col(Select(page), "Period_Id").Where(p => p.StartsWith("992")).ToArray()); }
+            finally { db.Exec("delete from AppraisalMast where PeriodId in (99211, 99212); delete from AppraisalPeriod where PeriodId in (99211, 99212); delete from GoalMast where GoalId in (99211, 99212)"); }
+        }
+
+        // Checks Mend SearchData1.cs: the module flag set in one request does not lift the grade restriction in another.
+        [Fact]
+        public void GradeRestrictionHoldsInAnotherRequest()
+        {
+            db.Exec("insert into EmpGrade (GradeId, Grade, Checker) values (99221, 'F21', 'Y'), (99222, 'F22', 'Y')");
+            SearchData.isEmployee = 1;                  // one user's request, in the employee module
+            var session = db.NewSession();              // another user's request
+            session["RestrictGR"] = "empinfo.gr_code <> 'F22'";
+            session["AllowGR"] = "1=1";
+            int col = 0;
+            var page = new SqlDataSource();
+            SearchData.GradeMaster(ref col, ref page, db.Provider, "");
+            try { Assert.Equal(new[] { "F21" }, Col(Select(page), "Grade").Where(g => g.StartsWith("F2")).ToArray()); }
+            finally { db.Exec("delete from EmpGrade where GradeId in (99221, 99222)"); }
+        }
     }
 }
