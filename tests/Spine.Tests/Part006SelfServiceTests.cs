@@ -472,6 +472,17 @@ namespace Spine.Tests
             Assert.Equal("M", db.Scalar("select stayingin from Expenses where type = 'P' and emp_code = 9041"));   // the rent's city class, from the employee
         }
 
+        // An employee of grade gr (HRA paid as a1, D.A as a2 if named) with attendance over the financial
+        // year 2025-26: the months of the projection.
+        private string[] ProjectionEmployee(int code, string tCode, string name, string gr, string birth, string da = null)
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (" + code + ", '" + tCode + "', '" + name + "', 'Y', '" + gr + "', '2020-01-01', '2099-12-31', '" + birth + "')");
+            db.Exec("insert into Setup (gr_code, name, code) values ('" + gr + "', 'H.R.A', 'a1'), " + (da == null ? "" : "('" + gr + "', '" + da + "', 'a2'), ") + "('" + gr + "', 'ExcludeAccomodation', '')");
+            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
+            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(" + code + ", " + m + ", 1)")));
+            return months;
+        }
+
         // B4: the year's projection from the months' pay and what HR accepted: the HRA exemption is
         // the least of the HRA received (240000), the rent over a tenth of the basic (250000 - 60000)
         // and half the basic in a metro (300000); the 80C investment is carried with the perks, among
@@ -479,10 +490,7 @@ namespace Spine.Tests
         [Fact]
         public void ProjectionComputesHraExemptionAndInvestment()
         {
-            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9042, 'B4-2', 'Yash', 'Y', 'G42', '2020-01-01', '2099-12-31', '1990-01-01')");
-            db.Exec("insert into Setup (gr_code, name, code) values ('G42', 'H.R.A', 'a1'), ('G42', 'D.A', 'a2'), ('G42', 'ExcludeAccomodation', '')");
-            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
-            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9042, " + m + ", 1)")));
+            string[] months = ProjectionEmployee(9042, "B4-2", "Yash", "G42", "1990-01-01", "D.A");
             db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, a1, a2, a3, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " + string.Join(",", months.Select(m =>
                 "(9042, " + m + ", 'new_basic', 'Basic', '', '', 50000, 0, 0, 0, 1, 1, 0, 0, 0, ''), (9042, " + m + ", 'a1', 'HRA', '', '', 0, 20000, 0, 0, 1, 1, 0, 0, 0, '')")));
             db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, stayingin, decamt) values (942, 9042, '2025-04-01', 'P', 'R', 'M', 250000), (943, 9042, '2025-06-01', 'M', 'I', '', 150000)");
@@ -870,10 +878,7 @@ namespace Spine.Tests
         [Fact]
         public void ColumnPaidUnderThreeNamesIsOneColumnOfTheProjection()
         {
-            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9632, 'C-2', 'Ira', 'Y', 'G63', '2020-01-01', '2099-12-31', '1990-01-01')");
-            db.Exec("insert into Setup (gr_code, name, code) values ('G63', 'H.R.A', 'a1'), ('G63', 'ExcludeAccomodation', '')");
-            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
-            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9632, " + m + ", 1)")));
+            string[] months = ProjectionEmployee(9632, "C-2", "Ira", "G63", "1990-01-01");
             db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, a2, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " + string.Join(",", months.Select((m, i) =>
                 "(9632, " + m + ", 'new_basic', 'Basic', '', '', 50000, 0, 1, 1, 0, 0, 0, ''), (9632, " + m + ", 'a2', '" + new[] { "Special", "Special pay", "Special allowance" }[i / 4] + "', '', '', 0, 20000, 1, 1, 0, 0, 0, '')")));
             Login();
@@ -890,10 +895,7 @@ namespace Spine.Tests
         [Fact]
         public void SeniorsMedicalDeductionIsCountedOnceAndOfficialCarsDriverIsNoPerk()
         {
-            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, checker, gr_code, do_join, do_resign, do_birth) values (9633, 'C-3', 'Om', 'Y', 'G64', '2020-01-01', '2099-12-31', '1955-01-01')");
-            db.Exec("insert into Setup (gr_code, name, code) values ('G64', 'H.R.A', 'a1'), ('G64', 'ExcludeAccomodation', '')");
-            string[] months = Enumerable.Range(0, 12).Select(i => new DateTime(2025, 4, 1).AddMonths(i).ToString("yyyyMM")).ToArray();
-            db.Exec("insert into Atten (emp_code, mnth_year, webflag) values " + string.Join(",", months.Select(m => "(9633, " + m + ", 1)")));
+            string[] months = ProjectionEmployee(9633, "C-3", "Om", "G64", "1955-01-01");
             db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " +
                 string.Join(",", months.Select(m => "(9633, " + m + ", 'new_basic', 'Basic', '', '', 50000, 1, 1, 0, 0, 0, '')")));
             db.Exec("insert into Expenses (sr_no, emp_code, dt, type, type_of_payment, decamt) values (9633, 9633, '2025-06-01', 'M', 'D', 100000)");
