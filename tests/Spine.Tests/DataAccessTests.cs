@@ -158,7 +158,7 @@ namespace Spine.Tests
             Assert.InRange(connections() - before, 0, 1);
         }
 
-        // Mend FAMSCommon.cs: numbering a table whose Data_ counter table is missing fails at once instead of retrying forever.
+        // FAMSCommon.GetMaxID: numbering a table whose Data_ counter table is missing fails at once instead of retrying forever.
         [Fact]
         public void FamsNumberingWithoutItsCounterTableFails()
         {

@@ -251,7 +251,7 @@ namespace Spine.Tests
             Assert.Contains("<exMsg>boom</exMsg>", log);
         }
 
-        // Mend GlobalFunctions.cs: a time with a letter in it is refused, not thrown on; a numeric text is rounded to the decimals asked.
+        // GlobalFunctions.ValidateTime and Numeric_Lostfocus: a time with a letter in it is refused, not thrown on; a numeric text is rounded to the decimals asked.
         [Fact]
         public void TimeWithALetterIsRefusedAndNumericTextIsRounded()
         {

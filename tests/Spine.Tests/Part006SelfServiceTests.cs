@@ -861,7 +861,7 @@ namespace Spine.Tests
                 report.Rows.Cast<DataRow>().Select(r => r["emp_t_code"] + "|" + r["FieldName"] + "|" + r["FieldCompetency"] + "|" + r["FieldFluency_Exp"]).OrderBy(v => v));
         }
 
-        // Mend ReimMast.cs: with no increment column the month-by-month use of a head is still listed.
+        // ReimMast.ReimUsed: with no increment column the month-by-month use of a head is still listed.
         [Fact]
         public void ReimUseIsListedWithoutAnIncrementColumn()
         {
@@ -873,8 +873,8 @@ namespace Spine.Tests
             Assert.Equal(new[] { "April|1250", "May|1550" }, Select(page).Rows.Cast<DataRow>().Select(r => r["PaidMonth"] + "|" + r["UsedAmt"]));
         }
 
-        // Mend cls_TaxProjection.cs: a pay column paid under three names over the year is one column
-        // of the projection, with the year's pay (before the mend the projection never ended).
+        // The tax projection (cls_TaxProjection): a pay column paid under three names over the year is
+        // one column of the projection, with the year's pay, and the projection ends.
         [Fact]
         public void ColumnPaidUnderThreeNamesIsOneColumnOfTheProjection()
         {
@@ -890,7 +890,7 @@ namespace Spine.Tests
             Assert.Equal(new[] { "a2|240000" }, figures.Tables["ActualTotalAllowance"].Rows.Cast<DataRow>().Where(r => r["col_code"] + "" == "a2").Select(r => r["col_code"] + "|" + r["ActualAmt"]));
         }
 
-        // Mend cls_TaxProjection.cs: a senior citizen's 80DDB deduction is counted once, at the
+        // The tax projection (cls_TaxProjection): a senior citizen's 80DDB deduction is counted once, at the
         // senior's limit; a car used only officially gives no perk for its driver.
         [Fact]
         public void SeniorsMedicalDeductionIsCountedOnceAndOfficialCarsDriverIsNoPerk()
@@ -911,7 +911,7 @@ namespace Spine.Tests
             finally { db.Exec("delete from UserSetup where SetupType = '252680DDB'"); }
         }
 
-        // Mend EmpInfo.cs (web/HRESS): on MySQL the employee's fill reads the company's name and address
+        // EmpInfo.CallFill_EmpInfo: on MySQL the employee's fill reads the company's name and address
         // from user_info, and a fill for a code with no row leaves nothing of the employee before.
         [Fact]
         public void EmployeeFillReadsTheCompanyAndForgetsThePreviousEmployee()
@@ -928,7 +928,7 @@ namespace Spine.Tests
             finally { db.Exec("delete from user_info where Compid = 91"); }
         }
 
-        // Mend EmpInfo.cs (web/HRESS): the senior citizen check takes the period's month under a day-first culture.
+        // EmpInfo.IsSeniorCitizen: the senior citizen check takes the period's month under a day-first culture.
         [Fact]
         public void SeniorCitizenFromThePeriodsMonthUnderDayFirstCulture()
         {
@@ -941,7 +941,7 @@ namespace Spine.Tests
             finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
 
-        // Mend ThoughtDef.cs: the new joinees' detail, edited, is kept with its new title.
+        // ThoughtDef.SaveNewJoinee_Reward: the new joinees' detail, edited, is kept with its new title.
         [Fact]
         public void EditedNewJoineeDetailIsKept()
         {
@@ -951,7 +951,7 @@ namespace Spine.Tests
             Assert.Equal(new[] { "Welcome to the team" }, Col(new ThoughtDef(db.Provider).GetNewJoinee_RewardDetailsNew(1).Tables[0], "Title"));
         }
 
-        // Mend OrgChartInfo.cs: after a transfer each tier below the new employee is one level down.
+        // OrgChartInfo.EmpTransfer: after a transfer each tier below the new employee is one level down.
         [Fact]
         public void TransferLevelsEachTierBelowTheNewEmployee()
         {
@@ -966,10 +966,10 @@ namespace Spine.Tests
             db.Exec("delete from OrgChart where Emp_Code between 9092 and 9097");
         }
 
-        // Tests for the mends of issue 29 (group E): the payslip and the employee report writer.
+        // The payslip and the employee report writer.
         private static string[] Slip(DataSet ds) { return ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["col_name"] + "|" + r["AllowVal"]).ToArray(); }
 
-        // Mends of Projects/HRXML/BridaFen/Payslip.cs and Reports4.cs: a supplementary amount comes off its own allowance, not the one at its list position.
+        // The payslip's allowances: a supplementary amount comes off its own allowance, not the one at its list position.
         [Fact]
         public void SupplementaryOfOneAllowanceComesOffThatAllowance()
         {
@@ -982,7 +982,7 @@ namespace Spine.Tests
             Assert.Equal(expected, Slip(new Payslip(db.Provider).PayslipAllow(9751, 202603, 202603)));
         }
 
-        // Mends of PrjHrESS/ClassMain/PayslipDed.cs and src/Payslip.cs: the same for deductions and variables.
+        // The payslip's deductions and variables: the same for deductions and variables.
         [Fact]
         public void SupplementaryOfOneDeductionOrVariableComesOffThatOne()
         {
@@ -997,7 +997,7 @@ namespace Spine.Tests
             Assert.Equal(new[] { "Meals|900", "Bonus-Supplementary|1000", "Bonus|2000" }, Slip(slip.PayslipVariables(9752, 202603)));
         }
 
-        // Mend of WebApp/ESS/payslip.cs: an employee without a ticket number still gets his bank account and phone on the payslip.
+        // Payslip.CallFill_EmpInfo: an employee without a ticket number still gets his bank account and phone on the payslip.
         [Fact]
         public void PayslipHeadIsReadForAnEmployeeWithoutTicketNumber()
         {
@@ -1009,7 +1009,7 @@ namespace Spine.Tests
             Assert.Equal(("SB-753", "98200"), (slip.BankAccNo, slip.Mobile));
         }
 
-        // Mend of Pay_ESS/eSS/BridaFen/Payslip_ReportClass.cs: an empty pay column reads 0 and an employee without pay gets no lines, not no payslip.
+        // Payslip.PayslipAllow_DedGross: an empty pay column reads 0 and an employee without pay gets no lines, not no payslip.
         [Fact]
         public void PaymentDetailShowsAnEmptyPayColumnAsZero()
         {
@@ -1021,7 +1021,7 @@ namespace Spine.Tests
             Assert.Empty(slip.PayslipAllow_DedGross(9755, 202603, "EmpPay", "basic,a1").Tables[0].Rows);
         }
 
-        // Mend of ElneNex/BridaFen/Report/EmployeeReportWriter.cs: the permanent address, the bank details and a saved bank report are reported.
+        // EmployeeReportWriter: the permanent address, the bank details and a saved bank report are reported.
         [Fact]
         public void ReportWriterReportsAddressAndBankDetails()
         {
@@ -1043,7 +1043,7 @@ namespace Spine.Tests
             finally { db.Exec("delete from EmpUserLogin where Emp_Code = 9756; delete from BankDetail where emp_code = 9756; delete from BankMaster where BankId = 29; delete from set_det where Srno = 29; delete from set_mas where Srno = 29"); }
         }
 
-        // Checks Mend HomePageComp.cs (006_BridaFen/src): leave month filter under a day-first culture, help desk counted once.
+        // HomePageComp.ApproverPendingList: the leave month filter under a day-first culture, help desk counted once.
         [Fact]
         public void PendingListReadsTheLeaveMonthUnderDayMonthCultureAndCountsHelpDeskOnce()
         {
@@ -1072,7 +1072,7 @@ namespace Spine.Tests
             Assert.Equal(new[] { "Leave Application|1", "Help Desk|1" }, pending);
         }
 
-        // Checks Mend HomePageComp.cs (SpineHR-Lanvetix): the feature list's UNION is ordered by its own column on MySQL.
+        // HomePageComp.getFeatureListInfoList: the feature list's UNION is ordered by its own column on MySQL.
         [Fact]
         public void FeatureListIsReadOrderedByVersion()
         {
@@ -1084,7 +1084,7 @@ namespace Spine.Tests
             finally { db.Exec("delete from FeatureListInfo where FeatureId = 99801; delete from menu_info where SrId = 99801"); }
         }
 
-        // Checks Mend HomePageComp.cs (ValdaNix): the policy documents of all, asked with employee code 0, are listed.
+        // HomePageComp.CompanyPolicyDocs: the policy documents of all, asked with employee code 0, are listed.
         [Fact]
         public void PolicyDocumentsAreListedForEmployeeCodeZero()
         {
@@ -1095,7 +1095,7 @@ namespace Spine.Tests
             finally { db.Exec("delete from CompPolicyDocs"); }
         }
 
-        // Checks Mend SearchData.cs (SpineESS): on MySQL a candidate's name is his names joined, not 0.
+        // SearchData.CanEmpInfoList: on MySQL a candidate's name is his names joined, not 0.
         [Fact]
         public void CandidateEmployeeListShowsTheCandidatesName()
         {
@@ -1107,7 +1107,7 @@ namespace Spine.Tests
             finally { db.Exec("delete from CanEmpInfo where CandidateID = 99301; delete from CandidateMaster where CandidateID = 99301"); }
         }
 
-        // Checks Mend SearchData.cs (quavaria): an employee's appraisal periods are those of his own appraisals only.
+        // SearchData.AppraisalPeriod: an employee's appraisal periods are those of his own appraisals only.
         [Fact]
         public void AppraisalPeriodsOfAnEmployeeAreHisOwn()
         {
@@ -1122,7 +1122,7 @@ namespace Spine.Tests
             finally { db.Exec("delete from AppraisalMast where PeriodId in (99211, 99212); delete from AppraisalPeriod where PeriodId in (99211, 99212); delete from GoalMast where GoalId in (99211, 99212)"); }
         }
 
-        // Checks Mend SearchData1.cs: the module flag set in one request does not lift the grade restriction in another.
+        // SearchData.GradeMaster: the module flag set in one request does not lift the grade restriction in another.
         [Fact]
         public void GradeRestrictionHoldsInAnotherRequest()
         {

@@ -174,7 +174,7 @@ namespace Spine.Tests
             Assert.Equal(0d, PortalTaxSetUp().ReturnTaxRebateNX("1999"));
         }
 
-        // Mend PayslipUserSetup.cs: an empty Aadhar print setting leaves the payslip settings after it and the branch PF number read.
+        // PayslipUserSetUp.ReturnPayslipSetup: an empty Aadhar print setting leaves the payslip settings after it and the branch PF number read.
         [Fact]
         public void EmptyAadharPrintSettingLeavesTheOtherSettingsRead()
         {

@@ -161,7 +161,7 @@ namespace Spine.Tests
             Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from RestrictRoleMast")));
         }
 
-        // Mend ApproverWorkFlow.cs: saving again one of an employee's secondary approvers keeps the others.
+        // ApproverWorkFlow.SaveApproverInfoExtn: saving again one of an employee's secondary approvers keeps the others.
         [Fact]
         public void SecondaryApproverSavedAgainKeepsTheOthers()
         {
@@ -172,7 +172,7 @@ namespace Spine.Tests
             Assert.Equal("20,30", Convert.ToString(db.Scalar("select group_concat(Apr_Emp_Code order by Apr_Emp_Code) from WorkFlow_EmpInfo_Extn where Emp_Code = 10")));
         }
 
-        // Mend RestrictUserGroup.cs: a group read by its module and id is saved in place, not as a new group.
+        // RestrictUserGroup.SaveRestrictUserGroup: a group read by its module and id is saved in place, not as a new group.
         [Fact]
         public void RestrictedUserGroupReadByItsIdsIsSavedInPlace()
         {

@@ -121,7 +121,7 @@ namespace Spine.Tests
             Assert.Equal(Convert.ToString(used), Convert.ToString(db.Scalar("select group_concat(Que_id) from QuestionBank")));
         }
 
-        // Mend AnswerMast.cs: of two answers deleted at once, the one an employee gave is kept.
+        // AnswerMast.DeleteAnswerMast: of two answers deleted at once, the one an employee gave is kept.
         [Fact]
         public void AnswerGivenIsKeptWhenDeletedAfterAnother()
         {
@@ -132,7 +132,7 @@ namespace Spine.Tests
             Assert.Equal(Convert.ToString(poor), Convert.ToString(db.Scalar("select group_concat(Ans_id) from AnswerMast")));
         }
 
-        // Mend QuestionSheet.cs: the module's active sheet is the one of the latest date.
+        // QuestionSheet.GetActiveQuestionSheet: the module's active sheet is the one of the latest date.
         [Fact]
         public void ActiveSheetIsTheLatestOne()
         {
