@@ -4583,7 +4583,7 @@ CREATE TABLE IF NOT EXISTS temptblLeaveBalanceSummary (
   U_ID VARCHAR(100)
 );
 
--- 001 TimeSheet / Tms: an employee's timesheet projects (TimeSheetProjList.ProjectIds), one row a project.
+-- 001 TimeSheet: an employee's timesheet projects (TimeSheetProjList.ProjectIds), one row a project.
 CREATE OR REPLACE VIEW TimeSheetProjListView AS
   SELECT TimeSheetProjList.emp_code AS Emp_Code, EmpGroup.GroupID AS ProjectId
   FROM TimeSheetProjList INNER JOIN EmpGroup ON FIND_IN_SET(EmpGroup.GroupID, TimeSheetProjList.ProjectIds) > 0;
@@ -4645,7 +4645,7 @@ CREATE TABLE IF NOT EXISTS Teams (
   PRIMARY KEY (TMId)
 );
 
--- 006 Payslip_ReportClass.GetDefaultPayslipTemplate: the report template of a module.
+-- 006 Payslip.GetDefaultPayslipTemplate: the report template of a module.
 CREATE TABLE IF NOT EXISTS TemplateMaster (
   ModuleName VARCHAR(100),
   DataTemplateName VARCHAR(100)
@@ -4914,7 +4914,7 @@ CREATE OR REPLACE VIEW VisaMaster_Self_FamDetails AS
     VisaMaster_Family.citizenship, VisaMaster_Family.IssueDate, VisaMaster_Family.ExpDate, VisaMaster_Family.Remark, VisaMaster_Family.VisaDoc
   FROM VisaMaster_Family INNER JOIN FamilyMem ON FamilyMem.mem_id = VisaMaster_Family.Mem_Id;
 
--- 006 HomePageComp / Payslip_ReportClass: the visitors expected by an employee, and the visitor request types (the upgrade's columns).
+-- 006 HomePageComp / Payslip: the visitors expected by an employee, and the visitor request types (the upgrade's columns).
 CREATE TABLE IF NOT EXISTS VisiterLog (
   emp_code INT,
   VisiterName VARCHAR(100),

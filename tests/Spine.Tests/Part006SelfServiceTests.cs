@@ -873,7 +873,7 @@ namespace Spine.Tests
             Assert.Equal(new[] { "April|1250", "May|1550" }, Select(page).Rows.Cast<DataRow>().Select(r => r["PaidMonth"] + "|" + r["UsedAmt"]));
         }
 
-        // The tax projection (cls_TaxProjection): a pay column paid under three names over the year is
+        // TaxProjection.ProjectedSalary0708: a pay column paid under three names over the year is
         // one column of the projection, with the year's pay, and the projection ends.
         [Fact]
         public void ColumnPaidUnderThreeNamesIsOneColumnOfTheProjection()
@@ -890,7 +890,7 @@ namespace Spine.Tests
             Assert.Equal(new[] { "a2|240000" }, figures.Tables["ActualTotalAllowance"].Rows.Cast<DataRow>().Where(r => r["col_code"] + "" == "a2").Select(r => r["col_code"] + "|" + r["ActualAmt"]));
         }
 
-        // The tax projection (cls_TaxProjection): a senior citizen's 80DDB deduction is counted once, at the
+        // TaxProjection.ProjectedSalary0708: a senior citizen's 80DDB deduction is counted once, at the
         // senior's limit; a car used only officially gives no perk for its driver.
         [Fact]
         public void SeniorsMedicalDeductionIsCountedOnceAndOfficialCarsDriverIsNoPerk()
