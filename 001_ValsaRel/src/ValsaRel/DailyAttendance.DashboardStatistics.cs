@@ -25,7 +25,7 @@ namespace ValsaRel
             {
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                    case (byte)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select (SUM(DailyAttenView.Portion)*100) as LeavePerc, ");
                         sb.Append(" to_char(dt,'MM') as mnth,to_char(dt,'yyyy') as yr,'' as MonthNm from DailyAttenView, empinfo ");
                         sb.Append(" where empinfo.emp_code= DailyAttenView.emp_code ");
@@ -37,8 +37,8 @@ namespace ValsaRel
                         sb.Append(" group by  to_char(dt,'MM'),to_char(dt,'yyyy') ");
                         sb.Append(" order by  to_char(dt,'yyyy'),to_char(dt,'MM') ");
                         break;
-                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
-                    case (byte)(int)BraneBex.GetDatabaseType.MySQL:
+                    case (byte)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select (SUM(DailyAttenView.Portion)*100) as LeavePerc, ");
                         sb.Append(" month(dt) as mnth,year(dt) as yr,'' as MonthNm from DailyAttenView, empinfo ");
                         sb.Append(" where empinfo.emp_code= DailyAttenView.emp_code ");
@@ -66,7 +66,7 @@ namespace ValsaRel
                 switch (BraneBex.GDatabaseType)
                 {
 
-                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                    case (byte)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select count(*) as TotCnt,to_char(DailyAtten.Dt,'MM') as Mnth,to_char(DailyAtten.Dt,'yyyy') as Yr ");
                         sb.Append(" from DailyAtten,empinfo  ");
                         sb.Append(" where empinfo.emp_code= DailyAtten.emp_code and ( Dt >= ? and Dt <= ? ) ");
@@ -75,8 +75,8 @@ namespace ValsaRel
                         sb.Append(GlobalFunctions.SetEmpCheckerFilter("empinfo"));
                         sb.Append(" group by to_char(DailyAtten.Dt,'MM'),to_char(DailyAtten.Dt,'yyyy') ");
                         break;
-                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
-                    case (byte)(int)BraneBex.GetDatabaseType.MySQL:
+                    case (byte)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select count(*) as TotCnt,month(DailyAtten.Dt) as Mnth,year(DailyAtten.Dt) as Yr from DailyAtten,empinfo  ");
                         sb.Append(" where empinfo.emp_code= DailyAtten.emp_code and ( Dt >= ? and Dt <= ? ) ");
                         sb.Append(pFilter);
@@ -241,7 +241,7 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                    case (byte)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" select " + (Empcount > 0 ? "* from ( select " : "") + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
                         sb.Append(" sum(LateMark) as CntLateMark, Max(EmpInfo.photo) as photo,AprEmpinfo.emp_t_code as Apremptcode,AprEmpinfo.emp_name as AprName from DailyAtten,EmpInfo ");
                         sb.Append(" INNER JOIN WorkFlow_EmpInfo  ON WorkFlow_EmpInfo.emp_code = empinfo.Emp_Code  ");
@@ -258,9 +258,9 @@ namespace ValsaRel
                         sb.Append(" Order by Sum(LateMark) desc,Max(EmpInfo.emp_name) ");
                         if (Empcount > 0) sb.Append(" ) where rownum <= " + Empcount);
                         break;
-                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
-                    case (byte)(int)BraneBex.GetDatabaseType.MySQL:
-                        sb.Append(" select " + (BraneBex.GDatabaseType == (byte)(int)BraneBex.GetDatabaseType.MySQL ? "" : TopSelector) + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
+                    case (byte)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)BraneBex.GetDatabaseType.MySQL:
+                        sb.Append(" select " + (BraneBex.GDatabaseType == (byte)BraneBex.GetDatabaseType.MySQL ? "" : TopSelector) + " Max(EmpInfo.emp_name) as emp_name,Max(EmpInfo.emp_t_code) as emp_t_code,");
                         sb.Append(" sum(LateMark) as CntLateMark, Max(EmpInfo.photo) as photo,AprEmpinfo.emp_t_code as Apremptcode,AprEmpinfo.emp_name as AprName from DailyAtten,EmpInfo ");
                         sb.Append(" INNER JOIN WorkFlow_EmpInfo  ON WorkFlow_EmpInfo.emp_code = empinfo.Emp_Code  ");
                         sb.Append(" INNER JOIN  WorkFlow_Rule  ON WorkFlow_Rule.w_Stage = 1    AND  WorkFlow_Rule.WorkModule_ID = " + (byte)SpineWorkFlow.WorkFlowRules.Modules.Attendance);
@@ -274,7 +274,7 @@ namespace ValsaRel
                         sb.Append(" ,WorkFlow_EmpInfo.apr_emp_code,AprEmpinfo.emp_t_code,AprEmpinfo.emp_name ");
                         sb.Append(" Having Sum(LateMark)<>0 ");
                         sb.Append(" Order by Sum(LateMark) desc,Max(EmpInfo.emp_name) ");
-                        if (Empcount > 0 && BraneBex.GDatabaseType == (byte)(int)BraneBex.GetDatabaseType.MySQL) sb.Append(" limit " + Empcount);
+                        if (Empcount > 0 && BraneBex.GDatabaseType == (byte)BraneBex.GetDatabaseType.MySQL) sb.Append(" limit " + Empcount);
                         break;
                 }
 

@@ -150,12 +150,12 @@ namespace ValsaRel
                 sb.Append(" ,case when BodyTemp is null then 0.00 else BodyTemp end BodyTemp ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (byte)(int)BraneBex.GetDatabaseType.MsAccess:
-                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)BraneBex.GetDatabaseType.MsAccess:
+                    case (byte)BraneBex.GetDatabaseType.SqlServer:
                         sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsLost))), ':','.') as m_EffHrsLost ");
                         sb.Append(" , replace(dbo.InHours((DATEDIFF(MINUTE,Convert(Datetime,'1900-01-01') , m_EffHrsUsed))), ':','.') as m_EffHrsUsed ");
                         break;
-                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                    case (byte)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" , case when m_EffHrsLost IS NULL then NULL else SUBSTR(m_EffHrsLost, 1, 2) ||'.'|| SUBSTR(m_EffHrsLost, 4, 5) end m_EffHrsLost ");
                         sb.Append(" , case when m_EffHrsUsed IS NULL then NULL else SUBSTR(m_EffHrsUsed, 1, 2) ||'.'|| SUBSTR(m_EffHrsUsed, 4, 5) end m_EffHrsUsed ");
                         break;
@@ -173,8 +173,8 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (byte)(int)BraneBex.GetDatabaseType.MsAccess:
-                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)BraneBex.GetDatabaseType.MsAccess:
+                    case (byte)BraneBex.GetDatabaseType.SqlServer:
                         if ((IsEffLostHrsChecked == "Y") && (IsEffUsedHrsChecked == "Y"))
                         {
                             sb.Append(" , iif(In_Out='I' and LAG(In_Out, 1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) = 'O' ");
@@ -208,7 +208,7 @@ namespace ValsaRel
                             sb.Append(" ,NULL as m_EffHrsLost, NULL as m_EffHrsUsed ");
                         }
                         break;
-                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                    case (byte)BraneBex.GetDatabaseType.Oracle:
                         if ((IsEffLostHrsChecked == "Y") && (IsEffUsedHrsChecked == "Y"))
                         {
                             sb.Append(" , case when In_Out='I' and LAG(In_Out,1) over(order by empinfo.emp_code, attendence.entrydatetime, attendence.srno ) = 'O' ");

@@ -52,13 +52,13 @@ namespace ValsaRel
                 {
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
+                        case (byte)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" Convert(varchar, YEAR(Dt))+ ' ' + DATENAME(MONTH,Dt) ");
                             break;
-                        case (byte)(int)BraneBex.GetDatabaseType.MySQL:
+                        case (byte)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" CONCAT(YEAR(Dt),' ', date_format(dt,'%M')) ");
                             break;
-                        case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                        case (byte)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" to_char(Dt, 'MON-YYYY') ");
                             break;
                     }
@@ -148,13 +148,13 @@ namespace ValsaRel
                 {
                     switch (BraneBex.GDatabaseType)
                     {
-                        case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
+                        case (byte)BraneBex.GetDatabaseType.SqlServer:
                             sb.Append(" Convert(varchar, YEAR(Dt))+ ' ' + DATENAME(MONTH,Dt) ");
                             break;
-                        case (byte)(int)BraneBex.GetDatabaseType.MySQL:
+                        case (byte)BraneBex.GetDatabaseType.MySQL:
                             sb.Append(" CONCAT(YEAR(Dt),' ', date_format(dt,'%M')) ");
                             break;
-                        case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                        case (byte)BraneBex.GetDatabaseType.Oracle:
                             sb.Append(" to_char(Dt, 'MON-YYYY') ");
                             break;
                     }
@@ -468,7 +468,7 @@ namespace ValsaRel
 
                 mCmd1.Parameters.Clear();
                 OleDbParameter param1, param2;
-                if (BraneBex.GDatabaseType == (byte)(int)BraneBex.GetDatabaseType.SqlServer)
+                if (BraneBex.GDatabaseType == (byte)BraneBex.GetDatabaseType.SqlServer)
                 {
                     param1 = new OleDbParameter("@entry_time1", OleDbType.DBTimeStamp);
                     param2 = new OleDbParameter("@entry_time2", OleDbType.DBTimeStamp);
@@ -481,7 +481,7 @@ namespace ValsaRel
 
                 mCmd1.Parameters.Add(param1);
                 mCmd1.Parameters.Add(param2);
-                if (BraneBex.GDatabaseType != (byte)(int)BraneBex.GetDatabaseType.Oracle)
+                if (BraneBex.GDatabaseType != (byte)BraneBex.GetDatabaseType.Oracle)
                 {
                     DateTime InTime11 = new DateTime(1900, 1, 1, mInTime.Hour, mInTime.Minute, 0);
                     DateTime InTime21 = new DateTime(1900, 1, 1, mInTime.Hour, mInTime.Minute, 0);
@@ -490,7 +490,7 @@ namespace ValsaRel
                     mCmd1.Parameters[0].Value = InTime11;
                     mCmd1.Parameters[1].Value = InTime21;
                 }
-                else if (BraneBex.GDatabaseType == (byte)(int)BraneBex.GetDatabaseType.Oracle)
+                else if (BraneBex.GDatabaseType == (byte)BraneBex.GetDatabaseType.Oracle)
                 {
                     DateTime InTime11 = new DateTime(1899, 12, 30, mInTime.Hour, mInTime.Minute, 0);
                     DateTime InTime21 = new DateTime(1899, 12, 30, mInTime.Hour, mInTime.Minute, 0);
@@ -541,9 +541,9 @@ namespace ValsaRel
                 sb = new StringBuilder();
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
-                    case (byte)(int)BraneBex.GetDatabaseType.MySQL:
-                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                    case (byte)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)BraneBex.GetDatabaseType.MySQL:
+                    case (byte)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT FromDate as From_Date, ToDate as To_Date, AppDay * SLmode as App_Days, Remarks,");
                         sb.Append(" CASE AppStatus ");
                         sb.Append(" WHEN 'I' THEN 'In Process' ");
@@ -582,8 +582,8 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (byte)(int)BraneBex.GetDatabaseType.SqlServer:
-                    case (byte)(int)BraneBex.GetDatabaseType.MySQL:
+                    case (byte)BraneBex.GetDatabaseType.SqlServer:
+                    case (byte)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" SELECT AttenSwipeTrans.TransNo,AttenSwipeTrans.Emp_code, ");
                         sb.Append(" AttenSwipeTrans.FromDate,AttenSwipeTrans.InOutMode, ");
                         sb.Append(" AttenSwipeTrans.InTime,AttenSwipeTrans.OutTime, ");
@@ -595,7 +595,7 @@ namespace ValsaRel
                         sb.Append(" WHEN 'A' THEN 'Approved'");
                         sb.Append(" WHEN 'L' THEN 'Lapsed' END AS AppFlag, IsEditable ");
                         break;
-                    case (byte)(int)BraneBex.GetDatabaseType.Oracle:
+                    case (byte)BraneBex.GetDatabaseType.Oracle:
                         sb.Append(" SELECT AttenSwipeTrans.TransNo,AttenSwipeTrans.Emp_code, ");
                         sb.Append(" AttenSwipeTrans.FromDate,AttenSwipeTrans.InOutMode, ");
                         sb.Append(" AttenSwipeTrans.InTime,AttenSwipeTrans.OutTime, ");
