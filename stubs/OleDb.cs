@@ -325,7 +325,7 @@ namespace System.Data.OleDb
             try { return action(); }
             catch (MySqlException ex)
             {
-                bool integrity = ex.Number == 1062 || ex.Number == 1451 || ex.Number == 1452;
+                bool integrity = ex.Number == (int)MySqlErrorCode.DuplicateKeyEntry || ex.Number == (int)MySqlErrorCode.RowIsReferenced2 || ex.Number == (int)MySqlErrorCode.NoReferencedRow2;
                 throw new OleDbException(ex.Message, integrity ? IntegrityViolation : ex.HResult);
             }
         }

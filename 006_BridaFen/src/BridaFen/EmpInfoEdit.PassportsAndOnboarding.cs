@@ -24,12 +24,11 @@ namespace BridaFen
             PersonalDetails = 2,
             PassportDetails = 18,
             DrivingLicenseDetails = 19,
-            // the names EmpInfoEdit's requests give them (2 personal, 18 passport, 19 driving
-            // licence, 17 flag settings) and the employee's address, a header of its own
-            PersonalDetail_PersonalData = 2,
-            PersonalDetail_PassportData = 18,
-            PersonalDetailReq_DrivingLicenseData = 19,
-            EmpFlagSettings = 17,
+            // the names EmpInfoEdit's requests give them, and the employee's address, a header of its own
+            PersonalDetail_PersonalData = PersonalDetails,
+            PersonalDetail_PassportData = PassportDetails,
+            PersonalDetailReq_DrivingLicenseData = DrivingLicenseDetails,
+            EmpFlagSettings = EmployeeFlagSett,
             Employee_Address = 3,
             EmployeeFlagSett = 17
         }

@@ -528,7 +528,7 @@ namespace TorriTix
         // The format numbers of FormatDate and FormatTime by name: 133 dd-MMM-yyyy, 3 MM/dd/yyyy
         // (en-US's day, month and year in digits), 131 MMMM yyyy, 107 hh:mm AM.
         public enum DATETIME { Display = 133 }
-        public enum DateFormat { Format_dd_MMM_yyyy = 133, ddMonthyyyy = 133 }
+        public enum DateFormat { Format_dd_MMM_yyyy = 133, ddMonthyyyy = Format_dd_MMM_yyyy }
         public enum dateFormat { ddmmyyyy = 3 }
         public enum gFormatDate { MonthCharYear = 131 }
         public enum TIMEFORMAT { HH_MM_AM = 107 }
