@@ -4,7 +4,7 @@ using System.Web;
 
 namespace BridaFen
 {
-    // Members of part 006's HomePageComp that part 001 calls and the first commit lacks: the
+    // Members of part 006's HomePageComp that part 001 calls: the
     // constructor that opens a given database (shift rosters, yearly attendance sheet) and the name
     // of a master record for the roster log.
     public partial class HomePageComp

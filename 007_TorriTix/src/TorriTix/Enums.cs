@@ -1,6 +1,6 @@
 namespace TorriTix
 {
-    // Names the parts use by themselves (through "using TorriTix;") and the first commit lacks.
+    // Names the parts use by themselves (through "using TorriTix;").
     public static class Enums
     {
         // The Action of a WorkFlow_Log row.

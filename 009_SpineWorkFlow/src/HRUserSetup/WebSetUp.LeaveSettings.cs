@@ -6,8 +6,8 @@ using WebConnection;
 namespace HRUserSetup
 {
     // The portal's web setup (read by the other piece, from UserSetup) and the leave
-    // types a grade may apply for on the web (table WebCategorySetup, one row a grade). The first
-    // commit uses this class from parts 001, 006 and 009 without holding it; members as 009 calls them.
+    // types a grade may apply for on the web (table WebCategorySetup, one row a grade), with the
+    // members as parts 001, 006 and 009 call them.
     public partial class WebSetUp
     {
         public string ShowAppStatusEmp { get; set; }

@@ -5,7 +5,7 @@ namespace SpineWorkFlow
 {
     public partial class WebUpgrade
     {
-        // Upgrade steps that UpgradeApplication calls and the first commit does not hold. The schema
+        // Upgrade steps that UpgradeApplication calls. The schema
         // changes of these versions are not known; each step records the version it reaches, as
         // every step does at its end, and returns the version number (-1 when it could not).
         public int UpgradeWeb50(ref string errMsg)
@@ -48,7 +48,7 @@ namespace SpineWorkFlow
         }
 
         // Rebuilds menu_info between ShiftMenuToTemp and UpdateMenufromTemp. The product's menu list
-        // is not in the first commit, so the menu is rebuilt from the copy ShiftMenuToTemp kept.
+        // is not in this code, so the menu is rebuilt from the copy ShiftMenuToTemp kept.
         private bool CreateMenu()
         {
             try
