@@ -155,10 +155,10 @@ namespace ValsaRel
 
                     case 4:
                         string mOver = " over(order by empinfo.emp_code, attendence.entrydatetime, OrderBy ) ";
-                        bool mYN = (IsEffLostHrsChecked == "Y" || IsEffLostHrsChecked == "N") && (IsEffUsedHrsChecked == "Y" || IsEffUsedHrsChecked == "N");
-                        sb.Append(mYN && IsEffLostHrsChecked == "Y" ? " , IF(In_Out='I' and LAG(In_Out,1)" + mOver + "= 'O' and attendence.Swipedt = LAG(attendence.Swipedt,1)" + mOver
+                        bool mFlagsGiven = (IsEffLostHrsChecked == "Y" || IsEffLostHrsChecked == "N") && (IsEffUsedHrsChecked == "Y" || IsEffUsedHrsChecked == "N");
+                        sb.Append(mFlagsGiven && IsEffLostHrsChecked == "Y" ? " , IF(In_Out='I' and LAG(In_Out,1)" + mOver + "= 'O' and attendence.Swipedt = LAG(attendence.Swipedt,1)" + mOver
                             + "and empinfo.emp_code = LAG(empinfo.emp_code,1)" + mOver + ", TIMESTAMPDIFF(MINUTE, LAG(entrydatetime,1)" + mOver + ", entrydatetime), NULL) as m_EffHrsLost " : " , NULL as m_EffHrsLost ");
-                        sb.Append(mYN && IsEffUsedHrsChecked == "Y" ? " , IF(In_Out='O' and LAG(In_Out,1)" + mOver + "= 'I' and attendence.Swipedt = LAG(attendence.Swipedt,1)" + mOver
+                        sb.Append(mFlagsGiven && IsEffUsedHrsChecked == "Y" ? " , IF(In_Out='O' and LAG(In_Out,1)" + mOver + "= 'I' and attendence.Swipedt = LAG(attendence.Swipedt,1)" + mOver
                             + "and empinfo.emp_code = LAG(empinfo.emp_code,1)" + mOver + ", TIMESTAMPDIFF(MINUTE, LAG(entrydatetime,1)" + mOver + ", entrydatetime), NULL) as m_EffHrsUsed " : " , NULL as m_EffHrsUsed ");
                         break;
                 }
