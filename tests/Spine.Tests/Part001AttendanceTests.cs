@@ -1249,5 +1249,17 @@ namespace Spine.Tests
             Assert.False(sheet.SaveTimeSheeetMast(0));
             Assert.Equal(0, Convert.ToInt32(db.Scalar("select count(*) from TimeSheetMast")));
         }
+
+        // V1: the employees of the attendance images are looked up by their codes, as a list with
+        // or without quotes.
+        [Fact]
+        public void AttenImagesEmployeesFoundByCodeList()
+        {
+            Staff();
+            var da = new DailyAttendance(db.Provider);
+            Assert.Equal(new[] { "E001", "E002" }, da.getEmpForAttenImages("E001, E002").Rows.Cast<DataRow>().Select(r => (string)r["Emp_t_code"]));
+            Assert.Equal(new[] { "E002" }, da.getEmpForAttenImages("'E002'").Rows.Cast<DataRow>().Select(r => (string)r["Emp_t_code"]));
+        }
+
     }
 }

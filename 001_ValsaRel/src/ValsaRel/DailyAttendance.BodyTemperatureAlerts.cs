@@ -214,7 +214,12 @@ namespace ValsaRel
                 }
 
                 sb.Append(" AND Emp_t_code in ( ");
-                sb.Append(strEmpCodes);
+                string[] mEmpCodes = strEmpCodes.Split(',');
+                for (int i = 0; i < mEmpCodes.Length; i++)
+                {
+                    sb.Append(i == 0 ? "?" : ",?");
+                    mCmd1.Parameters.Add("@Emp_t_code" + i, OleDbType.VarChar).Value = mEmpCodes[i].Trim().Trim('\'');
+                }
                 sb.Append(" ) ");
                 sb.Append(strFilter);
                 sb.Append(" ORDER BY empinfo.Emp_t_code ");
