@@ -1261,5 +1261,20 @@ namespace Spine.Tests
             Assert.Equal(new[] { "E002" }, da.getEmpForAttenImages("'E002'").Rows.Cast<DataRow>().Select(r => (string)r["Emp_t_code"]));
         }
 
+        // V2: the duplicate muster utility keeps one of an employee's two rows of a day (a database
+        // made before DailyAtten had its key).
+        [Fact]
+        public void DuplicateMusterEntriesLeaveOneRow()
+        {
+            Staff();
+            db.Exec("alter table DailyAtten drop primary key");
+            try
+            {
+                db.Exec("insert into DailyAtten (emp_code, Dt, srno) values (1, '2024-01-08', 1), (1, '2024-01-08', 2), (2, '2024-01-08', 3)");
+                Assert.True(new DailyAttendance(db.Provider).Delete_DuplicateMusterEntries());
+                Assert.Equal(2, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
+            }
+            finally { db.Exec("delete from DailyAtten; alter table DailyAtten add primary key (emp_code, Dt)"); }
+        }
     }
 }

@@ -523,7 +523,7 @@ namespace ValsaRel
                         {
                             for (int j = 0; j < ds1.Tables[0].Rows.Count; j++)
                             {
-                                if (j > 1)
+                                if (j > 0)
                                 {
                                     sb = new System.Text.StringBuilder();
                                     sb.Append(" Delete from DailyAtten where srno = ? ");
