@@ -396,7 +396,9 @@ namespace ValsaRel
                         break;
                 }
 
+                if (!Regex.IsMatch(pFieldName ?? "", @"^[A-Za-z_][\w.]*$")) throw new ArgumentException("Invalid field name.", "pFieldName");
                 sbColValue.Replace("ColumnName", pFieldName);
+                if (pOperation != "=" || pFormula.Trim() == "") pValue = decimal.Parse(pValue, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
 
                 if (pOperation == "+")
                 {
@@ -409,6 +411,7 @@ namespace ValsaRel
                 {
                     if (pFormula.Trim() != "")
                     {
+                        if (!Regex.IsMatch(pFormula, @"^\s*(\(\s*)*[\w.]+(\s*\))*(\s*[-+*/]\s*(\(\s*)*[\w.]+(\s*\))*)*\s*$")) throw new ArgumentException("Invalid formula.", "pFormula");
                         sbFormula.Clear();
                         if (AdjFieldType == "int")
                         {
