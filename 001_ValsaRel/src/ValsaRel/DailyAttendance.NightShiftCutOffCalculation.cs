@@ -56,6 +56,7 @@ namespace ValsaRel
             bool IsWeeklyOff = false;
             bool IsHoliday = false;
             int mSrno = 0;
+            bool mNewRow = false;
             int nShiftId = 0;
             int nCardPunch = 0;
             short mUseCardPunchEntryType = 0;
@@ -1249,6 +1250,7 @@ namespace ValsaRel
 
                 if (mSrno == 0)
                 {
+                    mNewRow = true;
                     sb.Remove(0, sb.Length);
                     sb.Append(" Insert into DailyAtten ");
                     sb.Append(" (srno,ShiftId,ShiftInTime,ShiftOutTime,InTime,OutTime,TotHrs,");
@@ -1343,7 +1345,7 @@ namespace ValsaRel
                 mCmd1.Parameters.Add("@Dt", OleDbType.DBDate);
                 mCmd1.Parameters["@emp_code"].Value = mEmpCode;
                 mCmd1.Parameters["@Dt"].Value = mDate;
-                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                if (mNewRow) objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
 
             }
             catch (Exception exc)
