@@ -504,7 +504,8 @@ namespace ValsaRel
                                 {
                                     mPrevShiftId = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(Convert.ToString(objRdr["ShiftId"])));
                                     mAbsValPrevDiff = mTmpTime - Convert.ToDateTime(objRdr["InTime"]);
-                                    mPrevAutoShiftStartDate = Convert.ToDateTime(objRdr["InTime"]).Day;
+                                    // the shift's start day against the swipe's: 1 the day before, 2 the same day, 3 the day after
+                                    mPrevAutoShiftStartDate = (Convert.ToDateTime(objRdr["InTime"]).Date - mTmpTime.Date).Days + 2;
                                 }
                             }
                             objRdr.Close();
@@ -528,7 +529,7 @@ namespace ValsaRel
                                 {
                                     mNextShiftId = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(Convert.ToString(objRdr["ShiftId"])));
                                     mAbsValNextDiff = Convert.ToDateTime(objRdr["InTime"]) - mTmpTime;
-                                    mNextAutoShiftStartDate = Convert.ToDateTime(objRdr["InTime"]).Day;
+                                    mNextAutoShiftStartDate = (Convert.ToDateTime(objRdr["InTime"]).Date - mTmpTime.Date).Days + 2;
 
                                 }
                             }
