@@ -1249,5 +1249,32 @@ namespace Spine.Tests
             Assert.False(sheet.SaveTimeSheeetMast(0));
             Assert.Equal(0, Convert.ToInt32(db.Scalar("select count(*) from TimeSheetMast")));
         }
+
+        // V1: the employees of the attendance images are looked up by their codes, as a list with
+        // or without quotes.
+        [Fact]
+        public void AttenImagesEmployeesFoundByCodeList()
+        {
+            Staff();
+            var da = new DailyAttendance(db.Provider);
+            Assert.Equal(new[] { "E001", "E002" }, da.getEmpForAttenImages("E001, E002").Rows.Cast<DataRow>().Select(r => (string)r["Emp_t_code"]));
+            Assert.Equal(new[] { "E002" }, da.getEmpForAttenImages("'E002'").Rows.Cast<DataRow>().Select(r => (string)r["Emp_t_code"]));
+        }
+
+        // V2: the duplicate muster utility keeps one of an employee's two rows of a day (a database
+        // made before DailyAtten had its key).
+        [Fact]
+        public void DuplicateMusterEntriesLeaveOneRow()
+        {
+            Staff();
+            db.Exec("alter table DailyAtten drop primary key");
+            try
+            {
+                db.Exec("insert into DailyAtten (emp_code, Dt, srno) values (1, '2024-01-08', 1), (1, '2024-01-08', 2), (2, '2024-01-08', 3)");
+                Assert.True(new DailyAttendance(db.Provider).Delete_DuplicateMusterEntries());
+                Assert.Equal(2, Convert.ToInt32(db.Scalar("select count(*) from DailyAtten")));
+            }
+            finally { db.Exec("delete from DailyAtten; alter table DailyAtten add primary key (emp_code, Dt)"); }
+        }
     }
 }
