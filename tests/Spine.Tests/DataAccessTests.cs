@@ -55,6 +55,14 @@ namespace Spine.Tests
             Assert.Equal("2", Convert.ToString(db.Scalar("select group_concat(TransNo) from DataNo_WebNew where TabName = 'trans'")));
         }
 
+        // D1: a SpineParameter declared with a type carries that type.
+        [Fact]
+        public void SpineParameterKeepsTheTypeItIsDeclaredWith()
+        {
+            Assert.Equal(new[] { DbType.AnsiString, DbType.Int32, DbType.Double, DbType.Date, DbType.DateTime },
+                Enum.GetValues(typeof(PelriZa.SpineParameter.SpineDbType)).Cast<PelriZa.SpineParameter.SpineDbType>().Select(t => new PelriZa.SpineParameter("@p", t).DbType).ToArray());
+        }
+
         // D1: when the counter table has no row, the next id follows the table's own highest key;
         // duplicate and reference checks find what the table holds.
         [Fact]

@@ -30,6 +30,8 @@ namespace PelriZa
         public SpineParameter(string parameterName, SpineParameter.SpineDbType SpineDbType)
         {
             ParameterName = parameterName;
+            // In the order of SpineDbType's members.
+            DbType = new[] { DbType.AnsiString, DbType.Int32, DbType.Double, DbType.Date, DbType.DateTime }[(int)SpineDbType];
         }
 
 
