@@ -251,6 +251,17 @@ namespace Spine.Tests
             Assert.Contains("<exMsg>boom</exMsg>", log);
         }
 
+        // T1: GlobalFunctions.WriteLogText adds each message to the day's text log, keeping the earlier ones.
+        [Fact]
+        public void TextLogKeepsTheDaysEarlierMessages()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "spine-log-" + Guid.NewGuid().ToString("N")) + "/";
+            GlobalFunctions.LogFilePath = dir;
+            GlobalFunctions.WriteLogText("Recalculation started");
+            GlobalFunctions.WriteLogText("Recalculation ended");
+            Assert.Equal(new[] { "Recalculation started", "Recalculation ended" }, File.ReadAllLines(dir + DateTime.Now.ToString("ddMMyyyy") + ".txt"));
+        }
+
         // GlobalFunctions.ValidateTime and Numeric_Lostfocus: a time with a letter in it is refused, not thrown on; a numeric text is rounded to the decimals asked.
         [Fact]
         public void TimeWithALetterIsRefusedAndNumericTextIsRounded()

@@ -2705,7 +2705,6 @@ namespace TorriTix
                 }
                 else
                 {
-                    File.WriteAllText(LogPath, string.Empty);
                     using (StreamWriter sw = File.AppendText(LogPath))
                     {
                         sw.WriteLine(pLogMsg);
