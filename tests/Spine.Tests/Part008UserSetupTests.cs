@@ -126,6 +126,24 @@ namespace Spine.Tests
             Assert.Null(lost.getUserSetup("OTSettings"));
         }
 
+        // U1: a group's save whose setting the table refuses keeps the group's old rows (web set-up, a group, leave notes).
+        [Fact]
+        public void FailedGroupSaveKeepsTheOldSettings()
+        {
+            db.Exec("delete from UserSetup");
+            db.Exec("delete from WebNotes");
+            db.Exec("insert into UserSetup values ('SMSUrl', 'http://localhost/sms', 'WebSetUp'), ('OTSMSAppr', 'Y', 'OTSettings')");
+            db.Exec("insert into WebNotes values ('PLNote', 'Apply early', 'LeaveNote')");
+            var setup = new PayslipUserSetUp();
+            string tooLong = new string('L', 150);
+            Assert.False(setup.SaveUserSetup(Rows("SMSUrl", "http://localhost/new", "WebSetUp", tooLong, "1", "WebSetUp")));
+            Assert.False(setup.SaveUserSetup(Rows("OTSMSAppr", "N", "OTSettings", tooLong, "1", "OTSettings"), "OTSettings"));
+            Assert.False(setup.SaveLeaveUserSetup(Rows("PLNote", "Apply now", "LeaveNote", tooLong, "1", "LeaveNote"), "LeaveNote"));
+            Assert.Equal("OTSMSAppr=Y,SMSUrl=http://localhost/sms", Convert.ToString(db.Scalar(
+                "select group_concat(concat(SetupType, '=', SetupValue) order by SetupType) from UserSetup")));
+            Assert.Equal("Apply early", Convert.ToString(db.Scalar("select group_concat(SetupValue) from WebNotes")));
+        }
+
         private static TaxSetUp PortalTaxSetUp() { return new TaxSetUp(Convert.ToString(HttpContext.Current.Session["Provider"])); }
 
         // U2: the tax projection reads the year's limits, rebate and loan rates from what the tables hold.

@@ -641,8 +641,9 @@ namespace HRUserSetup
             try
             {
                 BraneBex.GetCommand(ref mCmd1);
+                objDB.BeginTrans();
                 mCmd1.CommandText = "DELETE FROM UserSetup Where DisplayValue='WebSetUp' ";
-                objDB.ExecNonQuery(mCmd1.CommandText,mCmd1.Parameters);
+                objDB.ExecTrans(mCmd1.CommandText,mCmd1.Parameters);
 
                 mCmd1.CommandText = "Insert into UserSetup(SetupType,SetupValue,DisplayValue) Values (?,?,?)  ";
                 mCmd1.Parameters.Clear();
@@ -654,12 +655,14 @@ namespace HRUserSetup
                     mCmd1.Parameters["@SetupType"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][0] + ""));
                     mCmd1.Parameters["@SetupValue"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][1] + ""));
                     mCmd1.Parameters["@DisplayValue"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][2] + ""));
-                    objDB.ExecNonQuery(mCmd1.CommandText,mCmd1.Parameters);
+                    objDB.ExecTrans(mCmd1.CommandText,mCmd1.Parameters);
                 }
+                objDB.CommitTrans(true);
                 return true;
             }
             catch (Exception ex)
             {
+                objDB.RollbackTrans(true);
                 this.ex = ex;
                 return false;
             }
@@ -673,17 +676,18 @@ namespace HRUserSetup
             {
                 IDataReader dr = null;
                 BraneBex.GetCommand(ref mCmd1);
+                objDB.BeginTrans();
                 mCmd1.CommandText = "DELETE FROM UserSetup Where DisplayValue= ?";
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@DisplayValue", OleDbType.VarChar);
                 mCmd1.Parameters["@DisplayValue"].Value = mDisplayValue;
-                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
 
                 mCmd1.CommandText = "Delete From UserSetup Where SetupType = ? And DisplayValue = ? ";
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@SetupType", OleDbType.VarChar).Value = "MapMobDocPath";
                 mCmd1.Parameters.Add("@DisplayValue", OleDbType.VarChar).Value = "WebSetUp";
-                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
 
                 mCmd1.CommandText = "Insert into UserSetup(SetupType,SetupValue,DisplayValue) Values (?,?,?)  ";
                 mCmd1.Parameters.Clear();
@@ -695,12 +699,14 @@ namespace HRUserSetup
                     mCmd1.Parameters["@SetupType"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][0] + ""));
                     mCmd1.Parameters["@SetupValue"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][1] + ""));
                     mCmd1.Parameters["@DisplayValue"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][2] + ""));
-                    objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                    objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                 }
+                objDB.CommitTrans(true);
                 return true;
             }
             catch (Exception ex)
             {
+                objDB.RollbackTrans(true);
                 this.ex = ex;
                 return false;
             }
@@ -715,11 +721,12 @@ namespace HRUserSetup
             try
             {
                 BraneBex.GetCommand(ref mCmd1);
+                objDB.BeginTrans();
                 mCmd1.CommandText = "DELETE FROM WebNotes WHERE DisplayValue= ?";
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@DisplayValue", OleDbType.VarChar);
                 mCmd1.Parameters["@DisplayValue"].Value = mDisplayValue;
-                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                 mCmd1.CommandText = "INSERT INTO WebNotes(SetupType,SetupValue,DisplayValue) VALUES (?,?,?)";
                 mCmd1.Parameters.Clear();
                 mCmd1.Parameters.Add("@SetupType", OleDbType.VarChar);
@@ -730,12 +737,14 @@ namespace HRUserSetup
                     mCmd1.Parameters["@SetupType"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][0] + ""));
                     mCmd1.Parameters["@SetupValue"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][1] + ""));
                     mCmd1.Parameters["@DisplayValue"].Value = GlobalFunctions.HtmlEncode(Convert.ToString(dt.Rows[i][2] + ""));
-                    objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                    objDB.ExecTrans(mCmd1.CommandText, mCmd1.Parameters);
                 }
+                objDB.CommitTrans(true);
                 return true;
             }
             catch (Exception ex)
             {
+                objDB.RollbackTrans(true);
                 this.ex = ex;
                 return false;
             }
