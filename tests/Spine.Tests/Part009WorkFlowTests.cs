@@ -1,3 +1,4 @@
+extern alias spine;
 using System;
 using System.Data;
 using System.Linq;
@@ -244,6 +245,22 @@ namespace Spine.Tests
             var expiry = new Func<int, DateTime>(app => Convert.ToDateTime(db.Scalar("select Exp_Date from WorkFlow_Log where App_ID = " + app)));
             Assert.Equal(new DateTime(2026, 12, 4), expiry(505));
             Assert.Equal(new DateTime(2026, 12, 6), expiry(506));
+        }
+
+        // A WorkFlowRules made on a caller's open connection and transaction saves a rule stage
+        // to the connection's database, where the module's rule reads it back.
+        [Fact]
+        public void RuleIsSavedThroughTheCallersConnection()
+        {
+            var con = new spine::System.Data.OleDb.OleDbConnection(db.ConnStr);
+            con.Open();
+            var tr = con.BeginTransaction();
+            var wf = new WorkFlowRules(ref con, ref tr) { Apr_level_Id = 2, TimeLimit = 3, OnPending = 2, OnApproved = 1, OnCancel = 1, AppType = "" };
+            wf.SaveWorkFlowRule(Module, 0);
+            tr.Commit();
+            con.Close();
+            Assert.Null(wf.ex);
+            Assert.Equal("1|2", Convert.ToString(db.Scalar("select concat(w_Stage, '|', Apr_level_Id) from WorkFlow_Rule where WorkModule_ID = " + Module)));
         }
 }
 }

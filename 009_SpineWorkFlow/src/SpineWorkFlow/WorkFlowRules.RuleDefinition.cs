@@ -38,6 +38,9 @@ namespace SpineWorkFlow
 
         public WorkFlowRules(ref OleDbConnection mTransCon, ref OleDbTransaction mtr1)
         {
+            this.mTransCon = mTransCon;
+            this.mProvider = TorriTix.GlobalFunctions.ServerEncodeData(mTransCon.ConnectionString);
+            objDB = GalroNor.CreateFactory(this.mProvider);
             BraneBex.GetCommand(ref mCmd1);
         }
         #endregion
