@@ -135,9 +135,9 @@ namespace SpineWorkFlow
                         Convert.ToByte(xxx.Smtp.Network.EnableSsl ? 1 : 0);
                     objHomePageComp.LastModifiedDate = DateTime.Now;
                     objHomePageComp.EnableTLS12 = "NO";
-                    if (appSettings.Settings["SMSUrl"] != null)
+                    if (appSettings.Settings["EnableTLS12"] != null)
                     {
-                        objHomePageComp.EnableTLS12 = appSettings.Settings["SMSUrl"].Value;
+                        objHomePageComp.EnableTLS12 = appSettings.Settings["EnableTLS12"].Value;
                     }
                     objHomePageComp.SaveSMTPConfig();
                 }
