@@ -140,5 +140,26 @@ namespace Spine.Tests
                     " (1," + Training + ",'January','2024-01-10','2024-01-10 18:00',1), (2," + Training + ",'February','2024-02-10','2024-02-10 09:00',1)");
             Assert.Equal(2, new QuestionSheet(db.Provider).GetActiveQuestionSheet(Training));
         }
+
+        // QuestionSheet.DeleteQuestionSheet: a sheet no entry uses is deleted, a survey's sheet
+        // too (no entries take it), but while the training entries cannot be read the training
+        // sheet is kept and the error is given.
+        [Fact]
+        public void SheetIsKeptWhenItsReferencesCannotBeChecked()
+        {
+            int sheet = Sheet(out int question, out int good, out int poor);
+            string msg = "";
+            var qs = new QuestionSheet(db.Provider);
+            db.Exec("rename table TrainingMast to TrainingMast_Off");
+            try { Assert.False(qs.DeleteQuestionSheet(sheet + ",", Convert.ToString(Training), ref msg)); }
+            finally { db.Exec("rename table TrainingMast_Off to TrainingMast"); }
+            Assert.NotNull(qs.ex);
+            Assert.Equal(1L, Convert.ToInt64(db.Scalar("select count(*) from QuestionSheet where Qsheet_id = " + sheet)));
+
+            Assert.True(new QuestionSheet(db.Provider).DeleteQuestionSheet(sheet + ",", Convert.ToString(Training), ref msg));
+            db.Exec("insert into QuestionSheet (Qsheet_id, WorkModule_ID, Qtitle, IsActive) values (90, 3000, 'Canteen survey', 1)");
+            Assert.True(new QuestionSheet(db.Provider).DeleteQuestionSheet("90,", "3000", ref msg));
+            Assert.Equal(0L, Convert.ToInt64(db.Scalar("select count(*) from QuestionSheet")));
+        }
 }
 }

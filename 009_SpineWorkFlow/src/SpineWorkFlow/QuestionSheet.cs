@@ -1946,6 +1946,11 @@ public DataSet GetNotparticipateEmpinSurvey(int pQSheet_ID, bool Participated)
                     mbuilder.Append(pQsheetId);
                     mbuilder.Append(")");
                 }
+                if (mbuilder.Length == 0)
+                {
+                    // No entries of this module take a question sheet (e.g. surveys).
+                    return mbool;
+                }
                 mCmd1.CommandText = mbuilder.ToString();
                 Rdr = objDB.ExecReader(mCmd1.CommandText, mCmd1.Parameters);
                 if (Rdr.HasRows == true)
@@ -1955,9 +1960,11 @@ public DataSet GetNotparticipateEmpinSurvey(int pQSheet_ID, bool Participated)
                 Rdr.Close();
                 return mbool;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return mbool;
+                // Unchecked is taken as referenced, so that the sheet is not deleted.
+                this.ex = ex;
+                return true;
             }
             finally
             {
