@@ -54,6 +54,28 @@ namespace Spine.Tests
             return ds.Rows.Count == 0 ? null : ds.Rows[0];
         }
 
+        // V3: the month's approved encashments and adjustments of several leave types are each written
+        // to their own column of the employee's month.
+        [Fact]
+        public void EncashmentAndAdjustmentReconciledPerLeaveType()
+        {
+            db.Exec("delete from MonthlyAtten; delete from Month; delete from LeaveAdjTrans");
+            db.Exec("insert into Month (mnth_year, year, mnth, DTFrom, DTto) values (202401, 2024, 1, '2024-01-01', '2024-01-31')");
+            db.Exec("insert into MonthlyAtten (emp_code, mnth_year) values (1, 202401)");
+            db.Exec("insert into LeaveAdjTrans (TransNo, emp_code, EnchDays, AppType, AdjType, AppStatus, Appr_Date) values " +
+                    "(1, 1, 2, 'PL', 1, 'A', '2024-01-10'), (2, 1, 1.5, 'CL', 2, 'A', '2024-01-31 17:00')");
+            try
+            {
+                var m = new MonthlyAttenInfo(db.Provider);
+                var cmd = new spine::System.Data.OleDb.OleDbCommand();
+                m.UpdateLeaveEnchAdjReconcilition(202401, 1, ref cmd);
+                Assert.Null(m.errorMsg);
+                var month = Query("select * from MonthlyAtten where emp_code = 1 and mnth_year = 202401").Rows[0];
+                Assert.Equal((2m, 1.5m), ((decimal)month["Ench_PL"], (decimal)month["Adj_CL"]));
+            }
+            finally { db.Exec("delete from Month; delete from LeaveAdjTrans"); }
+        }
+
         // The week of 8-14 January 2024, recalculated as the portal's utility does it.
         private DailyAttendance RecalculatedWeek()
         {

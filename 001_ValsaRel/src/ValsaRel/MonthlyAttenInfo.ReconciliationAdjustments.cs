@@ -106,8 +106,8 @@ namespace ValsaRel
                 DateTime ToDate = default(DateTime);
                 System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
                 DailyAttenInfo mclsAttInfo = new DailyAttenInfo(mProvider);
-                mclsAttInfo.GetProcessMonthDate(Convert.ToInt32(Convert.ToString(pMnthYear).Substring(5,2)),
-                    Convert.ToInt32(Convert.ToString(pMnthYear).Substring(1, 4)),
+                mclsAttInfo.GetProcessMonthDate(Convert.ToInt32(Convert.ToString(pMnthYear).Substring(4, 2)),
+                    Convert.ToInt32(Convert.ToString(pMnthYear).Substring(0, 4)),
                     ref FromDate, ref ToDate, false);
                 #endregion
                 #region
@@ -123,8 +123,8 @@ namespace ValsaRel
                 mCmd1.Parameters.Add("@ApproveDateFrom", OleDbType.DBTimeStamp);
                 mCmd1.Parameters.Add("@ApproveDateTo", OleDbType.DBTimeStamp);
                 mCmd1.Parameters.Add("@emp_code", OleDbType.Integer);
-                mCmd1.Parameters["@ApproveDateFrom"].Value = FromDate + " 00:00:00 ";
-                mCmd1.Parameters["@ApproveDateTo"].Value = ToDate + " 23:59:59 ";
+                mCmd1.Parameters["@ApproveDateFrom"].Value = FromDate.Date;
+                mCmd1.Parameters["@ApproveDateTo"].Value = new DateTime(ToDate.Year, ToDate.Month, ToDate.Day, 23, 59, 59);
                 mCmd1.Parameters["@emp_code"].Value = pEmpcode;
                 #endregion
                 #region
@@ -139,136 +139,136 @@ namespace ValsaRel
                         {
                             strBuilder.Clear();
                             strBuilder.Append(" Update MonthlyAtten set ");
-                            if (mViewStatus[0]["AppType"].ToString() == "PL")
+                            if (mViewStatus[i]["AppType"].ToString() == "PL")
                             {
-                                if (Convert.ToInt32( mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32( mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_PL= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_PL= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "SL")
+                            if (mViewStatus[i]["AppType"].ToString() == "SL")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_SL= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_SL= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "CL")
+                            if (mViewStatus[i]["AppType"].ToString() == "CL")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_CL= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_CL= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "OL")
+                            if (mViewStatus[i]["AppType"].ToString() == "OL")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_OL= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_OL= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "CO" || 
-                                mViewStatus[0]["AppType"].ToString() == "CO+" 
-                                || mViewStatus[0]["AppType"].ToString() == "CO-")
+                            if (mViewStatus[i]["AppType"].ToString() == "CO" || 
+                                mViewStatus[i]["AppType"].ToString() == "CO+" 
+                                || mViewStatus[i]["AppType"].ToString() == "CO-")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_COM= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_COM= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "L1")
+                            if (mViewStatus[i]["AppType"].ToString() == "L1")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_L1= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_L1= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "L2")
+                            if (mViewStatus[i]["AppType"].ToString() == "L2")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_L2= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_L2= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "L3")
+                            if (mViewStatus[i]["AppType"].ToString() == "L3")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_L3= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_L3= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "L4")
+                            if (mViewStatus[i]["AppType"].ToString() == "L4")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_L4= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_L4= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
-                            if (mViewStatus[0]["AppType"].ToString() == "L5")
+                            if (mViewStatus[i]["AppType"].ToString() == "L5")
                             {
-                                if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 1)
+                                if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 1)
                                 {
                                     strBuilder.Append(" Ench_L5= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
-                                else if (Convert.ToInt32(mViewStatus[0]["AdjType"].ToString()) == 2)
+                                else if (Convert.ToInt32(mViewStatus[i]["AdjType"].ToString()) == 2)
                                 {
                                     strBuilder.Append(" Adj_L5= ");
-                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[0]["totaldays"].ToString()));
+                                    strBuilder.Append(Microsoft.VisualBasic.Conversion.Val(mViewStatus[i]["totaldays"].ToString()));
                                 }
                             }
                             strBuilder.Append(" where emp_code=? and mnth_year=? ");
