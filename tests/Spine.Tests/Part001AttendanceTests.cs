@@ -76,6 +76,23 @@ namespace Spine.Tests
             finally { db.Exec("delete from Month; delete from LeaveAdjTrans"); }
         }
 
+        // V2: saving the muster over a day's attendance changes the day's type and keeps its shift; a
+        // day without attendance is written.
+        [Fact]
+        public void MultiDayMusterSaveKeepsTheDaysShift()
+        {
+            Staff();
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno, ShiftId, DAType1, UDAType1) values (1, '2024-01-08', 1, 1, 'ABS', 'ABS')");
+            var info = new DailyAttenInfo(db.Provider);
+            var muster = new MusterSaveDetails { lstMusterData = new System.Collections.Generic.List<MusterData> {
+                new MusterData { emp_code = 1, Dt = Mon, DAType1 = "DP", UDAType1 = "DP", srno = 1 },
+                new MusterData { emp_code = 1, Dt = Mon.AddDays(1), DAType1 = "WO", UDAType1 = "WO" } } };
+            Assert.True(info.SaveAttenMusterDataForMultipleDays(muster), info.ex + "");
+            var day = Day(1, Mon);
+            Assert.Equal(("DP", 1), ((string)day["DAType1"], Convert.ToInt32(day["ShiftId"])));
+            Assert.Equal(("WO", DBNull.Value), ((string)Day(1, Mon.AddDays(1))["DAType1"], Day(1, Mon.AddDays(1))["ShiftId"]));   // a new day has no shift yet
+        }
+
         // The week of 8-14 January 2024, recalculated as the portal's utility does it.
         private DailyAttendance RecalculatedWeek()
         {

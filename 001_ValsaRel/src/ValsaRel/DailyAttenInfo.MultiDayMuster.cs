@@ -356,6 +356,14 @@ namespace ValsaRel
                     else
                         blnRecordsFound = false;
 
+                    // The day keeps the shift it has; a new day has none yet.
+                    mCmd4.CommandText = " SELECT shiftid from DailyAtten where emp_code=? and Dt=? ";
+                    mCmd4.Parameters.Clear();
+                    mCmd4.Parameters.Add("@emp_code", OleDbType.Integer).Value = objMuster.emp_code;
+                    mCmd4.Parameters.Add("@Dt", OleDbType.Date).Value = objMuster.Dt;
+                    DataTable dtShift = GlobalFunctions.getDataTable(objDB.ExecDataSet(mCmd4.CommandText, mCmd4.Parameters));
+                    _shiftid = dtShift.Rows.Count > 0 && dtShift.Rows[0]["shiftid"] != DBNull.Value ? Convert.ToInt32(dtShift.Rows[0]["shiftid"]) : (int?)null;
+
                     if (!blnRecordsFound) //Update
                     {
                         mCmd2.Parameters["@DaType1"].Value = objMuster.DAType1;
