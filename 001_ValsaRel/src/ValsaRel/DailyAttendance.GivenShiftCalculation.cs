@@ -3050,7 +3050,7 @@ namespace ValsaRel
                 mCmd1.Parameters.Add(new OleDbParameter("@Dt", OleDbType.DBDate));
                 mCmd1.Parameters["@emp_code"].Value = mEmpCode;
                 mCmd1.Parameters["@Dt"].Value = mDate;
-                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                if (!mUpdatedAtten) objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
 
                 errorMsg = "Error can not add record to destination.[Daily Summary]" + System.Environment.NewLine + "Emp Code : " + mEmpInfo.EmpTCode + " For Date :" + mDate.ToString() + System.Environment.NewLine;
                 errorMsg = errorMsg + "Message : " + Err.Message;

@@ -398,7 +398,7 @@ namespace ValsaRel
 
                 if (!Regex.IsMatch(pFieldName ?? "", @"^[A-Za-z_][\w.]*$")) throw new ArgumentException("Invalid field name.", "pFieldName");
                 sbColValue.Replace("ColumnName", pFieldName);
-                if (pOperation != "=" || pFormula.Trim() == "") pValue = decimal.Parse(pValue, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+                if (pOperation != "Upto" && (pOperation != "=" || pFormula.Trim() == "")) pValue = decimal.Parse(pValue, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
 
                 if (pOperation == "+")
                 {
@@ -556,10 +556,11 @@ namespace ValsaRel
                     sb.Append(" Update DailyAtten Set ");
                     sb.Append(pFieldName);
                     sb.Append(" = ");
-                    if (pOperation == "Upto") sb.Append(pValue); else sb.Append(sbTimeToInt.ToString());
+                    if (pOperation == "Upto") sb.Append("?"); else sb.Append(sbTimeToInt.ToString());
                     sb.Append(" where srno = ? ");
                     mCmd1.CommandText = sb.ToString();
                     mCmd1.Parameters.Clear();
+                    mCmd1.Parameters.Add("@Value", OleDbType.VarChar).Value = pValue;
                     mCmd1.Parameters.Add("@srno", OleDbType.Integer);
 
                     DataView dv = dtEmpDetails.DefaultView;

@@ -48,6 +48,7 @@ namespace ValsaRel {
             bool IsWeeklyOff = false;
             bool IsHoliday = false;
             int mSrno = 0;
+            bool mNewRow = false;
             int mShiftId = 0;
             int mCardPunch = 0;
             short mEmpCardPunch = 0;
@@ -952,6 +953,7 @@ namespace ValsaRel {
                 mRes.Close();
 
                 if (mSrno == 0) {
+                    mNewRow = true;
                     sb.Remove(0, sb.Length);
 
                     sb.Append(" Insert into DailyAtten ");
@@ -1052,7 +1054,7 @@ namespace ValsaRel {
                 mCmd1.Parameters["@emp_code"].Value = mEmpCode;
                 mCmd1.Parameters["@Dt"].Value = mDate;
 
-                objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                if (mNewRow) objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
 
             }
             catch (Exception exception) {

@@ -3611,7 +3611,7 @@ namespace ValsaRel
                     mCmd1.Parameters.Add("@Dt", OleDbType.DBDate);
                     mCmd1.Parameters["@emp_code"].Value = mEmpCode;
                     mCmd1.Parameters["@Dt"].Value = mdate;
-                    objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
+                    if (!flgFound) objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters);
                     errorMsg = "Error can not add record to destination.[Daily Summary]" + Environment.NewLine + "Emp Code : " + objEmpInfo.EmpTCode + " For Date : " + mdate.ToString("dd-MMM-yyyy") + Environment.NewLine;
                     errorMsg = errorMsg + "Message : " + oleEx.Message;
                 }
