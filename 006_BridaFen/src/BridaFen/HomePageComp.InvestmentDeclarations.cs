@@ -795,11 +795,11 @@ namespace BridaFen
                 DataSet dataSet = new DataSet();
                 sb.Append(" select empinfo.emp_code,emp_t_code,emp_name,EmpOptCalendar,HolidayYear ");
                 sb.Append(" from EmpUserLogin ");
-                sb.Append(" inner join empinfo on empinfo.emp_code=EmpUserLogin.emp_code ");
                 if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.SqlServer)
                 {
                     sb.Append(" WITH (NOLOCK) ");
                 }
+                sb.Append(" inner join empinfo on empinfo.emp_code=EmpUserLogin.emp_code ");
                 sb.Append(" where IsHolidayCalOpen=0 ");
                 mCmd1.CommandText = sb.ToString();
                 dataSet = objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters);
