@@ -1137,5 +1137,25 @@ namespace Spine.Tests
             try { Assert.Equal(new[] { "F21" }, Col(Select(page), "Grade").Where(g => g.StartsWith("F2")).ToArray()); }
             finally { db.Exec("delete from EmpGrade where GradeId in (99221, 99222)"); }
         }
+
+        // EmpInfoEdit.getGridqualificationReq: the grid lists the qualification requests of the employee, menu and status
+        // asked; getGridPrev_ExpReq lists the previous jobs of the request asked.
+        [Fact]
+        public void QualificationAndExperienceRequestGridsListTheAskedRequests()
+        {
+            db.Exec("insert into TempUpdateReq (RequestId, menuId, emp_code, AppStatus) values (99331, 549, 9331, 'P'), (99332, 549, 9332, 'P'), (99333, 549, 9331, 'A')");
+            db.Exec("insert into QualificationReq (Srno, RequestId, Emp_code, Degree) values (99331, 99331, 9331, 'BSc'), (99332, 99332, 9332, 'BCom'), (99333, 99333, 9331, 'MSc')");
+            var page = new SqlDataSource();
+            new EmpInfoEdit(db.Provider).getGridqualificationReq(ref page, "9331", "549", "P");
+            db.Exec("insert into Pre_ExpReq (trans_no, RequestId, emp_code, co_name) values (99331, 99331, 9331, 'Tata'), (99332, 99332, 9332, 'Wipro')");
+            var jobs = new SqlDataSource();
+            new EmpInfoEdit(db.Provider).getGridPrev_ExpReq(ref jobs, "99331");
+            try
+            {
+                Assert.Equal(new[] { "BSc" }, Col(Select(page), "Degree"));
+                Assert.Equal(new[] { "Tata" }, Col(Select(jobs), "co_name"));
+            }
+            finally { db.Exec("delete from QualificationReq where Srno between 99331 and 99333; delete from TempUpdateReq where RequestId between 99331 and 99333; delete from Pre_ExpReq where trans_no in (99331, 99332)"); }
+        }
     }
 }

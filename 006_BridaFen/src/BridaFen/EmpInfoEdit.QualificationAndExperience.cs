@@ -151,9 +151,14 @@ namespace BridaFen
                 sb.Append(" SELECT RequestId, Emp_code, Srno, Degree ");
                 sb.Append(" , University, Institute, Year, Specification ");
                 sb.Append(" , Grade, UploadId, Location, Duration, UniType ");
-                sb.Append(" , CourseType  FROM QualificationReq ");
+                sb.Append(" , CourseType  FROM QualificationReq where Emp_code=? ");
+                sb.Append(" and RequestId in (SELECT RequestId FROM TempUpdateReq WHERE menuid=? AND AppStatus=?) ");
 
                 mSqlDataSource1.SelectCommand = sb.ToString();
+                mSqlDataSource1.SelectParameters.Clear();
+                mSqlDataSource1.SelectParameters.Add("@Emp_code", DbType.Int32, mEmp_Code);
+                mSqlDataSource1.SelectParameters.Add("@menuid", DbType.Int32, mMenu_Id);
+                mSqlDataSource1.SelectParameters.Add("@AppStatus", DbType.String, mAppStatus);
                 mSqlDataSource1.ProviderName = objDB.ProviderName;
                 mSqlDataSource1.ConnectionString = mProvider;
                 objDB.GetSqlDataSource(ref mSqlDataSource1);
@@ -352,8 +357,11 @@ namespace BridaFen
                 sb.Append(" SELECT RequestId, trans_no, emp_code, co_name, ");
                 sb.Append(" co_add1, co_add2, co_add3, join_dt, left_dt, ");
                 sb.Append(" sal_annual, desig, UploadID, AttachDoc FROM Pre_ExpReq ");
+                sb.Append(" where RequestId = ? ");
 
                 mSqlDataSource1.SelectCommand = sb.ToString();
+                mSqlDataSource1.SelectParameters.Clear();
+                mSqlDataSource1.SelectParameters.Add("@RequestId", DbType.Int32, mRequestId);
                 mSqlDataSource1.ProviderName = objDB.ProviderName;
                 mSqlDataSource1.ConnectionString = mProvider;
                 objDB.GetSqlDataSource(ref mSqlDataSource1);
