@@ -1157,5 +1157,19 @@ namespace Spine.Tests
             }
             finally { db.Exec("delete from QualificationReq where Srno between 99331 and 99333; delete from TempUpdateReq where RequestId between 99331 and 99333; delete from Pre_ExpReq where trans_no in (99331, 99332)"); }
         }
+
+        // SearchData.GetProjectListReport: in the employee module an approver sees the projects of his employees' travel expenses only.
+        [Fact]
+        public void ApproverSeesTheProjectsOfHisEmployeesExpensesOnly()
+        {
+            db.Exec("insert into EmpGroup (GroupID, GroupName) values (99341, 'Bridge'), (99342, 'Tunnel')");
+            db.Exec("insert into TravelExpenseMast (VouchNo, emp_code) values (99341, 9341), (99342, 9342); insert into TravelExpenseTrans (VouchNo, GroupId) values (99341, 99341), (99342, 99342)");
+            db.Exec("insert into WorkFlow_Rule (WorkModule_ID, w_Stage, Apr_level_Id) values (3, 1, 2); insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (9341, 2, 9340), (9342, 2, 9349)");
+            SearchData.isEmployee = 1;
+            var page = new SqlDataSource();
+            SearchData.GetProjectListReport(ref page, db.Provider, 9340);
+            try { Assert.Equal(new[] { "Bridge" }, Col(Select(page), "GroupName")); }
+            finally { db.Exec("delete from EmpGroup where GroupID in (99341, 99342); delete from TravelExpenseMast where VouchNo in (99341, 99342); delete from TravelExpenseTrans where VouchNo in (99341, 99342); delete from WorkFlow_Rule where WorkModule_ID = 3; delete from WorkFlow_EmpInfo where Emp_Code in (9341, 9342)"); }
+        }
     }
 }

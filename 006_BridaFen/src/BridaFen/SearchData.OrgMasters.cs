@@ -634,9 +634,10 @@ namespace BridaFen
                     sbEmpCode.Append(" SELECT WorkFlowEmpInfo.emp_code   ");
                     sbEmpCode.Append(" FROM WorkFlowEmpInfo INNER JOIN WorkFlow_Rule   ");
                     sbEmpCode.Append(" ON WorkFlowEmpInfo.Apr_Level_Id = WorkFlow_Rule.Apr_level_Id    ");
-                    sbEmpCode.Append(" Where WorkFlow_Rule.WorkModule_ID = 3 ");
+                    sbEmpCode.Append(" Where WorkFlow_Rule.WorkModule_ID = 3 AND WorkFlowEmpInfo.Apr_Emp_Code = ");
                     sbEmpCode.Append(intEmpCode);
                     sbEmpCode.Append(" AND WorkFlowEmpInfo.apr_level_id <> 1 ) ");
+                    sb.Append(sbEmpCode);
                 }
                 sb.Append(") ORDER BY GroupName ");
                 mSqlDataSource.SelectCommand = sb.ToString();
