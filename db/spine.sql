@@ -989,10 +989,12 @@ CREATE TABLE IF NOT EXISTS EmpGroup (
   PRIMARY KEY (GroupID)
 );
 
+-- (UnitEmail: the unit's mail, read by HomePageComp.GetEmpListForTemplateEmail)
 CREATE TABLE IF NOT EXISTS EmpUnit (
   UnitID INT NOT NULL,
   UnitName VARCHAR(100),
   Checker CHAR(1),
+  UnitEmail VARCHAR(100),
   PRIMARY KEY (UnitID)
 );
 

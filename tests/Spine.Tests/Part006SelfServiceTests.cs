@@ -1171,5 +1171,16 @@ namespace Spine.Tests
             try { Assert.Equal(new[] { "Bridge" }, Col(Select(page), "GroupName")); }
             finally { db.Exec("delete from EmpGroup where GroupID in (99341, 99342); delete from TravelExpenseMast where VouchNo in (99341, 99342); delete from TravelExpenseTrans where VouchNo in (99341, 99342); delete from WorkFlow_Rule where WorkModule_ID = 3; delete from WorkFlow_EmpInfo where Emp_Code in (9341, 9342)"); }
         }
+
+        // HomePageComp.GetEmpListForTemplateEmail: the template's employees are those who joined between the from and to dates.
+        [Fact]
+        public void TemplateMailListsTheEmployeesWhoJoinedInTheDates()
+        {
+            db.Exec("insert into DesigMaster (DesigId, DesigName) values (935, 'Clerk'); insert into EmpUnit (UnitID, UnitName) values (935, 'U35')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, DesigId, UnitId, do_join, date_cm) values (9351, 'T-1', 'Neha', 935, 935, '2025-02-01', null), (9352, 'T-2', 'Omar', 935, 935, '2025-06-01', '2025-12-01')");
+            db.Exec("insert into EmpUserLogin (Emp_Code) values (9351), (9352)");
+            try { Assert.Equal(new[] { "T-1" }, Col(new HomePageComp().GetEmpListForTemplateEmail(" and empinfo.emp_code between 9351 and 9352", "2025-01-01", "2025-03-31", "Temp3").Tables[0], "emp_t_code")); }
+            finally { db.Exec("delete from EmpUserLogin where Emp_Code in (9351, 9352); delete from EmpUnit where UnitID = 935; delete from DesigMaster where DesigId = 935"); }
+        }
     }
 }

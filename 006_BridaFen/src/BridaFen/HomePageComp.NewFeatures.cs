@@ -621,7 +621,7 @@ namespace BridaFen
                 {
                     if (frmDt != "" && toDt != "")
                     {
-                        sb.Append(" and empinfo.do_join >=? and empinfo.date_cm >= ? ");
+                        sb.Append(" and empinfo.do_join >=? and empinfo.do_join <= ? ");
                     }
                 }
                 sb.Append("  order by empinfo.emp_code ");
