@@ -1182,5 +1182,16 @@ namespace Spine.Tests
             try { Assert.Equal(new[] { "T-1" }, Col(new HomePageComp().GetEmpListForTemplateEmail(" and empinfo.emp_code between 9351 and 9352", "2025-01-01", "2025-03-31", "Temp3").Tables[0], "emp_t_code")); }
             finally { db.Exec("delete from EmpUserLogin where Emp_Code in (9351, 9352); delete from EmpUnit where UnitID = 935; delete from DesigMaster where DesigId = 935"); }
         }
+
+        // HomePageComp.getTravelSchedule: the approved travels of the dates are listed with the page's filter.
+        [Fact]
+        public void TravelScheduleIsListedWithAFilter()
+        {
+            db.Exec("insert into ExpenseCityMaster (CityID, CityName) values (99361, 'Pune'), (99362, 'Goa')");
+            db.Exec("insert into TravelReq (TravelReqId, emp_code, FromDate, ToDate, FromCityID, CityID, AppStatus) values (99361, 9361, '2026-03-02', '2026-03-04', 99361, 99362, 'A'), (99362, 9361, '2026-03-10', '2026-03-12', 99362, 99361, 'A')");
+            DataSet travels = new HomePageComp().getTravelSchedule(9361, "2026-03-01", "2026-03-31", " AND TravelReq.CityID = 99362");
+            try { Assert.Equal(new[] { "Goa" }, Col(travels.Tables[0], "ToCityName")); }
+            finally { db.Exec("delete from TravelReq where TravelReqId in (99361, 99362); delete from ExpenseCityMaster where CityID in (99361, 99362)"); }
+        }
     }
 }

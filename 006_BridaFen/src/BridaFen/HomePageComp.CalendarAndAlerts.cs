@@ -237,7 +237,6 @@ namespace BridaFen
 				sb.Append(" FROM TravelReq INNER JOIN ExpenseCityMaster ON TravelReq.CityID= ExpenseCityMaster.CityID ");
 				sb.Append(" WHERE emp_code=? AND ( FromDate >= ? AND FromDate <= ? OR ToDate >= ? AND ToDate <= ? )  ");
 				sb.Append(" AND AppStatus='A' and (IsCancel <> 1 or IsCancel is null) ");
-				sb.Append(" Order By FromDate ");
 				mCmd1.Parameters.Add("@Empcode", OleDbType.Integer);
 				mCmd1.Parameters.Add("@FromDt", OleDbType.DBDate);
 				mCmd1.Parameters.Add("@ToDt", OleDbType.DBDate);
@@ -251,6 +250,7 @@ namespace BridaFen
 				if (mFilterCond != "") {
 					sb.Append(mFilterCond);
 				}
+				sb.Append(" Order By FromDate ");
 				mCmd1.CommandText = sb.ToString();
 				return objDB.ExecDataSet(mCmd1.CommandText, mCmd1.Parameters);
 			} catch (Exception ex) {
