@@ -1193,5 +1193,17 @@ namespace Spine.Tests
             try { Assert.Equal(new[] { "Goa" }, Col(travels.Tables[0], "ToCityName")); }
             finally { db.Exec("delete from TravelReq where TravelReqId in (99361, 99362); delete from ExpenseCityMaster where CityID in (99361, 99362)"); }
         }
+
+        // EmpInfoEdit.FillVisaMasterReq: an employee's visa copied into his request is read back from the request.
+        [Fact]
+        public void VisaEditRequestIsReadBack()
+        {
+            db.Exec("insert into VisaMaster (emp_code, VisaName, citizenship, VisaNo, IssueDate, ExpDate) values (9371, 'Work', 'Indian', 'V-71', '2025-01-05', '2027-01-04')");
+            int reqId = new EmpInfoEdit(db.Provider).CopyVisaMasterInReq(9371);
+            var read = new EmpInfoEdit(db.Provider);
+            read.FillVisaMasterReq(Convert.ToInt32(db.Scalar("select SrNo from VisaMasterReq where RequestId = " + reqId)));
+            try { Assert.Equal(("Work", "V-71", new DateTime(2025, 1, 5), "OD"), (read.VisaName, read.VisaNo, read.VisaIssueDate, read.Visa_RecordStatus)); }
+            finally { db.Exec("delete from VisaMaster where emp_code = 9371; delete from VisaMasterReq where emp_code = 9371; delete from TempUpdateReq where emp_code = 9371"); }
+        }
     }
 }

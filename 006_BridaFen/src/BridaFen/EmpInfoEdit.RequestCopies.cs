@@ -78,9 +78,9 @@ namespace BridaFen
 
                 BraneBex.GetCommand(ref mCmd1);
                 sb = new StringBuilder();
-                sb.Append(" SELECT RequestId, SrNo, emp_code, MemName, DOB, Relation, ");
-                sb.Append(" Business, age, UploadId, ContactNo, IsEmergency, f_Gender, RecordStatus ");
-                sb.Append(" FROM FamilyMemReq WHERE SrNo=? ");
+                sb.Append(" SELECT RequestId, SrNo, emp_code, VisaName, citizenship, IssueDate, ExpDate, ");
+                sb.Append(" Remark, UploadID, WorkPermit, VisaNo, VisaDoc, RecordStatus ");
+                sb.Append(" FROM VisaMasterReq WHERE SrNo=? ");
                 mCmd1.CommandText = sb.ToString();
 
                 mCmd1.Parameters.Clear();
@@ -94,21 +94,24 @@ namespace BridaFen
                         while (mOledbReader.Read())
                         {
                             mRequestId = Convert.ToInt32(mOledbReader["RequestId"]);
-                            FMSrNo = Convert.ToInt32(mOledbReader["SrNo"]);
+                            VisaMastReqSrNo = Convert.ToInt32(mOledbReader["SrNo"]);
                             emp_code = Convert.ToInt32(mOledbReader["emp_code"]);
-                            MemName = Convert.ToString(mOledbReader["MemName"]);
-                            if (Convert.ToString(mOledbReader["DOB"]).Trim() != "")
+                            VisaName = Convert.ToString(mOledbReader["VisaName"]);
+                            Citizenship = Convert.ToString(mOledbReader["citizenship"]);
+                            if (Convert.ToString(mOledbReader["IssueDate"]).Trim() != "")
                             {
-                                DOB = Convert.ToDateTime(mOledbReader["DOB"]);
+                                VisaIssueDate = Convert.ToDateTime(mOledbReader["IssueDate"]);
                             }
-                            Relation = Convert.ToString(mOledbReader["Relation"]);
-                            Business = Convert.ToString(mOledbReader["Business"]);
-                            age = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(Convert.ToString(mOledbReader["age"])));
-                            UploadId = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(mOledbReader["UploadId"]));
-                            ContactNo = Convert.ToString(mOledbReader["ContactNo"]);
-                            IsEmergency = Convert.ToString(mOledbReader["IsEmergency"]);
-                            f_Gender = Convert.ToString(mOledbReader["f_Gender"]);
-                            FamilyMem_RecordStatus = Convert.ToString(mOledbReader["RecordStatus"]);
+                            if (Convert.ToString(mOledbReader["ExpDate"]).Trim() != "")
+                            {
+                                VisaExpDate = Convert.ToDateTime(mOledbReader["ExpDate"]);
+                            }
+                            VisaRemark = Convert.ToString(mOledbReader["Remark"]);
+                            UploadId = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(mOledbReader["UploadID"]));
+                            WorkPermit = Convert.ToString(mOledbReader["WorkPermit"]);
+                            VisaNo = Convert.ToString(mOledbReader["VisaNo"]);
+                            VisaDoc = Convert.ToString(mOledbReader["VisaDoc"]);
+                            Visa_RecordStatus = Convert.ToString(mOledbReader["RecordStatus"]);
                         }
                     }
                 }
