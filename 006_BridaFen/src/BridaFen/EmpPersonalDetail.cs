@@ -1065,7 +1065,7 @@ namespace BridaFen
                         sb.Append(" PFNominee.NomineeBirthDate as Birth_Date, PFNominee.NomineeAddress as Address,");
                         sb.Append(" iif( PFNominee.NomineeStayingWith='Y','Yes','No')  as Staying_With,");
                         sb.Append(" iif(PFNominee.NomSubType='N','Nominee',");
-                        sb.Append(" iif(PFNominee.NomineeType='D','Dependant')) as NomType, ");
+                        sb.Append(" iif(PFNominee.NomSubType='D','Dependant',Null)) as NomType, ");
                         sb.Append(" iif(PFNominee.NomineeType='B','ESIC & PF',");
                         sb.Append(" iif(PFNominee.NomineeType='E','ESIC',");
                         sb.Append(" iif(PFNominee.NomineeType='P','PF',");
@@ -1075,7 +1075,7 @@ namespace BridaFen
                         sb.Append(" iif(PFNominee.NomineeType='T','ESIC Pension - Primary',");
                         sb.Append(" iif(PFNominee.NomineeType='J','ESIC Pension - Secondary',");
                         sb.Append(" iif(PFNominee.NomineeType='F','FNF',");
-                        sb.Append(" ))))))))) as NomSubType, PFNominee.IsMinor ");
+                        sb.Append(" Null))))))))) as NomSubType, PFNominee.IsMinor ");
 
                         sb.Append(" ,NomineeAadhaarNo ");
 
