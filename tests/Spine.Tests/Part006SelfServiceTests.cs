@@ -1137,5 +1137,73 @@ namespace Spine.Tests
             try { Assert.Equal(new[] { "F21" }, Col(Select(page), "Grade").Where(g => g.StartsWith("F2")).ToArray()); }
             finally { db.Exec("delete from EmpGrade where GradeId in (99221, 99222)"); }
         }
+
+        // EmpInfoEdit.getGridqualificationReq: the grid lists the qualification requests of the employee, menu and status
+        // asked; getGridPrev_ExpReq lists the previous jobs of the request asked.
+        [Fact]
+        public void QualificationAndExperienceRequestGridsListTheAskedRequests()
+        {
+            db.Exec("insert into TempUpdateReq (RequestId, menuId, emp_code, AppStatus) values (99331, 549, 9331, 'P'), (99332, 549, 9332, 'P'), (99333, 549, 9331, 'A')");
+            db.Exec("insert into QualificationReq (Srno, RequestId, Emp_code, Degree) values (99331, 99331, 9331, 'BSc'), (99332, 99332, 9332, 'BCom'), (99333, 99333, 9331, 'MSc')");
+            var page = new SqlDataSource();
+            new EmpInfoEdit(db.Provider).getGridqualificationReq(ref page, "9331", "549", "P");
+            db.Exec("insert into Pre_ExpReq (trans_no, RequestId, emp_code, co_name) values (99331, 99331, 9331, 'Tata'), (99332, 99332, 9332, 'Wipro')");
+            var jobs = new SqlDataSource();
+            new EmpInfoEdit(db.Provider).getGridPrev_ExpReq(ref jobs, "99331");
+            try
+            {
+                Assert.Equal(new[] { "BSc" }, Col(Select(page), "Degree"));
+                Assert.Equal(new[] { "Tata" }, Col(Select(jobs), "co_name"));
+            }
+            finally { db.Exec("delete from QualificationReq where Srno between 99331 and 99333; delete from TempUpdateReq where RequestId between 99331 and 99333; delete from Pre_ExpReq where trans_no in (99331, 99332)"); }
+        }
+
+        // SearchData.GetProjectListReport: in the employee module an approver sees the projects of his employees' travel expenses only.
+        [Fact]
+        public void ApproverSeesTheProjectsOfHisEmployeesExpensesOnly()
+        {
+            db.Exec("insert into EmpGroup (GroupID, GroupName) values (99341, 'Bridge'), (99342, 'Tunnel')");
+            db.Exec("insert into TravelExpenseMast (VouchNo, emp_code) values (99341, 9341), (99342, 9342); insert into TravelExpenseTrans (VouchNo, GroupId) values (99341, 99341), (99342, 99342)");
+            db.Exec("insert into WorkFlow_Rule (WorkModule_ID, w_Stage, Apr_level_Id) values (3, 1, 2); insert into WorkFlow_EmpInfo (Emp_Code, Apr_Level_Id, Apr_Emp_Code) values (9341, 2, 9340), (9342, 2, 9349)");
+            SearchData.isEmployee = 1;
+            var page = new SqlDataSource();
+            SearchData.GetProjectListReport(ref page, db.Provider, 9340);
+            try { Assert.Equal(new[] { "Bridge" }, Col(Select(page), "GroupName")); }
+            finally { db.Exec("delete from EmpGroup where GroupID in (99341, 99342); delete from TravelExpenseMast where VouchNo in (99341, 99342); delete from TravelExpenseTrans where VouchNo in (99341, 99342); delete from WorkFlow_Rule where WorkModule_ID = 3; delete from WorkFlow_EmpInfo where Emp_Code in (9341, 9342)"); }
+        }
+
+        // HomePageComp.GetEmpListForTemplateEmail: the template's employees are those who joined between the from and to dates.
+        [Fact]
+        public void TemplateMailListsTheEmployeesWhoJoinedInTheDates()
+        {
+            db.Exec("insert into DesigMaster (DesigId, DesigName) values (935, 'Clerk'); insert into EmpUnit (UnitID, UnitName) values (935, 'U35')");
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, DesigId, UnitId, do_join, date_cm) values (9351, 'T-1', 'Neha', 935, 935, '2025-02-01', null), (9352, 'T-2', 'Omar', 935, 935, '2025-06-01', '2025-12-01')");
+            db.Exec("insert into EmpUserLogin (Emp_Code) values (9351), (9352)");
+            try { Assert.Equal(new[] { "T-1" }, Col(new HomePageComp().GetEmpListForTemplateEmail(" and empinfo.emp_code between 9351 and 9352", "2025-01-01", "2025-03-31", "Temp3").Tables[0], "emp_t_code")); }
+            finally { db.Exec("delete from EmpUserLogin where Emp_Code in (9351, 9352); delete from EmpUnit where UnitID = 935; delete from DesigMaster where DesigId = 935"); }
+        }
+
+        // HomePageComp.getTravelSchedule: the approved travels of the dates are listed with the page's filter.
+        [Fact]
+        public void TravelScheduleIsListedWithAFilter()
+        {
+            db.Exec("insert into ExpenseCityMaster (CityID, CityName) values (99361, 'Pune'), (99362, 'Goa')");
+            db.Exec("insert into TravelReq (TravelReqId, emp_code, FromDate, ToDate, FromCityID, CityID, AppStatus) values (99361, 9361, '2026-03-02', '2026-03-04', 99361, 99362, 'A'), (99362, 9361, '2026-03-10', '2026-03-12', 99362, 99361, 'A')");
+            DataSet travels = new HomePageComp().getTravelSchedule(9361, "2026-03-01", "2026-03-31", " AND TravelReq.CityID = 99362");
+            try { Assert.Equal(new[] { "Goa" }, Col(travels.Tables[0], "ToCityName")); }
+            finally { db.Exec("delete from TravelReq where TravelReqId in (99361, 99362); delete from ExpenseCityMaster where CityID in (99361, 99362)"); }
+        }
+
+        // EmpInfoEdit.FillVisaMasterReq: an employee's visa copied into his request is read back from the request.
+        [Fact]
+        public void VisaEditRequestIsReadBack()
+        {
+            db.Exec("insert into VisaMaster (emp_code, VisaName, citizenship, VisaNo, IssueDate, ExpDate) values (9371, 'Work', 'Indian', 'V-71', '2025-01-05', '2027-01-04')");
+            int reqId = new EmpInfoEdit(db.Provider).CopyVisaMasterInReq(9371);
+            var read = new EmpInfoEdit(db.Provider);
+            read.FillVisaMasterReq(Convert.ToInt32(db.Scalar("select SrNo from VisaMasterReq where RequestId = " + reqId)));
+            try { Assert.Equal(("Work", "V-71", new DateTime(2025, 1, 5), "OD"), (read.VisaName, read.VisaNo, read.VisaIssueDate, read.Visa_RecordStatus)); }
+            finally { db.Exec("delete from VisaMaster where emp_code = 9371; delete from VisaMasterReq where emp_code = 9371; delete from TempUpdateReq where emp_code = 9371"); }
+        }
     }
 }
