@@ -602,27 +602,27 @@ namespace SpineWorkFlow
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD GST_GrossAmt Number(15) NULL ");
+                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD GST_GrossAmt Number(15,4) NULL ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD IGSTAmt Number(15) NULL ");
+                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD IGSTAmt Number(15,4) NULL ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD SGSTAmt Number(15) NULL ");
+                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD SGSTAmt Number(15,4) NULL ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD CGSTAmt Number(15) NULL ");
+                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD CGSTAmt Number(15,4) NULL ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
                         sb.Clear();
-                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD UGSTAmt Number(15) NULL ");
+                        sb.Append(" ALTER TABLE MobTravelExpenseTrans ADD UGSTAmt Number(15,4) NULL ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
 
@@ -965,7 +965,7 @@ namespace SpineWorkFlow
 
                         #region Time Bound Ratings - <Past Appraisal> [19-Oct-2018] -----------
                         sb.Clear();
-                        sb.Append(" alter table PastAppraisalInfo add NoofYear Number(15)  ");
+                        sb.Append(" alter table PastAppraisalInfo add NoofYear Number(15,4)  ");
                         mCmd1.CommandText = sb.ToString(); mCmd1.Parameters.Clear();
                         try { objDB.ExecNonQuery(mCmd1.CommandText, mCmd1.Parameters); } catch { }
                         #endregion -------------------
