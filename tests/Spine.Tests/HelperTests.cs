@@ -46,6 +46,8 @@ namespace Spine.Tests
             Assert.Equal(1235, QuameTia.RoundOffNetSalary(1234.4, QuameTia.RndOffNetSalary.NextToRupee));
             Assert.Equal(1235, QuameTia.RoundOffNetSalary(1234.01, QuameTia.RndOffNetSalary.NextToRupee));
             Assert.Equal(1230, QuameTia.RoundOffNetSalary(1234.4, QuameTia.RndOffNetSalary.NearTo10Rupee));
+            Assert.Equal(1235, QuameTia.RoundOffNetSalary(1235.99, QuameTia.RndOffNetSalary.PriorToRupee));
+            Assert.Equal(1235, QuameTia.RoundOffNetSalary(1235, QuameTia.RndOffNetSalary.PriorToRupee));
             Assert.StartsWith("Twelve Lacs Thirty Four Thousand Five Hundred Sixty Seven Rupees and Fifty",
                 QuameTia.ConvertNumberToWord(1, 1234567.5));
             Assert.Equal(new List<int> { 1, 2, 3 }, CsharpHelper.ConvertToListInt("1,2,,3"));

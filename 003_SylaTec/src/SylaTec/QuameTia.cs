@@ -1219,7 +1219,7 @@ namespace SylaTec {
                     returnValue = Math.Round(value + 0.49, 0, MidpointRounding.AwayFromZero);
                     break;
                 case RndOffNetSalary.PriorToRupee:
-                    returnValue = Math.Round(value - 0.49, 0);
+                    returnValue = Math.Floor(Math.Round(value, 2));
                     break;
                 case RndOffNetSalary.NearTo10Rupee:
                     returnValue = Math.Round(Math.Round(value - 0.5, 0) / 10, 0) * 10;
