@@ -1315,5 +1315,27 @@ namespace Spine.Tests
             }
             finally { db.Exec("delete from DailyAtten; alter table DailyAtten add primary key (emp_code, Dt)"); }
         }
+
+        // V6: the HOD's list of shift change requests waiting for him shows each request with the
+        // employee's current and new shift.
+        [Fact]
+        public void HodShiftRequestListShowsCurrentAndNewShift()
+        {
+            Staff();
+            db.Exec("delete from AttenSwipeTrans");
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime) values (2, 'LATE', '1900-01-01 10:00', '1900-01-01 19:00')");
+            db.Exec("insert into AttenSwipeTrans (TransNo, Emp_code, App_date, FromDate, InOutMode, Remark, AppStatus, ReqType, ShiftId_curr, ShiftId_new, HODEmpCode) values " +
+                    "(1, 1, '2024-01-05', '2024-01-08', 'I', 'late shift', 'I', 2, 1, 2, 2)");
+            var list = new System.Web.UI.WebControls.SqlDataSource();
+            new SwipeRequest(db.Provider) { RequestForShift = true }.GetEmpSqlForHODApply(ref list, 2, "In Process");
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+            {
+                var cmd = new MySql.Data.MySqlClient.MySqlCommand(list.SelectCommand, c);
+                foreach (System.Web.UI.WebControls.Parameter p in list.SelectParameters) cmd.Parameters.AddWithValue(p.Name, p.DefaultValue);
+                var rows = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter(cmd).Fill(rows);
+                Assert.Equal(("Asha Rao", "GEN", "LATE"), rows.Rows.Cast<DataRow>().Select(r => ((string)r["emp_name"], (string)r["ShiftCode"], (string)r["ShiftCode1"])).Single());
+            }
+        }
     }
 }

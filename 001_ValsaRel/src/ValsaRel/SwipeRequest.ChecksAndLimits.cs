@@ -293,6 +293,12 @@ namespace ValsaRel
 			sb.Append(" LEFT JOIN SwipeReqCategory  ON AttenSwipeTrans.SwipeReqCategoryId = SwipeReqCategory.SwipeReqCategoryId ");
             sb.Append(" LEFT JOIN EmpInfo EmpInfo1 on AttenSwipeTrans.Appr_Id  = EmpInfo1.emp_code ");
 			sb.Append(" LEFT JOIN EmpInfo on AttenSwipeTrans.Emp_code  = EmpInfo.emp_code ");	
+			if (this.mRequestForShift)
+			{
+				sb.Append(" INNER JOIN Shifts Shifts_curr ");
+				sb.Append(" ON AttenSwipeTrans.ShiftId_curr = Shifts_curr.ShiftId INNER JOIN Shifts Shifts_new ");
+				sb.Append(" ON AttenSwipeTrans.ShiftId_new = Shifts_new.ShiftId ");
+			}
 
 			msqlDataSource1.SelectParameters.Clear();
             Parameter HodP = new Parameter("@HODEmpCode", TypeCode.Int32, HODEmpCode.ToString());
