@@ -1337,5 +1337,18 @@ namespace Spine.Tests
                 Assert.Equal(("Asha Rao", "GEN", "LATE"), rows.Rows.Cast<DataRow>().Select(r => ((string)r["emp_name"], (string)r["ShiftCode"], (string)r["ShiftCode1"])).Single());
             }
         }
+
+        // V2: the daily register asked again of the same register for another day lists that day.
+        [Fact]
+        public void DailyRegisterAskedAgainListsTheNewDay()
+        {
+            RecalculatedWeek();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.Shift);
+            var reg = new DailyAttenRegister(db.Provider);
+            Assert.Equal(0m, (decimal)reg.fillDailyRegister(0, Mon, null, "", false).Tables["DailyAtten"].Rows.Cast<DataRow>().Single()["LateHrs"]);
+            var ds = reg.fillDailyRegister(0, Mon.AddDays(1), null, "", false);
+            Assert.True(ds != null, "" + reg.ex);
+            Assert.Equal((9, 0.40m), ds.Tables["DailyAtten"].Rows.Cast<DataRow>().Select(r => (((DateTime)r["Dt"]).Day, (decimal)r["LateHrs"])).Single());
+        }
     }
 }

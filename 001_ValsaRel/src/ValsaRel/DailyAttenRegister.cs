@@ -269,6 +269,7 @@ namespace ValsaRel
                 mDAType = "DailyAtten";
             }
 
+            ds1 = null;
             if (ds1 == null)
             {
                 ds1 = new DataSet();
