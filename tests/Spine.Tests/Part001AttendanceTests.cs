@@ -1350,5 +1350,21 @@ namespace Spine.Tests
             Assert.True(ds != null, "" + reg.ex);
             Assert.Equal((9, 0.40m), ds.Tables["DailyAtten"].Rows.Cast<DataRow>().Select(r => (((DateTime)r["Dt"]).Day, (decimal)r["LateHrs"])).Single());
         }
+
+        // V7: the average revenue's pay total of a month counts each employee's pay, also when two
+        // employees are paid the same.
+        [Fact]
+        public void TimesheetAverageRevenueTotalsEqualPays()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetMast; delete from DayWisePropSum; delete from EmpPay where emp_code in (1, 2)");
+            db.Exec("insert into TimeSheetMast (SheetMastId, SheetId, emp_code, AppStatus) values (1, 1, 1, 'A'), (2, 1, 2, 'A')");
+            db.Exec("insert into DayWisePropSum (SheetMastId, EmpCode, TransDate, MasterVal, DayFactor) values (1, 1, '2024-01-08', 3, 8), (1, 1, '2024-01-09', 3, 7), (2, 2, '2024-01-08', 3, 6)");
+            db.Exec("insert into EmpPay (emp_code, BASIC) values (1, 30000), (2, 30000)");
+            var ts = new TimeSheet(db.Provider);
+            var jan = ts.GetTimeSheetAverageRevenue("BASIC", new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Assert.True(jan != null, "" + ts.ex);
+            Assert.Equal(new[] { ("Jan", 60000m, 21m, 2) }, jan.Rows.Cast<DataRow>().Select(r => ((string)r["label"], Convert.ToDecimal(r["setupval"]), Convert.ToDecimal(r["dayfactor"]), Convert.ToInt32(r["empcount"]))));
+        }
     }
 }

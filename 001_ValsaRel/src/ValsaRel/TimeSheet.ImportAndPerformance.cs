@@ -347,8 +347,9 @@ namespace ValsaRel
                 {
                     
                     case (int)BraneBex.GetDatabaseType.SqlServer:
+                        sb.Append(" SELECT label, sum(setupval) setupval, sum(dayfactor) dayfactor, count(emp_code) empcount, monthNo FROM ( ");
                         sb.Append(" SELECT convert(varchar(3),DATENAME(MONTH, DayWisePropSum.transdate)) label, ");
-                        sb.Append(" sum(distinct emppay." + pVariable + ") setupval , sum(DayWisePropSum.dayfactor) dayfactor, count( distinct TimeSheetMast.emp_code) empcount ");
+                        sb.Append(" emppay." + pVariable + " setupval , sum(DayWisePropSum.dayfactor) dayfactor, TimeSheetMast.emp_code ");
                         sb.Append(" , month(DayWisePropSum.transdate) monthNo ");
                         sb.Append(" FROM DayWisePropSum inner join TimeSheetMast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid=TimeSheetMast.sheetmastid ");
@@ -370,13 +371,14 @@ namespace ValsaRel
                             sb.Append(" ) ");
                         }
                         sb.Append(" GROUP BY DATENAME(MONTH,DayWisePropSum.transdate),FORMAT(DayWisePropSum.transdate,'MM') ");
-                        sb.Append(" , month(DayWisePropSum.transdate) ");
-                        sb.Append(" Order By month(DayWisePropSum.transdate) ");
+                        sb.Append(" , month(DayWisePropSum.transdate), TimeSheetMast.emp_code, emppay." + pVariable + " ) Emps ");
+                        sb.Append(" GROUP BY label, monthNo Order By monthNo ");
                         break;
                     case (int)BraneBex.GetDatabaseType.Oracle:
 
+                        sb.Append(" SELECT label, sum(setupval) setupval, sum(dayfactor) dayfactor, count(emp_code) empcount, monthNo FROM ( ");
                         sb.Append(" SELECT (to_char(DayWisePropSum.transdate, 'Mon')) label, ");
-                        sb.Append(" sum(distinct emppay." + pVariable + ") setupval , sum(DayWisePropSum.dayfactor) dayfactor, count( distinct TimeSheetMast.emp_code) empcount ");
+                        sb.Append(" emppay." + pVariable + " setupval , sum(DayWisePropSum.dayfactor) dayfactor, TimeSheetMast.emp_code ");
                         sb.Append(" , EXTRACT(month FROM DayWisePropSum.transdate) monthNo ");
                         sb.Append(" FROM DayWisePropSum INNER JOIN TimeSheetMast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid = TimeSheetMast.sheetmastid ");
@@ -397,12 +399,13 @@ namespace ValsaRel
                             sb.Append(" ) ");
                         }
                         sb.Append(" GROUP BY (to_char(DayWisePropSum.transdate,'Mon')) , to_number(to_char(DayWisePropSum.transdate,'mm')) ");
-                        sb.Append(" , EXTRACT(month FROM DayWisePropSum.transdate) ");
-                        sb.Append(" Order By EXTRACT(month FROM DayWisePropSum.transdate) ");
+                        sb.Append(" , EXTRACT(month FROM DayWisePropSum.transdate), TimeSheetMast.emp_code, emppay." + pVariable + " ) Emps ");
+                        sb.Append(" GROUP BY label, monthNo Order By monthNo ");
                         break;
                     case (int)BraneBex.GetDatabaseType.MySQL:
+                        sb.Append(" SELECT label, sum(setupval) setupval, sum(dayfactor) dayfactor, count(emp_code) empcount, monthNo FROM ( ");
                         sb.Append(" SELECT LEFT(MONTHNAME(DayWisePropSum.transdate), 3) label, ");
-                        sb.Append(" sum(distinct emppay." + pVariable + ") setupval , sum(DayWisePropSum.dayfactor) dayfactor, count( distinct TimeSheetMast.emp_code) empcount ");
+                        sb.Append(" emppay." + pVariable + " setupval , sum(DayWisePropSum.dayfactor) dayfactor, TimeSheetMast.emp_code ");
                         sb.Append(" , month(DayWisePropSum.transdate) monthNo ");
                         sb.Append(" FROM DayWisePropSum inner join TimeSheetMast ");
                         sb.Append(" ON DayWisePropSum.sheetmastid=TimeSheetMast.sheetmastid ");
@@ -424,8 +427,8 @@ namespace ValsaRel
                             sb.Append(" ) ");
                         }
                         sb.Append(" GROUP BY MONTHNAME(DayWisePropSum.transdate),DATE_FORMAT(DayWisePropSum.transdate,'%m') ");
-                        sb.Append(" , month(DayWisePropSum.transdate) ");
-                        sb.Append(" Order By month(DayWisePropSum.transdate) ");
+                        sb.Append(" , month(DayWisePropSum.transdate), TimeSheetMast.emp_code, emppay." + pVariable + " ) Emps ");
+                        sb.Append(" GROUP BY label, monthNo Order By monthNo ");
                         break;
                 }
 
