@@ -1315,5 +1315,56 @@ namespace Spine.Tests
             }
             finally { db.Exec("delete from DailyAtten; alter table DailyAtten add primary key (emp_code, Dt)"); }
         }
+
+        // V6: the HOD's list of shift change requests waiting for him shows each request with the
+        // employee's current and new shift.
+        [Fact]
+        public void HodShiftRequestListShowsCurrentAndNewShift()
+        {
+            Staff();
+            db.Exec("delete from AttenSwipeTrans");
+            db.Exec("insert into Shifts (ShiftId, ShiftCode, InTime, OutTime) values (2, 'LATE', '1900-01-01 10:00', '1900-01-01 19:00')");
+            db.Exec("insert into AttenSwipeTrans (TransNo, Emp_code, App_date, FromDate, InOutMode, Remark, AppStatus, ReqType, ShiftId_curr, ShiftId_new, HODEmpCode) values " +
+                    "(1, 1, '2024-01-05', '2024-01-08', 'I', 'late shift', 'I', 2, 1, 2, 2)");
+            var list = new System.Web.UI.WebControls.SqlDataSource();
+            new SwipeRequest(db.Provider) { RequestForShift = true }.GetEmpSqlForHODApply(ref list, 2, "In Process");
+            using (var c = new MySql.Data.MySqlClient.MySqlConnection(db.ConnStr))
+            {
+                var cmd = new MySql.Data.MySqlClient.MySqlCommand(list.SelectCommand, c);
+                foreach (System.Web.UI.WebControls.Parameter p in list.SelectParameters) cmd.Parameters.AddWithValue(p.Name, p.DefaultValue);
+                var rows = new DataTable();
+                new MySql.Data.MySqlClient.MySqlDataAdapter(cmd).Fill(rows);
+                Assert.Equal(("Asha Rao", "GEN", "LATE"), rows.Rows.Cast<DataRow>().Select(r => ((string)r["emp_name"], (string)r["ShiftCode"], (string)r["ShiftCode1"])).Single());
+            }
+        }
+
+        // V2: the daily register asked again of the same register for another day lists that day.
+        [Fact]
+        public void DailyRegisterAskedAgainListsTheNewDay()
+        {
+            RecalculatedWeek();
+            Workflow(SpineWorkFlow.WorkFlowRules.Modules.Shift);
+            var reg = new DailyAttenRegister(db.Provider);
+            Assert.Equal(0m, (decimal)reg.fillDailyRegister(0, Mon, null, "", false).Tables["DailyAtten"].Rows.Cast<DataRow>().Single()["LateHrs"]);
+            var ds = reg.fillDailyRegister(0, Mon.AddDays(1), null, "", false);
+            Assert.True(ds != null, "" + reg.ex);
+            Assert.Equal((9, 0.40m), ds.Tables["DailyAtten"].Rows.Cast<DataRow>().Select(r => (((DateTime)r["Dt"]).Day, (decimal)r["LateHrs"])).Single());
+        }
+
+        // V7: the average revenue's pay total of a month counts each employee's pay, also when two
+        // employees are paid the same.
+        [Fact]
+        public void TimesheetAverageRevenueTotalsEqualPays()
+        {
+            Staff();
+            db.Exec("delete from TimeSheetMast; delete from DayWisePropSum; delete from EmpPay where emp_code in (1, 2)");
+            db.Exec("insert into TimeSheetMast (SheetMastId, SheetId, emp_code, AppStatus) values (1, 1, 1, 'A'), (2, 1, 2, 'A')");
+            db.Exec("insert into DayWisePropSum (SheetMastId, EmpCode, TransDate, MasterVal, DayFactor) values (1, 1, '2024-01-08', 3, 8), (1, 1, '2024-01-09', 3, 7), (2, 2, '2024-01-08', 3, 6)");
+            db.Exec("insert into EmpPay (emp_code, BASIC) values (1, 30000), (2, 30000)");
+            var ts = new TimeSheet(db.Provider);
+            var jan = ts.GetTimeSheetAverageRevenue("BASIC", new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Assert.True(jan != null, "" + ts.ex);
+            Assert.Equal(new[] { ("Jan", 60000m, 21m, 2) }, jan.Rows.Cast<DataRow>().Select(r => ((string)r["label"], Convert.ToDecimal(r["setupval"]), Convert.ToDecimal(r["dayfactor"]), Convert.ToInt32(r["empcount"]))));
+        }
     }
 }
