@@ -1158,6 +1158,21 @@ namespace Spine.Tests
             finally { db.Exec("delete from QualificationReq where Srno between 99331 and 99333; delete from TempUpdateReq where RequestId between 99331 and 99333; delete from Pre_ExpReq where trans_no in (99331, 99332)"); }
         }
 
+        // TaxProjection.ProjectedSalary0708: an employee who leaves in September, present 15 of its 30
+        // days, gets his conveyance exemption (12000 a year, 1000 a month) for April to August and
+        // half of it in September.
+        [Fact]
+        public void LeaversExemptionIsProratedInHisLeavingMonth()
+        {
+            string[] months = ProjectionEmployee(9354, "L-35", "Ravi", "L35", "1990-01-01").Take(6).ToArray();
+            db.Exec("update EmpInfo set do_resign = '2025-09-15', do_left = '2025-09-15' where Emp_Code = 9354; delete from Atten where emp_code = 9354 and mnth_year > 202509; update Atten set tot_day = 30, day_present = 15 where emp_code = 9354 and mnth_year = 202509");
+            db.Exec("insert into PayslipAllow (emp_code, salYear, col_code, col_name, suptype, intype, new_basic, a3, taxable, Webflag, ex_limit, loan_part, tax_percent, f_slab) values " + string.Join(",", months.Select(m =>
+                "(9354, " + m + ", 'new_basic', 'Basic', '', '', 50000, 0, 1, 1, 0, 0, 0, ''), (9354, " + m + ", 'a3', 'Conveyance', '', '', 0, 3000, 1, 1, 12000, 6, 0, '')")));
+            Login();
+            DataTable figures = new TaxProjection(db.Provider).ProjectedSalary0708(9354, 202504, 202603).Tables["ActualTotalAllowance"];
+            Assert.Equal(new[] { 5500.0 }, figures.Select("col_code = 'a3'").Select(r => Convert.ToDouble(r["ActualExemptAmt"])));
+        }
+
         // SearchData.GetProjectListReport: in the employee module an approver sees the projects of his employees' travel expenses only.
         [Fact]
         public void ApproverSeesTheProjectsOfHisEmployeesExpensesOnly()

@@ -513,7 +513,7 @@ namespace BridaFen
                                 {
                                     if (IsNewJoinee && mMonthOfJoin == Convert.ToInt32(dvMonthlyAtten[i]["SalYear"]))
                                         dvMonthlyAtten[i]["MonthlyExemptAmt"] = (Conversion.Val(dvMonthlyAtten[i]["MonthlyExemptAmt"] + "") / mTotDaysinFirstMonth) * mDaysPresentInFirstMonth;
-                                    if (IsLeaving && mMonthOfJoin == Convert.ToInt32(dvMonthlyAtten[i]["SalYear"]))
+                                    if (IsLeaving && mMonthOfLeft == Convert.ToInt32(dvMonthlyAtten[i]["SalYear"]))
                                         dvMonthlyAtten[i]["MonthlyExemptAmt"] = (Conversion.Val(dvMonthlyAtten[i]["MonthlyExemptAmt"] + "") / mTotDaysinLastMonth) * mDaysPresentInLastMonth;
                                 }
 
@@ -526,7 +526,7 @@ namespace BridaFen
                                 {
                                     if (IsNewJoinee && mMonthOfJoin == Convert.ToInt32(dvMonthlyAtten[i]["SalYear"]))
                                         dvMonthlyAtten[i]["MonthlyExemptAmt"] = (Conversion.Val(dvMonthlyAtten[i]["MonthlyExemptAmt"] + "") / mTotDaysinFirstMonth) * mDaysPresentInFirstMonth;
-                                    if (IsLeaving && mMonthOfJoin == Convert.ToInt32(dvMonthlyAtten[i]["SalYear"]))
+                                    if (IsLeaving && mMonthOfLeft == Convert.ToInt32(dvMonthlyAtten[i]["SalYear"]))
                                         dvMonthlyAtten[i]["MonthlyExemptAmt"] = (Conversion.Val(dvMonthlyAtten[i]["MonthlyExemptAmt"] + "") / mTotDaysinLastMonth) * mDaysPresentInLastMonth;
                                 }
                             }

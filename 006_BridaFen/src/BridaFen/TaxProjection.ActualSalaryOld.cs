@@ -480,7 +480,7 @@ namespace BridaFen
                                         dvMonthlyAtten[j]["MonthlyExemptAmt"] = Conversion.Val(dvMonthlyAtten[j]["MonthlyExemptAmt"] + "") / mTotDaysinFirstMonth *
                                         mDaysPresentInFirstMonth;
                                     }
-                                    if (IsLeaving && mMonthOfJoin == Convert.ToInt32(dvMonthlyAtten[j]["SalYear"]))
+                                    if (IsLeaving && mMonthOfLeft == Convert.ToInt32(dvMonthlyAtten[j]["SalYear"]))
                                     {
                                         dvMonthlyAtten[j]["MonthlyExemptAmt"] = Conversion.Val(dvMonthlyAtten[j]["MonthlyExemptAmt"] + "") / mTotDaysinLastMonth *
                                         mDaysPresentInLastMonth;
@@ -499,7 +499,7 @@ namespace BridaFen
                                         dvMonthlyAtten[j]["MonthlyExemptAmt"] = Conversion.Val(dvMonthlyAtten[j]["MonthlyExemptAmt"] + "") / mTotDaysinFirstMonth *
                                         mDaysPresentInFirstMonth;
                                     }
-                                    if (IsLeaving && mMonthOfJoin == Convert.ToInt32(dvMonthlyAtten[j]["SalYear"]))
+                                    if (IsLeaving && mMonthOfLeft == Convert.ToInt32(dvMonthlyAtten[j]["SalYear"]))
                                     {
                                         dvMonthlyAtten[j]["MonthlyExemptAmt"] = Conversion.Val(dvMonthlyAtten[j]["MonthlyExemptAmt"] + "") / mTotDaysinLastMonth *
                                         mDaysPresentInLastMonth;
