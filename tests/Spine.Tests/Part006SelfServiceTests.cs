@@ -1205,5 +1205,22 @@ namespace Spine.Tests
             try { Assert.Equal(("Work", "V-71", new DateTime(2025, 1, 5), "OD"), (read.VisaName, read.VisaNo, read.VisaIssueDate, read.Visa_RecordStatus)); }
             finally { db.Exec("delete from VisaMaster where emp_code = 9371; delete from VisaMasterReq where emp_code = 9371; delete from TempUpdateReq where emp_code = 9371"); }
         }
+
+        // HomePageComp.PollOfTheDay: a poll published for a designation is the poll of the day of that designation's employees only.
+        [Fact]
+        public void DesignationPollIsShownToItsDesignationOnly()
+        {
+            db.Exec("insert into EmpInfo (Emp_Code, Emp_T_Code, Emp_Name, DesigId) values (9381, 'D-1', 'Ira', 938), (9382, 'D-2', 'Jai', 939)");
+            DateTime day = new DateTime(2030, 1, 7);
+            var notices = new ThoughtDef(db.Provider) { FromDate = day, ToDate = day, PollType = 1,
+                PollText = "Uniform on Fridays?", OptType1 = "Yes", OptType2 = "No", OptType3 = "", OptType4 = "", DesigIds = "938" };
+            Assert.True(notices.SavePoll());
+            try
+            {
+                Assert.Null(new HomePageComp().PollOfTheDay(day, 9382));
+                Assert.NotNull(new HomePageComp().PollOfTheDay(day, 9381));
+            }
+            finally { db.Exec("delete from PollMast where PollId = " + notices.PollId); }
+        }
     }
 }

@@ -84,18 +84,19 @@ namespace BridaFen
                    " WHERE empinfo.emp_code = " + mEmpCode + " AND (AppraisalPeriod.PMSCategoryIDs IS NULL OR " + mList + " LIKE " + mCat + ") ";
         }
 
-        // The employee's grade, branch, department, division, unit, category and group, which
-        // decide whether a poll is meant for him.
+        // The employee's grade, branch, department, designation, division, unit, category and
+        // group, which decide whether a poll is meant for him.
         public void GetMasterIds(int pEmpCode)
         {
             BraneBex.GetCommand(ref mCmd1);
             mCmd1.Parameters.Add("@emp_code", OleDbType.Integer).Value = pEmpCode;
-            DataSet ds = objDB.ExecDataSet("SELECT GradeId, BranchId, DeptId, DivisionId, UnitId, CategoryId, GroupId FROM empinfo WHERE emp_code = ?", mCmd1.Parameters);
+            DataSet ds = objDB.ExecDataSet("SELECT GradeId, BranchId, DeptId, DesigId, DivisionId, UnitId, CategoryId, GroupId FROM empinfo WHERE emp_code = ?", mCmd1.Parameters);
             if (ds.Tables[0].Rows.Count == 0) return;
             DataRow dr = ds.Tables[0].Rows[0];
             GradeID = Convert.ToString(dr["GradeId"]);
             BranchID = Convert.ToString(dr["BranchId"]);
             DeptID = Convert.ToString(dr["DeptId"]);
+            DesigId = Convert.ToString(dr["DesigId"]);
             DivisionId = Convert.ToString(dr["DivisionId"]);
             UnitID = Convert.ToString(dr["UnitId"]);
             CategoryID = Convert.ToString(dr["CategoryId"]);

@@ -291,6 +291,7 @@ namespace BridaFen
                     if (((mGrds == "") || ((GradeID != "") && (mGrds != "") && (mGrds.Contains("," + GradeID + ","))))
                         && ((mBrnds == "") || ((BranchID != "") && (mBrnds != "") && (mBrnds.Contains("," + BranchID + ","))))
                         && ((mDpts == "") || ((DeptID != "") && (mDpts != "") && (mDpts.Contains("," + DeptID + ","))))
+                        && ((mDsg == "") || ((DesigId != "") && (mDsg != "") && (mDsg.Contains("," + DesigId + ","))))
                         && ((mDiv == "") || ((DivisionId != "") && (mDiv != "") && (mDiv.Contains("," + DivisionId + ","))))
                         && ((mUnit == "") || ((UnitID != "") && (mUnit != "") && (mUnit.Contains("," + UnitID + ","))))
                         && ((mCat == "") || ((CategoryID != "") && (mCat != "") && (mCat.Contains("," + CategoryID + ","))))
@@ -298,7 +299,7 @@ namespace BridaFen
                     {
                         valid = true;
                     }
-                    if (mGrds == "" && mBrnds == "" && mDpts == "" && mDiv == "" && mUnit == "" && mCat == "" && mGrp == "")
+                    if (mGrds == "" && mBrnds == "" && mDpts == "" && mDsg == "" && mDiv == "" && mUnit == "" && mCat == "" && mGrp == "")
                     {
                         valid = true;
                     }
