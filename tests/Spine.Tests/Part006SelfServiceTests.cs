@@ -1222,5 +1222,21 @@ namespace Spine.Tests
             }
             finally { db.Exec("delete from PollMast where PollId = " + notices.PollId); }
         }
+
+        // EmpPersonalDetail.getAssetValidation: asked for one article, it gives that article only, with its last return date.
+        [Fact]
+        public void AssetValidationGivesTheArticleAskedFor()
+        {
+            db.Exec("insert into Articles (ArticleId, ArticleName, AssetPurchaseDt) values (99391, 'Laptop', '2024-04-01'), (99392, 'Phone', '2024-05-01')");
+            db.Exec("insert into ArticlesTrans (Transno, emp_code, ArticleId, IssueDt, RecdDT) values (99391, 9391, 99391, '2024-06-01', '2025-01-10')");
+            int available = 0;
+            try
+            {
+                DataTable asset = new EmpPersonalDetail(db.Provider).getAssetValidation("99391", ref available);
+                Assert.Equal(new[] { "99391" }, Col(asset, "ArticleId"));
+                Assert.Equal(new DateTime(2025, 1, 10), asset.Rows[0]["MaxRecdDt"]);
+            }
+            finally { db.Exec("delete from Articles where ArticleId in (99391, 99392); delete from ArticlesTrans where Transno = 99391"); }
+        }
     }
 }

@@ -1638,7 +1638,7 @@ namespace BridaFen
 
                 if (mArticleId != "")
                 {
-                    sb.Append(" and Articles.ArticleId=?");
+                    sb.Append(" WHERE Articles.ArticleId=?");
                     mCmd1.Parameters.Clear();
                     mCmd1.Parameters.Add("@ArticleId", OleDbType.Integer).Value = Convert.ToInt32(mArticleId);
                 }
