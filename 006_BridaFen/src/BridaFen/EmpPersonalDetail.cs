@@ -2308,11 +2308,11 @@ namespace BridaFen
                 StrBuilder.Append(" Inner JOIN PersonalDetail  ON empinfo.emp_code = PersonalDetail.emp_code ");
                 switch (BraneBex.GDatabaseType)
                 {
-                    case (int)BraneBex.GetDatabaseType.MySQL:
-                        StrBuilder.Append(" Inner JOIN EmpUserLogin ON EmpUserLogin.emp_code = empinfo.emp_code ");
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                        StrBuilder.Append(" Inner JOIN EmpUserLogin WITH (NOLOCK)  ON EmpUserLogin.emp_code = empinfo.emp_code ");
                         break;
                     default:
-                StrBuilder.Append(" Inner JOIN EmpUserLogin WITH (NOLOCK)  ON EmpUserLogin.emp_code = empinfo.emp_code ");
+                        StrBuilder.Append(" Inner JOIN EmpUserLogin ON EmpUserLogin.emp_code = empinfo.emp_code ");
                         break;
                 }
                 StrBuilder.Append(" Inner join user_info  ON  empinfo.compid = user_info.compid ");
