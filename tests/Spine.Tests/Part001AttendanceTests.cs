@@ -1275,6 +1275,18 @@ namespace Spine.Tests
             finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
 
+        // V2: the latest month of an employee's attendance is read as year and month (yyyyMM).
+        [Fact]
+        public void LatestAttendanceMonthOfEmployee()
+        {
+            Staff();
+            db.Exec("insert into DailyAtten (emp_code, Dt, srno) values (1, '2023-12-29', 1), (1, '2024-01-09', 2), (2, '2024-02-01', 3)");
+            var da = new DailyAttendance(db.Provider);
+            var month = da.GetMaxAttendanceMnthYear(1);
+            Assert.True(month != null, TorriTix.GlobalFunctions.GErrorMsg);
+            Assert.Equal("202401", Convert.ToString(month.Tables[0].Rows[0][0]));
+        }
+
         // V7: a sheet submitted from the mobile app by an employee given no projects: its days can't
         // be written, so the sheet is not saved and the submission says so.
         [Fact]

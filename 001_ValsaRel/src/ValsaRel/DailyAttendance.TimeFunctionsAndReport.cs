@@ -415,15 +415,23 @@ namespace ValsaRel
                 switch (Convert.ToInt32(WebConnection.BraneBex.GDatabaseType))
                 {
                     case (int)WebConnection.BraneBex.GetDatabaseType.SqlServer:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MsAccess:
 
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT FORMAT(MAX(dt),'yyyyMM') FROM "+ strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ");
 
                         break;
                     case (int)WebConnection.BraneBex.GetDatabaseType.Oracle:
+                    case (int)WebConnection.BraneBex.GetDatabaseType.PostgreeDB:
 
                         sb.Remove(0, sb.Length);
                         sb.Append(" SELECT to_char(MAX(dt),'yyyyMM') from "+ strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ");
+
+                        break;
+                    case (int)WebConnection.BraneBex.GetDatabaseType.MySQL:
+
+                        sb.Remove(0, sb.Length);
+                        sb.Append(" SELECT date_format(MAX(dt),'%Y%m') FROM "+ strAttendanceTable + " WHERE "+ strAttendanceTable + ".emp_code=? ");
 
                         break;
                    
