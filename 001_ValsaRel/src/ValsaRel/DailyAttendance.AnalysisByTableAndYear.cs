@@ -29,6 +29,7 @@ namespace ValsaRel
             {
                 switch (BraneBex.GDatabaseType)
                 {
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.Oracle:
                     case (int)BraneBex.GetDatabaseType.MySQL:
 
@@ -506,6 +507,8 @@ namespace ValsaRel
                         sb.Append(" group by  to_char(dt,'yyyy') ");
                         sb.Append(" order by  to_char(dt,'yyyy')");
                         break;
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.Oracle:
                     case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select (SUM(DailyAttenView.Portion)*100) as LeavePerc, ");
@@ -543,6 +546,8 @@ namespace ValsaRel
                         sb.Append(TorriTix.GlobalFunctions.SetEmpCheckerFilter("empinfo"));
                         sb.Append(" group by to_char(DailyAtten.Dt,'yyyy') ");
                         break;
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.MsAccess:
                     case (int)BraneBex.GetDatabaseType.Oracle:
                     case (int)BraneBex.GetDatabaseType.MySQL:
                         sb.Append(" select count(*) as TotCnt,year(DailyAtten.Dt) as Yr from DailyAtten,empinfo  ");
