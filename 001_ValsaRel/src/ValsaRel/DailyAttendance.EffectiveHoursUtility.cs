@@ -601,6 +601,69 @@ namespace ValsaRel
                         }
                         break;
                     #endregion
+                    #region ORACLE
+                    case (int)BraneBex.GetDatabaseType.Oracle:
+
+                        if (SelectedHours == "1")
+                        {
+                            sb.Append(" update dailyatten  set (");
+                            sb.Append(OTHrs);
+                            sb.Append(")=(select OtHrsByHOD  from otapprovalextn, empinfo ");
+                            sb.Append(" where dailyatten.emp_code = otapprovalextn.emp_code ");
+                            sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
+                            sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
+                            sb.Append(" and otapprovalextn.appstatus = 'A' ");
+                            sb.Append(" and otapprovalextn.othrsbyhod > 0 ");
+                            sb.Append(" and dailyatten.dt >= ? and dailyatten.dt <= ? ");
+                            if (mfilters != "")
+                            {
+                                sb.Append(mfilters);
+                            }
+                            sb.Append(") ");
+                            sb.Append(" where exists(select 1 from otapprovalextn,empinfo ");
+                            sb.Append(" where dailyatten.emp_code = otapprovalextn.emp_code ");
+                            sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
+                            sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
+                            sb.Append(" and otapprovalextn.appstatus = 'A' ");
+                            sb.Append(" and otapprovalextn.othrsbyhod > 0 ");
+                            sb.Append(" and dailyatten.dt >= ? and dailyatten.dt <= ?");
+                            if (mfilters != "")
+                            {
+                                sb.Append(mfilters);
+                            }
+                            sb.Append(") ");
+                        }
+                        else if (SelectedHours == "2")
+                        {
+                            sb.Append(" update dailyatten  set (");
+                            sb.Append(COPlusHrs);
+                            sb.Append(")=(select COPlusHrsHOD  from otapprovalextn, empinfo ");
+                            sb.Append(" where dailyatten.emp_code = otapprovalextn.emp_code ");
+                            sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
+                            sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
+                            sb.Append(" and otapprovalextn.appstatus = 'A' ");
+                            sb.Append(" and otapprovalextn.COPlusHrsHOD > 0 ");
+                            sb.Append(" and dailyatten.dt >= ? and dailyatten.dt <= ? ");
+                            if (mfilters != "")
+                            {
+                                sb.Append(mfilters);
+                            }
+                            sb.Append(") ");
+                            sb.Append(" where exists(select 1 from otapprovalextn,empinfo ");
+                            sb.Append(" where dailyatten.emp_code = otapprovalextn.emp_code ");
+                            sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
+                            sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
+                            sb.Append(" and otapprovalextn.appstatus = 'A' ");
+                            sb.Append(" and otapprovalextn.COPlusHrsHOD > 0 ");
+                            sb.Append(" and dailyatten.dt >= ? and dailyatten.dt <= ?");
+                            if (mfilters != "")
+                            {
+                                sb.Append(mfilters);
+                            }
+                            sb.Append(") ");
+                        }
+                        break;
+                    #endregion
                     #region MySQL
                     case (int)BraneBex.GetDatabaseType.MySQL:
 
@@ -642,7 +705,7 @@ namespace ValsaRel
                 mCmd1.Parameters.Add("@dtTo", OleDbType.Date);
                 mCmd1.Parameters["@dtfrom"].Value = Convert.ToDateTime(FromDate);
                 mCmd1.Parameters["@dtTo"].Value = Convert.ToDateTime(ToDate);
-                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MsAccess)
+                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.MsAccess || BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle)
                 {
                     mCmd1.Parameters.Add("@dtfrom2", OleDbType.Date).Value = Convert.ToDateTime(FromDate);
                     mCmd1.Parameters.Add("@dtTo2", OleDbType.Date).Value = Convert.ToDateTime(ToDate);
