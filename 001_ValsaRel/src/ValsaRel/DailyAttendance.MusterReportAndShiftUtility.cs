@@ -373,6 +373,7 @@ namespace ValsaRel
                 objDB.BeginTrans();
                 switch (BraneBex.GDatabaseType)
                 {
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                         sbTimeToInt.Append(" cast( cast(cast(floor((ColValue)/60) as int) as varchar) +'.'+");
                         sbTimeToInt.Append(" case when ((ColValue) % 60) < 10 then '0' + cast( cast(((ColValue) % 60) as int) as varchar) ");
@@ -423,10 +424,12 @@ namespace ValsaRel
                             string timeFormat = string.Empty;
                             switch (BraneBex.GDatabaseType)
                             {
+                                case (int)BraneBex.GetDatabaseType.SqlServer:
                                 case (int)BraneBex.GetDatabaseType.MsAccess:
                                     formulaForTimeFunction = "[dbo].[InMinutes]($field$)";
                                     timeFormat = "[dbo].[InHours]($field$)";
                                     break;
+                                case (int)BraneBex.GetDatabaseType.Oracle:
                                 case (int)BraneBex.GetDatabaseType.MySQL:
                                     formulaForTimeFunction = "InMinutes($field$)";
                                     timeFormat = "InHours($field$)";
@@ -469,6 +472,8 @@ namespace ValsaRel
 
                 switch (BraneBex.GDatabaseType)
                 {
+                    case (int)BraneBex.GetDatabaseType.SqlServer:
+                    case (int)BraneBex.GetDatabaseType.Oracle:
                     case (int)BraneBex.GetDatabaseType.MsAccess:
                         sb.Append(" FROM "); //Replacement by selecting key field for Update
                         break;
@@ -501,6 +506,8 @@ namespace ValsaRel
                 {
                     switch (BraneBex.GDatabaseType)
                     {
+                        case (int)BraneBex.GetDatabaseType.SqlServer:
+                        case (int)BraneBex.GetDatabaseType.Oracle:
                         case (int)BraneBex.GetDatabaseType.MsAccess:
                             sb.Insert(0, " Select srno,DailyAtten.emp_code ");
                             break;
