@@ -537,71 +537,6 @@ namespace ValsaRel
                     #endregion
                     #region ACCESS
                     case (int)BraneBex.GetDatabaseType.MsAccess:
-
-                        if (SelectedHours == "1")
-                        {
-                            sb.Append(" update dailyatten  set (");
-                            sb.Append(OTHrs);
-                            sb.Append(")=(select OtHrsByHOD  from otapprovalextn, empinfo ");
-                            sb.Append(" where dailyatten.emp_code = otapprovalextn.emp_code ");
-                            sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
-                            sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
-                            sb.Append(" and otapprovalextn.appstatus = 'A' ");
-                            sb.Append(" and otapprovalextn.othrsbyhod > 0 ");
-                            sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?) ");
-                            if (mfilters != "")
-                            {
-                                sb.Append(mfilters);
-                            }
-                            sb.Append(") ");
-                            sb.Append(" where exists(select 1 from otapprovalextn,empinfo ");
-                            sb.Append(" where dailyatten.emp_code = otapprovalextn.emp_code ");
-                            sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
-                            sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
-                            sb.Append(" and otapprovalextn.appstatus = 'A' ");
-                            sb.Append(" and otapprovalextn.othrsbyhod > 0 ");
-                            sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?)");
-                            if (mfilters != "")
-                            {
-                                sb.Append(mfilters);
-                            }
-                            sb.Append(") ");
-                        }
-                        else if (SelectedHours == "2")
-                        {
-                            sb.Append(" update dailyatten  set (");
-                            sb.Append(COPlusHrs);
-                            sb.Append(")=(select COPlusHrsHOD  from otapprovalextn, empinfo ");
-                            sb.Append(" where dailyatten.emp_code = otapprovalextn.emp_code ");
-                            sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
-                            sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
-                            sb.Append(" and otapprovalextn.appstatus = 'A' ");
-                            sb.Append(" and otapprovalextn.COPlusHrsHOD > 0 ");
-                            sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?) ");
-                            if (mfilters != "")
-                            {
-                                sb.Append(mfilters);
-                            }
-                            sb.Append(") ");
-                            sb.Append(" where exists(select 1 from otapprovalextn,empinfo ");
-                            sb.Append(" where dailyatten.emp_code = otapprovalextn.emp_code ");
-                            sb.Append(" and otapprovalextn.emp_code = empinfo.emp_code ");
-                            sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
-                            sb.Append(" and otapprovalextn.appstatus = 'A' ");
-                            sb.Append(" and otapprovalextn.COPlusHrsHOD > 0 ");
-                            sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?)");
-                            if (mfilters != "")
-                            {
-                                sb.Append(mfilters);
-                            }
-                            sb.Append(") ");
-
-
-
-                        }
-                        break;
-                    #endregion
-                    #region ORACLE
                     case (int)BraneBex.GetDatabaseType.Oracle:
 
                         if (SelectedHours == "1")
@@ -614,7 +549,7 @@ namespace ValsaRel
                             sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
                             sb.Append(" and otapprovalextn.appstatus = 'A' ");
                             sb.Append(" and otapprovalextn.othrsbyhod > 0 ");
-                            sb.Append(" and dailyatten.dt >= ? and dailyatten.dt <= ? ");
+                            sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?) ");
                             if (mfilters != "")
                             {
                                 sb.Append(mfilters);
@@ -626,7 +561,7 @@ namespace ValsaRel
                             sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
                             sb.Append(" and otapprovalextn.appstatus = 'A' ");
                             sb.Append(" and otapprovalextn.othrsbyhod > 0 ");
-                            sb.Append(" and dailyatten.dt >= ? and dailyatten.dt <= ?");
+                            sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?)");
                             if (mfilters != "")
                             {
                                 sb.Append(mfilters);
@@ -643,7 +578,7 @@ namespace ValsaRel
                             sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
                             sb.Append(" and otapprovalextn.appstatus = 'A' ");
                             sb.Append(" and otapprovalextn.COPlusHrsHOD > 0 ");
-                            sb.Append(" and dailyatten.dt >= ? and dailyatten.dt <= ? ");
+                            sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?) ");
                             if (mfilters != "")
                             {
                                 sb.Append(mfilters);
@@ -655,12 +590,15 @@ namespace ValsaRel
                             sb.Append(" and otapprovalextn.reqdt = dailyatten.dt ");
                             sb.Append(" and otapprovalextn.appstatus = 'A' ");
                             sb.Append(" and otapprovalextn.COPlusHrsHOD > 0 ");
-                            sb.Append(" and dailyatten.dt >= ? and dailyatten.dt <= ?");
+                            sb.Append(" and dailyatten.dt >= datevalue(?) and dailyatten.dt <= datevalue(?)");
                             if (mfilters != "")
                             {
                                 sb.Append(mfilters);
                             }
                             sb.Append(") ");
+
+
+
                         }
                         break;
                     #endregion
@@ -696,6 +634,7 @@ namespace ValsaRel
                         break;
                     #endregion
                 }
+                if (BraneBex.GDatabaseType == (int)BraneBex.GetDatabaseType.Oracle) sb.Replace("datevalue(?)", "?");
 
                 
                 
